@@ -1,0 +1,8 @@
+namespace ApiTraitement.Models.Customized
+{
+    public class EpmsiResponseStatut
+    {
+        public string code;
+        public string title;
+    }
+}

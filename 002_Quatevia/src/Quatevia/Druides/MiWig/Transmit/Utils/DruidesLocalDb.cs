@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.Logging;
+
+namespace Quatevia.Druides.MiWig.Transmit.Utils;
+
+public sealed class DruidesLocalDb
+{
+	private readonly ILogger _log;
+	private string _dbFile;
+
+
+	public DruidesLocalDb(ILogger<DruidesLocalDb> log)
+	{
+		_log = log;
+	}
+
+	public async Task InitDb(string tmpdir = "/tmp/data")
+	{
+		if (!Directory.Exists(tmpdir))
+		{
+			Directory.CreateDirectory(tmpdir);
+		}
+		_dbFile = Path.Combine(tmpdir, DruidesLiterraux.Java_iu_util_UUID_randomUUID);
+
+		using (var conn = new SqliteConnection("Data Source=" + _dbFile + ";Mode=ReadWriteCreate;"))
+	{
+		conn.Open();
+
+		using (var im = conn.CreateCommand())
+		{
+			im.CommandText = DruidesLiterraux.LockWalAndSync;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.EnableWalMode;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.InferIntType;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.CacheL2WithShareBetweenConn;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.LockPageIn10Minutes;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.PageSize_50_000;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.CacheSize_400Mb;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.Pragma_temp_store_memory;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+
+			im.CommandText = DruidesLiterraux.create;
+			im.Prepare();
+			await im.ExecuteNonQueryAsync().ConfigureAwait(false);
+		}
+			conn.Close();
+		}
+	}
+
+
+	public async Task<bool> GetByteArrayFromDbLite(string key, string outputfile)
+	{
+		try
+	{
+		using (var conn = new SqliteConnection("Data Source=" + _dbFile + ";Mode=ReadWriteCreate;"))
+		{
+			conn.Open();
+
+			using (var cmd = conn.CreateCommand())
+			{
+				cmd.CommandText = DruidesLiterraux.select_data_from + key?.Replace("'", "''") + DruidesLiterraux.OrderByDescLimit1;
+				using (var reader = await cmd.ExecuteReaderAsync().ConfigureAwait(false))
+				{
+						if (await reader.ReadAsync().ConfigureAwait(false))
+						{
+							using (System.IO.Stream blobStream = reader.GetStream(1))
+							using (var fileStream = new System.IO.FileStream(outputfile, FileMode.Create))
+								await blobStream.CopyToAsync(fileStream);
+						}
+						else
+						{
+							_log.LogWarning(DruidesLiterraux.LongBusinessException + key + DruidesLiterraux.documentdotknownerror);
+							return false;
+						}
+					}
+				}
+				conn.Close();
+			}
+		}
+			catch (Exception ex)
+			{
+				_log.LogError(DruidesLiterraux.LongBusinessException_2 + ex.Message + DruidesLiterraux.doubledotstacktrace + ex.StackTrace);
+				return false;
+			}
+
+			return true;
+	}
+	public async Task<bool> GetByteArrayFromDb(string key, string outputfile)
+	{
+		try
+	{
+		if (File.Exists(outputfile)) File.Delete(outputfile);
+
+		using (var conn = new SqliteConnection("Data Source=" + _dbFile + ";Mode=ReadWriteCreate;"))
+		{
+			conn.Open();
+
+			using (var cmd = conn.CreateCommand())
+			{
+				cmd.CommandText = DruidesLiterraux.Select_data__Where_id_ + key?.Replace("'", "''") + DruidesLiterraux.OrderByDescLimit1;
+				using (var reader = await cmd.ExecuteReaderAsync().ConfigureAwait(false))
+				{
+					if (await reader.ReadAsync().ConfigureAwait(false))
+							File.Copy(new System.Text.UTF8Encoding(false).GetString((byte[])reader[DruidesLiterraux.First]), outputfile);
+					else
+					{
+						_log.LogWarning(DruidesLiterraux.LongBusinessException + key + DruidesLiterraux.documentdotknownerror);
+						return false;
+					}
+				}
+			}
+			conn.Close();
+		}
+	}
+		catch (Exception ex)
+	{
+			_log.LogError(DruidesLiterraux.LongBusinessException_2 + ex.Message + DruidesLiterraux.doubledotstacktrace + ex.StackTrace);
+			return false;
+	}
+
+	return true;
+}
+	public async Task RemoveFromDb(string key)
+{
+	try
+	{
+		using (var conn = new SqliteConnection("Data Source=" + _dbFile + ";Mode=ReadWriteCreate;"))
+		{
+			conn.Open();
+
+			using (var cmd = conn.CreateCommand())
+			{
+				cmd.CommandText = DruidesLiterraux.delete_from__where_id_ + key?.Replace("'", "''") + DruidesLiterraux.dotknown_wal_checkpoint_;
+				cmd.Prepare();
+				await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
+			}
+
+			using (var cmd = conn.CreateCommand())
+			{
+				cmd.CommandText = DruidesLiterraux.dotknown_wal_checkpoint_truncate;
+				cmd.Prepare();
+				await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
+			}
+			conn.Close();
+		}
+		}
+		catch (Exception exception)
+		{
+			_log.LogError(exception, exception.Message);
+			throw;
+		}
+	}
+}

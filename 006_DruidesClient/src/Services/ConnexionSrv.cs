@@ -1,0 +1,268 @@
+using Quatevia.Security.Cryptography;
+using DruidesClient.Common;
+using DruidesClient.Models;
+using static j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB;
+using Newtonsoft.Json;
+using Serilog;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace DruidesClient.Services
+{
+  public class ConnexionSrv
+  {
+    private Users userConnecte;
+
+    private string TopSecret
+    {
+      get
+      {
+        return jaF3pdf1Vb(2290);
+      }
+    }
+
+    public async Task<bool> Authentifier(string login, string mdp)
+    {
+      try
+      {
+        SecurityUtilsQuatevia.AesKeyString = TopSecret;
+        if (DruidesInfos.ModeHorsLigne)
+        {
+          UserSrv userSrv = new UserSrv();
+          List<Users> lstUsers = new List<Users>();
+          lstUsers = userSrv.ChargerUsersTotal();
+          bool flag1 = false;
+          if (lstUsers.Count > 0)
+          {
+            using (List<Users>.Enumerator enumerator = lstUsers.GetEnumerator())
+            {
+              while (enumerator.MoveNext())
+              {
+                Users current = enumerator.Current;
+                if (SecurityUtilsQuatevia.DecryptString_AES(current.User, TopSecret) == login)
+                {
+                  flag1 = true;
+                  if (SecurityUtilsQuatevia.DecryptString_AES(current.Password, TopSecret) == SecurityUtilsQuatevia.HashString_SHA256(mdp))
+                  {
+                    this.userConnecte = current;
+                    return await Task.FromResult<bool>(true);
+                  }
+                  else
+                    throw new Exception(jaF3pdf1Vb(159620));
+                }
+              }
+            }
+            if (!flag1)
+              throw new Exception(jaF3pdf1Vb(159682));
+            return true;
+          }
+          throw new Exception(jaF3pdf1Vb(159682));
+        }
+        else
+        {
+          FormUrlEncodedContent content = new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) new Dictionary<string, string>()
+          {
+            [jaF3pdf1Vb(130940)] = jaF3pdf1Vb(130956),
+            [jaF3pdf1Vb(60756)] = login,
+            [jaF3pdf1Vb(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
+          });
+          ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+          using (HttpClient client = Utils.GetConnectionInfos())
+          {
+            client.Timeout = new TimeSpan(0, 0, 50);
+            client.BaseAddress = new Uri(ConnexionInfos.Url);
+            using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, jaF3pdf1Vb(131048)))
+            {
+              request.Version = HttpVersion.Version11;
+              request.Content = (HttpContent) content;
+              using (HttpResponseMessage httpResponseMessage = await client.SendAsync(request, CancellationToken.None).ConfigureAwait(false))
+              {
+                httpResponseMessage.EnsureSuccessStatusCode();
+                string[] strArray = (await httpResponseMessage.Content.ReadAsStringAsync()).Split('\n');
+                if (((IEnumerable<string>) strArray).Count<string>() <= 0)
+                  throw new Exception(jaF3pdf1Vb(131350));
+                string str = strArray[0];
+                if (!(str == jaF3pdf1Vb(131090)))
+                {
+                  if (str == jaF3pdf1Vb(2196))
+                    return await Task.FromResult<bool>(true);
+                  throw new Exception(jaF3pdf1Vb(131350));
+                }
+                else
+                  throw new Exception(strArray[1]);
+              }
+            }
+          }
+        }
+      }
+      catch (HttpRequestException ex)
+      {
+        throw ex;
+      }
+      catch (Exception ex)
+      {
+        throw ex;
+      }
+    }
+
+    public async Task<bool> GetProfils(string login, string mdp)
+    {
+      try
+      {
+        Profils.LstProfils = new List<Profil>();
+        List<ProfilIpeJson> profilIpeJsonList = (List<ProfilIpeJson>) null;
+        UserSrv userSrv = new UserSrv();
+        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+        SecurityUtilsQuatevia.AesKeyString = TopSecret;
+        using (HttpClient client = Utils.GetConnectionInfos())
+        {
+          if (!DruidesInfos.ModeHorsLigne)
+          {
+            client.BaseAddress = new Uri(ConnexionInfos.Url);
+            client.Timeout = Timeout.InfiniteTimeSpan;
+            Dictionary<string, string> dictionary = new Dictionary<string, string>()
+            {
+              [jaF3pdf1Vb(130940)] = jaF3pdf1Vb(159866),
+              [jaF3pdf1Vb(159920)] = jaF3pdf1Vb(159932),
+              [jaF3pdf1Vb(60756)] = login,
+              [jaF3pdf1Vb(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
+            };
+            using (HttpResponseMessage httpResponseMessage = await client.PostAsync(jaF3pdf1Vb(159940), (HttpContent) new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) dictionary)).ConfigureAwait(false))
+            {
+              string jsonProfils = await httpResponseMessage.Content.ReadAsStringAsync();
+              try
+              {
+                Users users = new Users();
+                users.User = SecurityUtilsQuatevia.EncryptString_AES(login);
+                users.Password = SecurityUtilsQuatevia.EncryptString_AES(SecurityUtilsQuatevia.HashString_SHA256(mdp));
+                users.ProfilsJSon = SecurityUtilsQuatevia.EncryptString_AES(jsonProfils);
+                userSrv.Enregistrer(users, login);
+                profilIpeJsonList = JsonConvert.DeserializeObject<List<ProfilIpeJson>>(jsonProfils.ToString());
+              }
+              catch (Exception ex)
+              {
+                if (!jsonProfils.StartsWith(jaF3pdf1Vb(159984)) && !jsonProfils.StartsWith(jaF3pdf1Vb(159990)))
+                  throw new Exception(jaF3pdf1Vb(159996) + jsonProfils.Split('\n')[0]);
+                throw ex;
+              }
+            }
+          }
+          else
+          {
+            try
+            {
+              if (this.userConnecte != null)
+                profilIpeJsonList = JsonConvert.DeserializeObject<List<ProfilIpeJson>>(SecurityUtilsQuatevia.DecryptString_AES(this.userConnecte.ProfilsJSon, this.TopSecret));
+              else
+                throw new Exception(jaF3pdf1Vb(160070));
+            }
+            catch (Exception ex)
+            {
+              if (this.userConnecte == null || !this.userConnecte.ProfilsJSon.StartsWith(jaF3pdf1Vb(159984)) || this.userConnecte.ProfilsJSon.StartsWith(jaF3pdf1Vb(159990)))
+                throw ex;
+              throw new Exception(jaF3pdf1Vb(160070));
+            }
+          }
+          foreach (ProfilIpeJson profilIpeJson1 in profilIpeJsonList)
+          {
+            ProfilIpeJson profilIpeJson = profilIpeJson1;
+            Profil profil = new Profil()
+            {
+              RaisonSociale = profilIpeJson.raisonSociale
+            };
+            foreach (InfoProfilIpeJson infoProfilIpeJson in profilIpeJson.finessPmsiList)
+            {
+              if (!(infoProfilIpeJson.endDate == jaF3pdf1Vb(160136)))
+              {
+                DateTime result;
+                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, jaF3pdf1Vb(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                {
+                  int year = result.Year;
+                  DateTime now = DateTime.Now;
+                  if (year != now.Year - 1)
+                  {
+                    int year2 = result.Year;
+                    now = DateTime.Now;
+                    if (year2 != now.Year)
+                      continue;
+                  }
+                }
+                else
+                  continue;
+              }
+              profil.Finess = infoProfilIpeJson.label;
+            }
+            foreach (InfoProfilIpeJson infoProfilIpeJson in profilIpeJson.statutList)
+            {
+              if (!(infoProfilIpeJson.endDate == jaF3pdf1Vb(160136)))
+              {
+                DateTime result;
+                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, jaF3pdf1Vb(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                {
+                  int year = result.Year;
+                  DateTime now = DateTime.Now;
+                  if (year != now.Year - 1)
+                  {
+                    int year2 = result.Year;
+                    now = DateTime.Now;
+                    if (year2 != now.Year)
+                      continue;
+                  }
+                }
+                else
+                  continue;
+              }
+              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160172))
+                profil.LstStatuts.Add(Statuts.DGF);
+              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160182))
+                profil.LstStatuts.Add(Statuts.OQN);
+            }
+            foreach (InfoProfilIpeJson infoProfilIpeJson in profilIpeJson.champList)
+            {
+              if (!(infoProfilIpeJson.endDate == jaF3pdf1Vb(160136)))
+              {
+                DateTime result;
+                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, jaF3pdf1Vb(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                {
+                  int year = result.Year;
+                  DateTime now = DateTime.Now;
+                  if (year != now.Year - 1)
+                  {
+                    int year2 = result.Year;
+                    now = DateTime.Now;
+                    if (year2 != now.Year)
+                      continue;
+                  }
+                }
+                else
+                  continue;
+              }
+              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160192))
+                profil.LstChamps.Add(Champs.MCO);
+              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160202))
+                profil.LstChamps.Add(Champs.SSR);
+              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160212))
+                profil.LstChamps.Add(Champs.HAD);
+              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160222))
+                profil.LstChamps.Add(Champs.PSY);
+            }
+            if (!string.IsNullOrEmpty(profil.Finess))
+              Profils.LstProfils.Add(profil);
+          }
+          Profils.LstProfils.Sort((Comparison<Profil>) ((a, b) => a.Finess.CompareTo(b.Finess)));
+          return await Task.FromResult<bool>(true);
+        }
+      }
+      catch (Exception ex)
+      {
+        throw ex;
+      }
+    }
+  }
+}

@@ -1,0 +1,176 @@
+using AutoUpdaterDotNET;
+using DruidesClient.Common;
+using DruidesClient.Common.Helpers;
+using DruidesClient.Common.ProxyService;
+using DruidesClient.Common.ProxyServiceHelpers;
+using DruidesClient.Models;
+using DruidesClient.Models.QuateviaSecure;
+using DruidesClient.UI.Controller.FichSup;
+using DruidesClient.UI.Interface;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
+using Newtonsoft.Json;
+using Serilog;
+using System;
+using System.Data;
+using System.Diagnostics.CodeAnalysis;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using static System.Net.Mime.MediaTypeNames;
+using Application = System.Windows.Forms.Application;
+using DataTable = System.Data.DataTable;
+using Task = System.Threading.Tasks.Task;
+
+namespace DruidesClient.UI.UC
+{
+    public partial class ucMcoFichsup : UserControl
+    {
+        /// <summary>
+        /// As an async void event handler, an exception from any awaited step is not returned to a
+        /// caller. It also stops the remaining types and the status refresh.
+        /// </summary>
+        private async void btnMcoFichsupTraiterFichier_Click(object sender, EventArgs e)
+        {
+            // Cleared first so error marks from an earlier click do not stay on controls once
+            // their files are valid.
+            errorProvider.Clear();
+
+            // These calls run before any Selected flag is read, so whatever they change in the
+            // Fichsup state is what the count and the processing steps see.
+            MajVariableFichSup(this.ucImportFichierRihnProd, ucImportFichierRihnProd.NomFichier);
+            MajVariableFichSup(this.ucImportFichierRihnDemand, ucImportFichierRihnDemand.NomFichier);
+            MajVariableFichSup(this.ucImportFichierLac, ucImportFichierLac.NomFichier);
+            MajVariableFichSup(this.ucImportFichierPpco, ucImportFichierPpco.NomFichier);
+            MajVariableFichSup(this.ucImportFichierSmur, ucImportFichierSmur.NomFichier);
+            MajVariableFichSup(this.ucImportFichierUsmp, ucImportFichierUsmp.NomFichier);
+            MajVariableFichSup(this.ucImportFichierPCR_TAG, ucImportFichierPCR_TAG.NomFichier);
+            MajVariableFichSup(this.ucImportFichierVaccin, ucImportFichierVaccin.NomFichier);
+            MajVariableFichSup(this.ucImportFichierMonkeyPox, ucImportFichierMonkeyPox.NomFichier);
+
+            // This is the 1-based position of the current step. It is passed with nbFileTraitement
+            // to each Traiter call and goes up only after a type is processed. For example, with
+            // LAC and SMUR selected, LAC gets 1 of 2 and SMUR gets 2 of 2.
+            var i = 1;
+            var nbFileTraitement = 0;
+            // Both RIHN flags add only one to the count because the demandeur and producteur files
+            // are handled together by the single RIHN call below.
+            if (Models.McoInfos.Fichsup.RihnDemandeurSelected || Models.McoInfos.Fichsup.RihnProducteurSelected)
+                ++nbFileTraitement;
+            if (Models.McoInfos.Fichsup.LactariumSelected)
+                ++nbFileTraitement;
+            if (Models.McoInfos.Fichsup.PpcoSelected)
+                ++nbFileTraitement;
+            if (Models.McoInfos.Fichsup.SmurSelected)
+                ++nbFileTraitement;
+            if (Models.McoInfos.Fichsup.UsmpSelected)
+                ++nbFileTraitement;
+            if (Models.McoInfos.Fichsup.TransportSelected)
+                nbFileTraitement++;
+            if (Models.McoInfos.Fichsup.PcrSelected)
+                nbFileTraitement++;
+            if (Models.McoInfos.Fichsup.VaccinSelected)
+                nbFileTraitement++;
+            if (Models.McoInfos.Fichsup.MonkeyPoxSelected)
+                nbFileTraitement++;
+
+            // When nothing is selected, every import control is marked with the same message, and
+            // processing and the status refresh are skipped.
+            if (nbFileTraitement == 0)
+            {
+                errorProvider.SetError(ucImportFichierRihnProd, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierRihnDemand, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierLac, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierPpco, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierSmur, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierUsmp, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierPCR_TAG, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierVaccin, Properties.Resources.SFfichierNonValide);
+                errorProvider.SetError(ucImportFichierMonkeyPox, Properties.Resources.SFfichierNonValide);
+                return;
+            }
+
+            // Each type is awaited before the next one starts, so the types run one at a time in
+            // this fixed order.
+            if (Models.McoInfos.Fichsup.RihnDemandeurSelected || Models.McoInfos.Fichsup.RihnProducteurSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsRihn, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.RIHN, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.LactariumSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsLac, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.LACTARIUM, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.PpcoSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsPpco, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.PPCO, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.SmurSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsSmur, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.SMUR, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.UsmpSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsUsmp, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.USMP, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.PcrSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsPcr, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.PCR, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.VaccinSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsVaccin, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.VACCIN, i, nbFileTraitement);
+                ++i;
+            }
+
+            if (Models.McoInfos.Fichsup.MonkeyPoxSelected)
+            {
+                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsMonkeyPox, Models.DruidesInfos.FinessPmsi,
+                    Models.SousCategories.MONKEYPOX, i, nbFileTraitement);
+                ++i;
+            }
+
+            // This is reached only after every selected type has been awaited. It refreshes all
+            // types, including those not processed in this run.
+            await RefreshEtatsTransmissions();
+        }
+
+        /// <summary>
+        /// Each status control is refreshed with its matching import control. The calls are awaited
+        /// in sequence, so a failure stops the refresh of the types after it.
+        /// </summary>
+        private async Task RefreshEtatsTransmissions()
+        {
+            await GererEtatTransmissions(ucEtatTransmissionRihnProd, ucImportFichierRihnProd);
+            await GererEtatTransmissions(ucEtatTransmissionRihnDemand, ucImportFichierRihnDemand);
+            await GererEtatTransmissions(ucEtatTransmissionLac, ucImportFichierLac);
+            await GererEtatTransmissions(ucEtatTransmissionPPCO, ucImportFichierPpco);
+            await GererEtatTransmissions(ucEtatTransmissionSMUR, ucImportFichierSmur);
+            await GererEtatTransmissions(ucEtatTransmissionUSMP, ucImportFichierUsmp);
+            await GererEtatTransmissions(ucEtatTransmissionPCR_TAG, ucImportFichierPCR_TAG);
+            await GererEtatTransmissions(ucEtatTransmissionVaccin, ucImportFichierVaccin);
+            await GererEtatTransmissions(ucEtatTransmissionMonkeyPox, ucImportFichierMonkeyPox);
+        }
+    }
+}

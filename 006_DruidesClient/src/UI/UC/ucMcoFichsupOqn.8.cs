@@ -1,0 +1,76 @@
+using ApiTransmissions.Models;
+using DruidesClient.Models;
+using DruidesClient.Properties;
+using DruidesClient.Services;
+using JR.Utils.GUI.Forms;
+using System;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace DruidesClient.UI.UC
+{
+    public partial class ucMcoFichsupOqn : UserControl
+    {
+        /// <summary>
+        /// Runs after the transmission task completes; t2 wraps the inner task, so only a fault of
+        /// the outer task takes the failure branch. Any other status, including Canceled, counts as
+        /// success.
+        /// </summary>
+        private async Task DoTransmission(Task<Task> t2)
+        {
+            if (t2.Status != TaskStatus.Faulted)
+            {
+                TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
+                dateGene = DateTime.Now;
+
+                // Months, days and time parts are padded to two digits so the stored text keeps a
+                // fixed width, e.g. 5 March 2025 09:07:03 gives 03, 05, 09, 07, 03.
+                dateGeneration = string.Format(LocalizableStrings.rsfDateGeneration,
+                    dateGene.Year,
+                    dateGene.Month.ToString().PadLeft(2, '0'),
+                    dateGene.Day.ToString().PadLeft(2, '0'),
+                    dateGene.Hour.ToString().PadLeft(2, '0'),
+                    dateGene.Minute.ToString().PadLeft(2, '0'),
+                    dateGene.Second.ToString().PadLeft(2, '0'));
+
+                // The establishment code is passed twice, once as a lookup key and once as a value
+                // written with the inventory message.
+                transmissionUrlSrv.UpdateMsgInventTransmissionUrlByKeys(DruidesInfos.FinessPmsi,
+                    DruidesInfos.Annee,
+                    DruidesInfos.Periode,
+                    Champs.MCO.ToString(),
+                    Categories.FICHSUPOQN.ToString(),
+                    SousCategories.MONKEYPOX.ToString(),
+                    DruidesInfos.FinessPmsi,
+                    rapportFichsupOqnSrv.MsgInventaireTrans,
+                    dateGeneration);
+
+                // The DLL_2025 step gets its own success message; every other step shares the
+                // generic one.
+                if (step == TransmitSteps.StepEnum.DLL_2025)
+                {
+                    msg = LocalizableStrings.fichObs_SentSuccessProdMotif2025;
+                }
+                else
+                {
+                    msg = LocalizableStrings.fichObs_SentSuccess;
+                }
+                Invoke(new Action(() =>
+                {
+
+                }));
+                FlexibleMessageBox.Show(msg, LocalizableStrings.Information, MessageBoxButtons.OK,
+                    MessageBoxIcon.Information);
+            }
+            else
+            {
+                Invoke(new Action(() =>
+                {
+
+                }));
+                FlexibleMessageBox.Show(LocalizableStrings.ChoseDestination, LocalizableStrings.Information, MessageBoxButtons.OK,
+                MessageBoxIcon.Information);
+            }
+        }
+    }
+}

@@ -1,0 +1,546 @@
+#define TRACE
+#pragma warning disable 1591
+#pragma warning disable 1573
+#pragma warning disable 0169
+namespace DruidesClient.UI.UC
+{
+    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons;
+    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.Builder;
+    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.Builder.Exceptions;
+    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.Builder.Factory;
+    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.ClesAsymetriques;
+    using DruidesClient.BAL;
+    using DruidesClient.BAL.Kernel;
+    using DruidesClient.ExceptionHandling;
+    using DruidesClient.Models;
+    using DruidesClient.Models.Exceptions;
+    using DruidesClient.Models.Http;
+    using DruidesClient.Models.McoInfos;
+    using DruidesClient.ParamConfig;
+    using DruidesClient.Services.v1.Models;
+    using DruidesClient.Serilog_Ioc;
+    using DruidesClient.UI.Forms;
+    using DruidesClient.UI.Forms.Licences;
+    using Microsoft.Extensions.DependencyInjection;
+    using Microsoft.WindowsAPICodePack.Shell;
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
+    using System;
+    using System.Diagnostics;
+    using System.Diagnostics.CodeAnalysis;
+    using System.Drawing;
+    using System.IO;
+    using System.IO.Compression;
+    using System.Runtime.CompilerServices;
+    using System.Security.Cryptography.X509Certificates;
+    using System.Threading.Tasks;
+    using System.Windows.Forms;
+    using _2023.Security.Cryptography.v1.JetonsExternes.Builder;
+
+    public partial class ucMcoSejours : UserControl
+    {
+        /// <summary>
+        /// Writes the zip of original files to Sejours.FichierOrigineSejourZip and replaces any
+        /// previous archive. The stay summary, ANOHOSP and UM files are always added. An empty path
+        /// for one of them makes CreateEntryFromFile throw, and the exception reaches the caller.
+        /// Optional files are added only when their path box is filled.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CreerArchiveOrigine()
+        {
+            try
+            {
+                var succes = true;
+                var filename = string.Empty;
+                if (File.Exists(Sejours.FichierOrigineSejourZip))
+                {
+                    File.Delete(Sejours.FichierOrigineSejourZip);
+                }
+
+                // The archive is completed and flushed only when both using blocks are disposed.
+                // The file is incomplete until then.
+                using (var archive = new FileStream(Sejours.FichierOrigineSejourZip, FileMode.Create))
+                using (var zipFile = new ZipArchive(archive, ZipArchiveMode.Create))
+                {
+                    // Entry names are the establishment, year and period joined by underscores,
+                    // followed by an underscore and the type's extension. For example, 123456789,
+                    // 2024 and 3 give "123456789_2024_3_" plus the extension constant. Each entry
+                    // name therefore depends only on the file type, not on the name of the source
+                    // file.
+                    filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionRss}";
+                    _ = zipFile.CreateEntryFromFile(ucImportFichierRSS.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionAnoHosp}";
+                    _ = zipFile.CreateEntryFromFile(ucImportFichierANOHOSP.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionUm}";
+                    _ = zipFile.CreateEntryFromFile(ucImportFichierUM.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    if (!string.IsNullOrEmpty(ucImportFichierMED.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcMed}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierMED.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierMEDAPAC.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcMedAtu}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierMEDAPAC.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDMI.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcDmi}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDMI.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierPIE.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcPie}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierPIE.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierPO.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcPorg}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierPO.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDIP.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcDip}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDIP.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierMaisNaiss.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcMaisNais}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierMaisNaiss.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierMEDACAN.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcMedAcan}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierMEDACAN.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierTRANSP.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionFcTransp}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierTRANSP.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    // The HOSPPMSI file is archived only when its checkbox is ticked as well as
+                    // its path being filled. Controler and Transmettre still send it whenever a
+                    // path is present.
+                    if (!string.IsNullOrEmpty(ucImportFichierHOSPPMSI.txtFichierImport.Text) && cbHOSPPMSI.Checked)
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionHospPmsi}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierHOSPPMSI.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDXPMedCancer.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionDxpMedCancer}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDXPMedCancer.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDXPImmuno.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionDxpImmuno}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDXPImmuno.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDXPDmIntraGhs.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionDxpDmIntraGhs}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDXPDmIntraGhs.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDXPCarTCellsPatient.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionDxpCartTCellPat}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDXPCarTCellsPatient.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+
+                    if (!string.IsNullOrEmpty(ucImportFichierDXPCarTCellsSuivi.txtFichierImport.Text))
+                    {
+                        filename = $"{DruidesInfos.FinessPmsi}_{DruidesInfos.Annee}_{DruidesInfos.Periode}_{Cst.MCO.ExtensionDxpCartTCellSuiv}";
+                        _ = zipFile.CreateEntryFromFile(ucImportFichierDXPCarTCellsSuivi.txtFichierImport.Text, filename, CompressionLevel.Fastest);
+                    }
+                }
+
+                return succes;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        /// <summary>
+        /// Uploads every selected file, rebuilds the zip of originals, then fetches and reads the
+        /// control results. It returns true on success. It also returns true when the
+        /// establishment's store is closed, since that exception is caught without clearing succes.
+        /// Any other exception gives false. The screen is locked for the whole run and unlocked in
+        /// finally on every path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> Controler()
+        {
+            var succes = true;
+            Program.Log.Debug("CONTROLE DES SEJOURS:DEBUT");
+            // This is set before the screen is locked, so btnControler is disabled along with
+            // everything else.
+            DruidesInfos.TokenControleEnCours = true;
+            GererAccessibiliteUC(false);
+            try
+            {
+                var jetons = DruidesInfos.Jetons;
+                // The results file is named after the current token id. A later run with the same
+                // token overwrites the earlier results.
+                Sejours.FichierCsvControle = Path.Combine(DruidesInfos.DossierApplication, "Controles", $"DebordSejours_Jeton_{DruidesInfos.IdJeton}.csv");
+
+                Program.Log.Debug("CONTROLE DES SEJOURS: ENVOI DES FICHIERS");
+                // The files are sent one after another and each returned token is stored on
+                // DruidesInfos. All the files are sent, including those whose path box is empty.
+                DruidesInfos.JWTEnvoiRss = await EnvoiFichiers.EnvoyerAsync(ucImportFichierRSS.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMNO = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMaisNaiss.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiPIE = await EnvoiFichiers.EnvoyerAsync(ucImportFichierPIE.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiPO = await EnvoiFichiers.EnvoyerAsync(ucImportFichierPO.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDIP = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDIP.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDMI = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDMI.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMED = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMED.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMEDAPAC = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMEDAPAC.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMEDACAN = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMEDACAN.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiTRANSP = await EnvoiFichiers.EnvoyerAsync(ucImportFichierTRANSP.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiAnoHosp = await EnvoiFichiers.EnvoyerAsync(ucImportFichierANOHOSP.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiUm = await EnvoiFichiers.EnvoyerAsync(ucImportFichierUM.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMedHosp = await EnvoiFichiers.EnvoyerAsync(ucImportFichierHOSPPMSI.txtFichierImport.Text);
+
+                DruidesInfos.JWTEnvoiDXPMedCancer = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPMedCancer.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPImmuno = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPImmuno.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPDmIntraGhs = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPDmIntraGhs.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPCarTCellsPatient = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPCarTCellsPatient.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoicDXPCarTCellsSuivi = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPCarTCellsSuivi.txtFichierImport.Text);
+
+                // The archive is built after the uploads and before the results are fetched. Any
+                // exception it raises, such as from a missing mandatory file, ends the run with
+                // false.
+                _ = CreerArchiveOrigine();
+
+                Program.Log.Debug("CONTROLE DES SEJOURS: RECUPERATION DES RESULTATS");
+                var csvFullname = await RestClientProxy.ControlerSejours(DruidesInfos.DossierApplication);
+                if (!string.IsNullOrEmpty(Sejours.FichierCsvControle))
+                {
+                    Program.Log.Debug("CONTROLE DES SEJOURS: TRAITEMENT DES RESULTATS");
+                    var dicErreurs = FileKernel.LireFichierControleSejours(Sejours.FichierCsvControle, DruidesInfos.IdJeton, jetons?.Uf, jetons?.AuthorId);
+                }
+
+                Program.Log.Debug("CONTROLE DES SEJOURS FIN");
+            }
+            catch (EntrepotEtablissementArreteException)
+            {
+            }
+            catch (Exception ex)
+            {
+                succes = false;
+            }
+            finally
+            {
+                // The flag must be cleared before GererAccessibiliteUC(true) runs. btnControler is
+                // enabled only while TokenControleEnCours is false, so reversing these two lines
+                // would leave it disabled after every check.
+                DruidesInfos.TokenControleEnCours = false;
+                GererAccessibiliteUC(true);
+            }
+            return succes;
+        }
+
+        /// <summary>
+        /// Downloads the export zip into repTelecharge. The caller gets false on any failure.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> Exporter(string repTelecharge)
+        {
+            var succes = true;
+            try
+            {
+                var stopWatch = new Stopwatch();
+                stopWatch.Start();
+                Program.Log.Debug("EXPORT DES SEJOURS: DEBUT");
+
+                Program.Log.Debug("EXPORT DES SEJOURS: RECUPERATION DES FICHIERS");
+                var zipFullname = await RestClientProxy.ExporterSejours(Sejours.FichierOrigineSejourZip, repTelecharge);
+
+                Program.Log.Debug("EXPORT DES SEJOURS: DEBUT");
+                stopWatch.Stop();
+                // When no explorer process is running, the zip is opened through its shell file
+                // association.
+                Process[] pname = Process.GetProcessesByName("explorer");
+                if (pname.Length == 0)
+                {
+                    _ = Process.Start(zipFullname);
+                }
+                else
+                {
+                    ShellObject shellObject = ShellObject.FromParsingName(zipFullname);
+                    DruidesInfos.SetWindowTextHwnd(pname[0].Handle, " ");
+                }
+
+            }
+            catch (Exception ex)
+            {
+                succes = false;
+            }
+            Program.Log.Debug("EXPORT DES SEJOURS: FIN");
+            return succes;
+        }
+
+        /// <summary>
+        /// Asks the service for the In/Out result of the stay summary file and downloads it into
+        /// repTelecharge. With no stay summary file selected, nothing is requested and true is
+        /// returned.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> GenererInOut(string repTelecharge)
+        {
+            var succes = true;
+            try
+            {
+                var stopWatch = new Stopwatch();
+                stopWatch.Start();
+                Program.Log.Debug("INOUT DES SEJOURS: DEBUT");
+                if (!string.IsNullOrEmpty(ucImportFichierRSS.txtFichierImport.Text))
+                {
+                    Program.Log.Debug("INOUT DES SEJOURS: RECUPERATION DES FICHIERS");
+                    var zipFullname = await RestClientProxy.InOutSejours(ucImportFichierRSS.txtFichierImport.Text, repTelecharge);
+                }
+                Program.Log.Debug("INOUT DES SEJOURS: DEBUT");
+                stopWatch.Stop();
+            }
+            catch (Exception ex)
+            {
+                succes = false;
+            }
+            Program.Log.Debug("INOUT DES SEJOURS: FIN");
+            return succes;
+        }
+
+        /// <summary>
+        /// This follows the same sequence as Controler, then sends the zip of originals. Unlike
+        /// Controler, a closed establishment store is not caught separately here, so it returns
+        /// false.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> Transmettre()
+        {
+            var succes = true;
+            Program.Log.Debug("CONTROLE DES SEJOURS:DEBUT");
+            DruidesInfos.TokenControleEnCours = true;
+            GererAccessibiliteUC(false);
+            var stopWatch = new Stopwatch();
+            try
+            {
+                var jetons = DruidesInfos.Jetons;
+                Sejours.FichierCsvControle = Path.Combine(DruidesInfos.DossierApplication, "Controles", $"DebordSejours_Jeton_{DruidesInfos.IdJeton}.csv");
+
+                Program.Log.Debug("CONTROLE DES SEJOURS: ENVOI DES FICHIERS");
+                DruidesInfos.JWTEnvoiRss = await EnvoiFichiers.EnvoyerAsync(ucImportFichierRSS.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMNO = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMaisNaiss.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiPIE = await EnvoiFichiers.EnvoyerAsync(ucImportFichierPIE.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiPO = await EnvoiFichiers.EnvoyerAsync(ucImportFichierPO.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDIP = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDIP.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDMI = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDMI.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMED = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMED.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMEDAPAC = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMEDAPAC.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMEDACAN = await EnvoiFichiers.EnvoyerAsync(ucImportFichierMEDACAN.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiTRANSP = await EnvoiFichiers.EnvoyerAsync(ucImportFichierTRANSP.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiAnoHosp = await EnvoiFichiers.EnvoyerAsync(ucImportFichierANOHOSP.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiUm = await EnvoiFichiers.EnvoyerAsync(ucImportFichierUM.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiMedHosp = await EnvoiFichiers.EnvoyerAsync(ucImportFichierHOSPPMSI.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPMedCancer = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPMedCancer.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPImmuno = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPImmuno.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPDmIntraGhs = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPDmIntraGhs.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoiDXPCarTCellsPatient = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPCarTCellsPatient.txtFichierImport.Text);
+                DruidesInfos.JWTEnvoicDXPCarTCellsSuivi = await EnvoiFichiers.EnvoyerAsync(ucImportFichierDXPCarTCellsSuivi.txtFichierImport.Text);
+
+                _ = CreerArchiveOrigine();
+
+                Program.Log.Debug("CONTROLE DES SEJOURS: RECUPERATION DES RESULTATS");
+                var csvFullname = await RestClientProxy.ControlerSejours(DruidesInfos.DossierApplication);
+                if (!string.IsNullOrEmpty(Sejours.FichierCsvControle))
+                {
+                    Program.Log.Debug("CONTROLE DES SEJOURS: TRAITEMENT DES RESULTATS");
+                    var dicErreurs = FileKernel.LireFichierControleSejours(Sejours.FichierCsvControle, DruidesInfos.IdJeton, jetons?.Uf, jetons?.AuthorId);
+                }
+
+                Program.Log.Debug("CONTROLE DES SEJOURS: ENVOI DU ZIP DE TRANSMISSION");
+                // This step needs the archive written by CreerArchiveOrigine earlier in the same
+                // run, at Sejours.FichierOrigineSejourZip.
+                var resultat = await RestClientProxy.TransmettreSejours(DruidesInfos.DossierApplication, Sejours.FichierOrigineSejourZip);
+                stopWatch.Stop();
+                Program.Log.Debug("CONTROLE DES SEJOURS FIN");
+            }
+            catch (Exception ex)
+            {
+                succes = false;
+            }
+            finally
+            {
+                DruidesInfos.TokenControleEnCours = false;
+                GererAccessibiliteUC(true);
+            }
+            return succes;
+        }
+
+        #region Private
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GererAccessibiliteUC(bool accessible)
+        {
+            // Actions that need the national service stay disabled in offline mode whatever the
+            // accessible argument is. Export and In/Out remain available.
+            btnEtatePMSI.Enabled = accessible && !DruidesInfos.ModeHorsLigne;
+            // btnControler stays disabled while a check or transmission is running, even when the
+            // rest of the screen is re-enabled.
+            btnControler.Enabled = accessible && !DruidesInfos.TokenControleEnCours;
+            btnExporter.Enabled = accessible;
+            btnInOut.Enabled = accessible;
+            btnTraiter.Enabled = accessible && !DruidesInfos.ModeHorsLigne;
+            btnTransmettre.Enabled = accessible && !DruidesInfos.ModeHorsLigne;
+            gbSejours.Enabled = accessible;
+            gbFichcomp.Enabled = accessible;
+            gbAnoHosp.Enabled = accessible;
+            gbDatexp.Enabled = accessible;
+            pbWait.Visible = !accessible;
+            btnClearAll.Enabled = accessible;
+            // DoEvents pumps pending messages so the disabled buttons and the wait bar are painted
+            // before the caller reaches its first await.
+            Application.DoEvents();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void picgbFichcomp_Click(object sender, EventArgs e)
+        {
+            // The clicked picture sits directly in the group it folds, so its Parent is that
+            // GroupBox.
+            GererAccordeon((GroupBox)((Control)sender).Parent);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void picgbDatexp_Click(object sender, EventArgs e)
+        {
+            GererAccordeon((GroupBox)((Control)sender).Parent);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GererAccordeon(GroupBox gb, bool? Aplier = null)
+        {
+            // This is the height of a collapsed group, in pixels, just enough to show the caption
+            // and its arrow picture.
+            var _hauteurMini = 21;
+            var hauteurBougerCrt = 0;
+            PictureBox btnPic = null;
+            // The arrow picture is the PictureBox inside the group. If several exist, the last one
+            // enumerated is used. If none exists, btnPic stays null and setting its Image throws.
+            foreach (Control item in gb.Controls)
+            {
+                if (item.GetType() == typeof(PictureBox))
+                {
+                    btnPic = item as PictureBox;
+                }
+            }
+
+            // When no direction is given, the group toggles. It collapses if it currently stands
+            // at its stored full height, and expands otherwise. _hauteursCtrl_accordeon holds the
+            // full height of each collapsible group, keyed by the group's Name.
+            _ = Aplier ?? (Aplier = _hauteursCtrl_accordeon[gb.Name] == gb.Height ? true : false);
+            if (Aplier == true)
+            {
+                // A group whose stored full height is already the minimum has nothing to collapse.
+                // Returning here keeps the groups below from being shifted.
+                if (_hauteursCtrl_accordeon[gb.Name] == _hauteurMini)
+                {
+                    return;
+                }
+                // The value is negative so that the groups below move up by the height the group
+                // gives back.
+                hauteurBougerCrt = (gb.Height - _hauteurMini) * -1;
+                gb.Height = _hauteurMini;
+                btnPic.Image = Properties.Resources.PicRight;
+            }
+            else
+            {
+                // Only a group that is currently at the minimum height can expand. Without this
+                // check, repeated expand requests would push the following groups down again each
+                // time.
+                if (gb.Height != _hauteurMini)
+                {
+                    return;
+                }
+
+                // For example, with a stored height of 200 and the minimum of 21, expanding moves
+                // the following groups down by 179. Collapsing the same group gives -179 and moves
+                // them back up.
+                hauteurBougerCrt = _hauteursCtrl_accordeon[gb.Name] - _hauteurMini;
+                gb.Height = _hauteursCtrl_accordeon[gb.Name];
+                btnPic.Image = Properties.Resources.PicDown;
+            }
+
+            // Only the groups after this one in the dictionary's key order are moved. The keys
+            // must therefore be stored in the same top-to-bottom order as the groups sit in
+            // panelMain. Every key must also name a GroupBox directly inside panelMain, or the
+            // cast or lookup fails.
+            var gbTrouve = false;
+            foreach (var item in _hauteursCtrl_accordeon.Keys)
+            {
+                if (item == gb.Name)
+                {
+                    gbTrouve = true;
+                }
+
+                if (gbTrouve && item != gb.Name)
+                {
+                    var gbitem = (GroupBox)panelMain.Controls[item];
+                    gbitem.Location = new Point(gbitem.Location.X, gbitem.Location.Y + hauteurBougerCrt);
+                }
+            }
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AffichageAccordeonSiErreur(GroupBox gb)
+        {
+            // The match is on the exact type, so controls derived from ucImportFichier are not
+            // inspected. The first file control that carries an error message forces its group
+            // open, and the remaining controls are skipped.
+            foreach (Control itemfils in gb.Controls)
+            {
+                if (itemfils.GetType() == typeof(ucImportFichier))
+                {
+                    if (!string.IsNullOrEmpty(this.errorProvider.GetError((ucImportFichier)itemfils as Control)))
+                    {
+                        // false means expand. If the group is already open, GererAccordeon returns
+                        // without moving anything.
+                        GererAccordeon(gb, false);
+                        return;
+                    }
+                }
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Releases the designer-created components when disposing explicitly, then lets the base
+        /// class dispose the child controls.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+    }
+}

@@ -1,0 +1,359 @@
+using Druides;
+using DruidesClient.Models;
+using DruidesClient.Services;
+using JR.Utils.GUI.Forms;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace DruidesClient.UI.UC
+{
+    public partial class ucMcoSejoursLamda : UserControl
+    {
+        /// <summary>
+        /// Agregation pour créer la table MCO_S des fichiers PMSI
+        /// </summary>
+        private async Task<bool> FAgregRegroupSejourLamda()
+        {
+            bool result = true;
+            // Continuations that show message boxes and update the progress bar must run on the UI
+            // thread; when there is no synchronization context the current scheduler is used
+            // instead.
+            TaskScheduler uiScheduler = SynchronizationContext.Current != null
+                ? TaskScheduler.FromCurrentSynchronizationContext()
+                : TaskScheduler.Current;
+            List<Record> lstErrAgreg = null;
+
+            try
+            {
+                // Marks a control as in progress for the duration of the aggregation; the finally
+                // block always resets it.
+                DruidesInfos.TokenControleEnCours = true;
+                var step = ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_OVERAGE;
+                string batchId = string.Empty;
+                string protocolId = string.Empty;
+                bool hasLogs = false;
+
+                int nbEtapes = 4;
+
+                McoAgregerJsonSrv LstMcoAgregerJsonSrv = new McoAgregerJsonSrv();
+                var rapportSejoursLamdaSrv = new RapportMCOSejoursLamdaSrv();
+
+                Invoke(
+               new Action(delegate
+               {
+                   ucTextProgressBar1.SetNumEtapeText(0, nbEtapes, Cst.Strings.TEXTE_ETAPE1);
+               }));
+
+                // Previous reports are deleted before aggregation so that the reports written
+                // later reflect only this run.
+                rapportSejoursLamdaSrv.SupprimerRapports();
+
+                Invoke(
+                new Action(delegate
+                {
+                    ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, Cst.Strings.TEXTE_ETAPE21);
+                }));
+
+                lstErrAgreg = await LstMcoAgregerJsonSrv.AgregerSejourLamdaToJson();
+
+                // Log output is considered present only when the result directory holds more than
+                // one entry, so a single file or folder there counts as no logs.
+                hasLogs = Directory.GetFileSystemEntries(McoInfos.SejoursLamda.RepRss, "", SearchOption.TopDirectoryOnly).Count() > 1;
+
+                step = ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_OVERAGE;
+                // A fresh batch and protocol identifier is generated for each transmission so that
+                // repeated runs are sent as distinct requests.
+                batchId = Guid.NewGuid().ToString();
+                protocolId = Guid.NewGuid().ToString();
+
+                // The origin archive is built after aggregation and before the control request,
+                // which sends the files produced by these steps.
+                CreerArchiveOrigine();
+
+                Invoke(
+                new Action(delegate
+                {
+                    ucTextProgressBar1.SetNumEtapeText(2, nbEtapes, Cst.Strings.TEXTE_ETAPE3);
+                }));
+
+                await DruidesInfos.TransSrv.ControlePostRequest(
+                    Cst.MCO.ProcessType.SejoursLamda,
+                    DruidesInfos.AnneePeriode,
+                    DruidesInfos.PeriodeForM0,
+                    batchId, //transmissionGuid
+                    protocolId,
+                    McoInfos.SejoursLamda.FichierRegroupSejourLamdaGZip,
+                    string.Empty,
+                    McoInfos.SejoursLamda.FichierResultLogSejourLamdaGZip,
+                    McoInfos.SejoursLamda.FichierResultCounterSejourLamda,
+                    McoInfos.SejoursLamda.RepResultLogSejourLamda,
+                    Champs.MCO,
+                    Categories.SEJOURS_LAMDA,
+                    SousCategories.SEJOURS_LAMDA,
+                    Cst.MCO.CodeTypeProcessSejourLamda,
+                    DruidesInfos.FinessPmsi,
+                    hasLogs,
+                    false)
+                    .ContinueWith(async t1 =>
+                    {
+                        // A continuation registered with OnlyOnRanToCompletion only runs when the
+                        // request completed, so this check never sees Faulted; the outer task
+                        // returned by this lambda is what the second continuation observes.
+                        if (t1.Status != TaskStatus.Faulted)
+                        {
+                            // Awaiting the completed request task only unwraps its StepEnum result
+                            // here; the value is captured in step and read again by the second
+                            // continuation.
+                            step = await t1;
+
+                            if (step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_RESULT
+                                || step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_WARNING
+                                || step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_FINISH
+                                || (int)step == 999)
+                            {
+                                Invoke(new Action(delegate
+                                {
+                                    ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "");
+                                }));
+
+                                // Error reports are written only for the result, warning, finish
+                                // and 999 steps; any other step shows the step 3 text instead.
+                                rapportSejoursLamdaSrv.CreerRapportsMcoSejourLamda(lstErrAgreg);
+
+                                // The warning threshold is inclusive: it appears when the error
+                                // count reaches NbErrAgregMax, not only when it exceeds it.
+                                if (lstErrAgreg.Count >= DruidesInfos.NbErrAgregMax)
+                                {
+                                    FlexibleMessageBox.Show(
+                                        string.Format("", DruidesInfos.NbErrAgregMax),
+                                        "Résultats Envoyés",
+                                        MessageBoxButtons.OK,
+                                        MessageBoxIcon.Information);
+                                }
+                            }
+                            else
+                            {
+                                Invoke(new Action(delegate
+                                {
+                                    ucTextProgressBar1.SetNumEtapeText(3, nbEtapes, Cst.Strings.TEXTE_ETAPE31);
+                                }));
+
+                                FlexibleMessageBox.Show(
+                                    Cst.Strings.TEXTE_ETAPE31,
+                                    "Résultats Envoyés",
+                                    MessageBoxButtons.OK,
+                                    MessageBoxIcon.Information);
+                            }
+                        }
+                        else
+                        {
+                            Invoke(new Action(delegate
+                            {
+                                ucTextProgressBar1.SetNumEtapeText(3, nbEtapes, Cst.Strings.TEXTE_ETAPE31);
+                            }));
+
+                            FlexibleMessageBox.Show(
+                                Cst.Strings.TEXTE_ETAPE31,
+                                "Résultats Envoyés",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Information);
+                        }
+                    }, TaskContinuationOptions.OnlyOnRanToCompletion)
+                    .ContinueWith(t2 =>
+                    {
+                        // t2 is the task from the first continuation, which completes as soon as
+                        // the async lambda reaches its first await, so this runs without waiting
+                        // for the report creation or message boxes above; the whole chain is also
+                        // not awaited by the method, so the finally block runs before either
+                        // continuation.
+                        if (t2.Status != TaskStatus.Faulted)
+                        {
+                            var trsUrlSrv = new TransmissionUrlSrv();
+                            // Local time is used for the update date; each component except the
+                            // year is padded to two digits, so 9 becomes 09.
+                            DateTime now = DateTime.Now;
+                            string dateMaj = string.Format("",
+                                now.Year,
+                                now.Month.ToString().PadLeft(2, '0'),
+                                now.Day.ToString().PadLeft(2, '0'),
+                                now.Hour.ToString().PadLeft(2, '0'),
+                                now.Minute.ToString().PadLeft(2, '0'),
+                                now.Second.ToString().PadLeft(2, '0'));
+
+                            // Records the transmitted inventory message and its date against the
+                            // current FINESS, year, period, field, category and the SEJOURS_LAMDA
+                            // subcategory.
+                            trsUrlSrv.UpdateMsgInventTransmissionUrlByKeys(
+                                DruidesInfos.FinessPmsi,
+                                DruidesInfos.Annee,
+                                DruidesInfos.Periode,
+                                DruidesInfos.champSelect.ToString(),
+                                DruidesInfos.categorieSelect.ToString(),
+                                SousCategories.SEJOURS_LAMDA.ToString(),
+                                DruidesInfos.FinessPmsi,
+                                rapportSejoursLamdaSrv.MsgInventaireTrans,
+                                dateMaj);
+
+                            string msg = string.Empty;
+                            // The message differs only for NEXT_WARNING; every other step reaching
+                            // here, including 999, gets the default sent text.
+                            if (step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_WARNING)
+                            {
+                                msg = "";
+                            }
+                            else
+                            {
+                                msg = "Le resultat de l'agrégation est envoyé au serveur de résultat";
+                            }
+
+                            Invoke(new Action(delegate
+                            {
+                                ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, msg);
+                            }));
+
+                            FlexibleMessageBox.Show(
+                                msg,
+                                "Résultats Envoyés",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Information);
+                        }
+                        else
+                        {
+                            Invoke(new Action(delegate
+                            {
+                                ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "");
+                            }));
+
+                            FlexibleMessageBox.Show(
+                                "",
+                                "Résultats Envoyés",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Information);
+                        }
+                    }, uiScheduler);
+            }
+            catch (Exception ex)
+            {
+                Invoke(
+                      new Action(delegate
+                      {
+                          ucTextProgressBar1.Message += ex.Message;
+                      }));
+                FlexibleMessageBox.Show(ex.Message ?? "", "Message pour le Support technique QUATEVIA de Druides", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                // Reset here and again in ExecuteCalculsSejourLamda; the flag and the re-enabled
+                // controls are restored as soon as this method returns.
+                DruidesInfos.TokenControleEnCours = false;
+                Invoke(
+                    new Action(delegate
+                    {
+                        GererAccessibiliteUC(true);
+                    }));
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Execute les étapes d'aggregation si tous les controles sont OK
+        /// </summary>
+        private async void ExecuteCalculsSejourLamda()
+        {
+            try
+            {
+                await FAgregRegroupSejourLamda();
+            }
+            catch (Exception ex)
+            {
+                Invoke(
+                      new Action(delegate
+                      {
+                          ucTextProgressBar1.Message += ex.Message;
+                      }));
+                FlexibleMessageBox.Show(ex.Message ?? "", "Message pour le Support technique QUATEVIA de Druides", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                DruidesInfos.TokenControleEnCours = false;
+                Invoke(
+                    new Action(delegate
+                    {
+                        GererAccessibiliteUC(true);
+                    }));
+            }
+        }
+
+        /// <summary>
+        /// Verifie l'inventaire déjà transmis avant d'exécuter la transmission de l'inventaire courant
+        /// </summary>
+        private async Task<bool> TransmissioInventaireSejourLamda()
+        {
+            // The flag is set before the inventory check and is only reset by the aggregation
+            // path, so it stays set when the handler returns early.
+            DruidesInfos.TokenControleEnCours = true;
+
+            int nbEtapes = 1;
+
+            ucTextProgressBar1.SetNumEtapeText(0, nbEtapes, Cst.Strings.TEXTE_ETAPE33);
+
+            // The inventory lookup runs off the UI thread; UI changes inside it go through Invoke.
+            return await Task.Run(async () =>
+            {
+                var trsUrlSrv = new TransmissionUrlSrv();
+                var items = await trsUrlSrv.GetTransmissionUrl();
+
+                Invoke(new Action(delegate { GererAccessibiliteUC(false); }));
+
+                // Index equals the count of matching entries minus one, applied to the full
+                // unfiltered list; with 3 matches it reads items[2]. With no match the index is -1
+                // and an ArgumentOutOfRangeException is thrown.
+                var trsurl = items[
+                    items
+                        .Where(i => i.FinessData == DruidesInfos.FinessPmsi)
+                        .Where(i => i.Annee == DruidesInfos.Annee)
+                        .Where(i => i.Periode == DruidesInfos.Periode)
+                        .Where(i => i.Champ == DruidesInfos.champSelect.ToString())
+                        .Where(i => i.Categorie == DruidesInfos.categorieSelect.ToString())
+                        .Where(i => i.SousCategorie == SousCategories.SEJOURS_LAMDA.ToString())
+                        .Count() - 1
+                ];
+
+                // The returned value decides whether the aggregation may start at all.
+                return FCommon.TokenInventaireCkeck(trsurl);
+            });
+        }
+
+        /// <summary>
+        /// Appel l'execution du calcul et l'affiche au bon format
+        /// </summary>
+        private async void ucSeqAggregation_ckBoxSejourLamda_CheckedChanged(object sender, EventArgs e)
+        {
+            // Only checking the box starts the work; unchecking does nothing.
+            if (!ckBoxSejourLamda.Checked) { return; }
+
+            // Aggregation starts only when the inventory check passes and the period state control
+            // succeeds.
+            if (!await TransmissioInventaireSejourLamda() || !DruidesInfos.controlSrv.ControleEtatPeriode()) { return; };
+
+            GererAccessibiliteUC(false);
+
+            ucTextProgressBar1.Maximum = 100;
+            ucTextProgressBar1.Value = 0;
+            ucTextProgressBar1.Message = "";
+            ucTextProgressBar1.Visible = true;
+            int nbEtapes = 4;
+
+            ucTextProgressBar1.SetNumEtapeText(0, nbEtapes, Cst.Strings.TEXTE_ETAPE2);
+
+            // Not awaited; the handler returns while the aggregation continues in the background.
+            ExecuteCalculsSejourLamda();
+        }
+    }
+}

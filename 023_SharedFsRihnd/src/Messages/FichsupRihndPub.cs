@@ -1,0 +1,37 @@
+using System.Runtime.CompilerServices;
+using SharedCommon;
+using SharedFsRihnd.Domaine;
+
+namespace SharedFsRihnd.Messages
+{
+    /// <summary>
+    /// FS avec métadonnées.
+    /// </summary>
+    public class FichsupRihndPub : IFichPmsi
+    {
+        /// <summary>
+        /// Obtient ou définit la clé de traitement.
+        /// </summary>
+        public string UidTraitement { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// Obtient ou définit la clé de dossier.
+        /// </summary>
+        public string UidDossier { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// Obtient ou définit la clé d'enregistrement.
+        /// </summary>
+        public string UidRecord { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// Obtient ou définit la période.
+        /// </summary>
+        public string IdPeriode { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// Les informations complète du FS.
+        /// </summary>
+        public McoFundingRecord Data { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+    }
+}

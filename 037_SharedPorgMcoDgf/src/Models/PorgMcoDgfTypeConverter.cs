@@ -1,0 +1,36 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Runtime.CompilerServices;
+using SharedPorgMcoDgf.Domaine;
+
+using SharedPorgMcoDgf.Utils;
+
+namespace SharedPorgMcoDgf.Models
+{
+    public class PorgMcoDgfTypeConverter : TypeConverter
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            // Non-string input falls to the base converter, which throws NotSupportedException for
+            // types it cannot handle.
+            if (!(value is string stringValue)) return base.ConvertFrom(context, culture, value);
+
+            // A line shorter than any offset plus width throws ArgumentOutOfRangeException rather
+            // than yielding a partial entry.
+            return new PorgMcoDgf
+            {
+                DatePrelevement = stringValue.Substring(PositionPorgMcoDgf.DateReal(), 8),
+                Code = stringValue.Substring(PositionPorgMcoDgf.CodePo(), 15).ToUpper().Trim(),
+                Quantite = stringValue.Substring(PositionPorgMcoDgf.Nombre(), 10).Trim().PadLeft(10, '0')
+            };
+        }
+    }
+}

@@ -118,22 +118,22 @@ namespace Quatevia.Magiclib
 			{
 				switch (VidHosp.Substring(48, 4).ToUpper())
 				{
-					case "400":
+					case "V013":
 						initSize = 373;
 						endSize = 5022;
                         oVidHospBase = oVidHospV013;
                         break;
-					case "200":
+					case "V014":
 						initSize = 389;
 						endSize = 5038;
 						oVidHospBase = oVidHospV014;
 						break;
-					case "500":
+					case "I00A":
 						initSize = 120;
 						endSize = 4977;
 						oVidHospBase = oVidIppI00A;
 						break;
-					case "000":
+					case "I00B":
 						initSize = 135;
 						endSize = 135;
 						oVidHospBase = oVidIppI00B;
@@ -144,7 +144,7 @@ namespace Quatevia.Magiclib
 						return;
 				}
 				// The length must fall within [initSize, endSize]. Only the first initSize
-				// characters are processed, and anything beyond them is dropped. For code "000"
+				// characters are processed, and anything beyond them is dropped. For code "I00B"
 				// the line must be exactly 135 characters.
 				if (VidHosp.Length >= initSize && VidHosp.Length <= endSize)
                 {

@@ -8,7 +8,7 @@ namespace Quatevia.Magiclib
     /// Every member is static. The version and the format list are getters, and the country list is
     /// a shared mutable field, so changes to that list are seen across the whole process.
     /// </summary>
-    public static class MagicConstants
+    public static partial class MagicConstants
     {
         #region Properties
         /// <summary>

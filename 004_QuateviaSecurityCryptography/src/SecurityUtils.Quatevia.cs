@@ -33,7 +33,7 @@ namespace Quatevia.Security.Cryptography
                 // A new id is made before the key is set, so even a failed Base64 decode leaves a
                 // fresh id paired with the old key. The wrapped pair in AesCryptedKeyPairs is not
                 // refreshed here.
-                _aesKeyId = GenerateKeyId();
+                _aesKeyId = GetUniqueKeyId();
                 _aesKeyAccess.Key = Convert.FromBase64String(value);
             }
         }
@@ -64,7 +64,7 @@ namespace Quatevia.Security.Cryptography
         public static void AesNewKeyGen()
         {
             _aesKeyAccess.GenerateKey();
-            _aesKeyId = GenerateKeyId();
+            _aesKeyId = GetUniqueKeyId();
             // The pair line is "id<TAB>Base64 RSA-wrapped key"; it must follow GenerateKey so it
             // wraps the key now in use.
             _aesCryptedKeyTot = _aesKeyId +'\t' + EncryptString_RSA(_aesKeyAccess.Key);
@@ -222,7 +222,7 @@ namespace Quatevia.Security.Cryptography
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GenerateKeyId()
+        public static string GetUniqueKeyId()
         {
             using (HashAlgorithm sha256 = SHA256.Create())
             {

@@ -1,9 +1,6 @@
 using System.Runtime.InteropServices;
-using Quatevia.Magiclib.Commun;
-using Quatevia.Magiclib.CIM10;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
-using Quatevia.Magiclib.Interface;
 
 namespace Quatevia.Magiclib.FORMATS
 {

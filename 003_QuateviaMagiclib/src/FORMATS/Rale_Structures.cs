@@ -1,4 +1,3 @@
-using FILSTRUCT;
 using System.Runtime.InteropServices;
 using System.Reflection.Emit;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using SharedAce.Models;
 using SharedCommon;
-using SharedCommon.Helpers;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 

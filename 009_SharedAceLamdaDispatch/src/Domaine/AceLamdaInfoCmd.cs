@@ -8,6 +8,7 @@ namespace SharedAceLamdaDispatch.Domaine
         public string UidTraitement { get; set; }
         public string FileToProcess { get; set; }
         public string IdPeriode { get; set; }
+        public bool IsAtDbInit { get; set; }
 
         public AceLamdaInfoCmd() : base()
         {

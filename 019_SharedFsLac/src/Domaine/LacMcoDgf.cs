@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using SharedCommon;
-using SharedCommon.Domaine;
 
 using SharedFsLac.Models;
 

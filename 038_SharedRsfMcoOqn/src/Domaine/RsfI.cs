@@ -1,5 +1,4 @@
 using SharedRsfMcoOqn.Models;
-using SharedRsfMcoOqn.Models.Validators;
 
 namespace SharedRsfMcoOqn.Domaine
 {

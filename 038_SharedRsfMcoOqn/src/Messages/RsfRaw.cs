@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SharedCommon;
-using SharedCommon.TypeConverters;
 
 namespace SharedRsfMcoOqn.Messages
 {

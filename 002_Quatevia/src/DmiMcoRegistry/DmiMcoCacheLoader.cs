@@ -43,13 +43,13 @@ namespace DmiMcoRegistry
             try
             {
                 // The path is resolved against the working directory.
-                if (File.Exists(".\\Referentiels/Liste_Molecules_FD.json"))
+                if (File.Exists("./Referentiels/Liste_Molecules_FD.json"))
                 {
                     Encoding encodage = new UTF8Encoding(false);
 
                     // Parsing comes before the region is cleared, so a parse failure keeps the
                     // previous entries cached.
-                    var listREfDimi = JsonConvert.DeserializeObject<List<RefDmiMcoDgf>>(File.ReadAllText(".\\Referentiels/Liste_Molecules_FD.json", encodage));
+                    var listREfDimi = JsonConvert.DeserializeObject<List<RefDmiMcoDgf>>(File.ReadAllText("./Referentiels/Liste_Molecules_FD.json", encodage));
                     _ = MongoDBCache.ClearRegion("RefDmiMcoDgf");
                     foreach (RefDmiMcoDgf i in listREfDimi)
                     {

@@ -108,7 +108,7 @@ namespace HospitalDataLoaders
             if (fc is FichCompMedMcoOqnRaw data1)
             {
                 // The whole RawData value is converted into one record, not split into lines.
-                var converter = TypeDescriptor.GetConverter(typeof(MedMcoOqn));
+                var converter = TypeDescriptor.GetConverter(typeof(DrugAdministration));
                 Controls.Data = new FichCompMedMcoOqnPub()
                 {
                     Id = data1.Id,
@@ -117,7 +117,7 @@ namespace HospitalDataLoaders
                     UidRecord = data1.UidRecord,
                     DateEntree = data1.DateEntree,
                     DateSortie = data1.DateSortie,
-                    Data = converter.ConvertFrom(data1.RawData) as MedMcoOqn,
+                    Data = converter.ConvertFrom(data1.RawData) as DrugAdministration,
                 };
                 Controls.Rawdata = data1;
                 verifStatus = await Controls.Run().ConfigureAwait(false);

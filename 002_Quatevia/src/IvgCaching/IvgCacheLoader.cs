@@ -1,5 +1,4 @@
 using CacheManager.Core;
-using CacheManager.Core.Logging;
 using MsIvgMcoDgf.Controls;
 using Newtonsoft.Json;
 using SharedCommon;

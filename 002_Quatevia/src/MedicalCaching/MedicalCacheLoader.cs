@@ -1,5 +1,4 @@
 using CacheManager.Core;
-using CacheManager.Core.Logging;
 using MsAtuMcoDgf.Controls;
 using MsMedCancerMcoDgf.Controls;
 using MsMedMcoDgf.Controls;

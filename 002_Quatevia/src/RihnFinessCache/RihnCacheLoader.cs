@@ -163,7 +163,7 @@ namespace RihnFinessCache
             // a default VerifStatus.
             if (c is FichsupRihndRaw rihnd)
             {
-                var x = TypeDescriptor.GetConverter(typeof(SharedFsRihnd.Domaine.RihndMcoDgf));
+                var x = TypeDescriptor.GetConverter(typeof(SharedFsRihnd.Domaine.McoFundingRecord));
                 // Per-record state lives on the shared controller, so calls must not overlap for
                 // the same record type.
                 _controlsRihnd.Data = new FichsupRihndPub
@@ -172,7 +172,7 @@ namespace RihnFinessCache
                     UidDossier = rihnd.UidDossier,
                     UidRecord = rihnd.UidRecord,
                     IdPeriode = rihnd.IdPeriode,
-                    Data = x.ConvertFrom(rihnd.RawData) as SharedFsRihnd.Domaine.RihndMcoDgf
+                    Data = x.ConvertFrom(rihnd.RawData) as SharedFsRihnd.Domaine.McoFundingRecord
                 };
                 _controlsRihnd.Rawdata = rihnd;
                 verifStatus = await _controlsRihnd.Run().ConfigureAwait(continueOnCapturedContext: false);

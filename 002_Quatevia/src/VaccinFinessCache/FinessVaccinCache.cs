@@ -60,7 +60,7 @@ namespace VaccinFinessCache
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<VerifStatus> VerifData(IFichPmsi fc)
+        public async Task<VerifStatus> VerifyAsync(IFichPmsi fc)
         {
             VerifStatus verifStatus = new VerifStatus();
             if (fc is FichsupVaccinRaw fc_vacRaw)

@@ -65,6 +65,8 @@ namespace genRsaLamdaMS
 
         #endregion dll rsa MCO 2023
 
+        public const int OK = 0, ERR_AIRRS = 2, ERR_CHARGERSA = 3, ERR_ARGUMENTSMANQUANTS = 11, ERR_SEJUMDUPLIQUEES = 12;
+
         private string[] rumsGroupesRaw;
         private string repTables = string.Empty;
         private string[] lesums = null;

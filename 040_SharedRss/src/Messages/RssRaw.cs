@@ -95,7 +95,7 @@ this.secteur; }
     /// <summary>
     /// Returns the stored array itself, so a caller editing its entries changes this record.
     /// </summary>
-    public string[] RssCodes {
+    public string[] Rss {
       [MethodImpl(MethodImplOptions.NoInlining)]
       get { return this.rss; }
       [MethodImpl(MethodImplOptions.NoInlining)]
@@ -105,10 +105,10 @@ this.secteur; }
     }
 
     /// <summary>
-    /// UnitCodes and RssCodes need not be the same length; code reading both should check each
+    /// Ium and Rss need not be the same length; code reading both should check each
     /// length.
     /// </summary>
-    public string[] UnitCodes {
+    public string[] Ium {
       [MethodImpl(MethodImplOptions.NoInlining)]
       get { return this.ium; }
       [MethodImpl(MethodImplOptions.NoInlining)]

@@ -36,7 +36,7 @@ namespace ApiResultats.Services
             {
                 baseUrl =   "https://epmsi.quatevia.sante.fr/custom/RipsOrgaMensuel";
             }
-            _client.BaseAddress = new Uri(baseUrl);
+            _client.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["ApiResultats.BaseUrl"] ?? baseUrl);
         }
         public async Task<byte[]> ProcessResultGet(int year, int period, string finess, string? champs, string? statut,
     string username, string password, string idresultat, string typesortie)

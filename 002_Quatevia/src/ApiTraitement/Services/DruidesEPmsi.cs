@@ -42,7 +42,7 @@ namespace ApiTraitement.Services
                 druidesUrl = "http://203.0.113.10/druides.mi.wig_client.api/api/v1/";
             }
 
-            _httpDruides.BaseAddress = new Uri(druidesUrl);
+            _httpDruides.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["ApiTraitement.BaseUrl"] ?? druidesUrl);
             LoadProcessCache_ProdOngoin();
             LoadProcessCache_Hosp();
         }

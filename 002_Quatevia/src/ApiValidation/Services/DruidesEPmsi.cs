@@ -1,5 +1,4 @@
 using ApiValidation.Models.Customized;
-using ApiVisualValoMcoDgf.Models.Customized;
 using CacheManager.Core;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
@@ -47,7 +46,7 @@ namespace ApiValidation.Services
             {
                 url = "https://ws.validation.example/ipcapi";
             }
-            _httpClient.BaseAddress = new Uri(url);
+            _httpClient.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["ApiValidation.BaseUrl"] ?? url);
             // Both dictionaries are loaded on every construction, so a missing or malformed file
             // makes construction throw.
             ResetProcessTypeDictionaryCache();

@@ -6,8 +6,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Quatevia.Anohospi.Models.Customized;
-using FileCmd;
 using IO.Swagger.Models;
 using Newtonsoft.Json;
 
@@ -44,7 +42,7 @@ namespace ApiVisualValoMcoDgf.Services
                 bool checkDownload                            = true;
                 //DruidesEPmsi Information
                 ApiResponse apiResponse                       = new ApiResponse();
-                apiResponse.Status                            = 400;
+                apiResponse.Code                              = 400;
                 apiResponse.Message                           = "Erreur de l'API TrakCare GetVisuValoMCO";
                 try
                 {
@@ -56,7 +54,7 @@ namespace ApiVisualValoMcoDgf.Services
                     if(idTransmissiondruidesEPmsi == string.Empty || idTransmissiondruidesEPmsi == null)
                     {
                         checkDownload                    = false;
-                        apiResponse.Status               = 400;
+                        apiResponse.Code                 = 400;
                         apiResponse.Message              = $"Erreur DruidesEPmsi le Numero de Transmission du {period} {year} n'existe pas";
                     }
                     //
@@ -144,28 +142,28 @@ namespace ApiVisualValoMcoDgf.Services
                                 else
                                 {
                                     checkDownload       = false;
-                                    apiResponse.Status  = 400;
+                                    apiResponse.Code    = 400;
                                     apiResponse.Message = $"Erreur DruidesEPmsi le fichier {_sqlFile} .db non trouvé";
                                 }
                             }
                             catch
                             {
                                 checkDownload           = false;
-                                apiResponse.Status      = 400;
+                                apiResponse.Code        = 400;
                                 apiResponse.Message     = "Erreur DruidesEPmsi Fichier Zip";
                             }
                         }
                         else
                         {
                             checkDownload               = false;
-                            apiResponse.Status          = 400;
+                            apiResponse.Code            = 400;
                             apiResponse.Message         = "Erreur DruidesEPmsi Fichier Zip";
                         } 
                         //Sauvegarde
                         if (checkDownload && !(this.GetFilesSauvegarde(idTransmissiondruidesEPmsi, repSauvegarde, this.thirdUnusedText, type)))
                         {
                             checkDownload               = false;
-                            apiResponse.Status          = 400;
+                            apiResponse.Code            = 400;
                             apiResponse.Message         = "Erreur DruidesEPmsi Sauvegarde";
                         }
                     }
@@ -180,14 +178,14 @@ namespace ApiVisualValoMcoDgf.Services
                             if (!createDb)
                             {
                                 checkDownload            = false;
-                                apiResponse.Status       = 400;
+                                apiResponse.Code         = 400;
                                 apiResponse.Message      = "Erreur DruidesEPmsi création Database";
                             }
                         }
                         catch
                         {
                             checkDownload                = false;
-                            apiResponse.Status           = 400;
+                            apiResponse.Code             = 400;
                             apiResponse.Message          = "Erreur DruidesEPmsi création Database";
                         }
                     }
@@ -202,14 +200,14 @@ namespace ApiVisualValoMcoDgf.Services
                             if (!importDb)
                             {
                                 checkDownload            = false;
-                                apiResponse.Status       = 400;
+                                apiResponse.Code         = 400;
                                 apiResponse.Message      = "Erreur DruidesEPmsi import database";
                             }
                         }
                         catch
                         {
                             checkDownload                = false;
-                            apiResponse.Status           = 400;
+                            apiResponse.Code             = 400;
                             apiResponse.Message          = "Erreur DruidesEPmsi import database";
                         }
                     }
@@ -224,19 +222,19 @@ namespace ApiVisualValoMcoDgf.Services
                             if (!exportDb)
                             {
                                 checkDownload            = false;
-                                apiResponse.Status       = 400;
+                                apiResponse.Code         = 400;
                                 apiResponse.Message      = "Erreur DruidesEPmsi export database";
                             }
                         }
                         catch
                         {
                             checkDownload                = false;
-                            apiResponse.Status           = 400;
+                            apiResponse.Code             = 400;
                             apiResponse.Message          = "Erreur DruidesEPmsi export database";
                         }
                     }
                     // Each step runs only while checkDownload is still true, so the response keeps
-                    // the message of the first step that failed. On success Status and Message are
+                    // the message of the first step that failed. On success Code and Message are
                     // never changed, and the response still reads 400 with the default message.
                     return apiResponse;
                 }
@@ -260,114 +258,6 @@ namespace ApiVisualValoMcoDgf.Services
             catch (Exception)
             {
                 throw;
-            }
-        }
-        /// <summary>
-        /// Permet de télécharger la database de l'Visual valo
-        /// </summary>
-        /// <param name="finess"></param>
-        /// <param name="year"></param>
-        /// <param name="period"></param>
-        /// <param name="fileType"></param>
-        /// <param name="username"></param>
-        /// <param name="password"></param>
-        /// <returns></returns>
-        public async Task<byte[]> GetVisuaValoZip(int year, int period, string finess, string fileType, string username, string password)
-        {
-            try
-            {
-                // This sets TLS 1.2 for the whole process, not only for this call.
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var formVars                         = new Dictionary<string, string>
-                    {                        
-                        { "apiKey"                   , "<API_KEY>" },
-                        { "finess"                   , finess },                        
-                        { "tokenTrakcare"            , "<TRAKCARE_TOKEN>" },
-                        { "customerId"               , "SantePublique" },
-                        { "year"                     , $"{year}" },
-                        { "period"                   , $"{period}" },
-                        { "fileType"                 , fileType ?? "" },
-                        { "username"                 , username },
-                        { "password"                 , password }
-                    };
-
-                // The relative URI is resolved against the BaseAddress of the shared httpClient.
-                var responseAction                       = await this.httpClient.PostAsync("GetDBVisuaValoZip", new FormUrlEncodedContent(formVars), System.Threading.CancellationToken.None);
-                using (var responseData                  = responseAction)
-                {
-                    // A non-success HTTP status throws here and is rethrown unchanged. RunVisuVal
-                    // does not catch it inside its step blocks, so it reaches the outer catch,
-                    // which returns null.
-                    responseData.EnsureSuccessStatusCode();
-                    return                               await responseData.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                }
-            }
-            catch
-            {
-                throw;
-            }
-        }
-        /// <summary>
-        /// Permet de faire un appel d'api
-        /// avec DruidesEPmsi API GetIdTransmission
-        /// </summary>
-        /// <param name="year"></param>
-        /// <param name="period"></param>
-        /// <param name="finess"></param>
-        /// <param name="type"></param>
-        /// <param name="username"></param>
-        /// <param name="password"></param>
-        /// <returns></returns>
-        public async Task<string> GetTransmissionId(int year, int period, string finess, string type, string username, string password)
-        {
-            try
-            {
-                var idTransmission                       = string.Empty;
-                // An unrecognised type skips every lookup and gives an empty id, which RunVisuVal
-                // reports as a missing transmission.
-                if (this.TryGetProcessType(type, out string processType))
-                {
-                    // DruidesEPmsi
-                    ProcessStates processStates          = await ProcessStatesGet(year, period, finess, username, password, processType).ConfigureAwait(false);
-                    if (processStates != null)
-                    {
-                        // Only the first process state and, further down, the first archive entry
-                        // are checked. An empty list throws, and the catch below turns that into
-                        // an empty id.
-                        if (processStates.ProcessStatesList[0].State == "Completed" || processStates.ProcessStatesList[0].State == "Warning")
-                        {
-                            // "no data available" appears to mark a time the platform has no value
-                            // for; either time being missing means no transmission id is returned.
-                            if (processStates.ProcessStatesList[0].LastCommandTime != "no data available" && processStates.ProcessStatesList[0].LastSuccesTime != "no data available")
-                            {
-                                // DruidesEPmsi
-                                if (processStates.ProcessStatesList[0].RelatedArchiveFilesList != null)
-                                {
-                                    if (processStates.ProcessStatesList[0].RelatedArchiveFilesList[0].ArchiveFileState == "SendSuccessful" || processStates.ProcessStatesList[0].RelatedArchiveFilesList[0].ArchiveFileState == "Warning")
-                                    {
-                                        // The times are compared as strings with a
-                                        // culture-sensitive comparison, which matches
-                                        // chronological order only if both use the same fixed,
-                                        // zero-padded format. The id is taken only when the
-                                        // transmission is not later than the last success.
-                                        if (string.Compare(processStates.ProcessStatesList[0].RelatedArchiveFilesList[0].LastTransmissionTime, processStates.ProcessStatesList[0].LastSuccesTime) <= 0)
-                                        {
-                                            idTransmission = processStates.ProcessStatesList[0].RelatedArchiveFilesList[0].DruidesTransmissionId;
-                                        }
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
-                return idTransmission;
-            }
-            catch
-            {
-                // Every failure, including network errors from ProcessStatesGet, ends as an empty
-                // string here, so the caller cannot tell a failure from a transmission that does
-                // not exist.
-                return string.Empty;
             }
         }
     }

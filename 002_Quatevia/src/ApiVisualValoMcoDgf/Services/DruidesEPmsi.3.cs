@@ -1,5 +1,3 @@
-using Quatevia.Security.Crypto;
-using MiWigPlugin.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
@@ -13,8 +11,6 @@ using ApiVisualValoMcoDgf.Models.Customized;
 using SharedCommon.Utils;
 using System.Net.Sockets;
 using System.Net;
-using SharedCommon.Models.Dto.MCO;
-using MiWigPlugin.Utils;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 using Microsoft.Data.Sqlite;
@@ -61,7 +57,7 @@ namespace ApiVisualValoMcoDgf.Services
                     // Reading the body as a stream avoids holding the whole reply as a string; the
                     // stream is disposed with the response at the end of this using block, so
                     // deserialization must finish inside it.
-                    ProcessStates states = responseStream.DeserializeJsonFromStream<ProcessStates>();
+                    ProcessStates states = JsonUtils.DeserializeJsonFromStream<ProcessStates>(responseStream);
                     return states;
                 }
             }
@@ -328,43 +324,6 @@ namespace ApiVisualValoMcoDgf.Services
             catch
             {
                 throw;
-            }
-        }
-
-        private async Task CreateTableSejours()
-        {
-            // The relative path is resolved against the process working directory, not the
-            // application folder, so starting the service from another directory opens or creates
-            // a different database.
-            using(var connection = new SqliteConnection($"Data Source=data/data.db"))
-            {
-                connection.Open();
-                var command1 = connection.CreateCommand();
-                // IF NOT EXISTS makes this safe to run on every start, but an existing table keeps
-                // its old columns: adding a column here does not change a database that already
-                // has the table.
-                command1.CommandText = @"
-                    CREATE TABLE IF NOT EXISTS sejour(
-                  ANO TEXT,CODE_RUM TEXT,NBRUMS TEXT,RUM TEXT,RUMGRIP TEXT,STATUT_RUMGRIP TEXT,FINSEJOUR TEXT,FINTARIF TEXT
-                  ,ERREURBLOQUANTE TEXT,RSA_TYPE TEXT,RSA_IPP TEXT,FINESS TEXT,IDENTIFIANT TEXT,NAS TEXT,NIR TEXT,BASERIO TEXT
-                  ,NUMOGM01 TEXT,MODEENT TEXT,AGE INTEGER,JENT INTEGER,MENT INTEGER,AENT INTEGER,PSEUDOHRENT TEXT,MODESORT TEXT,MODEDEST TEXT
-                  ,MSOR INTEGER,JSOR INTEGER,ASOR INTEGER,HSOR INTEGER,ENTREE_SEANCE TEXT,SEJBIS TEXT,TYPEGEST TEXT,DA TEXT,CREATINE REAL
-                  ,PDS REAL,PDSUNIT TEXT,NNE INTEGER,ERREUR_CODEACTE TEXT,NET INTEGER,BOND_SEANCE TEXT,EXHAUST_SEANCE TEXT,BONINITIAL TEXT
-                  ,CATGEST TEXT,NSEQ TEXT,MD TEXT,MDSUPP TEXT,RCP TEXT,RCPSUPP TEXT,CCAM TEXT,ERREUR_CCAM TEXT,CH TEXT,CHCODOP TEXT
-                  ,CHCOMP TEXT,NA TEXT,NASUPP TEXT,NNA INTEGER,NUTRICOMP TEXT,NUTRIPERF TEXT,NUTRINB TEXT,NUU TEXT,ONCO TEXT,ERREUR_PROTHESE TEXT
-                  ,RALINVALO TEXT,RALLOG TEXT,RALPRIV TEXT,ROS TEXT,GHSROS TEXT,GHS TEXT,CODEGHSNUM TEXT,CH_TOT_ENC TEXT,CH_CODE_OP_ENCADRANT TEXT
-                  ,FINESSUM TEXT,ANOSORTIEM INTEGER,MOISSORTIEM INTEGER,JOURSORTIEM INTEGER,DIASCORE TEXT,DP TEXT,DR3M TEXT,DR1M TEXT
-                  ,DR5M TEXT,DR4M TEXT,SEXEM TEXT,DUREE_VALIDATION INTEGER,DMS INTEGER,AGEJOURSM INTEGER,PVAM INTEGER,PVAC_DA INTEGER
-                  ,PVAC_ATU INTEGER,PVAC_RADIO INTEGER,PVAC_DADIV INTEGER,PVAC_RDT INTEGER,PVAC_CAR INTEGER,PVAC_DAT_TER INTEGER
-                  ,PVAC_BON INTEGER,BQ INTEGER,PF INTEGER,PMCR INTEGER,PHM INTEGER,PHC INTEGER,PVH INTEGER,PALKN INTEGER,PALCH INTEGER
-                  ,PALGS INTEGER,PALTU INTEGER,PALAN INTEGER,PALNN INTEGER,PSAI INTEGER,PNP INTEGER,PSS INTEGER,PDS_2 INTEGER,PO INTEGER
-                  ,C1301U INTEGER,LIT_COURTS_SEJOURS2 INTEGER,MAINTIEN8J INTEGER,PPM INTEGER,PPC INTEGER,PPME INTEGER,PSCT INTEGER
-                  ,PSConsult INTEGER,PSAccPar INTEGER,GHMV INTEGER,PGHMV INTEGER,SESSIONVENUE INTEGER,PSTRAIT INTEGER,PSIMAGE INTEGER
-                  ,PSAPP INTEGER,PGHT INTEGER,NGAP1_LOGGE INTEGER,NGAP1 INTEGER,NGAP4_LOGGE INTEGER,NGAP4 INTEGER,NGAP5 INTEGER,PNGAP INTEGER
-                  ,TOTALSTAYSINST INTEGER,TOTALSTAYSDAYCARE INTEGER,TOTALSTAYSCONSULT INTEGER,TOTALSTAYSLOW INTEGER,TOTALSTAYSGHM INTEGER
-                  ,TOTALHORSGHM INTEGER,FINESSROOT TEXT,FINESSHASH TEXT,HASH_ID TEXT,HASH_FINESS TEXT,CALC_ID TEXT);
-                ";
-                await command1.ExecuteNonQueryAsync().ConfigureAwait(false);
             }
         }
      

@@ -5,6 +5,7 @@ using System.Data;
 using System.IO;
 using System.IO.Compression;
 using System.Threading.Tasks;
+using Env = System.Environment;
 
 namespace ApiVisualValoMcoDgf.Services
 {

@@ -1,4 +1,3 @@
-using Quatevia.Security.Crypto;
 using ApiVisualValoMcoDgf.Models.Customized;
 using IO.Swagger.Models;
 using MiWig;
@@ -16,7 +15,6 @@ using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Polly;
-using Quatevia.DataSolution.Common.Models;
 using Quatevia.DataSolution.Common;
 using Quatevia.DataSolution.Mco.Models;
 using System.Net;
@@ -68,7 +66,7 @@ namespace ApiVisualValoMcoDgf.Services
             // throws InvalidOperationException if BaseAddress is changed after the instance has
             // sent its first request. The client passed in must therefore be fresh, or already
             // pointed at the same address.
-            httpClient.BaseAddress = new Uri(baseUrl);
+            httpClient.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["ApiVisualValoMcoDgf.BaseUrl"] ?? baseUrl);
 
             // Runs on every construction. The "processType" cache region is cleared and refilled,
             // so all instances sharing the cache see the latest content of the reference file.

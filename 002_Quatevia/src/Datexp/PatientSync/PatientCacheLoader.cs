@@ -4,14 +4,11 @@ using System.ComponentModel;
 using System.Text;
 using System.Threading.Tasks;
 using CacheManager.Core;
-using MsDatexpCarTCellsPatientMcoOqn.Common;
 using MsDatexpCarTCellsPatientMcoOqn.Controls;
 using MsDatexpCarTCellsPatientMcoOqn.Domaine;
-using MsDatexpCarTCellsPatientMcoOqn.Properties;
 using Newtonsoft.Json;
 using SharedDatexpCarTCellsPatientMcoOqn.Messages;
 using SharedCommon;
-using Quatevia.Magiclib._2023;
 using SharedDatexpCarTCellsPatientMcoOqn.Domaine;
 
 namespace Datexp.PatientSync
@@ -39,10 +36,10 @@ namespace Datexp.PatientSync
         {
             try
             {
-                if (System.IO.File.Exists(@"Data\List_Finess_PMSI.json"))
+                if (System.IO.File.Exists(@"Data/List_Finess_PMSI.json"))
                 {
                     var utf8WithoutBom = new UTF8Encoding(false);
-                    List<MsDatexpCarTCellsPatientMcoOqn.Domaine.FinessRef> list = JsonConvert.DeserializeObject<List<MsDatexpCarTCellsPatientMcoOqn.Domaine.FinessRef>>(System.IO.File.ReadAllText(@"Data\List_Finess_PMSI.json", utf8WithoutBom));
+                    List<MsDatexpCarTCellsPatientMcoOqn.Domaine.FinessRef> list = JsonConvert.DeserializeObject<List<MsDatexpCarTCellsPatientMcoOqn.Domaine.FinessRef>>(System.IO.File.ReadAllText(@"Data/List_Finess_PMSI.json", utf8WithoutBom));
                     // Clearing first drops identifiers no longer in the file; this region is the
                     // same one the follow-up loader fills, so both share one list.
                     cache.ClearRegion("Datexp_LFPMSI");

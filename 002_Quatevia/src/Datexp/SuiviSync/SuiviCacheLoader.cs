@@ -4,14 +4,11 @@ using System.ComponentModel;
 using System.Text;
 using System.Threading.Tasks;
 using CacheManager.Core;
-using MsDatexpCarTCellsSuiviMcoOqn.Common;
 using MsDatexpCarTCellsSuiviMcoOqn.Controls;
 using MsDatexpCarTCellsSuiviMcoOqn.Domaine;
-using MsDatexpCarTCellsSuiviMcoOqn.Properties;
 using Newtonsoft.Json;
 using SharedDatexpCarTCellsSuiviMcoOqn.Messages;
 using SharedCommon;
-using Quatevia.Magiclib._2023;
 using SharedDatexpCarTCellsSuiviMcoOqn.Domaine;
 
 namespace Datexp.SuiviSync
@@ -39,10 +36,10 @@ namespace Datexp.SuiviSync
         {
             try
             {
-                if (System.IO.File.Exists(@"Data\List_Finess_PMSI.json"))
+                if (System.IO.File.Exists(@"Data/List_Finess_PMSI.json"))
                 {
                     var utf8WithoutBom = new UTF8Encoding(false);
-                    List<MsDatexpCarTCellsSuiviMcoOqn.Domaine.FinessRef> list = JsonConvert.DeserializeObject<List<MsDatexpCarTCellsSuiviMcoOqn.Domaine.FinessRef>>(System.IO.File.ReadAllText(@"Data\List_Finess_PMSI.json", utf8WithoutBom));
+                    List<MsDatexpCarTCellsSuiviMcoOqn.Domaine.FinessRef> list = JsonConvert.DeserializeObject<List<MsDatexpCarTCellsSuiviMcoOqn.Domaine.FinessRef>>(System.IO.File.ReadAllText(@"Data/List_Finess_PMSI.json", utf8WithoutBom));
                     // Clearing first means an identifier dropped from the file is dropped from the
                     // cache too; other loaders sharing this region also see it empty until the
                     // puts finish.

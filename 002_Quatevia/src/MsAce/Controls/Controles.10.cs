@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Threading.Tasks;
 using CacheManager.Core;
 using MsAce.Domaine;
-using MsAce.Extensions;
 namespace MsAce.Controls
 {
     public partial class Controles
@@ -18,7 +17,7 @@ namespace MsAce.Controls
         /// Checks one type P record field by field and appends every failure to l, so a single call
         /// can report several errors. Returns false if any check failed.
         /// </summary>
-        private bool ValidateStayRecord(DeviceDispenseRecord p, ref List<Error> l)
+        private bool ValidateStayRecord(RsfAceP p, ref List<Error> l)
         {
             var b = true;
             var d = true;
@@ -280,7 +279,7 @@ namespace MsAce.Controls
                             // Record A is the only case that uses &&. Once r is false, a later A
                             // record is not validated and adds no errors, while the other types
                             // are always validated.
-                            r = r && ValidateRsfAceRecord(a, ref l);
+                            r = r && ControleRsfAceRecord(a, ref l);
                             break;
                         #endregion
                         #region [TypeEnrgt = B]
@@ -290,7 +289,7 @@ namespace MsAce.Controls
                         #endregion
                         #region [TypeEnrgt = C]
                         case RsfAceC c:
-                            r &= VerifRsfAceC(c, ref l);
+                            r &= ControleRsfAceC(c, ref l);
                             break;
                         #endregion
                         #region [TypeEnrgt = H]
@@ -300,9 +299,9 @@ namespace MsAce.Controls
                             break;
                         #endregion
                         #region [TypeEnrgt = L]
-                        // The order of the cases matters. A subtype of AceRecord that appears
+                        // The order of the cases matters. A subtype of RsfAceL that appears
                         // further down would be caught here first.
-                        case AceRecord lL:
+                        case RsfAceL lL:
                             r &= ValidateRsfAceRecord(lL, ref l);
                             break;
                         #endregion
@@ -312,7 +311,7 @@ namespace MsAce.Controls
                             break;
                         #endregion
                         #region [TypeEnrgt = P]
-                        case DeviceDispenseRecord p:
+                        case RsfAceP p:
                             r &= ValidateStayRecord(p, ref l);
                             break;
 

@@ -5,10 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using CacheManager.Core;
-using MsAce.Commun;
 using MsAce.Domaine;
-using MsAce.Enum;
-using SharedAce.Dto;
 using SharedCommon;
 
 namespace MsAce.Controls

@@ -22,7 +22,7 @@ namespace MsAce.Controls
         /// null.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ControleRsfAceRecord(RsfAceRecord c, ref List<SharedCommon.Error> erreurs)
+        private bool ControleRsfAceRecord(RsfAceA c, ref List<SharedCommon.Error> erreurs)
         {
             // valid starts true and can only be cleared, since every later step either ANDs into
             // it or sets it to false.

@@ -33,7 +33,7 @@ namespace MsAce.Controls
             // The format check comes first because the reference lookup below runs only on a
             // well-formed number.
             isOk2 = ControleRsfAceFormatFinessPmsi(value.FinessPmsi, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), listErreurs);
             isOk &= isOk2;
 
             // After this block isOk2 is true only if the PMSI number passed both the format check
@@ -43,12 +43,12 @@ namespace MsAce.Controls
                 // isOk2 is overwritten here, so a PMSI number that is well formed but not found in
                 // the reference still blocks the link check.
                 isOk2 = ControleRsfAceFinessPmsiReferentiel(value.FinessPmsi, value.TypeEnrgt,
-                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), ref listErreurs);
+                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), listErreurs);
                 isOk &= isOk2;
             }
 
             isOk1 = ControleRsfAceFormatFinessGeo(value.FinessGeo, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), listErreurs);
             isOk &= isOk1;
 
             // The link between the geographic and PMSI numbers is checked only when both passed
@@ -56,37 +56,37 @@ namespace MsAce.Controls
             // already reported.
             if (isOk2 && isOk1)
                 isOk &= ControleRsfAceRattachFinessGeo(value.FinessGeo, value.FinessPmsi, value.TypeEnrgt,
-                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), ref listErreurs);
+                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), listErreurs);
 
             // The remaining field checks do not depend on each other. Each one adds its own error
             // and clears isOk on failure.
             isOk &= ControleRsfAceNumImmatAss(value.NumImmatAss, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatAss), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatAss), listErreurs);
             isOk &= ControleRsfAceCleImmatAss(value.CleNumImmat, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmat), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmat), listErreurs);
             isOk &= ControleRsfAceRangBenef(value.RgBenef, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.RgBenef),
-                ref listErreurs);
+                listErreurs);
             isOk &= ControleRsfAceNumEntree(value.NumEnt, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.NumEnt),
-                ref listErreurs);
+                listErreurs);
             isOk &= ControleRsfAceNumImmatIndivid(value.NumImmatInd, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatIndiv), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatIndiv), listErreurs);
             isOk &= ControleRsfAceCleImmatIndivid(value.CleNumImmatInd, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmatInd), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmatInd), listErreurs);
             isOk &= ControleRsfAceModeTrait(value.ModeTrait, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.ModeTraitAce), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.ModeTraitAce), listErreurs);
             isOk &= ControleRsfAceDisciplPrest(value.DisciplPrest, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.DisciplinePrestation), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.DisciplinePrestation), listErreurs);
             isOk &= ControleRsfAceJustifExoTM(value.JustifExoTM, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.JustificationExoTM), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.JustificationExoTM), listErreurs);
             isOk &= ControleRsfAceDateSoins(value.DateSoins, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.DateReal), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.DateReal), listErreurs);
             isOk &= ControleRsfAceCodeActe(value.CodeActe, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CodeActe), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CodeActe), listErreurs);
             // The extra argument 3 is passed to the quantity check for both B and C records.
             isOk &= ControleRsfAceQuantite(value.Qte, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.Quantite), 3,
-                ref listErreurs);
+                listErreurs);
             isOk &= ControleRsfAceCoeff(value.Coeff, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.Coeff),
-                ref listErreurs);
+                listErreurs);
 
             // The service type must be exactly three uppercase letters or digits. Lowercase
             // letters and padding spaces are rejected. Regex.IsMatch throws on a null input, so
@@ -107,19 +107,19 @@ namespace MsAce.Controls
             }
 
             isOk &= ControleRsfAceCoeffMCO(value.CoeffMCO, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CoeffMco), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CoeffMco), listErreurs);
             isOk &= ControleRsfAcePrixUnit(value.PrixUnit, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.PrixUnit), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.PrixUnit), listErreurs);
             isOk &= ControleRsfAceMntBaseRemb(value.MntBaseRemb, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.BaseRemboursement), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.BaseRemboursement), listErreurs);
             isOk &= ControleRsfAceTauxPrest(value.TauxPrest, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.TauxPrestation), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.TauxPrestation), listErreurs);
             isOk &= ControleRsfAceMntRembAMO(value.MntRembAMO, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmo), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmo), listErreurs);
             isOk &= ControleRsfAceMntTotDep(value.MntTotDep, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.MontantTotalDep), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.MontantTotalDep), listErreurs);
             isOk &= ControleRsfAceMntRembAMC(value.MntRembAMC, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmc), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmc), listErreurs);
 
             return true;
         }
@@ -143,7 +143,7 @@ namespace MsAce.Controls
             // The format check comes first because the reference lookup below runs only on a
             // well-formed number.
             isOk2 = ControleRsfAceFormatFinessPmsi(value.FinessPmsi, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), listErreurs);
             isOk &= isOk2;
 
             // After this block isOk2 is true only if the PMSI number passed both the format check
@@ -151,48 +151,48 @@ namespace MsAce.Controls
             if (isOk2)
             {
                 isOk2 = ControleRsfAceFinessPmsiReferentiel(value.FinessPmsi, value.TypeEnrgt,
-                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), ref listErreurs);
+                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessPmsi), listErreurs);
                 isOk &= isOk2;
             }
 
             isOk1 = ControleRsfAceFormatFinessGeo(value.FinessGeo, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), listErreurs);
             isOk &= isOk1;
 
             // The link check runs only when both establishment numbers passed their own checks, so
             // each fault is reported once.
             if (isOk2 && isOk1)
                 isOk &= ControleRsfAceRattachFinessGeo(value.FinessGeo, value.FinessPmsi, value.TypeEnrgt,
-                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), ref listErreurs);
+                    TraitementMsAce.GetFileInfo(DomaineMsAce.FinessGeo), listErreurs);
 
             // The remaining field checks do not depend on each other. Each one adds its own error
             // and clears isOk on failure.
             isOk &= ControleRsfAceNumImmatAss(value.NumImmatAss, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatAss), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatAss), listErreurs);
             isOk &= ControleRsfAceCleImmatAss(value.CleNumImmat, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmat), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmat), listErreurs);
             isOk &= ControleRsfAceRangBenef(value.RgBenef, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.RgBenef),
-                ref listErreurs);
+                listErreurs);
             isOk &= ControleRsfAceNumEntree(value.NumEnt, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.NumEnt),
-                ref listErreurs);
+                listErreurs);
             isOk &= ControleRsfAceNumImmatIndivid(value.NumImmatInd, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatIndiv), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.NumImmatIndiv), listErreurs);
             isOk &= ControleRsfAceCleImmatIndivid(value.CleNumImmatInd, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmatInd), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CleNumImmatInd), listErreurs);
             isOk &= ControleRsfAceModeTrait(value.ModeTrait, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.ModeTraitAce), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.ModeTraitAce), listErreurs);
             isOk &= ControleRsfAceDisciplPrest(value.DisciplPrest, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.DisciplinePrestation), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.DisciplinePrestation), listErreurs);
             isOk &= ControleRsfAceJustifExoTM(value.JustifExoTM, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.JustificationExoTM), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.JustificationExoTM), listErreurs);
             isOk &= ControleRsfAceDateSoins(value.DateSoins, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.DateReal), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.DateReal), listErreurs);
             isOk &= ControleRsfAceCodeActe(value.CodeActe, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CodeActe), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CodeActe), listErreurs);
             isOk &= ControleRsfAceQuantite(value.Qte, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.Quantite), 3,
-                ref listErreurs);
+                listErreurs);
             isOk &= ControleRsfAceCoeff(value.Coeff, value.TypeEnrgt, TraitementMsAce.GetFileInfo(DomaineMsAce.Coeff),
-                ref listErreurs);
+                listErreurs);
             // The denominator must be exactly three digits, for example "001". Regex.IsMatch
             // throws on a null input, so Denbmnt must never be null here.
             if (!Regex.IsMatch(value.Denbmnt, "^[0-9]{3}$"))
@@ -213,17 +213,17 @@ namespace MsAce.Controls
             // Amounts and the rate are checked after the denominator, in the same order as in the
             // B record.
             isOk &= ControleRsfAcePrixUnit(value.PrixUnit, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.PrixUnit), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.PrixUnit), listErreurs);
             isOk &= ControleRsfAceMntBaseRemb(value.MntBaseRemb, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.BaseRemboursement), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.BaseRemboursement), listErreurs);
             isOk &= ControleRsfAceTauxPrest(value.TauxPrest, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.TauxPrestation), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.TauxPrestation), listErreurs);
             isOk &= ControleRsfAceMntRembAMO(value.MntRembAMO, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmo), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmo), listErreurs);
             isOk &= ControleRsfAceMntTotDep(value.MntTotDep, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.MontantTotalDep), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.MontantTotalDep), listErreurs);
             isOk &= ControleRsfAceMntRembAMC(value.MntRembAMC, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmc), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmc), listErreurs);
 
             // C specifique
             if (!Regex.IsMatch(value.TypeUnitConsult, "^[0-9]{2}$"))
@@ -244,7 +244,7 @@ namespace MsAce.Controls
             // In C records the MCO coefficient is checked after the consultation unit type. In B
             // records it is checked before the unit price.
             isOk &= ControleRsfAceCoeffMCO(value.CoeffMCO, value.TypeEnrgt,
-                TraitementMsAce.GetFileInfo(DomaineMsAce.CoeffMco), ref listErreurs);
+                TraitementMsAce.GetFileInfo(DomaineMsAce.CoeffMco), listErreurs);
 
             // The executing specialty must be exactly three digits. Regex.IsMatch throws on a null
             // input.

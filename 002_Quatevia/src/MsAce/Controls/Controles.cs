@@ -99,7 +99,7 @@ namespace MsAce.Controls
         {
             // The check runs on whatever Data holds when Run is called. It should be set before
             // this point.
-            return await ModuleControlle_RsfAce.GetCmdB257.Instance.ExecuteAsync(new ControleRsfAceCmd(Data));
+            return await VerifTransForm();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -257,9 +257,9 @@ namespace MsAce.Controls
             StrBuild1.Append("".PadLeft(12, '0'));
 
             // Find carracteres 
-            StrBuild1.Append(AnonymizedHosp.Substring(SharedAnoHosp.Utils.PositionAnoHosp.CrIpp(posOrg), 1));
-            StrBuild1.Append(AnonymizedHosp.Substring(SharedAnoHosp.Utils.PositionAnoHosp.CrIns(posOrg), 1));
-            StrBuild1.Append(AnonymizedHosp.Substring(SharedAnoHosp.Utils.PositionAnoHosp.CrArt51(posOrg), 1));
+            StrBuild1.Append(AnonymizedHosp.Substring(SharedAnoHosp.Utils.PositionAnoHosp.IppPosition(posOrg), 1));
+            StrBuild1.Append(AnonymizedHosp.Substring(SharedAnoHosp.Utils.PositionAnoHosp.InsPosition(posOrg), 1));
+            StrBuild1.Append(AnonymizedHosp.Substring(SharedAnoHosp.Utils.PositionAnoHosp.Art51Position(posOrg), 1));
 
             StrBuild1.Append("".PadLeft(30));
             StrBuild1.Append(linefichierA.MntTotSejFact);
@@ -385,7 +385,7 @@ namespace MsAce.Controls
                 // 0:  Date ouvrante de droit - DateNaiss est valorisée
                 // 1:  Date fermante de droit - DateNaiss est valorisée
                 // 2:  Date inconnue          - DateNaiss est à spaces
-                sb.Append(IdentifSexe(linefichierA.Sexe, linefichierA.CodeCivil)); // (1) CodeSexe --> (Code sexe 1: masculin, 2: féminin, 3: indéterminé) ->  (M F ou I recodé chiffré.) -  Valeurs: 1=Masculin, 2=Féminin, 3=indéterminé
+                sb.Append(cesarRenvCle(linefichierA.Sexe, linefichierA.CodeCivil)); // (1) CodeSexe --> (Code sexe 1: masculin, 2: féminin, 3: indéterminé) ->  (M F ou I recodé chiffré.) -  Valeurs: 1=Masculin, 2=Féminin, 3=indéterminé
                 // The postal code is passed with the pattern "31(420|520)". The one-character
                 // result fills the new-postal-code indicator.
                 sb.Append(LookupRecordId(linefichierA.CodePostal, "31(420|520)")); // (1) NouvCodPostal --> (Indicateur de nouveau code postal) ->  Valeur à blanc si DateEntree < 01/12/2016. Sinon - Indicateur si allégation de nouveau code postal sur le bénéficiaire (mère de l’Enfant en cas de naissance de l’enfant en sus du montant de la base) -  Valeurs: 0, 1
@@ -583,12 +583,12 @@ namespace MsAce.Controls
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string FormatRecordLLine(string lineFichierL, string dateEntree, int nbEnregB)
         {
-            TypeConverter typeL = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.AceRecord));
+            TypeConverter typeL = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.RsfAceL));
             StringBuilder sb = new StringBuilder();
 
             try
             {
-                var fichL = typeL.ConvertFrom(lineFichierL) as SharedAce.Domaine.AceRecord;
+                var fichL = typeL.ConvertFrom(lineFichierL) as SharedAce.Domaine.RsfAceL;
 
                 // Enregistrement L
                 sb.Append(nbEnregB.ToString().PadLeft(8));           //NumEnregL  -->  (Numéro de l ’ enregistrement) - Valeur 00000001 à 99999999
@@ -701,12 +701,12 @@ namespace MsAce.Controls
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string FormatRecordPLine(string lineFichierP, string dateEntree, int nbEnregB)
         {
-            TypeConverter typeP = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.DeviceDispenseRecord));
+            TypeConverter typeP = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.RsfAceP));
             StringBuilder sb = new StringBuilder();
 
             try
             {
-                var fichP = typeP.ConvertFrom(lineFichierP) as SharedAce.Domaine.DeviceDispenseRecord;
+                var fichP = typeP.ConvertFrom(lineFichierP) as SharedAce.Domaine.RsfAceP;
 
                 // Enregistrement P
                 sb.Append(nbEnregB.ToString().PadLeft(8));                // (8) NumEnregP --‐> (Numéro de l ’ enregistrement) -  Valeur 00000001 à 99999999

@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 namespace MsAce.Controls {
     public partial class Controles {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ValidateRsfAceRecord(SharedAce.Domaine.AceRecord c, ref List<SharedCommon.Error> d) {
+        private bool ValidateRsfAceRecord(SharedAce.Domaine.RsfAceL c, ref List<SharedCommon.Error> d) {
             // Running result, ANDed with each check. Once false it stays false.
             bool e = true;
 

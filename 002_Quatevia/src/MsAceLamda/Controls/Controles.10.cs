@@ -1,18 +1,13 @@
 using System;
 using CacheManager.Core;
-using CacheManager.Core.Configuration;
 using System.Collections.Generic;
 using SharedCommon;
-using SharedAce.CodeLamda;
-using SharedAce.Controles;
-using SharedAce.Parsing;
 using System.Text.RegularExpressions;
 using System.Linq;
 using SharedRss;
 using System.Globalization;
 using MsAceLamda.Domaine;
 using System.Security.Policy;
-using SharedAce.Enum;
 using SharedAce.Domaine;
 
 namespace MsAceLamda.Controls
@@ -33,7 +28,7 @@ namespace MsAceLamda.Controls
         /// Validates one device-dispense line and adds one error per failed check to errors. Checks
         /// do not stop at the first failure, so a single pass reports every problem on the line.
         /// </summary>
-        private bool ValidateRsfAceP(DeviceDispenseRecord refLigne, bool fusion, ref List<SharedCommon.Error> errors)
+        private bool ValidateRsfAceP(RsfAceP refLigne, bool fusion, ref List<SharedCommon.Error> errors)
         {
             bool isOk = true;
             // Holds the geographic identifier's own format result, which is kept apart from isOk

@@ -79,7 +79,7 @@ namespace MsAceLamda.Controls
                     PlusInfos = "FINESS PMSI sur " + typeEnrgt + " valorisé à '" + finessPmsi + "' n'existe pas dans le référentiel pour le millésime " + this.contextSuffix
                 });
             }
-            else if (Enumerable.Where(finessRef.listFinessInfos, item => item.millesime == this.contextSuffix).ToList().Count() == 0)
+            else if (Enumerable.Where(finessRef.listFinessInfos, item => item.Annee == this.contextSuffix).ToList().Count() == 0)
             {
                 // The key exists, but none of its entries carry the current vintage held in
                 // contextSuffix. This gives the same message as a missing key, so the error list
@@ -149,13 +149,13 @@ namespace MsAceLamda.Controls
         {
             Boolean isValueCorrect = true;
 
-            // The GEO number is looked up among the numFinessPmsi values of the entries under the
+            // The GEO number is looked up among the FinessGeo values of the entries under the
             // PMSI key. No vintage filter is applied here, so an entry from any vintage counts as
             // attached. This check relies on the PMSI key already having a cached entry.
             if (Enumerable.Where
                 (
                     ((FinessRef)cacheManager.Get(finessPmsi, "Finess")).listFinessInfos,
-                    item => item.numFinessPmsi == finessGeo
+                    item => item.FinessGeo == finessGeo
                 ).ToList().Count() == 0)
             {
                 isValueCorrect = false;

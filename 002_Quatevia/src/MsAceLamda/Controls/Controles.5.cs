@@ -17,7 +17,7 @@ namespace MsAceLamda.Controls
         /// <param name="apercu">TRUE si aperçu, FALSE si import</param>
         /// <param name="ls">Liste des messages d'erreurs</param>
         /// <returns>TRUE si le contrôle s'est correctement réalisé, FALSE si erreur</returns>
-        private bool ControleRsfAceAnnexeIi(SharedAce.Domaine.RsfAceRecord c, bool apercu, ref List<SharedCommon.Error> ls)
+        private bool ControleRsfAceAnnexeIi(SharedAce.Domaine.RsfAceA c, bool apercu, ref List<SharedCommon.Error> ls)
         {
             // Validates one RSF-ACE record field by field. It never stops at the first failure:
             // each failed rule appends one Error carrying its own code to ls, so a single record
@@ -27,7 +27,7 @@ namespace MsAceLamda.Controls
 
             // Certains contrôles ne peuvent se réaliser qu'en import
 
-            var result = ControleRsfAceFormatFinessPmsi(c.FinessPmsi, c.TypeEnrgt, "2002", ref ls);
+            var result = ControleRsfAceFormatFinessPmsi(c.FinessPmsi, c.TypeEnrgt, "2002", ls);
             // `&=` on bool always evaluates its right side, so every sub-check runs and appends
             // its own errors even after an earlier failure. Rewriting these as `isValid = isValid
             // && ...` would stop later checks from running and lose their messages from ls.
@@ -39,11 +39,11 @@ namespace MsAceLamda.Controls
                 // The referential check runs only after the format check passed, so a malformed
                 // FINESS gives error 2002 alone and not also 20002. Reassigning result here
                 // carries the referential outcome into the attachment gate below.
-                result = ControleRsfAceFinessPmsiReferentiel(c.FinessPmsi, c.TypeEnrgt, "20002", ref ls);
+                result = ControleRsfAceFinessPmsiReferentiel(c.FinessPmsi, c.TypeEnrgt, "20002", ls);
                 isValid &= result;
             }
 
-            var resultGeo = ControleRsfAceFormatFinessGeo(c.FinessGeo, c.TypeEnrgt, "2003", ref ls);
+            var resultGeo = ControleRsfAceFormatFinessGeo(c.FinessGeo, c.TypeEnrgt, "2003", ls);
             isValid &= resultGeo;
 
             // The attachment check runs only on a real import, never in preview, and only when
@@ -52,17 +52,17 @@ namespace MsAceLamda.Controls
             // also skips this check.
             if (result && resultGeo && !apercu)
             {
-                isValid &= ControleRsfAceRattachFinessGeo(c.FinessGeo, c.FinessPmsi, c.TypeEnrgt, "22003", ref ls);
+                isValid &= ControleRsfAceRattachFinessGeo(c.FinessGeo, c.FinessPmsi, c.TypeEnrgt, "22003", ls);
             }
 
             // These sub-checks each receive the record type and their own error code, so their
             // messages match the inline checks below.
-            isValid &= ControleRsfAceNumImmatAss(c.NumImmatAss, c.TypeEnrgt, "2004", ref ls);
-            isValid &= ControleRsfAceCleImmatAss(c.CleNumImmat, c.TypeEnrgt, "2005", ref ls);
-            isValid &= ControleRsfAceRangBenef(c.RgBenef, c.TypeEnrgt, "2006", ref ls);
-            isValid &= ControleRsfAceNumEntree(c.NumEnt, c.TypeEnrgt, "2007", ref ls);
-            isValid &= ControleRsfAceNumImmatIndivid(c.NumImmatInd, c.TypeEnrgt, "2008", ref ls);
-            isValid &= ControleRsfAceCleImmatIndivid(c.CleNumImmatInd, c.TypeEnrgt, "2009", ref ls);
+            isValid &= ControleRsfAceNumImmatAss(c.NumImmatAss, c.TypeEnrgt, "2004", ls);
+            isValid &= ControleRsfAceCleImmatAss(c.CleNumImmat, c.TypeEnrgt, "2005", ls);
+            isValid &= ControleRsfAceRangBenef(c.RgBenef, c.TypeEnrgt, "2006", ls);
+            isValid &= ControleRsfAceNumEntree(c.NumEnt, c.TypeEnrgt, "2007", ls);
+            isValid &= ControleRsfAceNumImmatIndivid(c.NumImmatInd, c.TypeEnrgt, "2008", ls);
+            isValid &= ControleRsfAceCleImmatIndivid(c.CleNumImmatInd, c.TypeEnrgt, "2009", ls);
 
             // "^$" accepts only the empty string, so any content in this field is an error. In
             // .NET `$` also matches before a final newline, so a lone "\n" passes as well. The
@@ -145,7 +145,7 @@ namespace MsAceLamda.Controls
                 });
             }
 
-            isValid &= ControleRsfAceJustifExoTM(c.JustifExoTM, c.TypeEnrgt, "2020", ref ls);
+            isValid &= ControleRsfAceJustifExoTM(c.JustifExoTM, c.TypeEnrgt, "2020", ls);
 
             // The empty alternative makes this field optional. Otherwise only an uppercase "O" or
             // "N" is accepted, so "o" or "Oui" fail.

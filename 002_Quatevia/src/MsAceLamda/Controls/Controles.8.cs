@@ -12,17 +12,12 @@ namespace MsAceLamda.Controls
     public partial class Controles
     {
         /// <summary>
-        /// Reference cache. NABM act codes are read from the region named by lookup 28720, and a
-        /// null result means the code is unknown.
-        /// </summary>
-        private readonly ICacheManager<object> cacheManager;
-        /// <summary>
         /// Validates one record and appends one coded Error per failed check to lstErrors. Checks
         /// never stop early, so a single record can add many errors. Each act slot has its own
         /// error codes so the message points to the failing slot.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ValidateRecord(AceRecord c, bool bFromUI, ref List<Error> lstErrors)
+        private bool ValidateRecord(RsfAceL c, bool bFromUI, ref List<Error> lstErrors)
         {
             // Starts true and is only ever cleared. Each check is combined with &= or assigned
             // false, so a later success cannot hide an earlier failure.

@@ -98,36 +98,36 @@ namespace MsAceLamda.Controls
         /// <returns>Statut de la vérification.</returns>
         public async Task<VerifStatus> Run()
         {
-            try
+            // Each record goes to the check of its type, as MsAce does in VerifTransForm; with
+            // Fusion set the checks skip the attachment of the geographic FINESS. The output lines
+            // are built only when the run passes, otherwise the raw lines are returned.
+            contextSuffix = Rawdata.Annee;
+            var errors = new List<Error>();
+            var isOk = true;
+            foreach (var record in Data.Data)
             {
-                List<string> ListAce = new List<string>();
-
-                // The loop only walks stays, invoices and line groups; the names it adds to the
-                // list are never read, and any exception during the walk comes back as an ERROR
-                // status instead of being thrown.
-                foreach (var Seqsej in Rawdata.FichierAce_Raw)
+                switch (record)
                 {
-                    ListAce.Add("Seqsej");
-
-                    foreach (var Seqfacture in Seqsej)
-                    {
-                        ListAce.Add("Seqfacture");
-
-                        foreach (var Seqlignes in Seqfacture)
-                        {
-                            ListAce.Add("Seqlignes");
-                        }
-                    }
+                    case RsfAceA a: isOk &= ControleRsfAceAnnexeIi(a, fusion, ref errors); break;
+                    case RsfAceB b: isOk &= ValidateRsfAceB(b, fusion, ref errors); break;
+                    case RsfAceC c: isOk &= ValidateRsfAceC(c, fusion, ref errors); break;
+                    case RsfAceH h: isOk &= ValidateRecord(h, fusion, ref errors); break;
+                    case RsfAceL l: isOk &= ValidateRecord(l, fusion, ref errors); break;
+                    case RsfAceM m: isOk &= ValidateRsfAceRecord(m, fusion, ref errors); break;
+                    case RsfAceP p: isOk &= ValidateRsfAceP(p, fusion, ref errors); break;
                 }
-
-                // Returned whenever the walk finishes, whatever the content.
-                return new VerifStatus(VerifStatus.LevelEnum.INFO, "ACE");
-
             }
-            catch (Exception ex)
+            return await Task.FromResult(new VerifStatus
             {
-                return new VerifStatus(VerifStatus.LevelEnum.ERROR, null, null, -1, null, ex); ;
-            }
+                IsItOK = isOk,
+                Type = "ERR",
+                Id = Data.Id,
+                UidTraitement = Data.UidTraitement,
+                UidDossier = Data.UidDossier,
+                UidRecord = Data.UidRecord,
+                Errors = errors,
+                Data = isOk ? BuildRecordLines(Data.FinessEpmsi, Rawdata.RawData) : Rawdata.RawData,
+            }).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -284,9 +284,9 @@ namespace MsAceLamda.Controls
             builder1.Append("".PadLeft(9));
             // filler
             builder1.Append("".PadLeft(12,'0'));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.CrIpp(temp), 1));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.CrIns(temp), 1));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.CrArt51(temp), 1));
+            builder1.Append(Placeholder.Substring(PositionAnoHosp.IppPosition(temp), 1));
+            builder1.Append(Placeholder.Substring(PositionAnoHosp.InsPosition(temp), 1));
+            builder1.Append(Placeholder.Substring(PositionAnoHosp.Art51Position(temp), 1));
             // filler
             builder1.Append("".PadLeft(30));
             builder1.Append(rsfAceA.MntTotSejFact);

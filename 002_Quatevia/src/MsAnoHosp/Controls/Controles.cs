@@ -269,11 +269,11 @@ namespace MsAnoHosp.Controls
 			lines.Append(new string(' ', 10));
 			lines.Append(dateEntree.ToString(StringTable.StringLookup.Lookup(480)));
 			lines.Append(dateSortie.ToString(StringTable.StringLookup.Lookup(480)));
-			lines.Append(data.Substring(PositionAnoHosp.CrGR(format),
+			lines.Append(data.Substring(PositionAnoHosp.GroupPosition(format),
 			                            33));
 			lines.Append(NaturePieceJ2);
 			lines.Append(data.Substring(PositionAnoHosp.CrPecEtabliLe(format), 20));
-			lines.Append(data.Substring(PositionAnoHosp.CrInsCrArt51(format), 2));
+			lines.Append(data.Substring(PositionAnoHosp.InsArt51Position(format), 2));
 			lines.Append(new string(' ', 30));
 			lines.Append(data.Substring(PositionAnoHosp.CodeGR(format),
 			                            67));

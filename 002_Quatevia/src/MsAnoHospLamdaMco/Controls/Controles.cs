@@ -198,10 +198,10 @@ namespace MsAnoHospLamdaMco.Controls
 			builder.Append(new string(' ', 10));
 			builder.Append(dateEntree.ToString("yyyyMMdd"));
 			builder.Append(dateSortie.ToString("yyyyMMdd"));
-			builder.Append(rawData.Substring(PositionAnoHosp.CrGR(format), 33));
+			builder.Append(rawData.Substring(PositionAnoHosp.GroupPosition(format), 33));
 			builder.Append(natPieceJustif);
 			builder.Append(rawData.Substring(PositionAnoHosp.CrPecEtabliLe(format), 20));
-			builder.Append(rawData.Substring(PositionAnoHosp.CrInsCrArt51(format), 2));
+			builder.Append(rawData.Substring(PositionAnoHosp.InsArt51Position(format), 2));
 			builder.Append(new string(' ', 30));
 			builder.Append(rawData.Substring(PositionAnoHosp.CodeGR(format), 67));
 			builder.Append(new string(' ', 32));

@@ -1,7 +1,6 @@
 using Quatevia.Security.Cryptography;
 using CacheManager.Core;
 using MsDatexpCarTCellsPatientMcoDgf.Domaine;
-using SharedCommon.Extensions;
 using SharedDatexpCarTCellsPatientMcoDgf.Messages;
 using SharedDatexpCarTCellsPatientMcoDgf.Utils;
 using System;

@@ -64,7 +64,7 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 			if (verif)
 			{
 				// Verif sur le finess chargé en cache
-				FinessRef finessref = (FinessRef)Cache.Get(Data.FinessEpmsi, "finessRef") as FinessRef;
+				FinessRef finessref = (FinessRef)Cache.Get(Data.FinessEpmsi, "Datexp_LFPMSI") as FinessRef;
 				// A missing cache entry is fatal, and it also stops the facility-year check below.
 				if (finessref is null)
 				{

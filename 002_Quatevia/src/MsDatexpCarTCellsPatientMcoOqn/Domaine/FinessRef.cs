@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using FinessInfos = MsDatexpCarTCellsPatientMcoDgf.Domaine.FinessInfos;
 
 namespace MsDatexpCarTCellsPatientMcoOqn.Domaine
 {

@@ -63,9 +63,9 @@ namespace MsDatexpCarTCellsSuiviMcoDgf.Controls
             // with a single error.
             if (IsItOk)
             {
-                // The cache is keyed by FinessEpmsi within the FinessRef region; a miss means the
+                // The cache is keyed by FinessEpmsi within the DatexpCarTCellsSuiviMcoDgf_Verification region; a miss means the
                 // facility list was never loaded for this sender.
-                FinessRef lsEpmsiEtFiness = (FinessRef)_cache.Get(this.Data.FinessEpmsi, typeof(FinessRef).Name);
+                FinessRef lsEpmsiEtFiness = (FinessRef)_cache.Get(this.Data.FinessEpmsi, "DatexpCarTCellsSuiviMcoDgf_Verification");
 
                 if (lsEpmsiEtFiness == null)
                 {

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using SharedDatexpCarTCellsSuiviMcoDgf.Messages;
 using System;
 using System.Collections.Generic;
+using FinessInfos = MsDatexpCarTCellsPatientMcoDgf.Domaine.FinessInfos;
 
 namespace MsDatexpCarTCellsSuiviMcoDgf.Domaine
 {

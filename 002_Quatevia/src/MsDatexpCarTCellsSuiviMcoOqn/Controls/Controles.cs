@@ -75,9 +75,9 @@ namespace MsDatexpCarTCellsSuiviMcoOqn.Controls
 
             if (retour)
             {
-                // The legal-entity registration is read from the "FinessBibli" cache region; a
+                // The legal-entity registration is read from the "Datexp_LFPMSI" cache region; a
                 // null result means the entity is unknown and blocks acceptance.
-                var finess = (FinessRef)_cache.Get(Data.FinessEpmsi, "FinessBibli");
+                var finess = (FinessRef)_cache.Get(Data.FinessEpmsi, "Datexp_LFPMSI");
                 if (finess == null)
                 {
                     retourFiness = false;

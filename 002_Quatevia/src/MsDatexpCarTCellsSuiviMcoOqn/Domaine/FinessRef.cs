@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using FinessInfos = MsDatexpCarTCellsPatientMcoDgf.Domaine.FinessInfos;
 
 namespace MsDatexpCarTCellsSuiviMcoOqn.Domaine
 {

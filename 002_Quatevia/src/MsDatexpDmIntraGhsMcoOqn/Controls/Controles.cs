@@ -50,9 +50,9 @@ namespace MsDatexpDmIntraGhsMcoOqn.Controls
             {
                 if (champs[0].Trim() != string.Empty)
                 {
-                    // The untrimmed field is the cache key in region "FINESS", so surrounding
+                    // The untrimmed field is the cache key in region "refIdentificationDatexpDmIntra", so surrounding
                     // spaces make a listed number miss and be reported as invalid.
-                    if (_cache.Get<FinessRef>(champs[0], "FINESS") == null)
+                    if (_cache.Get<FinessRef>(champs[0], "refIdentificationDatexpDmIntra") == null)
                     {
                         isOk = false;
                         errors.Add(new Error

@@ -1,7 +1,6 @@
 using CacheManager.Core;
 using MsDatexpImmunoMcoDgf.Domaine;
 using SharedCommon;
-using SharedCommon.Enums;
 using SharedDatexpImmunoMcoDgf.Messages;
 using System;
 using System.Collections.Generic;
@@ -49,7 +48,7 @@ namespace MsDatexpImmunoMcoDgf.Controls
                 {
                     // The cache key is the untrimmed field, so a number with surrounding spaces
                     // passes the empty test yet misses the lookup.
-                    var finess = (FinessRef)_cache.Get(data[0], MemoryCacheSectors.FINESS.ToString());
+                    var finess = (FinessRef)_cache.Get(data[0], "IndexFinessRef");
 
                     if (finess == null)
                     {

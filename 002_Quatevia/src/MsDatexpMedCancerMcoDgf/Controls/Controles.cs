@@ -56,7 +56,7 @@ namespace MsDatexpMedCancerMcoDgf.Controls
                 {
                     // The cache key is the raw facility code, untrimmed, so surrounding spaces
                     // make the lookup miss and reject the record.
-                    if ((FinessRef)cacheFinessRef.Get(tabData[0], "finessRef") == null)
+                    if ((FinessRef)cacheFinessRef.Get(tabData[0], "DatexpMedCancerMcoDgf_Verification") == null)
                     {
                         ok = false;
                         ret.Add(new Error()

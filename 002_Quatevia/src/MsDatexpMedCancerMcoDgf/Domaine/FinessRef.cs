@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace MsDatexpMedCancerMcoDgf.Domaine
 {
     /// <summary>
-    /// Reference entry read from the cache under the "finessRef" region. Only whether it exists is
+    /// Reference entry read from the cache under the "DatexpMedCancerMcoDgf_Verification" region. Only whether it exists is
     /// checked here.
     /// </summary>
     public class FinessRef

@@ -1,7 +1,5 @@
-using IServices.Repositories;
 using Microsoft.Extensions.Configuration;
 using MsDatexpMedCancerMcoOqn.Domaine;
-using MsDatexpMedCancerMcoOqn.Settings;
 using SharedCommon;
 using SharedDatexpMedCancerMcoOqn.Messages;
 using System;
@@ -53,9 +51,9 @@ namespace MsDatexpMedCancerMcoOqn.Controls
                 #region Meta données
                 if (dspFields[0].Trim() != string.Empty) //Finessn 
                 {
-                    // A FINESS code not found in the "finessnRef" cache region is rejected, so the
+                    // A FINESS code not found in the "refIdentificationDatexp" cache region is rejected, so the
                     // cache must already be loaded with the reference list.
-                    var exists = (FinessRef)_cache.Get(dspFields[0], "finessnRef");
+                    var exists = (FinessRef)_cache.Get(dspFields[0], "refIdentificationDatexp");
                     if (exists == null)
                     {
                         isOk = false;

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using MsDmiMcoDgf.Domaine;
 using SharedCommon;
-using SharedCommon.Log;
 using CacheManager.Core;
 using MsFsLac.Domaine;
 using SharedFsLac.Messages;

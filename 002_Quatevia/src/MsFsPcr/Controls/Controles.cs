@@ -45,9 +45,9 @@ namespace MsFsPcr.Controls
             // are collected in one pass; k ends false if any check failed.
             var ctResult = new List<Error>();
             var k = true;
-            // The record's FinessEpmsi is looked up in the "FINESS" region of the cache; a missing
+            // The record's FinessEpmsi is looked up in the "PCR_REF_FINESS" region of the cache; a missing
             // entry, or one stored as null, counts as an unreferenced establishment.
-            if ((FinessRef)this.cache.Get(this.Data.Data.FinessEpmsi, "FINESS") == null)
+            if ((FinessRef)this.cache.Get(this.Data.Data.FinessEpmsi, "PCR_REF_FINESS") == null)
             {
                 k = false;
                 ctResult.Add(new Error

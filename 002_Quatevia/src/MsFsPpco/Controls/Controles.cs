@@ -72,10 +72,10 @@ namespace MsFsPpco.Controls
                 errors.Add(new Error { Type = Constantes.TYPE_ERROR, Code = "PPCO_ANNEE_PERIODE", Message = "ANNEE_PERIODE", PlusInfos = "Année Période =" + Data.Data.Annee+"-"+Data.Data.Periode + " doit être égale à idPériode =" + Data.IdPeriode });
             }
 
-            // The facility lookup uses region "IdFiness" keyed by FinessEpmsi; any missing entry
+            // The facility lookup uses region "PPCO_REF_FINESS" keyed by FinessEpmsi; any missing entry
             // yields null and fails the record. A cached object of another type makes the cast
             // throw InvalidCastException.
-            if ((FinessRef)_Cache.Get(Data.Data.FinessEpmsi, "IdFiness") == null) // 400 ou 404
+            if ((FinessRef)_Cache.Get(Data.Data.FinessEpmsi, "PPCO_REF_FINESS") == null) // 400 ou 404
             {
                 ok = false;
                 errors.Add(new Error { Type = Constantes.TYPE_ERROR, Code = "FOF_ERREUR_FINESS", Message = "FINESS_EPMSI", PlusInfos = "FINESS EPMSI Absent du référentiel (" + Data.Data.FinessEpmsi + ")" });

@@ -116,7 +116,7 @@ namespace MsFsRihnp.Controls
            
 
            /* FINESS EPMSI */
-            var finessGroup = (FinessRef?)_cache.Get(_dataWk.Data.FinessEpmsi, "fichierRihnpData");
+            var finessGroup = (FinessRef?)_cache.Get(_dataWk.Data.FinessEpmsi, MsFsRihnpDomaineConstants.CACHE_REGION_FINESRS);
             if (finessGroup == null)
             {
                 okW = false;

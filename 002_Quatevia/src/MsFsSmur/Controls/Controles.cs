@@ -12,7 +12,7 @@ namespace MsFsSmur.Controls
 {
     public class Controles
     {
-        private const string CacheRegion = "CACHE_REGION";
+        private const string CacheRegion = "SMUR_REF_FINESS";
 
         private readonly ICacheManager<object> _cache;
 

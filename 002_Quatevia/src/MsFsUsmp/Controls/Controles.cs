@@ -71,8 +71,8 @@ namespace MsFsUsmp.Controls
             }
 
             // A record counts as known only when the cache holds a FinessRef under this key in the
-            // "<region>" region.
-            var isFinessEpmsiExist = _cache.Get<FinessRef>(Data.Data.FinessEpmsi, "<region>") != null;
+            // "USMP_REF_FINESS" region.
+            var isFinessEpmsiExist = _cache.Get<FinessRef>(Data.Data.FinessEpmsi, "USMP_REF_FINESS") != null;
             if (!isFinessEpmsiExist)
             {
                 isitok = false;

@@ -6,7 +6,7 @@ namespace MsFsUsmp.Domaine
     /// <summary>
     /// Cache value for one facility code: the code plus its list of facility details.
     /// </summary>
-    public class FinessRef
+    public partial class FinessRef
     {
         [JsonProperty(PropertyName = "FinessPmsi")]
         public string FinessPmsi { get; set; }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using SharedCommon.DataContract;
 
 namespace MsIumLamdaMcoDgf.Domaine
 {

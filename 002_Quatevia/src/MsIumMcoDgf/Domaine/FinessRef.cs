@@ -2,8 +2,6 @@ using CacheManager.Core;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using SharedCommon;
-using SharedCommon.Code;
-using SharedCommon.Controls;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 

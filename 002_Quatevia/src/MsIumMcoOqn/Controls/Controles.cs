@@ -12,7 +12,6 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using Quatevia.Magiclib._2023.Business;
 using MsIumMcoOqn.Params;
 using SharedCommon;
 using Newtonsoft.Json;
@@ -32,8 +31,8 @@ namespace MsIumMcoOqn.Controls
 
         #region Properties
 
-        private FicIumMcoOqnPub _data;
-        public FicIumMcoOqnPub Data { get => _data; set => _data = value; }
+        private HospitalAuthorizationPublication _data;
+        public HospitalAuthorizationPublication Data { get => _data; set => _data = value; }
         private FicIumMcoOqnRaw _rawdata;
         public FicIumMcoOqnRaw Rawdata { get => _rawdata; set => _rawdata = value; }
 

@@ -1,5 +1,4 @@
 using CacheManager.Core;
-using Common.Log;
 using SharedCommon;
 using SharedMedCancerMcoDgf;
 using MsMedCancerLamdaMcoDgf.Domaine;
@@ -89,9 +88,9 @@ namespace MsMedCancerLamdaMcoDgf.Controls
             #region Control existence code UCD
             if (verifChaineDateExiste)
             {
-                // The code itself is the cache key in the "RefMedCancerMcoDgf" region. The cast
+                // The code itself is the cache key in the "ListeMedCancerDgf_MCO" region. The cast
                 // assumes anything stored there is of that type, and a missing entry gives null.
-                refDataFromCacheMedicament = (RefMedCancerMcoDgf)cache.Get(data.Data.Code, "RefMedCancerMcoDgf");
+                refDataFromCacheMedicament = (RefMedCancerMcoDgf)cache.Get(data.Data.Code, "ListeMedCancerDgf_MCO");
                 if (refDataFromCacheMedicament == null)
                 {
                     prixUnitaireAchat = string.Empty;

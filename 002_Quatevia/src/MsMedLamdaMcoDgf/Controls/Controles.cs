@@ -39,13 +39,13 @@ namespace MsMedLamdaMcoDgf.Controls
             DateTime _dateadministration;
 
             //Parse date
-            _isdateok = DateTime.TryParseExact(Data.Data.DateAdministration, SharedCommon.Constants.FormatDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out _dateadministration);
+            _isdateok = DateTime.TryParseExact(Data.Data.DateAdministration, Constants.FormatDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out _dateadministration);
             // A failed parse leaves _dateadministration at its default, so every later date check
             // below is guarded by _isdateok.
             if (!_isdateok)
             {
                 _verifstat = false;
-                _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.GHS_BIO_B01_DAD, Message = Constants.GHS_BIO_B01_DAD_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Date_Administration = Data.Data.DateAdministration }) });
+                _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.GHS_BIO_B01_DAD, Message = Constants.GHS_BIO_B01_DAD_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Date_Administration = Data.Data.DateAdministration }) });
             }
 
             //test ucd7 ou ucd13
@@ -55,7 +55,7 @@ namespace MsMedLamdaMcoDgf.Controls
                 // every reference-based check.
                 _verifstat = false;
                 _isreferenceok = false;
-                _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.Fatal_Code_Processus_de_reference, Message = Constants.Fatal_Label_Refrence_Ucd7_Ucd13, PlusInfos = Tools.PlusInfos.ToJson(new { Code = Data.Data.Code }) });
+                _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.Fatal_Code_Processus_de_reference, Message = Constants.Fatal_Label_Refrence_Ucd7_Ucd13, PlusInfos = Tools.PlusInfos.ToJson(new { Code = Data.Data.Code }) });
             }
 
             //recupération ucd13
@@ -69,7 +69,7 @@ namespace MsMedLamdaMcoDgf.Controls
                     _ucd13 = string.Empty;
                     _verifstat = false;
                     _isreferenceok = false;
-                    _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.FATAL_REF_NOT_FOUND, Message = Constants.Fatal_Label_Ref_Not_Found, PlusInfos = Tools.PlusInfos.ToJson(new { Code = Data.Data.Code }) });
+                    _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.FATAL_REF_NOT_FOUND, Message = Constants.Fatal_Label_Ref_Not_Found, PlusInfos = Tools.PlusInfos.ToJson(new { Code = Data.Data.Code }) });
                 }
                 else
                 {
@@ -85,7 +85,7 @@ namespace MsMedLamdaMcoDgf.Controls
                 if (((_dateadministration.Date < _ref.DateDebut) || (_dateadministration.Date > _ref.DateFin)))
                 {
                     _verifstat = false;
-                    _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.GHS_MED_B12, Message = Constants.GHS_MED_B12_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Code = Data.Data.Code, Date_Administration = Data.Data.DateAdministration }) });
+                    _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.GHS_MED_B12, Message = Constants.GHS_MED_B12_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Code = Data.Data.Code, Date_Administration = Data.Data.DateAdministration }) });
                 }
             }
 
@@ -93,14 +93,14 @@ namespace MsMedLamdaMcoDgf.Controls
             if (!Regex.IsMatch(Data.Data.Quantite, Constants.formatNumber))
             {
                 _verifstat = false;
-                _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.MRY_B26, Message = Constants.MRY_B26_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Quantite = Data.Data.Quantite }) });
+                _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.MRY_B26, Message = Constants.MRY_B26_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Quantite = Data.Data.Quantite }) });
             }
 
             //test PU
             if (!Regex.IsMatch(Data.Data.PrixUnitaireAchat, Constants.formatNumber))
             {
                 _verifstat = false;
-                _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.MRY_B27, Message = Constants.MRY_B27_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Prix_Unitaire_Achat = Data.Data.PrixUnitaireAchat }) });
+                _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.MRY_B27, Message = Constants.MRY_B27_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Prix_Unitaire_Achat = Data.Data.PrixUnitaireAchat }) });
             }
 
             //test Validation
@@ -108,7 +108,7 @@ namespace MsMedLamdaMcoDgf.Controls
             {
                 // This error and the indication errors below leave _verifstat unchanged. They are
                 // reported, but the fixed-width line is still produced.
-                _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.MRY_B28, Message = Constants.MRY_B28_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Validation = Data.Data.Validation }) });
+                _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.MRY_B28, Message = Constants.MRY_B28_MES, PlusInfos = Tools.PlusInfos.ToJson(new { Validation = Data.Data.Validation }) });
             }
 
             //test indication & date ucd7
@@ -118,13 +118,13 @@ namespace MsMedLamdaMcoDgf.Controls
                 // date range give two different error codes.
                 if (_ref.listIndications.Where(c => c.Indication == Data.Data.Indication).Count() == 0)
                 {
-                    _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.GHS_MED_B13, Message = Constants.GHS_MED_B13_MES, PlusInfos = string.Concat("Code : ", Data.Data.Code, " non indiqué comme traceur pour GHS 9999") });
+                    _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.GHS_MED_B13, Message = Constants.GHS_MED_B13_MES, PlusInfos = string.Concat("Code : ", Data.Data.Code, " non indiqué comme traceur pour GHS 9999") });
                 }
                 else
                 {
                     if (_ref.listIndications.Where(c => c.Indication == Data.Data.Indication && _dateadministration.Date >= c.DateDebut.Date && _dateadministration.Date <= c.DateFin.Date).Count() == 0)
                     {
-                        _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.GHS_MED_B14, Message = Constants.GHS_MED_B14_MES, PlusInfos = string.Concat(Data.Data.Indication, " séjour 1 code durée de vie retrouvé hors période de validité UCD, code : ", Data.Data.Code, " date administration : ", Data.Data.DateAdministration) });
+                        _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.GHS_MED_B14, Message = Constants.GHS_MED_B14_MES, PlusInfos = string.Concat(Data.Data.Indication, " séjour 1 code durée de vie retrouvé hors période de validité UCD, code : ", Data.Data.Code, " date administration : ", Data.Data.DateAdministration) });
                     }
                 }
             }
@@ -135,7 +135,7 @@ namespace MsMedLamdaMcoDgf.Controls
             {
                 if (_dateadministration.Date < Data.DateEntree.Date || _dateadministration.Date > Data.DateSortie.Date)
                 {
-                    _errors.Add(new SharedCommon.Error() { Type = SharedCommon.Constants.TypeTraitement, Code = Constants.GHS_MED_B11, Message = Constants.GHS_MED_B11_MES, PlusInfos = string.Concat("date administration : ", Data.Data.DateAdministration, " hors dates Entree et Sortie du sejour ", Data.DateEntree.ToString("dd/MM/yyyy"), " ", Data.DateSortie.ToString("dd/MM/yyyy")) });
+                    _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.GHS_MED_B11, Message = Constants.GHS_MED_B11_MES, PlusInfos = string.Concat("date administration : ", Data.Data.DateAdministration, " hors dates Entree et Sortie du sejour ", Data.DateEntree.ToString("dd/MM/yyyy"), " ", Data.DateSortie.ToString("dd/MM/yyyy")) });
                 }
             }
 
@@ -150,7 +150,7 @@ namespace MsMedLamdaMcoDgf.Controls
                 _result = await Task.FromResult(new VerifStatus
                 {
                     IsItOK = true,
-                    Type = SharedCommon.Constants.TypeTraitement,
+                    Type = Constants.TypeTraitement,
                     Id = Data.Id,
                     UidTraitement = Data.UidTraitement,
                     UidDossier = Data.UidDossier,
@@ -166,7 +166,7 @@ namespace MsMedLamdaMcoDgf.Controls
                 _result = await Task.FromResult(new VerifStatus
                 {
                     IsItOK = false,
-                    Type = SharedCommon.Constants.TypeTraitement,
+                    Type = Constants.TypeTraitement,
                     Id = Data.Id,
                     UidTraitement = Data.UidTraitement,
                     UidDossier = Data.UidDossier,

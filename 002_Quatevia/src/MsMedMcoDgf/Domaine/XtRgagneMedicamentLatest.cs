@@ -1,10 +1,7 @@
 namespace MsMedMcoDgf.Domaine
 {
-    using Quatevia.Magiclib.Donnees;
-    using Quatevia.Magiclib.Fichiers;
     using Newtonsoft.Json;
     using SharedCommon;
-    using SharedMedMcoDgf.Containers;
     using SharedMedMcoDgf.Messages;
     using System;
     using System.Collections.Generic;

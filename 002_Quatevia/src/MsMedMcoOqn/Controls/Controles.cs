@@ -1,6 +1,4 @@
 namespace MsMedMcoOqn.Controls {
-    using Quatevia.Magiclib.Donnees;
-    using Quatevia.Magiclib.Fichiers;
     using CacheManager.Core;
     using ICSharpCode.SharpZipLib.GZip;
     using MsMedMcoOqn.Domaine;
@@ -66,7 +64,7 @@ namespace MsMedMcoOqn.Controls {
 
             if (ucdOk) {
                 //! Rechercher le code dans le fichier de ref
-                refMedMco = (RefMedMcoOqn)_Cache.Get(Data.Data.Code, "RefMedMcoOqn");
+                refMedMco = (RefMedMcoOqn)_Cache.Get(Data.Data.Code, "RefMed");
                 if (refMedMco == null) {
                     uniteComptage = string.Empty;
                     isItok = false;

@@ -7,6 +7,7 @@ namespace MsPorgMcoDgf.Domaine
 {
     public class RefPorgMcoDgf
     {
+        public const string RegionName = "IndexRefPorgMcoDgf";
 
         [JsonProperty(PropertyName= "Code")]
         public string Code { get; set; }

@@ -22,7 +22,7 @@ namespace MsRsfMcoOqn.Controls
 		/// after it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool ValidateRecord(RsfActesRecord c, ref List<SharedCommon.Error> d)
+		private bool ValidateRecord(RsfL c, ref List<SharedCommon.Error> d)
 		{
 			// Starts true and is cleared by any failed rule. The region below folds it in with &=,
 			// which can only keep or clear it.
@@ -152,11 +152,11 @@ namespace MsRsfMcoOqn.Controls
 			
 			#region control nÂ°970 RSF OQN - Code nabm de l'acte 1
 
-			// Code 1 must be present and known. The cache is looked up by code in the "ptu"
+			// Code 1 must be present and known. The cache is looked up by code in the "Nabm"
 			// region, and a null result means the code is not in the nomenclature.
 			if (!string.IsNullOrWhiteSpace(c.CodeActe1))
 			{
-				if ((RefNabm)cacheManager.Get(c.CodeActe1, "ptu") == null)
+				if ((RefNabm)cacheManager.Get(c.CodeActe1, "Nabm") == null)
 				{
 					e = false;
 					d.Add(new SharedCommon.Error
@@ -233,9 +233,9 @@ namespace MsRsfMcoOqn.Controls
 			#region control nÂ°973 RSF OQN - Code nabm de l'acte 2
 
 			// Codes 2 to 5 are optional: a blank code is skipped, and only a non-blank code must
-			// be found in the "ptu" cache region.
+			// be found in the "Nabm" cache region.
 			if (!string.IsNullOrWhiteSpace(c.CodeActe2))
-				if ((RefNabm)cacheManager.Get(c.CodeActe2, "ptu") == null)
+				if ((RefNabm)cacheManager.Get(c.CodeActe2, "Nabm") == null)
 				{
 					e = false;
 					d.Add(new SharedCommon.Error
@@ -293,7 +293,7 @@ namespace MsRsfMcoOqn.Controls
 
 			// Same rule as code 2: optional, but must be found in the cache when given.
 			if (!string.IsNullOrWhiteSpace(c.CodeActe3))
-				if ((RefNabm)cacheManager.Get(c.CodeActe3, "ptu") == null)
+				if ((RefNabm)cacheManager.Get(c.CodeActe3, "Nabm") == null)
 				{
 					e = false;
 					d.Add(new SharedCommon.Error
@@ -350,7 +350,7 @@ namespace MsRsfMcoOqn.Controls
 
 			// Same optional-code rule as code 2.
 			if (!string.IsNullOrWhiteSpace(c.CodeActe4))
-				if ((RefNabm)cacheManager.Get(c.CodeActe4, "ptu") == null)
+				if ((RefNabm)cacheManager.Get(c.CodeActe4, "Nabm") == null)
 				{
 					e = false;
 					d.Add(new SharedCommon.Error
@@ -407,7 +407,7 @@ namespace MsRsfMcoOqn.Controls
 
 			// Same optional-code rule as code 2.
 			if (!string.IsNullOrWhiteSpace(c.CodeActe5))
-				if ((RefNabm)cacheManager.Get(c.CodeActe5, "ptu") == null)
+				if ((RefNabm)cacheManager.Get(c.CodeActe5, "Nabm") == null)
 				{
 					e = false;
 					d.Add(new SharedCommon.Error

@@ -15,7 +15,7 @@ namespace MsRsfMcoOqn.Controls
         /// Contrôler les informations de descriptions d'acte
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ValidateRecord(RsfCcamRecord record, ref List<Error> errors)
+        private bool ValidateRecord(RsfM record, ref List<Error> errors)
         {
             // The result starts true and is only ever lowered. Every check below runs even after
             // an earlier one fails, so a single pass collects all the errors for the record.

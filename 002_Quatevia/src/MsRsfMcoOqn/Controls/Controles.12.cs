@@ -16,7 +16,7 @@ namespace MsRsfMcoOqn.Controls
         /// errors. Checks keep running after a failure so that all faults on the line are reported
         /// together.
         /// </summary>
-        private bool ValidateStayRecord(RsfLppRecord record, ref List<SharedCommon.Error> errors)
+        private bool ValidateStayRecord(RsfP record, ref List<SharedCommon.Error> errors)
         {
             bool isValid = true;
             bool stepValid = true;
@@ -167,42 +167,42 @@ namespace MsRsfMcoOqn.Controls
                 // implements more than one of these types is validated by each matching validator.
                 foreach (IRsf item in dataRow.Data)
                 {
-                    if (item is InsuranceRecord insuranceRecord)
+                    if (item is RsfA insuranceRecord)
                     {
                         isValid = isValid && ValidateRecord(insuranceRecord, ref errors);
                     }
 
-                    if (item is ActRecord actRecord)
+                    if (item is RsfB actRecord)
                     {
                         isValid &= ValidateRsfRecordB(actRecord, ref errors);
                     }
 
-                    if (item is ExternalActRecord externalActRecord)
+                    if (item is RsfC externalActRecord)
                     {
                         isValid &= ValidateRsfRecordC(externalActRecord, ref errors);
                     }
 
-                    if (item is DrugRecord drugRecord)
+                    if (item is RsfH drugRecord)
                     {
                         isValid &= ValidateRsfH(drugRecord, ref errors);
                     }
 
-                    if (item is TransferRecord transferRecord)
+                    if (item is RsfI transferRecord)
                     {
                         isValid &= ValidateRsfI(transferRecord, ref errors);
                     }
 
-                    if (item is RsfActesRecord actesRecord)
+                    if (item is RsfL actesRecord)
                     {
                         isValid &= ValidateRecord(actesRecord, ref errors);
                     }
 
-                    if (item is RsfCcamRecord ccamRecord)
+                    if (item is RsfM ccamRecord)
                     {
                         isValid &= ValidateRecord(ccamRecord, ref errors);
                     }
 
-                    if (item is RsfLppRecord lppRecord)
+                    if (item is RsfP lppRecord)
                     {
                         isValid &= ValidateStayRecord(lppRecord, ref errors);
                     }
@@ -221,7 +221,7 @@ namespace MsRsfMcoOqn.Controls
                         UidDossier = dataRow.UidDossier,
                         UidRecord = dataRow.UidRecord,
                         Errors = errors,
-                        Data = AnonymizeData(Data.FinessEpmsi, rawMessage.RawData, Data.FactureSansSejour, Data.DateNaissance, Data.Sexe, Data.DateEntreeSejour, Data.DateSortieSejour, Data.CodePostal)
+                        Data = CreerFichierPseudo(Data.FinessEpmsi, rawMessage.RawData, Data.FactureSansSejour, Data.DateNaissance, Data.Sexe, Data.DateEntreeSejour, Data.DateSortieSejour, Data.CodePostal)
                     }).ConfigureAwait(false);
                 }
 

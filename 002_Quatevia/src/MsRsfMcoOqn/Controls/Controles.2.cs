@@ -25,15 +25,15 @@ namespace MsRsfMcoOqn.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         string FormatActeRecord(string ligneCodesActesP, string dateDebutSejour, int numRUM)
         {
-            // The converter registered for RsfActesRecord splits the raw line into named fields.
-            // If the conversion does not produce an RsfActesRecord, the "as" cast gives null and
+            // The converter registered for RsfL splits the raw line into named fields.
+            // If the conversion does not produce an RsfL, the "as" cast gives null and
             // the first field access below throws.
-            TypeConverter converter = TypeDescriptor.GetConverter(typeof(RsfActesRecord));
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(RsfL));
             StringBuilder sb = new StringBuilder();
 
             try
             {
-                RsfActesRecord vRsfActes = converter.ConvertFrom(ligneCodesActesP) as RsfActesRecord;
+                RsfL vRsfActes = converter.ConvertFrom(ligneCodesActesP) as RsfL;
 
                 //Identifiant
                 sb.Append("".PadLeft(10));
@@ -112,14 +112,14 @@ namespace MsRsfMcoOqn.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         string FormatCcamRecord(string ligneCodesActesCCAM, string dateEntreeVenue, int numRUM)
         {
-            // The converter registered for RsfCcamRecord parses the CCAM line. A result of any
+            // The converter registered for RsfM parses the CCAM line. A result of any
             // other type leaves vRsfCcam null.
-            TypeConverter converter = TypeDescriptor.GetConverter(typeof(RsfCcamRecord));
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(RsfM));
             StringBuilder sb = new StringBuilder();
 
             try
             {
-                RsfCcamRecord vRsfCcam = converter.ConvertFrom(ligneCodesActesCCAM) as RsfCcamRecord;
+                RsfM vRsfCcam = converter.ConvertFrom(ligneCodesActesCCAM) as RsfM;
 
                 //Identifiant
                 sb.Append("".PadLeft(10));
@@ -194,14 +194,14 @@ namespace MsRsfMcoOqn.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         string FormatLppRecord(string ligneCodesActesLPP, string dateDebutSejour, int numRUM)
         {
-            // The converter registered for RsfLppRecord parses the LPP line, following the same
+            // The converter registered for RsfP parses the LPP line, following the same
             // pattern as the act formats.
-            TypeConverter converter = TypeDescriptor.GetConverter(typeof(RsfLppRecord));
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(RsfP));
             StringBuilder sb = new StringBuilder();
 
             try
             {
-                RsfLppRecord vRsfLpp = converter.ConvertFrom(ligneCodesActesLPP) as RsfLppRecord;
+                RsfP vRsfLpp = converter.ConvertFrom(ligneCodesActesLPP) as RsfP;
 
                 //Identifiant
                 sb.Append("".PadLeft(10));
@@ -283,7 +283,7 @@ namespace MsRsfMcoOqn.Controls
             bool isControleFormat = true;
 
             //Récupération de l'objet Finess concerné à partir du Finess en entrée
-            FinessRef vFinessRef = (FinessRef)cacheManager.Get(finessPmsi, "REF_FINESS");
+            FinessRef vFinessRef = (FinessRef)cacheManager.Get(finessPmsi, "Finess");
 
             //Controle Existence du Finess dans la liste des Finess du référentiel PMSI
             if (vFinessRef == null)

@@ -454,7 +454,7 @@ namespace MsRsfMcoOqn.Controls
         /// <param name="date2">date 2</param>
         /// <returns>Le nb de jours entre les deux dates</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]        
-        public static string NbJoursEntre2Dates(string date1, string date2)
+        public string NbJoursEntre2Dates(string date1, string date2)
         {
             // Both dates must be MM/dd/yyyy; if either fails, the result is five spaces instead of
             // a number.

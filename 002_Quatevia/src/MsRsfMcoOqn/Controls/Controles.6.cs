@@ -65,7 +65,7 @@ namespace MsRsfMcoOqn.Controls
          /// Permet d'afficher les informations de la table RSF A en vue d'une vérification
          /// </summary>
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-         private string FormatRecord(InsuranceRecord c)
+         private string FormatRecord(RsfA c)
           {
               // Each line is a label, " = ", the value and Environment.NewLine, with a trailing
               // newline after the last field. Null fields concatenate as empty text.

@@ -20,7 +20,7 @@ namespace MsRsfMcoOqn.Controls
         /// in one pass. ret is cleared by any failure and never set back to true.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private bool ValidateRecord(InsuranceRecord c, ref List<Error> d)
+        private bool ValidateRecord(RsfA c, ref List<Error> d)
         {
             bool ret = true, testOK;
             bool b1=false, b2=false, b3=false, b4=false;

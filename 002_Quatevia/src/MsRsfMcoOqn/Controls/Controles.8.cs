@@ -20,7 +20,7 @@ namespace MsRsfMcoOqn.Controls
         /// Permet de vérifier les enregistrements B
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ValidateRsfRecordB(SharedRsfMcoOqn.Domaine.ActRecord record, ref List<SharedCommon.Error> errors) {
+        private bool ValidateRsfRecordB(SharedRsfMcoOqn.Domaine.RsfB record, ref List<SharedCommon.Error> errors) {
             // Checks the fields of a B record (invoiced service) one by one. Every failing check
             // adds its own entry to errors, so one record can yield several errors.
             bool isValid = true;
@@ -120,7 +120,7 @@ namespace MsRsfMcoOqn.Controls
         /// Permet de vérifier les enregistrement C (détail d'actes)
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool ValidateRsfRecordC(SharedRsfMcoOqn.Domaine.ExternalActRecord record, ref List<SharedCommon.Error> errors) {
+        private bool ValidateRsfRecordC(SharedRsfMcoOqn.Domaine.RsfC record, ref List<SharedCommon.Error> errors) {
             // Checks the fields of a C record (itemised medical act) in the same way as
             // ValidateRsfRecordB. The shared leading fields use the same helpers, with codes
             // specific to C records.

@@ -19,18 +19,12 @@ namespace MsRsfMcoOqn.Controls
     public partial class Controles
     {
         /// <summary>
-        /// This cache is shared by the drug and temporary authorisation reference lookups. Which
-        /// table is read depends on the region name passed with the UCD key.
-        /// </summary>
-        readonly ICacheManager<object> cacheManager;
-
-        /// <summary>
         /// Méthode de contrôle d'erreurs du Rsf H
         /// </summary>
         /// <param name="rsf">Les données du Rsf H à vérifier</param>
         /// <param name="erreurs">Liste d'erreurs</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        bool ValidateRsfH(DrugRecord rsf, ref List<SharedCommon.Error> erreurs)
+        bool ValidateRsfH(RsfH rsf, ref List<SharedCommon.Error> erreurs)
         {
             bool valide = true;
             bool resultat = true;
@@ -198,7 +192,7 @@ namespace MsRsfMcoOqn.Controls
         /// <param name="rsf">Les données du Rsf I à vérifier</param>
         /// <param name="erreurs">Liste d'erreurs</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        bool ValidateRsfI(TransferRecord rsf, ref List<SharedCommon.Error> erreurs)
+        bool ValidateRsfI(RsfI rsf, ref List<SharedCommon.Error> erreurs)
         {
             bool valide = true;
             bool resultat = true;

@@ -27,16 +27,17 @@ namespace MsRsfMcoOqn.Controls
         private readonly ICacheManager<object> cacheManager;
         private Magic magicEngine;
         private RsfRaw rawMessage;
+        private RsfOqnMcoPub dataRow;
 
         /// <summary>
         /// l'objet de récupération des messages sur Rabbit
         /// </summary>
-        public McoPublishedMessage Data
+        public RsfOqnMcoPub Data
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return dataRow; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set;
+            set { dataRow = value; }
         }
 
         public RsfRaw Rawdata
@@ -70,32 +71,8 @@ namespace MsRsfMcoOqn.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<VerifStatus> Run()
         {
-            VerifStatus status = new VerifStatus();
-            try
-            {
-                // LE FICHIER XML au format RSF 
-                var rsf = new RsfMemory(cacheManager, Common.Prefix, false);
-                // Fichier Xml
-                rsf.Save(Rawdata, Common.Version, DateTime.Now);
-
-                // L'EXTRACT selon le type ( lignes RSF)
-                var extr = new Extract(cacheManager, Common.Prefix, false);
-                var file = extr.Save(Rawdata.Lignes, Data.Annee, Data.DateTransmission, DateTime.Now);
-
-                var eller = new Eller(cacheManager, Common.Prefix, false);
-                var elleSt = eller.Save(new List<string> { file }, Data.NoSeq, true, DateTime.Now);
-                // Only a technical error from the archive step stops the run early. Other statuses
-                // fall through to the default status.
-                if (elleSt.Status == VerifStatus.STATUS_TECH_ERREUR) return elleSt;
-
-            }
-            catch (Exception ex)
-            {
-                // Any exception becomes an error on the returned status instead of being thrown to
-                // the caller.
-                status.CleanError(ex.Message);
-            }
-            return status;
+            // The checks and the pseudonymised output are built by RunStateMachine.
+            return await RunStateMachine().ConfigureAwait(false);
         }
 
 
@@ -140,7 +117,7 @@ namespace MsRsfMcoOqn.Controls
             List<string> listPseudonymiseToMag = new List<string>();
             List<string> anoHosp_Ld = new List<string>();
             var dateEntree = string.Empty;
-            var converterRsfA = TypeDescriptor.GetConverter(typeof(InsuranceRecord));
+            var converterRsfA = TypeDescriptor.GetConverter(typeof(RsfA));
             int numEj = 0;
             bool _first = true;
 
@@ -164,7 +141,7 @@ namespace MsRsfMcoOqn.Controls
                         // Each RSF A starts a new stay number. The B to P lines that follow take
                         // this number and its entry date, so they must come after their A line.
                         numEj += 1;
-                        var lignea = converterRsfA.ConvertFrom(ligne) as InsuranceRecord;
+                        var lignea = converterRsfA.ConvertFrom(ligne) as RsfA;
                         dateEntree = lignea.DateEntree;
 
                         // The linkage lines are built only from the first A line, even when the
@@ -247,7 +224,7 @@ namespace MsRsfMcoOqn.Controls
         /// <param name="sLastDDN"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private List<string> BuildRssFullAIPP(InsuranceRecord pLineRsfA
+        private List<string> BuildRssFullAIPP(RsfA pLineRsfA
                                               , DateTime DateNaiss
                                               , string pNumAssMere
                                               , string sFirstDDN
@@ -367,11 +344,11 @@ namespace MsRsfMcoOqn.Controls
             alh.Append("".PadLeft(10));
             alh.Append(sFirstDDN);
             alh.Append(sLastDDN);
-            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrGR(zoneMatch), 1));
+            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.GroupPosition(zoneMatch), 1));
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrCodeGestion(zoneMatch), 1));
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrCodeJustifExoTM(zoneMatch), 1));
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrCodePec(zoneMatch), 1));
-            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrNatAss(zoneMatch), 1));
+            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.InsurerNaturePosition(zoneMatch), 1));
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrTypeContrat(zoneMatch), 1));
             alh.Append("".PadLeft(10, '0'));
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrBenefCMU(zoneMatch), 1));
@@ -382,9 +359,9 @@ namespace MsRsfMcoOqn.Controls
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrDateEntree(zoneMatch), 1));
             alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrDateSortie(zoneMatch), 1));
             alh.Append("".PadLeft(12, '0'));
-            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrIpp(zoneMatch), 1));
-            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrIns(zoneMatch), 1));
-            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.CrArt51(zoneMatch), 1));
+            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.IppPosition(zoneMatch), 1));
+            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.InsPosition(zoneMatch), 1));
+            alh.Append(AnonymizedOutput.Substring(PositionAnoHosp.Art51Position(zoneMatch), 1));
             alh.Append("".PadLeft(30));
             alh.Append(pLineRsfA.CodeGdRegime);
             alh.Append(pLineRsfA.CodeGestion);
@@ -536,7 +513,7 @@ namespace MsRsfMcoOqn.Controls
         /// <param name="numEj"></param>
         /// <param name="idPatient"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string BuildLineRshFromRsfa(InsuranceRecord line,
+        private string BuildLineRshFromRsfa(RsfA line,
                                             int numEj,
                                             string idPatient)
         {
@@ -633,11 +610,11 @@ namespace MsRsfMcoOqn.Controls
                                             string pSortieMed,
                                             int numEj)
         {
-            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(ActRecord));
+            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(RsfB));
             var strBuilder = new StringBuilder();
             try
             {
-                var lineA = converterRsfb.ConvertFrom(pLine) as ActRecord;
+                var lineA = converterRsfb.ConvertFrom(pLine) as RsfB;
                 strBuilder.Append("".PadLeft(10));
                 strBuilder.Append("".PadLeft(1));
                 strBuilder.Append(lineA.TypeEnrgt);
@@ -703,12 +680,12 @@ namespace MsRsfMcoOqn.Controls
                                             string pSortieMed,
                                             int numEj)
         {
-            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(ExternalActRecord));
+            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(RsfC));
             var strBuilder = new StringBuilder();
 
             try
             {
-                var lineA = converterRsfb.ConvertFrom(pLine) as ExternalActRecord;
+                var lineA = converterRsfb.ConvertFrom(pLine) as RsfC;
                 strBuilder.Append("".PadLeft(10));
                 strBuilder.Append("".PadLeft(1));
                 strBuilder.Append(lineA.TypeEnrgt);
@@ -764,12 +741,12 @@ namespace MsRsfMcoOqn.Controls
                                             string pSortieMed,
                                             int numEj)
         {
-            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(DrugRecord));
+            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(RsfH));
             var strBuilder = new StringBuilder();
 
             try
             {
-                var lineA = converterRsfb.ConvertFrom(pLine) as DrugRecord;
+                var lineA = converterRsfb.ConvertFrom(pLine) as RsfH;
                 strBuilder.Append("".PadLeft(10));
                 strBuilder.Append("".PadLeft(1));
                 strBuilder.Append(lineA.TypeEnrgt);
@@ -817,11 +794,11 @@ namespace MsRsfMcoOqn.Controls
                                             string pSortieMed,
                                             int numEj)
         {
-            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(TransferRecord));
+            TypeConverter converterRsfb = TypeDescriptor.GetConverter(typeof(RsfI));
             var strBuilder = new StringBuilder();
             try
             {
-                var lineA = converterRsfb.ConvertFrom(pLine) as TransferRecord;
+                var lineA = converterRsfb.ConvertFrom(pLine) as RsfI;
 
                 strBuilder.Append("".PadLeft(10));
                 strBuilder.Append("".PadLeft(1));

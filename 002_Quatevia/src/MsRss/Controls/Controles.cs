@@ -2,7 +2,6 @@ using CacheManager.Core;
 using genrsaMS;
 using Microsoft.Data.Sqlite;
 using SharedCommon;
-using SharedCommon.RefMco;
 using SharedMedCancerMcoDgf;
 using SharedMedCancerMcoOqn;
 using SharedMedMcoDgf;
@@ -19,10 +18,7 @@ using System.Threading.Tasks;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using Wrapup = SharedRss.Messages.RssRaw;
-using SharedExtensions;
 using Common;
-using SharedMedMcoDgf.IN_Out;
-using SharedMedCancerMcoDgf.IN_Out;
 
 namespace MsRss.Controls
 {

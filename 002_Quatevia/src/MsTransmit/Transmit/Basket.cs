@@ -218,7 +218,7 @@ namespace MsTransmit.Transmit
             {
                 // Close is skipped when the dispatcher is already closed. The reference is dropped
                 // either way.
-                if (_nhttpdis.State != NetworkDispatcherState.CLOSE)
+                if (_nhttpdis.State != NetworkListenerState.Closed)
                     _nhttpdis.Close();
                 _nhttpdis = null;
             }

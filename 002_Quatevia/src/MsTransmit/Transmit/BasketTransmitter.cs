@@ -1,18 +1,14 @@
-using MsTransmit.Shared.Model.VO;
-using MsTransmit.Transmit.Encryption;
 using MsTransmit.Transmit.Network;
 using System;
 using System.Collections;
 using System.IO;
 using System.Net;
-using MsTransmit.Shared.Model.Element;
 using System.Resources;
 using Newtonsoft.Json;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using CacheManager.Core;
 using MsTransmit.Transmit.Tools;
-using MsTransmit.Transmit.Authentification;
 using Microsoft.Extensions.Configuration;
 
 namespace MsTransmit.Transmit
@@ -29,7 +25,7 @@ namespace MsTransmit.Transmit
         public static Int32 DefaultProxyPort = 0;
         public static string DefaultProxyUser = string.Empty;
         public static string DefaultProxyPassword = string.Empty;
-        public static string DefaultUrl = "http://test.fr";
+        public static string DefaultUrl = System.Configuration.ConfigurationManager.AppSettings["BasketTransmitter.Url"] ?? "http://test.fr";
 
         /// <summary>
         /// Writer over the outgoing request body; it must exist before AddAttachements is called,

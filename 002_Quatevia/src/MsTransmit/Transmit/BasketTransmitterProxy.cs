@@ -1,5 +1,3 @@
-using MsTransmit.Shared.Model.VO;
-using MsTransmit.Transmit.Encryption;
 using MsTransmit.Transmit.Network;
 using System.IO;
 using System.Xml.Serialization;
@@ -8,6 +6,14 @@ namespace MsTransmit.Transmit
 {
     public partial class BasketTransmitterProxy : NetworkClientProxy, IBasketTransmitterInterface
     {
+        /// <summary>
+        /// Instancie le BasketTransmitter distant sur la connexion
+        /// </summary>
+        public BasketTransmitterProxy(NetworkClientDispatcher _dispatcher, int _connectionId)
+            : base(_dispatcher, _connectionId, typeof(BasketTransmitter).FullName, null, null)
+        {
+        }
+
         #region IBasketTransmitterInterface
 
         /// <summary>
@@ -55,6 +61,14 @@ namespace MsTransmit.Transmit
         public void TestURL()
         {
             HandleMethodCallResult(CallCurrentMethod(null), null);
+        }
+
+        /// <summary>
+        /// Création du proxy (appel distant, comme les autres membres)
+        /// </summary>
+        public System.Net.IWebProxy CreerProxyEpop()
+        {
+            return HandleMethodCallResult(CallCurrentMethod(null), typeof(System.Net.IWebProxy)) as System.Net.IWebProxy;
         }
         #endregion
     }

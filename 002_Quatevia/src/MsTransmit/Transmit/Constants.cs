@@ -1,4 +1,3 @@
-using MsTransmit.Shared.Model.VO;
 
 namespace MsTransmit.Transmit
 {

@@ -102,11 +102,11 @@ namespace Pmsi.IumMcoVerification
                 // VerifStatus.
                 if (fidcPmsi is FicIumMcoOqnRaw cast)
                 {
-                    var converter = TypeDescriptor.GetConverter(typeof(SharedIumMcoOqn.Domaine.IumMcoOqn));
+                    var converter = TypeDescriptor.GetConverter(typeof(SharedIumMcoOqn.Domaine.HospitalAuthorization));
 
                     // Data is set on the shared controls instance, so two overlapping calls on one
                     // service can overwrite each other's record.
-                    controles.Data = new PublicRecord
+                    controles.Data = new HospitalAuthorizationPublication
                     {
                         Id = cast.Id,
                         UidTraitement = cast.UidTraitement,
@@ -114,7 +114,7 @@ namespace Pmsi.IumMcoVerification
                         UidRecord = cast.UidRecord,
                         FinessEpmsi = cast.FinessEpmsi,
                         Annee = cast.Annee,
-                        Data = converter.ConvertFrom(cast.RawData) as SharedIumMcoOqn.Domaine.IumMcoOqn
+                        Data = converter.ConvertFrom(cast.RawData) as SharedIumMcoOqn.Domaine.HospitalAuthorization
 
                     };
                     controles.Rawdata = cast;

@@ -1,5 +1,3 @@
-using ApiValidation.Models.AcceptAnswer;
-using ApiValidation.Models.AckFile;
 using ApiValidation.Models.Customized;
 
 namespace ApiValidation.Models.Customized

@@ -6,7 +6,6 @@ namespace App.Verification.AnoHosp
     using System.Threading.Tasks;
     using CacheManager.Core;
     using MsAnoHospLamdaMco.Controls;
-    using MsAnoHospLamdaMco.Domaine;
     using Newtonsoft.Json;
     using SharedAnoHosp.Domaine;
     using SharedAnoHosp.Messages;

@@ -6,7 +6,6 @@ namespace App.Verification.Dip
     using System.Threading.Tasks;
     using CacheManager.Core;
     using MsDipLamdaMcoDgf.Controls;
-    using MsDipLamdaMcoDgf.Domaine;
     using Newtonsoft.Json;
     using SharedCommon;
     using SharedDipMcoDgf.Domaine;

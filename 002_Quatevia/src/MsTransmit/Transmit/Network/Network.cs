@@ -1,4 +1,3 @@
-using MsTransmit.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Threading;
 using System.Net;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using Quatevia.Magiclib.Network;
 
 namespace MsTransmit.Transmit.Network
 {
@@ -374,6 +372,11 @@ namespace MsTransmit.Transmit.Network
             Fields.Add(new NetworkMessageField("ParametersTypes", null));
         }
         public NetworkMessageMethodHeader(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        public NetworkMessageMethodHeader(Int32 _objectId, System.Reflection.MethodInfo _methodInfo)
+        {
+            ObjectId = _objectId; MethodName = _methodInfo.Name; ReturnedType = _methodInfo.ReturnType;
+            ParametersTypes = new NetworkMessageMethodParametersTypes(Array.ConvertAll(_methodInfo.GetParameters(), p => p.ParameterType));
+        }
         public Int32 ObjectId
         {
             get { return (Int32)FieldByName("ObjectId").Value; }
@@ -404,6 +407,11 @@ namespace MsTransmit.Transmit.Network
 
         }
         public NetworkMessageMethodParametersTypes(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        public NetworkMessageMethodParametersTypes(Type[] _types)
+        {
+            ParametersCount = _types == null ? 0 : _types.Length;
+            for (Int32 i = 0; i < ParametersCount; i++) Fields.Add(new NetworkMessageField("param" + i.ToString(), _types[i]));
+        }
         public Int32 ParametersCount
         {
             get { return (Int32)FieldByName("ParametersCount").Value; }
@@ -425,6 +433,7 @@ namespace MsTransmit.Transmit.Network
         }
 
         public NetworkMessageObjectInstanciation(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        public NetworkMessageObjectInstanciation(String _typeName, Type[] _argsTypes) { TypeName = _typeName; ConstructorParametersTypes = new NetworkMessageMethodParametersTypes(_argsTypes); }
         public String TypeName
         {
             get { return (String)FieldByName("TypeName").Value; }
@@ -461,6 +470,7 @@ namespace MsTransmit.Transmit.Network
 
         }
         public NetworkMessageDialogBegin(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        public NetworkMessageDialogBegin(Int32 _dialogType) { DialogType = _dialogType; }
         public Int32 DialogType
         {
             get { return (Int32)FieldByName("DialogType").Value; }

@@ -50,10 +50,10 @@ namespace MsTransmit.Transmit.Network
         {
             NetworkClientMethodCallDialog dialog = new NetworkClientMethodCallDialog(this, _connectionId, _objectId, _methodInfo, _parametersValues );
             // OpenDialog is expected to start the dialog. The loop below then blocks the caller
-            // until the dialog leaves the Run state.
+            // until the dialog leaves the Begun state.
             OpenDialog( dialog );
 
-            while (dialog.State == NetworkDialogState.Run)
+            while (dialog.State == NetworkDialogState.Begun)
             {
                 // Network events are pumped on the calling thread, so replies are processed inside
                 // this loop. If no reply comes, the loop never exits.
@@ -71,7 +71,7 @@ namespace MsTransmit.Transmit.Network
             // instantiation dialog finishes.
             OpenDialog( dialog );
 
-            while( dialog.State == NetworkDialogState.Run )
+            while( dialog.State == NetworkDialogState.Begun )
             {
                 listener.DoEvents();
             }

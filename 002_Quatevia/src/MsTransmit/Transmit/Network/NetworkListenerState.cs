@@ -16,7 +16,8 @@ namespace MsTransmit.Transmit.Network
 			Connecting = 1,
 			Listening = 2,
 			Closing = 3,
-			Crashed = 4
+			Crashed = 4,
+			Offline = 5
 	}
 	
 	/// <summary>

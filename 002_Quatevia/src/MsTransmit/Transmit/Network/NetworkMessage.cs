@@ -17,6 +17,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageDialogAbort(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageDialogAbort(Exception _exception) { DialogException = _exception; }
 
 		// public
 		public Exception DialogException
@@ -65,6 +66,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageConnectionAbort(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageConnectionAbort(Exception _exception) { Exception = _exception; }
 
 		public Exception Exception
 		{
@@ -88,6 +90,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageDialogEnd(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageDialogEnd(object _result) { DialogResult = _result; }
 
 		// public
 		public object DialogResult
@@ -153,6 +156,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageValue(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageValue(object _value) { Value = _value; }
 
 		// public
 		public object Value
@@ -203,6 +207,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageFileSendBegin(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageFileSendBegin(string _sourceFilePath, bool _isMessage) { SourceFilePath = _sourceFilePath; IsMessage = _isMessage; }
 
 		// public
 		public string SourceFilePath
@@ -234,6 +239,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageFileSendEnd(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageFileSendEnd() { }
 	}
 
 
@@ -250,6 +256,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageFileSend(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageFileSend(byte[] _buffer, int _bufferLength) { Buffer = _buffer; BufferLength = _bufferLength; }
 
 		public byte[] Buffer
 		{
@@ -281,6 +288,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageCryptography(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageCryptography(string _cryptographyKey) { CryptographyKey = _cryptographyKey; }
 
 		public string CryptographyKey
 		{
@@ -329,6 +337,7 @@ namespace MsTransmit.Transmit.Network
 		public NetworkMessageConnectionAutorization(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{ }
+		public NetworkMessageConnectionAutorization() { }
 	}
 
 }

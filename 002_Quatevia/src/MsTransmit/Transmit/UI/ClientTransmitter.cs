@@ -1,8 +1,5 @@
-using MsTransmit.Transmit.DataModel.Control;
-using MsTransmit.Transmit.ImagiqIntranet;
 using System;
 using System.Threading.Tasks;
-using TransmitLibrary;
 using StringTable;
 
 namespace MsTransmit.Transmit.UI

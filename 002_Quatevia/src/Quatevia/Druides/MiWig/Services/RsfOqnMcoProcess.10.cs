@@ -7,11 +7,6 @@ using SharedMedMcoOqn.Messages;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static Quatevia.Druides.MiWig.Helpers.QuateviaDruidesMiWigDelegate;
-using static Quatevia.Druides.MiWig.Models.ModelMetier;
-using static SharedCommon.CommonAction;
-using static SharedCommon.CommonModel;
-using static SharedRsfMcoOqn.Constants.Variables;
 
 namespace Quatevia.Druides.MiWig.Services
 {

@@ -1,18 +1,4 @@
-using ApiTransmissions.Models.Common;
-using ApiTransmissions.Models.Repositories.Local;
 using TransmitSteps = ApiTransmissions.Models.TransmitSteps;
-using Quatevia.Druides.MiWig.Cache.Services;
-using Quatevia.Druides.MiWig.DionisosW3Services;
-using Quatevia.Druides.MiWig.Exceptions;
-using Quatevia.Druides.MiWig.Helper;
-using Quatevia.Druides.MiWig.Services.W2.JsonModels;
-using Quatevia.Druides.MiWig.Services.W3.JsonModels;
-using Quatevia.Druides.MiWig.Utilities.ApiResponses;
-using Quatevia.Druides.MiWig.Utilities.Constants;
-using Quatevia.Druides.MiWig.Utilities.Constants.Settings;
-using Quatevia.Druides.MiWig.Utilities.Extensions;
-using Quatevia.Druides.MiWig.Utilities.Requests;
-using Quatevia.Druides.MiWig.Utilities.Responses;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using SharedTransMcoDgf;

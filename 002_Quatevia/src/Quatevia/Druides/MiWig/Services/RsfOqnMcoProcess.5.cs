@@ -1,5 +1,4 @@
 using Quatevia.Druides.MiWig.API;
-using Quatevia.Druides.MiWig.Database.Interface;
 using Common;
 using Common.Domaine;
 using Microsoft.Extensions.Logging;

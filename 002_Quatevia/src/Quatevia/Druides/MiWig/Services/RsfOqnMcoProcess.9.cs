@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using QuickType;
-using Serialization2;
 using StringTable;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 
 using ApiTransmissions.Models;
-using ApiTransmissions.Utils;
 
 using App.Verification.Rss;
 

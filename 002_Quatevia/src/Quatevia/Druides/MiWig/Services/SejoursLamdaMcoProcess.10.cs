@@ -2,21 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Quatevia.Druides.MiWig.Models;
-using Quatevia.Druides.MiWig.Utils;
-using genStoreLamdaMS;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 using Polly;
 using QuickType.SejoursLamda;
-using SharedCommon.Models;
-using SharedCommon.Models.Constants;
-using SharedCommon.Models.CustomerConfiguration.MCO;
-using SharedCommon.Models.DispatchProcess;
-using SharedCommon.Models.HealthCareOrganisation;
-using SharedCommon.Models.HealthCareProfessionnalProcess;
-using SharedCommon.Models.McoProcess;
-using SharedRss.RssModels.McoProcess;
 
 namespace Quatevia.Druides.MiWig.Services
 {

@@ -1,5 +1,3 @@
-using Quatevia.Druides.Common.Domaine;
-using Quatevia.Druides.HviCommon.Services;
 using Quatevia.Druides.MiWig.API;
 using CreateArchive.Archiver;
 using Microsoft.Extensions.Logging;

@@ -5,10 +5,6 @@ namespace Quatevia.Druides.MiWig.Services
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using Quatevia.Druides.MiWig.Model;
-    using Quatevia.Druides.MiWig.Persistance;
-    using Quatevia.Druides.MiWig.Storage;
-    using Quatevia.Druides.MiWig.Storage.Models;
     using SharedCommon;
     using SharedDipMcoDgf.Messages;
     using SharedIvgMcoDgf.Messages;

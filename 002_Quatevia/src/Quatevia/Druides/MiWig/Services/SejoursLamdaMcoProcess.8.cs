@@ -1,4 +1,3 @@
-using Quatevia.Druides.Verif.ProgHosp.Utils;
 using Microsoft.Extensions.Logging;
 using SharedCommon;
 using SharedDipMcoDgf.Messages;
@@ -10,7 +9,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static SharedCommon.AliasType;
 
 namespace Quatevia.Druides.MiWig.Services
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Druides.Utils;
-using Ace.Druides;
 using System.Collections.Generic;
 using System.Linq;
 using SharedCommon;
@@ -16,16 +15,12 @@ using System.IO;
 using SharedCommon.Utils;
 using ApiTransmissions.Models.TransmitSteps;
 using Microsoft.Extensions.Logging;
-using SharedCommon.Converters;
-using OqnMco;
 
 using ApiTransmissions.Models;
 using System.Diagnostics;
 
 using Quatevia.Druides.MiWig.Transmit.Utils;
 
-using ApiTransmissions.Models.Transmits;
-using static Quatevia.Druides.MiWig.Services.StepCountLinesExtension;
 
 using MedicalReferenceCache;
 using App.Verification.Dmi;

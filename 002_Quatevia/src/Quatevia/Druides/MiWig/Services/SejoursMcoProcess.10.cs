@@ -1,5 +1,4 @@
 using Quatevia.Druides.MiWig;
-using Quatevia.Druides.MiWig.Shared;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using SharedCommon;

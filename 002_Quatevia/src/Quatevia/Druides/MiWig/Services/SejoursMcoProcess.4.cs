@@ -3,11 +3,9 @@ using System.IO.Compression;
 using System.Threading.Tasks;
 using System.IO;
 using System.Linq;
-using Quatevia.MiWig.Infrastructure;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using QuickType.Sejours;
-using Sejours.Mco.Process;
 using SharedAce;
 using SharedAtuMcoDgf;
 using SharedCommon;
@@ -35,9 +33,7 @@ using SharedPieMcoDgf;
 using SharedPorgMcoDgf;
 using SharedRss;
 using SharedTransMcoDgf;
-using SharedTransMcoDgf.Factory.Dgf.Req.SlowAcher.V11;
 using Formatting = Newtonsoft.Json.Formatting;
-using static Sejours.Mco.Process.Constants;
 
 namespace Quatevia.Druides.MiWig.Services
 {

@@ -1,0 +1,7 @@
+// Stand-in written from its callers: marker of an answer of the platform.
+namespace ApiResultats.Models.Customized
+{
+    public interface iEpmsiResponse
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Xml;
+using Common.Domaine;
+using CreateArchive.Archiver;
+using Xunit;
+
+namespace Quatevia.Tests.Transmit
+{
+    public class ArchiveTests
+    {
+        [Fact]
+        public void ConstruitArchive_PacksFilesWithManifestsThatMatchTheirContent()
+        {
+            var dir = TempWork.NewDir();
+            var a = Path.Combine(dir, "a.txt"); File.WriteAllText(a, "alpha");
+            var b = Path.Combine(dir, "b.txt"); File.WriteAllText(b, "beta");
+            var info = new ArchiveInfos
+            {
+                ListeFichiers = new List<string> { a, b }, Finess = "750000001", Annee = "2024", Periode = "3",
+                TypeArchive = "RSA", ArchiveFileName = Path.Combine(dir, "out.zip"), DruidesTransmissionId = "T42", OnlyHvi = 1
+            };
+
+            Assert.True(new CreationArchive(info).ConstruitArchive());
+
+            // ArchiveID defaults to the version of the listed files
+            Assert.Equal(ControlIntegrite.CalculVersion(new List<string> { a, b }), info.ArchiveID);
+            var x = Path.Combine(dir, "x"); ZipFile.ExtractToDirectory(info.ArchiveFileName, x);
+            Assert.Equal(new[] { "inArchive.zip", "inDataDesc.xml", "manifeste.bin", "manifesteDesc.bin" }, Directory.GetFiles(x).Select(Path.GetFileName).OrderBy(n => n));
+            var signature = ControlIntegrite.CalculSha256HashFile(Path.Combine(x, "inArchive.zip"));
+            Assert.Equal(signature, info.DruidesBasketSignature);
+            Assert.Equal(signature + "\r\n", File.ReadAllText(Path.Combine(x, "manifeste.bin")));
+            Assert.Equal(ControlIntegrite.CalculSha256HashFile(Path.Combine(x, "inDataDesc.xml")) + "\r\n", File.ReadAllText(Path.Combine(x, "manifesteDesc.bin")));
+
+            var desc = new XmlDocument(); desc.Load(Path.Combine(x, "inDataDesc.xml"));
+            Assert.Equal("750000001", desc.SelectSingleNode("/ArchiveInfo/Finess").InnerText);
+            Assert.Equal(signature, desc.SelectSingleNode("/ArchiveInfo/DruidesBasketSignature").InnerText);
+            Assert.Equal("1", desc.SelectSingleNode("/ArchiveInfo/OnlyHvi").InnerText);
+
+            using (var outer = ZipFile.OpenRead(Path.Combine(x, "inArchive.zip")))
+            using (var inner = new ZipArchive(outer.GetEntry("inData.zip").Open()))
+                Assert.Equal(new[] { "a.txt", "b.txt" }, inner.Entries.Select(e => e.FullName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void IntegrityHashes_DependOnContentAndOrder()
+        {
+            var dir = TempWork.NewDir();
+            var a = Path.Combine(dir, "a"); File.WriteAllText(a, "alpha");
+            var b = Path.Combine(dir, "b"); File.WriteAllText(b, "beta");
+            var ab = Path.Combine(dir, "ab"); File.WriteAllText(ab, "alphabeta");
+
+            Assert.Equal(ControlIntegrite.CalculSha256HashFile(ab), ControlIntegrite.CalculHashFiles(new[] { a, b }));
+            Assert.NotEqual(ControlIntegrite.CalculHashFiles(new[] { a, b }), ControlIntegrite.CalculHashFiles(new[] { b, a }));
+            Assert.Equal(string.Empty, ControlIntegrite.CalculHashFiles(new string[0]));
+            Assert.NotEqual(ControlIntegrite.CalculVersion(new List<string> { a, b }), ControlIntegrite.CalculVersion(new List<string> { b, a }));
+            // MD5 form: 10 bits per byte, two base-32 characters each
+            Assert.Equal("7V", ControlIntegrite.BinToBase32(ControlIntegrite.IntToBin(255, 10)));
+            Assert.Equal(32, ControlIntegrite.CalculHashFile(a).Length);
+        }
+    }
+}

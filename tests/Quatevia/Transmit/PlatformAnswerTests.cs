@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using CacheManager.Core;
+using Microsoft.Extensions.Configuration;
+using Xunit;
+
+namespace Quatevia.Tests.Transmit
+{
+    public class PlatformAnswerTests
+    {
+        private static ICacheManager<object> Cache() => CacheFactory.Build(cb => cb.WithDictionaryHandle("t"));
+
+        private static HttpClient Client(CannedHandler h) => new HttpClient(h);
+
+        private static ApiValidation.Services.DruidesEPmsi Validation(CannedHandler h)
+        {
+            var dir = TempWork.NewDir();
+            var types = Path.Combine(dir, "types.json");
+            File.WriteAllText(types, "[{\"Code\":\"RSA\",\"ProcessType\":\"VALID\"}]");
+            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            {
+                ["common:dictionaries:processType"] = types, ["common:dictionaries:processTypeRss"] = types
+            }).Build();
+            return new ApiValidation.Services.DruidesEPmsi(Client(h), config, Cache());
+        }
+
+        [Fact]
+        public void Validation_ReadsStateOrTurnsRefusalIntoError()
+        {
+            var ok = Validation(new CannedHandler().On("devapi", "{\"outcome\":\"OK\",\"applicationStateCode\":\"V\",\"arsValidationDate\":\"2024-04-01\"}"));
+            var state = Assert.IsType<ApiValidation.Models.Customized.EpmsiValidationStateInfo>(ok.ProcessValidGet(2024, 3, "750000001", "SE", "MEN", "u", "p").Result);
+            Assert.Equal("V", state.applicationStateCode);
+            Assert.Equal("2024-04-01", state.arsValidationDate);
+
+            var refused = Validation(new CannedHandler().On("devapi", "{\"outcome\":\"KO\",\"errorMessage\":\"période close\"}"));
+            var err = Assert.IsType<ApiValidation.Models.Customized.EpmsiResponse>(refused.ProcessValidGet(2024, 3, "750000001", "SE", "MEN", "u", "p").Result);
+            Assert.Equal(new[] { "ERROR", "période close" }, new[] { err.code, err.title });
+
+            var down = Validation(new CannedHandler().On("devapi", "", HttpStatusCode.InternalServerError));
+            Assert.Equal("ERROR", ((ApiValidation.Models.Customized.EpmsiResponse)down.ProcessValidGet(2024, 3, "f", "SE", "MEN", "u", "p").Result).code);
+
+            var set = Validation(new CannedHandler().On("devapi", "{\"code\":\"OK\",\"title\":\"validé\"}")).ProcessValid(2024, 3, "f", "SE", "MEN", "u", "p", "V").Result;
+            Assert.Equal(new[] { "OK", "validé" }, new[] { set.code, set.title });
+            var notSet = Validation(new CannedHandler().On("devapi", "{\"code\":\"NOK\",\"title\":\"refus\"}")).ProcessValid(2024, 3, "f", "SE", "MEN", "u", "p", "V").Result;
+            Assert.Equal(new[] { "ERROR", "refus" }, new[] { notSet.code, notSet.title });
+        }
+
+        private static ApiTraitement.Services.DruidesEPmsi Traitement(CannedHandler h)
+        {
+            var dir = TempWork.NewDir();
+            Directory.CreateDirectory(Path.Combine(dir, "Data"));
+            File.WriteAllText(Path.Combine(dir, "Data", "Types_de_traitement_en_cours.json"), "[{\"Code\":\"RSA\",\"ProcessType\":\"ENVOI\"}]");
+            File.WriteAllText(Path.Combine(dir, "Data", "Types_de_traitement_HOSP.json"), "[{\"Code\":\"RSA\",\"ProcessType\":\"RETOUR\"}]");
+            return TempWork.BuiltIn(dir, () => new ApiTraitement.Services.DruidesEPmsi(Client(h), new ConfigurationBuilder().Build(), Cache()));
+        }
+
+        [Fact]
+        public void Traitement_ReadsProcessStatesAndCommandAnswer()
+        {
+            const string json = "{\"Outcome\":\"OK\",\"ProcessStatesList\":[{\"State\":\"Completed\",\"Code\":\"RSA\",\"LastSuccesTime\":\"2024-04-02\","
+                + "\"RelatedArchiveFilesList\":[{\"ArchiveFileState\":\"SendSuccessful\",\"DruidesTransmissionId\":\"T42\"}]}]}";
+            var h = new CannedHandler().On("process", json);
+            var svc = Traitement(h);
+
+            Assert.True(svc.TryGetProcessType("RSA", "MCO", "HOSP", out var ptype));
+            Assert.Equal("RETOUR", ptype);
+            Assert.False(svc.TryGetProcessType("RSA", "HAD", "HOSP", out _));
+
+            var states = svc.ProcessStatesGet(2024, 3, "750000001", "MCO", "HOSP", "u", "p", ptype).Result;
+            var first = Assert.Single(states.ProcessStatesList);
+            Assert.Equal(new[] { "OK", "Completed", "2024-04-02" }, new[] { states.Outcome, first.State, first.LastSuccesTime });
+            Assert.Equal("T42", Assert.Single(first.RelatedArchiveFilesList).DruidesTransmissionId);
+            Assert.Contains("typeTraitementSouhaite=RETOUR", h.Requests[0]);
+
+            Assert.Null(Traitement(new CannedHandler()).ProcessStatesGet(2024, 3, "f", "MCO", "HOSP", "u", "p", "X").Result.ProcessStatesList);
+
+            var accepted = Traitement(new CannedHandler().On("process", "{\"code\":\"0\",\"title\":\"lancé\"}")).ProcessCommand(2024, 3, "f", "mco", "prod", "u", "p", "ENVOI", null).Result;
+            Assert.Equal(new[] { ApiTraitement.Models.Customized.Status.Ok, "lancé" }, new[] { accepted.Status, accepted.Message });
+            var refused = Traitement(new CannedHandler().On("process", "{\"code\":\"12\",\"title\":\"refus\"}")).ProcessCommand(2024, 3, "f", "mco", "prod", "u", "p", "ENVOI", null).Result;
+            Assert.Equal(new[] { ApiTraitement.Models.Customized.Status.Error, "refus" }, new[] { refused.Status, refused.Message });
+        }
+    }
+}

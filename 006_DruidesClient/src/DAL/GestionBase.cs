@@ -148,7 +148,7 @@ namespace DruidesClient.DAL
             {
                 // The error is shown in a message box before being rethrown, so the caller still
                 // receives it.
-                System.Windows.MessageBox.Show(ex.Message + "\n" + ex.StackTrace);
+                System.Windows.Forms.MessageBox.Show(ex.Message + "\n" + ex.StackTrace);
                 Exception exception = new Exception("CreationNouvelleTable() requete : " + Requete + " - Source : " + ex.Message);
                 throw ex;
             }

@@ -117,6 +117,38 @@ namespace DruidesClient.Models
             public static string ExtensionRsfOqn = ".ace";
             public static string ExtensionTra = ".tra";
 
+            // Copies ANSI des fichiers d'entrée, dans le répertoire de travail
+            public static string NomRssAnsi = "rss_ansi.txt";
+            public static string NomUmAnsi = "um_ansi.txt";
+            public static string NomAnohospAnsi = "anohosp_ansi.txt";
+            public static string NomHospPmsiAnsi = "hosppmsi_ansi.txt";
+            public static string NomFcMedAnsi = "fc_med_ansi.txt";
+            public static string NomFcMedapacAnsi = "fc_med_apac_ansi.txt";
+            public static string NomFcMedacanAnsi = "fc_med_acan_ansi.txt";
+            public static string NomFcDmiAnsi = "fc_dmi_ansi.txt";
+            public static string NomFcPoAnsi = "fc_porg_ansi.txt";
+            public static string NomFcPieAnsi = "fc_pie_ansi.txt";
+            public static string NomFcDipAnsi = "fc_dip_ansi.txt";
+            public static string NomFcMaisNaissAnsi = "fc_maisnais_ansi.txt";
+            public static string NomFcTranspAnsi = "fc_transp_ansi.txt";
+            public static string NomCarTCellsPatientAnsi = "dxp_cartcellpat_ansi.txt";
+            public static string NomCarTCellsSuiviAnsi = "dxp_cartcellsuiv_ansi.txt";
+            public static string NomMedCancersAnsi = "dxp_medcancer_ansi.txt";
+            public static string NomImmuno = "dxp_immuno_ansi.txt";
+            public static string NomDmIntraGhsAnsi = "dxp_dmintraghs_ansi.txt";
+            public static string NomRsfAceAnsi = "rsface_ansi.txt";
+            public static string NomRsfOqnAnsi = "rsfoqn_ansi.txt";
+            public static string NomRsfOqnDialysesAnsi = "rsfoqn_dia_ansi.txt";
+            public static string NomRihnProducteurAnsi = "fs_rihnp_ansi.txt";
+            public static string NomRihnDemandeurAnsi = "fs_rihnd_ansi.txt";
+            public static string NomLactariumAnsi = "fs_lac_ansi.txt";
+            public static string NomPpcoAnsi = "fs_ppco_ansi.txt";
+            public static string NomSmurAnsi = "fs_smur_ansi.txt";
+            public static string NomUsmpAnsi = "fs_usmp_ansi.txt";
+            public static string NomPcrAnsi = "fs_pcr_ansi.txt";
+            public static string NomVaccinPcrAnsi = "fs_vaccin_ansi.txt";
+            public static string NomMonkeyPoxAnsi = "fs_monkeypox_ansi.txt";
+
             // Pour mettre toutes les lignes Rsface Lamda ensemble
             public static string NomFichierConcatRsfAceLamda = "rsfaceLamda_concat.txt";
             // Pour mettre tout les fichiers Sejour Lamda (ligne rss, ligne rum, ligne z17, ligne ad0) ensemble
@@ -190,6 +222,7 @@ namespace DruidesClient.Models
             /// relative path, not a bare file name.
             /// </summary>
             public static string NomRegroupRsfOqnDatexpGZip = NomRegroupRsfOqnBase + "\\" +  "mco_datexp.tar.gz";
+            public static string NomRegroupRsfOqnDialysesGZip = RepRsfOqnDialyses + ".tar.gz";
             //
             public static string NomRegroupFsRihnGZip = "fichesup.tar.gz"; // Grippe et Sars-Cov-2
             public static string NomRegroupFsLacGZip =  "fichesup.tar.gz"; // Lavage broncho-alvélaire
@@ -266,6 +299,7 @@ namespace DruidesClient.Models
             /// above this line.
             /// </summary>
             public static string NomResultLogRsfOqnGZip = NomResultLogRsfOqnBase + ".tar.gz";
+            public static string NomResultLogRsfOqnDialysesGZip = NomResultLogRsfOqnBase + "_dia.tar.gz";
             //
             public static string NomResultLogFsRihnGZip = "log_fsRihn.tar.gz";
             public static string NomResultLogFsLacGZip = "log_fsLac.tar.gz";
@@ -293,6 +327,7 @@ namespace DruidesClient.Models
             /// declared above this line.
             /// </summary>
             public static string NomResultCounterRsfOqn = NomResultCounterRsfOqnBase + ".csv";
+            public static string NomResultCounterRsfOqnDialyses = "_dia.csv";
             //
             public static string NomResultCounterFsRihn = "counter_fsRihn.csv";
             public static string NomResultCounterFsLac = "counter_fsLac.csv";
@@ -382,6 +417,7 @@ namespace DruidesClient.Models
             /// word stays in the detail and aggregate names.
             /// </summary>
             public static string NomRapportRsfOqnGlobal = NomRapportRsfOqnBase + ".csv";
+            public static string NomRapportRsfOqnDialysesGlobal = "dia.csv";
             public static string NomRapportRsfOqnGlobalJson = NomRapportRsfOqnBase + ".json";
             public static string NomRapportRsfOqnGlobalXml = NomRapportRsfOqnBase + ".xml";
             public static string NomRapportRsfOqnGlobalCsv = NomRapportRsfOqnBase + ".csv";
@@ -622,7 +658,15 @@ namespace DruidesClient.Models
                 RsfOqn,
                 SejoursLamda,
                 RsfaceLamda,
-                FichSupOqn
+                FichSupOqn,
+                // Commandes de traitement envoyées au serveur
+                All,
+                CalculGroup2C,
+                CalculExhRea,
+                EditerRsfOqn,
+                EditerRoo,
+                AnonymiserHospi,
+                EditerRssFichierUnique
             }
             // Les codes des process
             public static string CodeTypeProcessSejour = "QUAL_PROCESS_SEJ";

@@ -1,9 +1,5 @@
 using System;
-using Druides.Common.ControlorDatabase;
-using Druides.TableauDeBord.Shared;
-using Fusion.Wig.Shared;
 using System.IO;
-using DruidesCommon.Models;
 
 namespace DruidesClient.Models
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Quatevia.Magiclib;
 using DruidesClient.DAL;
 using DruidesClient.Models;
-using DruidesClient.Models.DruidesInfos;
+using static DruidesClient.Models.DruidesInfos;
 using DruidesClient.Services;
 
 namespace DruidesClient.Services

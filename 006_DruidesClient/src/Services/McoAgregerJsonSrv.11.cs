@@ -1,5 +1,4 @@
 using DruidesClient.Common;
-using DruidesClient.Controles;
 using DruidesClient.Models;
 using System;
 using System.Collections.Concurrent;

@@ -1,5 +1,4 @@
 using DruidesClient.Models;
-using DruidesClient.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -11,7 +10,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Windows.Interop;
 
 namespace DruidesClient.Services
 {

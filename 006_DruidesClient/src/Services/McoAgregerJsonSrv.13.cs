@@ -1,10 +1,5 @@
-using DruidesClient.Forms;
-using DruidesClient.mco_Net;
 using DruidesClient.Models;
-using DruidesClient.Traitement;
-using DruidesClient.Utilitaires;
 using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using DruidesClient.Common;
-using DruidesClient.Extensions;
 using DruidesClient.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;

@@ -1,6 +1,5 @@
 using Quatevia.Magiclib;
 using DruidesClient.Models;
-using DruidesClient.Services.Utils;
 using Equin.ApplicationFramework;
 using Microsoft.IO;
 using Newtonsoft.Json;

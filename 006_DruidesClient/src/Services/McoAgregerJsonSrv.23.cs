@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Quatevia.Core.Json;
-using DruidesClient.Interfaces;
 using System.IO;
 using Serilog;
-using DruidesClient.Extensions;
-using SharedCommon.Models;
 using DruidesClient.Models;
 
 namespace DruidesClient.Services

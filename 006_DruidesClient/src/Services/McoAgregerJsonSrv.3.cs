@@ -11,11 +11,7 @@ using Newtonsoft.Json;
 using DruidesClient.Models;
 using Common;
 using System.Runtime.CompilerServices;
-using SharedAce.Services;
-using SharedAce.Agregateurs;
-using SharedAce.Agregateurs.Intfs;
 using System.IO.Compression;
-using DruidesClient.Enums;
 
 namespace DruidesClient.Services
 {

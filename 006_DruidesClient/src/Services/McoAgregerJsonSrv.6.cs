@@ -1,5 +1,4 @@
-using Quatevia.Druides.MiWig.Models.Fichcomp;
-using DruidesClient.Models.McoInfos;
+using static DruidesClient.Models.McoInfos;
 using System;
 using System.IO;
 using System.Text;

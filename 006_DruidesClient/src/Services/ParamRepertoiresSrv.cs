@@ -1,8 +1,7 @@
 using Quatevia.Security.Cryptography;
 using DruidesClient.DAL;
 using DruidesClient.Models;
-using DruidesClient.Models.DruidesInfos;
-using DruidesClient.Utilities;
+using static DruidesClient.Models.DruidesInfos;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,7 +1,6 @@
 using DruidesClient.DAL;
 using DruidesClient.Models;
 using DruidesClient.Models.MCO.FICHSUP;
-using DruidesClient.PMSI.MCO.Classes.G60;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
-using DruidesClient.Helpers;
 using DruidesClient.Models;
-using DruidesClient.ViewModel;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

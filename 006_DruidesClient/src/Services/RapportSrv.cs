@@ -1,7 +1,5 @@
 using DruidesClient.Common;
-using DruidesClient.DAO;
 using DruidesClient.Models;
-using DruidesClient.Models.Mco;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System;

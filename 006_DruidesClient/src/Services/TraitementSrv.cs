@@ -1,7 +1,7 @@
 using Quatevia.Druides.MiWig.API;
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using System;

@@ -1,6 +1,6 @@
 using DruidesClient.DAL;
 using DruidesClient.Models;
-using DruidesClient.Models.DruidesInfos;
+using static DruidesClient.Models.DruidesInfos;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Runtime.InteropServices.ComTypes;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Security.Policy;
-using DruidesClient.Metier;
 using System.Text;
 using System.IO;
 

@@ -1,7 +1,6 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
 using DruidesClient.UI.UC;
-using DruidesClient.UI.WFCommon;
 using Serilog;
 using System;
 using System.Resources;

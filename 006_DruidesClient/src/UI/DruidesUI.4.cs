@@ -1,7 +1,6 @@
 using DruidesClient.Models;
 using DruidesClient.UI.UC;
 using Equin.ApplicationFramework;
-using SharedCommon.McoData;
 using System;
 using System.Drawing;
 using System.Net.NetworkInformation;

@@ -1,9 +1,5 @@
 using Quatevia.Druides.MiWig.API;
-using Druides.Services;
-using Druides.UI;
 using Druides.Utils;
-using MiWig.API.Quatevia.Druides.MiWig.InterfaceIO;
-using MiWig.API.Quatevia.Druides.MiWig.Model;
 using Serilog;
 using System.IO.Compression;
 using System.Net.Http;
@@ -31,7 +27,6 @@ using MsFsMcoDgfDispatch.Utils;
 using MsFsMcoOqnDispatch.Utils;
 using Rectangle = System.Drawing.Rectangle;
 using Quatevia.Druides.MiWig.Services;
-using DruidesClient.Common.TransmitEPOP;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Serilog.Extensions.Logging;

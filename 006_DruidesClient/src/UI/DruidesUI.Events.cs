@@ -1,11 +1,8 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.Config;
 using static DruidesClient.Models.Cst.MCO;
-using DruidesClient.Models.DataSet;
 using DruidesClient.Properties;
 using DruidesClient.Services;
-using DruidesClient.Services.DataService;
 using DruidesClient.UI.UC;
 using Equin.ApplicationFramework;
 using Serilog;

@@ -4,15 +4,13 @@ using System.Drawing;
 using System.Threading;
 using JR.Utils.GUI.Forms;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
-using DruidesClient.Models.DAO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
 using DruidesClient.UI.UC;
 using ucMco = DruidesClient.UI.UC.ucMco;
 using DruidesClient.Properties;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DruidesClient.Services.Cimaider;
 using DruidesClient.UI.DruidesColor;
 
 namespace DruidesClient.UI

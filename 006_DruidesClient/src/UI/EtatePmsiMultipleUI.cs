@@ -5,7 +5,7 @@ using DruidesClient.UI.DruidesColor;
 using DruidesClient.UI.UC;
 using System.Drawing;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using Stringhelp = SharedCommon.HelpClass.FunctionHelper;
 
 namespace DruidesClient.UI

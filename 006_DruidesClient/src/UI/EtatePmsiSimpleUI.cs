@@ -1,5 +1,5 @@
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.UI.DruidesColor;
 using System;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using Quatevia.HashMap2023;
 using DruidesClient.Models;
 using DruidesClient.Services;
 using Equin.ApplicationFramework;

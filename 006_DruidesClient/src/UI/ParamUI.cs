@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DruidesClient.Models;
 using DruidesClient.Services;
-using DruidesClient.Utilitaires;
 using JR.Utils.GUI.Forms;
 using Microsoft.WindowsAPICodePack.Dialogs;
 

@@ -1,5 +1,5 @@
 // Written for the build: the error codes and texts, date formats and cache region the PORG
-// (lamda) controls and the PORG verifier read.
+// (lamda) controls read.
 namespace SharedPorgMcoDgf.Utils
 {
     public static class ConstErreursTypesSharedCommon
@@ -49,13 +49,5 @@ namespace SharedPorgMcoDgf.Utils
     public static class ConstCacheLoadLibPorgMcoDgf
     {
         public const string Region = "PorgMcoDgf";
-    }
-}
-
-namespace SharedPorgMcoDgf
-{
-    public static class Constants
-    {
-        public const string PORGMCODGF_CACHE_REGION = Utils.ConstCacheLoadLibPorgMcoDgf.Region;
     }
 }

@@ -45,7 +45,7 @@ namespace Quatevia.Tests.Transmit
                 var x = Path.Combine(dir, "x" + i);
                 ZipFile.ExtractToDirectory(out0 + "." + i + ".zip", x);
                 var part = (i + 1) + ".part";
-                Assert.Equal(new[] { "Description.xml", "Description.xsd", "Integrite.xml", part }, Directory.GetFiles(x).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+                Assert.Equal(new[] { part, "Description.xml", "Description.xsd", "Integrite.xml" }, Directory.GetFiles(x).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
                 Assert.True(ControlIntegrite.VerifieIntegrite(Path.Combine(x, part), Path.Combine(x, "Integrite.xml")));
                 Assert.True(ControlIntegrite.VerifieIntegrite(Path.Combine(x, "Description.xml"), Path.Combine(x, "Description.xsd")));
                 var bytes = File.ReadAllBytes(Path.Combine(x, part));

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Microsoft.Extensions.Configuration;
-using MsTransmit.Transmit;
 using Xunit;
 
 namespace Quatevia.Tests.Transmit
@@ -22,7 +21,7 @@ namespace Quatevia.Tests.Transmit
             File.WriteAllText(Path.Combine(dir, "autorarchinfos.json"), Autos);
             h = new CannedHandler().On("/champs/mco", Expected).On("/dtransmit.php", archiveStates);
             var client = new HttpClient(h);
-            return TempWork.BuiltIn(dir, () => new ApiTransmissions.Services.DruidesEPmsi(client, new ConfigurationBuilder().Build(), null, new EPOPClientConfiguration()));
+            return TempWork.BuiltIn(dir, () => new ApiTransmissions.Services.DruidesEPmsi(client, new ConfigurationBuilder().Build(), null, null));
         }
 
         private static string States(string rssState, string rssTransmission) =>

@@ -66,8 +66,8 @@ namespace CreateArchive.Archiver
 			{
 				tempFileCollection = new TempFileCollection();
 				// Registered with keepFile false so that Delete in the finally block removes it.
-				tempFileCollection.AddFile(tempFileCollection.BasePath + ".\\toHash.txt", false);
-				fileStream = new FileStream(tempFileCollection.BasePath + ".\\toHash.txt", FileMode.Create);
+				tempFileCollection.AddFile(tempFileCollection.BasePath + ".toHash.txt", false);
+				fileStream = new FileStream(tempFileCollection.BasePath + ".toHash.txt", FileMode.Create);
 				for (int i = 0; i < sFilesPath.Length; i++)
 				{
 					fileStream2 = null;
@@ -91,7 +91,7 @@ namespace CreateArchive.Archiver
 				}
 				// Closed before hashing so all bytes are on disk and the file can be reopened.
 				fileStream.Close();
-				result = ControlIntegrite.CalculSha256HashFile(tempFileCollection.BasePath + ".\\toHash.txt");
+				result = ControlIntegrite.CalculSha256HashFile(tempFileCollection.BasePath + ".toHash.txt");
 			}
 			catch (Exception ex)
 			{
@@ -263,14 +263,14 @@ namespace CreateArchive.Archiver
 			{
 				Encoding encoding = new UTF8Encoding(false);
 				tempFileCollection = new TempFileCollection();
-				tempFileCollection.AddFile(tempFileCollection.BasePath + ".\\toHash.txt", false);
-				streamWriter = new StreamWriter(tempFileCollection.BasePath + ".\\toHash.txt", false, encoding);
+				tempFileCollection.AddFile(tempFileCollection.BasePath + ".toHash.txt", false);
+				streamWriter = new StreamWriter(tempFileCollection.BasePath + ".toHash.txt", false, encoding);
 				for (int i = 0; i < saLstFic.Count; i++)
 				{
 					streamWriter.Write(ControlIntegrite.CalculSha256HashFile(saLstFic[i]) + Environment.NewLine);
 				}
 				streamWriter.Close();
-				result = ControlIntegrite.CalculSha256HashFile(tempFileCollection.BasePath + ".\\toHash.txt");
+				result = ControlIntegrite.CalculSha256HashFile(tempFileCollection.BasePath + ".toHash.txt");
 			}
 			catch (Exception ex)
 			{

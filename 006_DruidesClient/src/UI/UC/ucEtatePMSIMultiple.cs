@@ -1,8 +1,7 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst;
 using static DruidesClient.Models.Cst.MCO;
-using DruidesClient.UI.Controls;
 
 using System;
 using System.Collections.Generic;

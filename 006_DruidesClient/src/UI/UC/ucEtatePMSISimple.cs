@@ -1,10 +1,8 @@
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Properties;
 using DruidesClient.UI.DruidesColor;
-using DruidesClient.UI.Frm;
-using DruidesClient.UI.Utilities;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

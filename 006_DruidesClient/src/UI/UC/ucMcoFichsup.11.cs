@@ -1,7 +1,6 @@
 using DruidesClient.Models;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
-using SharedFichsupMonkeyPoxMco.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,7 @@
 using ApiTransmissions.Models.TransmitSteps;
-using Quatevia.Druides.Helper;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
 using System;
@@ -12,7 +11,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Res.DruidesClient;
 
 namespace DruidesClient.UI.UC
 {

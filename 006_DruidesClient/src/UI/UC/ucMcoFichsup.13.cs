@@ -9,9 +9,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using AutoUpdaterDotNET;
-using DruidesClient.Helpers;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
 

@@ -1,14 +1,7 @@
 using DruidesClient.Common;
-using DruidesClient.GesAppSrv;
-using DruidesClient.GesAppSrv.API;
-using DruidesClient.GesAppSrv.DTO;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
-using DruidesClient.UI.UC.Etablissement;
-using DruidesClient.UI.UC.MCO;
-using DruidesClient.UI.UC.Reporting;
-using DruidesClient.UI.UC.Reporting.Avances;
 using JR.Utils.GUI.Forms;
 using Newtonsoft.Json;
 using System;

@@ -1,10 +1,8 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Properties;
-using DruidesClient.UI.Forms;
 using DruidesClient.UI.UC;
-using DruidesClient.UI.UCs;
 using JR.Utils.GUI.Forms;
 using System;
 using System.Configuration;

@@ -1,8 +1,5 @@
-using DruidesClient.Business;
-using DruidesClient.Business.Validation;
 using DruidesClient.Models;
 using DruidesClient.Services;
-using DruidesClient.UI.Util;
 using Equin.ApplicationFramework;
 using Microsoft.Extensions.DependencyInjection;
 using System;

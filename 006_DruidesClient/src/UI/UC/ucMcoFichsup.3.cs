@@ -5,30 +5,10 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
-using Druides.Binding.Msindiv;
-using Druides.Config;
-using Druides.Infos.Finess;
 using Druides;
-using DruidesClient.Code.Api.Common;
-using DruidesClient.Code.Api.Common.ApiException;
-using DruidesClient.Code.Api.McoFcInfo;
-using DruidesClient.Code.Api.McoFcInfo.Model;
-using DruidesClient.Code.Api.Msindiv;
-using DruidesClient.Code.Api.Mss;
-using DruidesClient.Code.Classes.Controler.EtatMco;
-using DruidesClient.Code.Classes.Controler.EtatMco.EtatMCOFichier;
-using DruidesClient.Code.Classes.Generation.Generequest;
-using DruidesClient.Code.Classes.Generation.Mco;
-using DruidesClient.Code.Classes.WindowsAPICodePackTaskbar;
-using DruidesClient.Code.Classes.WindowsAPICodePackTaskbar.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Vo;
-using DruidesClient.UI.Forms.EP;
-using DruidesClient.UI.UC.UCParam;
 
-using Microsoft.WindowsAPICodePack.Controls;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Taskbar;
 
 using Newtonsoft.Json;
 
@@ -37,7 +17,6 @@ using Serilog.Events;
 
 using AttributeCollection = System.ComponentModel.AttributeCollection;
 using Task = System.Threading.Tasks.Task;
-using Application = System.Windows.Application;
 using CheckBox = System.Windows.Forms.CheckBox;
 using File = System.IO.File;
 using GroupBox = System.Windows.Forms.GroupBox;

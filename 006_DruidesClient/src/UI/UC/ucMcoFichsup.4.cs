@@ -1,9 +1,7 @@
 using Quatevia.Druides.MiWig;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
-using DruidesClient.UI.Forms.McoForms;
-using DruidesClient.Utils;
 using JR.Utils.GUI.Forms;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;

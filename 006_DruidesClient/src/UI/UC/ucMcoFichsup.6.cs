@@ -1,12 +1,6 @@
 using AutoUpdaterDotNET;
 using DruidesClient.Common;
-using DruidesClient.Common.Helpers;
-using DruidesClient.Common.ProxyService;
-using DruidesClient.Common.ProxyServiceHelpers;
 using DruidesClient.Models;
-using DruidesClient.Models.QuateviaSecure;
-using DruidesClient.UI.Controller.FichSup;
-using DruidesClient.UI.Interface;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;

@@ -2,20 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DruidesClient.CommonSrv;
-using DruidesClient.FctMetier;
 using DruidesClient.Models;
-using DruidesClient.Models.Transmissions;
-using DruidesClient.Report;
 using DruidesClient.Services;
-using DruidesClient.Solid.Shared;
-using DruidesClient.UI.Forms;
 using Equin.ApplicationFramework;
-using JR.DotNet.Standard.Common.Extensions;
 using JR.Utils.GUI.Forms;
 using Serilog;
 using SharedCommon;
-using SmartSocket.DataManagement.Data;
 
 namespace DruidesClient.UI.UC
 {

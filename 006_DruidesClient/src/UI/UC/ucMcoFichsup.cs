@@ -1,6 +1,6 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
 using System;

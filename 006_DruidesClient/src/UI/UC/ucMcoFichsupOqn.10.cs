@@ -1,8 +1,7 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
-using DruidesClient.UI.Controles;
 using JR.Utils.GUI.Forms;
 using Microsoft.Extensions.Logging;
 using System;

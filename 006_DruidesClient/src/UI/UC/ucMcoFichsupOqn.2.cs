@@ -10,7 +10,6 @@ using McoCst = DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
 using SharedMedMcoDgf;
 using SharedTransMcoDgf;
-using SharedTransMcoDgf.Cst;
 
 namespace DruidesClient.UI.UC
 {

@@ -1,15 +1,9 @@
 using Druides;
-using DruidesClient.McoSrv.Control;
-using DruidesClient.McoSrv.Fichsup;
-using DruidesClient.McoSrv.Param;
-using DruidesClient.MiWig;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
-using DruidesClient.UI.Forms;
 using JR.Utils.GUI.Forms;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Taskbar;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

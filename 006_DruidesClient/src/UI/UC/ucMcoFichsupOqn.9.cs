@@ -13,9 +13,7 @@ using ApiTransmissions.Models.TransmitSteps;
 
 using DruidesClient.Models;
 using static DruidesClient.Models.Cst.MCO;
-using DruidesClient.Packages;
 using DruidesClient.Services;
-using DruidesClient.UI.F;
 using JR.Utils.GUI.Forms;
 
 namespace DruidesClient.UI.UC

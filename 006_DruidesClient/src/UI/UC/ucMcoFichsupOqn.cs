@@ -6,13 +6,9 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DruidesClient.Common;
 using DruidesClient.DAL;
-using DruidesClient.DAL.Cancer;
 using DruidesClient.Models;
 using JR.Utils.GUI.Forms;
-using DruidesClient.Logging;
-using OfficeOpenXml;
 using DruidesClient.Services;
-using Outils.ModeleImpressionSrv;
 
 namespace DruidesClient.UI.UC
 {

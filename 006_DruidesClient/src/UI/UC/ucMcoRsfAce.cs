@@ -10,11 +10,9 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ApiTransmissions.Models.TransmitSteps;
 using DruidesClient.Common;
-using DruidesClient.Common.Exceptions;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst;
 using DruidesClient.Services;
-using DruidesClient.UI.Popup;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace DruidesClient.UI.UC

@@ -1,7 +1,6 @@
 using Quatevia.Security.Cryptography;
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Tools;
 using JR.Utils.GUI.Forms;
 using Serilog;
 using Serilog.Events;

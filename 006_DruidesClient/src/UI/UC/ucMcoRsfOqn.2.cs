@@ -3,12 +3,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Quatevia.Utils.Common;
 using DruidesClient.Models;
-using DruidesClient.UI.DialogForm;
-using DruidesClient.UI.Forms;
 using Serilog;
-using static DruidesClient.Models.ConfigReglesMetiers;
 
 namespace DruidesClient.UI.UC
 {

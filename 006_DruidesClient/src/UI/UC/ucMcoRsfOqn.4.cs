@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DruidesClient.Common;
-using DruidesClient.Data;
-using DruidesClient.DopaCustom;
 using DruidesClient.Models;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Collections.Generic;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst;
 using DruidesClient.Common;
 using DruidesClient.Services;
 using Equin.ApplicationFramework;

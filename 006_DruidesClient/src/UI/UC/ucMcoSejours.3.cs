@@ -4,23 +4,7 @@
 #pragma warning disable 0169
 namespace DruidesClient.UI.UC
 {
-    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons;
-    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.Builder;
-    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.Builder.Exceptions;
-    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.Builder.Factory;
-    using Quatevia.Magiclib._2023.Security.Cryptography.v1.Jetons.ClesAsymetriques;
-    using DruidesClient.BAL;
-    using DruidesClient.BAL.Kernel;
-    using DruidesClient.ExceptionHandling;
     using DruidesClient.Models;
-    using DruidesClient.Models.Exceptions;
-    using DruidesClient.Models.Http;
-    using DruidesClient.Models.McoInfos;
-    using DruidesClient.ParamConfig;
-    using DruidesClient.Services.v1.Models;
-    using DruidesClient.Serilog_Ioc;
-    using DruidesClient.UI.Forms;
-    using DruidesClient.UI.Forms.Licences;
     using Microsoft.Extensions.DependencyInjection;
     using Microsoft.WindowsAPICodePack.Shell;
     using Newtonsoft.Json;
@@ -35,7 +19,6 @@ namespace DruidesClient.UI.UC
     using System.Security.Cryptography.X509Certificates;
     using System.Threading.Tasks;
     using System.Windows.Forms;
-    using _2023.Security.Cryptography.v1.JetonsExternes.Builder;
 
     public partial class ucMcoSejours : UserControl
     {

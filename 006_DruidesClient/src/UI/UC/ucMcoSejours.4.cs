@@ -3,11 +3,8 @@ using System.Windows.Forms;
 using ApiTransmissions.Models.TransmitSteps;
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst.MCO;
+using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
-using DruidesClient.UI.Generic;
-using DruidesClient.UtilDERUtil;
-using SharedCommon.Security.Licence;
 using static System.Configuration.ConfigurationSettings;
 
 namespace DruidesClient.UI.UC

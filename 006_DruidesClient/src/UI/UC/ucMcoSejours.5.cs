@@ -1,4 +1,3 @@
-using Quatevia.Structure.Nomenclature;
 using DruidesClient.Models;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
@@ -11,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ApiTransmissions.Models.TransmitSteps;
-using Searcher.MyIni;
 using Serilog;
 using static DruidesClient.Models.Cst.MCO;
 

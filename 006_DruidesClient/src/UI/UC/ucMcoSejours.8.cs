@@ -1,7 +1,6 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
 using DruidesClient.Services;
-using DruidesClient.UI.Forms;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -6,10 +6,6 @@ using System.Runtime;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
-using DruidesClient.Configuration;
-using DruidesClient.Controllers;
-using DruidesClient.Data;
-using DruidesClient.Forms;
 using DruidesClient.Models;
 using DruidesClient.Properties;
 using DruidesClient.Services;

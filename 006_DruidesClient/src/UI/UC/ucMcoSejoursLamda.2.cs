@@ -1,8 +1,5 @@
-using Quatevia.Libs.Common;
 using DruidesClient.Common;
-using DruidesClient.Common.Enum;
 using DruidesClient.Services;
-using DruidesClient.UI.Extensions;
 using System;
 using System.Drawing;
 using System.IO;

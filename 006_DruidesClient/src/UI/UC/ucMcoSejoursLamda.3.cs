@@ -1,7 +1,5 @@
 using Quatevia.Magiclib;
-using Quatevia.MiWig;
 using DruidesClient.Models;
-using DruidesClient.Models.ClassesPersistantes;
 using DruidesClient.Properties;
 using Equin.ApplicationFramework;
 using Microsoft.Win32;

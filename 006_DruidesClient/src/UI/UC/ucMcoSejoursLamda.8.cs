@@ -2,7 +2,6 @@ using Quatevia.Security.Cryptography;
 using AutoUpdaterDotNET;
 using DruidesClient.Models;
 using DruidesClient.Services;
-using DruidesClient.UI.Resources;
 using Equin.ApplicationFramework;
 using JR.Utils.GUI.Forms;
 using Microsoft.Extensions.DependencyInjection;
@@ -18,7 +17,6 @@ using Serilog;
 using SharedDmiMcoDgf.Models;
 using Newtonsoft.Json;
 using SharedAce.Models;
-using SharedAnoHosp.ErrGen.Models;
 using SharedCommon;
 using SharedRsfMcoOqn.Models;
 using System.Data;
@@ -27,7 +25,6 @@ using System.Drawing.Printing;
 using System.Runtime.CompilerServices;
 using Microsoft.Extensions.Configuration;
 using SharedDipMcoDgf.Models;
-using DruidesClient.UI.Rapports;
 
 namespace DruidesClient.UI.UC
 {

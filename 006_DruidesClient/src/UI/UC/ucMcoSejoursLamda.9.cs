@@ -2,7 +2,7 @@
 
 using DruidesClient.Common;
 using DruidesClient.Models;
-using DruidesClient.Models.Cst;
+using static DruidesClient.Models.Cst;
 using static DruidesClient.Models.Cst.MCO;
 using JR.Utils.GUI.Forms;
 

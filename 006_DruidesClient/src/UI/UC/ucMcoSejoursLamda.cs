@@ -1,11 +1,6 @@
-using Quatevia.Generix.Hospit.BddGenerix;
-using CacheManager.Core.Logging;
-using DruidesClient.Log;
 using DruidesClient.Models;
 using DruidesClient.Properties;
 using DruidesClient.Services;
-using DruidesClient.Services.Param;
-using DruidesClient.UI.Mco.Fichcomp;
 using JR.Utils.GUI.Forms;
 using Newtonsoft.Json.Linq;
 using System;

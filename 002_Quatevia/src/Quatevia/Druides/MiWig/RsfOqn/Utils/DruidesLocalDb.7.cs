@@ -39,7 +39,6 @@ using SharedFsPcr;
 using SharedFsLac;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
-using Quatevia.MagicLib;
 using Polly;
 using System.Net.Sockets;
 using System.Data.Common;
@@ -48,7 +47,6 @@ using System.IO.Compression;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using SharedCommon.Database;
 
 namespace Quatevia.Druides.MiWig.RsfOqn.Utils
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Polly;
-using SharedCommon.Tools;
 using System.Data;
 using System.Runtime.CompilerServices;
 using System.Text;

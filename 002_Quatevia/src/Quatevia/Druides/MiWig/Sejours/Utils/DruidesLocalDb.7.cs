@@ -1,5 +1,3 @@
-using Quatevia.Druides.MiWig.Common;
-using CacheManager.Core.Internal;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;

@@ -3,7 +3,6 @@ using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using SharedCommon;
-using SharedCommon.DataClasses;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace Quatevia.Druides.MiWig.Sejours.Utils
 {
-    public class DruidesLocalDb
+    public partial class DruidesLocalDb
     {
         private readonly ILogger logger;
         private string dbFilePath;

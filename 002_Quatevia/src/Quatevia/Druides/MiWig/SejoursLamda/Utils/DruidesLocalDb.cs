@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
 {
-    public class DruidesLocalDb
+    public partial class DruidesLocalDb
     {
         private readonly ILogger logger;
 

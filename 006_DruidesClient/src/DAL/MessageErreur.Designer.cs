@@ -13,7 +13,7 @@ namespace DruidesClient.DAL {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class MessageErreur {
+    public partial class MessageErreur {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

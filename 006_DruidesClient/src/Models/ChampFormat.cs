@@ -13,7 +13,7 @@ namespace DruidesClient.Models
         /// The parameter order differs from the order of assignment: longueur comes before
         /// typedonnees here, and callers have to follow this signature.
         /// </summary>
-        public ChampFormat( string nom, int position, int longueur, DbType typedonnees, object valeur, string controle)
+        public ChampFormat( string nom, int position, int longueur, DbType typedonnees, object valeur, string controle = null)
         {
             _nom = nom;
             _position = position;

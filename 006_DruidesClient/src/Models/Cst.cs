@@ -22,6 +22,9 @@ namespace DruidesClient.Models
         // Répertoire où l'on réside
         public static string repDruides = "DRUIDES\\DruidesClient";
 
+        // Séparateur des chemins
+        public static string sep_slash = "\\";
+
         // Répertoire relatif des "livraison en cours de travail"
         public static string repRelatifWork = "\\Work\\";
         // Répertoire relatif des sauvegardes

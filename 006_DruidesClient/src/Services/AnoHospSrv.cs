@@ -118,7 +118,7 @@ namespace DruidesClient.Services
                 foreach (string champ in LISTE_DE_TOUS_CHAMPS.Split(','))
                 {
                     // Each column is bound as a string, read from obj by its lower-cased name.
-                    parametres.ChampsFormat.Add(BaseDruides.CreerChampFormat(champ.ToLower() , DbType.String, obj));
+                    parametres.ChampsFormat.Add(BaseDruides.CreerChampFormat(champ.ToLower() , DbType.String.ToString(), obj));
 
                 }
 

@@ -264,5 +264,43 @@ namespace DruidesClient.Services
         throw ex;
       }
     }
+
+    /// <summary>
+    /// Renews the server session (and so its token) with the credentials kept in
+    /// ConnexionInfos.EncodeLoginPwd, whose password is already RSA-encrypted. Offline or with
+    /// nobody connected there is nothing to renew. Failures give false, shown when asked.
+    /// </summary>
+    public static async Task<bool> GetConnected(bool afficherErreur)
+    {
+      if (DruidesInfos.ModeHorsLigne || string.IsNullOrEmpty(ConnexionInfos.EncodeLoginPwd))
+        return false;
+      try
+      {
+        FinessUserPwd cred = JsonConvert.DeserializeObject<FinessUserPwd>(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(ConnexionInfos.EncodeLoginPwd, new ConnexionSrv().TopSecret))));
+        FormUrlEncodedContent content = new FormUrlEncodedContent(new Dictionary<string, string>()
+        {
+          [jaF3pdf1Vb(130940)] = jaF3pdf1Vb(130956),
+          [jaF3pdf1Vb(60756)] = cred.User,
+          [jaF3pdf1Vb(130992)] = cred.Password
+        });
+        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+        using (HttpClient client = Utils.GetConnectionInfos())
+        {
+          client.Timeout = new TimeSpan(0, 0, 50);
+          client.BaseAddress = new Uri(ConnexionInfos.Url);
+          using (HttpResponseMessage response = await client.PostAsync(jaF3pdf1Vb(131048), content).ConfigureAwait(false))
+          {
+            response.EnsureSuccessStatusCode();
+            return (await response.Content.ReadAsStringAsync()).Split('\n')[0] == jaF3pdf1Vb(2196);
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        if (afficherErreur)
+          System.Windows.Forms.MessageBox.Show(ex.Message);
+        return false;
+      }
+    }
   }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
@@ -90,7 +92,7 @@ namespace DruidesClient.Services
             try
             {
                 string F = new FileInfo(Application.ExecutablePath).DirectoryName;
-                return ControlIntegrite.CalculVersion(Application.ExecutablePath, Path.Combine(F, CacheCmd.GetValue("NomFichierChecksum")));
+                return ControlIntegrite.CalculVersion(new[] { Application.ExecutablePath, Path.Combine(F, CacheCmd.GetValue("NomFichierChecksum")) });
             }
             catch (Exception ex)
             {
@@ -648,6 +650,20 @@ namespace DruidesClient.Services
                 paramRepSrv.Enregistrer(ref paramRep);
             }
             return valide;
+        }
+
+        /// <summary>
+        /// Opens, with the program the system associates with it, the gpmeta text file of the
+        /// facility's working folder; tells the user when there is none.
+        /// </summary>
+        public static async Task OpenFileTxtGpmeta()
+        {
+            string fichier = await Task.Run(() => Directory.Exists(DruidesInfos.RepTravailFiness)
+                ? Directory.GetFiles(DruidesInfos.RepTravailFiness, "*gpmeta*.txt", SearchOption.TopDirectoryOnly).FirstOrDefault() : null);
+            if (fichier == null)
+                MessageBox.Show(CacheCmd.GetValue("DruidesInfosSrv.MsgErrGpmetaAbsent") + " " + DruidesInfos.RepTravailFiness, CacheCmd.GetValue("DruidesInfosSrv.Erreur"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            else
+                System.Diagnostics.Process.Start(fichier);
         }
     }
 }

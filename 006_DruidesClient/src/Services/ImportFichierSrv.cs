@@ -24,20 +24,19 @@ namespace DruidesClient.Services
         {
             //Constantes
             SQL_SELECT_TOTAL = "SELECT * FROM " + NOM_TABLE + " ORDER BY " + NOM_CHAMP_ID + " DESC";
-            // The key column holds the four-part composite key, bound through the single parameter
-            // @champ_0.
-            SQL_SELECT_PAR_CLE_FICHIER = "SELECT * FROM " + NOM_TABLE + " WHERE " + NOM_CHAMP_KEY + " = @champ_0";
+            // The key column holds the four-part composite key, bound through its own parameter.
+            SQL_SELECT_PAR_CLE_FICHIER = "SELECT * FROM " + NOM_TABLE + " WHERE " + NOM_CHAMP_KEY + " = @" + NOM_CHAMP_KEY;
             SQL_INSERT = "INSERT INTO " + NOM_TABLE + " (" + LISTE_DE_TOUS_CHAMPS.Replace(NOM_CHAMP_ID + ",", "") + ") ";
-            SQL_INSERT += "VALUES (" + LISTE_DE_TOUS_CHAMPS.TrimStart(',').Replace("@", "@val_") + ")";
+            SQL_INSERT += "VALUES (@" + LISTE_DE_TOUS_CHAMPS.Replace(NOM_CHAMP_ID + ",", "").Replace(",", ",@") + ")";
 
-            // Every column in the list is assigned, and the row is matched on @val_Id.
+            // Every column in the list is assigned, and the row is matched on @Id.
             SQL_UPDATE = "UPDATE ImportFichier SET ";
             foreach (string champ in LISTE_DE_TOUS_CHAMPS.Split(','))
             {
-                SQL_UPDATE += champ + " = @val_" + champ + ",";
+                SQL_UPDATE += champ + " = @" + champ + ",";
 
             }
-            SQL_UPDATE = SQL_UPDATE.TrimEnd(',') + " WHERE Id = @val_Id";
+            SQL_UPDATE = SQL_UPDATE.TrimEnd(',') + " WHERE Id = @Id";
 
             //Migration de la base
             if (BaseDruides.VerificationTableExist(NOM_TABLE))

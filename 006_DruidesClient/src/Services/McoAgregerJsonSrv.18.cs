@@ -19,69 +19,6 @@ namespace DruidesClient.Services
     /// </summary>
     public partial class McoAgregerJsonSrv
     {
-        /// <summary>The first data store for UM in RSS</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, RsIum> dicoIUM;
-
-        /// <summary>The first data store for the rss</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, RsS> dicoRss;
-
-        /// <summary>The first data store for the rsf</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, RsF> dicoRsf;
-
-        /// <summary>The three first data store for the "link" between a "rsfSansRss" and a brother "Fichcomp Med Medatu Ivg"</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, List<FichCompMed>> dicoRsfSansRss;
-
-        /// <summary>The three first data store for the "link" between a "rsfSansRss" and a brother "Fichcomp Med Medatu Ivg"</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, List<FichCompMed>> dicoFichCompMedAtu;
-
-        /// <summary>The three first data store for the "link" between a "rsfSansRss" and a brother "Fichcomp Med Medatu Ivg"</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, List<FichCompMed>> dicoFichCompIvg;
-
-        /// <summary>The four first data store for the join between rss and fichcomp med, medatu, ivg (1er n° rss Dp, 2ème n°fichcomp Dp), et entre n° fichcomp Dp et rss Dp</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, List<string>> dicoJoinRssAdmin;
-
-        /// <summary>The four first data store for the join between rss and fichcomp med, medatu, ivg (1er n° rss Dp, 2ème n°fichcomp Dp), et entre n° fichcomp Dp et rss Dp</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, List<string>> dicoJoinAdminRss;
-
-        /// <summary>The four first data store for the fichcomp ACAN</summary>
-        /// <remarks>
-        /// Key = NoRecord (NoRsa + NoFinessEtud + NoFinessGeo)
-        /// </remarks>
-        public Dictionary<string, List<FichCompMedAcan>> dicoFichCompMedAcan;
-
-        /// <summary>
-        ///     The four first data store for the datexp ACAN, with a specific key corresponding the three key columns in the
-        ///     CSV, separated by a pipe character (|), with the following order: NoFinessEtab, AnneeMois, Ghtc
-        /// </summary>
-        /// <remarks>
-        /// Key = NoFinessEtab|AnneeMois|Ghtc
-        /// </remarks>
-        public Dictionary<string, List<DatexpDmIntraGhs>> dicoDatexpDmIntraGhs;
-
         /// <summary>
         ///     To access lock mechanism to avoid Concurrent Modification
         ///     See https://msdn.microsoft.com/en-us/library/system.collections.generic.list(v=vs.110).aspx

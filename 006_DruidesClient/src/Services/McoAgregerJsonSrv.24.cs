@@ -27,7 +27,7 @@ public partial class McoAgregerJsonSrv
         // finally block.
         Dictionary<string, double> _dicoTicks = [];
 
-        _debut = DateTime.Now;
+        _d0 = DateTime.Now;
         List<Record> _records = [];
         // When called from the UI thread, the Tick continuations after each file write run on that
         // thread. Without a synchronization context they fall back to the current scheduler.

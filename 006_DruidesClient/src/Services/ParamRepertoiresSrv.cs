@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using System.Windows;
+using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
@@ -41,7 +41,7 @@ namespace DruidesClient.Services
             try
             {
                 // Création de la table si elle n'existe pas
-                BaseDruidesUser.CreationNouvelleTable(FichierParamRepertoires.NAME_TABLE_DEFAULT);
+                BaseDruidesUser.CreationNouvelleTable(FichierParamRepertoires.SQL_CREATION_TABLE);
 
                 // Creating the table first means that on a new database the select returns no rows
                 // instead of failing.
@@ -68,7 +68,7 @@ namespace DruidesClient.Services
             try
             {
                 // Création de la table si elle n'existe pas
-                BaseDruidesUser.CreationNouvelleTable(FichierParamRepertoires.NAME_TABLE_DEFAULT);
+                BaseDruidesUser.CreationNouvelleTable(FichierParamRepertoires.SQL_CREATION_TABLE);
 
                 FormatFichier requete = new FormatFichier();
                 requete.ChampsFormat.Add(new ChampFormat(FichierParamRepertoires.FIELD_1, 0, 50, DbType.String, winUser));
@@ -247,7 +247,7 @@ namespace DruidesClient.Services
             try
             {
                 // Création de la table si elle n'existe pas
-                if (!BaseDruidesUser.CreationNouvelleTable(FichierParamRepertoires.NAME_TABLE_DEFAULT))
+                if (!BaseDruidesUser.CreationNouvelleTable(FichierParamRepertoires.SQL_CREATION_TABLE))
                 {
                     throw new Exception(string.Format(MessageErreur.ERR_CREATION_TABLE, FichierParamRepertoires.NAME_TABLE_DEFAULT));
                 }

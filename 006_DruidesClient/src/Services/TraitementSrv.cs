@@ -5,6 +5,7 @@ using static DruidesClient.Models.Cst.MCO;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using System;
+using TraitementStatut = IO.Swagger.Models.TraitementStatut;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;

@@ -1,7 +1,8 @@
 using System;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 using System.Configuration;
 using System.Net;
-using System.Windows;
+using System.Windows.Forms;
 using System.IO.Compression;
 
 using ApiTransmissions.Models.TransmitSteps;

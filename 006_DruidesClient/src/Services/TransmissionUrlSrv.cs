@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Windows;
+using System.Windows.Forms;
 
 namespace DruidesClient.Services
 {
@@ -216,7 +216,7 @@ namespace DruidesClient.Services
                 // The message and stack trace are shown to the user before the error is wrapped
                 // and rethrown, so callers still receive the exception after the dialog closes.
                 MessageBox.Show(e.Message + "\n" + e.StackTrace);
-                throw new Exception(MessageErreur.ERR_UPDATE_BD + e.Message);
+                throw new Exception(MessageErreur.ERR_UPDATE_TABLE + e.Message);
             }
         }
 

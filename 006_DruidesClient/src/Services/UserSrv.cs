@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
-using System.Windows;
+using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
@@ -42,7 +42,7 @@ namespace DruidesClient.Services
             try
             {
                 // Création de la table si elle n'existe pas
-                BaseDruidesUser.CreationNouvelleTable(FichierUsers.NAME_TABLE_DEFAULT);
+                BaseDruidesUser.CreationNouvelleTable(FichierUsers.SQL_CREATION_TABLE);
 
                 // Rows are returned as stored, so User and Password are not decrypted here.
                 listUserss = TransformationListObjetMetier(BaseDruidesUser.Selection(FichierUsers.SELECT_USERS));
@@ -63,7 +63,7 @@ namespace DruidesClient.Services
             try
             {
                 // Création de la table si elle n'existe pas
-                BaseDruidesUser.CreationNouvelleTable(FichierUsers.NAME_TABLE_DEFAULT);
+                BaseDruidesUser.CreationNouvelleTable(FichierUsers.SQL_CREATION_TABLE);
 
                 FormatFichier requete = new FormatFichier();
                 // The value is compared as stored, so callers must pass the stored form, not the
@@ -245,7 +245,7 @@ namespace DruidesClient.Services
             try
             {
                 // Création de la table si elle n'existe pas
-                if (!BaseDruidesUser.CreationNouvelleTable(FichierUsers.NAME_TABLE_DEFAULT))
+                if (!BaseDruidesUser.CreationNouvelleTable(FichierUsers.SQL_CREATION_TABLE))
                 {
                     throw new Exception(string.Format(MessageErreur.ERR_CREATION_TABLE, FichierUsers.NAME_TABLE_DEFAULT));
                 }

@@ -2,6 +2,7 @@ using Quatevia.Druides.MiWig.API;
 using DruidesClient.Common;
 using DruidesClient.Models;
 using System;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 using System.IO;
 using System.Net;
 using System.Net.Http;

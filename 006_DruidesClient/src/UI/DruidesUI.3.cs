@@ -65,7 +65,7 @@ namespace DruidesClient.UI
                         ((ucEtatTransmission)panelMain.Controls["ucMco1"].Controls["panelProcess"].Controls["ucMcoStatementList"].Controls["ucEtatTransmissionSejour"]).EtatTransmission = transmissionState;
                         // The last argument is true only for INDETERMINE or BLOQUEE; INDISPONIBLE
                         // and every other state pass false.
-                        await GererAccessibiliteBoutons(ProcessType.Sejours, "440781034", DruidesInfos.AnneePeriode, transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE);
+                        await GererAccessibiliteBoutons(transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE, false, ProcessType.Sejours, "440781034", DruidesInfos.AnneePeriode);
                         break;
 
                     case Categories.RSFACE:
@@ -91,7 +91,7 @@ namespace DruidesClient.UI
                         }
 
                         ((ucEtatTransmission)panelMain.Controls["ucMco1"].Controls["panelProcess"].Controls["ucMcoStatementList"].Controls["ucEtatTransmissionRsface"]).EtatTransmission = transmissionState;
-                        await GererAccessibiliteBoutons(ProcessType.Rsface, "440781042", DruidesInfos.AnneePeriode, transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE);
+                        await GererAccessibiliteBoutons(transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE, false, ProcessType.Rsface, "440781042", DruidesInfos.AnneePeriode);
                         break;
                     case Categories.FICHSUP:
                         // The detailed fichsup states are refreshed only while that control is
@@ -188,7 +188,7 @@ namespace DruidesClient.UI
                         // SEJOURS_LAMDA shows its own status but drives the buttons with the plain
                         // Sejours process type and code, so the buttons follow the Sejours rules
                         // while the flag comes from the Lamda state.
-                        await GererAccessibiliteBoutons(ProcessType.Sejours, "440781034", DruidesInfos.AnneePeriode, transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE);
+                        await GererAccessibiliteBoutons(transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE, false, ProcessType.Sejours, "440781034", DruidesInfos.AnneePeriode);
                         break;
 
                     case Categories.RSFACE_LAMDA:
@@ -216,7 +216,7 @@ namespace DruidesClient.UI
                         ((ucEtatTransmission)panelMain.Controls["ucMco1"].Controls["panelProcess"].Controls["ucMcoStatementList"].Controls["ucEtatTransmissionRsfaceLamda"]).EtatTransmission = transmissionState;
                         // RSFACE_LAMDA likewise passes the plain Rsface process type and code to
                         // GererAccessibiliteBoutons, with the flag computed from the Lamda state.
-                        await GererAccessibiliteBoutons(ProcessType.Rsface, "440781042", DruidesInfos.AnneePeriode, transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE);
+                        await GererAccessibiliteBoutons(transmissionState == EtatTransmission.INDETERMINE || transmissionState == EtatTransmission.BLOQUEE, false, ProcessType.Rsface, "440781042", DruidesInfos.AnneePeriode);
 
                         break;
                     case Categories.FICHSUPOQN:

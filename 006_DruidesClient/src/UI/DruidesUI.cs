@@ -223,21 +223,6 @@ namespace DruidesClient.UI
         }
 
         /// <summary>
-        /// gere l'accessibilité des boutons en fonction d'un enabled
-        /// </summary>
-        /// <param name="enabled"></param>
-        /// <param name="waitEnabled"></param>
-        /// <param name="urlTrait"></param>
-        /// <param name="etatTrait"></param>
-        /// <returns></returns>
-        public async Task GererAccessibiliteBoutons(bool enabled, bool waitEnabled, string urlTrait, EtatTraitement etatTrait)
-        {
-            // The wait flag, URL and processing state are not used; only the enabled flag is
-            // passed on.
-            await GererAccessibiliteBoutons(enabled, false);
-        }
-
-        /// <summary>
         /// Méthode d'acceptation ou non de la saisie.
         /// </summary>
         /// <returns>boolean correspondant à une saisie valide ou non</returns>
@@ -310,7 +295,7 @@ namespace DruidesClient.UI
             catch (Exception ex)
             {
                 // Not awaited, so the message box can appear before the buttons are re-enabled.
-                GererAccessibiliteBoutons(true, true);
+                GererAccessibiliteBoutons(true, true, EtatTraitement.INDETERMINE);
                 FlexibleMessageBox.Show(ex.Message + "Le contrôle ne peut pas être réalisé", "Validation des données", MessageBoxButtons.OK);
             }
         }
@@ -598,41 +583,13 @@ namespace DruidesClient.UI
         }
 
         /// <summary>
-        /// méthode du checkbox test M0
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private async void chkPeriodeTestM0_CheckedChanged(object sender, EventArgs e)
-        {
-            InitPeriodeForM0();
-            if (chkPeriodeTestM0.Checked)
-            {
-                // Changing SelectedIndex here raises cbPeriode_SelectedIndexChanged, which
-                // refreshes the screen once more before the refresh below.
-                cbPeriode.SelectedIndex = Convert.ToInt32(DruidesInfos.PeriodeForM0) - 1;
-                chkPeriodeTestM0.BackColor = Color.DarkOrange;
-                panelAnneePeriode.BackColor = Color.DarkOrange;
-            }
-            else
-            {
-                // Unchecking the test period always goes back to the first period rather than the
-                // saved one.
-                cbPeriode.SelectedIndex = 0;
-                chkPeriodeTestM0.BackColor = DruidesColor.DruidesColor.Bleu.Color;
-                DruidesInfos.PeriodeLibelle = cbPeriode.Text;
-                panelAnneePeriode.BackColor = DruidesColor.DruidesColor.Bleu.Color;
-            }
-            await RefreshDruideUI();
-        }
-
-        /// <summary>
         /// Applique tout le contrôle et affiche la vue d'analyse contextuelle de validité
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void btnResultatsOvalide_Click(object sender, EventArgs e)
         {
-            if (DruidesInfosSrv.ValiderParamRep(typeControle:true, typevalo:true, naj:false, reload:true))
+            if (DruidesInfosSrv.ValiderParamRep(true, true, false, true))
             {
                 TelechargeTabOvalideUI tabOvalideUi = new TelechargeTabOvalideUI(DruidesInfos.ResultOvalideSrv, DruidesInfos.VisualValoSrv);
                 tabOvalideUi.ShowDialog();
@@ -668,7 +625,7 @@ namespace DruidesClient.UI
         {
             // The home form is looked up by name; if it is not open the indexer returns null and
             // Dispose throws.
-            Application.OpenForms["Accueil"].Dispose();
+            Application.OpenForms["ConnexionUI"].Dispose();
         }
         /// <summary>
         /// au clique sur le bouton déconnexion
@@ -690,7 +647,7 @@ namespace DruidesClient.UI
                 // them.
                 ConnexionInfos.EncodeLoginPwd = string.Empty;
 
-                Application.OpenForms["Accueil"].Show();
+                Application.OpenForms["ConnexionUI"].Show();
                 // The form is hidden, not closed, so FormClosed does not dispose the home form
                 // being shown again.
                 this.Hide();
@@ -726,7 +683,7 @@ namespace DruidesClient.UI
 
                 ConnexionInfos.TypeDeconnexion = TypeDeconnexion.CHANGING_FINESS;
 
-                Application.OpenForms["Accueil"].Show();
+                Application.OpenForms["ConnexionUI"].Show();
                 this.Hide();
 
                 if (tracesUI != null && tracesUI.Visible)

@@ -3,6 +3,7 @@ using Quatevia.Druides.MiWig.Services;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using ConfigurationManager = System.Configuration.ConfigurationManager;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -44,6 +45,7 @@ namespace DruidesClient.UI
 {
     internal static class Program
     {
+        internal static Serilog.ILogger Log { get; private set; } = Serilog.Core.Logger.None;
         /// <summary>
         /// Point d'entrée principal de l'application.
         /// </summary>
@@ -141,6 +143,7 @@ namespace DruidesClient.UI
             .Filter.ByExcluding("EndsWith(RequestPath, '/')") // URLs terminant par un slash
             .WriteToSimpleAndRichTextBox()
             .CreateLogger();
+            Log = serilogLogger;
             // Passing true lets the logging provider dispose the Serilog logger when the service
             // provider is disposed.
             services.AddLogging(x => { x.SetMinimumLevel(LogLevel.Information); x.AddSerilog(serilogLogger, true); });

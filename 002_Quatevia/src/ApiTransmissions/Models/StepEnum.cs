@@ -1,5 +1,5 @@
 // Stand-in written from its callers (006 UI controls): the steps a transmission reports.
-// Unknown keeps 999, the value callers test as "(int)step == 999".
+// The process steps are those of Druides.Models.TransmitSteps.StepEnum. Unknown keeps 999, the value callers test as "(int)step == 999".
 namespace ApiTransmissions.Models.TransmitSteps
 {
     public enum StepEnum
@@ -15,6 +15,10 @@ namespace ApiTransmissions.Models.TransmitSteps
         Ok, Complete, NoPipelineStepsFound, ServiceOk, Done, DoneWithWarnings, InError,
         ControleEnCours_fini, ControleTermine_fini, TarificationFini_fini,
         ErrTokensExpires, ErrNoTokenSave, Abort, Null, Erreur,
+        INIT, UPLOAD_STARTED, UPLOAD_ENDED, CONTROLS_STARTED, CONTROLS_ENDED, CONTROLS_FAULTED,
+        TRANSMIT_POSSIBLE, TRANSMIT_IMPOSSIBLE, TRANSMIT_STARTED, TRANSMIT_ENDED, TRANSMIT_FAULTED,
+        Finished, EndProcess, Error, StepErrZipLog,
+        END = 777, UNDEFINED = 999,
         Unknown = 999
     }
 }

@@ -18,7 +18,7 @@ namespace DruidesClient.UI.UC
         /// message. Continuations run off the UI thread, so display callbacks go through Invoke.
         /// </summary>
         private Task<Task> SuivreTransmissionAsync(Task<StepEnum> transmitTask,
-                                                   RapportFichsupMcoSrv rapportFichsupSrv,
+                                                   RapportMCOFichsupSrv rapportFichsupSrv,
                                                    List<Record> lstErrAgreg,
                                                    Action afficherEtapeTerminee,
                                                    Action afficherEtapeNonAboutie,

@@ -24,21 +24,6 @@ namespace DruidesClient.UI.UC
 {
     public partial class ucMcoFichsup : UserControl
     {
-        /// <summary>
-        /// Copies the file identity into the status control before querying, so the status request
-        /// is made for the file currently shown. Callers disable the screen around this call.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task GererEtatTransmissions(ucEtatTransmission ucEtatTransmit, ucImportFichier ucFic)
-        {
-            ucEtatTransmit.NomFichier = ucFic.NomFichier;
-            ucEtatTransmit.FichierImport = ucFic.txtFichierImport.Text;
-
-            await ucEtatTransmit.RecuperationEtatAsync();
-            // The extra second is spent while the caller still has the screen disabled. Removing
-            // it shortens how long the indicator stays visible after the status arrives.
-            await Task.Delay(1000);
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GererAccessibiliteUC(Boolean accessible)
@@ -1658,17 +1643,5 @@ namespace DruidesClient.UI.UC
             }
         }
 
-        /// <summary>
-        /// Releases the designer components along with the control.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 }

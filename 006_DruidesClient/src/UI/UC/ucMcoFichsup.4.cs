@@ -27,7 +27,7 @@ namespace DruidesClient.UI.UC
             // receives only that category's report files.
             List<string> lTemp = new List<string>() { };
 
-            if (DruidesInfosSrv.ValiderParamRep(verifJustificatifRetour: true, verifEnsembleOrganisation: false, verifProcessMco: false)) //On vérifie tout de même le folder FS et le répertoire dézippé
+            if (DruidesInfosSrv.ValiderParamRep(true, false, false)) //On vérifie tout de même le folder FS et le répertoire dézippé
             {
                 string folderPath = string.Empty;
 

@@ -150,21 +150,5 @@ namespace DruidesClient.UI.UC
             await RefreshEtatsTransmissions();
         }
 
-        /// <summary>
-        /// Each status control is refreshed with its matching import control. The calls are awaited
-        /// in sequence, so a failure stops the refresh of the types after it.
-        /// </summary>
-        private async Task RefreshEtatsTransmissions()
-        {
-            await GererEtatTransmissions(ucEtatTransmissionRihnProd, ucImportFichierRihnProd);
-            await GererEtatTransmissions(ucEtatTransmissionRihnDemand, ucImportFichierRihnDemand);
-            await GererEtatTransmissions(ucEtatTransmissionLac, ucImportFichierLac);
-            await GererEtatTransmissions(ucEtatTransmissionPPCO, ucImportFichierPpco);
-            await GererEtatTransmissions(ucEtatTransmissionSMUR, ucImportFichierSmur);
-            await GererEtatTransmissions(ucEtatTransmissionUSMP, ucImportFichierUsmp);
-            await GererEtatTransmissions(ucEtatTransmissionPCR_TAG, ucImportFichierPCR_TAG);
-            await GererEtatTransmissions(ucEtatTransmissionVaccin, ucImportFichierVaccin);
-            await GererEtatTransmissions(ucEtatTransmissionMonkeyPox, ucImportFichierMonkeyPox);
-        }
     }
 }

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using ApiTransmissions;
 using ApiTransmissions.Models;
-using WinFormAnimation;
-using CircularProgressBar;
 using DruidesClient.Models;
 using DruidesClient.Properties;
 using DruidesClient.Services;

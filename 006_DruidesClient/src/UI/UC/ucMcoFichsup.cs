@@ -19,7 +19,6 @@ namespace DruidesClient.UI.UC
     public partial class ucMcoFichsup : UserControl
     {
         private bool _chargementEcran = false;
-        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.GroupBox gbLac;
         private ucImportFichier ucImportFichierLac;
         private System.Windows.Forms.GroupBox gbSmur;
@@ -185,9 +184,6 @@ namespace DruidesClient.UI.UC
             btnExporter.Enabled = true;
             btnTraiter.Enabled = !DruidesInfos.ModeHorsLigne;
             btnTransmettre.Enabled = !DruidesInfos.ModeHorsLigne;
-        }
-        private async void ucMcoFichsup_VisibleChanged(object sender, EventArgs e)
-        {
         }
         private void btnEtatePMSI_Click(object sender, EventArgs e)
         {

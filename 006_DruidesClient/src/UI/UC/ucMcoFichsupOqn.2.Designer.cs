@@ -179,8 +179,8 @@ namespace DruidesClient.UI.UC
       this.gbVaccin.TabStop = false;
       this.gbVaccin.Visible = false;
       this.ucEtatTransmissionVaccin.EtatTransmission = global::DruidesClient.Models.EtatTransmission.INDETERMINE;
-      this.ucEtatTransmissionVaccin.FichierRapportDetailCsv = (DruidesClient.Models.FichierRapport) null;
-      this.ucEtatTransmissionVaccin.FichierRapportGlobal = (DruidesClient.Models.FichierRapport) null;
+      this.ucEtatTransmissionVaccin.FichierRapportDetailCsv = (string) null;
+      this.ucEtatTransmissionVaccin.FichierRapportGlobal = (string) null;
       this.ucEtatTransmissionVaccin.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucEtatTransmissionVaccin.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
       this.ucEtatTransmissionVaccin.Location = new global::System.Drawing.Point(30, 42);
@@ -195,7 +195,7 @@ namespace DruidesClient.UI.UC
       this.ucImportFichierVaccin.EditionFichier = true;
       this.ucImportFichierVaccin.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucImportFichierVaccin.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
-      this.ucImportFichierVaccin.ImportFichierEnCours = (global::DruidesClient.Models.ImporterFichier) null;
+      this.ucImportFichierVaccin.ImportFichierEnCours = (global::DruidesClient.Models.ImportFichier) null;
       this.ucImportFichierVaccin.Location = new global::System.Drawing.Point(2, 14);
       this.ucImportFichierVaccin.Margin = new global::System.Windows.Forms.Padding(0);
       this.ucImportFichierVaccin.Name = "ucImportFichierVaccin";
@@ -218,8 +218,8 @@ namespace DruidesClient.UI.UC
       this.gbTAG.TabStop = false;
       this.gbTAG.Visible = false;
       this.ucEtatTransmissionPCR_TAG.EtatTransmission = global::DruidesClient.Models.EtatTransmission.INDETERMINE;
-      this.ucEtatTransmissionPCR_TAG.FichierRapportDetailCsv = (DruidesClient.Models.FichierRapport) null;
-      this.ucEtatTransmissionPCR_TAG.FichierRapportGlobal = (DruidesClient.Models.FichierRapport) null;
+      this.ucEtatTransmissionPCR_TAG.FichierRapportDetailCsv = (string) null;
+      this.ucEtatTransmissionPCR_TAG.FichierRapportGlobal = (string) null;
       this.ucEtatTransmissionPCR_TAG.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucEtatTransmissionPCR_TAG.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
       this.ucEtatTransmissionPCR_TAG.Location = new global::System.Drawing.Point(30, 42);
@@ -234,7 +234,7 @@ namespace DruidesClient.UI.UC
       this.ucImportFichierPCR_TAG.EditionFichier = true;
       this.ucImportFichierPCR_TAG.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucImportFichierPCR_TAG.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
-      this.ucImportFichierPCR_TAG.ImportFichierEnCours = (global::DruidesClient.Models.ImporterFichier) null;
+      this.ucImportFichierPCR_TAG.ImportFichierEnCours = (global::DruidesClient.Models.ImportFichier) null;
       this.ucImportFichierPCR_TAG.Location = new global::System.Drawing.Point(2, 14);
       this.ucImportFichierPCR_TAG.Margin = new global::System.Windows.Forms.Padding(0);
       this.ucImportFichierPCR_TAG.Name = "ucImportFichierPCR_TAG";
@@ -256,8 +256,8 @@ namespace DruidesClient.UI.UC
       this.gbPpco.TabIndex = 14;
       this.gbPpco.TabStop = false;
       this.ucEtatTransmissionPPCO.EtatTransmission = global::DruidesClient.Models.EtatTransmission.INDETERMINE;
-      this.ucEtatTransmissionPPCO.FichierRapportDetailCsv = (DruidesClient.Models.FichierRapport) null;
-      this.ucEtatTransmissionPPCO.FichierRapportGlobal = (DruidesClient.Models.FichierRapport) null;
+      this.ucEtatTransmissionPPCO.FichierRapportDetailCsv = (string) null;
+      this.ucEtatTransmissionPPCO.FichierRapportGlobal = (string) null;
       this.ucEtatTransmissionPPCO.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucEtatTransmissionPPCO.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
       this.ucEtatTransmissionPPCO.Location = new global::System.Drawing.Point(30, 42);
@@ -272,7 +272,7 @@ namespace DruidesClient.UI.UC
       this.ucImportFichierPpco.EditionFichier = true;
       this.ucImportFichierPpco.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucImportFichierPpco.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
-      this.ucImportFichierPpco.ImportFichierEnCours = (global::DruidesClient.Models.ImporterFichier) null;
+      this.ucImportFichierPpco.ImportFichierEnCours = (global::DruidesClient.Models.ImportFichier) null;
       this.ucImportFichierPpco.Location = new global::System.Drawing.Point(2, 14);
       this.ucImportFichierPpco.Margin = new global::System.Windows.Forms.Padding(0);
       this.ucImportFichierPpco.Name = "ucImportFichierPpco";
@@ -294,8 +294,8 @@ namespace DruidesClient.UI.UC
       this.gbRihnDemand.TabIndex = 19;
       this.gbRihnDemand.TabStop = false;
       this.ucEtatTransmissionRihnDemand.EtatTransmission = global::DruidesClient.Models.EtatTransmission.INDETERMINE;
-      this.ucEtatTransmissionRihnDemand.FichierRapportDetailCsv = (DruidesClient.Models.FichierRapport) null;
-      this.ucEtatTransmissionRihnDemand.FichierRapportGlobal = (DruidesClient.Models.FichierRapport) null;
+      this.ucEtatTransmissionRihnDemand.FichierRapportDetailCsv = (string) null;
+      this.ucEtatTransmissionRihnDemand.FichierRapportGlobal = (string) null;
       this.ucEtatTransmissionRihnDemand.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucEtatTransmissionRihnDemand.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
       this.ucEtatTransmissionRihnDemand.Location = new global::System.Drawing.Point(30, 42);
@@ -310,7 +310,7 @@ namespace DruidesClient.UI.UC
       this.ucImportFichierRihnDemand.EditionFichier = true;
       this.ucImportFichierRihnDemand.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucImportFichierRihnDemand.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
-      this.ucImportFichierRihnDemand.ImportFichierEnCours = (global::DruidesClient.Models.ImporterFichier) null;
+      this.ucImportFichierRihnDemand.ImportFichierEnCours = (global::DruidesClient.Models.ImportFichier) null;
       this.ucImportFichierRihnDemand.Location = new global::System.Drawing.Point(2, 14);
       this.ucImportFichierRihnDemand.Margin = new global::System.Windows.Forms.Padding(0);
       this.ucImportFichierRihnDemand.Name = "ucImportFichierRihnDemand";
@@ -333,8 +333,8 @@ namespace DruidesClient.UI.UC
       this.gbRihnProd.TabIndex = 18;
       this.gbRihnProd.TabStop = false;
       this.ucEtatTransmissionRihnProd.EtatTransmission = global::DruidesClient.Models.EtatTransmission.INDETERMINE;
-      this.ucEtatTransmissionRihnProd.FichierRapportDetailCsv = (DruidesClient.Models.FichierRapport) null;
-      this.ucEtatTransmissionRihnProd.FichierRapportGlobal = (DruidesClient.Models.FichierRapport) null;
+      this.ucEtatTransmissionRihnProd.FichierRapportDetailCsv = (string) null;
+      this.ucEtatTransmissionRihnProd.FichierRapportGlobal = (string) null;
       this.ucEtatTransmissionRihnProd.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucEtatTransmissionRihnProd.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
       this.ucEtatTransmissionRihnProd.Location = new global::System.Drawing.Point(30, 42);
@@ -349,7 +349,7 @@ namespace DruidesClient.UI.UC
       this.ucImportFichierRihnProd.EditionFichier = true;
       this.ucImportFichierRihnProd.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucImportFichierRihnProd.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
-      this.ucImportFichierRihnProd.ImportFichierEnCours = (global::DruidesClient.Models.ImporterFichier) null;
+      this.ucImportFichierRihnProd.ImportFichierEnCours = (global::DruidesClient.Models.ImportFichier) null;
       this.ucImportFichierRihnProd.Location = new global::System.Drawing.Point(2, 14);
       this.ucImportFichierRihnProd.Margin = new global::System.Windows.Forms.Padding(1);
       this.ucImportFichierRihnProd.Name = "ucImportFichierRihnProd";
@@ -401,8 +401,8 @@ namespace DruidesClient.UI.UC
       this.gbMonkeyPox.TabStop = false;
       this.gbMonkeyPox.Visible = false;
       this.ucEtatTransmissionMonkeyPox.EtatTransmission = global::DruidesClient.Models.EtatTransmission.INDETERMINE;
-      this.ucEtatTransmissionMonkeyPox.FichierRapportDetailCsv = (DruidesClient.Models.FichierRapport) null;
-      this.ucEtatTransmissionMonkeyPox.FichierRapportGlobal = (DruidesClient.Models.FichierRapport) null;
+      this.ucEtatTransmissionMonkeyPox.FichierRapportDetailCsv = (string) null;
+      this.ucEtatTransmissionMonkeyPox.FichierRapportGlobal = (string) null;
       this.ucEtatTransmissionMonkeyPox.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucEtatTransmissionMonkeyPox.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
       this.ucEtatTransmissionMonkeyPox.Location = new global::System.Drawing.Point(30, 42);
@@ -417,7 +417,7 @@ namespace DruidesClient.UI.UC
       this.ucImportFichierMonkeyPox.EditionFichier = true;
       this.ucImportFichierMonkeyPox.Font = new global::System.Drawing.Font(".pëœéøåDçfá", 9f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, (byte) 0);
       this.ucImportFichierMonkeyPox.ForeColor = global::System.Drawing.Color.FromArgb(95, 88, 112);
-      this.ucImportFichierMonkeyPox.ImportFichierEnCours = (global::DruidesClient.Models.ImporterFichier) null;
+      this.ucImportFichierMonkeyPox.ImportFichierEnCours = (global::DruidesClient.Models.ImportFichier) null;
       this.ucImportFichierMonkeyPox.Location = new global::System.Drawing.Point(2, 14);
       this.ucImportFichierMonkeyPox.Margin = new global::System.Windows.Forms.Padding(0);
       this.ucImportFichierMonkeyPox.Name = "ucImportFichierMonkeyPox";

@@ -25,7 +25,7 @@ namespace DruidesClient.UI.UC
             var ucImp = (ucImportFichier)sender;
 
             // Validation des paramètres du référentiel
-            if (!DruidesInfosSrv.ValiderParamRep(exigeEntiteJuridique:true))
+            if (!DruidesInfosSrv.ValiderParamRep(true))
                 return;
 
             // Each case opens the editor for its file type modally. The import slot changes only
@@ -612,14 +612,6 @@ namespace DruidesClient.UI.UC
             frmetatePMSI.LstProcess = listeFichiers;
             // Ouvrir la fiche modale.
             frmetatePMSI.ShowDialog();
-        }
-         protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
         #endregion
     }

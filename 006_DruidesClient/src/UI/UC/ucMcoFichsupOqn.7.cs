@@ -10,6 +10,7 @@ using Button = System.Windows.Forms.Button;
 using JR.Utils.GUI.Forms;
 using Newtonsoft.Json;
 using ApiTransmissions.Models;
+using TransmitSteps = ApiTransmissions.Models.TransmitSteps;
 using Newtonsoft.Json.Linq;
 
 namespace DruidesClient.UI.UC

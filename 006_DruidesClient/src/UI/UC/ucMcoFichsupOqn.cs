@@ -144,37 +144,6 @@ namespace DruidesClient.UI.UC
             }
         }
 
-        private async void btnExporter_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                string fichierOrigine = Path.Combine(Application.StartupPath, @"Doc\Modele_FsOqn_SansGhos.xlsx");
-                string fichierDest = Path.Combine(DruidesInfos.Rep_MCO_OQN.Rep_FicSup, string.Format($@"{DruidesInfos.Periode}_{DruidesInfos.Annee}_FS_OQN_SANS_GHOS.xlsx"));
-                // The template is copied only when no workbook exists yet for this period and
-                // year, so an existing workbook is reused and filled again.
-                if (!File.Exists(fichierDest))
-                    File.Copy(fichierOrigine, fichierDest);
-
-                // The exports run one after another. If one throws, the remaining ones, the
-                // settings save and the opening of the workbook are skipped.
-                await FicsupExport.RemplirMTCFSOqnRihn(McoInfos.FichsupOqn, McoInfos.UserLogin.Noadm);
-                await FicsupExport.RemplirMTCFSOqnPpco(McoInfos.FichsupOqn, McoInfos.UserLogin.Noadm);
-                await FicsupExport.RemplirMTCFSOqnPCR(McoInfos.FichsupOqn, McoInfos.UserLogin.Noadm);
-                await FicsupExport.RemplirMTCFSOqnVaccin(McoInfos.FichsupOqn, McoInfos.UserLogin.Noadm);
-                await FicsupExport.RemplirMTCFSOqnMonkeyPox(McoInfos.FichsupOqn, McoInfos.UserLogin.Noadm);
-                // Settings are saved only after all five exports succeed.
-                DruidesInfosSrv.SaveSettings();
-
-                InfosSr infos = new InfosSr();
-                McoInfos.FichsupOqn.ActualiserCheminFichierImport(ref infos);
-                ExecuterFichier(fichierDest);
-            }
-            catch (Exception ex)
-            {
-                FlexibleMessageBox.Show($@"Une erreur est survenue lors de l'exporation des fichiers supplémentaires.{Environment.NewLine}{ex.Message}", "Exporter les fichiers supplémentaires", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
-
         private async void btnTransmettre_Click(object sender, EventArgs e)
         {
             btnTransmettre.Enabled = false;
@@ -408,47 +377,6 @@ namespace DruidesClient.UI.UC
             await GererEtatTransmissions(ucEtatTransmissionVaccin, ucImportFichierVaccin);
             await GererEtatTransmissions(ucEtatTransmissionMonkeyPox, ucImportFichierMonkeyPox);
             GererAccessibiliteUC(true);
-        }
-
-        private async Task GererEtatTransmissions(ucEtatTransmission ucEtatTransmit, ucImportFichier ucFic)
-        {
-            var title = "Chargement des rapports d'anomalies";
-            if (!string.IsNullOrEmpty(ucEtatTransmit.FichierRapportGlobal) && File.Exists(ucEtatTransmit.FichierRapportGlobal))
-            {
-                // The global report decides the label: "Données validées" when quality control is
-                // validated, otherwise the report's own status message.
-                ExcelPackage excel = RapportDeControlesOqn.ObtenirRapoortExcelFromFichier(out ExcelWorksheet wsrecupExcel, ucEtatTransmit.FichierRapportGlobal);
-                bool etatControle = RapportDeControlesOqn.ObtenirEtatControleQualiteValiderRevalider(wsrecupExcel);
-                ucEtatTransmit.RecupererRapportGlobal(ref excel, ref wsrecupExcel, etatControle);
-
-                if (etatControle)
-                    ucEtatTransmit.lblEtatTransmission.Text = @"Données validées";
-                else ucEtatTransmit.lblEtatTransmission.Text = ucEtatTransmit.RapportMessageEtat;
-            }
-
-            if (!string.IsNullOrEmpty(ucEtatTransmit.FichierRapportDetailCsv) && File.Exists(ucEtatTransmit.FichierRapportDetailCsv))
-            {
-                // The detail CSV is only read when the import control has a current directory; the
-                // comments are taken from that directory.
-                if(ucFic.RepCour != null && ucFic.RepCour.Text != null)
-                {
-                    ucEtatTransmit.ListCommentaires = RapportDeControlesOqn.RecupererCommentairesDetailOqn(wsrecupExcel: null, rep: ucFic.RepCour.Text);
-                    // If the detail CSV cannot be read into a table, the control gets the path
-                    // instead and displays the anomalies itself with the total count.
-                    try
-                    {
-                        DataTable dataTable = Common.MethodesStatiques.ReadCsv(ucEtatTransmit.FichierRapportDetailCsv, 0);
-                        ucEtatTransmit.RecupererRapportDetailCsv(dataTable, true);
-                    }
-                    catch (Exception ex)
-                    {
-                        ucEtatTransmit.CheminFichierRapportDetailCsv = ucEtatTransmit.FichierRapportDetailCsv;
-                        ucEtatTransmit.ActualiserOngletAnomaliesOqnCsv(affichageTotalAnomalie: true);
-                    }
-                }
-            }
-            else if (!string.IsNullOrEmpty(ucEtatTransmit.FichierRapportDetailCsv))
-                ucEtatTransmit.lblEtatTransmission.Text = ucEtatTransmit.RapportMessageEtat;
         }
 
         private void GererAccessibiliteUC(bool accessible)

@@ -48,26 +48,6 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-	private async void ucMcoRsfOqn_Load(object sender, System.EventArgs e)
-	{
-		// The control is hidden during loading. Its handler is attached to the parent's
-		// VisibleChanged, so the control's own Visible reflects the state when the parent is
-		// shown.
-		base.Visible = false;
-		druidesColorExtenderProvider1.UCBackgroundColor = this.BackColor;
-		base.Parent.VisibleChanged += new System.EventHandler(ucMcoRsfOqn_VisibleChanged);
-		// Valeur is assigned first and the checkbox is set from it. Setting Checked fires
-		// CheckedChanged, which overwrites Valeur and saves it. Any stored value other than the
-		// "checked" literal, including an unknown one, loads as unchecked.
-		cbAssoDialyse.Checked = (importOptAssoDialyse.Valeur = await importOptSrv.RecupererAsync("assoDialyse")).Equals(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45424), System.StringComparison.OrdinalIgnoreCase);
-		importOptSrv.Enregistrer(ref importOptAssoDialyse);
-		// This is loaded after assoDialyse. If it comes up checked, its handler forces
-		// cbAssoDialyse on even when the stored dialysis option was off.
-		cbAssoDialyseMultiFiness.Checked = (importOptMultiFinessDialyse.Valeur = await importOptSrv.RecupererAsync("assoDialyseMultiFiness")).Equals(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45424), System.StringComparison.OrdinalIgnoreCase);
-		importOptSrv.Enregistrer(ref importOptMultiFinessDialyse);
-	}
-
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private void ucMcoRsfOqn_VisibleChanged(object sender, System.EventArgs e)
 	{
 		try
@@ -260,18 +240,6 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-	protected async void ucEtatTransmission_btnRefreshEtatClick(object sender, System.EventArgs e)
-	{
-		ucEtatTransmission obj = (ucEtatTransmission)sender;
-		// The status view is shown only when the inputs are valid and authentication succeeds,
-		// including the control-token status.
-		if (ValiderSaisies() && DruidesClient.Services.MainSrv.ValiderAuthentification(bCheckStatutTokenControle: true))
-		{
-			obj.Afficher(DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn, cbAssoDialyse.Checked);
-		}
-	}
-
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	protected void ucImportFichier_btnEditClick(object sender, System.EventArgs e)
 	{
 	}
@@ -344,7 +312,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private void btGestionUM_Click(object sender, System.EventArgs e)
 	{
-		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(bCheckRepDE: true, bCheckRepSortieControle: false, bCheckRepSortieTransmission: false, bCheckRepTelecharge: false))
+		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, false, false, false))
 		{
 			// The dialog starts from the current units file. An empty FichierExport means the user
 			// cancelled or exported nothing, and the existing selection is kept.
@@ -379,43 +347,10 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-	private async void btnControler_Click(object sender, System.EventArgs e)
-	{
-		// Every file box is trimmed of trailing whitespace in turn. The dialog shows only when at
-		// least one value actually changed, and || stops at the first change, so the boxes after
-		// it are left untrimmed for this click. A "Yes" then saves all nine boxes.
-		if (ValiderSaisies() && (!(ucImportFichierRSS.NomFichier == (ucImportFichierRSS.NomFichier = ucImportFichierRSS.NomFichier.TrimEnd())) || !(ucImportFichierUM.NomFichier == (ucImportFichierUM.NomFichier = ucImportFichierUM.NomFichier.TrimEnd())) || !(ucImportFichierMED.NomFichier == (ucImportFichierMED.NomFichier = ucImportFichierMED.NomFichier.TrimEnd())) || !(ucImportFichierMEDACAN.NomFichier == (ucImportFichierMEDACAN.NomFichier = ucImportFichierMEDACAN.NomFichier.TrimEnd())) || !(ucImportFichierRSF.NomFichier == (ucImportFichierRSF.NomFichier = ucImportFichierRSF.NomFichier.TrimEnd())) || !(ucImportFichierDXPMedCancer.NomFichier == (ucImportFichierDXPMedCancer.NomFichier = ucImportFichierDXPMedCancer.NomFichier.TrimEnd())) || !(ucImportFichierDXPCarTCellsPatient.NomFichier == (ucImportFichierDXPCarTCellsPatient.NomFichier = ucImportFichierDXPCarTCellsPatient.NomFichier.TrimEnd())) || !(ucImportFichierDXPCarTCellsSuivi.NomFichier == (ucImportFichierDXPCarTCellsSuivi.NomFichier = ucImportFichierDXPCarTCellsSuivi.NomFichier.TrimEnd())) || !(ucImportFichierDXPDmIntraGhs.NomFichier == (ucImportFichierDXPDmIntraGhs.NomFichier = ucImportFichierDXPDmIntraGhs.NomFichier.TrimEnd()))) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45894), j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question))
-		{
-			ucImportFichierRSS.EnregitrerFichierImport();
-			ucImportFichierUM.EnregitrerFichierImport();
-			ucImportFichierMED.EnregitrerFichierImport();
-			ucImportFichierMEDACAN.EnregitrerFichierImport();
-			ucImportFichierRSF.EnregitrerFichierImport();
-			ucImportFichierDXPCarTCellsPatient.EnregitrerFichierImport();
-			ucImportFichierDXPCarTCellsSuivi.EnregitrerFichierImport();
-			ucImportFichierDXPMedCancer.EnregitrerFichierImport();
-			ucImportFichierDXPDmIntraGhs.EnregitrerFichierImport();
-		}
-		// ValiderSaisies runs a second time, so the check that starts the run sees any values that
-		// were just trimmed. Declining the save dialog does not block the control run.
-		if (ValiderSaisies() && DruidesClient.Services.MainSrv.ValiderAuthentification(bCheckStatutTokenControle: true))
-		{
-			GererAccessibiliteUC(visible: false);
-			// The process code is the base RSF/OQN code with the dialysis code appended when
-			// dialysis-only mode is checked. For example, base "X" plus dialysis "D" gives "XD",
-			// and without dialysis it stays "X".
-			await DruidesClient.Services.MainSrv.TokenControlerAsync(ucTextProgressBar1, ucTextProgressBar1.PnlProgressVisible, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn + (cbAssoDialyse.Checked ? DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnDia : string.Empty));
-			// The screen is re-enabled only after the awaited call returns. If TokenControlerAsync
-			// throws, the controls stay disabled.
-			GererAccessibiliteUC(visible: true);
-		}
-	}
-
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private void btnExporter_Click(object sender, System.EventArgs e)
 	{
 		string repTelecharge = string.Empty;
-		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(bCheckRepDE: true, bCheckRepSortieControle: false, bCheckRepSortieTransmission: false, bCheckRepTelecharge: true))
+		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, false, false, true))
 		{
 			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45508);
 			Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog commonOpenFileDialog = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog
@@ -443,7 +378,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	private void btnInOut_Click(object sender, System.EventArgs e)
 	{
 		string repTelecharge = string.Empty;
-		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(bCheckRepDE: true, bCheckRepSortieControle: false, bCheckRepSortieTransmission: false, bCheckRepTelecharge: true))
+		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, false, false, true))
 		{
 			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45680);
 			ucTextProgressBar1.SetNumEtapeText(0, 1, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(44044));
@@ -471,7 +406,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	private void btnTransmettre_Click(object sender, System.EventArgs e)
 	{
-		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(bCheckRepDE: true, bCheckRepSortieControle: true, bCheckRepSortieTransmission: false, bCheckRepTelecharge: false))
+		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, true, false, false))
 		{
 			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45938);
 			ucTextProgressBar1.SetNumEtapeText(0, 1, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(44044));

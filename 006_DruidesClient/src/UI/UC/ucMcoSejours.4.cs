@@ -232,15 +232,5 @@ namespace DruidesClient.UI.UC
             }
         }
 
-        /// <summary>
-        /// The progress bar is reset to step 0 of 1 before processing starts. Because this is an
-        /// async void handler, exceptions from Traiter are not caught here.
-        /// </summary>
-        private async void btnTraiter_Click(object sender, EventArgs e)
-        {
-            ucTextProgressBar1.Titre = "Traitement";
-            ucTextProgressBar1.SetNumEtapeText(0, 1, "Initialisation");
-            await Traiter();
-        }
     }
 }

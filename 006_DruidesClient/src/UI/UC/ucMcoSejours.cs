@@ -157,19 +157,6 @@ namespace DruidesClient.UI.UC
         }
 
         /// <summary>
-        /// Heights are recorded on Load, before any group box is collapsed, so the stored value is
-        /// the designer height that an expand must return to.
-        /// </summary>
-        private async void ucMcoSejours_Load(object sender, EventArgs e)
-        {
-            // initialiser id controle accordéon, hauteur du contrôle, eventuellement la couleur de fond
-            _hauteursCtrl_accordeon.Add(gbFichcomp.Name, gbFichcomp.Height);
-            _hauteursCtrl_accordeon.Add(gbAnoHosp.Name, gbAnoHosp.Height);
-            _hauteursCtrl_accordeon.Add(gbDatexp.Name, gbDatexp.Height);
-            _hauteursCtrl_accordeon.Add(gbTransmission.Name, gbTransmission.Height);
-        }
-
-        /// <summary>
         /// Each time the panel is shown, every file control reloads its file name, and the names
         /// are copied back into McoInfos.Sejours. This keeps the shared state matching what the
         /// controls display, even if it was changed while the panel was hidden.
@@ -413,33 +400,6 @@ namespace DruidesClient.UI.UC
             uCEtatTransmission.FichierRapportDetailCsv = File.Exists(DruidesClient.Models.McoInfos.Sejours.FichierRapportSejourAgregDetailCsv)
                 ? DruidesClient.Models.McoInfos.Sejours.FichierRapportSejourAgregDetailCsv
                 : DruidesClient.Models.McoInfos.Sejours.FichierRapportSejourDetailCsv;
-        }
-
-        /// <summary>
-        /// Task.Factory.StartNew with an async lambda returns a Task&lt;Task&gt;. The await here
-        /// completes once the lambda reaches its first await, not when the update has finished, so
-        /// the handler returns early. Exceptions inside are handled by the lambda's own catch.
-        /// </summary>
-        protected async void ucEtatTransmission_btnRefreshEtatClick(object sender, EventArgs e)
-        {
-            await Task.Factory.StartNew(async () =>
-            {
-                try
-                {
-                    // The lot states are refreshed through the API before the control redraws, so
-                    // the display uses the updated lots.
-                    await Factory.GetLotService().UpdateLotsApi();
-                    ((ucEtatTransmission)sender).InitInfoEtatTransmission(Models.McoDomaine.Sejours);
-                }
-                catch (Exception ex)
-                {
-                    // Joins the resource text and the exception message. The same string goes to
-                    // the toast and to the console log.
-                    string mess = $"{Resources.UpdateEtatTransmission}%n{ex.Message}";
-                    Toast.Danger(mess);
-                    Factory.GetLogger().LogError(LogTag.Console.Tag(), mess);
-                }
-            });
         }
 
         /// <summary>

@@ -41,46 +41,6 @@ namespace DruidesClient.UI.UC
             }
         }
 
-        private async void btnTransmettre_Click(object sender, EventArgs e)
-        {
-            if (DruidesInfosSrv.ValiderParamRep(true, false, false))
-            {
-                if (File.Exists(McoInfos.SejoursLamda.FichierRegroupSejourLamdaGZip))
-                {
-                    ucTextProgressBar1.Titre = "Processus d’extraction des séjours lamda";
-                    ucTextProgressBar1.SetNumEtapeText(0, 1, "Transmission du groupe des RSS lamda");
-
-                    // The current directory is kept as the destination when the folder dialog is
-                    // cancelled, so transmission still goes ahead.
-                    var repEnregistrementFinal = System.Environment.CurrentDirectory;
-
-                    var openFileDialog = new CommonOpenFileDialog
-                    {
-                        IsFolderPicker = true,
-                        Title = "Choisissez le répertoire où enregistrer le groupe des séjours Lamda afin d'être envoyé à l’QUATEVIA",
-                    };
-                    if (openFileDialog.ShowDialog() == CommonFileDialogResult.Ok)
-                        repEnregistrementFinal = openFileDialog.FileName;
-
-                    GererAccessibiliteUC(false);
-                    // The upload path is built from the current reference's sequence, file number
-                    // and version, with the grouped-MCO type.
-                    await Task.Run(()=>FilesMcoService.TransmettreFichierAsync(McoInfos.SejoursLamda.FichierRegroupSejourLamdaGZip,
-                    repEnregistrementFinal,
-                    FtpService.CreategetUploadPath(McoInfos.Reference.Sequence, McoInfos.Reference.NoFic, McoInfos.Reference.NumVersion, FtpUploadTypeEnum.RSSgrpMco),
-                    ApplicationCommon.Flags.TaskFilesMco
-                    ));
-
-                    GererAccessibiliteUC(true);
-                }
-                else
-                {
-                    JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Transmission impossible. Le regroupement des séjours lamda n'a pas été effectué",
-                        "Processus d'extraction des séjours lamda", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                }
-            }
-        }
-
         private async void btnTraiter_Click(object sender, EventArgs e)
         {
             bool retenir = true;

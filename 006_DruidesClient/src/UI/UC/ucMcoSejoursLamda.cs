@@ -479,11 +479,6 @@ namespace DruidesClient.UI.UC
             ctrl.FichierRapportDetailCsv = File.Exists(McoInfos.SejoursLamda.FichierRapportSejourLamdaAgregDetailCsv) ? McoInfos.SejoursLamda.FichierRapportSejourLamdaAgregDetailCsv : McoInfos.SejoursLamda.FichierRapportSejourLamdaDetailCsv;
         }
 
-        protected async void ucEtatTransmission_btnRefreshEtatClick(object sender, EventArgs e)
-        {
-            await ActualiserEtatTraitement(false);
-        }
-
         /// <summary>
         /// Enabling the HOSP_PMSI import follows the checkbox; the choice is persisted as "1" or
         /// "0" and mirrored into McoInfos.SejoursLamda.HospPmsi.

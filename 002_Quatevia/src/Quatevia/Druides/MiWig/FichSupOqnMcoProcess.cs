@@ -9,8 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using Quatevia.Druides.MiWig.API;
-using Quatevia.Druides.MiWig.Common.Domaine;
-using Quatevia.Druides.MiWig.FichSupOqnMco;
+using Common.Domaine;
 using CacheManager.Core;
 using CreateArchive.Archiver;
 using FinessCachePcr;
@@ -46,7 +45,7 @@ namespace Quatevia.Druides.MiWig
         /// <summary>
         /// Signature of the per-line callback used by ImportAndCalibrateRecordsAsync.
         /// </summary>
-        private delegate Task FichsupRecordCallback(FichSup rec, string traitementId, string idfichsup, string idperiode);
+        private delegate Task FichsupRecordCallback(QuickType.FichSupOqn.FichSup rec, string traitementId, string idfichsup, string idperiode);
 
         private PpcoFinessCacheLoader _ppcoFsMcoProcess;
         private PcrFinessCacheLoader _pcrFsMcoProcessV74;
@@ -168,7 +167,7 @@ namespace Quatevia.Druides.MiWig
         {
             try
             {
-                return await _druidesTransDb.GetByteArrayFromDbLite($"{uid}{Constants.RESZIPFILEEXT}", outputflie).ConfigureAwait(false);
+                return await _druidesTransDb.GetByteArrayFromDbLite($"{uid}{Common.Utils.Constants.RESZIPFILEEXT}", outputflie).ConfigureAwait(false);
             }
             catch (Exception e)
             {
@@ -182,7 +181,7 @@ namespace Quatevia.Druides.MiWig
         {
             try
             {
-                return await _druidesTransDb.GetByteArrayFromDbLite($"{uid}{Constants.FILEARCHIVEEXTENSION}", outputfile).ConfigureAwait(false);
+                return await _druidesTransDb.GetByteArrayFromDbLite($"{uid}{Common.Utils.Constants.FILEARCHIVEEXTENSION}", outputfile).ConfigureAwait(false);
             }
             catch (Exception e)
             {
@@ -196,7 +195,7 @@ namespace Quatevia.Druides.MiWig
         {
             try
             {
-                return await _druidesTransDb.GetByteArrayFromDbLite($"{uid}{Constants.ARCHIVEFILEPAYLOADEXTENSION}", outputfile).ConfigureAwait(false);
+                return await _druidesTransDb.GetByteArrayFromDbLite($"{uid}{Common.Utils.Constants.ARCHIVEFILEPAYLOADEXTENSION}", outputfile).ConfigureAwait(false);
             }
             catch (Exception e)
             {
@@ -849,7 +848,7 @@ namespace Quatevia.Druides.MiWig
         /// Callback run for each JSON line: each flat record inside it is calibrated under its own
         /// folder id.
         /// </summary>
-        private async Task DruidesErrorAgregation(FichSup rec, string traitementId, string idfichsup, string idperiode)
+        private async Task DruidesErrorAgregation(QuickType.FichSupOqn.FichSup rec, string traitementId, string idfichsup, string idperiode)
         {
             try
             {
@@ -1015,7 +1014,7 @@ namespace Quatevia.Druides.MiWig
                 }
                 
                 // Stored under uid plus the result-log extension, the key GetLogBytes reads back.
-                await this._druidesTempDb.SaveToDbLite($"{uid}{Constants.RESZIPFILEEXT}", resLog).ConfigureAwait(false);
+                await this._druidesTempDb.SaveToDbLite($"{uid}{Common.Utils.Constants.RESZIPFILEEXT}", resLog).ConfigureAwait(false);
                 // Throws if resLogGZip already exists, which the deletion in Process prevents.
                 File.Copy(resLog, resLogGZip);
                 workingofolder = null;
@@ -1126,7 +1125,7 @@ namespace Quatevia.Druides.MiWig
                 }
 
                 // Stored under uid plus the payload extension, the key GetArchInBytes reads back.
-                await this._druidesTempDb.SaveToDbLite($"{uid}{Constants.ARCHIVEFILEPAYLOADEXTENSION}", Path.Combine(workingofolder, $"{finess}_{annee}_{periode}.zip")).ConfigureAwait(false);
+                await this._druidesTempDb.SaveToDbLite($"{uid}{Common.Utils.Constants.ARCHIVEFILEPAYLOADEXTENSION}", Path.Combine(workingofolder, $"{finess}_{annee}_{periode}.zip")).ConfigureAwait(false);
 
                 var archiveInfo = new ArchiveInfos
                 {
@@ -1161,7 +1160,7 @@ namespace Quatevia.Druides.MiWig
                 }
 
                 // Stored under uid plus the archive extension, the key GetArchBytes reads back.
-                await this._druidesTempDb.SaveToDbLite($"{uid}{Constants.FILEARCHIVEEXTENSION}", archiveInfo.ArchiveFileName).ConfigureAwait(false);
+                await this._druidesTempDb.SaveToDbLite($"{uid}{Common.Utils.Constants.FILEARCHIVEEXTENSION}", archiveInfo.ArchiveFileName).ConfigureAwait(false);
                 return true;
             }
             catch (Exception e)

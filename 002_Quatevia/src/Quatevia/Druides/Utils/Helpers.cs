@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace Quatevia.Druides.Utils
 {
-    public static class Helpers
+    public static partial class Helpers
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static byte[] LoadCertificate()

@@ -14,7 +14,7 @@ namespace Quatevia.Druides.MiWig.API
         /// Reads the transmission status for one facility and period. Never throws for bad input or
         /// service failure; it returns a status with empty state fields instead.
         /// </summary>
-        public async Task<IO.Swagger.Models.TransmissionStatut> GetEtatTransmission(string encodeloginpwd, string anneePeriode, string type, string finessData, string champs, string statut)
+        public async Task<IO.Swagger.Models.TransmissionStatut> GetEtatTransmission(string anneePeriode, string type, string encodeloginpwd, string finessData, string champs, string statut)
         {
             // 9999 and 0 are placeholders reported in the catch result when parsing never reached
             // the year or period; once the year is parsed it stays even if the period then fails.
@@ -58,7 +58,7 @@ namespace Quatevia.Druides.MiWig.API
         /// Reads the processing state for one facility and period. Every exit returns a
         /// TraitementStatut whose state fields are empty unless the service answered.
         /// </summary>
-        public async Task<IO.Swagger.Models.TraitementStatut> GetEtatTraitement(string encodeloginpwd, string anneePeriode, string type, string champs, string statut, string finessData)
+        public async Task<IO.Swagger.Models.TraitementStatut> GetEtatTraitement(string anneePeriode, string type, string encodeloginpwd, string finessData, string champs, string statut)
         {
             int anneeM = 9999;
             int periodeM = 0;
@@ -145,7 +145,7 @@ namespace Quatevia.Druides.MiWig.API
         /// Reads the validation state. The year placeholder here is 9998, unlike the 9999 used by
         /// the other methods, so a failed parse can be told apart by origin.
         /// </summary>
-        public async Task<IO.Swagger.Models.ValidationStatut> GetEtatValidation(string encodeloginpwd, string anneePeriode, string finessData, string champs, string statut)
+        public async Task<IO.Swagger.Models.ValidationStatut> GetEtatValidation(string anneePeriode, string encodeloginpwd, string finessData, string champs, string statut)
         {
             int anneeM = 9998;
             int periodeM = 0;
@@ -205,7 +205,7 @@ namespace Quatevia.Druides.MiWig.API
         /// Submits or withdraws a validation depending on oper. The returned Validation only echoes
         /// the request; it carries no success flag, and a failure is visible only in the log.
         /// </summary>
-        public async Task<IO.Swagger.Models.Validation> PostEtatValidation(string encodeloginpwd, string anneePeriode, string oper, string finessdata, string champs, string statut)
+        public async Task<IO.Swagger.Models.Validation> PostEtatValidation(string anneePeriode, string encodeloginpwd, string finessdata, string oper, string champs, string statut)
         {
             int anneeM = 9999;
             int periodeM = 0;
@@ -263,7 +263,7 @@ namespace Quatevia.Druides.MiWig.API
         /// Starts a processing run. Returns true only when the service reports the expected status
         /// string; every error path logs and returns false.
         /// </summary>
-        public async Task<bool> PostCommanderTraitement(string encodeloginpwd, string anneePeriode, string type, string champs, string statut, string finessData, string periodForM0)
+        public async Task<bool> PostCommanderTraitement(string anneePeriode, string type, string encodeloginpwd, string finessData, string champs, string statut, string periodForM0)
         {
             try
             {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Threading.Tasks;
-using Quatevia.Druides.MiWig.IO.Swagger.Models;
+using IO.Swagger.Models;
 using Microsoft.Extensions.Logging;
 
 namespace Quatevia.Druides.MiWig.API

@@ -17,7 +17,7 @@ namespace Quatevia.Druides.MiWig.API
         /// is written and ERROR is returned. Any exception is logged and returned as ERROR with its
         /// message.
         /// </summary>
-        public async Task<ApiResponse> UploadFilesAsync(string uid)
+        public async Task<ApiResponse> UploadFilesAsync(string uid, string outzipfile, System.Collections.Generic.List<string> crfiles, string filepattern, string extTra, string extUmCorresp, string datatype)
         {
             bool isOk = false;
             bool isValidTra = false;

@@ -5,7 +5,6 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
-using Quatevia.Magiclib.Rss.McoDgf.Tools;
 using Quatevia.Security.Cryptography;
 using Druides.Models;
 

@@ -1,10 +1,5 @@
 namespace Quatevia.Druides.MiWig.API
 {
-    using Quatevia.Druides.MiWig.Models;
-    using Quatevia.Druides.MiWig.Data;
-    using Quatevia.Druides.MiWig.Utils;
-    using IO.Swagger.Api;
-    using IO.Swagger.Client;
     using IO.Swagger.Models;
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.Logging;
@@ -17,8 +12,6 @@ namespace Quatevia.Druides.MiWig.API
     using System.Threading.Tasks;
     using Quatevia.Security.Cryptography;
     using Polly;
-    using Quatevia.Druides.MiWig.Data.Dao;
-    using Quatevia.Druides.MiWig.Logger.Models;
 
     /// <summary>
     /// DRUIDES API v1

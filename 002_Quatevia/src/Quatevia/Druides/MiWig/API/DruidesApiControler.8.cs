@@ -47,7 +47,7 @@ namespace Quatevia.Druides.MiWig.API
                 // Only the exact, case-sensitive value "DMis" selects visualValo; any other
                 // statut, null included, goes to visualValoMcoOqnEPmsi.
                 if (statut == "DMis")
-                    return await this.visualValo.ProcessVisualValoGet(year, periodeNumber, finessData, fileTypeValo, type, repSauvegarde, resfile, userPwd.User, userPwd.Password).ConfigureAwait(false);
+                    return await this._apivisualvalomcodgf.ProcessVisualValoGet(year, periodeNumber, finessData, fileTypeValo, type, repSauvegarde, resfile, userPwd.User, userPwd.Password).ConfigureAwait(false);
                 return await this.visualValoMcoOqnEPmsi.ProcessVisualValoGet(year, periodeNumber, finessData, fileTypeValo, type, repSauvegarde, resfile, userPwd.User, userPwd.Password).ConfigureAwait(false);
             }
             catch (Exception ex)
@@ -80,7 +80,7 @@ namespace Quatevia.Druides.MiWig.API
                 int periodeNumber = Convert.ToInt32(periode[1]);
                 FinessUserPwd userPwd = JsonConvert.DeserializeObject<FinessUserPwd>(this.encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, this.GetLabelText()))));
                 // champs is passed through unchanged and is not used for the choice of service.
-                return await this.resultat.ProcessResultGet(year, periodeNumber, finessData, champs, statut, userPwd.User, userPwd.Password, idresultat, typesortie).ConfigureAwait(false);
+                return await this._apiresultats.ProcessResultGet(year, periodeNumber, finessData, champs, statut, userPwd.User, userPwd.Password, idresultat, typesortie).ConfigureAwait(false);
             }
             catch (Exception ex)
             {

@@ -2,7 +2,6 @@ namespace Quatevia.Druides.MiWig.API
 {
 	using Microsoft.Extensions.Logging;
 	using Microsoft.Extensions.Configuration;
-	using Quatevia.Druides.MiWig.Models;
 	using Quatevia.Druides.MiWig.Services;
 	using CacheManager.Core;
 	using System;
@@ -122,92 +121,8 @@ namespace Quatevia.Druides.MiWig.API
 			fichSupOqnMcoProcess.TearDown();
 		}
 /*******************************  GET ***************************************/
-		/// <summary>
-		/// statut des fichiers de la periode
-		/// </summary>
-		public async Task<TransmissionStatut> GetEtatTransmission
-		    (string anneePeriode, string type, string encodeloginpwd, string finessData, string champs, string statut)
-		{
-			try
-			{
-				// Only ApiException is wrapped by CreateWrappedException. Every other exception
-				// reaches the caller unchanged, and this rule holds for all the relay methods
-				// below.
-				var getResults = await transmissionsEPmsi.GetEtatTransmission(httpClient, anneePeriode, type, encodeloginpwd, finessData, champs, statut).ConfigureAwait(false);
-				return getResults;
-			}
-			catch (ApiException e)
-			{
-				throw CreateWrappedException(e);
-			}
-		}
-
-		/// <summary>
-		/// statut des traitements des fichiers de la periode
-		/// </summary>
-		public async Task<TraitementStatut> GetEtatTraitement
-		    (string anneePeriode, string type, string encodeloginpwd, string finessData, string champs, string statut)
-		{
-			try
-			{
-				var getResults = await traitementEPmsi.GetEtatTraitement(httpClient, anneePeriode, type, encodeloginpwd, finessData, champs, statut);
-				return getResults;
-			}
-			catch (ApiException e)
-			{
-				throw CreateWrappedException(e);
-			}
-		}
-
-		/// <summary>
-		/// statut des validations des traitements des fichiers de la periode
-		/// </summary>
-		public async Task<ValidationStatut> GetEtatValidation
-		    (string anneePeriode, string encodeloginpwd, string finessData, string champs, string statut)
-		{
-			try
-			{
-				var getResults = await validationEPmsi.GetEtatValidation(httpClient, anneePeriode, encodeloginpwd, finessData, champs, statut);
-				return getResults;
-			}
-			catch (ApiException e)
-			{
-				throw CreateWrappedException(e);
-			}
-		}
-
-		/***************************
-		* valider ou annuler la validation de ces modifs via les dataApi du back
-		***************************/
-		public async Task<Validation> PostEtatValidation
-		    (string anneePeriode, string encodeloginpwd, string finessdata, string oper, string champs, string statut)
-		{
-			try
-			{
-				var postResult = await validationEPmsi.PostEtatValidation(httpClient, anneePeriode, encodeloginpwd, finessdata, oper, champs, statut);
-				return postResult;
-			}
-			catch (ApiException e)
-			{
-				throw CreateWrappedException(e);
-			}
-		}
-
-		/****
-		 * commander le traitement
-		 * *****/
-		public async Task<bool> PostCommanderTraitement
-			(string anneePeriode, string type, string encodeloginpwd, string finessData, string champs, string statut, string periodForM0)
-		{
-			try
-			{
-				return await traitementEPmsi.PostCommanderTraitement(httpClient, anneePeriode, type, encodeloginpwd, finessData, champs, statut, periodForM0);
-			}
-			catch (ApiException e)
-			{
-				throw CreateWrappedException(e);
-			}
-		}
+		// GetEtatTransmission, GetEtatTraitement, GetEtatValidation, PostEtatValidation and
+		// PostCommanderTraitement stand in DruidesApiControler.2.cs.
 
 		/****
 		 * commander le controle groupage sej mco
@@ -220,7 +135,7 @@ namespace Quatevia.Druides.MiWig.API
 			{
 				// periodeForM0 is accepted but not forwarded. The call sends only the period
 				// identifier, as do the RsfAce, Fichsup and Lamda variants.
-				return await transmissionsEPmsi.PostCommanderControlesSejMcoDgf(httpClient, idPeriode, inputfileGZip, inputfileDatexpGZip, encodeloginpwd, uid, champs,
+				return await PostCommanderControlesSejMcoDgf(encodeloginpwd, inputfileGZip, inputfileDatexpGZip, uid, idPeriode, champs,
 										processType, categorie, versionAppli, resLogGZip, resFileCounter);
 			}
 			catch (ApiException e)
@@ -238,7 +153,7 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				return await transmissionsEPmsi.PostCommanderControlesRsfAce(httpClient, idPeriode, inputfileGZip, encodeloginpwd, uid, champs, 
+				return await PostCommanderControlesRsfAce(encodeloginpwd, inputfileGZip, uid, idPeriode, champs, 
 										processType, categorie, versionAppli, resLogGZip, resFileCounter );
 			}
 			catch (ApiException e)
@@ -255,7 +170,7 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				return await transmissionsEPmsi.PostCommanderControlesFichsup(httpClient, idPeriode, inputfileGZip, encodeloginpwd, uid, champs, processType, idfichsup, resLogGZip, resFileCounter);
+				return await PostCommanderControlesFichsup(encodeloginpwd, inputfileGZip, uid, idfichsup, idPeriode, champs, processType, resLogGZip, resFileCounter);
 			}
 			catch (ApiException e)
 			{
@@ -271,7 +186,7 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				return await transmissionsEPmsi.PostCommanderControlesFichsupOqn(httpClient, idPeriode, inputfileGZip, encodeloginpwd, uid, champs, processType, idfichsup, resLogGZip, resFileCounter);
+				return await PostCommanderControlesFichsupOqn(encodeloginpwd, inputfileGZip, uid, idfichsup, idPeriode, champs, processType, resLogGZip, resFileCounter);
 			}
 			catch (ApiException e)
 			{
@@ -290,8 +205,8 @@ namespace Quatevia.Druides.MiWig.API
 			{
 				// encodeloginpwd is not forwarded here. hatuid takes its position in the call, and
 				// finessData and dialyse are passed on.
-				return await transmissionsEPmsi.PostCommanderControlesRsfOqn(httpClient, idPeriode, inputfileGZip, inputfileDatexpGZip, hatuid, uid, champs,
-										processType, categorie, versionAppli, resLogGZip, resFileCounter, finessData, dialyse);
+				return await PostCommanderControlesRsfOqn(inputfileGZip, inputfileDatexpGZip, hatuid, uid, idPeriode, finessData, champs,
+										processType, categorie, versionAppli, resLogGZip, resFileCounter, dialyse);
 			}
 			catch (ApiException e)
 			{
@@ -309,7 +224,7 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				return await transmissionsEPmsi.PostCommanderControlesSejLamdaMcoDgf(httpClient, idPeriode, inputfileGZip, encodeloginpwd, uid, champs,
+				return await PostCommanderControlesSejLamdaMcoDgf(encodeloginpwd, inputfileGZip, uid, idPeriode, champs,
 										processType, categorie, versionAppli, resLogGZip, resFileCounter, fusion);
 			}
 			catch (ApiException e)
@@ -327,7 +242,7 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				return await transmissionsEPmsi.PostCommanderControlesRsfAceLamda(httpClient, idPeriode, inputfileGZip, encodeloginpwd, uid, champs,
+				return await PostCommanderControlesRsfAceLamda(encodeloginpwd, inputfileGZip, uid, idPeriode, champs,
 										processType, categorie, versionAppli, resLogGZip, resFileCounter, fusion );
 			}
 			catch (ApiException e)
@@ -345,7 +260,7 @@ namespace Quatevia.Druides.MiWig.API
 
 			try
 			{
-				var result = await transmissionsEPmsi.GetLog(httpClient, uid, outputfile);
+				var result = await GetLogBytes(uid, outputfile);
 				return result;
 			}
 			catch (ApiException e)
@@ -363,8 +278,8 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				// dialyse is accepted but not forwarded to the transmission service.
-				return await transmissionsEPmsi.ExportPanier(httpClient, uid, jsoninfile, originefile, crfiles, archdir, exportdir, archfilenamepattern, datatype, statut);
+				// dialyse is accepted but not forwarded to ArchiveFiles.
+				return await ArchiveFiles(uid, datatype, statut, originefile, archfilenamepattern, exportdir, archdir, jsoninfile, crfiles);
 			}
 			catch (ApiException e)
 			{
@@ -383,7 +298,7 @@ namespace Quatevia.Druides.MiWig.API
 			{
 				// statut and dialyse are accepted but only datatype is forwarded among the
 				// trailing parameters.
-				return await transmissionsEPmsi.GenerationOutZip(httpClient, uid, outzipfile, crfiles, filepattern, extTra, extUmCorresp, datatype);
+				return await UploadFilesAsync(uid, outzipfile, crfiles, filepattern, extTra, extUmCorresp, datatype);
 			}
 			catch (ApiException e)
 			{
@@ -580,8 +495,8 @@ namespace Quatevia.Druides.MiWig.API
 			{
 				// annee, periode, finessData and champs are not passed on. The upload depends only
 				// on the arguments listed in this call.
-				var result = await transmissionsEPmsi.PostSendToePmsi(httpClient, encodeloginpwd, uid, jsoninfile, originefile, crfiles, 
-							archdir, archfilenamepattern, datatype, statut, periodForM0);
+				var result = await GenerateAndSendM0(encodeloginpwd, datatype, statut, uid, archfilenamepattern, crfiles, 
+							jsoninfile, originefile, archdir, periodForM0);
 				// The message text carries no placeholders, so result and the extra arguments are
 				// not shown in the log message itself.
 				logger.LogInformation("SendTransmissionFinished", result, 1, " sortie: PostSendToePmsi");
@@ -601,7 +516,7 @@ namespace Quatevia.Druides.MiWig.API
 		{
 			try
 			{
-				var result = await _apiresultats.GetResultBytes(httpClient, idPeriode, idresultat, typesortie, encodeloginpwd, champs, statut, finessData);
+				var result = await ResultatGET(idPeriode, encodeloginpwd, finessData, champs, statut, idresultat, typesortie);
 				logger.LogInformation("Get bytes response :", result, 1, " sortie: PostApiResultats");
 				return result;
 			}
@@ -622,7 +537,7 @@ namespace Quatevia.Druides.MiWig.API
 			try
 			{
 				// champ is not forwarded to the valuation visual service.
-				var result = await _apivisualvalomcodgf.GetVisualValoBytes(httpClient, idPeriode, fileTypeValo, type, repSauvegarde, resfile, encodeloginpwd, statut, finessData);
+				var result = await ValoPeriode(idPeriode, encodeloginpwd, statut, finessData, fileTypeValo, type, repSauvegarde, resfile, null);
 				logger.LogInformation("Get bytes response :", result, 1, " sortie: PostApiVisualValoMcodgf");
 				return result;
 			}

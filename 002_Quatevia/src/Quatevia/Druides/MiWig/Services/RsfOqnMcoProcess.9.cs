@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using QuickType;
+using Serialization2;
 using StringTable;
 using System;
 using System.Collections.Generic;

@@ -50,7 +50,7 @@ namespace Quatevia.Druides.MiWig.Services
 
         private RssVerifier rssClient = null;
 
-        private ControlProgram rsfValidator = null;
+        private RsfOqnCtl rsfValidator = null;
 
         private DatexpDmIntraReferenceService DatexpClient = null;
 
@@ -124,7 +124,7 @@ namespace Quatevia.Druides.MiWig.Services
             }
             if (rsfValidator == null)
             {
-                rsfValidator = new ControlProgram(_cache, Magic);
+                rsfValidator = new RsfOqnCtl(_cache, Magic);
             }
             if (rssClient == null)
             {

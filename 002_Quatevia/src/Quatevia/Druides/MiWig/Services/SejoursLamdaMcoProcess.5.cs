@@ -16,7 +16,7 @@ namespace Quatevia.Druides.MiWig.Services
         /// ProcessVerifStatusAsync. A stay that fails a check is skipped, but the remaining stays
         /// are still checked.
         /// </summary>
-        private async Task ProcessDossiersAsync(Record rec, string traitementId, string anneeTraitement, string periodeTraitement, string FinessEpmsi, bool fusion)
+        private async Task ProcessDossiersAsync(InfosSejoursLamda rec, string traitementId, string anneeTraitement, string periodeTraitement, string FinessEpmsi, bool fusion)
         {
             try
             {

@@ -1,4 +1,5 @@
 using Quatevia.Druides.MiWig;
+using Quatevia.Druides.MiWig.Shared;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using SharedCommon;
@@ -24,7 +25,7 @@ namespace Quatevia.Druides.MiWig.Services
             {
                 switch (datexp.type)
                 {
-                    case SharedDatexpCarTCellsSuiviMcoDgf.Constants.Constants.TYPE:
+                    case SharedDatexpCarTCellsSuiviMcoDgf.Utils.Constants.RECORD_TYPE:
                         {
                             string record = string.Empty;
                             // The reference header is built from the unpadded period, but
@@ -32,7 +33,7 @@ namespace Quatevia.Druides.MiWig.Services
                             // "3", the header reference uses "20243" and the message carries
                             // "202403". Both sides are lowercased, so case differences in the
                             // header are ignored.
-                            if (datexp.entete.ToLower() == SharedDatexpCarTCellsSuiviMcoDgf.Utils.Constants.REF_ENTETE(annee + periode).ToLower())
+                            if (datexp.entete.ToLower() == SharedDatexpCarTCellsSuiviMcoDgf.Utils.Constants.REF_ENTETE.ToLower())
                             {
                                 // A null datexps is treated as empty, so a matching header with no
                                 // lines posts and publishes nothing.
@@ -46,7 +47,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     // then 2.
                                     _ = proc.pendingFileKeys.AddOrUpdate(traitementId, 0L, (key, oldValue) => ++oldValue);
                                     SharedDatexpCarTCellsSuiviMcoDgf.Messages.DatexpCarTCellsSuiviMcoDgfRaw Input = new SharedDatexpCarTCellsSuiviMcoDgf.Messages.DatexpCarTCellsSuiviMcoDgfRaw { UidTraitement = traitementId, UidRecord = record, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessEpmsi, RawData = item };
-                                    SharedCommon.VerifStatus ret = await proc.misCache.PostDatexpCarTCellsSuiviMcoDgfRawAsync(Input).ConfigureAwait(false);
+                                    SharedCommon.VerifStatus ret = await proc.misCache.VerifyCarTCellsSuiviAsync(Input).ConfigureAwait(false);
                                     await proc.PublishVerifStatus(ret).ConfigureAwait(false);
                                 }
                             }
@@ -57,11 +58,11 @@ namespace Quatevia.Druides.MiWig.Services
                                 // be traced.
                                 record = Guid.NewGuid().ToString();
 
-                                await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error(datexp.type, ErrorCodes.E_MOC_HORSPERIOD, "Cet item ne rentre pas dans la période couverte par le traitement", "Le type attendu est : " + datexp.entete + ".") }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
+                                await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error { Type = datexp.type, Code = ErrorCodes.E_MOC_HORSPERIOD, Message = "Cet item ne rentre pas dans la période couverte par le traitement", PlusInfos = "Le type attendu est : " + datexp.entete + "." } }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
                             }
                         };
                         break;
-                    case SharedDatexpDATAM.Constants.Types.CarTCellsPatientMcoDgf:
+                    case SharedDatexpCarTCellsPatientMcoDgf.Utils.Constants.RECORD_TYPE:
                         {
                             string record = string.Empty;
                             // This repeats the block above with the patient-type reference header
@@ -73,7 +74,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     record = Guid.NewGuid().ToString();
                                     _ = proc.pendingFileKeys.AddOrUpdate(traitementId, 0L, (key, oldValue) => ++oldValue);
                                     SharedDatexpCarTCellsPatientMcoDgf.Messages.DatexpCarTCellsPatientMcoDgfRaw Input = new SharedDatexpCarTCellsPatientMcoDgf.Messages.DatexpCarTCellsPatientMcoDgfRaw { UidTraitement = traitementId, UidRecord = record, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessEpmsi, RawData = item };
-                                    SharedCommon.VerifStatus ret = await proc.deceasedCache.PostDatexpCarTCellsPatientMcoDgfRawAsync(Input).ConfigureAwait(false);
+                                    SharedCommon.VerifStatus ret = await proc.deceasedCache.VerifyCarTCellsPatientAsync(Input).ConfigureAwait(false);
                                     await proc.PublishVerifStatus(ret).ConfigureAwait(false);
                                 }
                             }
@@ -81,23 +82,23 @@ namespace Quatevia.Druides.MiWig.Services
                             {
                                 record = Guid.NewGuid().ToString();
 
-                                await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error(datexp.type, ErrorCodes.E_MOC_HORSPERIOD, "Cet item ne rentre pas dans la période couverte par le traitement", "Le type attendu est : " + datexp.entete + ".") }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
+                                await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error { Type = datexp.type, Code = ErrorCodes.E_MOC_HORSPERIOD, Message = "Cet item ne rentre pas dans la période couverte par le traitement", PlusInfos = "Le type attendu est : " + datexp.entete + "." } }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
                             }
                         };
                         break;
-                    case SharedDatexpMedCancerMcoDgf.Constants.Constants.TYPE:
+                    case SharedDatexpMedCancerMcoDgf.Utils.Constants.RECORD_TYPE:
                         {
                             string record = string.Empty;
                             // This repeats the block above with the cancer-drug reference header
                             // and medsCache.
-                            if (datexp.entete.ToLower() == SharedDatexpMedCancerMcoDgf.Utils.Constants.REF_ENTETE(annee + periode).ToLower())
+                            if (datexp.entete.ToLower() == SharedDatexpMedCancerMcoDgf.Utils.Constants.REF_ENTETE.ToLower())
                             {
                                 foreach (var item in datexp.datexps ?? new List<string>())
                                 {
                                     record = Guid.NewGuid().ToString();
                                     _ = proc.pendingFileKeys.AddOrUpdate(traitementId, 0L, (key, oldValue) => ++oldValue);
                                     SharedDatexpMedCancerMcoDgf.Messages.DatexpMedCancerMcoDgfRaw Input = new SharedDatexpMedCancerMcoDgf.Messages.DatexpMedCancerMcoDgfRaw { UidTraitement = traitementId, UidRecord = record, FinessEpmsi = FinessEpmsi, AnneePeriode = annee + periode.PadLeft(2, '0'), RawData = item };
-                                    SharedCommon.VerifStatus ret = await proc.medsCache.PostDatexpMedCancerMcoDgfRawAsync(Input).ConfigureAwait(false);
+                                    SharedCommon.VerifStatus ret = await proc.medsCache.VerifyMedCancerAsync(Input).ConfigureAwait(false);
                                     await proc.PublishVerifStatus(ret).ConfigureAwait(false);
                                 }
                             }
@@ -105,7 +106,7 @@ namespace Quatevia.Druides.MiWig.Services
                             {
                                 record = Guid.NewGuid().ToString();
 
-                                await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error(datexp.type, ErrorCodes.E_MOC_HORSPERIOD, "Cet item ne rentre pas dans la période couverte par le traitement", "Le type attendu est : " + datexp.entete + ".") }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
+                                await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error { Type = datexp.type, Code = ErrorCodes.E_MOC_HORSPERIOD, Message = "Cet item ne rentre pas dans la période couverte par le traitement", PlusInfos = "Le type attendu est : " + datexp.entete + "." } }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
                             }
                         };
                         break;
@@ -114,7 +115,7 @@ namespace Quatevia.Druides.MiWig.Services
                         // An unknown type counts once in pendingFileKeys, while a header from
                         // another period does not count at all.
                         _ = proc.pendingFileKeys.AddOrUpdate(traitementId, 0L, (key, oldValue) => ++oldValue);
-                        await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = Record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error(datexp.type, ErrorCodes.E_MOC_NOTATYPPEDATEX, "Type non reconnu", "Le type envoyé n'est pas pris en charge par cette instance : " + datexp.type + ".") }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
+                        await proc.PublishVerifStatus(new SharedCommon.VerifStatus { IsItOK = false, UidTraitement = traitementId, UidRecord = Record, Type = datexp.type, Errors = new List<SharedCommon.Error> { new SharedCommon.Error { Type = datexp.type, Code = ErrorCodes.E_MOC_NOTATYPPEDATEX, Message = "Type non reconnu", PlusInfos = "Le type envoyé n'est pas pris en charge par cette instance : " + datexp.type + "." } }, Data = new List<string> { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(datexp)) } }).ConfigureAwait(false);
                         break;
                 }
             }

@@ -112,17 +112,17 @@ namespace Quatevia.Druides.MiWig.Services
         /// <param name="versionAppli">Version</param>
         /// <returns>StepEnum</returns>
         public async Task<StepEnum> Process(
-                                            string uid,
-                                            string champs,
-                                            string processType,
-                                            string resLogGZip,
-                                            string resFileCounter,
                                             string file,
                                             string fileDatexp,
+                                            string uid,
                                             string idperiode,
                                             string finess,
+                                            string champs,
+                                            string processType,
                                             string categorie,
-                                            string versionAppli)
+                                            string versionAppli,
+                                            string resLogGZip,
+                                            string resFileCounter)
         {
             // UNDEFINED is kept when controls could not start or the log archive failed; only an
             // exception yields CONTROLS_FAULTED from the catch block.
@@ -168,7 +168,7 @@ namespace Quatevia.Druides.MiWig.Services
                 }
 
                 // Get data from sejours file and save it in DB
-                var count = await this.RunWithFicFiles(file, fileDatexp, uid, idperiode, finess, this.ProcessLine)
+                var count = await this.funcInitialisationChries(this.Launching, uid, finess, idperiode, file, fileDatexp)
                                        .ConfigureAwait(false);
 
                 this.logger.LogWarning($"--- SejoursMcoProcess.Process - uid: {uid} - SaveFlatfileToDbAsync exit");
@@ -203,7 +203,7 @@ namespace Quatevia.Druides.MiWig.Services
                     this.logger.LogWarning($"--- SejoursMcoProcess.Process - uid: {uid} - SaveFlatfileToDbAsync CreateIndexes exit");
 
                     // Do some controls
-                    var bok = await this.SaveLogArchive(
+                    var bok = await this.FillTraitementLogsGzip(
                         uid,
                         champs,
                         processType,
@@ -225,7 +225,7 @@ namespace Quatevia.Druides.MiWig.Services
                         if (bok)
                         {
                             // Possibility to create zip file
-                            bok = await this.RunPeriodProcess(uid, champs, processType, categorie, versionAppli, finess, idperiode).ConfigureAwait(false);
+                            bok = await this.SejoursMco(uid, categorie, idperiode, versionAppli, finess, champs, processType).ConfigureAwait(false);
 
                             // The data counter file is written only when the period process
                             // succeeded, so resFileCounter exists only for TRANSMIT_POSSIBLE.

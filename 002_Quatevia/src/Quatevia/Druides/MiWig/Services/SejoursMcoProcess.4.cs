@@ -34,6 +34,7 @@ using SharedPorgMcoDgf;
 using SharedRss;
 using SharedTransMcoDgf;
 using Formatting = Newtonsoft.Json.Formatting;
+using static Sejours.Mco.Process.Constants;
 
 namespace Quatevia.Druides.MiWig.Services
 {
@@ -104,7 +105,7 @@ namespace Quatevia.Druides.MiWig.Services
             return true;
         }
 
-        public async Task AddVerifStatusToList(VerifStatus VerifStatus)
+        public async Task PublishVerifStatus(VerifStatus VerifStatus)
         {
             try
             {

@@ -41,7 +41,7 @@ namespace Quatevia.Druides.MiWig.Services
 										// is false, so null and empty lists are both skipped.
 										if (dossier.Meds?.Count > 0)
 										{
-											await SendMedsRecords(dossier.Meds, infos.ListDossiersId + ";" + dossier.DossierId + ";" + dossier.DateEntreeSejour.ToString() + ";" + dossier.DateSortieSejour.ToString(), traitementId, dossier.DossierId, dossier.DateEntreeSejour, dossier.DateSortieSejour).ConfigureAwait(false);
+											await SendMedicationRecords(dossier.Meds, infos.ListDossiersId + ";" + dossier.DossierId + ";" + dossier.DateEntreeSejour.ToString() + ";" + dossier.DateSortieSejour.ToString(), traitementId, dossier.DossierId, dossier.DateEntreeSejour, dossier.DateSortieSejour).ConfigureAwait(false);
 										}
 										if (dossier.Dmis?.Count > 0)
 										{
@@ -215,7 +215,7 @@ namespace Quatevia.Druides.MiWig.Services
 								UidRecord = recordTimeJson,
 								Type = "process_dossier",
 								Errors = new List<Error>() { new Error() { Type = "process_dossier", Code = "datexp_type_inconnu", Message = "Type datexp inconnu", PlusInfos = "Type datexp=>" + db.type + "<=" } },
-								Data = new List<string>() { JsonConvert.SerializeObject(new SejourEnvelope<QuickType.Sejours.InfosDatexpSejours>(db)) }
+								Data = new List<string>() { JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.Sejours.InfosDatexpSejours>(db)) }
 							}).ConfigureAwait(false);
 							break;
 					}

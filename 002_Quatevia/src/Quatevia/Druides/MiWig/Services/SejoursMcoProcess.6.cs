@@ -38,7 +38,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // text, this compares a character count, not a number of lines.
                     if (rums[rums.Count - 1].Length >= 192)
                     {
-                        var b = await transmissionSession.dOF09FgYJJ(new SharedRss.Messages.RssRaw()
+                        var b = await transmissionSession.VerifRss(new SharedRss.Messages.RssRaw()
                         {
                             Secteur = 1,
                             AnneeCampagne = anneeCampagne,
@@ -242,7 +242,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // and are not removed from iums.
                     if (item.Length == 28)
                     {
-                        var ret = await transposedStayCache.W2xB5LP3in(new SharedIumMcoDgf.Messages.FicIumMcoDgfRaw
+                        var ret = await transposedStayCache.SubmitIumMcoAsync(new SharedIumMcoDgf.Messages.FicIumMcoDgfRaw
                         {
                             Id = id,
                             UidTraitement = traitementId,
@@ -317,30 +317,30 @@ namespace Quatevia.Druides.MiWig.Services
 
                     if (item.Length >= 192)
                     {
-                        var b = await transmissionSession.dOF09FgYJJ(new SharedTransMcoDgf.Messages.FicRssTransMcoDgf
+                        var b = await procedureCache.VerifTrans(new SharedTransMcoDgf.Messages.FichCompTransMcoDgfRaw
                         {
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
                             UidRecord = uid,
                             RawData = item,
-                            DateSortie = datSor,
-                            DateEntree = datEnt
+                            DateSortie = datSor ?? new DateTime(),
+                            DateEntree = datEnt ?? new DateTime()
                         }).ConfigureAwait(false);
 
                         await PublishVerifStatus(b).ConfigureAwait(false);
                     }
                     else
                     {
-                        var b = await transmissionSession.dOF09FgYJJ(new SharedTransMcoDgf.Messages.FicRssTransMcoDgf
+                        var b = await procedureCache.VerifTrans(new SharedTransMcoDgf.Messages.FichCompTransMcoDgfRaw
                         {
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
                             UidRecord = uid,
                             RawData = item,
-                            DateSortie = datSor,
-                            DateEntree = datEnt
+                            DateSortie = datSor ?? new DateTime(),
+                            DateEntree = datEnt ?? new DateTime()
                         }).ConfigureAwait(false);
 
                         await PublishVerifStatus(b).ConfigureAwait(false);

@@ -44,7 +44,7 @@ namespace Quatevia.Druides.MiWig.Services
                         var resVerif = new VerifStatus
                         {
                             IsItOK = false,
-                            Type = SharedTransMcoDgf.Constantes.ProcessType,
+                            Type = SharedTransMcoDgf.Utils.Constants.RECORD_TYPE,
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
@@ -53,7 +53,7 @@ namespace Quatevia.Druides.MiWig.Services
                             [
                                 new Error
                                 {
-                                    Type = SharedTransMcoDgf.Constantes.ProcessType,
+                                    Type = SharedTransMcoDgf.Utils.Constants.RECORD_TYPE,
                                     Code = LoggingWig.TransUnauthorizedLength.Code,
                                     Message = LoggingWig.TransUnauthorizedLength.Message,
                                     PlusInfos =
@@ -81,7 +81,7 @@ namespace Quatevia.Druides.MiWig.Services
                         {
                             // Missing entry or exit dates become default(DateTime), 0001-01-01, so
                             // the verifier always receives a value and never null.
-                            var res = await procedureCache.VerifyAsync(
+                            var res = await procedureCache.VerifTrans(
                                 new SharedTransMcoDgf.Messages.FichCompTransMcoDgfRaw
                                 {
                                     Id = id,
@@ -102,7 +102,7 @@ namespace Quatevia.Druides.MiWig.Services
                             var resVerif = new VerifStatus
                             {
                                 IsItOK = false,
-                                Type = SharedTransMcoDgf.Constantes.ProcessType,
+                                Type = SharedTransMcoDgf.Utils.Constants.RECORD_TYPE,
                                 Id = id,
                                 UidTraitement = traitementId,
                                 UidDossier = dossierId,
@@ -111,7 +111,7 @@ namespace Quatevia.Druides.MiWig.Services
                                 [
                                     new Error
                                     {
-                                        Type = SharedTransMcoDgf.Constantes.ProcessType,
+                                        Type = SharedTransMcoDgf.Utils.Constants.RECORD_TYPE,
                                         Code = LoggingWig.RuleAppliedOnError.Code,
                                         Message = LoggingWig.RuleAppliedOnError.Message,
                                         PlusInfos =
@@ -167,7 +167,7 @@ namespace Quatevia.Druides.MiWig.Services
                         var resVerif = new VerifStatus
                         {
                             IsItOK = false,
-                            Type = SharedPieMcoDgf.Constantes.ProcessType,
+                            Type = SharedPieMcoDgf.Utils.Constants.RECORD_TYPE,
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
@@ -176,7 +176,7 @@ namespace Quatevia.Druides.MiWig.Services
                             [
                                 new Error
                                 {
-                                    Type = SharedPieMcoDgf.Constantes.ProcessType,
+                                    Type = SharedPieMcoDgf.Utils.Constants.RECORD_TYPE,
                                     Code = LoggingWig.TransUnauthorizedLength.Code,
                                     Message = LoggingWig.TransUnauthorizedLength.Message,
                                     PlusInfos =
@@ -221,7 +221,7 @@ namespace Quatevia.Druides.MiWig.Services
                             var resVerif = new VerifStatus
                             {
                                 IsItOK = false,
-                                Type = SharedPieMcoDgf.Constantes.ProcessType,
+                                Type = SharedPieMcoDgf.Utils.Constants.RECORD_TYPE,
                                 Id = id,
                                 UidTraitement = traitementId,
                                 UidDossier = dossierId,
@@ -230,7 +230,7 @@ namespace Quatevia.Druides.MiWig.Services
                                 [
                                     new Error
                                     {
-                                        Type = SharedPieMcoDgf.Constantes.ProcessType,
+                                        Type = SharedPieMcoDgf.Utils.Constants.RECORD_TYPE,
                                         Code = LoggingWig.RuleAppliedOnError.Code,
                                         Message = LoggingWig.RuleAppliedOnError.Message,
                                         PlusInfos =
@@ -283,7 +283,7 @@ namespace Quatevia.Druides.MiWig.Services
                         var resVerif = new VerifStatus
                         {
                             IsItOK = false,
-                            Type = SharedDipMcoDgf.Constantes.ProcessType,
+                            Type = SharedDipMcoDgf.Utils.Constants.RECORD_TYPE,
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
@@ -292,7 +292,7 @@ namespace Quatevia.Druides.MiWig.Services
                             [
                                 new Error
                                 {
-                                    Type = SharedDipMcoDgf.Constantes.ProcessType,
+                                    Type = SharedDipMcoDgf.Utils.Constants.RECORD_TYPE,
                                     Code = LoggingWig.TransUnauthorizedLength.Code,
                                     Message = LoggingWig.TransUnauthorizedLength.Message,
                                     PlusInfos =
@@ -318,7 +318,7 @@ namespace Quatevia.Druides.MiWig.Services
                         {
                             // Missing stay dates are sent as default(DateTime); only lines with
                             // the correct length and type get this far.
-                            var res = await episodeCache.VerifyAsync(
+                            var res = await episodeCache.SubmitDipMcoAsync(
                                 new SharedDipMcoDgf.Messages.FichCompDipMcoDgfRaw
                                 {
                                     Id = id,
@@ -337,7 +337,7 @@ namespace Quatevia.Druides.MiWig.Services
                             var resVerif = new VerifStatus
                             {
                                 IsItOK = false,
-                                Type = SharedDipMcoDgf.Constantes.ProcessType,
+                                Type = SharedDipMcoDgf.Utils.Constants.RECORD_TYPE,
                                 Id = id,
                                 UidTraitement = traitementId,
                                 UidDossier = dossierId,
@@ -346,7 +346,7 @@ namespace Quatevia.Druides.MiWig.Services
                                 [
                                     new Error
                                     {
-                                        Type = SharedDipMcoDgf.Constantes.ProcessType,
+                                        Type = SharedDipMcoDgf.Utils.Constants.RECORD_TYPE,
                                         Code = LoggingWig.RuleAppliedOnError.Code,
                                         Message = LoggingWig.RuleAppliedOnError.Message,
                                         PlusInfos =

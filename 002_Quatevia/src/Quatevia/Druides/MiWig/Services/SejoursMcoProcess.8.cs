@@ -40,7 +40,7 @@ namespace Quatevia.Druides.MiWig.Services
 						string text = raw.Substring(PositionPorgMcoDgf.TypePresta(), 2);
 						if (text == StringTable.StringLookup.Lookup(72402))
 						{
-							list.Add(await patientCache.VerifyAsync(new FichCompPorgMcoDgfRaw
+							list.Add(await patientCache.IndexRumAsync(new FichCompPorgMcoDgfRaw
 							{
 								Id = id,
 								UidTraitement = traitementId,
@@ -108,7 +108,7 @@ namespace Quatevia.Druides.MiWig.Services
 				}
 				// The returned list replaces the collected one, and only its entries get
 				// published.
-				list = await patientCache.ProcessStackedListAsync(list).ConfigureAwait(continueOnCapturedContext: false);
+				list = await patientCache.CoherenceAsync(list).ConfigureAwait(continueOnCapturedContext: false);
 				foreach (VerifStatus item in list)
 				{
 					await PublishVerifStatus(item).ConfigureAwait(continueOnCapturedContext: false);
@@ -141,7 +141,7 @@ namespace Quatevia.Druides.MiWig.Services
 						string text = raw.Substring(PositionDmiMcoDgf.TypePresta(), 2);
 						if (text == StringTable.StringLookup.Lookup(72394))
 						{
-							VerifStatus verifStatus = await sejourRecordCache.VerifyAsync(new FichCompDmiMcoDgfRaw
+							VerifStatus verifStatus = await sejourRecordCache.SubmitDmiMcoAsync(new FichCompDmiMcoDgfRaw
 							{
 								Id = id,
 								UidTraitement = traitementId,

@@ -37,15 +37,15 @@ namespace Quatevia.Druides.MiWig.Services
                             case "11":
                                 // When a date is missing, GetValueOrDefault passes
                                 // DateTime.MinValue rather than null.
-                                SharedCommon.VerifStatus ret = await ra20grokRb.ProcessRaw(new SharedMedMcoDgf.Messages.FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
+                                SharedCommon.VerifStatus ret = await medicalCache.VerifyAsync(new SharedMedMcoDgf.Messages.FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
                                 await PublishVerifStatus(ret).ConfigureAwait(false);
                                 break;
                             case "02":
-                                SharedCommon.VerifStatus ret2 = await ra20grokRb.ProcessRaw(new SharedAtuMcoDgf.Messages.FichCompAtuMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
+                                SharedCommon.VerifStatus ret2 = await medicalCache.VerifyAsync(new SharedAtuMcoDgf.Messages.FichCompAtuMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
                                 await PublishVerifStatus(ret2).ConfigureAwait(false);
                                 break;
                             case "03":
-                                SharedCommon.VerifStatus ret3 = await ra20grokRb.ProcessRaw(new SharedMedCancerMcoDgf.Messages.FichCompMedCancerMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
+                                SharedCommon.VerifStatus ret3 = await medicalCache.VerifyAsync(new SharedMedCancerMcoDgf.Messages.FichCompMedCancerMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
                                 await PublishVerifStatus(ret3).ConfigureAwait(false);
                                 break;
                             // An unknown type code still publishes a failed status carrying the
@@ -86,9 +86,9 @@ namespace Quatevia.Druides.MiWig.Services
                                 new SharedCommon.Error
                                 {
                                     Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.CERTBDD,
-                                    Code = SharedCommon.Constants.CodeErreurAnalyseFichierBrut.ANALYSE_FICHIER_BRUT_PAS_LONGUEUR_UN_SEUL_EQUIPMENT,
+                                    Code = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.ANALYSE_FICHIER_BRUT_PAS_LONGUEUR,
                                     Message = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.DONLELGTHLINENOTMDGF1046,
-                                    PlusInfos =   Quatevia.Druides.MiWigMiPg.Services.GraphClientService.TYPELENGTH + line.Length + SharedAtuMcoDgf.Constants.RegleAtuMcoDgf.MED_LOG_LENGTH +
+                                    PlusInfos =   Quatevia.Druides.MiWigMiPg.Services.GraphClientService.TYPELENGTH + line.Length + Quatevia.Druides.MiWigMiPg.Services.GraphClientService.MED_LOG_LENGTH +
                                     105
                                 }
                             },
@@ -102,7 +102,7 @@ namespace Quatevia.Druides.MiWig.Services
               // The line is logged and then rethrown with "throw;" so the original stack trace is
               // kept. Lines handled before the failure stay published and counted, and the rest of
               // the list is skipped.
-              logger.LogError(ex.Message + Constants.LeTraceMessage + ex.StackTrace);
+              logger.LogError(ex.Message + global::Sejours.Mco.Process.Constants.LeTraceMessage + ex.StackTrace);
                 throw;
             }
         }
@@ -123,13 +123,13 @@ namespace Quatevia.Druides.MiWig.Services
                     // AnneePeriode is the year followed by a period padded to two digits. For
                     // example, "2024" with "3" gives "202403", and "12" stays unchanged. A longer
                     // period is not cut down. A null periode throws and is logged and rethrown.
-                    SharedCommon.VerifStatus ret = await actCache.ProcessRaw(new SharedDatexpImmunoMcoDgf.Messages.DatexpImmunoMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
+                    SharedCommon.VerifStatus ret = await actCache.VerifyAsync(new SharedDatexpImmunoMcoDgf.Messages.DatexpImmunoMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
                     await PublishVerifStatus(ret).ConfigureAwait(false);
                 }
             }
             catch (Exception ex)
             {
-                logger.LogError(ex.Message + Constants.LeTraceMessage + ex.StackTrace);
+                logger.LogError(ex.Message + global::Sejours.Mco.Process.Constants.LeTraceMessage + ex.StackTrace);
                 throw;
             }
         }
@@ -149,13 +149,13 @@ namespace Quatevia.Druides.MiWig.Services
 
                     // This builds AnneePeriode the same way as the immunotherapy method: year plus
                     // a period left-padded with '0' to two characters.
-                    SharedCommon.VerifStatus ret = await immunoCache.ProcessRaw(new SharedDatexpDmIntraGhsMcoDgf.Messages.DatexpDmIntraGhsMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
+                    SharedCommon.VerifStatus ret = await immunoCache.VerifyAsync(new SharedDatexpDmIntraGhsMcoDgf.Messages.DatexpDmIntraGhsMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
                     await PublishVerifStatus(ret).ConfigureAwait(false);
                 }
             }
             catch (Exception ex)
             {
-                logger.LogError(ex.Message + Constants.LeTraceMessage + ex.StackTrace);
+                logger.LogError(ex.Message + global::Sejours.Mco.Process.Constants.LeTraceMessage + ex.StackTrace);
                 throw;
             }
         }

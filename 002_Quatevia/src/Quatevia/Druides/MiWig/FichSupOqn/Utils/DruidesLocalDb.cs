@@ -67,6 +67,11 @@ namespace Quatevia.Druides.MiWig.FichSupOqn.Utils
                     command.CommandText = "pragma auto_vacuum = 1;";
                     command.Prepare();
                     await command.ExecuteNonQueryAsync().ConfigureAwait(false);
+                    // Tables the queries of this class read and write in this file.
+                    command.CommandText = "CREATE TABLE IF NOT EXISTS druides (key TEXT, uid TEXT, recordtype TEXT, record BLOB)";
+                    await command.ExecuteNonQueryAsync().ConfigureAwait(false);
+                    command.CommandText = "CREATE TABLE IF NOT EXISTS items (key TEXT, uidTraitement TEXT, uidDossier TEXT, type TEXT, json BLOB, data BLOB, isok BOOLEAN)";
+                    await command.ExecuteNonQueryAsync().ConfigureAwait(false);
                     connection.Close();
                 }
 
@@ -95,6 +100,9 @@ namespace Quatevia.Druides.MiWig.FichSupOqn.Utils
                     await command.ExecuteNonQueryAsync().ConfigureAwait(false);
                     command.CommandText = "pragma auto_vacuum = 1;";
                     command.Prepare();
+                    await command.ExecuteNonQueryAsync().ConfigureAwait(false);
+                    // Stored files (SaveToDbLite): key, two fillers, then the file in "json".
+                    command.CommandText = "CREATE TABLE IF NOT EXISTS druides (key TEXT, status TEXT, flags BLOB, json BLOB)";
                     await command.ExecuteNonQueryAsync().ConfigureAwait(false);
                     connection.Close();
                 }
@@ -199,7 +207,8 @@ FROM druides" +
                 // cannot change its size, so the stream copied into it below must fit within the
                 // reserved length.
                 command.CommandText = @"
-                    INSERT INTO druides VALUES ($key,"" "", zeroblob(2), zeroblob($filesize))
+                    INSERT INTO druides VALUES ($key,' ', zeroblob(2), zeroblob($filesize));
+                    SELECT last_insert_rowid();
                 ";
                 // FileMode.Open throws if zipfile does not exist, and this happens before any
                 // insert runs.

@@ -14,6 +14,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
     using SharedCommon.Utils;
     using Quatevia.Security.Cryptography;
     using SharedDatexpCarTCellsPatientMcoOqn.Utils;
+    using Constants = SharedDatexpCarTCellsPatientMcoOqn.Utils.Constants;
 
     public partial class DruidesLocalDb
     {

@@ -44,6 +44,9 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                 // kept. The id primary key means a second insert with the same key fails.
                 cmd.CommandText = CreateTableCommand("CREATE TABLE IF NOT EXISTS data (id TEXT PRIMARY KEY NOT NULL, year TEXT, period TEXT, data TEXT, finess TEXT, verifstatus BOOLEAN, uid TEXT, recordtype TEXT, sequence BLOB);");
                 await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
+                // CreateIndexes also indexes status(rowno) in this file.
+                cmd.CommandText = "CREATE TABLE IF NOT EXISTS status (rowno TEXT);";
+                await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
             }
             using (var connection = new SqliteConnection(dbFileName))
             {

@@ -28,6 +28,7 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
 
         public async Task InitDb(string tmpdir = "/tmp/data")
         {
+            await CreateMissingTables().ConfigureAwait(false);
             //1st query : grab all sequencesid and verificationid sorted
             await RemoveFromDb().ConfigureAwait(false);
             await RemoveFromDbByRecordType(VerifStatus.TypeRecord).ConfigureAwait(false);

@@ -36,6 +36,8 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             // The field holds the start of a connection string, not a directory. Every other
             // method appends its pooling option to it, so InitDb must run first.
             this.dataDirectory = "Data Source=" + tmpdir + "/sejourslamda.db;";
+            _temppath = tmpdir;
+            _dbFilePath = tmpdir + "/sejourslamda.db";
 
             using var connection = new SqliteConnection(dataDirectory + "Pooling=True;");
             await connection.OpenAsync().ConfigureAwait(false);
@@ -59,6 +61,9 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                 );
                 CREATE INDEX IF NOT EXISTS verifstatus_schc1 ON verifstatus(uid);
                 ", connection);
+            await command.ExecuteNonQueryAsync().ConfigureAwait(false);
+            // refverifstatus is read by CreateDataCounterFromVerifStatus.
+            command.CommandText = "CREATE TABLE IF NOT EXISTS refverifstatus (id TEXT PRIMARY KEY)";
             await command.ExecuteNonQueryAsync().ConfigureAwait(false);
         }
 

@@ -1,0 +1,71 @@
+// Stand-ins written for the build: the constant holders and JSON wrappers the *McoProcess pieces name and that
+// no part of the tree holds. Values come from their names and from what the sibling processes write in the same place.
+namespace Serialization2
+{
+    /// <summary>Wraps one object so a rejected item is logged as {"Value": ...} in a VerifStatus' Data.</summary>
+    public class JsonWrapper<T>
+    {
+        public T Value { get; }
+        public JsonWrapper(T value) { Value = value; }
+    }
+}
+
+namespace Quatevia.Druides.MiWig.Services.Utilities
+{
+    /// <summary>Entry and exit dates of a stay, as logged with a date-order rejection.</summary>
+    public class DatePair<T1, T2>
+    {
+        public T1 DateEntree { get; }
+        public T2 DateSortie { get; }
+        public DatePair(T1 dateEntree, T2 dateSortie) { DateEntree = dateEntree; DateSortie = dateSortie; }
+    }
+}
+
+namespace Sejours.Mco.Process
+{
+    /// <summary>Names of the files the Sejours MCO run writes for its control log.</summary>
+    public static class Constants
+    {
+        public const string TMPLOGSFOLDER = "Druides_Logs";
+        public const string NOM_FICHIER_LOG_SQLITE = "_LOG_";
+        public const string SQLITE_EXT = ".sqlite";
+        public const string ZIP_EXT = ".zip";
+        public const string LeTraceMessage = "\r\n";
+    }
+}
+
+namespace Quatevia.Druides.MiWig.Shared
+{
+    /// <summary>Codes of the rejections a DATEXP item gets before it reaches its checks.</summary>
+    public static class ErrorCodes
+    {
+        public const string E_MOC_HORSPERIOD = "E_MOC_HORSPERIOD";
+        public const string E_MOC_NOTATYPPEDATEX = "E_MOC_NOTATYPPEDATEX";
+    }
+}
+
+namespace Quatevia.Druides.MiWigMiPg.Services
+{
+    /// <summary>Type, codes and texts of the FICHCOMP MED rejections of the Sejours MCO run.</summary>
+    public static class GraphClientService
+    {
+        public const string CERTBDD = SharedMedMcoDgf.Utils.Constants.RECORD_TYPE;
+        public const string SEVERED_TYPE_POS_OQN = "-224";
+        public const string LOV22TTT = "Type de prestation inconnu";
+        public const string LOTYPEPRESTATRE = "TypePresta : ";
+        public const string ANALYSE_FICHIER_BRUT_PAS_LONGUEUR = "-33";
+        public const string DONLELGTHLINENOTMDGF1046 = "Longueur de ligne non conforme";
+        public const string TYPELENGTH = "Longueur : ";
+        public const string MED_LOG_LENGTH = ", attendu : ";
+    }
+}
+
+namespace Quatevia.Druides.MiWig.Services
+{
+    /// <summary>Code and text of the FICHCOMP rejections the Sejours MCO run makes itself.</summary>
+    internal static class LoggingWig
+    {
+        public static readonly (string Code, string Message) TransUnauthorizedLength = ("ETEDET", "Longueur de ligne non conforme");
+        public static readonly (string Code, string Message) RuleAppliedOnError = ("TYPPRE", "Type de prestation non conforme");
+    }
+}

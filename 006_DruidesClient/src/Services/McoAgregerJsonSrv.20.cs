@@ -1,3 +1,4 @@
+using DruidesClient.Metier;
 using DruidesClient.Models;
 using Microsoft.IO;
 using Newtonsoft.Json;

@@ -1,4 +1,5 @@
 using DruidesClient.DAL;
+using DruidesClient.Metier;
 using DruidesClient.Models;
 using DruidesClient.Models.MCO.FICHSUP;
 using Newtonsoft.Json;

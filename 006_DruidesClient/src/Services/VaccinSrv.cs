@@ -10,6 +10,7 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Security.Policy;
 using System.Text;
+using DruidesClient.Metier;
 using System.IO;
 
 namespace DruidesClient.Services

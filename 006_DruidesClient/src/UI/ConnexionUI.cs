@@ -593,7 +593,7 @@ namespace DruidesClient.UI
             AutoUpdater.Mandatory = true;
 
             //On lance la mise à jour
-            AutoUpdater.Start("https://mises-a-jour.example/app/Druides2024/DruidesClient/Install/UpdatedDruides2024.xml",null);
+            AutoUpdater.Start(System.Configuration.ConfigurationManager.AppSettings["UpdateUrl"] ?? "https://mises-a-jour.example/app/Druides2024/DruidesClient/Install/UpdatedDruides2024.xml", null);
 
 
             //Je gère la gestion du login et mot de passe

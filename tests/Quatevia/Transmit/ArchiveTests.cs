@@ -9,12 +9,15 @@ using Xunit;
 
 namespace Quatevia.Tests.Transmit
 {
-    public class ArchiveTests
+    public class ArchiveTests : System.IDisposable
     {
+        private readonly string dir = TempWork.NewDir();
+
+        public void Dispose() => Directory.Delete(dir, true);
+
         [Fact]
         public void ConstruitArchive_PacksFilesWithManifestsThatMatchTheirContent()
         {
-            var dir = TempWork.NewDir();
             var a = Path.Combine(dir, "a.txt"); File.WriteAllText(a, "alpha");
             var b = Path.Combine(dir, "b.txt"); File.WriteAllText(b, "beta");
             var info = new ArchiveInfos
@@ -47,7 +50,6 @@ namespace Quatevia.Tests.Transmit
         [Fact]
         public void IntegrityHashes_DependOnContentAndOrder()
         {
-            var dir = TempWork.NewDir();
             var a = Path.Combine(dir, "a"); File.WriteAllText(a, "alpha");
             var b = Path.Combine(dir, "b"); File.WriteAllText(b, "beta");
             var ab = Path.Combine(dir, "ab"); File.WriteAllText(ab, "alphabeta");

@@ -8,15 +8,18 @@ using Xunit;
 
 namespace Quatevia.Tests.Transmit
 {
-    public class PlatformAnswerTests
+    public class PlatformAnswerTests : System.IDisposable
     {
+        private readonly string dir = TempWork.NewDir();
+
+        public void Dispose() => Directory.Delete(dir, true);
+
         private static ICacheManager<object> Cache() => CacheFactory.Build(cb => cb.WithDictionaryHandle("t"));
 
         private static HttpClient Client(CannedHandler h) => new HttpClient(h);
 
-        private static ApiValidation.Services.DruidesEPmsi Validation(CannedHandler h)
+        private ApiValidation.Services.DruidesEPmsi Validation(CannedHandler h)
         {
-            var dir = TempWork.NewDir();
             var types = Path.Combine(dir, "types.json");
             File.WriteAllText(types, "[{\"Code\":\"RSA\",\"ProcessType\":\"VALID\"}]");
             var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
@@ -47,9 +50,8 @@ namespace Quatevia.Tests.Transmit
             Assert.Equal(new[] { "ERROR", "refus" }, new[] { notSet.code, notSet.title });
         }
 
-        private static ApiTraitement.Services.DruidesEPmsi Traitement(CannedHandler h)
+        private ApiTraitement.Services.DruidesEPmsi Traitement(CannedHandler h)
         {
-            var dir = TempWork.NewDir();
             Directory.CreateDirectory(Path.Combine(dir, "Data"));
             File.WriteAllText(Path.Combine(dir, "Data", "Types_de_traitement_en_cours.json"), "[{\"Code\":\"RSA\",\"ProcessType\":\"ENVOI\"}]");
             File.WriteAllText(Path.Combine(dir, "Data", "Types_de_traitement_HOSP.json"), "[{\"Code\":\"RSA\",\"ProcessType\":\"RETOUR\"}]");

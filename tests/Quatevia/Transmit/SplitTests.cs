@@ -7,10 +7,14 @@ using Xunit;
 
 namespace Quatevia.Tests.Transmit
 {
-    public class SplitTests
+    public class SplitTests : IDisposable
     {
+        private readonly string dir = TempWork.NewDir();
+
+        public void Dispose() => Directory.Delete(dir, true);
+
         /// <summary>Builds an ePOP archive: Donnees.dat, Integrite.xml, Description.xml, Description.xsd.</summary>
-        private static string MakeArchive(string dir, byte[] data)
+        private string MakeArchive(byte[] data)
         {
             var src = Path.Combine(dir, "src"); Directory.CreateDirectory(src);
             File.WriteAllBytes(Path.Combine(src, "Donnees.dat"), data);
@@ -22,7 +26,7 @@ namespace Quatevia.Tests.Transmit
             return zip;
         }
 
-        private static ePOPArchive Work(string dir)
+        private ePOPArchive Work()
         {
             var w = Path.Combine(dir, "work" + Guid.NewGuid().ToString("N")); Directory.CreateDirectory(w);
             return new ePOPArchive { RepertoireTemporaire = w };
@@ -31,12 +35,11 @@ namespace Quatevia.Tests.Transmit
         [Fact]
         public void LargeArchive_IsSplitIntoCheckedParts()
         {
-            var dir = TempWork.NewDir();
             var data = new byte[5242880 + 1000];
             new Random(7).NextBytes(data);
             var out0 = Path.Combine(dir, "export");
 
-            Assert.True(Work(dir).genereFichierePMSI(MakeArchive(dir, data), out0, false, dir));
+            Assert.True(Work().genereFichierePMSI(MakeArchive(data), out0, false, dir));
 
             Assert.False(Directory.Exists(Path.Combine(dir, "EnvoiTemporaire")));
             var joined = new MemoryStream();
@@ -51,7 +54,7 @@ namespace Quatevia.Tests.Transmit
                 var bytes = File.ReadAllBytes(Path.Combine(x, part));
                 joined.Write(bytes, 0, bytes.Length);
 
-                var read = Work(dir);
+                var read = Work();
                 Assert.True(read.recupereInfosArchive(out0 + "." + i + ".zip"));
                 Assert.Equal(new[] { "2", i.ToString(), part, "750000001", "U1" }, new[] { read.NbPartiesArchive, read.NumeroArchive, read.DatafileName, read.Finess, read.ArchiveID });
             }
@@ -63,12 +66,11 @@ namespace Quatevia.Tests.Transmit
         [Fact]
         public void SmallArchive_StaysOnePiece()
         {
-            var dir = TempWork.NewDir();
             var out0 = Path.Combine(dir, "export");
 
-            Assert.True(Work(dir).genereFichierePMSI(MakeArchive(dir, new byte[] { 1, 2, 3 }), out0, false, dir));
+            Assert.True(Work().genereFichierePMSI(MakeArchive(new byte[] { 1, 2, 3 }), out0, false, dir));
 
-            var read = Work(dir);
+            var read = Work();
             Assert.True(read.recupereInfosArchive(out0 + ".zip"));
             Assert.Equal(new[] { "1", "0", "750000001" }, new[] { read.NbPartiesArchive, read.NumeroArchive, read.Finess });
             Assert.False(File.Exists(out0 + ".0.zip"));

@@ -6,8 +6,12 @@ using Xunit;
 
 namespace Quatevia.Tests.Transmit
 {
-    public class TransmissionStatusTests
+    public class TransmissionStatusTests : System.IDisposable
     {
+        private readonly string dir = TempWork.NewDir();
+
+        public void Dispose() => Directory.Delete(dir, true);
+
         // expected archives: RSA and RSS asked by the platform, FICHCOMP not asked, ANO out of the period
         private const string Autos = "[{\"Code\":\"rsa\",\"CodeEPmsi\":\"RSA\",\"Libelle\":\"RSA\",\"Tag\":\"mco\",\"PeriodDebut\":202401,\"PeriodFin\":202412},"
             + "{\"Code\":\"rss\",\"CodeEPmsi\":\"RSS\",\"Tag\":\"mco\",\"PeriodDebut\":202401,\"PeriodFin\":202412},"
@@ -15,9 +19,8 @@ namespace Quatevia.Tests.Transmit
             + "{\"Code\":\"ano\",\"CodeEPmsi\":\"ANO\",\"Tag\":\"mco\",\"PeriodDebut\":202501,\"PeriodFin\":202512}]";
         private const string Expected = "{\"list\":[{\"code\":\"RSA\"},{\"code\":\"RSS\"},{\"code\":\"ANO\"}]}";
 
-        private static ApiTransmissions.Services.DruidesEPmsi Service(string archiveStates, out CannedHandler h)
+        private ApiTransmissions.Services.DruidesEPmsi Service(string archiveStates, out CannedHandler h)
         {
-            var dir = TempWork.NewDir();
             File.WriteAllText(Path.Combine(dir, "autorarchinfos.json"), Autos);
             h = new CannedHandler().On("/champs/mco", Expected).On("/dtransmit.php", archiveStates);
             var client = new HttpClient(h);

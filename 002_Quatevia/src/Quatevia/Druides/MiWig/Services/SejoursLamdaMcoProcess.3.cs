@@ -1,5 +1,6 @@
 using Quatevia.Druides.MiWig.API;
 using CreateArchive.Archiver;
+using Common.Domaine;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -16,14 +17,14 @@ namespace Quatevia.Druides.MiWig.Services
         /// <summary>
         /// point d'entrée du Thread qui traite tous les Séjours du fichier XML Lamda
         /// </summary>
-        public async Task<bool> StartLamda()
+        public async Task<bool> BuildArchiveAsync(string uid, string champs, string processType, string categorie, string versionAppli, string finess, string idperiode, bool fusion)
         {
             try
             {
                 // idperiode is expected as year-month, for example "2024-03", giving annee "2024"
                 // and num_mois 3. With no '-', desc[1] throws and the catch returns false. A
                 // non-numeric month makes Convert.ToInt32 throw the same way.
-                string[] desc = this.idperiode.Split('-');
+                string[] desc = idperiode.Split('-');
                 string annee = desc[0];
                 int num_mois = Convert.ToInt32(desc[1]);
                 // Going through int drops any leading zero, so "03" becomes "3" in every file
@@ -33,8 +34,8 @@ namespace Quatevia.Druides.MiWig.Services
                 // The working folder is separate per champs, processType and uid, so parallel runs
                 // never share files. FileMode.Create below overwrites files from an earlier run
                 // with the same uid.
-                string vCurrentPath = Path.Combine(Path.GetTempPath(), "70", this.champs, this.processType, this.uid);
-                this.logger.LogWarning("StartLamda - appel et traitement LAMDA MCO Séjours pour " + this.uid + " - début");
+                string vCurrentPath = Path.Combine(Path.GetTempPath(), "70", champs, processType, uid);
+                this.logger.LogWarning("StartLamda - appel et traitement LAMDA MCO Séjours pour " + uid + " - début");
 
                 if (!Directory.Exists(vCurrentPath))
                     Directory.CreateDirectory(vCurrentPath);
@@ -267,7 +268,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                 // The key is the uid with the ELA4 suffix. The zip must be fully written and
                 // disposed when the using block ends before SaveToDb reads it.
-                await tempDb.SaveToDb(this.uid + "ELA4", Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJERR.zip")).ConfigureAwait(false);
+                await tempDb.SaveToDb(uid + "ELA4", Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJERR.zip")).ConfigureAwait(false);
 
 
                 // Fills the zip from fileListsej, and this method never adds to that list. The zip
@@ -280,11 +281,11 @@ namespace Quatevia.Druides.MiWig.Services
                     }
                 }
 
-                await tempDb.SaveToDb(this.uid + "ELA5", Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJ.zip")).ConfigureAwait(false);
+                await tempDb.SaveToDb(uid + "ELA5", Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJ.zip")).ConfigureAwait(false);
 
                 // Writes VER.txt into vCurrentPath. This call is synchronous and must finish
                 // before the archive is built.
-                helpers.CreateVerForSejoursLamda(this.uid, finess, annee, mois, categorie, this.versionAppli, vCurrentPath);
+                helpers.CreateVerForSejoursLamda(uid, finess, annee, mois, categorie, versionAppli, vCurrentPath);
 
                 // This is added only after CreateVerForSejoursLamda has written the version file
                 // into vCurrentPath. That way the archive lists VER.txt alongside the data files.
@@ -296,7 +297,7 @@ namespace Quatevia.Druides.MiWig.Services
                     Annee = annee,
                     Periode = mois,
                     ChampPMSI = "MCO",
-                    Finess = this.finess,
+                    Finess = finess,
                     ApplicationCible = "SOUS-DRUIDES",
                     Statut = "Définitive",
                     TypeArchive = "SejoursLamda",
@@ -320,7 +321,7 @@ namespace Quatevia.Druides.MiWig.Services
                 // the method logs and returns false without storing anything.
                 if (creationArchive.ConstruitArchive())
                 {
-                    await tempDb.SaveToDb(this.uid + "SUTOPOP_ZIP", archiveInfos.ArchiveFileName).ConfigureAwait(false);
+                    await tempDb.SaveToDb(uid + "SUTOPOP_ZIP", archiveInfos.ArchiveFileName).ConfigureAwait(false);
                 }
                 else
                 {

@@ -36,7 +36,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // on without any length check.
                     if (rumsList[rumsList.Count-1].Length >= 192)
                     {
-                        var verifStatus = await codeSession.DispatchDatSej(new RssRaw
+                        var verifStatus = await codeSession.VerifyAsync(new RssRaw
                         {
                             Secteur = 1,
                             AnneeCampagne = anneeCampagne,
@@ -228,7 +228,7 @@ namespace Quatevia.Druides.MiWig.Services
                         // format error.
                         if (ium.Length == 28)
                         {
-                            var verifStatus = await supplementLookup.PipeFicIumMcoDgfRaw(new FicIumMcoDgfRaw
+                            var verifStatus = await supplementLookup.VerifyWithFusionAsync(new FicIumMcoDgfRaw
                             {
                                 Id = id,
                                 UidTraitement = traitementId,

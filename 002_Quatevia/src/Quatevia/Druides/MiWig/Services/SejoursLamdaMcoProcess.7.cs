@@ -43,7 +43,7 @@ namespace Quatevia.Druides.MiWig.Services
                         var typeQolt = raw.Substring(SharedDipMcoDgf.Utils.PositionDipMcoDgf.TypePresta(), 2);
                         if (typeQolt == "PJ")
                         {
-                            var verif = await reimbursementRules.DipsAsync(new FichCompTransMcoDgfRaw
+                            var verif = await reimbursementRules.VerifyTransAsync(new FichCompTransMcoDgfRaw
                             {
                                 Id = id,
                                 UidTraitement = traitementId,
@@ -134,7 +134,7 @@ namespace Quatevia.Druides.MiWig.Services
                         // The comparison is ordinal and case-sensitive, so "iv" is rejected.
                         if (typeQolt == "IV")
                         {
-                            var verif = await groupingRules.IvgsAsync(new FichCompIvgMcoDgfRaw
+                            var verif = await groupingRules.SubmitAsync(new FichCompIvgMcoDgfRaw
                             {
                                 Id = id,
                                 UidTraitement = traitementId,
@@ -219,7 +219,7 @@ namespace Quatevia.Druides.MiWig.Services
                         // accepted.
                         if (typeQolt == "PJ")
                         {
-                            var verif = await patientCache.PiesAsync(new FichCompPieMcoDgfRaw
+                            var verif = await patientCache.VerifyPieAsync(new FichCompPieMcoDgfRaw
                             {
                                 Id = id,
                                 UidTraitement = traitementId,
@@ -303,7 +303,7 @@ namespace Quatevia.Druides.MiWig.Services
                         // The comparison is case-sensitive, so only "PJ" passes.
                         if (typeQolt == "PJ")
                         {
-                            var verif = await reimbursementRules.TransAsync(new FichCompTransMcoDgfRaw
+                            var verif = await reimbursementRules.VerifyTransAsync(new FichCompTransMcoDgfRaw
                             {
                                 Id = id,
                                 UidTraitement = traitementId,

@@ -42,7 +42,7 @@ namespace Quatevia.Druides.MiWig.Services
             var typePresta = porg.Substring(SharedPorgMcoDgf.Utils.PositionPorgMcoDgf.TypePresta(), 2);
             if (typePresta == "09")
             {
-              listeResult.Add(await procedureIndex.PorgRS(new FichCompPorgMcoDgfRaw()
+              listeResult.Add(await procedureIndex.VerifyPorgAsync(new FichCompPorgMcoDgfRaw()
               {
                 Id = id,
                 UidTraitement = traitementId,
@@ -95,7 +95,7 @@ namespace Quatevia.Druides.MiWig.Services
         // The chronology check runs once over the whole batch, including the length and type
         // failures, so results are published only after every record is examined; records before a
         // failure are never published if an exception escapes the loop.
-        listeResult = await procedureIndex.ChronologiePorgRS(listeResult).ConfigureAwait(false);
+        listeResult = await procedureIndex.VerifyPorgCoherenceAsync(listeResult).ConfigureAwait(false);
         foreach (var finalStatus in listeResult)
         {
           await ProcessVerifStatusAsync(finalStatus).ConfigureAwait(false);
@@ -129,7 +129,7 @@ namespace Quatevia.Druides.MiWig.Services
             var typePresta = dip.Substring(SharedDipMcoDgf.Utils.PositionDipMcoDgf.TypePresta(), 2);
             if (typePresta == "12")
             {
-              var dipStatus = await diagnosisIndex.DipRS(new FichCompDipMcoDgfRaw()
+              var dipStatus = await diagnosisIndex.VerifyDipAsync(new FichCompDipMcoDgfRaw()
               {
                 Id = id,
                 UidTraitement = traitementId,
@@ -209,7 +209,7 @@ namespace Quatevia.Druides.MiWig.Services
             var typePresta = dmi.Substring(SharedDmiMcoDgf.Utils.PositionDmiMcoDgf.TypePresta(), 2);
             if (typePresta == "16")
             {
-              var medCancerStatus = await stayMapper.MedCancerRS(new FichCompDmiMcoDgfRaw()
+              var medCancerStatus = await stayMapper.VerifyDmiAsync(new FichCompDmiMcoDgfRaw()
                                                                 {
                 Id = id,
                 UidTraitement = traitementId,

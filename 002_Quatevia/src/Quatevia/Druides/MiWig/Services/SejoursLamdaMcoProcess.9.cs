@@ -47,15 +47,15 @@ namespace Quatevia.Druides.MiWig.Services
                             case "MD":
                                 // A missing entry or exit date is stored as default(DateTime),
                                 // 01/01/0001, not as null.
-                                var verif = await cacheLookup.StoreInBDD(new FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, DateEntree = datEnt ?? new DateTime(), DateSortie = datSor ?? new DateTime(), RawData = d }).ConfigureAwait(false);
+                                var verif = await cacheLookup.VerifyRecordAsync(new FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, DateEntree = datEnt ?? new DateTime(), DateSortie = datSor ?? new DateTime(), RawData = d }).ConfigureAwait(false);
                                 await ProcessVerifStatusAsync(verif).ConfigureAwait(false);
                                 break;
                             case "MO":
-                                var verifAtu = await cacheLookup.StoreInBDD(new FichCompAtuMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, DateEntree = datEnt ?? new DateTime(), DateSortie = datSor ?? new DateTime(), RawData = d }).ConfigureAwait(false);
+                                var verifAtu = await cacheLookup.VerifyRecordAsync(new FichCompAtuMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, DateEntree = datEnt ?? new DateTime(), DateSortie = datSor ?? new DateTime(), RawData = d }).ConfigureAwait(false);
                                 await ProcessVerifStatusAsync(verifAtu).ConfigureAwait(false);
                                 break;
                             case "LC":
-                                var verifCancer = await cacheLookup.StoreInBDD(new FichCompMedCancerMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, DateEntree = datEnt ?? new DateTime(), DateSortie = datSor ?? new DateTime(), RawData = d }).ConfigureAwait(false);
+                                var verifCancer = await cacheLookup.VerifyRecordAsync(new FichCompMedCancerMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, DateEntree = datEnt ?? new DateTime(), DateSortie = datSor ?? new DateTime(), RawData = d }).ConfigureAwait(false);
                                 await ProcessVerifStatusAsync(verifCancer).ConfigureAwait(false);
                                 break;
                             // An unknown type is reported as a D_0301 error with code -224 and
@@ -117,7 +117,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // AnneePeriode joins the year with the period padded to two digits, so annee
                     // "2016" and periode "3" give "201603"; a longer period is kept as it is, and
                     // a null periode throws here and ends the loop.
-                    var verif = await extraFees.StoreInBDD(new DatexpImmunoMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, AnneePeriode = $"{annee}{periode.PadLeft(2, '0')}", FinessEpmsi = FinessPmsi, RawData = d }).ConfigureAwait(false);
+                    var verif = await extraFees.VerifyDatexpImmunoAsync(new DatexpImmunoMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = uidRecord, AnneePeriode = $"{annee}{periode.PadLeft(2, '0')}", FinessEpmsi = FinessPmsi, RawData = d }).ConfigureAwait(false);
                     await ProcessVerifStatusAsync(verif).ConfigureAwait(false);
                 }
             }

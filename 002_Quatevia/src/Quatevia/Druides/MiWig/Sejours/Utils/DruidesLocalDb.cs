@@ -293,7 +293,7 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
         {
             using var connection = new SqliteConnection(System.Environment.GetEnvironmentVariable("NAF_PARAM_UIDS_DB_2"));
 
-            var query = "UPDATE $dbname SET seqidx = \"\";";
+            var query = "UPDATE $dbname SET seqidx = '';";
             query = query.Replace("$dbname", System.Environment.GetEnvironmentVariable("NAF_PARAM_UIDS_DB_TABLE_2")!);
             using var command = new SqliteCommand(query, connection);
 
@@ -305,7 +305,7 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
             // The verification table is reset only when the status feature is enabled.
             if (System.Environment.GetEnvironmentVariable("NAF_PARAM_UIDS_DB_STATUS_2")! != "true") return;
 
-            query = "UPDATE $dbname SET verifidx = \"\";";
+            query = "UPDATE $dbname SET verifidx = '';";
             query = query.Replace("$dbname", System.Environment.GetEnvironmentVariable("NAF_PARAM_UIDS_DB_TABLE_2_VERIF")!);
             using var command2 = new SqliteCommand(query, connection);
 

@@ -7,7 +7,7 @@ namespace SharedCommon
     /// Full verification result for one record, including its processing and file identifiers. Type
     /// is a public field, which Newtonsoft.Json still serializes.
     /// </summary>
-    public class VerifStatus : IVerifStatus
+    public partial class VerifStatus : IVerifStatus
     {
         public bool IsItOK { get; set; }
         public string Type;

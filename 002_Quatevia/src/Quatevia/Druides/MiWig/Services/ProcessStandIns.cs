@@ -69,3 +69,33 @@ namespace Quatevia.Druides.MiWig.Services
         public static readonly (string Code, string Message) RuleAppliedOnError = ("TYPPRE", "Type de prestation non conforme");
     }
 }
+
+namespace Quatevia.Druides.MiWig.Services
+{
+    /// <summary>Campaign years (nomenclature versions) the Sejours Lamda run gives a stay by its exit date.</summary>
+    internal static class WigSejLamda
+    {
+        internal static class WigSejQueryDico
+        {
+            public const int Seuilbase24_03 = 2024;
+            public const int Seuilbase23_1 = 2023;
+            public const int Seuilbase22_1 = 2022;
+            public const int Seuilbase21_1 = 2021;
+        }
+    }
+}
+
+namespace Quatevia.Magiclib._2016.Datagora.Models
+{
+    /// <summary>Record type and texts of the FICHCOMP MED rejections of the Sejours Lamda run.</summary>
+    public static class DisplayCode
+    {
+        public const string D_0301 = SharedMedMcoDgf.Utils.Constants.RECORD_TYPE;
+    }
+
+    public static class T_MedMcoDgf
+    {
+        public const string MessagefromWeb664 = "Type de prestation inconnu";
+        public const string MessageFromWeb639 = "Longueur de ligne non conforme";
+    }
+}

@@ -460,7 +460,7 @@ namespace Quatevia.Druides.MiWig.Services
                 infos.ListeFichiers = outputFiles;
                 // The POP signature is "des_" followed by the SHA-256 of the constant computed
                 // with "des".
-                infos.SignaturePOP = "des_" + Crypto.ComputeSha256Hash(Constants.SIGNATUREEPOP, "des");
+                infos.SignaturePOP = "des_" + Crypto.ComputeSha256Hash(SharedCommon.Utils.Constants.SIGNATUREEPOP, "des");
                 infos.DruidesTransmissionId = uid;
                 infos.OnlyHvi = 1;
 

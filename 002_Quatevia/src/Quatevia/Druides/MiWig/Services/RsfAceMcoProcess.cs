@@ -446,7 +446,7 @@ namespace Quatevia.Druides.MiWig.Services
                 liste_archive.Iscrypted = false;
                 liste_archive.ArchiveFileName = Path.Combine(apg_input, $"{finess}-{year}-{month}_out.zip");
                 liste_archive.ListeFichiers = lstFilesToCreate;
-                liste_archive.SignaturePOP = @"01" + SharedCommon.Utils.Crypto.ComputeSha256Hash(Constants.SIGNATUREEPOP, "utf-8");
+                liste_archive.SignaturePOP = @"01" + SharedCommon.Utils.Crypto.ComputeSha256Hash(SharedCommon.Utils.Constants.SIGNATUREEPOP, "utf-8");
                 liste_archive.OnlyHvi = 1;
                 liste_archive.DruidesTransmissionId = uid;
 

@@ -51,7 +51,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                     if (ium.Length == 28)
                     {
-                        var statut = await mcoStore.AddAsync(new FicIumMcoOqnRaw
+                        var statut = await IumClient.VerifyIumMcoRawAsync(new FicIumMcoOqnRaw
                         {
                             Id = id,
                             UidTraitement = traitementId,
@@ -145,7 +145,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                     // Device records are not checked for length here. Every record is passed to
                     // the store, and its result is reported.
-                    var statut = await transmitProcessor.AddAsync(new DatexpDmIntraGhsMcoOqnRaw()
+                    var statut = await DatexpClient.VerifyDatexpDmIntraRawAsync(new DatexpDmIntraGhsMcoOqnRaw()
                     {
                         Id = id,
                         UidTraitement = traitementId,
@@ -207,7 +207,7 @@ namespace Quatevia.Druides.MiWig.Services
                             // Determination du type de séjour [endBytes == 1A]
                             case MedTypeMedOqnHospit:
                                 // The hospital-stay type is stored as FichCompMedMcoOqnRaw.
-                                var statut = await rsfStore.AddAsync(new FichCompMedMcoOqnRaw()
+                                var statut = await MedClient.VerifyData(new FichCompMedMcoOqnRaw()
                                 {
                                     Id = id,
                                     UidTraitement = traitementId,
@@ -226,7 +226,7 @@ namespace Quatevia.Druides.MiWig.Services
                             case MedTypeMedOqnAmbulatoire:
                                 // The outpatient type is stored as FichCompMedCancerMcoOqnRaw,
                                 // with the same fields as the hospital-stay case.
-                                var statut2 = await rsfStore.AddAsync(new FichCompMedCancerMcoOqnRaw()
+                                var statut2 = await MedClient.VerifyData(new FichCompMedCancerMcoOqnRaw()
                                 {
                                     Id = id,
                                     UidTraitement = traitementId,

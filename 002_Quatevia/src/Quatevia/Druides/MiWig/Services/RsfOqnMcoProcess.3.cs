@@ -83,11 +83,7 @@ namespace Quatevia.Druides.MiWig.Services
         private async Task<long> ProcessFileAsync(string fic2process, string ficDatexp2process, string uid, string idperiode, string FinessEpmsi, bool dialyse, ProgressReporter funcToRun)
         {
 
-            // Delegates the whole table build to ListeRsfMco and returns its count, using
-            // DateTime.Now as the processing time. The dialyse and funcToRun parameters are not
-            // passed on.
-            return await ListeRsfMco.Instance.DefinitionTableRSFMCO(null, LogPathFileName, outputpath, uid, idperiode, FinessEpmsi, string.Empty,
-                            DateTime.Now, fic2process, ficDatexp2process, userId, Login, versionAppli, counters, false, true, false, false);
+            return await runMos(funcToRun, uid, FinessEpmsi, dialyse, idperiode, fic2process, ficDatexp2process).ConfigureAwait(false);
 
         }
 

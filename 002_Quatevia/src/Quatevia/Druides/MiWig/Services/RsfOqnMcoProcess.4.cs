@@ -29,7 +29,7 @@ namespace Quatevia.Druides.MiWig.Services
 
             try
             {
-                _RssOqnUowMgr.Init();
+                Magic.Init();
 
                 logger.LogWarning(new string('*', 80));
                 logger.LogWarning($"Début traitement pour l'uid : {uid}");                    
@@ -67,7 +67,7 @@ namespace Quatevia.Druides.MiWig.Services
                 #region Control d'exécution du binaire du compteur
                 // lastMessage holds the finess value during the counter run.
                 lastMessage = finess;
-                long counterExecResult = await ProcessFileAsync(file, fileDatexp, uid, idperiode, finess, dialyse, SaveTreatmentAsync).ConfigureAwait(false);
+                long counterExecResult = await ProcessFileAsync(file, fileDatexp, uid, idperiode, finess, dialyse, ProcessTraitementAsync).ConfigureAwait(false);
 
                 logger.LogWarning($"Fin traitement pour l'uid : {uid}");
                 #endregion
@@ -95,7 +95,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // A result log that cannot be written ends the run with UNDEFINED, even though
                     // the controls have already started.
                     bool isResultLogWritten
-                        = await WriteResultLogAsync(hatuid, uid, champs, processType, finess, idperiode, resLogGZip).ConfigureAwait(false);
+                        = await CreateLogZipFileAsync(uid, finess, idperiode, processType, champs, resLogGZip, hatuid).ConfigureAwait(false);
 
                     if (isResultLogWritten)
                     {
@@ -110,7 +110,7 @@ namespace Quatevia.Druides.MiWig.Services
                         if (isRssOkRecords)
                         {
                             bool isRSsFsmpCRTSi
-                               = await SendTransmissionAsync(hatuid, uid, champs, processType, categorie, versionAppli, finess, idperiode, dialyse).ConfigureAwait(false);
+                               = await StartMcoProcess(uid, hatuid, idperiode, finess, categorie, processType, versionAppli, champs, dialyse).ConfigureAwait(false);
 
                             if (isRSsFsmpCRTSi)
                             {
@@ -183,7 +183,7 @@ namespace Quatevia.Druides.MiWig.Services
             {
                 // Cleanup runs on every exit path, whether the method returns normally or catches
                 // an exception, and so pairs with the Init call at the start of the try.
-                _RssOqnUowMgr.Cleanup();
+                Magic.Cleanup();
             }
         }
 

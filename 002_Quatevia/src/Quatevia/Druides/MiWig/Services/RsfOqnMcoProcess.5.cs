@@ -277,7 +277,7 @@ namespace Quatevia.Druides.MiWig.Services
                     OnlyHvi = 1
                 };
 
-                Quatevia.Druides.MiWig.CreateArchive.Archiver.CreationArchive maCreation = new Quatevia.Druides.MiWig.CreateArchive.Archiver.CreationArchive(archiveInfos);
+                global::CreateArchive.Archiver.CreationArchive maCreation = new global::CreateArchive.Archiver.CreationArchive(archiveInfos);
                 // Only a successfully built final archive is stored; otherwise the run reports
                 // failure without saving it.
                 if (maCreation.ConstruitArchive())

@@ -62,7 +62,7 @@ namespace Quatevia.Druides.MiWig.Services
             return true;
         }
 
-        public async Task AddVerifStatusAsync(SharedCommon.VerifStatus m)
+        public async Task HandleVerifStatusAsync(SharedCommon.VerifStatus m)
         {
 
             try

@@ -22,7 +22,7 @@ namespace Quatevia.Druides.MiWig.Services
 		/// summaries, billing lines, dialysis justification), and only the first failing check is
 		/// reported. Other record types (InfosDatexpRsfMcoOqn) are routed by their type string.
 		/// </summary>
-		public async Task ProcessTraitementAsync(object rec, bool dialyse, string traitementId, string anneeTraitement, string periodeTraitement, string FinessEpmsi)
+		public async Task ProcessTraitementAsync(object rec, string traitementId, string anneeTraitement, string periodeTraitement, string FinessEpmsi, bool dialyse)
 		{
 			try
 			{
@@ -137,12 +137,12 @@ namespace Quatevia.Druides.MiWig.Services
 										}
 										else
 										{
-											List<string> rsfs = FilterRecordsByType(InfosRsf.dossier.rsfs);
+											List<string> rsfs = SelectRecordsByType(InfosRsf.dossier.rsfs);
 											// The stay key is DossierId_entry_exit in yyyy-MM-dd
 											// form, e.g. "D1_2023-01-05_2023-01-09". The
 											// medication, device and unit calls build the same
 											// key.
-											await ProcessPatientRecordAsync(rsfs, IsCompleted, InfosRsf.DossierId + "_" + InfosRsf.dossier.DateEntreeSejour?.ToString("yyyy-MM-dd") + "_" + InfosRsf.dossier.DateSortieSejour?.ToString("yyyy-MM-dd"), traitementId, InfosRsf.DossierId, anneeTraitement, FinessEpmsi, InfosRsf.dossier.DateNaissance, InfosRsf.dossier.Sexe, InfosRsf.dossier.DateEntreeSejour, InfosRsf.dossier.DateSortieSejour, InfosRsf.dossier.CodePostal).ConfigureAwait(continueOnCapturedContext: false);
+											await ProcessPatientRecordAsync(rsfs, traitementId, FinessEpmsi, anneeTraitement, InfosRsf.DossierId + "_" + InfosRsf.dossier.DateEntreeSejour?.ToString("yyyy-MM-dd") + "_" + InfosRsf.dossier.DateSortieSejour?.ToString("yyyy-MM-dd"), InfosRsf.DossierId, InfosRsf.dossier.DateNaissance, InfosRsf.dossier.Sexe, IsCompleted, InfosRsf.dossier.DateEntreeSejour, InfosRsf.dossier.DateSortieSejour, InfosRsf.dossier.CodePostal).ConfigureAwait(continueOnCapturedContext: false);
 											IsPending = false;
 											// In this branch, when dialyse is false and
 											// IsCompleted is true, PendingPath matched one of the
@@ -182,14 +182,14 @@ namespace Quatevia.Druides.MiWig.Services
 											{
 												// .Value cannot throw here because both dates were
 												// checked for HasValue at line 33.
-												List<string> rums = FilterByCampaignDate(InfosRsf.dossier.rums, InfosRsf.dossier.DateSortieSejour.Value);
+												List<string> rums = RewriteRecordsForPeriod(InfosRsf.dossier.rums, InfosRsf.dossier.DateSortieSejour.Value);
 												List<string> iums = InfosRsf.dossier.iums;
 												// Unlike the other keys, this one also appends
 												// NumAdminSej, e.g. "D1_2023-01-05_2023-01-09_42".
 												string idGenerated = InfosRsf.DossierId + "_" + InfosRsf.dossier.DateEntreeSejour?.ToString("yyyy-MM-dd") + "_" + InfosRsf.dossier.DateSortieSejour?.ToString("yyyy-MM-dd") + "_" + InfosRsf.dossier.NumAdminSej;
 												string traitementSu = traitementId;
 												string idSejour = InfosRsf.DossierId;
-												string nomenclatureVersion = GetNomenclatureVersion(InfosRsf.dossier.DateSortieSejour);
+												string nomenclatureVersion = GetPeriodCode(InfosRsf.dossier.DateSortieSejour);
 												await ProcessSejoursAsync(rums, iums, idGenerated, traitementSu, idSejour, nomenclatureVersion, false, InfosRsf.dossier.TopTransposeSU, IsPending).ConfigureAwait(continueOnCapturedContext: false);
 											}
 										}
@@ -305,7 +305,7 @@ namespace Quatevia.Druides.MiWig.Services
 							},
 							Data = new List<string>
 							{
-								JsonConvert.SerializeObject(new SejourEnvelope<QuickType.InfosDatexpRsfMcoOqn>(infosDatexpRsfMcoOqn))
+								JsonConvert.SerializeObject(new Serialization2.JsonWrapper<QuickType.InfosDatexpRsfMcoOqn>(infosDatexpRsfMcoOqn))
 							}
 						}).ConfigureAwait(continueOnCapturedContext: false);
 					}

@@ -59,7 +59,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // The validator receives the original rsfs list. It cannot be null here,
                     // because an empty or null list never reaches this branch. Missing dates are
                     // sent as DateTime.MinValue.
-                    var aResult = await controlProgram.VerifData(new()
+                    var aResult = await rsfValidator.VerifData(new SharedRsfMcoOqn.Messages.RsfRaw()
                     {
                         FinessEpmsi = FinessEpmsi,
                         Annee = anneeCampagne,

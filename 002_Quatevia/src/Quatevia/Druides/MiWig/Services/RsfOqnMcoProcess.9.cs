@@ -40,7 +40,7 @@ namespace Quatevia.Druides.MiWig.Services
                             // The first AddOrUpdate for a traitementId stores 0 and each later one
                             // adds 1, so after three records the counter holds 2, not 3.
                             counters.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
-                            var result = await validator.ProcessPatientAsync(new Messagescartcellpatientoqnraw
+                            var result = await patientClient.VerifyAsync(new Messagescartcellpatientoqnraw
                             {
                                 UidTraitement = traitementId,
                                 UidRecord = uid,
@@ -92,7 +92,7 @@ namespace Quatevia.Druides.MiWig.Services
                         {
                             uidVersion = Guid.NewGuid().ToString();
                             counters.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
-                            var result = await archiveReader.ProcessSuiviAsync(new Messagescartcellssuiviooqnraw
+                            var result = await suiviClient.CalculAsync(new Messagescartcellssuiviooqnraw
                             {
                                 UidTraitement = traitementId,
                                 UidRecord = uidVersion,
@@ -141,7 +141,7 @@ namespace Quatevia.Druides.MiWig.Services
                         {
                             uidMedicament = Guid.NewGuid().ToString();
                             counters.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
-                            var result = await archiveWriter.ProcessMedCancerAsync(new Messagesmedcancerooqnraw
+                            var result = await cancerClient.VerifyDatexpMedCancerRawAsync(new Messagesmedcancerooqnraw
                             {
                                 UidTraitement = traitementId,
                                 UidRecord = uidMedicament,
@@ -243,7 +243,7 @@ namespace Quatevia.Druides.MiWig.Services
                     {
                         // Secteur is always 2 for stays sent from here; every RUM and IUM line is
                         // passed as an array in its original order.
-                        var result = await disposableWorker.ProcessRssAsync(new SharedRss.Messages.RssRaw
+                        var result = await rssClient.VerifyRssAsync(new SharedRss.Messages.RssRaw
                         {
                             Secteur = 2,
                             AnneeCampagne = anneeCampagne,

@@ -60,51 +60,51 @@ namespace Quatevia.Druides.MiWig.Services
 
         private DatexpMedCancerReferenceService cancerClient = null;
 
-        private readonly ILogger logger2;
+        private readonly ILogger logger;
 
         private readonly ICacheManager<object> _cache;
 
-        private DruidesRsfOqnHelpers _druidesRsfOqnHelpers;
+        private DruidesRsfOqnHelpers helpers;
 
-        private ConcurrentBag<VerifStatus> _listVerif;
+        private ConcurrentBag<VerifStatus> verifStatuses;
 
-        private ConcurrentDictionary<string, long> ProgressTicks;
+        private ConcurrentDictionary<string, long> counters;
 
-        private readonly Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb druidesRsfOqnLocalDb;
+        private readonly Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb tempDb;
 
-        private readonly Quatevia.Druides.MiWig.Transmit.Utils.DruidesLocalDb storage;
+        private readonly Quatevia.Druides.MiWig.Transmit.Utils.DruidesLocalDb transmitDb;
 
         private Quatevia.Magiclib.Magic Magic;
-        private string lalnet;
+        private string lastMessage;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RsfOqnMcoProcess(ICacheManager<object> cache, DruidesRsfOqnHelpers druidesRsfOqnHelpers, ILogger<RsfOqnMcoProcess> log, Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb druidesTempDb, Quatevia.Druides.MiWig.Transmit.Utils.DruidesLocalDb druidesTransDb)
         {
-            this.lalnet = string.Empty;
+            this.lastMessage = string.Empty;
 
             // into local DB
-            this.druidesRsfOqnLocalDb = druidesTempDb;
-            this.storage = druidesTransDb;
+            this.tempDb = druidesTempDb;
+            this.transmitDb = druidesTransDb;
             // Both local stores are created in the temp folder and the constructor blocks until
             // they are ready, so every export method below can assume an initialised database.
-            this.druidesRsfOqnLocalDb.InitDb(Path.GetTempPath()).Wait();
-            this.storage.InitDb(Path.GetTempPath()).Wait();
+            this.tempDb.InitDb(Path.GetTempPath()).Wait();
+            this.transmitDb.InitDb(Path.GetTempPath()).Wait();
 
-            logger2 = log;
+            logger = log;
             _cache = cache;
             Magic = new Quatevia.Magiclib.Magic();
-            _druidesRsfOqnHelpers = druidesRsfOqnHelpers;
-            // With 8 processors this gives a concurrency level of 16 for ProgressTicks; the
+            helpers = druidesRsfOqnHelpers;
+            // With 8 processors this gives a concurrency level of 16 for counters; the
             // initial capacity is 2.
             int concurrencyLevel = (Environment.ProcessorCount * 2);
 
-            if (_listVerif == null)
+            if (verifStatuses == null)
             {
-                _listVerif = new ConcurrentBag<VerifStatus>();
+                verifStatuses = new ConcurrentBag<VerifStatus>();
             }
-            if (ProgressTicks == null)
+            if (counters == null)
             {
-                ProgressTicks = new ConcurrentDictionary<string, long>(concurrencyLevel, 2);
+                counters = new ConcurrentDictionary<string, long>(concurrencyLevel, 2);
             }
             // Setup only creates clients that are still null, so calling it again after TearDown
             // rebuilds just what was released.
@@ -209,14 +209,14 @@ namespace Quatevia.Druides.MiWig.Services
             using var fileLog = File.OpenWrite(outputfile);
             try
             {
-                var logs = await druidesRsfOqnLocalDb.GetLog(uid);
+                var logs = await tempDb.GetLog(uid);
                 await fileLog.WriteAsync(logs, 0, logs.Length);
                 res = true;
                 fileLog.Flush();
             }
             catch (Exception e)
             {
-                logger2.LogError(e, "GetLogBytes");
+                logger.LogError(e, "GetLogBytes");
             }
             return res;
         }
@@ -228,14 +228,14 @@ namespace Quatevia.Druides.MiWig.Services
             using var fileArch = File.OpenWrite(outputfile);
             try
             {
-                byte[] bytesArchive = await druidesRsfOqnLocalDb.GetArch(uid, typeArchive);
+                byte[] bytesArchive = await tempDb.GetArch(uid, typeArchive);
                 await fileArch.WriteAsync(bytesArchive, 0, bytesArchive.Length);
                 res = true;
                 fileArch.Flush();
             }
             catch (Exception e)
             {
-                logger2.LogError(e, "GetArchBytes");
+                logger.LogError(e, "GetArchBytes");
             }
             return res;
         }
@@ -247,7 +247,7 @@ namespace Quatevia.Druides.MiWig.Services
             using var fileArch = File.OpenWrite(outputfile);
             try
             {
-                byte[] bytesArchive = await druidesRsfOqnLocalDb.GetArchIn(uid);
+                byte[] bytesArchive = await tempDb.GetArchIn(uid);
                 // An empty archive returns false without writing anything, although the file has
                 // already been opened and may exist empty on disk.
                 if (bytesArchive.Length == 0)
@@ -260,7 +260,7 @@ namespace Quatevia.Druides.MiWig.Services
             }
             catch (Exception e)
             {
-                logger2.LogError(e, "GetArchInBytes");
+                logger.LogError(e, "GetArchInBytes");
             }
             return res;
         }
@@ -274,7 +274,7 @@ namespace Quatevia.Druides.MiWig.Services
             {
                 // Same empty-archive rule as GetArchInBytes: no bytes means false and nothing is
                 // written.
-                byte[] bytesArchive = await druidesRsfOqnLocalDb.GetArchDif(uid);
+                byte[] bytesArchive = await tempDb.GetArchDif(uid);
                 if (bytesArchive.Length == 0)
                 {
                     return false;
@@ -285,7 +285,7 @@ namespace Quatevia.Druides.MiWig.Services
             }
             catch (Exception e)
             {
-                logger2.LogError(e, "GetArchDifBytes");
+                logger.LogError(e, "GetArchDifBytes");
             }
             return res;
         }
@@ -296,30 +296,7 @@ namespace Quatevia.Druides.MiWig.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<StepEnum> Process(string file, string fileDatexp, string hatuid, string uid, string idperiode, string finess, string champs, string processType, string categorie, string versionAppli, string resLogGZip, string resFileCounter, bool dialyse)
         {
-            #region g1. Init.
-            try
-            {
-                logger2.LogDebug($"Process  file= '{file}'");
-                bool isOk;
-
-                long nrun;
-                nrun = _druidesRsfOqnHelpers.IncCount(Constants.RunRsfMco);
-                // The uid is logged before and after the run. If ProcessRsf throws, only the first
-                // entry is written and the catch handles the error instead.
-                DruidesLogHelper.DefaultLog(logger2, new DruidesLogRequest(string.Format(Constants.LogUidUsed, uid), UtilsTransLog.MapEnum()));
-                isOk = await ProcessRsf(hatuid, uid, champs, processType, categorie, versionAppli, finess, idperiode, dialyse);
-                DruidesLogHelper.DefaultLog(logger2, new DruidesLogRequest(string.Format(Constants.LogUidReleased, uid), UtilsTransLog.MapEnum()));
-                // Any failure reported by ProcessRsf maps to Error, and so does a thrown
-                // exception, after TreatError has recorded it for this uid. Only a successful run
-                // gives EndProcess.
-                return isOk ? StepEnum.EndProcess : StepEnum.Error;
-            }
-            catch (Exception ex)
-            {
-                await TreatError(ex, uid);
-                return StepEnum.Error;
-            }
-            #endregion
+            return await PerformUidControlCreateVerificationCounterRemoveAsync(hatuid, uid, champs, processType, resLogGZip, resFileCounter, finess, file, fileDatexp, idperiode, dialyse, categorie, versionAppli).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

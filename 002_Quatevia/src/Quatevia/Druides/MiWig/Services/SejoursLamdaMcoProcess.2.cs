@@ -106,7 +106,7 @@ namespace Quatevia.Druides.MiWig.Services
         {
           File.Delete(resFileCounter);
         }
-        long on = await this.RunBatchAsync(file, uid, idperiode, finess, fusion, new BatchWorkFunc(this.ProcessInfosAsync)).ConfigureAwait(false);
+        long on = await this.StockageinLamdaAsync(new BatchWorkFunc(this.ProcessInfosAsync), uid, finess, fusion, idperiode, file).ConfigureAwait(false);
         this.logger.LogWarning(StringTable.StringLookup.Lookup(53744) + uid + (StringTable.StringLookup.Lookup(131182)), Array.Empty<object>());
         // A batch that yields zero (or a negative count) is treated as faulted; only a positive
         // count lets the controls continue.
@@ -127,7 +127,7 @@ namespace Quatevia.Druides.MiWig.Services
           await this.tempDb.RazIndexes().ConfigureAwait(false);
           await this.tempDb.CreateIndexes().ConfigureAwait(false);
           this.logger.LogWarning(StringTable.StringLookup.Lookup(53744) + uid + (StringTable.StringLookup.Lookup(131270)), Array.Empty<object>());
-          if (await this.ProcessResLogAsync(uid, champs, processType, finess, idperiode, resLogGZip).ConfigureAwait(false))
+          if (await this.ProcessResLog(uid, champs, processType, finess, idperiode, resLogGZip).ConfigureAwait(false))
           {
             this.logger.LogWarning(StringTable.StringLookup.Lookup(53744) + uid + (StringTable.StringLookup.Lookup(131310)), Array.Empty<object>());
             stepEnum = StepEnum.CONTROLS_ENDED;

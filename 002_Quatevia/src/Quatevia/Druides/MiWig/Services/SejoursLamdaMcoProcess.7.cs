@@ -38,7 +38,7 @@ namespace Quatevia.Druides.MiWig.Services
                     pendingUploads.AddOrUpdate(traitementId, 0, (prevKey, prevResult) => ++prevResult);
                     // The length check must come first: it keeps the two-character Substring on
                     // the next line inside the string for any line that passes.
-                    if (raw.Length == SharedDipMcoDgf.Utils.PositionDipMcoDgf.Longueur())
+                    if (raw.Length == SharedDipMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var typeQolt = raw.Substring(SharedDipMcoDgf.Utils.PositionDipMcoDgf.TypePresta(), 2);
                         if (typeQolt == "PJ")
@@ -98,7 +98,7 @@ namespace Quatevia.Druides.MiWig.Services
                                 Type = SharedCommon.Utils.TypageErr.ErrDipMCODGF,
                                 Code = SharedCommon.Utils.TypageErr.CodeErrDipMcoDgf,
                                 Message = SharedCommon.Utils.TypageErr.MessageErrDipMcoDgf,
-                                PlusInfos = "Longueur de la ligne d'enregistrement DIP MCO DGF : " + raw.Length + ", doit impérativement être de " + SharedDipMcoDgf.Utils.PositionDipMcoDgf.Longueur() + "."}],
+                                PlusInfos = "Longueur de la ligne d'enregistrement DIP MCO DGF : " + raw.Length + ", doit impérativement être de " + SharedDipMcoDgf.Utils.Longueur.RECORD_LENGTH + "."}],
                             Data = [raw]
                         }).ConfigureAwait(false);
                     }

@@ -1,3 +1,4 @@
+using Quatevia.Magiclib._2016.Datagora.Models;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Polly;

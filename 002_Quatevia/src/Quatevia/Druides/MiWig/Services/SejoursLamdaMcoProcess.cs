@@ -204,26 +204,26 @@ namespace Quatevia.Druides.MiWig.Services
         public async Task<Boolean> GetLogBytes(string uid, string outputfile)
         {
             // The return value comes directly from the gzip log copy into the output file.
-            return await StepCopyGzipCsv.StepCopyCsvLogDebugReport(tempDb, uid, outputfile).ConfigureAwait(false);
+            return await GetByteArrayFromDb1Async(uid, outputfile).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<Boolean> GetArchBytes(string uid, string outputfile)
         {
             // All log files for this uid are zipped into the output file.
-            return await StepZipFile.StepZipFile_Explicit.StepZipAllLogFiles(tempDb, uid, outputfile).ConfigureAwait(false);
+            return await GetByteArrayFromDb2Async(uid, outputfile).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<Boolean> GetArchInBytes(string uid, string outputfile)
         {
-            return await StepZipFile.StepZipFile_Explicit.StepZipPlainIn(tempDb, uid, outputfile).ConfigureAwait(false);
+            return await GetByteArrayFromDb3Async(uid, outputfile).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<Boolean> GetArchDifBytes(string uid,  string outputfile)
         {
-            return await StepZipFile.StepZipFile_Explicit.StepZipDifOut(tempDb, uid, outputfile).ConfigureAwait(false);
+            return await GetByteArrayFromDb4Async(uid, outputfile).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -233,66 +233,16 @@ namespace Quatevia.Druides.MiWig.Services
             string champs,
             string processType, string categorie, string versionAppli, string resLogGZip, string resFileCounter, bool fusion)
         {
-            var pagi = logger.BeginScope("{appType}:{uid}:{idPeriode}", categorie, uid, idperiode);
-            var logObj = new { ErrorLog = new MagiLogFormat()
-            {
-                Periode = idperiode, Verbosity = "5", Process=categorie
-            } };
-            // Existing column rows for this uid are deleted before the insert, so a rerun does not
-            // leave duplicate rows.
-            await StepSqlBase.StepSqlBase_SejLamda.StepSqlColumnsDelete(tempDb, uid, champs, finess, processType).ConfigureAwait(false);
-            await StepSqlBase.StepSqlBase_SejLamda.StepSqlColumnsInsert(tempDb, uid, champs, finess, processType, categorie, versionAppli).ConfigureAwait(false);
-            // The result of the file check is not used here; the log is copied and OK is returned
-            // whether or not the checks passed.
-            await ProcessResLogAsync(uid, champs, processType, finess, idperiode, resLogGZip).ConfigureAwait(false);
-            var returnedCountGzip = await StepCopyGzipCsv.StepCopyCsvLogDebugReport(tempDb, uid, resLogGZip).ConfigureAwait(false);
-            if (returnedCountGzip == null)
-            {
-                logger.LogError(JsonMinify.RemoveNewLinesAndSpaces(
-                    logObj = logObj with
-                    {
-                        ErrorLog = logObj.ErrorLog with
-                        {
-                            ErrorCode = ErrorStep.StepZipLog,
-                            ErrorMsg = $"CopyLogGzip"
-                        }
-                    }), null);
-                return StepEnum.StepErrZipLog;
-
-            }
-            return new StepEnum("wig-sej-process", "OK");
+            return await RunControlsAsync(uid, champs, processType, resLogGZip, resFileCounter, file, idperiode, finess, fusion, categorie, versionAppli).ConfigureAwait(false);
 
         }
 
         #region fichiers attendus
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<Boolean> ProcessResLogAsync(string uid, string champs, string processType, string finess, string idperiode, string resLogGZip)
-        {
-            // The transfer id is derived from the uid, so every run for the same uid reuses the
-            // same id.
-            string idtransfer = "Process_" + uid;
-            var results = await StepCsvFiles.StepCsvFilesTransferInLocalDb
-                (tempDb, uid, idtransfer, 1, finess, idperiode).ConfigureAwait(false);
-            var delta = results.Item1;
-            var MaisnaisOk = results.Item2; var SexeOk = results.Item3;
-            var NoadminOk = results.Item4; var IdOk = results.Item5;
-            var DateNaissOk = results.Item6; var DatentOk = results.Item7;
-            var DateSorOk = results.Item8;
-            // If any of the six field checks fails, only the check-status log is written and the
-            // line count comparison is skipped.
-            if (!MaisnaisOk || !SexeOk || !NoadminOk || !DateNaissOk || !DatentOk || !DateSorOk)
-            {
-                await StepCopyGzipCsv.StepCopyCsvLogCheckStatus(tempDb, uid, resLogGZip).ConfigureAwait(false);
-                return false;
-            } else
-            {
-                return await CheckLinesCountTransferIn(delta, uid, champs, processType, finess, idperiode, resLogGZip).ConfigureAwait(false);
-            }
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessVerifStatusAsync(VerifStatus m)
         {
+            await ProcessVerifStatus(m).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -305,6 +255,7 @@ namespace Quatevia.Druides.MiWig.Services
             bool fusion
             )
         {
+            await ProcessDossiersAsync(fic, traitementId, anneeTraitement, periodeTraitement, FinessEpmsi, fusion).ConfigureAwait(false);
         }
 
         #endregion
@@ -428,74 +379,53 @@ namespace Quatevia.Druides.MiWig.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessCampaignRowsAsync(List<string> rums, List<string> iums, String id, string traitementId, string dossierId, string anneeCampagne, bool topmaisnais)
         {
-            // The establishment aggregations run in a fixed order, one after another, against the
-            // same local database.
-            await StepAggregationsSql.StepAggregationEtablissementDH
-                (tempDb, rums, iums, traitementId, dossierId, anneeCampagne, id, topmaisnais)
-                .ConfigureAwait(false);
-
-            await StepAggregationsSql.StepAggregationEtablissementMedIndBil
-                (tempDb, rums, iums, traitementId, dossierId, anneeCampagne, id)
-                .ConfigureAwait(false);
-            await StepAggregationsSql.StepAggregationEtablissementPac
-                (tempDb, rums, iums, traitementId, dossierId, anneeCampagne, id, topmaisnais)
-                .ConfigureAwait(false);
+            await ProcessLine(traitementId, anneeCampagne, id, dossierId, iums, rums, topmaisnais).ConfigureAwait(false);
         }
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessPatientRecordAsync(string anohosp, string finess, string noadmin, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor, DateTime? datNaiss, string Sexe)
         {
-            await StepAnoHospital.StepInsertAnoHospitalSql(tempDb, anohosp, finess, noadmin, id, traitementId, dossierId, datEnt, datSor, datNaiss, Sexe).ConfigureAwait(false);
+            await ProcessSej(traitementId, id, dossierId, finess, datEnt, datSor, datNaiss, Sexe, anohosp, noadmin).ConfigureAwait(false);
         }
 
         #region Guardian
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessSejourListAsync(List<string> iums, string id, string traitementId, string dossierId, string anneeTraitement, string FinessEpmsi, bool fusion)
         {
-            // The two guarantor scripts run one after the other, never in parallel, on the same
-            // database.
-            await StepGarantsSql.StepGarantScriptLequipCvam
-                (tempDb, iums, id, traitementId, dossierId, anneeTraitement, FinessEpmsi, fusion)
-                .ConfigureAwait(false);
-            await StepGarantsSql.StepGarantScriptLparamIum
-                (tempDb, iums, id, traitementId, dossierId, anneeTraitement, FinessEpmsi, fusion)
-                .ConfigureAwait(false);
+            await ProcessIums(traitementId, id, dossierId, anneeTraitement, iums, FinessEpmsi, fusion).ConfigureAwait(false);
         }
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessTransmissionsAsync(List<string> transps, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor)
         {
-            await StepTransp.StepFinalUstransp(tempDb, transps, id, traitementId, dossierId, datEnt, datSor).ConfigureAwait(false);
+            await TransAsync(transps, traitementId, id, dossierId, datEnt, datSor).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessPiesAsync(List<string> pies, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor)
-        {           
-            await StepPie.StepFinalUspie(tempDb, pies, id, traitementId, dossierId, datEnt, datSor).ConfigureAwait(false);
+        {
+            await PiesAsync(pies, traitementId, id, dossierId, datEnt, datSor).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessIvgAsync(List<string> ivgs, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor)
         {
-            await StepIvg.StepFinalIvg(tempDb, ivgs, id, traitementId, dossierId, datEnt, datSor).ConfigureAwait(false);          
+            await IvgsAsync(ivgs, traitementId, id, dossierId, datEnt, datSor).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessDipsAsync(List<string> dips, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor)
         {
-            await StepDatexpImmuno.StepFinalDatexpImmuno(tempDb, dips, id, traitementId, dossierId, datEnt, datSor).ConfigureAwait(false);
-           
+            await ProcessAllDipRecs(traitementId, id, dossierId, dips, datEnt, datSor).ConfigureAwait(false);
         }
 
         #region mean of delivery
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessPorgsAsync(List<string> porgs, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor, bool estDecede)
         {
-            await StepPorg.StepFinalUsporg(tempDb, porgs, id, traitementId, dossierId, datEnt, datSor, estDecede)
-                .ConfigureAwait(false);
-            
+            await ProcessAllPorgRecs(traitementId, id, dossierId, porgs, datEnt, datSor, estDecede).ConfigureAwait(false);
         }
         #endregion
 
@@ -503,14 +433,13 @@ namespace Quatevia.Druides.MiWig.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessDmisAsync(List<string> dmis, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor)
         {
-            await StepDmi.StepDmiFinalUsDmi(tempDb, dmis, id, traitementId, dossierId, datEnt, datSor).ConfigureAwait(false);
+            await ProcessAllMedCancerRecs(traitementId, id, dossierId, dmis, datEnt, datSor).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task ProcessMedsAsync(List<string> meds, string id, string traitementId, string dossierId, DateTime? datEnt, DateTime? datSor)
         {
-            await StepMedicament.StepFinalUsmed(tempDb, meds, id, traitementId, dossierId,
-                datEnt, datSor).ConfigureAwait(false);
+            await ProcessListOfMedsAsync(meds, traitementId, id, dossierId, datEnt, datSor).ConfigureAwait(false);
         }
 
 
@@ -518,78 +447,9 @@ namespace Quatevia.Druides.MiWig.Services
         private async Task ProcessImmunosAsync(List<string> immunos, string id, string traitementId, string dossierId,
             string annee, string periode, string FinessPmsi)
         {
-            await StepImmune.StepFinalUsimmuno
-                (tempDb, immunos, id, traitementId, dossierId, annee, periode, FinessPmsi)
-                .ConfigureAwait(false);
+            await ProcessListOfImmunoAsync(immunos, traitementId, id, dossierId, annee, periode, FinessPmsi).ConfigureAwait(false);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<long> RunBatchAsync(string fic2process, string uid, string idperiode, string FinessEpmsi, bool fusion, Func<string,
-            string, DateTime, string, string, string, ILoggerFactory, ICacheManager<object>, ConcurrentBag<VerifStatus>, DruidesSejoursLamdaHelpers, string, bool, Task<Boolean>> funcToRun)
-        {
-            var pagi = logger.BeginScope("{appUID}", uid);
-            var count = 0;
-            List<InfosSejoursLamda> deserializer;
-            deserializer = await StepCopyCsvLog.StepCopyCsvLogTransferOutAsList<InfosSejoursLamda>(tempDb, uid, logger).ConfigureAwait(false);
-            using (var throttler = new SemaphoreSlim(Environment.ProcessorCount * 2))
-            {
-                // Each stay record runs on its own task, but the semaphore allows at most twice
-                // the processor count at once. Tasks are created eagerly by ToList, so they all
-                // start and queue on the throttler before WhenAll.
-                var tasks = deserializer.Select(async fic =>
-                {
-                    await throttler.WaitAsync().ConfigureAwait(false);
-                    try
-                    {
-                        // The count goes up before any work that can throw, so the returned total
-                        // counts every record attempted, including ones that failed and were only
-                        // logged.
-                        Interlocked.Increment(ref count);
-                        // The year comes from the record and the month from idperiode, giving the
-                        // first day of that month; for example Annee "2023" with idperiode "2"
-                        // gives 1 February 2023. A value that does not parse throws here and lands
-                        // in the catch below.
-                        var mccVersion = new DateTime(Int32.Parse(fic.Annee), Int32.Parse(idperiode), 1);
-                        var stringVersion = mccVersion.ToString();
-
-                        var LogFormat = new MagiLogFormat() { Periode = idperiode, Verbosity = "5" };
-                        var logObj = new { AppLog = LogFormat };
-                        if (logger.IsEnabled(LogLevel.Information))
-                        {
-                            logger.LogInformation(JsonMinify.RemoveNewLinesAndSpaces(logObj), stringVersion);
-                        }
-                        var _itemLocked = false;
-                        await funcToRun
-                            (fic2process, fic.Id, mccVersion, tempDb._temppath, tempDb._dbFilePath,
-                            uid, logger.ToLoggerFactory(), _cacheManager, verifStatusBag, helpers, helpers.es256Key, _itemLocked).ConfigureAwait(false);
-                    }
-                    catch (Exception ex)
-                    {
-                        var LogFormat = new MagiLogFormat()
-                        {
-                            mcoversion = "", Periode = idperiode,
-                            Verbosity = "5",
-                            ErrorCode = ErrorStep.StepUnHandleException,
-                            ErrorMsg = ex.Message + ":" + ex.StackTrace,
-                            ErrorLine = new { File = fic, Uid = uid }
-                        };
-                        var logObj = new { AppLog = LogFormat };
-                        if (logger.IsEnabled(LogLevel.Information))
-                        {
-                            logger.LogInformation(JsonMinify.RemoveNewLinesAndSpaces(logObj), null);
-                        }
-                    }
-                    finally
-                    {
-                        // Release sits in finally so a throwing record still frees its slot;
-                        // otherwise later records would wait forever.
-                        throttler.Release();
-                    }
-                }).ToList();
-                await Task.WhenAll(tasks).ConfigureAwait(false);
-            }
-            return await Task.FromResult(Convert.ToInt64(count)).ConfigureAwait(false);
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RemovePendingUpload(string key)

@@ -189,7 +189,7 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfAceLamdaCtl
             {
                 if (fc is RsfAceMcoRaw rsfAceRaw){
                     string lignetype = string.Empty;
-                    List<IAceRecord> _rsfAcedata = new List<IAceRecord>();
+                    List<IRsfAce> _rsfAcedata = new List<IRsfAce>();
                     foreach (var ligne in rsfAceRaw.RawData)
                     {
                         // The position of the type character depends on the line length, so lines
@@ -217,13 +217,13 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfAceLamdaCtl
                             case KeyStr.RsfAceTypeEnregL:
                                 // Type L lines go to the generic record type rather than a
                                 // dedicated class.
-                                _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(AceRecord)).ConvertFrom(ligne) as AceRecord);
+                                _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(RsfAceL)).ConvertFrom(ligne) as RsfAceL);
                                 break;
                             case KeyStr.RsfAceTypeEnregM:
                                 _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(RsfAceM)).ConvertFrom(ligne) as RsfAceM) ;
                                 break;
                             case KeyStr.RsfAceTypeEnregP:
-                                _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(DeviceDispenseRecord)).ConvertFrom(ligne) as DeviceDispenseRecord);
+                                _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(RsfAceP)).ConvertFrom(ligne) as RsfAceP);
                                 break;
                         }
                     }

@@ -63,13 +63,13 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfOqnCtl
                     refmedMcoOqns = JsonConvert.DeserializeObject<List<RefMedMcoOqn>>(File.ReadAllText("DATA/REF_MED_MCO_2025.json", encoding));
                     // The clear runs only after the file has deserialized, so a read or parse
                     // failure leaves the previous region contents in place.
-                    _cache.ClearRegion("MedRef");
+                    _cache.ClearRegion(StringTable.StringLookup.Lookup(41154));
                     foreach (var refMedMcoOqn in refmedMcoOqns)
                     {
                         // The same object is stored under both codes, so a lookup by either code
                         // finds it. If two entries share a key, Put keeps the last one.
-                        _cache.Put(refMedMcoOqn.Ucd7, refMedMcoOqn, "MedRef");
-                        _cache.Put(refMedMcoOqn.Ucd13, refMedMcoOqn, "MedRef");
+                        _cache.Put(refMedMcoOqn.Ucd7, refMedMcoOqn, StringTable.StringLookup.Lookup(41154));
+                        _cache.Put(refMedMcoOqn.Ucd13, refMedMcoOqn, StringTable.StringLookup.Lookup(41154));
                     }
                 }
                 else
@@ -85,7 +85,7 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfOqnCtl
 
         /// <summary>
         /// Indexes early-access drugs by both their 7-character and 13-character codes in the
-        /// "AtuRef" region.
+        /// region the checks read.
         /// </summary>
         public void InitRefAtuMcoDgf()
         {
@@ -95,11 +95,11 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfOqnCtl
                 if (File.Exists("DATA/REF_ATU_MCO_2025.json"))
                 {
                     refAtuMcoOqns = JsonConvert.DeserializeObject<List<MsAtuMcoOqn.Domaine.RefAtuMcoOqn>>(File.ReadAllText("DATA/REF_ATU_MCO_2025.json", encoding));
-                    _cache.ClearRegion("AtuRef");
+                    _cache.ClearRegion(StringTable.StringLookup.Lookup(41188));
                     foreach (var refAtuMcoOqn in refAtuMcoOqns)
                     {
-                        _cache.Put(refAtuMcoOqn.MedAtu7, refAtuMcoOqn, "AtuRef");
-                        _cache.Put(refAtuMcoOqn.MedAtu13, refAtuMcoOqn, "AtuRef");
+                        _cache.Put(refAtuMcoOqn.MedAtu7, refAtuMcoOqn, StringTable.StringLookup.Lookup(41188));
+                        _cache.Put(refAtuMcoOqn.MedAtu13, refAtuMcoOqn, StringTable.StringLookup.Lookup(41188));
                     }
                 }
                 else
@@ -125,10 +125,10 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfOqnCtl
                 {
                     Encoding encoding = new UTF8Encoding(false);
                     refmedMcoOqns = JsonConvert.DeserializeObject<List<RefDmiMcoOqn>>(File.ReadAllText("DATA/REF_DMI_MCO_2010.json", encoding));
-                    _cache.ClearRegion("RefDmi");
+                    _cache.ClearRegion(StringTable.StringLookup.Lookup(42056));
                     foreach (var refMedMcoOqn in refmedMcoOqns)
                     {
-                        _cache.Put(refMedMcoOqn.Code, refMedMcoOqn, "RefDmi");
+                        _cache.Put(refMedMcoOqn.Code, refMedMcoOqn, StringTable.StringLookup.Lookup(42056));
                     }
                 }
                 else
@@ -225,53 +225,53 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfOqnCtl
                         {
                             case "A":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(InsuranceRecord));
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfA));
                                     // If the converter returns another type, "as" yields null and
                                     // a null entry is added to the list.
-                                    lines.Add(converter.ConvertFrom(l) as InsuranceRecord);
+                                    lines.Add(converter.ConvertFrom(l) as RsfA);
                                     break;
                                 }
                             case "B":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(ActRecord));
-                                    lines.Add(converter.ConvertFrom(l) as ActRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfB));
+                                    lines.Add(converter.ConvertFrom(l) as RsfB);
                                     break;
                                 }
                             case "C":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(ExternalActRecord));
-                                    lines.Add(converter.ConvertFrom(l) as ExternalActRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfC));
+                                    lines.Add(converter.ConvertFrom(l) as RsfC);
                                     break;
                                 }
                             case "H":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(DrugRecord));
-                                    lines.Add(converter.ConvertFrom(l) as DrugRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfH));
+                                    lines.Add(converter.ConvertFrom(l) as RsfH);
                                     break;
                                 }
 
                             case "I":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(TransferRecord));
-                                    lines.Add(converter.ConvertFrom(l) as TransferRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfI));
+                                    lines.Add(converter.ConvertFrom(l) as RsfI);
                                     break;
                                 }
                             case "L":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(RsfActesRecord));
-                                    lines.Add(converter.ConvertFrom(l) as RsfActesRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfL));
+                                    lines.Add(converter.ConvertFrom(l) as RsfL);
                                     break;
                                 }
                             case "M":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(RsfCcamRecord));
-                                    lines.Add(converter.ConvertFrom(l) as RsfCcamRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfM));
+                                    lines.Add(converter.ConvertFrom(l) as RsfM);
                                     break;
                                 }
                             case "P":
                                 {
-                                    var converter = TypeDescriptor.GetConverter(typeof(RsfLppRecord));
-                                    lines.Add(converter.ConvertFrom(l) as RsfLppRecord);
+                                    var converter = TypeDescriptor.GetConverter(typeof(RsfP));
+                                    lines.Add(converter.ConvertFrom(l) as RsfP);
                                     break;
                                 }
                         }
@@ -280,7 +280,7 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfOqnCtl
                     // Header fields are copied from the raw message, and the typed lines are
                     // attached below. Controls keeps this in its Data and Rawdata properties, so
                     // one call runs at a time per instance.
-                    Controls.Data = new McoPublishedMessage()
+                    Controls.Data = new RsfOqnMcoPub()
                     {
                         Id = data.Id,
                         UidTraitement = data.UidTraitement,

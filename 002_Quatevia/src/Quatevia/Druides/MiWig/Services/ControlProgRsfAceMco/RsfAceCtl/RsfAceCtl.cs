@@ -205,7 +205,7 @@ namespace Quatevia.Druides.MiWig.Services.ControlProgRsfAceMco.RsfAceCtl
                 if (fc is SharedAce.Messages.RsfAceMcoRaw raw)
                 {
                     string typeEnreg = string.Empty;
-                    List<SharedAce.Domaine.IAceRecord> ladonnee = new List<SharedAce.Domaine.IAceRecord>();
+                    List<SharedAce.Domaine.IRsfAce> ladonnee = new List<SharedAce.Domaine.IRsfAce>();
                     foreach (string s in raw.RawData)
                     {
                         // The offset of the record-type character depends on the line length, so
@@ -234,16 +234,16 @@ namespace Quatevia.Druides.MiWig.Services.ControlProgRsfAceMco.RsfAceCtl
                             case "L":
                                 // Type L records are converted to the base AceRecord type rather
                                 // than to a dedicated subtype.
-                                var convasl = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.AceRecord));
-                                ladonnee.Add(convasl.ConvertFrom(s) as SharedAce.Domaine.AceRecord);
+                                var convasl = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.RsfAceL));
+                                ladonnee.Add(convasl.ConvertFrom(s) as SharedAce.Domaine.RsfAceL);
                                 break;
                             case "M":
                                 var convasm = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.RsfAceM));
                                 ladonnee.Add(convasm.ConvertFrom(s) as SharedAce.Domaine.RsfAceM);
                                 break;
                             case "P":
-                                var convasp = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.DeviceDispenseRecord));
-                                ladonnee.Add(convasp.ConvertFrom(s) as SharedAce.Domaine.DeviceDispenseRecord);
+                                var convasp = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.RsfAceP));
+                                ladonnee.Add(convasp.ConvertFrom(s) as SharedAce.Domaine.RsfAceP);
                                 break;
                         }
                     }

@@ -21,16 +21,20 @@ namespace Quatevia.Druides.MiWig.Services.Utilities
     }
 }
 
-namespace Sejours.Mco.Process
+namespace Quatevia.Druides.MiWig.Services
 {
-    /// <summary>Names of the files the Sejours MCO run writes for its control log.</summary>
-    public static class Constants
+    public partial class SejoursMcoProcess
     {
-        public const string TMPLOGSFOLDER = "Druides_Logs";
-        public const string NOM_FICHIER_LOG_SQLITE = "_LOG_";
-        public const string SQLITE_EXT = ".sqlite";
-        public const string ZIP_EXT = ".zip";
-        public const string LeTraceMessage = "\r\n";
+        /// <summary>Names of the files the Sejours MCO run writes for its control log (the pieces name them from
+        /// Sejours.Mco.Process.Constants, a namespace nothing holds).</summary>
+        internal static class Constants
+        {
+            public const string TMPLOGSFOLDER = "Druides_Logs";
+            public const string NOM_FICHIER_LOG_SQLITE = "_LOG_";
+            public const string SQLITE_EXT = ".sqlite";
+            public const string ZIP_EXT = ".zip";
+            public const string LeTraceMessage = "\r\n";
+        }
     }
 }
 

@@ -203,14 +203,12 @@ namespace Quatevia.Druides.MiWig.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<Boolean> GetLogBytes(string uid, string outputfile)
         {
-            // The return value comes directly from the gzip log copy into the output file.
             return await GetByteArrayFromDb1Async(uid, outputfile).ConfigureAwait(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<Boolean> GetArchBytes(string uid, string outputfile)
         {
-            // All log files for this uid are zipped into the output file.
             return await GetByteArrayFromDb2Async(uid, outputfile).ConfigureAwait(false);
         }
 

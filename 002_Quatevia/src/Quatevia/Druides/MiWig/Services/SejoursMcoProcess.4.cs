@@ -34,7 +34,7 @@ using SharedPorgMcoDgf;
 using SharedRss;
 using SharedTransMcoDgf;
 using Formatting = Newtonsoft.Json.Formatting;
-using static Sejours.Mco.Process.Constants;
+using static Quatevia.Druides.MiWig.Services.SejoursMcoProcess.Constants;
 
 namespace Quatevia.Druides.MiWig.Services
 {

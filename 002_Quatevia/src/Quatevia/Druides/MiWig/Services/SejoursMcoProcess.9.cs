@@ -102,7 +102,7 @@ namespace Quatevia.Druides.MiWig.Services
               // The line is logged and then rethrown with "throw;" so the original stack trace is
               // kept. Lines handled before the failure stay published and counted, and the rest of
               // the list is skipped.
-              logger.LogError(ex.Message + global::Sejours.Mco.Process.Constants.LeTraceMessage + ex.StackTrace);
+              logger.LogError(ex.Message + Constants.LeTraceMessage + ex.StackTrace);
                 throw;
             }
         }
@@ -129,7 +129,7 @@ namespace Quatevia.Druides.MiWig.Services
             }
             catch (Exception ex)
             {
-                logger.LogError(ex.Message + global::Sejours.Mco.Process.Constants.LeTraceMessage + ex.StackTrace);
+                logger.LogError(ex.Message + Constants.LeTraceMessage + ex.StackTrace);
                 throw;
             }
         }
@@ -155,7 +155,7 @@ namespace Quatevia.Druides.MiWig.Services
             }
             catch (Exception ex)
             {
-                logger.LogError(ex.Message + global::Sejours.Mco.Process.Constants.LeTraceMessage + ex.StackTrace);
+                logger.LogError(ex.Message + Constants.LeTraceMessage + ex.StackTrace);
                 throw;
             }
         }

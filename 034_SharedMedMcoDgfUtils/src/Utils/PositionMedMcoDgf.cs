@@ -1,0 +1,11 @@
+// Written for the build (002's Sejours processes read the type at this position): field offsets of a
+// FICHCOMP MED (DGF) line, from Longueur, as the other FICHCOMP parts give them.
+namespace SharedMedMcoDgf.Utils
+{
+    public static class PositionMedMcoDgf
+    {
+        public static int FinessPmsi() { return 0; }
+        public static int TypePresta() { return FinessPmsi() + Longueur.LG_FINESS_PMSI; }
+        public static int NumAdmin() { return TypePresta() + Longueur.LG_TYP_PRESTA; }
+    }
+}

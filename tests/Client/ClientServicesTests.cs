@@ -156,7 +156,12 @@ namespace Druides.Tests.Client
             File.WriteAllText(Path.Combine(McoInfos.Fichsup.RepResultLogRihn, "CTLRES_1.txt"), Newtonsoft.Json.JsonConvert.SerializeObject(enregistrements));
             McoInfos.Fichsup.RihnProducteurSelected = true;
 
-            new RapportMCOFichsupSrv().CreerRapportsMcoFsRihn(new List<Record>());
+            // The HTML page takes its style sheet from Source beside the executable
+            string css = new FileInfo(System.Windows.Forms.Application.ExecutablePath).DirectoryName + @"\Source\StyleC4Druides.css";
+            bool cssAjoute = !File.Exists(css);
+            if (cssAjoute) { Directory.CreateDirectory(Path.GetDirectoryName(css)); File.WriteAllText(css, "body {}"); }
+            try { new RapportMCOFichsupSrv().CreerRapportsMcoFsRihn(new List<Record>()); }
+            finally { if (cssAjoute) File.Delete(css); }
 
             string detail = File.ReadAllText(McoInfos.Fichsup.FichierRapportFsRihnDetailCsv);
             Assert.StartsWith(Cst.MCO.EnteteRapportFsRihnDetail, detail);

@@ -77,9 +77,9 @@ namespace DruidesClient.DAL
 
                     using (SqliteCommand command = conn.CreateCommand())
                     {
-                        command.CommandText = "SELECT name from sqlite_master WHERE type = 'table' AND name = @nomTable;";
-                        // The name is upper-cased before the lookup, so a table created with a
-                        // lower-case name is reported as missing.
+                        command.CommandText = "SELECT name from sqlite_master WHERE type = 'table' AND name = @nomTable COLLATE NOCASE;";
+                        // Table names are case-insensitive in SQLite, so the upper-cased name is
+                        // compared without regard to case.
                         command.Parameters.AddWithValue("@nomTable", NomTable.ToUpper());
                         if (command.ExecuteScalar() == null)
                         {
@@ -599,6 +599,24 @@ namespace DruidesClient.DAL
             {
                 throw new Exception("CreerChampFormat() :  " + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Same, the type being the one of the property itself.
+        /// </summary>
+        public DruidesClient.Models.ChampFormat CreerChampFormat(string nomChp, object obj)
+        {
+            return CreerChampFormat(nomChp, obj.GetType().GetProperty(nomChp)?.PropertyType.ToString() ?? "", obj);
+        }
+
+        /// <summary>
+        /// Same, the type being the one the format gives the field of that name (String if absent).
+        /// </summary>
+        public DruidesClient.Models.ChampFormat CreerChampFormat(string nomChp, FormatFichier format, object obj)
+        {
+            DruidesClient.Models.ChampFormat champ = CreerChampFormat(nomChp, "", obj);
+            champ.TypeDonnees = format.ChampsFormat.Find(c => c.Nom == nomChp)?.TypeDonnees ?? DbType.String;
+            return champ;
         }
 
         /// <summary>

@@ -14,7 +14,8 @@ namespace Druides.Resources
 
     public static class SeparateurFichier
     {
-        public const string SEPARATEUR_PARAM_INPUT = "@";
+        // Bare names: Microsoft.Data.Sqlite binds them to @name, :name or $name in the SQL text
+        public const string SEPARATEUR_PARAM_INPUT = "";
         public const string SEPARATEUR_DATE_SLASH = "/";
     }
 }

@@ -22,6 +22,12 @@ namespace DruidesClient.Models
         // Répertoire où l'on réside
         public static string repDruides = "DRUIDES\\DruidesClient";
 
+        // Hidden strings of the RSF ACE report under constant names (stand-ins: the number as text)
+        public static string CONST_37060 => "37060";
+        public static string CONST_37131 => "37131";
+        public static string CONST_37567 => "37567";
+        public static string CONST_38088 => "38088";
+
         // Séparateur des chemins
         public static string sep_slash = "\\";
 
@@ -384,28 +390,28 @@ namespace DruidesClient.Models
             //---
             // Cf la classeFileReportGlobalManager
 
-            public static string NomRapportSejourGlobal = "rapport_global_sejour.csv";
+            public static string NomRapportSejourGlobal = "rapport_global_sejour.html";
             public static string NomRapportSejourGlobalJson = "rapport_global_sejour.json";
             public static string NomRapportSejourGlobalXml = "rapport_global_sejour.xml";
             public static string NomRapportSejourGlobalCsv = "rapport_global_sejour.csv";
             public static string NomRapportSejourDetailCsv = "rapport_detaille_sejour.csv";
             public static string NomRapportSejourAgregDetailCsv = "rapport_agreg_detaille_sejour.csv";
 
-            public static string NomRapportSejourLamdaGlobal = "rapport_global_sejour_lamda.csv";
+            public static string NomRapportSejourLamdaGlobal = "rapport_global_sejour_lamda.html";
             public static string NomRapportSejourLamdaGlobalJson = "rapport_global_sejour_lamda.json";
             public static string NomRapportSejourLamdaGlobalXml = "rapport_global_sejour_lamda.xml";
             public static string NomRapportSejourLamdaGlobalCsv = "rapport_global_sejour_lamda.csv";
             public static string NomRapportSejourLamdaDetailCsv = "rapport_detaille_sejour_lamda.csv";
             public static string NomRapportSejourLamdaAgregDetailCsv = "rapport_agreg_detaille_sejour_lamda.csv";
 
-            public static string NomRapportRsfAceGlobal = "rapport_global_rsfAce.csv";
+            public static string NomRapportRsfAceGlobal = "rapport_global_rsfAce.html";
             public static string NomRapportRsfAceGlobalJson = "rapport_global_rsfAce.json";
             public static string NomRapportRsfAceGlobalXml = "rapport_global_rsfAce.xml";
             public static string NomRapportRsfAceGlobalCsv = "rapport_global_rsfAce.csv";
             public static string NomRapportRsfAceDetailCsv = "rapport_detaille_rsfAce.csv";
             public static string NomRapportRsfAceAgregDetailCsv = "rapport_agreg_detaille_rsfAce.csv";
 
-            public static string NomRapportRsfAceLamdaGlobal = "rapport_global_rsfAce_lamda.csv";
+            public static string NomRapportRsfAceLamdaGlobal = "rapport_global_rsfAce_lamda.html";
             public static string NomRapportRsfAceLamdaGlobalJson = "rapport_global_rsfAce_lamda.json";
             public static string NomRapportRsfAceLamdaGlobalXml = "rapport_global_rsfAce_lamda.xml";
             public static string NomRapportRsfAceLamdaGlobalCsv = "rapport_global_rsfAce_lamda.csv";
@@ -419,99 +425,99 @@ namespace DruidesClient.Models
             /// "rapport_global_rsfOqn_detaille.csv". Unlike the other report groups, the "global"
             /// word stays in the detail and aggregate names.
             /// </summary>
-            public static string NomRapportRsfOqnGlobal = NomRapportRsfOqnBase + ".csv";
-            public static string NomRapportRsfOqnDialysesGlobal = "dia.csv";
+            public static string NomRapportRsfOqnGlobal = NomRapportRsfOqnBase + ".html";
+            public static string NomRapportRsfOqnDialysesGlobal = "dia.html";
             public static string NomRapportRsfOqnGlobalJson = NomRapportRsfOqnBase + ".json";
             public static string NomRapportRsfOqnGlobalXml = NomRapportRsfOqnBase + ".xml";
             public static string NomRapportRsfOqnGlobalCsv = NomRapportRsfOqnBase + ".csv";
             public static string NomRapportRsfOqnDetailCsv = NomRapportRsfOqnBase + "_detaille.csv";
             public static string NomRapportRsfOqnAgregDetailCsv = NomRapportRsfOqnBase + "_agreg_detaille.csv";
 
-            public static string NomRapportFsRihnGlobal = "rapport_global_fsRihn.csv";
+            public static string NomRapportFsRihnGlobal = "rapport_global_fsRihn.html";
             public static string NomRapportFsRihnGlobalJson = "rapport_global_fsRihn.json";
             public static string NomRapportFsRihnGlobalXml = "rapport_global_fsRihn.xml";
             public static string NomRapportFsRihnGlobalCsv = "rapport_global_fsRihn.csv";
             public static string NomRapportFsRihnDetailCsv = "rapport_detaille_fsRihn.csv";
             public static string NomRapportFsRihnAgregDetailCsv = "rapport_agreg_detaille_fsRihn.csv";
 
-            public static string NomRapportFsLacGlobal = "rapport_global_fsLac.csv";
+            public static string NomRapportFsLacGlobal = "rapport_global_fsLac.html";
             public static string NomRapportFsLacGlobalJson = "rapport_global_fsLac.json";
             public static string NomRapportFsLacGlobalXml = "rapport_global_fsLac.xml";
             public static string NomRapportFsLacGlobalCsv = "rapport_global_fsLac.csv";
             public static string NomRapportFsLacDetailCsv = "rapport_detaille_fsLac.csv";
             public static string NomRapportFsLacAgregDetailCsv = "rapport_agreg_detaille_fsLac.csv";
 
-            public static string NomRapportFsPpcoGlobal = "rapport_global_fsPpco.csv";
+            public static string NomRapportFsPpcoGlobal = "rapport_global_fsPpco.html";
             public static string NomRapportFsPpcoGlobalJson = "rapport_global_fsPpco.json";
             public static string NomRapportFsPpcoGlobalXml = "rapport_global_fsPpco.xml";
             public static string NomRapportFsPpcoGlobalCsv = "rapport_global_fsPpco.csv";
             public static string NomRapportFsPpcoDetailCsv = "rapport_detaille_fsPpco.csv";
             public static string NomRapportFsPpcoAgregDetailCsv = "rapport_agreg_detaille_fsPpco.csv";
 
-            public static string NomRapportFsSmurGlobal = "rapport_global_fsSmur.csv";
+            public static string NomRapportFsSmurGlobal = "rapport_global_fsSmur.html";
             public static string NomRapportFsSmurGlobalJson = "rapport_global_fsSmur.json";
             public static string NomRapportFsSmurGlobalXml = "rapport_global_fsSmur.xml";
             public static string NomRapportFsSmurGlobalCsv = "rapport_global_fsSmur.csv";
             public static string NomRapportFsSmurDetailCsv = "rapport_detaille_fsSmur.csv";
             public static string NomRapportFsSmurAgregDetailCsv = "rapport_agreg_detaille_fsSmur.csv";
 
-            public static string NomRapportFsUsmpGlobal = "rapport_global_fsUsmp.csv";
+            public static string NomRapportFsUsmpGlobal = "rapport_global_fsUsmp.html";
             public static string NomRapportFsUsmpGlobalJson = "rapport_global_fsUsmp.json";
             public static string NomRapportFsUsmpGlobalXml = "rapport_global_fsUsmp.xml";
             public static string NomRapportFsUsmpGlobalCsv = "rapport_global_fsUsmp.csv";
             public static string NomRapportFsUsmpDetailCsv = "rapport_detaille_fsUsmp.csv";
             public static string NomRapportFsUsmpAgregDetailCsv = "rapport_agreg_detaille_fsUsmp.csv";
             //
-            public static string NomRapportFsPcrGlobal = "rapport_global_fsPcr.csv";
+            public static string NomRapportFsPcrGlobal = "rapport_global_fsPcr.html";
             public static string NomRapportFsPcrGlobalJson = "rapport_global_fsPcr.json";
             public static string NomRapportFsPcrGlobalXml = "rapport_global_fsPcr.xml";
             public static string NomRapportFsPcrGlobalCsv = "rapport_global_fsPcr.csv";
             public static string NomRapportFsPcrDetailCsv = "rapport_detaille_fsPcr.csv";
             public static string NomRapportFsPcrAgregDetailCsv = "rapport_agreg_detaille_fsPcr.csv";
             //
-            public static string NomRapportFsVaccinGlobal = "rapport_global_fsVaccin.csv";
+            public static string NomRapportFsVaccinGlobal = "rapport_global_fsVaccin.html";
             public static string NomRapportFsVaccinGlobalJson = "rapport_global_fsVaccin.json";
             public static string NomRapportFsVaccinGlobalXml = "rapport_global_fsVaccin.xml";
             public static string NomRapportFsVaccinGlobalCsv = "rapport_global_fsVaccin.csv";
             public static string NomRapportFsVaccinDetailCsv = "rapport_detaille_fsVaccin.csv";
             public static string NomRapportFsVaccinAgregDetailCsv = "rapport_agreg_detaille_fsVaccin.csv";
             //
-            public static string NomRapportFsMonkeyPoxGlobal = "rapport_global_fsMonkeyPox.csv";
+            public static string NomRapportFsMonkeyPoxGlobal = "rapport_global_fsMonkeyPox.html";
             public static string NomRapportFsMonkeyPoxGlobalJson = "rapport_global_fsMonkeyPox.json";
             public static string NomRapportFsMonkeyPoxGlobalXml = "rapport_global_fsMonkeyPox.xml";
             public static string NomRapportFsMonkeyPoxGlobalCsv = "rapport_global_fsMonkeyPox.csv";
             public static string NomRapportFsMonkeyPoxDetailCsv = "rapport_detaille_fsMonkeyPox.csv";
             public static string NomRapportFsMonkeyPoxAgregDetailCsv = "rapport_agreg_detaille_fsMonkeyPox.csv";
             //---
-            public static string NomRapportFsOqnRihnGlobal = "rapport_global_fsOqnRihn.csv";
+            public static string NomRapportFsOqnRihnGlobal = "rapport_global_fsOqnRihn.html";
             public static string NomRapportFsOqnRihnGlobalJson = "rapport_global_fsOqnRihn.json";
             public static string NomRapportFsOqnRihnGlobalXml = "rapport_global_fsOqnRihn.xml";
             public static string NomRapportFsOqnRihnGlobalCsv = "rapport_global_fsOqnRihn.csv";
             public static string NomRapportFsOqnRihnDetailCsv = "rapport_detaille_fsOqnRihn.csv";
             public static string NomRapportFsOqnRihnAgregDetailCsv = "rapport_agreg_detaille_fsOqnRihn.csv";
             //
-            public static string NomRapportFsOqnPpcoGlobal = "rapport_global_fsOqnPpco.csv";
+            public static string NomRapportFsOqnPpcoGlobal = "rapport_global_fsOqnPpco.html";
             public static string NomRapportFsOqnPpcoGlobalJson = "rapport_global_fsOqnPpco.json";
             public static string NomRapportFsOqnPpcoGlobalXml = "rapport_global_fsOqnPpco.xml";
             public static string NomRapportFsOqnPpcoGlobalCsv = "rapport_global_fsOqnPpco.csv";
             public static string NomRapportFsOqnPpcoDetailCsv = "rapport_detaille_fsOqnPpco.csv";
             public static string NomRapportFsOqnPpcoAgregDetailCsv = "rapport_agreg_detaille_fsOqnPpco.csv";
             //
-            public static string NomRapportFsOqnPcrGlobal = "rapport_global_fsOqnPcr.csv";
+            public static string NomRapportFsOqnPcrGlobal = "rapport_global_fsOqnPcr.html";
             public static string NomRapportFsOqnPcrGlobalJson = "rapport_global_fsOqnPcr.json";
             public static string NomRapportFsOqnPcrGlobalXml = "rapport_global_fsOqnPcr.xml";
             public static string NomRapportFsOqnPcrGlobalCsv = "rapport_global_fsOqnPcr.csv";
             public static string NomRapportFsOqnPcrDetailCsv = "rapport_detaille_fsOqnPcr.csv";
             public static string NomRapportFsOqnPcrAgregDetailCsv = "rapport_agreg_detaille_fsOqnPcr.csv";
             //
-            public static string NomRapportFsOqnVaccinGlobal = "rapport_global_fsOqnVaccin.csv";
+            public static string NomRapportFsOqnVaccinGlobal = "rapport_global_fsOqnVaccin.html";
             public static string NomRapportFsOqnVaccinGlobalJson = "rapport_global_fsOqnVaccin.json";
             public static string NomRapportFsOqnVaccinGlobalXml = "rapport_global_fsOqnVaccin.xml";
             public static string NomRapportFsOqnVaccinGlobalCsv = "rapport_global_fsOqnVaccin.csv";
             public static string NomRapportFsOqnVaccinDetailCsv = "rapport_detaille_fsOqnVaccin.csv";
             public static string NomRapportFsOqnVaccinAgregDetailCsv = "rapport_agreg_detaille_fsOqnVaccin.csv";
             //
-            public static string NomRapportFsOqnMonkeyPoxGlobal = "rapport_global_fsOqnMonkeyPox.csv";
+            public static string NomRapportFsOqnMonkeyPoxGlobal = "rapport_global_fsOqnMonkeyPox.html";
             public static string NomRapportFsOqnMonkeyPoxGlobalJson = "rapport_global_fsOqnMonkeyPox.json";
             public static string NomRapportFsOqnMonkeyPoxGlobalXml = "rapport_global_fsOqnMonkeyPox.xml";
             public static string NomRapportFsOqnMonkeyPoxGlobalCsv = "rapport_global_fsOqnMonkeyPox.csv";
@@ -671,6 +677,29 @@ namespace DruidesClient.Models
                 AnonymiserHospi,
                 EditerRssFichierUnique
             }
+            // Types de fichiers supplémentaires (clés des comptages des rapports) et fichiers résultats
+            public static class Fichsup
+            {
+                public const string FICHIER_RAPPORT_RESULTAT = "CTLRES";
+                public const string TYPE_FICHSUP_RIHN = "RIHN";
+                public const string TYPE_FICHSUP_RIHN_ENDO = "MONO";
+                public const string TYPE_FICHSUP_PPCO = "PPCO";
+                public const string TYPE_FICHSUP_PCR = "PCR";
+                public const string TYPE_FICHSUP_VACCIN = "VACCIN";
+                public const string TYPE_FICHSUP_MONKEY_POX = "MONKEYPOX";
+            }
+            // Formats des rapports globaux
+            public static class TypeFichier
+            {
+                public const string JSON = "Json";
+                public const string XML = "Xml";
+                public const string CSV = "Csv";
+            }
+            public static class TypeFichierRapport
+            {
+                public const string Global = "Rapport";
+            }
+
             // Les codes des process
             public static string CodeTypeProcessSejour = "QUAL_PROCESS_SEJ";
             public static string CodeTypeProcessSejourLamda = "QUAL_PROCESS_SEJ_LAMDA";

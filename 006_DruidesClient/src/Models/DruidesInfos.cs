@@ -119,6 +119,9 @@ namespace DruidesClient.Models
 
         private static string _urlTelechargementVersion;
 
+        /// <summary>Version de l'application (celle de l'assemblage), montrée dans les rapports.</summary>
+        public static string VersionAppli => typeof(DruidesInfos).Assembly.GetName().Version.ToString();
+
         public static string UrlTelechargementVersion
         {
             get { return _urlTelechargementVersion; }
@@ -332,7 +335,7 @@ namespace DruidesClient.Models
                 // same time for the first time can each build their own GestionBase.
                 if (_BDD == null)
                 {
-                    _BDD = new GestionBase(Fichier_BDD);
+                    _BDD = TablesLocales.Creer(new GestionBase(Fichier_BDD), TablesLocales.Druides);
                 }
                 return DruidesInfos._BDD;
             }
@@ -351,7 +354,7 @@ namespace DruidesClient.Models
             {
                 if (_BDD_User == null)
                 {
-                    _BDD_User = new GestionBase(Fichier_BDD_User);
+                    _BDD_User = TablesLocales.Creer(new GestionBase(Fichier_BDD_User), TablesLocales.User);
                 }
                 return DruidesInfos._BDD_User;
             }

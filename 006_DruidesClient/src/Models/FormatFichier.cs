@@ -14,6 +14,20 @@ namespace DruidesClient.Models
             _champsFormat = new List<IChampFormat>();
         }
 
+        /// <summary>
+        /// Champs de la table MpsMonkeyPox (written from MonkeyPoxSrv), Id first.
+        /// </summary>
+        public static FormatFichier MonkeyPoxFormat
+        {
+            get
+            {
+                FormatFichier format = new FormatFichier();
+                foreach (string nom in new[] { "Id", "IddFinessGeo", "IddTypeFichier", "IddAnnee", "IddPeriode", "IddTypePresta", "IddPeriodePresta", "IddNbPresta" })
+                    format.ChampsFormat.Add(new ChampFormat(nom, 0, 0, nom == "Id" ? System.Data.DbType.Int64 : System.Data.DbType.String, null));
+                return format;
+            }
+        }
+
         private List<IChampFormat> _champsFormat;
 
         public List<IChampFormat> ChampsFormat

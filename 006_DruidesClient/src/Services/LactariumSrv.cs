@@ -19,7 +19,7 @@ namespace DruidesClient.Services
         private Encoding utf8WithoutBom = new UTF8Encoding(false);
 
         #region Requêtes SQL
-        string SQL_SELECT_TOTAL = string.Format(ReqSQL_Druides.SELECT_NON_PARAMETER, "g54.*", DruidesInfos.VERSION,
+        string SQL_SELECT_TOTAL = string.Format(ReqSQL_Druides.SELECT_NON_PARAMETER, "g54.*", DruidesInfos.VersionAppli,
                                                       @"(
                                                     Finess              = 2,
                                                     FinessGeo           = 3,
@@ -37,11 +37,11 @@ namespace DruidesClient.Services
                                                 ),(Annee, Periode,Id)");
 
         // SELECT 
-        string SQL_SELECT_PAR_PERIODE = string.Format(ReqSQL_Druides.SELECT_PARAMETER_SE, "g54.*", DruidesInfos.VERSION,
+        string SQL_SELECT_PAR_PERIODE = string.Format(ReqSQL_Druides.SELECT_PARAMETER_SE, "g54.*", DruidesInfos.VersionAppli,
                                                       @"( Annee  = 2, Periode   = 3)
                                                   ", HavingWhereOrderGroup.Where, @"Annee,Periode");
 
-        string SQL_SELECT_PERIODE_COUNT = string.Format(ReqSQL_Druides.SELECT_NON_PARAMETER, "Annee,Periode,Count(Id) nombre", DruidesInfos.VERSION,
+        string SQL_SELECT_PERIODE_COUNT = string.Format(ReqSQL_Druides.SELECT_NON_PARAMETER, "Annee,Periode,Count(Id) nombre", DruidesInfos.VersionAppli,
                                                       @"()
                                                   ", "Annee,Periode");
         // INSERT 
@@ -78,7 +78,7 @@ namespace DruidesClient.Services
             {
                 // The table is created if absent so that a first run lists an empty result rather
                 // than failing.
-                BaseDruides.CreationNouvelleTable("G54");
+                BaseDruides.CreationNouvelleTable(ReqSQL_Druides.SQL_CREATION_G54);
                 list = TransformationListObjetMetier(BaseDruides.Selection(SQL_SELECT_TOTAL));
             }
             catch (Exception ex)
@@ -95,7 +95,7 @@ namespace DruidesClient.Services
             List<Lactarium> list = null;
             try
             {
-                BaseDruides.CreationNouvelleTable("G54");
+                BaseDruides.CreationNouvelleTable(ReqSQL_Druides.SQL_CREATION_G54);
                 FormatFichier ficParam = new FormatFichier();
                 // The period is bound as parameter 1 with length 2 and the year as parameter 2
                 // with length 4, matching Annee = 2, Periode = 3 in SQL_SELECT_PAR_PERIODE.
@@ -115,7 +115,7 @@ namespace DruidesClient.Services
             List<PeriodeCount> list = new List<PeriodeCount>();
             try
             {
-                BaseDruides.CreationNouvelleTable("G54");
+                BaseDruides.CreationNouvelleTable(ReqSQL_Druides.SQL_CREATION_G54);
                 list = TransformationListPeriodeCount(BaseDruides.Selection(SQL_SELECT_PERIODE_COUNT));
             }
             catch (Exception ex)
@@ -267,7 +267,7 @@ namespace DruidesClient.Services
             {
                 // CreationNouvelleTable returns false on failure, which is turned into an
                 // exception here.
-                if (!BaseDruides.CreationNouvelleTable("G54"))
+                if (!BaseDruides.CreationNouvelleTable(ReqSQL_Druides.SQL_CREATION_G54))
                 {
                     throw new Exception(string.Format(MessageErreur.ERR_CREATION_TABLE, "G54"));
                 }

@@ -307,7 +307,7 @@ namespace DruidesClient.Services
                     if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                     {
                         var trtSerialize = Task.Run(async () => {
-                            return await SerialiseEnJsonBigDataMcoSejoursDirectAccess(McoInfos.Sejours.FichierRegroupSejour, lstErrAgreg.Count); ; });
+                            return await agregationMcoDossierJsonAsync(McoInfos.Sejours.FichierRegroupSejour, lstErrAgreg.Count); ; });
 
                         // Wait blocks the calling thread; if serialization posts back to the
                         // captured UI scheduler while this runs on the UI thread, the two can

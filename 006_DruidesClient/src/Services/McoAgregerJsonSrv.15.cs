@@ -26,7 +26,7 @@ namespace DruidesClient.Services
 		/// ficEnSortie. Grouping and pairing errors are returned as records, capped with
 		/// nbErrCreated at DruidesInfos.NbErrAgregMax.
 		/// </summary>
-		public async Task<List<Record>> agregationMcoDossierJsonAsync ()
+		public async Task<List<Record>> agregationMcoDossierJsonAsync (string ficEnSortie, int nbErrCreated)
 		{
 			List<Record> records = new List<Record>();
 			BinaryReader mreader_ano = null;
@@ -149,7 +149,7 @@ namespace DruidesClient.Services
 							// Line 138 rebuilds keys the same way, so both sides must keep this
 							// normalisation.
 							rum = rsfAgg.Substring(PositionRss.NumRss(Computername),20).Trim().ToUpper().PadRight(20);
-							datesortieum = rsfAgg.Substring(PositionRss.Um(Computername), 4).Trim().PadLeft(4);
+							datesortieum = rsfAgg.Substring(PositionRss.GetCareUnitCode(Computername), 4).Trim().PadLeft(4);
 							DateTime.TryParseExact(rsfAgg.Substring(PositionRss.DateEntreeUm(Computername), 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dateentrrum);
 							DateTime.TryParseExact(rsfAgg.Substring(PositionRss.DateSortieUm(Computername), 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime datesortiem);
 							DateTime.TryParseExact(rsfAgg.Substring(PositionRss.DateNaissance(Computername), 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime datenaissance);

@@ -13,42 +13,42 @@ namespace DruidesClient.Services
         {
             // Awaited so callers see serialisation or write failures here rather than losing them
             // in an unobserved task.
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupRihn, dataRihn);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupRihn, dataRihn);
         }
 
         private async Task EnregistrerLac(Models.McoFichsup dataLac)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupLac, dataLac);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupLac, dataLac);
         }
 
         private async Task EnregistrerSmur(Models.McoFichsup dataSmur)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupSmur, dataSmur);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupSmur, dataSmur);
         }
 
         private async Task EnregistrerPpco(Models.McoFichsup dataPpco)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupPpco, dataPpco);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupPpco, dataPpco);
         }
 
         private async Task EnregistrerUsmp(Models.McoFichsup dataUsmp)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupUsmp, dataUsmp);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupUsmp, dataUsmp);
         }
 
         private async Task EnregistrerPcr(Models.McoFichsup dataPcr)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupPcr, dataPcr);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupPcr, dataPcr);
         }
 
         private async Task EnregistrerVaccin(Models.McoFichsup dataVaccin)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupVaccin, dataVaccin);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupVaccin, dataVaccin);
         }
 
         private async Task EnregistrerMonkeyPox(Models.McoFichsup dataMonkeyPox)
         {
-            await SerialiseEnJson(Models.McoInfos.Fichsup.FichierRegroupMonkeyPox, dataMonkeyPox);
+            await EcrireFichierJsonAsync(Models.McoInfos.Fichsup.FichierRegroupMonkeyPox, dataMonkeyPox);
         }
     }
 }

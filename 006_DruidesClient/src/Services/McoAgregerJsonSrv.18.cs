@@ -120,7 +120,7 @@ namespace DruidesClient.Services
                     // The error count so far is passed to the serializer, and it runs on the
                     // thread pool. The caller is blocked until it finishes, and its errors are
                     // appended to the list.
-                    var lstRecFiltrerBig = Task.Run(async () => await SerialiseEnJsonBigDataMcoRsfOqnDirectAccess(McoInfos.RsfOqn.FichierRegroupRsf,
+                    var lstRecFiltrerBig = Task.Run(async () => await AgregAsync(McoInfos.RsfOqn.FichierRegroupRsf,
                                                                                                                     lstErrAgreg.Count));
                     lstRecFiltrerBig.Wait();
 

@@ -10,11 +10,14 @@ using System.Threading.Tasks;
 
 using DruidesClient.Models;
 using DruidesClient.Common;
-using Sejours = DruidesClient.Models.McoInfos.Sejours;
 
 
 namespace DruidesClient.Services
 {
+    // Inside the namespace so that they win over the global namespaces Sejours and Datexp of Quatevia
+    using Sejours = DruidesClient.Models.McoInfos.Sejours;
+    using Datexp = DruidesClient.Models.Datexp;
+
     public partial class McoAgregerJsonSrv
     {
         /// <summary>

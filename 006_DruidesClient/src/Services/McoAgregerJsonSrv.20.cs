@@ -129,7 +129,7 @@ namespace DruidesClient.Services
                             IUM = rsfaline.Substring(9, 3);
                             // The unit code is trimmed and left-padded to 4 characters so it
                             // matches the keys of dicoIUM. For example " 12" becomes "  12".
-                            RUM = rsfaline.Substring(PositionRss.Um(IUM), 4).Trim().PadLeft(4);
+                            RUM = rsfaline.Substring(PositionRss.GetCareUnitCode(IUM), 4).Trim().PadLeft(4);
                             DateTime.TryParseExact(rsfaline.Substring(PositionRss.DateEntreeUm(IUM), 8), DruidesConstantes.Chaines.Lire(97812), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime UMDateEntree);
                             DateTime.TryParseExact(rsfaline.Substring(PositionRss.DateSortieUm(IUM), 8), DruidesConstantes.Chaines.Lire(97812), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime UMDateSortie);
                             DateTime.TryParseExact(rsfaline.Substring(PositionRss.DateNaissance(IUM), 8), DruidesConstantes.Chaines.Lire(97812), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateNaissance);

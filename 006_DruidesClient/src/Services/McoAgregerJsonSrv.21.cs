@@ -91,7 +91,7 @@ namespace DruidesClient.Services
                 // is passed in, so the serialiser can take it into account.
                 if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                 {
-                    var gg = Task.Run(async () => await SerialiseEnJsonBigDataMcoSejoursLamdaDirectAccess(McoInfos.SejoursLamda.FichierRegroupSejourLamda, lstErrAgreg.Count));
+                    var gg = Task.Run(async () => await WriteColJsonMco(McoInfos.SejoursLamda.FichierRegroupSejourLamda, lstErrAgreg.Count));
                     // The blocking Wait inside an async method holds this thread until the whole
                     // file is written.
                     gg.Wait();

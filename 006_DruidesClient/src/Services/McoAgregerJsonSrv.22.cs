@@ -190,7 +190,7 @@ namespace DruidesClient.Services
                             numrss = rssRead.Substring(PositionRss.NumRss(buffer), 20).Trim().ToUpper().PadRight(20);
                             // Padded on the left to 4 characters so that it matches the keys of
                             // dicoIUM.
-                            iums = rssRead.Substring(PositionRss.Um(buffer), 4).Trim().PadLeft(4, ' ');
+                            iums = rssRead.Substring(PositionRss.GetCareUnitCode(buffer), 4).Trim().PadLeft(4, ' ');
                             // The parse result is ignored. An unreadable date becomes
                             // DateTime.MinValue, so an unreadable entry date moves the stay start
                             // to MinValue and supplementary records will match it more easily.

@@ -143,7 +143,7 @@ namespace DruidesClient.Services
 
             // The data file name is built from the fichier directory and the json-v4 temporary
             // directory; 0 is passed as the second argument.
-            return await SerialiseEnJsonBigDataMcoSejoursLamdaDirectAccess(sfileName, 0);
+            return await WriteColJsonMco(sfileName, 0);
         }
 
         #endregion

@@ -75,7 +75,7 @@ namespace DruidesClient.Services
     /// TaskScheduler.FromCurrentSynchronizationContext throws when there is no current
     /// synchronization context, so this instance must be created on the UI thread.
     /// </summary>
-    private readonly TaskScheduler uiThreadScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+    private TaskScheduler uiThreadScheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
     #region Méthodes de génération de volumétrie, pour contrôles de performance
 

@@ -120,7 +120,7 @@ ORDER BY
             try
             {
                 // On s'assure que la table soit bien créée
-                DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.TABLE_NAME);
+                DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.SQL_CREATION_TABLE);
                 listObj = TransformationListObjetMetier(DruidesClient.Models.DruidesInfos.BaseDruides.Selection(SQL_SELECT_TOTAL));
             }
             catch (Exception ex)
@@ -142,7 +142,7 @@ ORDER BY
             try
             {
                 // On s'assure que la table soit bien créée
-                DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.TABLE_NAME);
+                DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.SQL_CREATION_TABLE);
                 FormatFichier formatRequete = new FormatFichier();
                 // Periode
                 formatRequete.ChampsFormat.Add(new ChampFormat(NomColonneMonkeyPox.PERIODE, 0, 2, DbType.String, periode));
@@ -167,7 +167,7 @@ ORDER BY
             try
             {
                 // On s'assure que la table soit bien créée
-                DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.TABLE_NAME);
+                DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.SQL_CREATION_TABLE);
                 listObj = TransformationListPeriodeCount(DruidesClient.Models.DruidesInfos.BaseDruides.Selection(SQL_SELECT_PERIODE_COUNT));
             }
             catch (Exception ex)
@@ -332,7 +332,7 @@ ORDER BY
         {
             try
             {
-                if (!DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.TABLE_NAME))
+                if (!DruidesClient.Models.DruidesInfos.BaseDruides.CreationNouvelleTable(TbRiaPoxDto.SQL_CREATION_TABLE))
                 {
                     throw new Exception(String.Format(MessageErreur.ERR_CREATION_TABLE, TbRiaPoxDto.TABLE_NAME));
                 }

@@ -231,7 +231,7 @@ namespace DruidesClient.Services
             {
                 // The table is created on demand, so reading works on a database where nothing has
                 // been saved yet.
-                BaseDruides.CreationNouvelleTable(Constantes.TABLE_PCR_TAG);
+                BaseDruides.CreationNouvelleTable(Constantes.SQL_CREATION_PCR_TAG);
                 list = TransformationListObjetMetier(BaseDruides.Selection(SQL_SELECT_TOTAL));
             }
             catch (Exception x)
@@ -254,7 +254,7 @@ namespace DruidesClient.Services
             try
             {
 
-                BaseDruides.CreationNouvelleTable(Constantes.TABLE_PCR_TAG);
+                BaseDruides.CreationNouvelleTable(Constantes.SQL_CREATION_PCR_TAG);
 
                 FormatFichier format = new FormatFichier();
                 // These two fields are added in the order Periode then Annee, matching the two
@@ -287,7 +287,7 @@ namespace DruidesClient.Services
             try
             {
 
-                BaseDruides.CreationNouvelleTable(Constantes.TABLE_PCR_TAG);
+                BaseDruides.CreationNouvelleTable(Constantes.SQL_CREATION_PCR_TAG);
 
                 list = TransformationListPeriodeCount(BaseDruides.Selection(SQL_SELECT_PERIODE_COUNT));
 
@@ -489,7 +489,7 @@ namespace DruidesClient.Services
             {
                 // A chaque fois on initialise la table car il se peut que la personne dans une même session modifie la table dbf à partir de dbfview par exemple
                 // de ce fait il serrait possible de récupérer la modification à condition que la fenêtre reste ouverte durant toute l'opération
-                if (!BaseDruides.CreationNouvelleTable(Constantes.TABLE_PCR_TAG))
+                if (!BaseDruides.CreationNouvelleTable(Constantes.SQL_CREATION_PCR_TAG))
                 {
                     throw new Exception(string.Format(MessageErreur.ERR_CREATION_TABLE, Constantes.TABLE_PCR_TAG));
                 }

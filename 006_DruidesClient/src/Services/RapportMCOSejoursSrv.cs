@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using DruidesClient.Models;
-using Sejours = DruidesClient.Models.McoInfos.Sejours;
 
 namespace DruidesClient.Services;
+
+// After the namespace so that it wins over the global namespace Sejours of Quatevia
+using Sejours = DruidesClient.Models.McoInfos.Sejours;
 
 /// <summary>
 /// Report service for hospital stay records. Keyed counters are filled while the detail file is

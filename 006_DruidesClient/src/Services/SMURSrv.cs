@@ -60,7 +60,7 @@ namespace DruidesClient.Services
             {
                 if (!DruidesInfos.BaseDruides.VerificationTableExist("SMUR"))
                 {
-                    DruidesInfos.BaseDruides.CreationNouvelleTable("SMUR");
+                    DruidesInfos.BaseDruides.CreationNouvelleTable(TablesLocales.SQL_CREATION_SMUR);
                 }
                 List<List<object>> donnees = DruidesInfos.BaseDruides.Selection(SQL_SELECT_TOTAL);
                 resultat = TransformationListObjetMetier(donnees);
@@ -86,7 +86,7 @@ namespace DruidesClient.Services
             {
                 if (!DruidesInfos.BaseDruides.VerificationTableExist("SMUR"))
                 {
-                    DruidesInfos.BaseDruides.CreationNouvelleTable("SMUR");
+                    DruidesInfos.BaseDruides.CreationNouvelleTable(TablesLocales.SQL_CREATION_SMUR);
                 }
                 FormatFichier parametres = new FormatFichier();
                 parametres.ChampsFormat.Add(new ChampFormat("periode", 0, 2, DbType.String, periode, null));
@@ -107,7 +107,7 @@ namespace DruidesClient.Services
             List<PeriodeCount> resultat = new List<PeriodeCount>();
             try
             {
-                DruidesInfos.BaseDruides.CreationNouvelleTable("SMUR");
+                DruidesInfos.BaseDruides.CreationNouvelleTable(TablesLocales.SQL_CREATION_SMUR);
                 List<List<object>> donnees = DruidesInfos.BaseDruides.Selection(SQL_SELECT_PERIODE_COUNT);
                 resultat = TransformationListPeriodeCount(donnees);
             }
@@ -252,7 +252,7 @@ namespace DruidesClient.Services
              */
             try
             {
-                if ((!DruidesInfos.BaseDruides.VerificationTableExist("SMUR")) && (!DruidesInfos.BaseDruides.CreationNouvelleTable("SMUR")))
+                if ((!DruidesInfos.BaseDruides.VerificationTableExist("SMUR")) && (!DruidesInfos.BaseDruides.CreationNouvelleTable(TablesLocales.SQL_CREATION_SMUR)))
                     throw new Exception( String.Format(MessageErreur.ERR_CREATION_TABLE, "SMUR"));
             }
             catch (Exception ex)

@@ -101,7 +101,7 @@ namespace DruidesClient.Services
                             // Characters 9 to 11 are passed to PositionRss.Um to find where the
                             // 4-character unit number sits on this line.
                             str = str2.Substring(9, 3);
-                            string str3 = str2.Substring(PositionRss.Um(str), 4);
+                            string str3 = str2.Substring(PositionRss.GetCareUnitCode(str), 4);
                             if (!this._lstUmRss.Contains(str3))
                             {
                                 this._lstUmRss.Add(str3);

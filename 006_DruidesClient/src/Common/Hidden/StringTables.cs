@@ -15,3 +15,12 @@ namespace j5wkyNJoEQPLa8Rspw
         internal static string jaF3pdf1Vb(int id) => id.ToString();
     }
 }
+
+namespace DruidesClient.Services
+{
+    /// <summary>Hidden strings of PPCOSrv.</summary>
+    internal static class Chaines
+    {
+        internal static string Lire(int id) => id.ToString();
+    }
+}

@@ -332,6 +332,6 @@ namespace MsTransmit.Transmit
 
 
 
-        private RSA _rsa = new RSA("RSA_KEY_PLACEHOLDER");
+        private RSA _rsa = new RSA(System.Configuration.ConfigurationManager.AppSettings["EPOPClientConfiguration.RsaKey"] ?? "RSA_KEY_PLACEHOLDER");
     }
 }

@@ -7,5 +7,6 @@ namespace SharedMedMcoDgf.Utils
         public static int FinessPmsi() { return 0; }
         public static int TypePresta() { return FinessPmsi() + Longueur.LG_FINESS_PMSI; }
         public static int NumAdmin() { return TypePresta() + Longueur.LG_TYP_PRESTA; }
+        public static int DateAdmin() { return NumAdmin() + Longueur.LG_NUM_ADMIN; }
     }
 }

@@ -560,7 +560,7 @@ namespace Quatevia.Druides.MiWig
 
                 // The fragment zip is stored before the final archive is built, so GetArchInBytes
                 // works even if ConstruitArchive fails.
-                await m_DruidesLocalDb.SaveToDbLite(uid + "_arch_tmp.zip", Path.Combine(tmpVerifFilename,
+                await m_DruidesTransmitDb.SaveToDbLite(uid + "_arch_tmp.zip", Path.Combine(tmpVerifFilename,
                 $"{finess}_{anneePeriode}_{periode}.gz")).ConfigureAwait(false);
 
                 // The archive is declared as a single part with number 1. The ID is "ID" + uid,
@@ -592,7 +592,7 @@ namespace Quatevia.Druides.MiWig
                 // stored fragment zip stays.
                 if (crea.ConstruitArchive())
                 {
-                    await m_DruidesLocalDb.SaveToDbLite(uid + "_arch.zip", infos.ArchiveFileName).ConfigureAwait(false);
+                    await m_DruidesTransmitDb.SaveToDbLite(uid + "_arch.zip", infos.ArchiveFileName).ConfigureAwait(false);
 
                 }
                 else
@@ -693,7 +693,7 @@ namespace Quatevia.Druides.MiWig
 
                 // The log is stored in the database before being copied, so GetLogBytes can serve
                 // it even if the copy fails.
-                await m_DruidesLocalDb.SaveToDbLite(uid + "_verif.gz", resDir).ConfigureAwait(false);
+                await m_DruidesTransmitDb.SaveToDbLite(uid + "_verif.gz", resDir).ConfigureAwait(false);
                 // File.Copy without overwrite throws if resLogGZip exists. This is why Process
                 // deletes that file before the controls start.
                 File.Copy(resDir, resLogGZip);
@@ -911,7 +911,7 @@ namespace Quatevia.Druides.MiWig
                         {
                             nameD = rawData.Substring(9, 3);
 
-                            if (nameD == "SMUR")
+                            if (nameD == "SMU")
                             {
                                 var statusSmur = await m_fichsupSmurHandler.VerifyAsync(new FichsupSmurRaw()
                                 {
@@ -1098,7 +1098,7 @@ namespace Quatevia.Druides.MiWig
                         if (rawData.Length == 61)
                         {
                             nameD = rawData.Substring(9, 3);
-                            if (nameD == "RIHNP")
+                            if (nameD == "RIH")
                             {
                                 var statusRihnp = await m_fichsupRihnHandler.VerifyAsync(new FichsupRihnpRaw()
                                 {

@@ -1014,7 +1014,7 @@ namespace Quatevia.Druides.MiWig
                 }
                 
                 // Stored under uid plus the result-log extension, the key GetLogBytes reads back.
-                await this._druidesTempDb.SaveToDbLite($"{uid}{Common.Utils.Constants.RESZIPFILEEXT}", resLog).ConfigureAwait(false);
+                await this._druidesTransDb.SaveToDbLite($"{uid}{Common.Utils.Constants.RESZIPFILEEXT}", resLog).ConfigureAwait(false);
                 // Throws if resLogGZip already exists, which the deletion in Process prevents.
                 File.Copy(resLog, resLogGZip);
                 workingofolder = null;
@@ -1125,7 +1125,7 @@ namespace Quatevia.Druides.MiWig
                 }
 
                 // Stored under uid plus the payload extension, the key GetArchInBytes reads back.
-                await this._druidesTempDb.SaveToDbLite($"{uid}{Common.Utils.Constants.ARCHIVEFILEPAYLOADEXTENSION}", Path.Combine(workingofolder, $"{finess}_{annee}_{periode}.zip")).ConfigureAwait(false);
+                await this._druidesTransDb.SaveToDbLite($"{uid}{Common.Utils.Constants.ARCHIVEFILEPAYLOADEXTENSION}", Path.Combine(workingofolder, $"{finess}_{annee}_{periode}.zip")).ConfigureAwait(false);
 
                 var archiveInfo = new ArchiveInfos
                 {
@@ -1160,7 +1160,7 @@ namespace Quatevia.Druides.MiWig
                 }
 
                 // Stored under uid plus the archive extension, the key GetArchBytes reads back.
-                await this._druidesTempDb.SaveToDbLite($"{uid}{Common.Utils.Constants.FILEARCHIVEEXTENSION}", archiveInfo.ArchiveFileName).ConfigureAwait(false);
+                await this._druidesTransDb.SaveToDbLite($"{uid}{Common.Utils.Constants.FILEARCHIVEEXTENSION}", archiveInfo.ArchiveFileName).ConfigureAwait(false);
                 return true;
             }
             catch (Exception e)

@@ -72,6 +72,22 @@ public sealed class DruidesLocalDb
 	}
 
 
+	/// <summary>Stores a file's bytes under key, where GetByteArrayFromDbLite reads them back (the newest row wins).</summary>
+	public async Task SaveToDbLite(string key, string file)
+	{
+		using (var conn = new SqliteConnection("Data Source=" + _dbFile + ";Mode=ReadWriteCreate;"))
+		{
+			conn.Open();
+			using (var cmd = conn.CreateCommand())
+			{
+				cmd.CommandText = "INSERT INTO transmitdata (id, data) VALUES (@id, @data);";
+				cmd.Parameters.AddWithValue("@id", key);
+				cmd.Parameters.AddWithValue("@data", File.ReadAllBytes(file));
+				await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
+			}
+		}
+	}
+
 	public async Task<bool> GetByteArrayFromDbLite(string key, string outputfile)
 	{
 		try

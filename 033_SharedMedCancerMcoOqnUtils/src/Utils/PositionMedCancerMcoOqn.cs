@@ -1,0 +1,11 @@
+// Written for the build (006's McoAgregerJsonSrv reads the fields at these positions): field offsets of a
+// FICHCOMP MED cancer (OQN) line, from Longueur, as MedCancerMcoOqnTypeConverter reads them.
+namespace SharedMedCancerMcoOqn.Utils
+{
+    public static class PositionMedCancerMcoOqn
+    {
+        public static int FinessPmsi() { return 0; }
+        public static int NumAdmin() { return FinessPmsi() + Longueur.LG_FINESS_PMSI + Longueur.LG_TYP_PRESTA; }
+        public static int DateAdmin() { return NumAdmin() + Longueur.LG_NUM_ADMIN; }
+    }
+}

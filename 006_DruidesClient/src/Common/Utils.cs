@@ -23,7 +23,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace DruidesClient.Common
 {
-    public static class Utils
+    public static partial class Utils
     {
         private static bool CertificateValidationCallBackSilent(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {

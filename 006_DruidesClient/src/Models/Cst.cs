@@ -1,6 +1,6 @@
 namespace DruidesClient.Models
 {
-    public static class Cst
+    public static partial class Cst
     {
         /// <summary>
         /// Index 0 is JANVIER, so month number m (1 to 12) maps to Mois[m - 1]. For example, month

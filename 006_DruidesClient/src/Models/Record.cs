@@ -6,7 +6,7 @@ namespace DruidesClient.Models
     /// <summary>
     /// One record as returned by the server after checking, with its identifiers and any errors.
     /// </summary>
-    public class Record
+    public partial class Record
     {
         [JsonProperty(PropertyName = "Type")]
         public string Type;

@@ -638,7 +638,7 @@ namespace DruidesClient.UI
             this.tbMdp.PasswordChar = '*';
 
             //Je mets les tooltips
-            this.infoBulle.SetToolTip(this.btnDeconnexion, Resources.Deconnexion);
+            this.infoBulle.SetToolTip(this.btnDeconnexion, "Se déconnecter");
             this.infoBulle.SetToolTip(this.btnConnexion, Resources.Connexion);
             this.infoBulle.SetToolTip(this.btnValiderFiness, Resources.ValiderFiness);
             this.infoBulle.SetToolTip(this.picMdp, "Afficher le mot de passe");

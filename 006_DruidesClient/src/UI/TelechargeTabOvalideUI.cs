@@ -8,6 +8,7 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using DruidesClient.Properties;
 using System.IO.Compression;
 using JR.Utils.GUI.Forms;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 
 namespace DruidesClient.UI
 

@@ -127,18 +127,15 @@ namespace DruidesClient.UI.UC
 
 
                         // Appel API
-                        await DruidesInfos.TransSrv.ExportPanier(trsurl.Url, fileNameBrutSejourGZipFullPath, fileNameBrutFullPath, fileListDownloaded, outPutLotDirectory, repTelecharge, dateHeureGene, Cst.MCO.CodeTypeProcessSejour, saveMode: true).ContinueWith(async t2 =>
+                        await DruidesInfos.TransSrv.ExportPanier(trsurl.Url, fileNameBrutSejourGZipFullPath, fileNameBrutFullPath, fileListDownloaded, outPutLotDirectory, repTelecharge, dateHeureGene, Cst.MCO.CodeTypeProcessSejour, true).ContinueWith(async t2 =>
                         {
                             {
                                 // Any status other than Faulted, including Canceled, is treated as
-                                // success and logged to the SQLite table.
+                                // success.
                                 if (t2.Status != TaskStatus.Faulted)
                                 {
                                     this.Invoke(new Action(() => ucTextProgressBar1.Show()));
 
-                                    // Log : insertion dans la table de sauvegarde SQLITE
-                                    Pim pim = new Pim(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.champSelect, DruidesInfos.categorieSelect, trsurl.Url, fileNameSejPanier, notifDateTime2Ris, true, nbEtapes, true);
-                                    pim.AddOrUpdateEtapePim();
                                 }
                                 else   // download panier status error 
                                 {

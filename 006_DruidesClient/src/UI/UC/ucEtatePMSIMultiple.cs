@@ -6,6 +6,7 @@ using static DruidesClient.Models.Cst.MCO;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using TraitementStatut = IO.Swagger.Models.TraitementStatut;
 
 namespace DruidesClient.UI.UC
 {

@@ -6,6 +6,7 @@ using DruidesClient.UI.DruidesColor;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using TraitementStatut = IO.Swagger.Models.TraitementStatut;
 
 namespace DruidesClient.UI.UC
 {

@@ -17,7 +17,7 @@ namespace DruidesClient.UI.UC
         private readonly Label lblTitre = new Label { AutoSize = true, Location = new Point(20, 6) };
         private readonly Button btnSelectFichier = new Button { Text = "...", Size = new Size(28, 23), Anchor = AnchorStyles.Top | AnchorStyles.Right };
         private readonly Button btnEdit = new Button { Text = "E", Size = new Size(28, 23), Anchor = AnchorStyles.Top | AnchorStyles.Right, Visible = false };
-        private readonly Button btnClear = new Button { Text = "X", Size = new Size(28, 23), Anchor = AnchorStyles.Top | AnchorStyles.Right, Name = "btnClear" };
+        public readonly Button btnClear = new Button { Text = "X", Size = new Size(28, 23), Anchor = AnchorStyles.Top | AnchorStyles.Right, Name = "btnClear" };
 
         public event EventHandler btnSelectFichierClick;
         public event EventHandler btnClearClick;

@@ -23,7 +23,6 @@ namespace DruidesClient.UI.UC
             // synchronization context, this falls back to the current scheduler, and the callbacks
             // then run wherever that scheduler puts them.
             TaskScheduler UiScheduler = SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Current;
-            List<Record> lstErrAgreg = null;
 
             try
             {
@@ -39,7 +38,7 @@ namespace DruidesClient.UI.UC
                 var agreg = new McoAgregerJsonSrv();
 
                 // Préparer le compteur de fichiers
-                var rapportFichsupSrv = new RapportMCOFichsupSrv();
+                rapportFichsupSrv = new RapportMCOFichsupSrv();
                 int nbEtapes = 0;
                 // Demandeur and producteur share one merged RIHN file and one post, so they count
                 // as a single category even when both are selected.
@@ -69,7 +68,7 @@ namespace DruidesClient.UI.UC
                 rapportFichsupSrv.SupprimerRapports();
 
                 // Agrérger les ficher json
-                lstErrAgreg = await agreg.AgregerFichsupToJson();
+                lstErrAgreg = await agreg.Run();
 
                 // Création des rapports pour les rihn
                 if (McoInfos.Fichsup.RihnDemandeurSelected || McoInfos.Fichsup.RihnProducteurSelected)
@@ -91,7 +90,7 @@ namespace DruidesClient.UI.UC
                         // whichever thread this code resumes on after the previous await.
                         this.Invoke(new Action(() => lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.RihnOuvertsEncoursDeTraitement)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupRihnGZip, string.Empty, McoInfos.Fichsup.FichierResultLogRihnGZip, McoInfos.Fichsup.FichierResultCounterRihn, McoInfos.Fichsup.RepResultLogRihn, Champs.MCO, Categories.FICHSUP, SousCategories.RIHN, Cst.MCO.CodeTypeProcessFsRihn, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupRihnGZip, string.Empty, McoInfos.Fichsup.FichierResultLogRihnGZip, McoInfos.Fichsup.FichierResultCounterRihn, McoInfos.Fichsup.RepResultLogRihn, Champs.MCO, Categories.FICHSUP, SousCategories.RIHN, Cst.MCO.CodeTypeProcessFsRihn, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
@@ -100,7 +99,7 @@ namespace DruidesClient.UI.UC
                         // written in another case still matches. This needs lstErrAgreg to be
                         // non-null. A null list throws here, and the catch shows the message,
                         // which stops the remaining categories.
-                        rapportFichsupSrv.CreerRapportsMcoFsRihn(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.RIHN.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsRihn(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.RIHN.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupTraitementCallback()));
                         // This dialog is modal and blocks the loop. The next selected category is
                         // processed only after the user closes it.
@@ -126,14 +125,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementLactarium)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupLacGZip, string.Empty, McoInfos.Fichsup.FichierResultLogLacGZip, McoInfos.Fichsup.FichierResultCounterLac, McoInfos.Fichsup.RepResultLogLac, Champs.MCO, Categories.FICHSUP, SousCategories.LACTARIUM, Cst.MCO.CodeTypeProcessFsLac, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupLacGZip, string.Empty, McoInfos.Fichsup.FichierResultLogLacGZip, McoInfos.Fichsup.FichierResultCounterLac, McoInfos.Fichsup.RepResultLogLac, Champs.MCO, Categories.FICHSUP, SousCategories.LACTARIUM, Cst.MCO.CodeTypeProcessFsLac, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupLacTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the lactarium category go into
                         // these reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsLac(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.LACTARIUM.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsLac(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.LACTARIUM.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupLacTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99999075 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217100, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -153,14 +152,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementPpco)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupPpcoGZip, string.Empty, McoInfos.Fichsup.FichierResultLogPpcoGZip, McoInfos.Fichsup.FichierResultCounterPpco, McoInfos.Fichsup.RepResultLogPpco, Champs.MCO, Categories.FICHSUP, SousCategories.PPCO, Cst.MCO.CodeTypeProcessFsPpco, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupPpcoGZip, string.Empty, McoInfos.Fichsup.FichierResultLogPpcoGZip, McoInfos.Fichsup.FichierResultCounterPpco, McoInfos.Fichsup.RepResultLogPpco, Champs.MCO, Categories.FICHSUP, SousCategories.PPCO, Cst.MCO.CodeTypeProcessFsPpco, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupPpcoTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the PPCO category go into these
                         // reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsPpco(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.PPCO.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsPpco(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.PPCO.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupPpcoTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998261 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217150, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -180,14 +179,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementSmur)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupSmurGZip, string.Empty, McoInfos.Fichsup.FichierResultLogSmurGZip, McoInfos.Fichsup.FichierResultCounterSmur, McoInfos.Fichsup.RepResultLogSmur, Champs.MCO, Categories.FICHSUP, SousCategories.SMUR, Cst.MCO.CodeTypeProcessFsSmur, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupSmurGZip, string.Empty, McoInfos.Fichsup.FichierResultLogSmurGZip, McoInfos.Fichsup.FichierResultCounterSmur, McoInfos.Fichsup.RepResultLogSmur, Champs.MCO, Categories.FICHSUP, SousCategories.SMUR, Cst.MCO.CodeTypeProcessFsSmur, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupSmurTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the SMUR category go into these
                         // reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsSmur(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.SMUR.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsSmur(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.SMUR.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupSmurTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998262 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217170, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -207,14 +206,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementUsmp)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupUsmpGZip, string.Empty, McoInfos.Fichsup.FichierResultLogUsmpGZip, McoInfos.Fichsup.FichierResultCounterUsmp, McoInfos.Fichsup.RepResultLogUsmp, Champs.MCO, Categories.FICHSUP, SousCategories.USMP, Cst.MCO.CodeTypeProcessFsUsmp, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupUsmpGZip, string.Empty, McoInfos.Fichsup.FichierResultLogUsmpGZip, McoInfos.Fichsup.FichierResultCounterUsmp, McoInfos.Fichsup.RepResultLogUsmp, Champs.MCO, Categories.FICHSUP, SousCategories.USMP, Cst.MCO.CodeTypeProcessFsUsmp, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupUsmpTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the USMP category go into these
                         // reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsUsmp(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.USMP.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsUsmp(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.USMP.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupUsmpTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998266 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217190, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -234,14 +233,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementPcr)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupPcrGZip, string.Empty, McoInfos.Fichsup.FichierResultLogPcrGZip, McoInfos.Fichsup.FichierResultCounterPcr, McoInfos.Fichsup.RepResultLogPcr, Champs.MCO, Categories.FICHSUP, SousCategories.PCR, Cst.MCO.CodeTypeProcessFsPcr, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupPcrGZip, string.Empty, McoInfos.Fichsup.FichierResultLogPcrGZip, McoInfos.Fichsup.FichierResultCounterPcr, McoInfos.Fichsup.RepResultLogPcr, Champs.MCO, Categories.FICHSUP, SousCategories.PCR, Cst.MCO.CodeTypeProcessFsPcr, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupPcrTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the PCR category go into these
                         // reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsPcr(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.PCR.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsPcr(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.PCR.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupPcrTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998252 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217270, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -261,14 +260,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementVaccin)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupVaccinGZip, string.Empty, McoInfos.Fichsup.FichierResultLogVaccinGZip, McoInfos.Fichsup.FichierResultCounterVaccin, McoInfos.Fichsup.RepResultLogVaccin, Champs.MCO, Categories.FICHSUP, SousCategories.VACCIN, Cst.MCO.CodeTypeProcessFsVaccin, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupVaccinGZip, string.Empty, McoInfos.Fichsup.FichierResultLogVaccinGZip, McoInfos.Fichsup.FichierResultCounterVaccin, McoInfos.Fichsup.RepResultLogVaccin, Champs.MCO, Categories.FICHSUP, SousCategories.VACCIN, Cst.MCO.CodeTypeProcessFsVaccin, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupVaccinTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the vaccine category go into
                         // these reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsVaccin(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.VACCIN.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsVaccin(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.VACCIN.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupVaccinTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998258 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217290, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -288,14 +287,14 @@ namespace DruidesClient.UI.UC
                     {
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementMonkeyPox)));
                         // Post du json
-                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, string.Empty, McoInfos.Fichsup.FichierResultLogMonkeyPoxGZip, McoInfos.Fichsup.FichierResultCounterMonkeyPox, McoInfos.Fichsup.RepResultLogMonkeyPox, Champs.MCO, Categories.FICHSUP, SousCategories.MONKEYPOX, Cst.MCO.CodeTypeProcessFsMonkeyPox, DruidesInfos.FinessPmsi)
+                        await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, string.Empty, McoInfos.Fichsup.FichierResultLogMonkeyPoxGZip, McoInfos.Fichsup.FichierResultCounterMonkeyPox, McoInfos.Fichsup.RepResultLogMonkeyPox, Champs.MCO, Categories.FICHSUP, SousCategories.MONKEYPOX, Cst.MCO.CodeTypeProcessFsMonkeyPox, DruidesInfos.FinessPmsi, false)
                         .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupMonkeyPoxTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the MonkeyPox category go into
                         // these reports.
-                        rapportFichsupSrv.CreerRapportsMcoFsMonkeyPox(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.MONKEYPOX.ToLower()).ToList());
+                        rapportFichsupSrv.CreerRapportsMcoFsMonkeyPox(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.MONKEYPOX.ToString().ToLower()).ToList());
                         this.Invoke(new Action(() => m0FichsupMonkeyPoxTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998267 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217310, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }

@@ -13,6 +13,7 @@ using DruidesClient.Models;
 using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 
 namespace DruidesClient.UI.UC
 {
@@ -48,18 +49,17 @@ namespace DruidesClient.UI.UC
 
                 // Having no DPI transmission for this sub-category is reported to the user but is
                 // not a failure: the method returns true and no temporary file is created.
-                if (transmissionUrlList.Where(x => x.ProcessType == ProcessType.PG_F_RECEPTION_MCO_FICHSUP_DPI_v01_00_01).ToList().Count == 0)
+                if (transmissionUrlList.Where(x => x.EstRattachee).ToList().Count == 0)
                 {
-                    FlexibleMessageBox.Show(string.Format(Properties.Resources.ResourceManager.GetString("MsgNoIdentificDpiToday",
-                        Thread.CurrentThread.CurrentCulture), sousCategorie), DruidesInfos.categorieSelect.ToString() + "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    FlexibleMessageBox.Show(string.Format(Properties.Resources.MsgNoIdentificDpiToday, sousCategorie), DruidesInfos.categorieSelect.ToString() + "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return result;
                 }
 
-                foreach (TransmissionUrl trsurl in transmissionUrlList.Where(x => x.ProcessType == ProcessType.PG_F_RECEPTION_MCO_FICHSUP_DPI_v01_00_01))
+                foreach (TransmissionUrl trsurl in transmissionUrlList.Where(x => x.EstRattachee))
                 {
                     this.Invoke((MethodInvoker)delegate ()
                     {
-                        ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, string.Format(Properties.Resources.ResourceManager.GetString("PreparationExportPanierIdentDpi"), sousCategorie));
+                        ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, string.Format(Properties.Resources.PreparationExportPanierIdentDpi, sousCategorie));
 
                     });
                     // The folder prefix is
@@ -100,7 +100,7 @@ namespace DruidesClient.UI.UC
                             if (res.Status != "NoDataFound")
                             {
                                 this.Invoke((MethodInvoker)delegate () {
-                                    ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, string.Format(Properties.Resources.ResourceManager.GetString("sousCategorieEchecExportFichSup"), sousCategorie, res.Message));
+                                    ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, string.Format(Properties.Resources.sousCategorieEchecExportFichSup, sousCategorie, res.Message));
                                 });
                                 FlexibleMessageBox.Show(string.Format("Echec export - Transmission_Url_Id={0}  (FichSup_{1}){2}{3}", trsurl.FinessData, sousCategorie, Environment.NewLine, res.Message), DruidesInfos.categorieSelect + "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 result = false;
@@ -118,9 +118,9 @@ namespace DruidesClient.UI.UC
                         {
                             this.Invoke(new Action(() =>
                             {
-                                ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, string.Format(Properties.Resources.ResourceManager.GetString("sousCategorieEchecExportFichSup"), sousCategorie, t2.Exception.Flatten().InnerException.Message));
+                                ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, string.Format(Properties.Resources.sousCategorieEchecExportFichSup, sousCategorie, t2.Exception.Flatten().InnerException.Message));
                             }));
-                            FlexibleMessageBox.Show(String.Format(Properties.Resources.ResourceManager.GetString("ErrorNoIddentificDpi"), trsurl.FinessData,sousCategorie), DruidesInfos.categorieSelect + "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            FlexibleMessageBox.Show(String.Format(Properties.Resources.ErrorNoIddentificDpi, trsurl.FinessData,sousCategorie), DruidesInfos.categorieSelect + "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             result = false;
                         }
 
@@ -141,7 +141,7 @@ namespace DruidesClient.UI.UC
                 // exception goes back to the caller.
                 this.Invoke(new Action(() =>
                 {
-                    ucTextProgressBar1.SetNumEtapeText(0, 0, Properties.Resources.ResourceManager.GetString("MsgErrorRecupTransmissionUrl"));
+                    ucTextProgressBar1.SetNumEtapeText(0, 0, Properties.Resources.MsgErrorRecupTransmissionUrl);
                 }));
                 throw e;
             }

@@ -3,6 +3,7 @@ using DruidesClient.Models;
 using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Services;
 using JR.Utils.GUI.Forms;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -52,7 +53,7 @@ namespace DruidesClient.UI.UC
 				lstUrl = trsUrlSrv.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.champSelect.ToString(), DruidesInfos.categorieSelect.ToString(), sousCategorie.ToString());
 				// Without any URL to use, the user is warned and the method stops here with ret
 				// still true.
-				if (lstUrl.Where(w => !w.EstRattachee).ToList().Count == 0)
+				if (lstUrl.Where(w => w.EstRattachee).ToList().Count == 0)
 				{
 					FlexibleMessageBox.Show("Aucune URL trouvée pour la sous-catégorie \'" + sousCategorie + "\', impossible de poursuivre.", string.Format(DruidesInfos.categorieSelect + " - Erreur"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 					return ret;
@@ -139,7 +140,7 @@ namespace DruidesClient.UI.UC
 									// 201 means the platform attached a new URL. The user is told
 									// to restart the transmission rather than being told it
 									// succeeded.
-									if (res.Status == 201) // HttpStatusCode.Created en return->STATUS
+									if (res.Status == "201") // HttpStatusCode.Created en return->STATUS
 									{
 										this.Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, "Une nouvelle URL a été rattachée." + System.Environment.NewLine + Environment.NewLine + "Votre " + sousCategorie.ToString() + " avec la nouvelle URL va être transmise encore une fois afin de garantir l'intégralité des informations.")));
 										FlexibleMessageBox.Show("Une URL a été rattachée pour le FINESS " + (trsurl.FinessData) + " (" + sousCategorie + ") : " + System.Environment.NewLine + System.Environment.NewLine + trsurl.MsgInventaireTrans + "\n\n Vous devez relancer la transmission !", "Erreur " + DruidesInfos.categorieSelect.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

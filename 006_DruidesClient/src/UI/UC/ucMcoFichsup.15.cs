@@ -4,6 +4,7 @@ using static DruidesClient.Models.Cst.MCO;
 using DruidesClient.Properties;
 using DruidesClient.UI.UC;
 using JR.Utils.GUI.Forms;
+using TraitementStatut = IO.Swagger.Models.TraitementStatut;
 using System;
 using System.Configuration;
 using System.Net.Http;

@@ -14,7 +14,7 @@ namespace DruidesClient.UI.UC
     public partial class ucMcoFichsup : UserControl
     {
         /// <summary>
-        /// Async void is the event-handler form. An exception thrown by an awaited Exporter call is
+        /// Async void is the event-handler form. An exception thrown by an awaited export call is
         /// raised on the UI thread and is not caught in this method.
         /// </summary>
         private async void btnLancerExport_Click(object sender, EventArgs e)
@@ -27,7 +27,7 @@ namespace DruidesClient.UI.UC
             // receives only that category's report files.
             List<string> lTemp = new List<string>() { };
 
-            if (DruidesInfosSrv.ValiderParamRep(true, false, false)) //On vérifie tout de même le folder FS et le répertoire dézippé
+            if (DruidesInfosSrv.ValiderParamRep(true, false, false, false)) //On vérifie tout de même le folder FS et le répertoire dézippé
             {
                 string folderPath = string.Empty;
 
@@ -45,10 +45,10 @@ namespace DruidesClient.UI.UC
 
                 #region Count sous catégories
                 // The 1-based position of the current category among the selected ones. It is
-                // passed with the total to each Exporter call. The order of the blocks below fixes
+                // passed with the total to each export call. The order of the blocks below fixes
                 // the order of the positions.
-                long ordre = 1;
-                // The total of selected categories, passed to every Exporter call together with
+                int ordre = 1;
+                // The total of selected categories, passed to every export call together with
                 // ordre.
                 int nbOfSouscategories = 0;
                 // Producer and requester RIHN count as one category because they share one archive
@@ -140,15 +140,9 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsRihnDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsRihnAgregDetailCsv);
 
-                            // One call covers both RIHN sides. The status control of a side that
-                            // is not selected is passed as null, so only the selected sides
-                            // receive their status control.
-                            await Exporter(ProcessType.FichSup, SousCategories.RIHN, CodeTypeProcessFsRihn, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupRihnGZip, McoInfos.Fichsup.FichierOrigineRihnZip,
-                                                                ordre, nbOfSouscategories,
-                                                                McoInfos.Fichsup.RihnProducteurSelected ? ucEtatTransmissionRihnProd : null,
-                                                                McoInfos.Fichsup.RihnDemandeurSelected ? ucEtatTransmissionRihnDemand : null);
+                            // One call covers both RIHN sides, which share one archive.
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.RIHN, McoInfos.Fichsup.FichierRegroupRihnGZip, McoInfos.Fichsup.FichierOrigineRihnZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsRihn);
                         }
                         else
                         {
@@ -182,13 +176,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsLacDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsLacAgregDetailCsv);
 
-                            // The Lactarium export has a single status control, unlike RIHN, which
-                            // has one per side.
-                            await Exporter(ProcessType.FichSup, SousCategories.LACTARIUM, CodeTypeProcessFsLac, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupLacGZip, McoInfos.Fichsup.FichierOrigineLacZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionLac);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.LACTARIUM, McoInfos.Fichsup.FichierRegroupLacGZip, McoInfos.Fichsup.FichierOrigineLacZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsLac);
                         }
                         else
                         {
@@ -216,11 +205,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsPpcoDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsPpcoAgregDetailCsv);
 
-                            await Exporter(ProcessType.FichSup, SousCategories.PPCO, CodeTypeProcessFsPpco, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupPpcoGZip, McoInfos.Fichsup.FichierOriginePpcoZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionPPCO);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.PPCO, McoInfos.Fichsup.FichierRegroupPpcoGZip, McoInfos.Fichsup.FichierOriginePpcoZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsPpco);
                         }
                         else
                         {
@@ -248,11 +234,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsSmurDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsSmurAgregDetailCsv);
 
-                            await Exporter(ProcessType.FichSup, SousCategories.SMUR, CodeTypeProcessFsSmur, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupSmurGZip, McoInfos.Fichsup.FichierOrigineSmurZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionSMUR);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.SMUR, McoInfos.Fichsup.FichierRegroupSmurGZip, McoInfos.Fichsup.FichierOrigineSmurZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsSmur);
                         }
                         else
                         {
@@ -280,11 +263,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsUsmpDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsUsmpAgregDetailCsv);
 
-                            await Exporter(ProcessType.FichSup, SousCategories.USMP, CodeTypeProcessFsUsmp, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupUsmpGZip, McoInfos.Fichsup.FichierOrigineUsmpZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionUSMP);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.USMP, McoInfos.Fichsup.FichierRegroupUsmpGZip, McoInfos.Fichsup.FichierOrigineUsmpZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsUsmp);
                         }
                         else
                         {
@@ -312,12 +292,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsPcrDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsPcrAgregDetailCsv);
 
-                            // The PCR category reports its status on the PCR_TAG status control.
-                            await Exporter(ProcessType.FichSup, SousCategories.PCR, CodeTypeProcessFsPcr, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupPcrGZip, McoInfos.Fichsup.FichierOriginePcrZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionPCR_TAG);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.PCR, McoInfos.Fichsup.FichierRegroupPcrGZip, McoInfos.Fichsup.FichierOriginePcrZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsPcr);
                         }
                         else
                         {
@@ -345,11 +321,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsVaccinDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsVaccinAgregDetailCsv);
 
-                            await Exporter(ProcessType.FichSup, SousCategories.VACCIN, CodeTypeProcessFsVaccin, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupVaccinGZip, McoInfos.Fichsup.FichierOrigineVaccinZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionVaccin);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.VACCIN, McoInfos.Fichsup.FichierRegroupVaccinGZip, McoInfos.Fichsup.FichierOrigineVaccinZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsVaccin);
                         }
                         else
                         {
@@ -378,11 +351,8 @@ namespace DruidesClient.UI.UC
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsMonkeyPoxDetailCsv);
                             lTemp.Add(McoInfos.Fichsup.FichierRapportFsMonkeyPoxAgregDetailCsv);
 
-                            await Exporter(ProcessType.FichSup, SousCategories.MONKEYPOX, CodeTypeProcessFsMonkeyPox, folderPath,
-                                                                lTemp,
-                                                                McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, McoInfos.Fichsup.FichierOrigineMonkeyPoxZip,
-                                                                ordre, nbOfSouscategories,
-                                                                ucEtatTransmissionMonkeyPox);
+                            await ExportFichSupOneSousCategorie(ordre, nbOfSouscategories, SousCategories.MONKEYPOX, McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, McoInfos.Fichsup.FichierOrigineMonkeyPoxZip,
+                                                                lTemp, folderPath, CodeTypeProcessFsMonkeyPox);
                         }
                         else
                         {

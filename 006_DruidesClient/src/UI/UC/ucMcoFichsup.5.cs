@@ -44,7 +44,7 @@ namespace DruidesClient.UI.UC
                 this.MajVariableFichSup(ucImportFichierMonkeyPox, ucImportFichierMonkeyPox.NomFichier);
 
                 // One-based position of the current family among the selected ones. It is passed
-                // with nbTotal to Transmettre for the progress display. For example, with RIHN and
+                // with nbTotal to EnvoiTransmission for the progress display. For example, with RIHN and
                 // Vaccin selected, RIHN is sent as 1 of 2 and Vaccin as 2 of 2.
                 int counter = 1;
                 var nbTotal = 0;
@@ -103,10 +103,9 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsRihnDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsRihnAgregDetailCsv);
                         // Each status control is passed only when its side was selected. The other
-                        // is null, so Transmettre receives null for the unselected RIHN side. The
+                        // is null, so EnvoiTransmission receives null for the unselected RIHN side. The
                         // shared grouped archive and original zip are sent once for both.
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.RIHN, MCO.CodeTypeProcessFsRihn, fichiers, McoInfos.Fichsup.FichierRegroupRihnGZip, McoInfos.Fichsup.FichierOrigineRihnZip,
-                            counter, nbTotal, McoInfos.Fichsup.RihnProducteurSelected ? this.ucEtatTransmissionRihnProd : null, McoInfos.Fichsup.RihnDemandeurSelected ? this.ucEtatTransmissionRihnDemand : null);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.RIHN, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsRihn, McoInfos.Fichsup.FichierRegroupRihnGZip, McoInfos.Fichsup.FichierOrigineRihnZip, fichiers, McoInfos.Fichsup.RihnProducteurSelected ? this.ucEtatTransmissionRihnProd : null, McoInfos.Fichsup.RihnDemandeurSelected ? this.ucEtatTransmissionRihnDemand : null);
 
                     }
                     else
@@ -137,8 +136,7 @@ namespace DruidesClient.UI.UC
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsLacAgregDetailCsv);
                         // Each send is awaited before the next family starts, so transmissions
                         // never overlap and progress numbers appear in order.
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.LACTARIUM, MCO.CodeTypeProcessFsLac, fichiers, McoInfos.Fichsup.FichierRegroupLacGZip, McoInfos.Fichsup.FichierOrigineLacZip, counter, nbTotal
-                            , this.ucEtatTransmissionLac);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.LACTARIUM, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsLac, McoInfos.Fichsup.FichierRegroupLacGZip, McoInfos.Fichsup.FichierOrigineLacZip, fichiers, this.ucEtatTransmissionLac, null);
                     }
                     else
                     {
@@ -160,8 +158,7 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsPpcoGlobalJson);
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsPpcoDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsPpcoAgregDetailCsv);
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.PPCO, MCO.CodeTypeProcessFsPpco, fichiers, McoInfos.Fichsup.FichierRegroupPpcoGZip,
-                            McoInfos.Fichsup.FichierOriginePpcoZip, counter, nbTotal, this.ucEtatTransmissionPPCO);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.PPCO, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsPpco, McoInfos.Fichsup.FichierRegroupPpcoGZip, McoInfos.Fichsup.FichierOriginePpcoZip, fichiers, this.ucEtatTransmissionPPCO, null);
                     }
                     else
                     {
@@ -183,7 +180,7 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsSmurGlobalJson);
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsSmurDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsSmurAgregDetailCsv);
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.SMUR, MCO.CodeTypeProcessFsSmur, fichiers, McoInfos.Fichsup.FichierRegroupSmurGZip, McoInfos.Fichsup.FichierOrigineSmurZip, counter, nbTotal, this.ucEtatTransmissionSMUR);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.SMUR, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsSmur, McoInfos.Fichsup.FichierRegroupSmurGZip, McoInfos.Fichsup.FichierOrigineSmurZip, fichiers, this.ucEtatTransmissionSMUR, null);
                     }
                     else
                     {
@@ -205,7 +202,7 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsUsmpGlobalJson);
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsUsmpDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsUsmpAgregDetailCsv);
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.USMP, MCO.CodeTypeProcessFsUsmp, fichiers, McoInfos.Fichsup.FichierRegroupUsmpGZip, McoInfos.Fichsup.FichierOrigineUsmpZip, counter, nbTotal, this.ucEtatTransmissionUSMP);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.USMP, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsUsmp, McoInfos.Fichsup.FichierRegroupUsmpGZip, McoInfos.Fichsup.FichierOrigineUsmpZip, fichiers, this.ucEtatTransmissionUSMP, null);
                     }
                     else
                     {
@@ -227,7 +224,7 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsPcrGlobalJson);
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsPcrDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsPcrAgregDetailCsv);
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.PCR, MCO.CodeTypeProcessFsPcr, fichiers, McoInfos.Fichsup.FichierRegroupPcrGZip, McoInfos.Fichsup.FichierOriginePcrZip, counter, nbTotal, this.ucEtatTransmissionPCR_TAG);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.PCR, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsPcr, McoInfos.Fichsup.FichierRegroupPcrGZip, McoInfos.Fichsup.FichierOriginePcrZip, fichiers, this.ucEtatTransmissionPCR_TAG, null);
                     }
                     else
                     {
@@ -249,7 +246,7 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsVaccinGlobalJson);
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsVaccinDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsVaccinAgregDetailCsv);
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.VACCIN, MCO.CodeTypeProcessFsVaccin, fichiers, McoInfos.Fichsup.FichierRegroupVaccinGZip, McoInfos.Fichsup.FichierOrigineVaccinZip, counter, nbTotal, this.ucEtatTransmissionVaccin);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.VACCIN, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsVaccin, McoInfos.Fichsup.FichierRegroupVaccinGZip, McoInfos.Fichsup.FichierOrigineVaccinZip, fichiers, this.ucEtatTransmissionVaccin, null);
                     }
                     else
                     {
@@ -270,7 +267,7 @@ namespace DruidesClient.UI.UC
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsMonkeyPoxGlobalJson);
                     fichiers.Add(McoInfos.Fichsup.FichierRapportFsMonkeyPoxDetailCsv);
                         fichiers.Add(McoInfos.Fichsup.FichierRapportFsMonkeyPoxAgregDetailCsv);
-                        await this.Transmettre(MCO.ProcessType.FichSup, SousCategories.MONKEYPOX, MCO.CodeTypeProcessFsMonkeyPox, fichiers, McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, McoInfos.Fichsup.FichierOrigineMonkeyPoxZip, counter, nbTotal, this.ucEtatTransmissionMonkeyPox);
+                        await this.EnvoiTransmission(counter, nbTotal, SousCategories.MONKEYPOX, MCO.ProcessType.FichSup, MCO.CodeTypeProcessFsMonkeyPox, McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, McoInfos.Fichsup.FichierOrigineMonkeyPoxZip, fichiers, this.ucEtatTransmissionMonkeyPox, null);
                     }
                     else
                     {

@@ -46,7 +46,7 @@ namespace DruidesClient.UI.UC
             MajVariableFichSup(this.ucImportFichierMonkeyPox, ucImportFichierMonkeyPox.NomFichier);
 
             // This is the 1-based position of the current step. It is passed with nbFileTraitement
-            // to each Traiter call and goes up only after a type is processed. For example, with
+            // to each TraiterEtapeAsync call and goes up only after a type is processed. For example, with
             // LAC and SMUR selected, LAC gets 1 of 2 and SMUR gets 2 of 2.
             var i = 1;
             var nbFileTraitement = 0;
@@ -91,57 +91,49 @@ namespace DruidesClient.UI.UC
             // this fixed order.
             if (Models.McoInfos.Fichsup.RihnDemandeurSelected || Models.McoInfos.Fichsup.RihnProducteurSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsRihn, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.RIHN, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.RIHN, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsRihn, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.LactariumSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsLac, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.LACTARIUM, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.LACTARIUM, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsLac, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.PpcoSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsPpco, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.PPCO, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.PPCO, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsPpco, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.SmurSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsSmur, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.SMUR, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.SMUR, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsSmur, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.UsmpSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsUsmp, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.USMP, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.USMP, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsUsmp, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.PcrSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsPcr, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.PCR, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.PCR, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsPcr, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.VaccinSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsVaccin, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.VACCIN, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.VACCIN, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsVaccin, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 
             if (Models.McoInfos.Fichsup.MonkeyPoxSelected)
             {
-                await Traiter(Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsMonkeyPox, Models.DruidesInfos.FinessPmsi,
-                    Models.SousCategories.MONKEYPOX, i, nbFileTraitement);
+                await TraiterEtapeAsync(i, nbFileTraitement, Models.SousCategories.MONKEYPOX, Models.Cst.MCO.ProcessType.FichSup, Models.Cst.MCO.CodeTypeProcessFsMonkeyPox, Models.DruidesInfos.FinessPmsi);
                 ++i;
             }
 

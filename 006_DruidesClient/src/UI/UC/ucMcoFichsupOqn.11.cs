@@ -58,7 +58,7 @@ namespace DruidesClient.UI.UC
                 // No entry matches the selected champ and category prefixes. The method returns
                 // true even though nothing was sent, so callers cannot tell this case apart from a
                 // successful transmission.
-                if (listTransmisionUrl.Where(r => r.ChampSelect.StartsWith(DruidesInfos.champSelect.ToString()) && r.CategorieSelect.StartsWith(DruidesInfos.categorieSelect.ToString())).ToList().Count == 0)
+                if (listTransmisionUrl.Where(r => r.Champ.StartsWith(DruidesInfos.champSelect.ToString()) && r.Categorie.StartsWith(DruidesInfos.categorieSelect.ToString())).ToList().Count == 0)
                 {
                     FlexibleMessageBox.Show("Pas de fichier identifié à transmettre : catégorie " + sousCategorie,
                         "Categorie en cours :  " + DruidesInfos.categorieSelect, MessageBoxButtons.OK,
@@ -69,7 +69,7 @@ namespace DruidesClient.UI.UC
                 // Each matching entry is handled on its own: its server state is checked, and it
                 // is sent only if that state is neither PROCESSING nor VALIDATED. A busy entry
                 // sets the result to false, but the loop keeps going with the remaining entries.
-                foreach (var trsurl in listTransmisionUrl.Where(r => r.ChampSelect.StartsWith(DruidesInfos.champSelect.ToString()) && r.CategorieSelect.StartsWith(DruidesInfos.categorieSelect.ToString())))
+                foreach (var trsurl in listTransmisionUrl.Where(r => r.Champ.StartsWith(DruidesInfos.champSelect.ToString()) && r.Categorie.StartsWith(DruidesInfos.categorieSelect.ToString())))
                 {
 
                     // Vérifie si traitement en cours sur finess PMSI + categorie -> On ne relance pas la transmission WIG
@@ -140,7 +140,7 @@ namespace DruidesClient.UI.UC
 
                 // This always runs, including after the early return for an empty list, so the
                 // progress step is closed on every path.
-                Invoke(new Action(ucTextProgressBar1.EndEtapeText));
+                Invoke(new Action(ucTextProgressBar1.StopTracking));
             }
             return hasBeenTransmit;
         }

@@ -70,7 +70,7 @@ namespace DruidesClient.UI.UC
       this.btnTraiter.Text = "Finaliser";
       this.btnTraiter.UseCompatibleTextRendering = true;
       this.btnTraiter.UseVisualStyleBackColor = false;
-      this.btnTraiter.Click += new global::System.EventHandler(this.btnTraiter_Click);
+      this.btnTraiter.Click += new global::System.EventHandler(this.BtnTraiter_Click);
       this.btnTransmettre.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Right);
       this.btnTransmettre.BackColor = global::System.Drawing.Color.FromArgb(byte.MaxValue, byte.MaxValue, byte.MaxValue);
       this.btnTransmettre.FlatAppearance.BorderColor = global::System.Drawing.Color.Silver;
@@ -86,7 +86,7 @@ namespace DruidesClient.UI.UC
       this.btnTransmettre.Text = "Transmettre";
       this.btnTransmettre.UseCompatibleTextRendering = true;
       this.btnTransmettre.UseVisualStyleBackColor = false;
-      this.btnTransmettre.Click += new global::System.EventHandler(this.btnTransmettre_Click);
+      this.btnTransmettre.Click += new global::System.EventHandler(this.BtnEnvoyer_Click);
       this.btnControler.Anchor = (global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Right);
       this.btnControler.BackColor = global::System.Drawing.Color.FromArgb(byte.MaxValue, byte.MaxValue, byte.MaxValue);
       this.btnControler.FlatAppearance.BorderColor = global::System.Drawing.Color.Silver;

@@ -163,8 +163,7 @@ namespace DruidesClient.UI.UC
 
             if (dossierExport != String.Empty)
             {
-                // The producer and requester share a single archive and report set. Each status
-                // control is passed only when its side is selected, and null otherwise.
+                // The producer and requester share a single archive and report set.
                 if (McoInfos.FichsupOqn.RihnDemandeurSelected || McoInfos.FichsupOqn.RihnProducteurSelected)
                 {
                     if (File.Exists(McoInfos.FichsupOqn.FichierRegroupRihnGZip))
@@ -182,10 +181,7 @@ namespace DruidesClient.UI.UC
 
                         // The six reports are the global report in its plain, CSV, XML and JSON
                         // forms, followed by the detail CSV and the aggregated detail CSV.
-                        await Exporter(ProcessType.FichSupOqn, SousCategories.RIHN, Cst.MCO.CodeTypeProcessFsRihn, dossierExport, nomFichiers,
-                            McoInfos.FichsupOqn.FichierRegroupRihnGZip, McoInfos.FichsupOqn.FichierOrigineRihnZip, cptFicTerm, cptFicTot,
-                            McoInfos.FichsupOqn.RihnProducteurSelected ? ucEtatTransmissionRihnProd : null,
-                            McoInfos.FichsupOqn.RihnDemandeurSelected ? ucEtatTransmissionRihnDemand : null);
+                        await ControleFicsup(cptFicTerm, cptFicTot, SousCategories.RIHN, McoInfos.FichsupOqn.FichierRegroupRihnGZip, McoInfos.FichsupOqn.FichierOrigineRihnZip, nomFichiers, dossierExport, Cst.MCO.CodeTypeProcessFsRihn);
                     }
                     else
                     {
@@ -213,10 +209,7 @@ namespace DruidesClient.UI.UC
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnPpcoDetailCsv);
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnPpcoAgregDetailCsv);
 
-                        // PPCO has only one status control, so the second slot is null.
-                        await Exporter(ProcessType.FichSupOqn, SousCategories.PPCO, Cst.MCO.CodeTypeProcessFsPpco, dossierExport, nomFichiers,
-                            McoInfos.FichsupOqn.FichierRegroupPpcoGZip, McoInfos.FichsupOqn.FichierOriginePpcoZip, cptFicTerm, cptFicTot,
-                            ucEtatTransmissionPPCO, null);
+                        await ControleFicsup(cptFicTerm, cptFicTot, SousCategories.PPCO, McoInfos.FichsupOqn.FichierRegroupPpcoGZip, McoInfos.FichsupOqn.FichierOriginePpcoZip, nomFichiers, dossierExport, Cst.MCO.CodeTypeProcessFsPpco);
                     }
                     else
                     {
@@ -244,10 +237,7 @@ namespace DruidesClient.UI.UC
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnPcrDetailCsv);
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnPcrAgregDetailCsv);
 
-                        // PCR uses a single status control; the second slot is null.
-                        await Exporter(ProcessType.FichSupOqn, SousCategories.PCR, Cst.MCO.CodeTypeProcessFsPcr, dossierExport, nomFichiers,
-                            McoInfos.FichsupOqn.FichierRegroupPcrGZip, McoInfos.FichsupOqn.FichierOriginePcrZip, cptFicTerm, cptFicTot,
-                            ucEtatTransmissionPCR_TAG, null);
+                        await ControleFicsup(cptFicTerm, cptFicTot, SousCategories.PCR, McoInfos.FichsupOqn.FichierRegroupPcrGZip, McoInfos.FichsupOqn.FichierOriginePcrZip, nomFichiers, dossierExport, Cst.MCO.CodeTypeProcessFsPcr);
                     }
                     else
                     {
@@ -273,10 +263,7 @@ namespace DruidesClient.UI.UC
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnVaccinDetailCsv);
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnVaccinAgregDetailCsv);
 
-                        // Vaccine uses a single status control; the second slot is null.
-                        await Exporter(ProcessType.FichSupOqn, SousCategories.VACCIN, Cst.MCO.CodeTypeProcessFsVaccin, dossierExport, nomFichiers,
-                            McoInfos.FichsupOqn.FichierRegroupVaccinGZip, McoInfos.FichsupOqn.FichierOrigineVaccinZip, cptFicTerm, cptFicTot,
-                            ucEtatTransmissionVaccin, null);
+                        await ControleFicsup(cptFicTerm, cptFicTot, SousCategories.VACCIN, McoInfos.FichsupOqn.FichierRegroupVaccinGZip, McoInfos.FichsupOqn.FichierOrigineVaccinZip, nomFichiers, dossierExport, Cst.MCO.CodeTypeProcessFsVaccin);
                     }
                     else
                     {
@@ -302,10 +289,7 @@ namespace DruidesClient.UI.UC
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnMonkeyPoxDetailCsv);
                         nomFichiers.Add(McoInfos.FichsupOqn.FichierRapportFsOqnMonkeyPoxAgregDetailCsv);
 
-                        // Mpox uses a single status control; the second slot is null.
-                        await Exporter(ProcessType.FichSupOqn, SousCategories.MONKEYPOX, Cst.MCO.CodeTypeProcessFsMonkeyPox, dossierExport, nomFichiers,
-                            McoInfos.FichsupOqn.FichierRegroupMonkeyPoxGZip, McoInfos.FichsupOqn.FichierOrigineMonkeyPoxZip, cptFicTerm, cptFicTot,
-                            ucEtatTransmissionMonkeyPox, null);
+                        await ControleFicsup(cptFicTerm, cptFicTot, SousCategories.MONKEYPOX, McoInfos.FichsupOqn.FichierRegroupMonkeyPoxGZip, McoInfos.FichsupOqn.FichierOrigineMonkeyPoxZip, nomFichiers, dossierExport, Cst.MCO.CodeTypeProcessFsMonkeyPox);
                     }
                     else
                     {

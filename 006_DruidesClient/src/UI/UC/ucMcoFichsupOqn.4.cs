@@ -100,7 +100,7 @@ namespace DruidesClient.UI.UC
                         this.GererAccessibiliteUC(false);
 
                         // These report files travel with the grouped archive. Their order is the
-                        // order in which they are handed to Transmettre.
+                        // order in which they are handed to the transmission.
                         listNomFichiersZip = new List<string>
                         {
                             FichsupOqn.FichierRapportFsOqnRihnGlobal,
@@ -113,7 +113,7 @@ namespace DruidesClient.UI.UC
 
                         // A status control is passed only for each RIHN side that is selected. An
                         // unselected side gets null, so its displayed status is left alone.
-                        flagEnvoiOk = await this.Transmettre(Cst.MCO.ProcessType.FichSupOqn, SousCategories.RIHN, Cst.MCO.CodeTypeProcessFsRihn, listNomFichiersZip, FichsupOqn.FichierRegroupRihnGZip, FichsupOqn.FichierOrigineRihnZip, numFichier, nbFichiers, FichsupOqn.RihnProducteurSelected ? this.ucEtatTransmissionRihnProd : null, FichsupOqn.RihnDemandeurSelected ? this.ucEtatTransmissionRihnDemand : null);
+                        flagEnvoiOk = await this.ExecuteChaineCompleteMcoFichsupOnAsync(numFichier, nbFichiers, SousCategories.RIHN, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsRihn, FichsupOqn.RihnProducteurSelected ? this.ucEtatTransmissionRihnProd : null, FichsupOqn.RihnDemandeurSelected ? this.ucEtatTransmissionRihnDemand : null, FichsupOqn.FichierRegroupRihnGZip, FichsupOqn.FichierOrigineRihnZip, listNomFichiersZip);
                     }
                     else
                     {
@@ -147,7 +147,7 @@ namespace DruidesClient.UI.UC
 
                         // Each await finishes before the next category starts, so transmissions
                         // never overlap.
-                        flagEnvoiOk = await this.Transmettre(Cst.MCO.ProcessType.FichSupOqn, SousCategories.PPCO, Cst.MCO.CodeTypeProcessFsPpco, listNomFichiersZip, FichsupOqn.FichierRegroupPpcoGZip, FichsupOqn.FichierOriginePpcoZip, numFichier, nbFichiers, this.ucEtatTransmissionPPCO, null);
+                        flagEnvoiOk = await this.ExecuteChaineCompleteMcoFichsupOnAsync(numFichier, nbFichiers, SousCategories.PPCO, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsPpco, this.ucEtatTransmissionPPCO, null, FichsupOqn.FichierRegroupPpcoGZip, FichsupOqn.FichierOriginePpcoZip, listNomFichiersZip);
                     }
                     else
                     {
@@ -179,7 +179,7 @@ namespace DruidesClient.UI.UC
                             FichsupOqn.FichierRapportFsOqnPcrAgregDetailCsv,
                         };
 
-                        flagEnvoiOk = await this.Transmettre(Cst.MCO.ProcessType.FichSupOqn, SousCategories.PCR, Cst.MCO.CodeTypeProcessFsPcr, listNomFichiersZip, FichsupOqn.FichierRegroupPcrGZip, FichsupOqn.FichierOriginePcrZip, numFichier, nbFichiers, this.ucEtatTransmissionPCR_TAG, null);
+                        flagEnvoiOk = await this.ExecuteChaineCompleteMcoFichsupOnAsync(numFichier, nbFichiers, SousCategories.PCR, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsPcr, this.ucEtatTransmissionPCR_TAG, null, FichsupOqn.FichierRegroupPcrGZip, FichsupOqn.FichierOriginePcrZip, listNomFichiersZip);
                     }
                     else
                     {
@@ -211,7 +211,7 @@ namespace DruidesClient.UI.UC
                             FichsupOqn.FichierRapportFsOqnVaccinAgregDetailCsv,
                         };
 
-                        flagEnvoiOk = await this.Transmettre(Cst.MCO.ProcessType.FichSupOqn, SousCategories.VACCIN, Cst.MCO.CodeTypeProcessFsVaccin, listNomFichiersZip, FichsupOqn.FichierRegroupVaccinGZip, FichsupOqn.FichierOrigineVaccinZip, numFichier, nbFichiers, this.ucEtatTransmissionVaccin, null);
+                        flagEnvoiOk = await this.ExecuteChaineCompleteMcoFichsupOnAsync(numFichier, nbFichiers, SousCategories.VACCIN, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsVaccin, this.ucEtatTransmissionVaccin, null, FichsupOqn.FichierRegroupVaccinGZip, FichsupOqn.FichierOrigineVaccinZip, listNomFichiersZip);
                     }
                     else
                     {
@@ -243,7 +243,7 @@ namespace DruidesClient.UI.UC
                             FichsupOqn.FichierRapportFsOqnMonkeyPoxAgregDetailCsv,
                         };
 
-                        flagEnvoiOk = await this.Transmettre(Cst.MCO.ProcessType.FichSupOqn, SousCategories.MONKEYPOX, Cst.MCO.CodeTypeProcessFsMonkeyPox, listNomFichiersZip, FichsupOqn.FichierRegroupMonkeyPoxGZip, FichsupOqn.FichierOrigineMonkeyPoxZip, numFichier, nbFichiers, this.ucEtatTransmissionMonkeyPox, null);
+                        flagEnvoiOk = await this.ExecuteChaineCompleteMcoFichsupOnAsync(numFichier, nbFichiers, SousCategories.MONKEYPOX, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsMonkeyPox, this.ucEtatTransmissionMonkeyPox, null, FichsupOqn.FichierRegroupMonkeyPoxGZip, FichsupOqn.FichierOrigineMonkeyPoxZip, listNomFichiersZip);
                     }
                     else
                     {
@@ -336,7 +336,7 @@ namespace DruidesClient.UI.UC
             {
                 // Processing is awaited one category at a time, with the RIHN producer and
                 // requester handled together in a single call.
-                await this.Traiter(Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsRihn, DruidesInfos.FinessPmsi, SousCategories.RIHN, numFichier, nbFichiers);
+                await this.ExecuteChaineEnTacheDeFondAsync(numFichier, nbFichiers, SousCategories.RIHN, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsRihn, DruidesInfos.FinessPmsi);
                 // This is the only path that advances the counter, so it counts only the
                 // categories actually processed.
                 numFichier = numFichier + 1;
@@ -344,25 +344,25 @@ namespace DruidesClient.UI.UC
 
             if (FichsupOqn.PpcoSelected)
             {
-                await this.Traiter(Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsPpco, DruidesInfos.FinessPmsi, SousCategories.PPCO, numFichier, nbFichiers);
+                await this.ExecuteChaineEnTacheDeFondAsync(numFichier, nbFichiers, SousCategories.PPCO, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsPpco, DruidesInfos.FinessPmsi);
                 numFichier = numFichier + 1;
             }
 
             if (FichsupOqn.PcrSelected)
             {
-                await this.Traiter(Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsPcr, DruidesInfos.FinessPmsi, SousCategories.PCR, numFichier, nbFichiers);
+                await this.ExecuteChaineEnTacheDeFondAsync(numFichier, nbFichiers, SousCategories.PCR, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsPcr, DruidesInfos.FinessPmsi);
                 numFichier = numFichier + 1;
             }
 
             if (FichsupOqn.VaccinSelected)
             {
-                await this.Traiter(Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsVaccin, DruidesInfos.FinessPmsi, SousCategories.VACCIN, numFichier, nbFichiers);
+                await this.ExecuteChaineEnTacheDeFondAsync(numFichier, nbFichiers, SousCategories.VACCIN, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsVaccin, DruidesInfos.FinessPmsi);
                 numFichier = numFichier + 1;
             }
 
             if (FichsupOqn.MonkeyPoxSelected)
             {
-                await this.Traiter(Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsMonkeyPox, DruidesInfos.FinessPmsi, SousCategories.MONKEYPOX, numFichier, nbFichiers);
+                await this.ExecuteChaineEnTacheDeFondAsync(numFichier, nbFichiers, SousCategories.MONKEYPOX, Cst.MCO.ProcessType.FichSupOqn, Cst.MCO.CodeTypeProcessFsMonkeyPox, DruidesInfos.FinessPmsi);
                 numFichier = numFichier + 1;
             }
 

@@ -6,6 +6,7 @@ using DruidesClient.Common;
 using DruidesClient.Models;
 
 using static DruidesClient.Models.Cst.MCO;
+using TypeFichier = DruidesClient.Models.TypeFichier;
 
 namespace DruidesClient.UI.UC
 {

@@ -42,7 +42,7 @@ namespace DruidesClient.UI.UC
                     // Only aggregated errors of the FICHSUPOQN category are passed, so errors from
                     // other categories never appear in these reports.
                     rapportFichsupOqnSrv.CreerRapportsMcoFsRihn(
-                        lstErrAgreg.Where(e => e.num_cat == (int)Categories.FICHSUPOQN).ToList());
+                        lstErrAgreg.Where(e => e.Categorie == Categories.FICHSUPOQN).ToList());
                 }
                 else
                 {
@@ -142,7 +142,7 @@ namespace DruidesClient.UI.UC
                             "Generation des rapports des anomalies");
                     }));
                     rapportFichsupOqnSrv.CreerRapportsMcoFsPpco(
-                        lstErrAgreg.Where(e => e.num_cat == (int)Categories.FICHSUPOQN).ToList());
+                        lstErrAgreg.Where(e => e.Categorie == Categories.FICHSUPOQN).ToList());
                 }
                 else
                 {

@@ -106,10 +106,10 @@ namespace DruidesClient.UI.UC
                 {
                     Cursor = System.Windows.Forms.Cursors.Default;
                 }));
-                // Only the aggregated errors whose Categorie matches the PCR sub-category are
+                // Only the aggregated errors whose SousCategorie is the PCR sub-category are
                 // passed on; an empty list is still handed to the service.
                 rapportFichsupOqnSrv.CreerRapportsMcoFsPcr(lstErrAgreg
-                    .Where(r => r.Categorie == SousCategories.PCR.ToString()).ToList());
+                    .Where(r => r.SousCategorie == SousCategories.PCR).ToList());
             }
             else
             {
@@ -197,7 +197,7 @@ namespace DruidesClient.UI.UC
                     Cursor = System.Windows.Forms.Cursors.Default;
                 }));
                 rapportFichsupOqnSrv.CreerRapportsMcoFsVaccin(lstErrAgreg
-                    .Where(r => r.Categorie == SousCategories.VACCIN.ToString()).ToList());
+                    .Where(r => r.SousCategorie == SousCategories.VACCIN).ToList());
             }
             else
             {
@@ -257,7 +257,7 @@ namespace DruidesClient.UI.UC
         }
 
         /// <summary>
-        /// Mpox counterpart of the report continuation; errors are filtered on SousCategories.MPOX.
+        /// Mpox counterpart of the report continuation; errors are filtered on SousCategories.MONKEYPOX.
         /// </summary>
         private async Task ExeCreerRapportsBilanMonkeyPox(Task<TransmitSteps.StepEnum> t1)
         {
@@ -283,7 +283,7 @@ namespace DruidesClient.UI.UC
                 // Report creation runs after the cursor reset and shows no message of its own
                 // here.
                 rapportFichsupOqnSrv.CreerRapportsMcoFsMonkeyPox(lstErrAgreg
-                    .Where(r => r.Categorie == SousCategories.MPOX.ToString()).ToList());
+                    .Where(r => r.SousCategorie == SousCategories.MONKEYPOX).ToList());
             }
             else
             {

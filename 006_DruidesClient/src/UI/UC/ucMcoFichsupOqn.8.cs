@@ -1,4 +1,5 @@
 using ApiTransmissions.Models;
+using TransmitSteps = ApiTransmissions.Models.TransmitSteps;
 using DruidesClient.Models;
 using DruidesClient.Properties;
 using DruidesClient.Services;

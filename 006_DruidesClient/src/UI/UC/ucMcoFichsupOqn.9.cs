@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 
 using ApiTransmissions.Models;
-using ApiTransmissions.Models.TransmitSteps;
+using TransmitSteps = ApiTransmissions.Models.TransmitSteps;
 
 using DruidesClient.Models;
 using static DruidesClient.Models.Cst.MCO;
@@ -39,7 +39,7 @@ namespace DruidesClient.UI.UC
             }
             // This stays null until aggregation returns. If aggregation throws, the catch block
             // runs and no sub-category branch reads the list.
-            List<Record> lstErrAgreg = null;
+            lstErrAgreg = null;
             try
             {
                 // This flag stays raised for the whole transmission and is always lowered again in
@@ -47,19 +47,19 @@ namespace DruidesClient.UI.UC
                 DruidesInfos.TokenControleEnCours = true;
                 // Every sub-category branch resets this to Erreur before its upload, so a stale
                 // result from a previous sub-category is never carried over.
-                TransmitSteps.StepEnum step = TransmitSteps.StepEnum.Erreur;
+                step = TransmitSteps.StepEnum.Erreur;
                 string fileId = string.Empty;
                 string urlId = string.Empty;
-                string msg = string.Empty;
-                string dateGeneration = string.Empty;
+                msg = string.Empty;
+                dateGeneration = string.Empty;
                 var serv = new McoAgregerJsonSrv();
 
-                var rapportFichsupOqnSrv = new RapportMCOFichsupOqnSrv();
+                rapportFichsupOqnSrv = new RapportMCOFichsupOqnSrv();
 
                 // CptFichsup is the step already reached and is passed to the progress bar as the
                 // current step. It grows by one for each selected sub-category, even when that
                 // sub-category had no file to send.
-                int CptFichsup = 0;
+                CptFichsup = 0;
                 int nbFichsup = 0;
                 // The two RIHN options, requester and producer, share one merged file and one
                 // upload, so together they count as a single sub-category.
@@ -91,7 +91,7 @@ namespace DruidesClient.UI.UC
                 // Each selected sub-category is given two steps, plus two fixed steps. For
                 // example, RIHN, PCR and Vaccin selected gives 2 + 2 * 3 = 8. Only one step per
                 // sub-category is actually advanced, so the bar does not reach nbEtapes.
-                int nbEtapes = 2 + 2 * nbFichsup;
+                nbEtapes = 2 + 2 * nbFichsup;
 
                 //Action 1 on refait Agreger Et tableau généré agrégé
                 Invoke(new Action(delegate
@@ -124,8 +124,7 @@ namespace DruidesClient.UI.UC
                 )
                 {
                     // Each sub-category gets a fresh pair of identifiers. The file id and the URL
-                    // id are separate GUIDs, and the same pair is passed to the upload and to the
-                    // validation request, so both refer to the same submission.
+                    // id are separate GUIDs passed to the upload.
                     step = TransmitSteps.StepEnum.Erreur;
                     Guid id = Guid.NewGuid();
                     fileId = id.ToString();
@@ -173,32 +172,24 @@ namespace DruidesClient.UI.UC
                                 Categories.FICHSUPOQN,
                                 SousCategories.RIHN,
                                 Cst.MCO.CodeTypeProcessFsRihn,
-                                DruidesInfos.FinessPmsi
+                                DruidesInfos.FinessPmsi,
+                                false
                             )
                             .ContinueWith(async t1 =>
                             {
                                 // This continuation runs only when the upload completed without
                                 // fault or cancellation, so reading Result here does not rethrow.
                                 step = t1.Result;
-                                // Both identifiers are captured by reference. Because a later
-                                // sub-category overwrites them, whatever runs after this await
-                                // sees the values current at that time.
-                                await SynchroniserResult(t1, fileId, urlId);
+                                // The step and the other fields it reads are shared: a later
+                                // sub-category overwrites them.
+                                await callApiTransmitRihnAsync(t1);
                             }, TaskContinuationOptions.OnlyOnRanToCompletion)
                             .ContinueWith(async t2 =>
                             {
                                 // This runs after the previous continuation whatever its outcome,
                                 // including when it was skipped because the upload failed. It is
                                 // scheduled on the captured UI scheduler.
-                                return await new ApiService().ObtenirValidation(
-                                    DruidesInfos.AnneePeriode,
-                                    DruidesInfos.PeriodeForM0,
-                                    fileId,
-                                    urlId,
-                                    Champs.MCO,
-                                    Categories.FICHSUPOQN,
-                                    SousCategories.RIHN
-                                );
+                                await majTransmissionUrlRihnAsync(t2);
                             }, scheduler);
                     }
                     else
@@ -207,7 +198,7 @@ namespace DruidesClient.UI.UC
                         // aggregation found no errors, the report receives an empty list.
                         rapportFichsupOqnSrv.CreerRapportsMcoFsRihn(
                             lstErrAgreg
-                                .Where(x => x.listErreurs.Count > 0)
+                                .Where(x => x.Errors.Count > 0)
                                 .ToList()
                         );
                         // The control is re-enabled before the blocking message box, so the user
@@ -284,24 +275,17 @@ namespace DruidesClient.UI.UC
                                 Categories.FICHSUPOQN,
                                 SousCategories.PPCO,
                                 Cst.MCO.CodeTypeProcessFsPpco,
-                                DruidesInfos.FinessPmsi
+                                DruidesInfos.FinessPmsi,
+                                false
                             )
                             .ContinueWith(async t1 =>
                             {
                                 step = t1.Result;
-                                await SynchroniserResult(t1, fileId, urlId);
+                                await callApiTransmitPpcoAsync(t1);
                             }, TaskContinuationOptions.OnlyOnRanToCompletion)
                             .ContinueWith(async t2 =>
                             {
-                                return await new ApiService().ObtenirValidation(
-                                    DruidesInfos.AnneePeriode,
-                                    DruidesInfos.PeriodeForM0,
-                                    fileId,
-                                    urlId,
-                                    Champs.MCO,
-                                    Categories.FICHSUPOQN,
-                                    SousCategories.PPCO
-                                );
+                                await ExeTransmitRapportBilanInventaire(t2);
                             }, scheduler);
                     }
                     else
@@ -311,7 +295,7 @@ namespace DruidesClient.UI.UC
                         // report service.
                         rapportFichsupOqnSrv.CreerRapportsMcoFsPpco(
                             lstErrAgreg
-                                .Where(x => x.listErreurs.Count > 0)
+                                .Where(x => x.Errors.Count > 0)
                                 .ToList()
                         );
                         Invoke(
@@ -379,31 +363,24 @@ namespace DruidesClient.UI.UC
                                 Categories.FICHSUPOQN,
                                 SousCategories.PCR,
                                 Cst.MCO.CodeTypeProcessFsPcr,
-                                DruidesInfos.FinessPmsi
+                                DruidesInfos.FinessPmsi,
+                                false
                             )
                             .ContinueWith(async t1 =>
                             {
                                 step = t1.Result;
-                                await SynchroniserResult(t1, fileId, urlId);
+                                await ExeCreerRapportsBilanPCR(t1);
                             }, TaskContinuationOptions.OnlyOnRanToCompletion)
                             .ContinueWith(async t2 =>
                             {
-                                return await new ApiService().ObtenirValidation(
-                                    DruidesInfos.AnneePeriode,
-                                    DruidesInfos.PeriodeForM0,
-                                    fileId,
-                                    urlId,
-                                    Champs.MCO,
-                                    Categories.FICHSUPOQN,
-                                    SousCategories.PCR
-                                );
+                                await ExeTransmitRapportBilanPCR(t2);
                             }, scheduler);
                     }
                     else
                     {
                         rapportFichsupOqnSrv.CreerRapportsMcoFsPcr(
                             lstErrAgreg
-                                .Where(x => x.listErreurs.Count > 0)
+                                .Where(x => x.Errors.Count > 0)
                                 .ToList()
                         );
                         Invoke(
@@ -472,31 +449,24 @@ namespace DruidesClient.UI.UC
                                 Categories.FICHSUPOQN,
                                 SousCategories.VACCIN,
                                 Cst.MCO.CodeTypeProcessFsVaccin,
-                                DruidesInfos.FinessPmsi
+                                DruidesInfos.FinessPmsi,
+                                false
                             )
                             .ContinueWith(async t1 =>
                             {
                                 step = t1.Result;
-                                await SynchroniserResult(t1, fileId, urlId);
+                                await ExeCreerRapportsBilanVaccin(t1);
                             }, TaskContinuationOptions.OnlyOnRanToCompletion)
                             .ContinueWith(async t2 =>
                             {
-                                return await new ApiService().ObtenirValidation(
-                                    DruidesInfos.AnneePeriode,
-                                    DruidesInfos.PeriodeForM0,
-                                    fileId,
-                                    urlId,
-                                    Champs.MCO,
-                                    Categories.FICHSUPOQN,
-                                    SousCategories.VACCIN
-                                );
+                                await ExeTransmitRapportBilanVaccin(t2);
                             }, scheduler);
                     }
                     else
                     {
                         rapportFichsupOqnSrv.CreerRapportsMcoFsVaccin(
                             lstErrAgreg
-                                .Where(x => x.listErreurs.Count > 0)
+                                .Where(x => x.Errors.Count > 0)
                                 .ToList()
                         );
                         Invoke(
@@ -565,31 +535,24 @@ namespace DruidesClient.UI.UC
                                 Categories.FICHSUPOQN,
                                 SousCategories.MONKEYPOX,
                                 Cst.MCO.CodeTypeProcessFsMonkeyPox,
-                                DruidesInfos.FinessPmsi
+                                DruidesInfos.FinessPmsi,
+                                false
                             )
                             .ContinueWith(async t1 =>
                             {
                                 step = t1.Result;
-                                await SynchroniserResult(t1, fileId, urlId);
+                                await ExeCreerRapportsBilanMonkeyPox(t1);
                             }, TaskContinuationOptions.OnlyOnRanToCompletion)
                             .ContinueWith(async t2 =>
                             {
-                                return await new ApiService().ObtenirValidation(
-                                    DruidesInfos.AnneePeriode,
-                                    DruidesInfos.PeriodeForM0,
-                                    fileId,
-                                    urlId,
-                                    Champs.MCO,
-                                    Categories.FICHSUPOQN,
-                                    SousCategories.MONKEYPOX
-                                );
+                                await DoTransmission(t2);
                             }, scheduler);
                     }
                     else
                     {
                         rapportFichsupOqnSrv.CreerRapportsMcoFsMonkeyPox(
                             lstErrAgreg
-                                .Where(x => x.listErreurs.Count > 0)
+                                .Where(x => x.Errors.Count > 0)
                                 .ToList()
                         );
                         Invoke(

@@ -72,11 +72,11 @@ namespace DruidesClient.UI.UC
                             ucEtatTransmit.lblEtatTransmission.Visible = false;
                             ucEtatTransmit.btnEditRapportGlobalClick += ucEtatTransmission_btnEditRapportGlobalClick;
                             ucEtatTransmit.btnEditRapportDetailClick += ucEtatTransmission_btnEditRapportDetailClick;
-                            ucEtatTransmit.btnRefreshEtatClick += ucEtatTransmission_btnRefreshEtatClick;
+                            ucEtatTransmit.btnRefreshEtatClick += btnActualiser2_Click;
                             // The approval button is found by its name inside ucEtatTransmission;
-                            // if that control is renamed, the indexer returns null and this line
-                            // throws.
-                            ucEtatTransmit.Controls["btnApprouverValider"].Enabled = !DruidesInfos.ModeHorsLigne;
+                            // this tree's ucEtatTransmission has none, so nothing is set then.
+                            if (ucEtatTransmit.Controls["btnApprouverValider"] is Control btnApprouverValider)
+                                btnApprouverValider.Enabled = !DruidesInfos.ModeHorsLigne;
                         }
                     }
                 }
@@ -132,8 +132,8 @@ namespace DruidesClient.UI.UC
                         GererAccessibiliteUC(false);
                         // The control runs on the thread pool and is not awaited, so the catch
                         // below only covers the synchronous checks. Exceptions raised inside
-                        // Controler are not caught here.
-                        Task.Run(() => Controler());
+                        // the control are not caught here.
+                        Task.Run(() => FichSupRihnPpcoPcrVaccinMonkeyPox());
                     }
                 }
 
@@ -141,88 +141,6 @@ namespace DruidesClient.UI.UC
             catch (Exception ex)
             {
                 FlexibleMessageBox.Show($@"Une erreur est survenue lors du contrôle des fichiers supplémentaires.{Environment.NewLine}{ex.Message}", "Contrôler les fichiers supplémentaires", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
-
-        private async void btnTransmettre_Click(object sender, EventArgs e)
-        {
-            btnTransmettre.Enabled = false;
-            // The button stays disabled while the RIH-N error check runs, so a second click cannot
-            // start another check. Transmission is blocked as long as any RIH-N file is in error.
-            DruidesInfos.ControlesMCO.McoControleClientRihnEnErreur = await Models.ControlesMCO.McoControleClientRihnEnErreurHosp();
-            btnTransmettre.Enabled = true;
-            if (DruidesInfos.ControlesMCO.McoControleClientRihnEnErreur)
-            {
-                var dr = OutilsSrv.FlexibleMessageBoxActivator(this, "L'envoi en transmission n'est pas possible car il y a des fichiers RIH-N en erreur.\r\nSouhaitez-vous consulter les anomalies ?", "Transmission impossible", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-
-                // Set whether the user answers Yes or No.
-                DruidesInfosSrv.ModeControleMCOPhasePrecedente = true;
-                if (dr == DialogResult.Yes)
-                     Commun.MainForm.focusControl(typeof(ucMcoAppControleAnoHosp));
-            }
-            else
-            {
-                try
-                {
-                    if (DruidesInfosSrv.ValiderParamRep(true, true, false, false))
-                    {
-                        List<string> fileToSend = new List<string>();
-                        // Every import control with a file name is sent, whether or not its
-                        // checkbox is ticked.
-                        foreach (Control ctrlGB in panelMain.Controls)
-                        {
-                            if (ctrlGB.GetType() == typeof(GroupBox))
-                            {
-                                foreach (Control ctrlWork in ctrlGB.Controls)
-                                {
-                                    if (ctrlWork.GetType() == typeof(ucImportFichier))
-                                    {
-                                        ucImportFichier ucFic = (ucImportFichier)ctrlWork;
-                                        if (!string.IsNullOrEmpty(ucFic.NomFichier)) fileToSend.Add(ucFic.NomFichier);
-                                    }
-                                }
-                            }
-                        }
-                        ucTextProgressBar1.Titre = "Transmettre les fichiers supplémentaires";
-                        GererAccessibiliteUC(false);
-                        // Same as for Controler: Transmettre runs unawaited on the thread pool,
-                        // and this catch does not see its exceptions.
-                        Task.Run(() => Transmettre(fileToSend));
-                    }
-                }
-                catch (Exception ex)
-                {
-                    FlexibleMessageBox.Show($@"Une erreur est survenue lors de la transmission des fichiers supplémentaires.{Environment.NewLine}{ex.Message}", "Transmettre les fichiers supplémentaires", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-            }
-        }
-
-        private async void btnTraiter_Click(object sender, EventArgs e)
-        {
-            // Scanning the application directory is refused. If GestionRepertoire is the current
-            // directory, Replace leaves "" or, with a trailing separator, "\". For example,
-            // "C:\App\" with current directory "C:\App" gives "\".
-            if (string.IsNullOrEmpty(DruidesInfos.GestionRepertoire.Replace(Environment.CurrentDirectory, ""))
-                || DruidesInfos.GestionRepertoire.Replace(Environment.CurrentDirectory, "") == @"\")
-            {
-                FlexibleMessageBox.Show
-                (
-
-                    @"Il n'est pas possible de balayer le répertoire de l'application.
-                    Veuillez préciser un répertoire dans Documents / Fichiers hospitaliers / Répertoire de l'application."
-                    , "Controler et transmettre les fichiers supplémentaires"
-                );
-                return;
-            }
-
-            // Traiter seulement rih-N Demandeur
-            if (ucImportFichierRihnDemand.cbFic.Checked)
-            {
-                DruidesInfosSrv.ModeRecuperationParametreRIHN = false;
-                McoInfos.FichsupOqn.RihnDemandeurSelected = ucImportFichierRihnDemand.cbFic.Checked;
-                ucImportFichier_btnSelectFichierClick(ucImportFichierRihnDemand, new EventArgs());
-
-                return;
             }
         }
 
@@ -363,10 +281,6 @@ namespace DruidesClient.UI.UC
             ucEtatTransmissionPCR_TAG.ViderControlRapports();
             ucEtatTransmissionVaccin.ViderControlRapports();
             ucEtatTransmissionMonkeyPox.ViderControlRapports();
-            InfosSr infos = new InfosSr();
-            // Report and import paths are refreshed before the status controls read them.
-            McoInfos.FichsupOqn.ActualiserCheminFichierRapport(ref infos);
-            McoInfos.FichsupOqn.ActualiserCheminFichierImport(ref infos);
 
             // Each type is loaded after the previous one finishes; the screen is enabled again
             // only after all six.

@@ -14,6 +14,7 @@ using DruidesClient.Models;
 using static DruidesClient.Models.Cst;
 using DruidesClient.Services;
 using Microsoft.WindowsAPICodePack.Dialogs;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 
 namespace DruidesClient.UI.UC
 {
@@ -107,7 +108,7 @@ namespace DruidesClient.UI.UC
 			btnTransmettre.Enabled = !DruidesInfos.ModeHorsLigne;
 			// The child button is looked up by its name, so renaming it inside ucEtatTransmission
 			// makes this lookup return null and the line throw.
-			ucEtatTransmission.Controls["btnRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
+			ucEtatTransmission.Controls["picRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
 		}
 
 		/// <summary>
@@ -132,7 +133,7 @@ namespace DruidesClient.UI.UC
 					btnTraiter.Enabled &= !DruidesInfos.ModeHorsLigne;
 					btnTransmettre.Enabled &= !DruidesInfos.ModeHorsLigne;
 
-					ucEtatTransmission.Controls["btnRefreshEtat"].Enabled &= !DruidesInfos.ModeHorsLigne;
+					ucEtatTransmission.Controls["picRefreshEtat"].Enabled &= !DruidesInfos.ModeHorsLigne;
 				}
 				catch
 				{
@@ -231,7 +232,7 @@ namespace DruidesClient.UI.UC
 
 				// Field validation runs first and short-circuits, so folder parameters are checked
 				// only for a valid file.
-				if (ValiderSaisies() && DruidesInfosSrv.ValiderParamRep(true, true, true))
+				if (ValiderSaisies() && DruidesInfosSrv.ValiderParamRep(true, true, true, false))
 				{
 					ucTextProgressBar1.Titre = "Recherche d’anomalies Agrégées en cours";
 					ucTextProgressBar1.SetNumEtapeText(0, 1, "Initialisation du contrôle ...");
@@ -328,7 +329,7 @@ namespace DruidesClient.UI.UC
 		{
 			// Unlike the export, the transmission runs on the UI thread and is awaited, so it can
 			// await in its finally block and update ucEtatTransmission directly.
-			if (DruidesInfosSrv.ValiderParamRep(true, true))
+			if (DruidesInfosSrv.ValiderParamRep(true, true, false, false))
 			{
 				if (File.Exists(McoInfos.RsfAce.FichierRegroupRsfAceGZip))
 				{

@@ -11,6 +11,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
+using TraitementStatut = IO.Swagger.Models.TraitementStatut;
 
 namespace DruidesClient.UI.UC
 {
@@ -87,7 +89,7 @@ namespace DruidesClient.UI.UC
             this.btnTransmettre.Enabled = !DruidesInfos.ModeHorsLigne;
             // The refresh button is reached by its name inside ucEtatTransmission. Renaming it
             // there makes this lookup return null.
-            this.ucEtatTransmission.Controls["btnRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
+            this.ucEtatTransmission.Controls["picRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
         }
 
         private void ucMcoRsfAceLamda_VisibleChanged(object sender, EventArgs e)
@@ -108,7 +110,7 @@ namespace DruidesClient.UI.UC
                     this.btnExporter.Enabled &= true;
                     this.btnTraiter.Enabled &= !DruidesInfos.ModeHorsLigne;
                     this.btnTransmettre.Enabled &= !DruidesInfos.ModeHorsLigne;
-                    this.ucEtatTransmission.Controls["btnRefreshEtat"].Enabled &= !DruidesInfos.ModeHorsLigne;
+                    this.ucEtatTransmission.Controls["picRefreshEtat"].Enabled &= !DruidesInfos.ModeHorsLigne;
                 }
             }
             catch

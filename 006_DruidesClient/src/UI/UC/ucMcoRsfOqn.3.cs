@@ -348,6 +348,11 @@ namespace DruidesClient.UI.UC
             panelBouton.Controls.Add(pbWait);
             panelBouton.Controls.Add(btnControler);
             panelBouton.Controls.Add(btnTransmettre);
+            // pBarEtape / lblFinessEnCoursTraitement: processing progress of the FINESS in progress
+            pBarEtape = new global::System.Windows.Forms.ProgressBar { Name = "pBarEtape", Location = new global::System.Drawing.Point(52, 40), Size = new global::System.Drawing.Size(160, 10), Maximum = 100 };
+            lblFinessEnCoursTraitement = new global::System.Windows.Forms.Label { Name = "lblFinessEnCoursTraitement", Location = new global::System.Drawing.Point(52, 8), Size = new global::System.Drawing.Size(160, 30), AutoEllipsis = true };
+            panelBouton.Controls.Add(pBarEtape);
+            panelBouton.Controls.Add(lblFinessEnCoursTraitement);
             panelBouton.Dock = global::System.Windows.Forms.DockStyle.Bottom;
             panelBouton.Location = new global::System.Drawing.Point(0, 521);
             panelBouton.Name = "panelBouton";

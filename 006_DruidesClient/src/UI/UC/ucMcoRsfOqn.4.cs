@@ -184,7 +184,7 @@ namespace DruidesClient.UI.UC
             btnExporter.Enabled = true;
             btnTraiter.Enabled = !DruidesInfos.ModeHorsLigne;
             btnTransmettre.Enabled = !DruidesInfos.ModeHorsLigne;
-            ucEtatTransmission.Controls["btnRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
+            ucEtatTransmission.Controls["picRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
         }
 
         private async void ucEtatTransmission_btnRefreshEtatClick(object sender, EventArgs e)

@@ -19,7 +19,7 @@ namespace DruidesClient.UI.UC
     /// Pour chaque unité fonctionnelle RSFOQN (hors unité globale), attendre la fin du traitement en cours
     /// puis lancer le traitement de l'unité si l'état du traitement est SUCCESS.
     /// </summary>
-    private async void Export()
+    private async System.Threading.Tasks.Task Export()
     {
       List<TransmissionUrl> tuSelect = new List<TransmissionUrl>();
       var transmissionUrlSrv = new TransmissionUrlSrv();
@@ -31,13 +31,13 @@ namespace DruidesClient.UI.UC
       bool traitementEnCours = true;
 
       tuSelect = transmissionUrlSrv.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.champSelect.ToString(), DruidesInfos.categorieSelect.ToString(), SousCategories.RSFOQN.ToString());
-      // The global unit is left out of both the count and the loop, so progress is measured over
-      // the same set of units.
-      int nbUniteFonctionnelles = tuSelect.Where(x => x.UniteFonctionnelle != Cst.UF_GLOBALE).ToList().Count;
+      // Units without a sending address are left out of both the count and the loop, so progress
+      // is measured over the same set of units.
+      int nbUniteFonctionnelles = tuSelect.Where(x => x.Url != string.Empty).ToList().Count;
 
       // Traitement de chaque Unites fonctionnelles
       int iCle = 1;
-      foreach (TransmissionUrl tu in tuSelect.Where(x => x.UniteFonctionnelle != Cst.UF_GLOBALE))
+      foreach (TransmissionUrl tu in tuSelect.Where(x => x.Url != string.Empty))
       {
         traitementEnCours = true;
         string codetypeProcess = Cst.MCO.CodeTypeProcessRsfOqn;  
@@ -77,7 +77,7 @@ namespace DruidesClient.UI.UC
           }
         }
 
-        // iCle counts only the non-global units, starting at 1, including units that were skipped.
+        // iCle counts only the units with an address, starting at 1, including units that were skipped.
         iCle++;
       }
     }

@@ -165,7 +165,7 @@ namespace DruidesClient.UI.UC
 
                         //--------------------------------------
                         // Préparation du message
-                        lstErrAgreg = await mcoJsonSrv.AgregerRsfOqnDialyseToJson(FichierRsfDialyses);
+                        lstErrAgreg = await mcoJsonSrv.DexReformatDialysePmsiJsonAsync(FichierRsfDialyses);
 
                         step = TransmitSteps.StepEnum.BUSINESS_START;
                         // The timer is stopped once aggregation has finished, before the web call.
@@ -301,7 +301,7 @@ namespace DruidesClient.UI.UC
 
                     //--------------------------------------
                     // Préparation du message
-                    lstErrAgreg = await mcoJsonSrv.AgregerRsfOqnToJson();
+                    lstErrAgreg = await mcoJsonSrv.WriteRsfOQN(McoInfos.RsfOqn.FichierRsf);
 
                     // Previous regrouped DATEXP files are deleted first. Otherwise a stale archive
                     // could be sent when no new DATEXP data is produced.

@@ -11,6 +11,7 @@ using DruidesClient.Models;
 using DruidesClient.Services;
 
 #endregion
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 
 namespace DruidesClient.UI.UC
 {
@@ -89,8 +90,8 @@ namespace DruidesClient.UI.UC
                     // import names below also embed the Url, which keeps the files of different
                     // targets apart.
                     NomFichierChemin = $"{NomFichierDuZip}_{DruidesInfos.categorieSelect}_{SousCategories.RSFOQN}_{trsurl.DateHeureGene}";
-                    NomFichierCheminDest = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.DateHeureGene}{trsurl.Url}{DruidesInfos.RepCsv}");
-                    NomRepImport = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.Url}{DruidesInfos.RepDezip}");
+                    NomFichierCheminDest = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.DateHeureGene}{trsurl.Url}_Inv.zip");
+                    NomRepImport = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.Url}_Orig.zip");
                     NomFichierDuZipComplet = $"{NomFichierChemin}";
 
                     // File.Copy without overwrite throws if the target exists, so any file left

@@ -9,6 +9,7 @@ using System.Linq;
 using AutoUpdaterDotNET;
 using DruidesClient.Models;
 using DruidesClient.Services;
+using ApiResponse = IO.Swagger.Models.ApiResponse;
 
 namespace DruidesClient.UI.UC
 {

@@ -54,7 +54,7 @@ namespace DruidesClient.UI.UC
                     SousCategories.RSFOQN.ToString());
 
                 // Aucun Fichier à traiter ou finess sur fichier à traiter
-                if (lstTransmissionUrl.Where(e => e.IsCheck == true).ToList().Count == 0)
+                if (lstTransmissionUrl.Where(e => e.Url != string.Empty).ToList().Count == 0)
                 {
                     FlexibleMessageBox.Show($"{Resources.SrceQuatevia.strDruidesClientAucunFichierTransmiseRsfOqn}{SousCategories.RSFOQN.ToString()}{Resources.SrceQuatevia.strDruidesClientAucunFichierTransmiseRsTer}", String.Format(Resources.SrceQuatevia.strDruidesClientFluxDonnees, DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return TraitementOk;
@@ -62,10 +62,10 @@ namespace DruidesClient.UI.UC
 
                 var CptFiness = 1;  // Compteur établissements dans le fichier
                 // Total used by the progress text; CptFiness starts at 1 so the bar reads "1 of n"
-                // for the first checked establishment.
-                var nbEtapes = lstTransmissionUrl.Where(e => e.IsCheck == true).Count();
+                // for the first establishment with an address.
+                var nbEtapes = lstTransmissionUrl.Where(e => e.Url != string.Empty).Count();
 
-                foreach (var trsurl in lstTransmissionUrl.Where(e => e.IsCheck == true))
+                foreach (var trsurl in lstTransmissionUrl.Where(e => e.Url != string.Empty))
                 {
                     McoInfos.RsfOqn.FinessRsf = trsurl.FinessData;
                     // Vérifier le traitement
@@ -168,7 +168,7 @@ namespace DruidesClient.UI.UC
                             }, uiContext);
 
                         // lstTransmissionUrl is not changed inside the loop and this branch is
-                        // reached only when the list holds at least one checked entry, so this
+                        // reached only when the list holds at least one entry with an address, so this
                         // failure message is never shown from here.
                         if (lstTransmissionUrl.Count == 0)
                         {
@@ -235,100 +235,5 @@ namespace DruidesClient.UI.UC
 
         #endregion
 
-        #region FluxDonnees2
-
-        public async Task<bool> FluxDonnees2(int numEtape, int nbEtapes, string finessData, EtatTraitement etatTraiement)
-        {
-
-            var TraitementOk = true;
-            bool blnOverWork = false;
-            EtatTraitement etatTraitTracking = EtatTraitement.INDETERMINE;
-            string trtEnCours = String.Format(Resources.SrceQuatevia.strTraitRsfOqn, finessData, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.categorieSelect, SousCategories.RSFOQN);
-
-            try
-            {
-                Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, trtEnCours); }));
-
-                // Vérifier le traitement
-                try
-                {
-                    var traitStatus = await DruidesInfos.TraitSrv.GetEtatTraitement(MCO.ProcessType.RsfOqn, MCO.CodeTypeProcessRsfOqn, DruidesInfos.AnneePeriode, finessData);
-                    etatTraitTracking = Utils.ToEnum<EtatTraitement>(traitStatus.Etat, EtatTraitement.INDETERMINE);
-                }
-                catch
-                {
-                    etatTraitTracking = EtatTraitement.INDETERMINE;
-                }
-
-                // Local processing is started only when no status is known; a PROCESSING or
-                // VALIDATED status just shows a message and returns.
-                if (etatTraitTracking == EtatTraitement.INDETERMINE)
-                {
-                    Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, $"{Resources.SrceQuatevia.strngDepouillement}"); }));
-                    threadAction = DruidesInfos.WrapperProcess.RsfOqnProcess;
-
-                    FlexibleMessageBox.Show(Resources.SrceQuatevia.strngPsVeuillezAttendrePmsiLanceTraitPourPmsi, DruidesInfos.PeriodeForM0, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    // The process runs on a pool thread, so this method goes on polling while it
-                    // works.
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(threadAction));
-
-                    var cptTracking = 0;
-                    while (true)
-                    {
-                        // Thread.Sleep blocks the calling thread for 20 seconds per poll; when
-                        // called from the UI thread the form stops responding during each wait.
-                        Thread.Sleep(20 * 1000);
-
-                        // An exception from this poll is not caught locally and ends the wait
-                        // through the outer catch.
-                        var tracking = await DruidesInfos.TraitSrv.GetEtatTraitement(MCO.ProcessType.RsfOqn, MCO.CodeTypeProcessRsfOqn, DruidesInfos.AnneePeriode, finessData);
-
-                        var statut = Utils.ToEnum<EtatTraitement>(tracking.Etat, EtatTraitement.INDETERMINE);
-
-                        // The loop exits only on PROCESSING or VALIDATED; any other status,
-                        // including one that never changes, keeps it polling with no limit.
-                        if (statut == EtatTraitement.VALIDATED || statut == EtatTraitement.PROCESSING)
-                            break;
-
-                        cptTracking++;
-                        // Adds one dot per poll, for example three dots after three unfinished
-                        // checks, to show that the wait is still active.
-                        Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, $"{trtEnCours}{"".PadLeft(cptTracking, '.')}"); }));
-                    }
-                }
-                else if (etatTraitTracking == EtatTraitement.PROCESSING || etatTraitTracking == EtatTraitement.VALIDATED)
-                {
-                    FlexibleMessageBox.Show(Resources.SrceQuatevia.strTraitEnCoursAuthorisation, Resources.SrceQuatevia.strTraitEnCoursAuthorisation2 + finessData, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    blnOverWork = false;
-                }
-            }
-            catch 
-            {
-                Invoke(new Action(() => { ucTextProgressBar1.GereProgressBarRecept(false); }));
-                throw;
-            }
-            finally
-            {
-                if (DesignMode == false && ucEtatTransmission != null)
-                {
-                    try
-                    {
-                        var statut = await DruidesInfos.TransSrv.GetEtatTransmission(
-                            MCO.ProcessType.RsfOqn, MCO.CodeTypeProcessRsfOqn,
-                            DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-
-                        ucEtatTransmission.EtatTransmission = Utils.ToEnum<EtatTransmission>(statut.Etat, EtatTransmission.INDETERMINE);
-                    }
-                    catch { ucEtatTransmission.EtatTransmission = EtatTransmission.INDETERMINE; }
-                }
-            }
-
-            // Always returns true; callers cannot tell from the result whether processing was
-            // started or skipped.
-            return (TraitementOk);
-        }
-
-
-        #endregion
     }
 }

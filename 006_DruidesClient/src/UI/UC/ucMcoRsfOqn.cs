@@ -365,11 +365,10 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 			// Cancelling the folder picker leaves the path empty, and no download is started.
 			if (repTelecharge != string.Empty)
 			{
-				GererAccessibiliteUC(visible: false);
-				// This is a fire-and-forget download on a pool thread that passes all four RSF/OQN
-				// process codes, with and without dialysis and the Mek variants. This method does
-				// not re-enable the screen afterwards.
-				System.Threading.Tasks.Task.Run(async () => await DruidesClient.Services.MainSrv.TelechargerResultatControleAsync(ucTextProgressBar1, ucTextProgressBar1.PnlProgressVisible, repTelecharge, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnDia, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnMek, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnMekDia));
+				GererAccessibiliteUC(accessible: false);
+				// This is a fire-and-forget export on a pool thread. This method does not re-enable
+				// the screen afterwards.
+				System.Threading.Tasks.Task.Run(async () => await Exporter(repTelecharge));
 			}
 		}
 	}
@@ -395,10 +394,10 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 			// already been changed at this point.
 			if (repTelecharge != string.Empty)
 			{
-				GererAccessibiliteUC(visible: false);
-				// This is the same fire-and-forget pattern as the result export, using the in/out
-				// download service with the same four codes.
-				System.Threading.Tasks.Task.Run(async () => await DruidesClient.Services.MainSrv.TelechargerInOutAsync(ucTextProgressBar1, ucTextProgressBar1.PnlProgressVisible, repTelecharge, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnDia, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnMek, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnMekDia));
+				GererAccessibiliteUC(accessible: false);
+				// This is the same fire-and-forget pattern as the result export, for the in/out
+				// files.
+				System.Threading.Tasks.Task.Run(async () => await GenererInOut(repTelecharge));
 			}
 		}
 	}
@@ -410,12 +409,12 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		{
 			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45938);
 			ucTextProgressBar1.SetNumEtapeText(0, 1, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(44044));
-			GererAccessibiliteUC(visible: false);
+			GererAccessibiliteUC(accessible: false);
 			// Validation and submission run on a pool thread and the returned task is not awaited.
 			// This method never calls GererAccessibiliteUC(true), so re-enabling the screen is
-			// left to the service. ValiderLesControles is evaluated first, and a false result
-			// skips TransmettreAsync.
-			System.Threading.Tasks.Task.Run(async () => ValiderLesControles() && await DruidesClient.Services.MainSrv.TransmettreAsync(ucTextProgressBar1, ucTextProgressBar1.PnlProgressVisible, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn + (cbAssoDialyse.Checked ? DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnDia : string.Empty)));
+			// left to the transmission. ValiderLesControles is evaluated first, and a false result
+			// skips Transmettre.
+			System.Threading.Tasks.Task.Run(async () => ValiderLesControles() && await Transmettre());
 		}
 	}
 
@@ -439,14 +438,13 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		// Full processing needs a non-empty units file text even in dialysis mode, where
 		// ValiderSaisies itself does not require it. The user must confirm before the
 		// authentication check runs.
-		if (ValiderSaisies() && !string.IsNullOrEmpty(ucImportFichierUM.txtFichierImport.Text) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45998), j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) && DruidesClient.Services.MainSrv.ValiderAuthentification(bCheckStatutTokenControle: true))
+		if (ValiderSaisies() && !string.IsNullOrEmpty(ucImportFichierUM.txtFichierImport.Text) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45998), j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) && ValiderAuthentification(bCheckStatutTokenControle: true))
 		{
 			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(46594);
-			GererAccessibiliteUC(visible: false);
-			// Unlike the control run, the plain RSF/OQN code is passed here whatever the dialysis
-			// setting.
-			await DruidesClient.Services.MainSrv.DEEntierePMSIAsync(ucTextProgressBar1, ucTextProgressBar1.PnlProgressVisible, DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn);
-			GererAccessibiliteUC(visible: true);
+			GererAccessibiliteUC(accessible: false);
+			// Each unit is processed in turn once its previous processing has ended.
+			await Export();
+			GererAccessibiliteUC(accessible: true);
 		}
 	}
 

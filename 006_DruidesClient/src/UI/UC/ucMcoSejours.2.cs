@@ -114,11 +114,11 @@ namespace DruidesClient.UI.UC
                     ucTextProgressBar1.Titre = "Contrôle séjour en cours";
                     ucTextProgressBar1.SetNumEtapeText(0, 4, "Initialisation");
 
-                    // The controls are disabled before the background task starts. Controler then
+                    // The controls are disabled before the background task starts. ExecuterRegleMcoSejour then
                     // runs off the UI thread, and the task is not awaited, so this try only
                     // catches errors thrown before Task.Run.
                     GererAccessibiliteUC(false);
-                    _ = Task.Run(Controler);
+                    _ = Task.Run(ExecuterRegleMcoSejour);
                 }
             }
             catch (Exception ex)
@@ -154,48 +154,7 @@ namespace DruidesClient.UI.UC
                     if (repTelecharge != string.Empty)
                     {
                         GererAccessibiliteUC(false);
-                        _ = Task.Run(ExporterMTFuncAsync);
-                    }
-
-                    async Task<bool> ExporterMTFuncAsync()
-                    {
-                        ExportFilesMaskedByAssemblySrv ExportFileSrv = new ExportFilesMaskedByAssemblySrv(new DruidesImportAssemblySrv().ReturnDruidesAssembly(), typeof(Mois.MoisClient), CodeMCO.SEJOURS);
-                        bool val;
-                        try
-                        {
-                            
-                            // The archive is initialised and decompressed before any export step,
-                            // because the export steps work on the decompressed files.
-                            ExportFileSrv.InitialiserFichier(McoInfos.Sejours.FichierRegroupSejourGZip, McoInfos.Sejours.FichierRegroupUmGZip, McoInfos.Sejours.FichierZipSejours, repTelecharge, McoInfos.Sejours.EnteteFichiersTxt, McoInfos.CheminPmsi, McoInfos.Sejours.EnteteEconomique, (int)ParamIntExport.RegroupMcoSejours, new DruidesMsgProvider());
-                            await ExportFileSrv.DecompresserFichier();
-
-                            
-                            ExportFileSrv.ExporterFichierRegroup(ExtensionFichierExportSV.txt, McoInfos.Sejours.mainform);
-                            ExportFileSrv.ExporterFileRsf();
-
-                            // Recompressing and emptying TABLE_TEMP come after the exports, so the
-                            // temporary table is only cleared once every file has been written.
-                            await McoInfos.Sejours.mainform.SautLigne(ucTextProgressBar1);
-                            ExportFileSrv.RecompresserFichiers();
-                            McoInfos.Sejours.mainform.ViderTable(McoInfos.Sejours.mainform.TABLE_TEMP);
-
-                            val = true;
-                        }
-                        catch (Exception ex)
-                        {
-                            ExportFileSrv.ajouterMessageDansLog(ex, CodeMsgInfo.exportSejour, ucImportFichierRSS.TitreFichier, "btnExporter_Click");
-                            val = false;
-                        }
-                        finally
-                        {
-                            // The log is written in finally, so messages are saved whether the
-                            // export succeeded or failed.
-                            DruidesHelperSv.EnregistrerLogDansFichier(ExportFileSrv.DruidesInfosSrv.MsgList, Path.Combine(ExportFileSrv.NomRepertoireDruides, McoInfos.Sejours.FichierLog), McoInfos.Sejours.mainform.Robert.ImportBuilder);
-                        }
-                        // The controls are enabled again after both success and failure. This runs
-                        // on the task thread, not the UI thread.
-                        GererAccessibiliteUC(true);
-                        return val;
+                        _ = Task.Run(() => downloadTreatAsync(repTelecharge)).ContinueWith(t => Invoke(new Action(() => GererAccessibiliteUC(true))));
                     }
                 }
                 else
@@ -229,63 +188,7 @@ namespace DruidesClient.UI.UC
                     if (repTelecharge != string.Empty)
                     {
                         GererAccessibiliteUC(false);
-                        _ = Task.Run(ExporterIOFuncAsync);
-                    }
-
-                    async Task<bool> ExporterIOFuncAsync()
-                    {
-                        ExportFilesMaskedByAssemblySrv exportFileSrv = new ExportFilesMaskedByAssemblySrv(new DruidesImportAssemblySrv().ReturnDruidesAssembly(), typeof(Mois.MoisClient), CodeMCO.SEJOURS);
-                        bool val;
-                        try
-                        {
-                            // A null version skips the RSF export below, because the comparison
-                            // checks for null first.
-                            Version versionOqn = McoInfos.Sejours.OqnServiceSrv.ReturnOqnVersion((int)McoInfos.Sejours.OqnServiceSrv.ZIP_GENESE);
-                            exportFileSrv.InitialiserFichier(McoInfos.Sejours.FichierRegroupSejourGZip, McoInfos.Sejours.FichierRegroupUmGZip, McoInfos.Sejours.FichierZipSejours, repTelecharge, McoInfos.Sejours.EnteteFichiersTxt, McoInfos.CheminPmsi, McoInfos.Sejours.EnteteEconomique, (int)ParamIntExport.RegroupMcoSejours, new DruidesMsgProvider());
-                            await exportFileSrv.DecompresserFichier();
-
-
-                            exportFileSrv.ExporterFileMedecin();
-                            exportFileSrv.ExporterFichierRegroup(ExtensionFichierExportSV.opio, McoInfos.Sejours.mainform);
-                            exportFileSrv.ExporterFileEconomique();
-                            // RSF is exported only when the OQN version is at least
-                            // VERSION_2020_OQN.
-                            if (versionOqn != null && versionOqn >= VersionExportOqn.VERSION_2020_OQN)
-                            {
-                                exportFileSrv.ExporterFileRsf();
-                            }
-                            // The period runs up to the day before FinPeriodeSuivante and is
-                            // computed as an annual period. The last argument passes TypeZip9 only
-                            // before the fixed cutoff date and passes an empty string after it.
-                            exportFileSrv.ExporterFileZipClasseur(DateHelper.GetNumPeriode(McoInfos.Sejours.BorneMin, (McoInfos.Sejours.FinPeriodeSuivante - new TimeSpan(1, 0, 0, 0, 0)), CodePeriode.Annuelle, false, false, false), McoInfos.Sejours.EnteteFichiersTxt, McoInfos.Sejours.IndicSsStructTotSoinsPalliatifsEssai, versionOqn, (DateTime.Now < new DateTime(2024, 5, 1) ? ((int)ParamEnum.TypeZip9).ToString() : string.Empty));
-
-                            // HAD structures use a separate indicator export that needs the OQN
-                            // version and the certified FINESS. All others use the default export.
-                            if (McoInfos.Sejours.HAD)
-                            {
-                                exportFileSrv.ExporterFileIOAppStructHA(versionOqn, McoInfos.Sejours.CertifierService.DATA.FINESS);
-                            }
-                            else
-                            {
-                                exportFileSrv.ExporterFileIOApp();
-                            }
-                            await McoInfos.Sejours.mainform.SautLigne(ucTextProgressBar1);
-                            exportFileSrv.RecompresserFichiers();
-                            McoInfos.Sejours.mainform.ViderTable(McoInfos.Sejours.mainform.TABLE_TEMP);
-
-                            val = true;
-                        }
-                        catch (Exception ex)
-                        {
-                            exportFileSrv.ajouterMessageDansLog(ex, CodeMsgInfo.exportSejour, ucImportFichierRSS.TitreFichier, "btnExporter_Click");
-                            val = false;
-                        }
-                        finally
-                        {
-                            DruidesHelperSv.EnregistrerLogDansFichier(exportFileSrv.DruidesInfosSrv.MsgList, Path.Combine(exportFileSrv.NomRepertoireDruides, McoInfos.Sejours.FichierLog), McoInfos.Sejours.mainform.Robert.ImportBuilder);
-                        }
-                        GererAccessibiliteUC(true);
-                        return val;
+                        _ = Task.Run(() => TelechargerSejours(repTelecharge));
                     }
                 }
                 else
@@ -295,7 +198,7 @@ namespace DruidesClient.UI.UC
                 
             }
         }
-        private void btnTransmettre_Click(object sender, EventArgs e)
+        private async void btnTransmettre_Click(object sender, EventArgs e)
         {
             if (DruidesInfosSrv.ValiderParamRep(true, true, false, false))
             {
@@ -305,10 +208,10 @@ namespace DruidesClient.UI.UC
                     ucTextProgressBar1.SetNumEtapeText(0, 1, "Initialisation");
 
                     GererAccessibiliteUC(false);
-                    // The transfer runs in the background without being awaited. Its result and
-                    // any errors have to be handled inside
-                    // EnvoiFichiersSejourAuServeurDruidesFuncAsync.
-                    _ = Task.Run(EnvoiFichiersSejourAuServeurDruidesFuncAsync);
+                    // The transfer is awaited on the UI thread, because SendSejours updates
+                    // ucEtatTransmission directly; its result is shown by SendSejours itself.
+                    await SendSejours();
+                    GererAccessibiliteUC(true);
                     return;
                 }
                 else
@@ -342,9 +245,9 @@ namespace DruidesClient.UI.UC
                     if (repTelecharge != string.Empty)
                     {
                         GererAccessibiliteUC(false);
-                        // TraitementComplet is started without being awaited, so this async void
-                        // handler returns as soon as the task has been queued.
-                        _ = Task.Run(TraitementComplet);
+                        // CheckTraitement runs on the UI thread (it sets the cursor and pbWait itself).
+                        await CheckTraitement();
+                        GererAccessibiliteUC(true);
                     }
                 }
                 else

@@ -56,13 +56,14 @@ namespace DruidesClient.UI.UC
                 rbMEDetAPACFichiersDistincts.Checked = false;
             }
 
-            // HOSP/PMSI is checked only when the stored value equals ACTIVE. A missing option or a
+            // HOSP/PMSI is checked only when the stored value equals OptimisationImportTrue, the value
+            // cbHOSPPMSI_CheckedChanged saves for a ticked box. A missing option or a
             // failed lookup leaves it unchecked.
             try
             {
                 //Options HOSP/PMSI
                 importOptHospPmsi = importOptSrv.ChargerParTypeOption(TypeOption.HOSPPMSI, DruidesInfos.champSelect, DruidesInfos.statutSelect, DruidesInfos.categorieSelect);
-                cbHOSPPMSI.Checked = importOptHospPmsi.Valeur == OptionHospPmsi.ACTIVE;
+                cbHOSPPMSI.Checked = importOptHospPmsi.Valeur == Properties.Resources.OptimisationImportTrue;
             }
             catch
             {
@@ -208,9 +209,9 @@ namespace DruidesClient.UI.UC
             btnTraiter.Enabled = !DruidesInfos.ModeHorsLigne;
 
             btnTransmettre.Enabled = !DruidesInfos.ModeHorsLigne;
-            // Looks the link up by name in the child control's collection. Renaming it in the
+            // Looks the refresh button up by name in the child control's collection. Renaming it in the
             // designer breaks this line at run time.
-            ucEtatTransmission.Controls["lkAnciensRapportsTransmis"].Enabled = !DruidesInfos.ModeHorsLigne;
+            ucEtatTransmission.Controls["picRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
         }
 
         /// <summary>

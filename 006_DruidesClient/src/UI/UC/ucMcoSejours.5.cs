@@ -50,7 +50,7 @@ namespace DruidesClient.UI.UC
                 Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Agrégation des séjours"); }));
                 // The aggregation errors are kept for the whole run; reports are built from them
                 // only once the check returns one of the end steps below.
-                lstErrAgreg = await mcoAgregerJsonSrv.AgregerSejourToJson();
+                lstErrAgreg = await mcoAgregerJsonSrv.Trt_ReqResultAsync();
                 // The combined Datexp files are deleted first, so that a package from an earlier
                 // run is never sent when no Datexp source file exists this time.
                 if (File.Exists(McoInfos.Sejours.FichierRegroupSejourDatexp))
@@ -106,7 +106,7 @@ namespace DruidesClient.UI.UC
                                                                             // t has already completed here, so this await
                                                                             // returns the step result without waiting.
                                                                             step = await t;
-                                                                            Invoke(new Action(() => { ucEtatTransmission.UpdateContent(); }));
+                                                                            Invoke(new Action(() => { ucEtatTransmission.Refresh(); }));
 
                                                                             // Step 6 si sauvegarde token + Step 4 si pas sauvegarde token renvoi NOTOKEN
                                                                             if (step == StepEnum.ErrTokensExpires || step == StepEnum.Abort
@@ -114,7 +114,7 @@ namespace DruidesClient.UI.UC
                                                                             {
                                                                                 Invoke(new Action(() => { GererAccessibiliteUC(true); }));
                                                                                 rapportSejoursSrv.CreerRapportsMcoSejour(lstErrAgreg);
-                                                                                // Assumes AgregerSejourToJson returned a list; a
+                                                                                // Assumes Trt_ReqResultAsync returned a list; a
                                                                                 // null list would throw here inside the
                                                                                 // continuation.
                                                                                 if (lstErrAgreg.Count >= DruidesInfos.NbErrAgregMax)

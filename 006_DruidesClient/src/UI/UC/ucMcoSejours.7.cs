@@ -15,6 +15,8 @@ using System.Windows.Forms;
 
 namespace DruidesClient.UI.UC
 {
+    using ApiResponse = IO.Swagger.Models.ApiResponse;
+
     public partial class ucMcoSejours : UserControl
     {
         private async Task<bool> TelechargerSejours(string repTelecharge)
@@ -48,16 +50,16 @@ namespace DruidesClient.UI.UC
                     SousCategories.SEJOURS.ToString());
 
 
-                // If no transmission is available yet, the user is told the stays have not been
+                // If no transmission with a URL is available yet, the user is told the stays have not been
                 // delivered and nothing is built.
-                if (transUrlsCSV.Where(O=>O.Disponible).ToList().Count == 0)
+                if (transUrlsCSV.Where(O => !string.IsNullOrEmpty(O.Url)).ToList().Count == 0)
                 {
                     FlexibleMessageBox.Show("La " + SousCategories.SEJOURS.ToString() + " n'a pas encore été livrée par l'QUATEVIA.", string.Format("Inventaire des séjours {0} ", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return result;
                 }
 
 
-                foreach (TransmissionUrl trsurl in transUrlsCSV.Where(O=>O.Disponible))
+                foreach (TransmissionUrl trsurl in transUrlsCSV.Where(O => !string.IsNullOrEmpty(O.Url)))
                 {
                     Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Téléchargement pour digital"); }));
                     // ZipArchiveMode.Create needs a path that does not exist yet, so any leftover
@@ -132,7 +134,7 @@ namespace DruidesClient.UI.UC
             catch (Exception ex)
             {
                 // Step -1 marks the progress bar as failed before the exception is passed on.
-                Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(-1, nbEtapes, "Echec du téléchargement du fichier : " + sc_Mco.FichierOrigineSejourZip); }));
+                Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(-1, nbEtapes, "Echec du téléchargement du fichier : " + McoInfos.Sejours.FichierOrigineSejourZip); }));
                 throw ex;
             }
             finally

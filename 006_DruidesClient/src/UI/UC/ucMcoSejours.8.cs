@@ -15,6 +15,9 @@ using static DruidesClient.Models.Cst.MCO;
 
 namespace DruidesClient.UI.UC
 {
+    using ApiResponse = IO.Swagger.Models.ApiResponse;
+    using TraitementStatut = IO.Swagger.Models.TraitementStatut;
+
     /// <summary>
     /// User control pour supprimer et charger les séjours
     /// </summary>
@@ -56,9 +59,9 @@ namespace DruidesClient.UI.UC
             {
                 lstTransmissionsUrls = srv.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.champSelect.ToString(), DruidesInfos.categorieSelect.ToString(), SousCategories.SEJOURS.ToString());
 
-                // Only addresses whose RunStopVariable is false count here; when none exist the
+                // Only addresses with a URL count here; when none exist the
                 // method shows an error and returns true without sending anything.
-                List<TransmissionUrl> lsturls = lstTransmissionsUrls.Where(x => !x.RunStopVariable).ToList();
+                List<TransmissionUrl> lsturls = lstTransmissionsUrls.Where(x => !string.IsNullOrEmpty(x.Url)).ToList();
                 if (lsturls.Count == 0)
                 {
                     FlexibleMessageBox.Show(Messages.ErrAjoutToutesProcessA + SousCategories.SEJOURS.ToString() + Messages.ErrAjoutToutesProcessB,
@@ -68,9 +71,9 @@ namespace DruidesClient.UI.UC
                     return bRetour;
                 }
 
-                // Only addresses with RunStopVariable set are sent; each is checked and sent on
+                // Only addresses with a URL are sent; each is checked and sent on
                 // its own, so one blocked address does not stop the others.
-                foreach (TransmissionUrl trsurl in lstTransmissionsUrls.Where(x => x.RunStopVariable))
+                foreach (TransmissionUrl trsurl in lstTransmissionsUrls.Where(x => !string.IsNullOrEmpty(x.Url)))
                 {
                     try
                     {
@@ -128,7 +131,7 @@ namespace DruidesClient.UI.UC
 
                                 try
                                 {
-                                    prevTask.Result.Success = true;
+                                    _ = prevTask.Result;
                                 }
                                 catch
                                 {

@@ -36,7 +36,7 @@ namespace DruidesClient.UI.UC
 				{
 					// Child control updates go through Invoke so they run on the control's UI
 					// thread.
-					this.Invoke(new Action(() => ucEtatTransmission.Info = TextInfo.INCONNU));
+					this.Invoke(new Action(() => ucEtatTransmission.EtatTransmission = EtatTransmission.INDETERMINE));
 					FlexibleMessageBox.Show(Msg.StatutT1Invalide, Cst.Intitule.TraitementSejour, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return false;
 				}
@@ -48,7 +48,7 @@ namespace DruidesClient.UI.UC
 				int cptTracking = 1;
 				const int nbEtapes = 1;
 
-				this.Invoke(new Action(() => ucProgressTraitement.TextProgressBar.SetNumEtapeText(0, nbEtapes, string.Format("{0}{1}", DruidesInfos.FinessPmsi, Msg.FluxTransmisEnCours))));
+				this.Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(0, nbEtapes, string.Format("{0}{1}", DruidesInfos.FinessPmsi, Msg.FluxTransmisEnCours))));
 				await DruidesInfos.TraitSrv.ProcessCommandOnPmsi(Cst.MCO.ProcessType.Sejours, DruidesInfos.AnneePeriode, Cst.MCO.CodeTypeProcessSejour, DruidesInfos.FinessPmsi, DruidesInfos.PeriodeForM0);
 
 				// Polls every 2 s while the server reports PROCESSING. SUCCESS ends the loop, and
@@ -64,17 +64,17 @@ namespace DruidesClient.UI.UC
 
 					if (etatTraitTracking == EtatTraitement.PROCESSING)
 					{
-						this.Invoke(new Action(() => ucProgressTraitement.TextProgressBar.SetNumEtapeText(cptTracking, nbEtapes, string.Format("{0}{1}{2}", trtEnCours, DruidesInfos.FinessPmsi, Msg.FluxTransmisEnCours))));
+						this.Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(cptTracking, nbEtapes, string.Format("{0}{1}{2}", trtEnCours, DruidesInfos.FinessPmsi, Msg.FluxTransmisEnCours))));
 						Thread.Sleep(2000);
 					}
 					else if (etatTraitTracking == EtatTraitement.SUCCESS)
 					{
-						this.Invoke(new Action(() => ucProgressTraitement.TextProgressBar.NumEtape++));
+						this.Invoke(new Action(() => ucTextProgressBar1.NumEtape++));
 						FlexibleMessageBox.Show(string.Format("{0}{1}{2}", Msg.AnalyseMCODebutE1_2001, DruidesInfos.FinessPmsi, Msg.AnalyseMco_Reussie), Cst.Intitule.TraitementSejour, MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 					else
 					{
-						this.Invoke(new Action(() => ucProgressTraitement.TextProgressBar.ProgressColor = DruidesColor.DruidesColor.BleuClair.Color));
+						this.Invoke(new Action(() => ucTextProgressBar1.ProgressColor = DruidesColor.DruidesColor.BleuClair.Color));
 						FlexibleMessageBox.Show(string.Format("{0}{1}{2}{3}{4}", Msg.AnalyseMCODebutE1_2001, DruidesInfos.FinessPmsi, Msg.AnalyseMco_Echec, etatTraitTracking.ToString(), @" n°2185-3. Veuillez relancer le traitement. Cf glossaire afin de connaître la définition de l'état."), Cst.Intitule.TraitementSejour, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						// Throwing leaves the loop through the outer catch, which turns the ring
 						// white.
@@ -90,7 +90,7 @@ namespace DruidesClient.UI.UC
 			}
 			catch (Exception ex)
 			{
-				this.Invoke(new Action(() => ucProgressTraitement.TextProgressBar.ProgressColor = DruidesColor.DruidesColor.Blanc.Color));
+				this.Invoke(new Action(() => ucTextProgressBar1.ProgressColor = DruidesColor.DruidesColor.Blanc.Color));
 				FlexibleMessageBox.Show(ex.Message);
 			}
 			finally

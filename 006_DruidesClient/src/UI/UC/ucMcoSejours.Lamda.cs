@@ -14,6 +14,8 @@ using DruidesClient.Services;
 
 namespace DruidesClient.UI.UC
 {
+    using ApiResponse = IO.Swagger.Models.ApiResponse;
+
     public partial class ucMcoSejoursLamda : UserControl
     {
         #region Locals
@@ -59,9 +61,9 @@ namespace DruidesClient.UI.UC
                                                                 DruidesInfos.champSelect.ToString(),
                                                                 DruidesInfos.categorieSelect.ToString(),
                                                                 SousCategories.SEJOURS_LAMDA.ToString());
-                // Only entries with Transmis different from 1 are still pending. When none remain,
+                // Only entries with a URL can be submitted. When none remain,
                 // a stop message is shown and the method returns true.
-                if (trsUrls.Where(u => u.Transmis != 1).ToList().Count == 0)
+                if (trsUrls.Where(u => !string.IsNullOrEmpty(u.Url)).ToList().Count == 0)
                 {
                     JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Il n'y a aucune url de soumission sur la période pour le périmètre "
                                                                 + SousCategories.SEJOURS_LAMDA.ToString() + " : soumission non possible.",
@@ -73,7 +75,7 @@ namespace DruidesClient.UI.UC
                 {
                     // Each pending entry is handled in turn. A blocked entry does not stop the
                     // ones after it.
-                    foreach (TransmissionUrl trsurl in trsUrls.Where(u => u.Transmis != 1))
+                    foreach (TransmissionUrl trsurl in trsUrls.Where(u => !string.IsNullOrEmpty(u.Url)))
                     {
                         // On teste le status du traitement
                         try
@@ -160,7 +162,7 @@ namespace DruidesClient.UI.UC
                                                 // A response that arrives but is not a success is
                                                 // shown the same way as an exception, with the HS
                                                 // message.
-                                                if (ApiResp.IsSuccess)
+                                                if (ApiResp.Status == "OK")
                                                 {
                                                     this.Invoke(new Action(() =>
                                                     {

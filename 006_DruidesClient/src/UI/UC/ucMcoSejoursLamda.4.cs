@@ -505,7 +505,7 @@ using Serilog;
             btnTraiter.Text = "Traiter fichier des comptes-rendus";
             btnTraiter.UseCompatibleTextRendering = true;
             btnTraiter.UseVisualStyleBackColor = false;
-            btnTraiter.Click += btnTraiter_Click;
+            btnTraiter.Click += btn_Traiter_Click;
             // 
             // btnTransmettre
             // 
@@ -543,7 +543,7 @@ using Serilog;
             btnControler.Text = "Contrôler les séjours";
             btnControler.UseCompatibleTextRendering = true;
             btnControler.UseVisualStyleBackColor = false;
-            btnControler.Click += btnControler_Click;
+            btnControler.Click += btn_Controler_Click;
             // 
             // pbWait
             // 
@@ -728,7 +728,7 @@ using Serilog;
             Margin = new Padding(0);
             Name = "ucMcoSejoursLamda";
             Size = new Size(1052, 756);
-            Load += ucMcoLamdaSejours_Load;
+            Load += ucMcoSejoursLamda_Load;
             VisibleChanged += ucMcoSejoursLamda_VisibleChanged;
             gbFichcomp.ResumeLayout(false);
             gbFichcomp.PerformLayout();

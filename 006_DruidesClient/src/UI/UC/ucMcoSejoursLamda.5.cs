@@ -58,9 +58,9 @@ namespace DruidesClient.UI.UC
             try
             {
                 importOptHospPmsi = importOptSrv.ChargerParTypeOption(TypeOption.HOSPPMSI, DruidesInfos.champSelect, DruidesInfos.statutSelect, DruidesInfos.categorieSelect);
-                // The box is checked only when the stored value equals MCO.HOSPPMSI_ENFORMS; any
+                // The box is checked only when the stored value is "1", as cbHOSPPMSI_CheckedChanged saves it; any
                 // other value, or a failed load below, leaves it unchecked.
-                cbHOSPPMSI.Checked = (importOptHospPmsi.Valeur == MCO.HOSPPMSI_ENFORMS);
+                cbHOSPPMSI.Checked = (importOptHospPmsi.Valeur == "1");
             }
             catch
             {
@@ -208,7 +208,7 @@ namespace DruidesClient.UI.UC
             btnTransmettre.Enabled = !DruidesInfos.ModeHorsLigne;
             // The refresh button is reached by its name inside ucEtatTransmission, so renaming
             // that child control makes this lookup return null.
-            ucEtatTransmission.Controls["btnRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
+            ucEtatTransmission.Controls["picRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
 
             //================================
 
@@ -275,7 +275,7 @@ namespace DruidesClient.UI.UC
             btnTraiter.Enabled = !DruidesInfos.ModeHorsLigne;
 
             btnTransmettre.Enabled = true;
-            ucEtatTransmission.Controls["btnRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
+            ucEtatTransmission.Controls["picRefreshEtat"].Enabled = !DruidesInfos.ModeHorsLigne;
 
             //================================
         }
@@ -297,10 +297,10 @@ namespace DruidesClient.UI.UC
                     // The progress bar is set to step 0 of 4 for the control run.
                     ucTextProgressBar1.SetNumEtapeText(0, 4, "Chargement ...");
                     GererAccessibiliteUC(false);
-                    // Controler runs on a thread-pool task that is not awaited, so this handler
+                    // ExecuteCalculsSejourLamda runs on a thread-pool task that is not awaited, so this handler
                     // returns at once and the catch below only sees errors raised before the task
                     // starts; the controls stay disabled until that task turns them back on.
-                    Task.Run(Controler);
+                    Task.Run(ExecuteCalculsSejourLamda);
                 }
             }
             catch (Exception ex)
@@ -329,42 +329,11 @@ namespace DruidesClient.UI.UC
                     ucTextProgressBar1.Titre = Cst.LibelleEnCours;
                     ucTextProgressBar1.SetNumEtapeText(0, 1, "Chargement ...");
                     GererAccessibiliteUC(false);
-                    // Transmettre is awaited here, so any exception it lets through leaves this
+                    // LaunchTransmission is awaited here, so any exception it lets through leaves this
                     // async void handler and is not caught by this method.
-                    await Transmettre();
+                    await LaunchTransmission();
+                    GererAccessibiliteUC(true);
                 }
-            }
-        }
-
-        /// <summary>
-        /// btn_Exporter_Click
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private async void btn_Exporter_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                ucTextProgressBar1.Titre = Cst.LibelleEnCours;
-                ucTextProgressBar1.SetNumEtapeText(0, 1, "Généréation ...");
-                GererAccessibiliteUC(false);
-                // The target folder is chosen on the UI thread before the work moves to background
-                // tasks, because a folder dialog must be shown from the UI thread.
-                string repTelecharge = this.ChoisirDossier();
-                await Task.Run(() => this.Exporter(repTelecharge));
-                // GenererInOut runs only after Exporter has finished, in the same chosen folder.
-                await Task.Run(() => this.GenererInOut(repTelecharge));
-            }
-            catch (Exception ex)
-            {
-                FlexibleMessageBox.Show("Erreur survenue lors du chargement des données : " + Environment.NewLine + ex.Message, "Séjours Lamda", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-            finally
-            {
-                // Controls are re-enabled and the bar reset whether export succeeded, failed or
-                // was cancelled.
-                this.GererAccessibiliteUC(true);
-                ucTextProgressBar1.Titre = Cst.LibelleInactif;
             }
         }
 
@@ -377,7 +346,7 @@ namespace DruidesClient.UI.UC
         {
             ucTextProgressBar1.Titre = Cst.LibelleEnCours;
             ucTextProgressBar1.SetNumEtapeText(0, 1, "Chargement ...");
-            await Traiter();
+            await ProcessFirstStep();
         }
 
         private void ucMcoSejours_DragEnter(object sender, DragEventArgs e)

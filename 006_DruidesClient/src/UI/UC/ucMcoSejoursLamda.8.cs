@@ -28,6 +28,8 @@ using SharedDipMcoDgf.Models;
 
 namespace DruidesClient.UI.UC
 {
+    using ApiResponse = IO.Swagger.Models.ApiResponse;
+
     public partial class ucMcoSejoursLamda : UserControl
     {
         private async Task<bool> LesRapportsLAMDA(string repTelecharge)
@@ -74,9 +76,9 @@ namespace DruidesClient.UI.UC
             try
             {
                 lstTu = tu.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.champSelect.ToString(), DruidesInfos.categorieSelect.ToString(), SousCategories.SEJOURS_LAMDA.ToString());
-                // Only transmissions in the GENERER state are sent. When there are none the user
+                // Only transmissions with a URL are sent. When there are none the user
                 // is warned and the method returns true without sending anything.
-                if (lstTu.Where(u => u.TrsStatut == TransmissionStatutEnum.GENERER.ToString()).ToList().Count == 0)
+                if (lstTu.Where(u => !string.IsNullOrEmpty(u.Url)).ToList().Count == 0)
                 {
                     FlexibleMessageBox.Show($"Aucune fiche établissement trouvée pour votre finess.{Environment.NewLine}" +
                                             $"Votre exigence de catégorie {SousCategories.SEJOURS_LAMDA.ToString()} sera donc bloquée.{Environment.NewLine}" +
@@ -87,7 +89,7 @@ namespace DruidesClient.UI.UC
                     return result;
                 }
 
-                foreach (var trsurl in lstTu.Where(u => u.TrsStatut == TransmissionStatutEnum.GENERER.ToString()))
+                foreach (var trsurl in lstTu.Where(u => !string.IsNullOrEmpty(u.Url)))
                 {
                     // Progress updates go through Invoke because the control may be touched from a
                     // thread other than its own.
@@ -166,66 +168,15 @@ namespace DruidesClient.UI.UC
 
                                                         FlexibleMessageBox.Show("Problème lors du com avec le serveur QUATEVIA pour le finess:" + trsurl.FinessData + Environment.NewLine + Environment.NewLine + res.Message, "Erreur lors de l'exigence " + DruidesInfos.categorieSelect.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                                     }
-                                                    else //Envoi avec succes => Mettre à ok le TRS_STATUT dans TA_TRANSMISSION_URL
+                                                    else //Envoi avec succes
                                                     {
                                                         Invoke(new Action(() =>
                                                                {
                                                                    ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Echange terminé. Exécution des étapes suivantes...");
                                                                }));
-                                                        //Mise à jour du statut
-
-                                                        var speMajStatus = Path.Combine(DruidesInfos.RepertoireInventaireTrans, "MAJSTATUT" + FichierResultatQuatevia.Split('\\').Last().Split('_').Last().Split('.')[0] + ".xml");
-                                                        // The status file name is taken from the last "_"
-                                                        // part of the .quatevia name without its extension. For
-                                                        // "..._20240305_142530.quatevia" this gives
-                                                        // "MAJSTATUT142530.xml" in the inventory folder.
-                                                        await Utilitaire.SearlizeToXml(res.UploadedFile, speMajStatus);
-
                                                         string msg = "Transmission des rapports réussie ! mais inventaire transmission non récupéré";
-                                                        // The inventory is handled only when the response
-                                                        // carries data and the inventory file it names
-                                                        // exists. Otherwise the default message says the
-                                                        // inventory was not retrieved.
-                                                        if (res.Data != null && File.Exists((res.Data as UploadedFile).inventaireFile))
-                                                        {
-                                                            UploadedFile uf;
-                                                            Utilitaire.XmlDeserialize((res.Data as UploadedFile).inventaireFile, out uf);
-
-                                                            // The name has minute resolution, e.g. "INVENTAIRE"
-                                                            // + finess + "2024_03_05_14_25.xml", so two
-                                                            // transmissions in the same minute map to the same
-                                                            // path.
-                                                            string path = Path.Combine(DruidesInfos.RepertoireInventaireTrans, "INVENTAIRE" + trsurl.FinessData + $"{DateTime.Now:yyyy_MM_dd_HH_mm}.xml");
-                                                            Utilitaire.ComputeMd5Hash(path, out var md5hashInv);
-                                                            // The received inventory is moved only when no file
-                                                            // with that name exists yet. Otherwise it stays
-                                                            // where the server response put it.
-                                                            if (!File.Exists(path))
-                                                            {
-                                                                File.Move((res.Data as UploadedFile).inventaireFile, path);
-                                                            }
-
-                                                            string status = string.Empty;
-                                                            // Status comes from the first inventory entry whose
-                                                            // path matches the sent file. If none matches it
-                                                            // stays empty and the message reports a different
-                                                            // status.
-                                                            foreach (FileMD5Hash fh in uf.Results)
-                                                            {
-                                                                if (fh.FilePath.Equals((res.Data as UploadedFile).OriginFilePath))
-                                                                {
-                                                                    status = fh.Status;
-                                                                    break;
-                                                                }
-                                                            }
-                                                            msg = status == "OK" ? "Transmission des rapports réussie !" : "Transmission des rapports réussie mais statut différent !";
-                                                            // The hash of the inventory path is compared with
-                                                            // the one kept in inventaireMd5hashBis to flag
-                                                            // inventories that differ between two transmissions.
-                                                            msg += inventaireMd5hashBis == md5hashInv ? "" : " et inventaire differents l'un de l'autre sur deux transmissions!";
-                                                        }
-                                                        // The outcome is logged per finess whether or not
-                                                        // the inventory was found.
+                                                        // The outcome is logged per finess; the inventory
+                                                        // is not retrieved here.
                                                         Log.Information($"Envoi Résultat ({trsurl.FinessData})>> {msg}");
 
                                                         Invoke(new Action(() =>

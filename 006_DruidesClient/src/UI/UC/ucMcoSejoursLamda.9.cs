@@ -96,7 +96,7 @@ namespace DruidesClient.UI.UC
                         else
                         {
                             this.Invoke(new Action(() =>
-                                                               pbWait.CurrentProgress = Constants.Common.BarreProgress + "  --> tracking n° " + cptTracking + " ..." +
+                                                               ucTextProgressBar1.Message = Constants.Common.BarreProgress + "  --> tracking n° " + cptTracking + " ..." +
                                                                                         "   " + trtEnCours));
 
                             // Blocks the calling thread between polls, so when this runs on the UI

@@ -12,6 +12,8 @@ using static DruidesClient.Models.Cst.MCO;
 
 namespace DruidesClient.UI.UC
 {
+    using TypeFichier = DruidesClient.Models.TypeFichier;
+
     public partial class ucMcoSejoursLamda : UserControl
     {
         private Dictionary<string, int> _hauteursCtrl_accordeon;
@@ -136,31 +138,6 @@ namespace DruidesClient.UI.UC
             ucImportFichierDXPImmuno.TitreFichier = "Fichier DXP.IMMUNO (*.txt)";
             ucImportFichierDXPImmuno.TypeFichier = TypeFichier.DXPIMMUNO;
             ucImportFichierDXPImmuno.EditionFichier = false;
-        }
-
-        /// <summary>
-        /// async void event handler: any exception after the first await is swallowed by the empty
-        /// catch, so a failed token check leaves the screen silently in whatever state it reached.
-        /// </summary>
-        private async void ucMcoLamdaSejours_Load(object sender, EventArgs e)
-        {
-            try
-            {
-                // Initialisation only runs at run time and when the current process is
-                // SejoursLamda, so the designer and other process screens do not load parameters
-                // or query the control token.
-                if (!DesignMode && DruidesInfos.TypeProcess == ProcessType.SejoursLamda)
-                {
-                    // Controls are initialised before the last parameters are restored, and the
-                    // token check is awaited last, once the screen state is in place.
-                    InitialiserControles(false);
-                    RecupererDernierParam();
-                    await VerifierDernierControleToken();
-                }
-            }
-            catch
-            {
-            }
         }
 
         private void ucMcoSejoursLamda_VisibleChanged(object sender, EventArgs e)

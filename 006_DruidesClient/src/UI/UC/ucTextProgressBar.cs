@@ -8,7 +8,7 @@ namespace DruidesClient.UI.UC
     /// <summary>
     /// Circular step indicator with a title and a step message shown beside it.
     /// </summary>
-    public class ucTextProgressBar : UserControl
+    public partial class ucTextProgressBar : UserControl
 	{
 		private int nbEtapes;
 

@@ -89,7 +89,7 @@ namespace DruidesClient.Models
         //=======================================
         // Les noms des fichiers / répertoires utilisés
         //=======================================
-        public static class MCO
+        public static partial class MCO
         {
             //
             //------- Les extensions des fichiers PMSI MCO

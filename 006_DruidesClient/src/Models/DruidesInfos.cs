@@ -9,7 +9,7 @@ namespace DruidesClient.Models
     /// reads and writes the same values and a change made anywhere is seen everywhere. Nothing is
     /// locked, so writes from background threads are not ordered against reads on the UI thread.
     /// </summary>
-    public class DruidesInfos
+    public partial class DruidesInfos
     {
 
         private static string _FinessPmsi;

@@ -3,7 +3,7 @@ namespace DruidesClient.Models
     /// <summary>
     /// Descriptive record of a sending; year and period are kept as strings, not numbers.
     /// </summary>
-    public class TransmissionUrl
+    public partial class TransmissionUrl
     {
         public long Id { get; set; }
         public string HatUid { get; set; }

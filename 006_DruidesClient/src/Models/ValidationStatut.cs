@@ -3,7 +3,7 @@ namespace DruidesClient.Models
     /// <summary>
     /// Validation result with a required year and period.
     /// </summary>
-    public class ValidationStatut
+    public partial class ValidationStatut
     {
         public string Finess { get; set; }
         public string ChampsPmsi { get; set; }

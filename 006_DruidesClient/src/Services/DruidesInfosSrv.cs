@@ -24,7 +24,7 @@ namespace DruidesClient.Services
     /// Stockage des infos de l'utilisateur connecté
     /// - repertoires de travail, sauvegarde, log et téléchargements
     /// </remarks>
-    public static class DruidesInfosSrv
+    public static partial class DruidesInfosSrv
     {
         /// <summary>
         /// Startup sequence. The order matters: the defaults must exist before the per-user

@@ -12,7 +12,7 @@ using static DruidesClient.Common.Utils;
 
 namespace DruidesClient.Services
 {
-    public class ResultatsOvalideSrv
+    public partial class ResultatsOvalideSrv
     {
         private readonly DruidesApiControler _druidesapi;
 

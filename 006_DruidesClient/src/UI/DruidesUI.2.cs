@@ -137,14 +137,14 @@ namespace DruidesClient.UI
                     case EtatValidation.ARCHIVED:
                     case EtatValidation.VALIDATING:
                     case EtatValidation.DATAFILES_UNAVAILABLE:
-                        await DruidesInfos.ValidSrv.SetEtatValidation(anneeperiode, finessData, command);
+                        await DruidesInfos.ValidSrv.SetEtatValidation(anneeperiode, finessData, command.ToString());
                         _ = FlexibleMessageBox.Show("Transmission de la commande " + command.ToString() + " lancée pour l'établissement " + finessData + "\n" + "Vérifiez son état dans l'historique.", "Suivi validation", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
                     case EtatValidation.VALIDATED_ES:
                         // In the VALIDATED_ES state the command sent is always SIMULATE, whatever
                         // command was passed in. The message below still names the command that
                         // was passed in.
-                        await DruidesInfos.ValidSrv.SetEtatValidation(anneeperiode, finessData, ValidationStatut.Commande.SIMULATE);
+                        await DruidesInfos.ValidSrv.SetEtatValidation(anneeperiode, finessData, ValidationStatut.Commande.SIMULATE.ToString());
                         _ = FlexibleMessageBox.Show("Transmission de la commande " + command.ToString() + " lancée pour l'établissement " + finessData + "\n" + "Vérifiez son état dans l'historique.", "Suivi validation", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
                     default:
@@ -164,51 +164,5 @@ namespace DruidesClient.UI
 
         }
 
-        /// <summary>
-        /// Méthode effectuant la vérification du lancement d'une interrogation pour la mettre à jour.
-        /// </summary>
-        /// <returns></returns>
-        private async void CheckAndUpdateStatutCommande()
-        {
-            // Refresh de la session
-            try
-            {
-                await RefreshDruideUI();
-            }
-            catch { }
-
-            // Mode SAE
-            if (DruidesInfos.ModeAlimSAE)
-            {
-                // On force l'état Indéterminé.
-                ((ucEtatTransmission)this.panelMain.Controls["PanelContainer"].Controls["PanelBottom"].Controls["tableLayoutPanel1"].Controls["tableLayoutPanel3"].Controls["tableLayoutPanel5"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE;
-            }
-            else
-            {
-                try
-                {
-                    // The transmission status is requested for the current calendar year, so the
-                    // year changes on the first poll after New Year. Any failure, including a
-                    // missing status, shows INDETERMINE instead of the previous state.
-                    TransmissionStatut transmissionStatut = await DruidesInfos.TransmSrv.GetStatutTransmission(DruidesInfos.FinessPmsi, DateTime.Now.Year.ToString());
-                    EtatTransmission etat = transmissionStatut.Etat.ToEnum(EtatTransmission.INDETERMINE);
-
-                    // Mise à jour de l'état de la commande en cours
-                    ((ucEtatTransmission)this.panelMain.Controls["PanelContainer"].Controls["PanelBottom"].Controls["tableLayoutPanel1"].Controls["tableLayoutPanel3"].Controls["tableLayoutPanel5"].Controls["ucEtatTransmission"]).EtatTransmission = etat;
-                }
-                catch
-                {
-                    ((ucEtatTransmission)this.panelMain.Controls["PanelContainer"].Controls["PanelBottom"].Controls["tableLayoutPanel1"].Controls["tableLayoutPanel3"].Controls["tableLayoutPanel5"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE;
-                }
-            }
-
-            // Pause de 120s avant de recommencer la check du serveur
-            await Task.Delay(120000);
-            // Runs again after the two-minute pause, which keeps polling for as long as the form
-            // exists. Because each pass awaits the delay first, only one pass waits at a time.
-            // Each pass starts with a session refresh, and a failure there is swallowed so that it
-            // never stops the loop.
-            CheckAndUpdateStatutCommande();
-        }
     }
 }

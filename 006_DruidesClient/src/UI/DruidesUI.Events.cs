@@ -44,14 +44,14 @@ namespace DruidesClient.UI
                         // Every lookup uses the null-conditional operator, so a missing control in
                         // the chain gives null rather than a KeyNotFound. The assignment below
                         // then throws, and the catch sets the indicator to INDETERMINE.
-                        var ucTransmission = (this.panelMain.Controls["ucMCO"]?.Controls["panelMain"]?.Controls["ucSejoursMCO"]?.Controls["ucBtnAccueil"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
+                        var ucTransmission = (this.panelMain.Controls["ucMco1"]?.Controls["panelMain"]?.Controls["ucSejoursMCO"]?.Controls["ucBtnAccueil"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
                         var statutTransSejour = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.Sejours, CodeTypeProcessSejour, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                         // ToEnum maps the Etat string returned by the service to EtatTransmission.
                         // Any value it cannot map falls back to INDETERMINE, so the indicator
                         // never shows a stale state.
                         ucTransmission.EtatTransmission = Common.Utils.ToEnum(statutTransSejour.Etat, EtatTransmission.INDETERMINE);
                     }
-                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucSejoursMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
+                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucSejoursMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
                 }
             }
 
@@ -77,37 +77,37 @@ namespace DruidesClient.UI
                         // PeriodeForM0 "4" gives "202304". The single status fetched here drives
                         // both the Rihn and RihnBis indicators.
                         statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
-                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
 
                     //RIHN LAC
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsLac, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLac"].Controls["ucEtatTransmissionLac"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLac"].Controls["ucEtatTransmissionLac"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PPCO
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN SMUR
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsSmur, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacSmur"].Controls["ucEtatTransmissionLacSmur"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacSmur"].Controls["ucEtatTransmissionLacSmur"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN USMP
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsUsmp, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacUsmp"].Controls["ucEtatTransmissionLacUsmp"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacUsmp"].Controls["ucEtatTransmissionLacUsmp"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PCR
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN VACCINATION
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN MONKEYPOX
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                 }
             }
 
@@ -123,12 +123,12 @@ namespace DruidesClient.UI
                     {
                         // The RSFACE screen has no ucBtnAccueil level, so the transmission button
                         // sits directly under ucRsfaceMCO, unlike the other categories.
-                        var ucTransmission = (this.panelMain.Controls["ucMCO"]?.Controls["panelMain"]?.Controls["ucRsfaceMCO"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
+                        var ucTransmission = (this.panelMain.Controls["ucMco1"]?.Controls["panelMain"]?.Controls["ucRsfaceMCO"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
                         // Only the status for the PMSI FINESS of the selected period is requested.
                         var statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.Rsface, CodeTypeProcessRsfAce, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                         ucTransmission.EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
-                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucRsfaceMCO"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
+                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucRsfaceMCO"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
                 }
             }
 
@@ -142,9 +142,9 @@ namespace DruidesClient.UI
                 // is passed for both of the last two keys. If nothing is found, no validation or
                 // status query happens.
                 transmissionUrl = transmissionUrlSrv.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode, DruidesInfos.champSelect.ToString(), DruidesInfos.categorieSelect.ToString(), DruidesInfos.categorieSelect.ToString());
-                // Only entries with a non-empty FinessGeo are processed. This query is deferred,
+                // Only entries with a non-empty FinessData are processed. This query is deferred,
                 // so it is evaluated while the loop below enumerates it.
-                var NotEmptyAuxUrl = transmissionUrl.Where(w => !string.IsNullOrEmpty(w.FinessGeo));
+                var NotEmptyAuxUrl = transmissionUrl.Where(w => !string.IsNullOrEmpty(w.FinessData));
 
                 foreach (var auxUrl in NotEmptyAuxUrl)
                 {
@@ -161,14 +161,14 @@ namespace DruidesClient.UI
                             // other FINESS numbers are validated but never update it.
                             if (auxUrl.FinessData == DruidesInfos.FinessPmsi)
                             {
-                                var ucTransmission = (this.panelMain.Controls["ucMCO"]?.Controls["panelMain"]?.Controls["ucRsfoqnMCO"]?.Controls["ucBtnAccueil"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
+                                var ucTransmission = (this.panelMain.Controls["ucMco1"]?.Controls["panelMain"]?.Controls["ucRsfoqnMCO"]?.Controls["ucBtnAccueil"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
                                 // The query always uses DruidesInfos.FinessPmsi, which equals
                                 // auxUrl.FinessData at this point.
                                 var statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.RsfOqn, CodeTypeProcessRsfOqn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                                 ucTransmission.EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                             }
                         }
-                        catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucRsfoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
+                        catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucRsfoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
                     }
                 }
 
@@ -193,25 +193,25 @@ namespace DruidesClient.UI
                         // or through an M0 period, and one status feeds both the Rihn and RihnBis
                         // indicators.
                         statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
-                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                        ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
 
                     //RIHN PPCO
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PCR
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN VACCINATION
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN MONKEYPOX
                     statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
+                    ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                 }
             }
 
@@ -227,13 +227,13 @@ namespace DruidesClient.UI
                     {
                         // A null from any missing control in this chain surfaces on the assignment
                         // below and is handled by the catch.
-                        var ucTransmission = (this.panelMain.Controls["ucMCO"]?.Controls["panelMain"]?.Controls["ucSejoursLamdaMCO"]?.Controls["ucBtnAccueil"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
+                        var ucTransmission = (this.panelMain.Controls["ucMco1"]?.Controls["panelMain"]?.Controls["ucSejoursLamdaMCO"]?.Controls["ucBtnAccueil"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
                         // The LAMDA stays use their own process type and process code, separate
                         // from the regular stays.
                         var statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.SejoursLamda, CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                         ucTransmission.EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
-                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucSejoursLamdaMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
+                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucSejoursLamdaMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
                 }
             }
 
@@ -248,13 +248,13 @@ namespace DruidesClient.UI
                     try
                     {
                         // As for RSFACE, there is no ucBtnAccueil level in this path.
-                        var ucTransmission = (this.panelMain.Controls["ucMCO"]?.Controls["panelMain"]?.Controls["ucRsfaceLamdaMCO"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
+                        var ucTransmission = (this.panelMain.Controls["ucMco1"]?.Controls["panelMain"]?.Controls["ucRsfaceLamdaMCO"]?.Controls["ucBtnTransmission"]?.Controls["ucEtatTransmission"]) as UC.ucEtatTransmission;
                         // The LAMDA RSF-ACE files use their own process type and process code,
                         // separate from the regular RSF-ACE files.
                         var statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.RsfaceLamda, CodeTypeProcessRsfAceLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                         ucTransmission.EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
-                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMCO"].Controls["panelMain"].Controls["ucRsfaceLamdaMCO"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
+                    catch { ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucRsfaceLamdaMCO"].Controls["ucBtnTransmission"].Controls["ucEtatTransmission"]).EtatTransmission = EtatTransmission.INDETERMINE; }
                 }
             }
         }

@@ -592,9 +592,9 @@ namespace DruidesClient.UI
 
                     FichierExport = saveFileDialog.FileName;
 
-                    // The exported path is stored in the MCO or OQN record matching the screen's
+                    // The exported path is stored in the MCO (DGF) or OQN record matching the screen's
                     // status, so the activity reporting can attach it.
-                    if (this.statut == Statuts.MCO)
+                    if (this.statut == Statuts.DGF)
                     {
                         McoInfos.Fichsup.FichierMonkeyPox = FichierExport;
                     }

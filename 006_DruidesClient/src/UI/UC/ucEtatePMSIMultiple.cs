@@ -69,7 +69,7 @@ namespace DruidesClient.UI.UC
                 traitStatut = await DruidesInfos.TraitSrv.GetEtatTraitement(pt.Item1, pt.Item2, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
 
                 dateTT = new DateTransTrait(pt.Item3, transStatut.Dernieretrans, traitStatut.DerniereCommand,
-                                                      traitStatut.DerniereCommandOk, traitStatut.TransmissionId);
+                                                      traitStatut.DerniereCommandOK, traitStatut.TransmissionId);
 
                 lstDateTransTrait.Add(dateTT);
             }

@@ -71,7 +71,7 @@ namespace DruidesClient.UI.UC
             {
                 // These three labels are set only together, from the same processing status.
                 lblDernTraitCommandeValeur.Text = traitementStatut.DerniereCommand;
-                lblDernTraitReussiValeur.Text = traitementStatut.DerniereCommandOk;
+                lblDernTraitReussiValeur.Text = traitementStatut.DerniereCommandOK;
                 lblUIDDernTraitReussiValeur.Text = traitementStatut.TransmissionId;
             }
         }

@@ -1,6 +1,7 @@
 // Written for the build from its callers (DruidesUI): the MCO tab. A left list (panelProcess /
 // ucMcoStatementList) holds one button per category with its transmission state, the rest of the tab shows
-// the category control chosen; controls are named as DruidesUI looks them up.
+// the category control chosen (panelMain / uc<Categorie>MCO, under a bar of its transmission states
+// ucBtnAccueil / ucBtnTransmission* / ucEtatTransmission*); controls are named as DruidesUI looks them up.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -21,9 +22,12 @@ namespace DruidesClient.UI.UC
 
         private readonly Panel panelProcess = new Panel { Name = "panelProcess", Dock = DockStyle.Left, Width = 290 };
         private readonly FlowLayoutPanel ucMcoStatementList = new FlowLayoutPanel { Name = "ucMcoStatementList", Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true };
-        private readonly Panel panelCategorie = new Panel { Name = "panelCategorie", Dock = DockStyle.Fill, AutoScroll = true };
+        private readonly Panel panelMain = new Panel { Name = "panelMain", Dock = DockStyle.Fill, AutoScroll = true };
         private readonly Label lblMeta = new Label { Name = "lblMeta", Dock = DockStyle.Top, Height = 22, TextAlign = ContentAlignment.MiddleLeft };
         private readonly Dictionary<Categories, Control> _categories = new Dictionary<Categories, Control>();
+        private readonly Dictionary<Categories, Control> _hotes = new Dictionary<Categories, Control>();
+        private static readonly string[] etatsFichsup = { "Rihn", "RihnBis", "Lac", "LacPpco", "LacSmur", "LacUsmp", "LacPcr", "LacVaccination", "LacMonkeyPox" };
+        private static readonly string[] etatsFichsupOqn = { "Rihn", "RihnBis", "LacPpco", "LacPcr", "LacVaccination", "LacMonkeyPox" };
         private Categories _courante = Categories.AUCUNE;
 
         public ucMco()
@@ -32,15 +36,15 @@ namespace DruidesClient.UI.UC
             ucMcoFichsupOqn1 = new ucMcoFichsupOqn { Name = "ucMcoFichsupOqn1" };
             pnlAge.Controls.Add(lblAge);
             pnlCasemix.Controls.Add(lblCasemix);
-            Ajouter(Categories.SEJOURS, "Séjours", new ucMcoSejours(), "ucEtatTransmissionSejour");
-            Ajouter(Categories.SEJOURS_LAMDA, "Séjours Lamda", new ucMcoSejoursLamda(), "ucEtatTransmissionSejourLamda");
-            Ajouter(Categories.RSFACE, "RSF-ACE", new ucMcoRsfAce(), "ucEtatTransmissionRsface");
-            Ajouter(Categories.RSFACE_LAMDA, "RSF-ACE Lamda", new ucMcoRsfAceLamda(), "ucEtatTransmissionRsfaceLamda");
-            var btnFichSup = Ajouter(Categories.FICHSUP, "Fichiers supplémentaires", ucMcoFichsup1, null);
+            Ajouter(Categories.SEJOURS, "Séjours", new ucMcoSejours(), "ucEtatTransmissionSejour", "ucSejoursMCO", true, "");
+            Ajouter(Categories.SEJOURS_LAMDA, "Séjours Lamda", new ucMcoSejoursLamda(), "ucEtatTransmissionSejourLamda", "ucSejoursLamdaMCO", true, "");
+            Ajouter(Categories.RSFACE, "RSF-ACE", new ucMcoRsfAce(), "ucEtatTransmissionRsface", "ucRsfaceMCO", false, "");
+            Ajouter(Categories.RSFACE_LAMDA, "RSF-ACE Lamda", new ucMcoRsfAceLamda(), "ucEtatTransmissionRsfaceLamda", "ucRsfaceLamdaMCO", false, "");
+            var btnFichSup = Ajouter(Categories.FICHSUP, "Fichiers supplémentaires", ucMcoFichsup1, null, "ucFichsupMCO", true, etatsFichsup);
             btnFichSup.Controls.Add(new CheckBox { Name = "chkVetsion", AutoSize = true, Location = new Point(4, 8) });
             ucMcoStatementList.Controls.Add(ModePerso("checkBoxModePerso"));
-            Ajouter(Categories.RSFOQN, "RSF OQN", new ucMcoRsfOqn(), "ucEtatTransmissionRsfoqn");
-            var btnFichSupOqn = Ajouter(Categories.FICHSUPOQN, "Fichiers supplémentaires OQN", ucMcoFichsupOqn1, null);
+            Ajouter(Categories.RSFOQN, "RSF OQN", new ucMcoRsfOqn(), "ucEtatTransmissionRsfoqn", "ucRsfoqnMCO", true, "");
+            var btnFichSupOqn = Ajouter(Categories.FICHSUPOQN, "Fichiers supplémentaires OQN", ucMcoFichsupOqn1, null, "ucFichsupoqnMCO", true, etatsFichsupOqn);
             btnFichSupOqn.Name = "btnFichSupOqn";
             btnFichSupOqn.Controls.Add(new CheckBox { Name = "chkVetsion", AutoSize = true, Location = new Point(4, 8) });
             ucMcoStatementList.Controls.Add(ModePerso("checkBoxModePersoOqn"));
@@ -48,7 +52,7 @@ namespace DruidesClient.UI.UC
             panelProcess.Controls.Add(pnlCasemix);
             panelProcess.Controls.Add(pnlAge);
             panelProcess.Controls.Add(ucMcoEval1);
-            Controls.Add(panelCategorie);
+            Controls.Add(panelMain);
             Controls.Add(lblMeta);
             Controls.Add(panelProcess);
         }
@@ -60,12 +64,24 @@ namespace DruidesClient.UI.UC
             return p;
         }
 
-        private Button Ajouter(Categories categorie, string libelle, Control uc, string nomEtat)
+        /// <summary>Adds the category: its host in panelMain (the control under its bar of states, inside ucBtnAccueil
+        /// when avecAccueil), and its button (with its state when nomEtat is given) in the left list.</summary>
+        private Button Ajouter(Categories categorie, string libelle, Control uc, string nomEtat, string nomHote, bool avecAccueil, params string[] etats)
         {
             uc.Dock = DockStyle.Fill;
-            uc.Visible = false;
             _categories[categorie] = uc;
-            panelCategorie.Controls.Add(uc);
+            var hote = new Panel { Name = nomHote, Dock = DockStyle.Fill, Visible = false };
+            hote.Controls.Add(uc);
+            Control barre = avecAccueil ? new FlowLayoutPanel { Name = "ucBtnAccueil", Dock = DockStyle.Top, AutoSize = true } : hote;
+            foreach (var e in etats)
+            {
+                var entree = new Panel { Name = "ucBtnTransmission" + e, Size = new Size(280, 30), Dock = avecAccueil ? DockStyle.None : DockStyle.Top };
+                entree.Controls.Add(new ucEtatTransmission { Name = "ucEtatTransmission" + e, TitreFichier = e.Length > 0 ? e : libelle, Dock = DockStyle.Fill });
+                barre.Controls.Add(entree);
+            }
+            if (avecAccueil) hote.Controls.Add(barre);
+            _hotes[categorie] = hote;
+            panelMain.Controls.Add(hote);
             var btn = new Button { Name = categorie == Categories.FICHSUP ? "btnFichSup" : "btn" + categorie, Text = libelle, Size = new Size(270, 34) };
             btn.Click += (s, e) => Afficher(categorie);
             ucMcoStatementList.Controls.Add(btn);
@@ -81,7 +97,7 @@ namespace DruidesClient.UI.UC
             DruidesInfos.statutSelect = categorie == Categories.RSFOQN || categorie == Categories.FICHSUPOQN ? Statuts.OQN : Statuts.DGF;
             DruidesInfos.categorieSelect = categorie;
             _courante = categorie;
-            foreach (var kv in _categories)
+            foreach (var kv in _hotes)
                 kv.Value.Visible = kv.Key == categorie;
             if (categorie == Categories.FICHSUP) ucMcoFichsup1.RechargerLoad();
             else if (categorie == Categories.FICHSUPOQN) ucMcoFichsupOqn1.RechargerLoad();
@@ -97,8 +113,8 @@ namespace DruidesClient.UI.UC
         public void RechargerLoadCache()
         {
             InitializeMeta();
-            if (!_categories.TryGetValue(_courante, out var uc)) return;
-            uc.Visible = false;
+            if (!_hotes.TryGetValue(_courante, out var hote)) return;
+            hote.Visible = false;
             Afficher(_courante);
         }
 

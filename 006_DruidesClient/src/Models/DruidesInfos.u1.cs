@@ -1,0 +1,9 @@
+// Written from its caller (ucMcoFichsup.13): the line separator of the inventory messages kept with the
+// transmission URLs (RapportSrv.CreerMsgInventaireTransmis ends each line with Environment.NewLine).
+namespace DruidesClient.Models
+{
+    public partial class DruidesInfos
+    {
+        public static string separateurSysChaine => System.Environment.NewLine;
+    }
+}

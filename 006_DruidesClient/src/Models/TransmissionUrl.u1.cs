@@ -1,0 +1,9 @@
+// Written from its callers (ucMcoFichsup.13 / .14, export and transmission of the FICHSUP files): a row
+// is attached when the check gave it the URL its basket is exported and sent under.
+namespace DruidesClient.Models
+{
+    public partial class TransmissionUrl
+    {
+        public bool EstRattachee => !string.IsNullOrEmpty(Url);
+    }
+}

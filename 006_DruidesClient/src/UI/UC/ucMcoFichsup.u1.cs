@@ -1,0 +1,113 @@
+// Written from its callers: the state refresh that ucMcoFichsup.3/.5/.6 run after loading, sending and
+// processing, the callbacks the check (ucMcoFichsup.12) runs once each sub-category is done, and the step
+// display of the processing (ucMcoFichsup.15).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using DruidesClient.Models;
+using DruidesClient.Services;
+
+namespace DruidesClient.UI.UC
+{
+    public partial class ucMcoFichsup
+    {
+        /// <summary>Aggregation errors and report service of the running check, read by its callbacks.</summary>
+        private List<Record> lstErrAgreg;
+        private RapportMCOFichsupSrv rapportFichsupSrv;
+
+        /// <summary>Each file's chooser and state control with its sub-category (both RIHN files make one).</summary>
+        private (SousCategories sc, ucImportFichier fic, ucEtatTransmission etat)[] Fichiers => new[]
+        {
+            (SousCategories.RIHN, ucImportFichierRihnProd, ucEtatTransmissionRihnProd),
+            (SousCategories.RIHN, ucImportFichierRihnDemand, ucEtatTransmissionRihnDemand),
+            (SousCategories.LACTARIUM, ucImportFichierLac, ucEtatTransmissionLac),
+            (SousCategories.PPCO, ucImportFichierPpco, ucEtatTransmissionPPCO),
+            (SousCategories.SMUR, ucImportFichierSmur, ucEtatTransmissionSMUR),
+            (SousCategories.USMP, ucImportFichierUsmp, ucEtatTransmissionUSMP),
+            (SousCategories.PCR, ucImportFichierPCR_TAG, ucEtatTransmissionPCR_TAG),
+            (SousCategories.VACCIN, ucImportFichierVaccin, ucEtatTransmissionVaccin),
+            (SousCategories.MONKEYPOX, ucImportFichierMonkeyPox, ucEtatTransmissionMonkeyPox),
+        };
+
+        /// <summary>
+        /// Shows again, file by file, the reports and the transmission state (one server call at a time), the
+        /// screen locked meanwhile; it is given back at the end, also after a send or a processing run.
+        /// </summary>
+        public async Task RefreshEtatsTransmissions()
+        {
+            GererAccessibiliteUC(false);
+            foreach (var f in Fichiers)
+                await AfficherEtatAsync(f.fic, f.etat);
+            GererAccessibiliteUC(true);
+        }
+
+        /// <summary>The state of a ticked file is looked up and its label shown (hidden at load until then).</summary>
+        private async Task AfficherEtatAsync(ucImportFichier fic, ucEtatTransmission etat)
+        {
+            await GererEtatTransmissions(etat, fic);
+            etat.lblEtatTransmission.Visible = etat.Enabled;
+        }
+
+        // Without a post, the sub-category's reports were just made from the aggregation errors; after a post
+        // they are made here from the result log the check brought back. Then its state controls show them.
+        private void m0FichsupTraitementCallback() => _ = AfficherControleAsync(SousCategories.RIHN);
+        private Task m0FichsupTraitementCallBackPostAsync() => FinControleAsync(SousCategories.RIHN);
+        private void m0FichsupLacTraitementCallback() => _ = AfficherControleAsync(SousCategories.LACTARIUM);
+        private Task m0FichsupLacTraitementCallBackPostAsync() => FinControleAsync(SousCategories.LACTARIUM);
+        private void m0FichsupPpcoTraitementCallback() => _ = AfficherControleAsync(SousCategories.PPCO);
+        private Task m0FichsupPpcoTraitementCallBackPostAsync() => FinControleAsync(SousCategories.PPCO);
+        private void m0FichsupSmurTraitementCallback() => _ = AfficherControleAsync(SousCategories.SMUR);
+        private Task m0FichsupSmurTraitementCallBackPostAsync() => FinControleAsync(SousCategories.SMUR);
+        private void m0FichsupUsmpTraitementCallback() => _ = AfficherControleAsync(SousCategories.USMP);
+        private Task m0FichsupUsmpTraitementCallBackPostAsync() => FinControleAsync(SousCategories.USMP);
+        private void m0FichsupPcrTraitementCallback() => _ = AfficherControleAsync(SousCategories.PCR);
+        private Task m0FichsupPcrTraitementCallBackPostAsync() => FinControleAsync(SousCategories.PCR);
+        private void m0FichsupVaccinTraitementCallback() => _ = AfficherControleAsync(SousCategories.VACCIN);
+        private Task m0FichsupVaccinTraitementCallBackPostAsync() => FinControleAsync(SousCategories.VACCIN);
+        private void m0FichsupMonkeyPoxTraitementCallback() => _ = AfficherControleAsync(SousCategories.MONKEYPOX);
+        private Task m0FichsupMonkeyPoxTraitementCallBackPostAsync() => FinControleAsync(SousCategories.MONKEYPOX);
+
+        private Task FinControleAsync(SousCategories sc)
+        {
+            try
+            {
+                Action<List<Record>> creer = sc switch
+                {
+                    SousCategories.RIHN => rapportFichsupSrv.CreerRapportsMcoFsRihn,
+                    SousCategories.LACTARIUM => rapportFichsupSrv.CreerRapportsMcoFsLac,
+                    SousCategories.PPCO => rapportFichsupSrv.CreerRapportsMcoFsPpco,
+                    SousCategories.SMUR => rapportFichsupSrv.CreerRapportsMcoFsSmur,
+                    SousCategories.USMP => rapportFichsupSrv.CreerRapportsMcoFsUsmp,
+                    SousCategories.PCR => rapportFichsupSrv.CreerRapportsMcoFsPcr,
+                    SousCategories.VACCIN => rapportFichsupSrv.CreerRapportsMcoFsVaccin,
+                    _ => rapportFichsupSrv.CreerRapportsMcoFsMonkeyPox,
+                };
+                creer(lstErrAgreg.Where(a => a.er == sc.ToString().ToLower()).ToList());
+            }
+            catch (Exception ex)
+            {
+                Manager.Factory.GetSrv<ErrorForm>().Show(new[] { ex.Message });
+            }
+            return (Task)Invoke(new Func<Task>(() => AfficherControleAsync(sc)));
+        }
+
+        /// <summary>The sub-category's state controls show its reports; the screen is then given back.</summary>
+        private async Task AfficherControleAsync(SousCategories sc)
+        {
+            foreach (var f in Fichiers.Where(f => f.sc == sc))
+                await AfficherEtatAsync(f.fic, f.etat);
+            GererAccessibiliteUC(true);
+        }
+
+        // Steps of the processing (ucMcoFichsup.15), on the progress bar.
+        private void AfficherDebutEtape(string trtEnCours, int numEtape, int nbEtapes, SousCategories sc)
+            => ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, "Traitement " + trtEnCours + " lancé...");
+
+        private void AfficherSuiviEtape(string trtEnCours, int numEtape, int nbEtapes, int compteur)
+            => ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, "Traitement " + trtEnCours + " en cours (" + compteur + ")...");
+
+        private void AfficherFinEtape(string trtEnCours, int numEtape, int nbEtapes, SousCategories sc, EtatTraitement etat)
+            => ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, "Traitement " + trtEnCours + " terminé : " + etat);
+    }
+}

@@ -39,8 +39,8 @@ namespace MsTransmit.Transmit
 
                 _TmpFiles = new TempFileCollection();
                 // keepFile false makes Delete in finally remove the temporary file.
-                _TmpFiles.AddFile(_TmpFiles.BasePath + ".tmp", false);
-                _fsSource = new FileStream(_TmpFiles.BasePath + ".tmp", System.IO.FileMode.Create);
+                _TmpFiles.AddFile(_TmpFiles.BasePath + ".toHash.txt", false);
+                _fsSource = new FileStream(_TmpFiles.BasePath + ".toHash.txt", System.IO.FileMode.Create);
                 for (int i = 0; i < sFilesPath.Length; i++)
                 {
                     _fsReadFile = null;
@@ -67,7 +67,7 @@ namespace MsTransmit.Transmit
                 // only partly written.
                 _fsSource.Close();
 
-                return CalculSha256HashFile(_TmpFiles.BasePath + ".tmp");
+                return CalculSha256HashFile(_TmpFiles.BasePath + ".toHash.txt");
 
             }
             catch (System.Exception ex)
@@ -302,9 +302,10 @@ namespace MsTransmit.Transmit
 
             try
             {
+                // Mono's TempFileCollection already holds BasePath + ".tmp", so the hashed list gets its own name.
                 TFC = new TempFileCollection();
-                TFC.AddFile(TFC.BasePath + ".tmp", false);
-                SW = new StreamWriter(TFC.BasePath + ".tmp", false, UTF8WithoutBOM);
+                TFC.AddFile(TFC.BasePath + ".toHash.txt", false);
+                SW = new StreamWriter(TFC.BasePath + ".toHash.txt", false, UTF8WithoutBOM);
 
                 for (int i = 0; i < saLstFic.Length; i++)
                 {
@@ -313,7 +314,7 @@ namespace MsTransmit.Transmit
 
                 SW.Close();
 
-                return CalculSha256HashFile(TFC.BasePath + ".tmp");
+                return CalculSha256HashFile(TFC.BasePath + ".toHash.txt");
             }
             catch (System.Exception ex)
             {

@@ -13,7 +13,8 @@ namespace DruidesClient.Models
         set
             {
                 // Assigning the environment always rewrites Url; DEVEL and VALID get their own
-                // hosts, and any other value falls back to the production host.
+                // hosts, and any other value falls back to the production host, unless the PortailUrl
+                // setting names the portal.
                 _envPmsi = value;
                 if (_envPmsi == TypeEnv.DEVEL)
                     Url = "https://devel2.quatevia.sante.fr";
@@ -21,6 +22,7 @@ namespace DruidesClient.Models
                     Url = "https://valid2.quatevia.sante.fr";
                 else
                     Url = "https://pmsi2.quatevia.sante.fr";
+                Url = System.Configuration.ConfigurationManager.AppSettings["PortailUrl"] ?? Url;
             }
         }
         private static string url;

@@ -25,7 +25,7 @@ namespace Quatevia.Tests.Network
     {
         public const string Login = "demo", Pwd = "demo", Dgf = "010000016", Oqn = "010000024";
         private static readonly string[] Keys = { "ENV_DEV_URI", "ENV_PREPROD_URI", "ENV_PROD_URI", "ApiTraitement.BaseUrl", "ApiValidation.BaseUrl",
-            "ApiResultats.BaseUrl", "ApiVisualValoMcoDgf.BaseUrl", "ApiVisualValoMcoOqn.DevUrl", "BasketTransmitter.Url" };
+            "ApiResultats.BaseUrl", "ApiVisualValoMcoDgf.BaseUrl", "ApiVisualValoMcoOqn.DevUrl", "BasketTransmitter.Url", "PortailUrl" };
         public readonly string Dir = TempWork.NewDir();
         private readonly Process server;
         private readonly AppDomain domain;

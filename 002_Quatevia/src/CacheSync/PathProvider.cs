@@ -6,9 +6,9 @@ namespace SharedCommon
     {
         public static class FilesPath
         {
-            public const string FinessRef = @"Referentiels\RefFiness.json";
-            public const string RefUmMcoDgfPath = @"Referentiels\RefDmIntraGhsMcoDgf.json";
-            public const string RefPorgMcoDgfPath = @"Referentiels\RefPorgMcoDgf.json";
+            public const string FinessRef = @"Referentiels/RefFiness.json";
+            public const string RefUmMcoDgfPath = @"Referentiels/RefDmIntraGhsMcoDgf.json";
+            public const string RefPorgMcoDgfPath = @"Referentiels/RefPorgMcoDgf.json";
         }
     }
 }

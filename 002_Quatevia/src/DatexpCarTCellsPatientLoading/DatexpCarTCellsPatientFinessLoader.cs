@@ -36,11 +36,11 @@ namespace DatexpCarTCellsPatientLoading
         {
             try
             {
-                if (File.Exists(@"/mnt/data/FinessReferenceConfiguration/FinessReference.json"))
+                if (File.Exists(@"FinessReferenceConfiguration/FinessReference.json"))
                 {
                     // Reading uses UTF-8 with no byte order mark.
                     var encoding = new UTF8Encoding(false);
-                    var content = File.ReadAllText(@"/mnt/data/FinessReferenceConfiguration/FinessReference.json", encoding);
+                    var content = File.ReadAllText(@"FinessReferenceConfiguration/FinessReference.json", encoding);
                     var list = JsonConvert.DeserializeObject<List<FinessRef>>(content);
                     // The region is emptied only after the file has parsed, so a failed parse
                     // keeps the reference entries already cached.

@@ -36,11 +36,11 @@ namespace DatexpCarTCellsSuiviLoading
         {
             try
             {
-                if (File.Exists(@"/mnt/data/FinessReferenceConfiguration/FinessReference.json"))
+                if (File.Exists(@"FinessReferenceConfiguration/FinessReference.json"))
                 {
                     // The file is read as UTF-8 without a byte order mark.
                     var encoding = new UTF8Encoding(false);
-                    var content = File.ReadAllText(@"/mnt/data/FinessReferenceConfiguration/FinessReference.json", encoding);
+                    var content = File.ReadAllText(@"FinessReferenceConfiguration/FinessReference.json", encoding);
                     var list = JsonConvert.DeserializeObject<List<FinessRef>>(content);
                     // Clearing happens after parsing succeeds, so a bad file leaves the earlier
                     // reference entries in the region.

@@ -36,11 +36,11 @@ namespace DatexpMedCancerLoading
         {
             try
             {
-                if (File.Exists(@"/mnt/data/FinessReferenceConfiguration/FinessReference.json"))
+                if (File.Exists(@"FinessReferenceConfiguration/FinessReference.json"))
                 {
                     // UTF-8 without a byte order mark is used for reading.
                     var encoding = new UTF8Encoding(false);
-                    var content = File.ReadAllText(@"/mnt/data/FinessReferenceConfiguration/FinessReference.json", encoding);
+                    var content = File.ReadAllText(@"FinessReferenceConfiguration/FinessReference.json", encoding);
                     var list = JsonConvert.DeserializeObject<List<FinessRef>>(content);
                     // The region is cleared only after the file has been read and parsed, so a
                     // parse failure leaves the previous entries in place.

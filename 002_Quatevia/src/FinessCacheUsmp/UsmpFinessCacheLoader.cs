@@ -41,7 +41,7 @@ namespace FinessCacheUsmp
 
             try
             {
-                if (File.Exists(@"Fichiers\FINESS.json"))
+                if (File.Exists(@"Fichiers/FINESS.json"))
                 {
                     var ListFiness = JsonConvert.DeserializeObject<List<FinessRef>>(File.ReadAllText(@"Fichiers\FINESS.json", _iutf8));
                     // Cleared only after the file is read and parsed, so a read or parse failure

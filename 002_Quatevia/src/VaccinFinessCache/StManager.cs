@@ -20,7 +20,7 @@ namespace SharedCommon
 
         private StManager()
         {
-            Ajouter(KeyStr.PrmPathFinessRef, @"Fichiers\FINESS.json");
+            Ajouter(KeyStr.PrmPathFinessRef, @"Fichiers/FINESS.json");
             Ajouter(KeyStr.MessageManquantFinessRef, "Le fichier des FINESS est absent");
             AjouterAutresValeurs();
         }

@@ -81,7 +81,9 @@ namespace DruidesClient.UI
 
             List<KeyValuePair<string, string>> myConfiguration = new List<KeyValuePair<string, string>>()
              {
-               new KeyValuePair<string, string>( "pathExportCSV", ConfigurationManager.AppSettings["pathExportCSV"] ?? "D:/Soft" )
+               new KeyValuePair<string, string>( "pathExportCSV", ConfigurationManager.AppSettings["pathExportCSV"] ?? "D:/Soft" ),
+               new KeyValuePair<string, string>( "common:dictionaries:processType", ConfigurationManager.AppSettings["common:dictionaries:processType"] ),
+               new KeyValuePair<string, string>( "common:dictionaries:processTypeRss", ConfigurationManager.AppSettings["common:dictionaries:processTypeRss"] )
              };
             IConfigurationRoot configuration = new Microsoft.Extensions.Configuration.ConfigurationBuilder().AddInMemoryCollection(myConfiguration).Build();
             services.AddSingleton<ConnexionUI>();

@@ -41,7 +41,7 @@ namespace Pmsi.DatexpDmIntraVerification
         {
             try
             {
-                if (File.Exists(@"RefDatexpDmIntraGhsMcoOqn\ref_dmActivitesIntra.json"))
+                if (File.Exists(@"RefDatexpDmIntraGhsMcoOqn/ref_dmActivitesIntra.json"))
                 {
                     Encoding encod = new UTF8Encoding(false);
                     var listRef = JsonConvert.DeserializeObject<List<RefDatexpDmIntraMcoOqn.Domaine.RefDmIntraMcoOqn>>(File.ReadAllText(@"RefDatexpDmIntraGhsMcoOqn\ref_dmActivitesIntra.json", encod));
@@ -71,7 +71,7 @@ namespace Pmsi.DatexpDmIntraVerification
         {
             try
             {
-                if (File.Exists(@"RefExtractMco2021\ref_refIdentification.json"))
+                if (File.Exists(@"RefExtractMco2021/ref_refIdentification.json"))
                 {
                     Encoding encod = new UTF8Encoding(false);
                     var listRef = JsonConvert.DeserializeObject<List<FinessRef>>(File.ReadAllText(@"RefExtractMco2021\ref_refIdentification.json", encod));

@@ -38,7 +38,7 @@ namespace Pmsi.DatexpMedCancerVerification
         {
             try
             {
-                if (File.Exists(@"RefExtractMco2021\ref_refIdentification.json"))
+                if (File.Exists(@"RefExtractMco2021/ref_refIdentification.json"))
                 {
                     Encoding encod = new UTF8Encoding(false);
                     var listRef = JsonConvert.DeserializeObject<List<FinessRef>>(File.ReadAllText(@"RefExtractMco2021\ref_refIdentification.json", encod));

@@ -41,7 +41,7 @@ namespace Pmsi.IumMcoVerification
         {
             try
             {
-                if (File.Exists(@"RefExtractMco2021\ref_refIdentification.json"))
+                if (File.Exists(@"RefExtractMco2021/ref_refIdentification.json"))
                 {
                     Encoding encod = new UTF8Encoding(false);
                     var listRef = JsonConvert.DeserializeObject<List<FinessRef>>(File.ReadAllText(@"RefExtractMco2021\ref_refIdentification.json", encod));
@@ -71,7 +71,7 @@ namespace Pmsi.IumMcoVerification
         {
             try
             {
-                if (File.Exists(@"RefExtractMco2021\ref_typeUm.json"))
+                if (File.Exists(@"RefExtractMco2021/ref_typeUm.json"))
                 {
                     // Same load pattern as the identification table, keyed by TypeAutorisation in
                     // region "typeUM".

@@ -4,9 +4,9 @@ namespace SharedCommon.Messages.Events
 {
     public static class WigJointTablesConstants
     {
-        public const string FETCH_FINESS = @"Fichiers\FINESS.json";
-        public const string FETCH_RIHNLC_DEMANDEUR = @"Fichiers\RIHNLC_DEMANDEUR.json";
-        public const string FETCH_RIHNLC_PRODUCTEUR = @"Fichiers\RIHNLC_PRODUCTEUR.json";
+        public const string FETCH_FINESS = @"Fichiers/FINESS.json";
+        public const string FETCH_RIHNLC_DEMANDEUR = @"Fichiers/RIHNLC_DEMANDEUR.json";
+        public const string FETCH_RIHNLC_PRODUCTEUR = @"Fichiers/RIHNLC_PRODUCTEUR.json";
     }
 
     public static class Message_FichsupLacRoutingKeys

@@ -70,12 +70,11 @@ namespace DruidesClient.Services
                         // neither read nor checked.
                         while ((strStructRsfAce = reader.ReadLine()) != null && records.Count < DruidesInfos.NbErrAgregMax)
                         {
-                            // Regex.Split on runs of non-control characters leaves only the
-                            // control characters; joining those pieces gives back only the
-                            // separators between the runs, not the text. A leading U+FEFF is then
-                            // trimmed. Everything after this reads positions in the cleaned line,
-                            // so its length is the one compared against the reference lengths.
-                            strStructRsfAce = String.Join("", Regex.Split(strStructRsfAce, @"\P{Cc}+")).TrimStart('\ufeff');
+                            // Regex.Split on runs of control characters and joining the pieces
+                            // drops those characters. A leading U+FEFF is then trimmed. Everything
+                            // after this reads positions in the cleaned line, so its length is the
+                            // one compared against the reference lengths.
+                            strStructRsfAce = String.Join("", Regex.Split(strStructRsfAce, @"\p{Cc}+")).TrimStart('\ufeff');
                             // The line counter also goes up for empty and rejected lines, so it
                             // stays equal to the physical line number in the file. That number is
                             // used as the suffix in identfacture.

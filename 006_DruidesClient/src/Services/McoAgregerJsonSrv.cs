@@ -72,10 +72,10 @@ namespace DruidesClient.Services
     #endregion
 
     /// <summary>
-    /// TaskScheduler.FromCurrentSynchronizationContext throws when there is no current
-    /// synchronization context, so this instance must be created on the UI thread.
+    /// The UI thread's scheduler when the instance is created there; the screens create it inside
+    /// Task.Run, where there is no synchronization context, and then get the current scheduler.
     /// </summary>
-    private TaskScheduler uiThreadScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+    private TaskScheduler uiThreadScheduler = System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Current;
 
     #region Méthodes de génération de volumétrie, pour contrôles de performance
 

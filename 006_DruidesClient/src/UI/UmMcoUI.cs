@@ -45,6 +45,8 @@ namespace DruidesClient.UI
         {
             try
             {
+                // the check of each line reads the facility's geographic FINESS list
+                _service.ListFinessGeo(DruidesInfos.FinessPmsi);
                 if (File.Exists(_fichierUm))
                     foreach (var um in _service.ImporterFichierUM(_fichierUm)) _liste.Add(um);
                 gwUm.DataSource = _liste;
@@ -65,7 +67,7 @@ namespace DruidesClient.UI
             for (int i = 0; i < lignes.Count; i++)
             {
                 var erreurs = new System.Collections.Generic.List<string>();
-                _service.ControlerChampsUM(lignes[i], lignes.Where((u, j) => j != i).ToList(), i + 1, ref erreurs);
+                _service.ControlerChampsUM(lignes[i], lignes, i + 1, ref erreurs);
                 lignes[i].PourAffichageErreur = string.Join(" ; ", erreurs);
                 ok &= erreurs.Count == 0;
             }

@@ -24,15 +24,16 @@ namespace DruidesClient.UI
         private readonly Func<string, string, string, int> _exporter;
         private readonly Func<T, long> _id;
         private readonly Action<Statuts, string> _publier;
+        private readonly Func<T> _nouveau;
         private readonly BindingList<T> _liste = new BindingList<T> { AllowNew = true };
         private readonly HashSet<T> _modifies = new HashSet<T>();
         private readonly DataGridView gwFichSup = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true, AllowUserToAddRows = true, Name = "gwFichSup" };
 
         protected FichsupSaisieUI(string libelle, Func<List<T>> charger, Action<T> enregistrer, Action<long> supprimer,
-            Func<string, string, string, int> exporter, Func<T, long> id, Action<Statuts, string> publier)
+            Func<string, string, string, int> exporter, Func<T, long> id, Action<Statuts, string> publier, Func<T> nouveau)
         {
             _libelle = libelle; _charger = charger; _enregistrer = enregistrer; _supprimer = supprimer;
-            _exporter = exporter; _id = id; _publier = publier;
+            _exporter = exporter; _id = id; _publier = publier; _nouveau = nouveau;
             Text = "Saisie " + libelle;
             Size = new Size(1000, 560);
             StartPosition = FormStartPosition.CenterParent;
@@ -49,7 +50,8 @@ namespace DruidesClient.UI
             Controls.Add(boutons);
             CancelButton = btnQuitter;
             gwFichSup.CellValueChanged += (s, e) => { if (e.RowIndex >= 0 && gwFichSup.Rows[e.RowIndex].DataBoundItem is T o) _modifies.Add(o); };
-            _liste.AddingNew += (s, e) => { var o = new T(); _modifies.Add(o); e.NewObject = o; };
+            // a new row carries Id -1, which the services insert, and the file type the export selects on
+            _liste.AddingNew += (s, e) => { var o = _nouveau(); _modifies.Add(o); e.NewObject = o; };
             btnSupprimer.Click += (s, e) => Supprimer();
             btnEnregistrer.Click += (s, e) => Enregistrer();
             btnExporter.Click += (s, e) => Exporter();
@@ -122,48 +124,48 @@ namespace DruidesClient.UI
     {
         public LactariumUI(string filename) : this(new LactariumSrv()) { }
         private LactariumUI(LactariumSrv s) : base("Lactarium", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierLactarium = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierLactarium = f; }, () => new Lactarium { Id = -1, TypeFichier = LactariumSrv.TYPE_FICHIER }) { }
     }
 
     public class SMUR_UI : FichsupSaisieUI<SMUR>
     {
         public SMUR_UI(string filename) : this(new SMURSrv()) { }
         private SMUR_UI(SMURSrv s) : base("SMUR", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierSmur = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierSmur = f; }, () => new SMUR { Id = -1, TypeFichier = SMURSrv.TYPE_FICHIER }) { }
     }
 
     public class USMP_UI : FichsupSaisieUI<USMP>
     {
         public USMP_UI(string filename) : this(new USMPSrv()) { }
         private USMP_UI(USMPSrv s) : base("USMP", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierUsmp = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierUsmp = f; }, () => new USMP { Id = -1, TypeFichier = USMPSrv.TYPE_FICHIER }) { }
     }
 
     public class RIHN_ProdUI : FichsupSaisieUI<RIHN_Prod>
     {
         public RIHN_ProdUI(string filename) : this(new RIHN_ProdSrv()) { }
         private RIHN_ProdUI(RIHN_ProdSrv s) : base("RIHN Producteur", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierRihnProducteur = f; else McoInfos.FichsupOqn.FichierRihnProducteur = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierRihnProducteur = f; else McoInfos.FichsupOqn.FichierRihnProducteur = f; }, () => new RIHN_Prod { Id = -1, TypeFichier = RIHN_ProdSrv.TYPE_FICHIER }) { }
     }
 
     public class RIHN_DemandUI : FichsupSaisieUI<RIHN_Demand>
     {
         public RIHN_DemandUI(string filename) : this(new RIHN_DemandSrv()) { }
         private RIHN_DemandUI(RIHN_DemandSrv s) : base("RIHN Demandeur", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierRihnDemandeur = f; else McoInfos.FichsupOqn.FichierRihnDemandeur = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierRihnDemandeur = f; else McoInfos.FichsupOqn.FichierRihnDemandeur = f; }, () => new RIHN_Demand { Id = -1, TypeFichier = RIHN_DemandSrv.TYPE_FICHIER }) { }
     }
 
     public class PCR_TAG_UI : FichsupSaisieUI<PCR_TAG>
     {
         public PCR_TAG_UI(string filename) : this(new PCR_TAGSrv()) { }
         private PCR_TAG_UI(PCR_TAGSrv s) : base("PCR TAG", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierPcr = f; else McoInfos.FichsupOqn.FichierPcr = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierPcr = f; else McoInfos.FichsupOqn.FichierPcr = f; }, () => new PCR_TAG { Id = -1 }) { }
     }
 
     public class VaccinUI : FichsupSaisieUI<Vaccin>
     {
         public VaccinUI(string filename) : this(new VaccinSrv()) { }
         private VaccinUI(VaccinSrv s) : base("Vaccin", s.ChargerListe, s.Enregistrer, s.SupprimerParId, s.Exporter, o => o.Id,
-            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierVaccin = f; else McoInfos.FichsupOqn.FichierVaccin = f; }) { }
+            (st, f) => { if (st == Statuts.DGF) McoInfos.Fichsup.FichierVaccin = f; else McoInfos.FichsupOqn.FichierVaccin = f; }, () => new Vaccin { Id = -1 }) { }
     }
 }

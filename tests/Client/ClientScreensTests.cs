@@ -1,0 +1,244 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Druides.Tests.Process2;
+using DruidesClient.Models;
+using DruidesClient.Services;
+using DruidesClient.UI;
+using DruidesClient.UI.UC;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static Druides.Tests.Client.ScreenDriver;
+
+namespace Druides.Tests.Client
+{
+    /// <summary>
+    /// The jobs run through the program's screens, their buttons' handlers called as a click calls them (xvfb gives the
+    /// windows a screen). The screens share DruidesInfos and the controller of 002: they run one at a time, in the
+    /// collection of the controller's tests.
+    /// </summary>
+    [Collection("MiWig processes")]
+    public class ClientScreensTests
+    {
+        readonly ControlerFixture fx;
+        public ClientScreensTests(ControlerFixture fx) { this.fx = fx; }
+
+        // Offline login: the entries are checked first, then offline mode asks for confirmation; "No" stops before any
+        // authentication. (Past "Yes", ConnexionSrv.Authentifier first sets the AES key from hidden string 2290, which
+        // the stand-in table gives as a key of the wrong size: the check of the local Users table is not reached.)
+        [Fact]
+        public void Login_ChecksTheEntriesAndAsksBeforeGoingOffline()
+        {
+            using (var d = new ScreenDriver())
+            using (var ui = new ConnexionUI())
+            {
+                var err = Get<ErrorProvider>(ui, "errorProvider");
+                TextBox ident = Get<TextBox>(ui, "tbIdent"), mdp = Get<TextBox>(ui, "tbMdp");
+                Click(ui, "btnConnexion_Click");
+                Assert.NotEmpty(err.GetError(ident));
+                Assert.NotEmpty(err.GetError(mdp));
+                Assert.Empty(d.Seen);
+
+                ident.Text = "jdupont";
+                mdp.Text = "secret";
+                Get<CheckBox>(ui, "cbModeHorsLigne").Checked = true;
+                d.Answer = DialogResult.No;
+                Click(ui, "btnConnexion_Click");
+                Assert.True(d.SawText("Confirmez-vous la connexion hors-ligne"));
+                Assert.True(DruidesInfos.ModeHorsLigne);
+                Assert.Equal("", err.GetError(ident));
+                Assert.False(Get<Panel>(ui, "pnChoixFiness").Enabled);
+                Assert.Empty(Get<ComboBox>(ui, "cbFinessPMSI").Items);
+            }
+        }
+
+        [Fact]
+        public void FolderSettings_AreSavedOnlyWhenEveryEntryIsValid()
+        {
+            using (var d = new ScreenDriver())
+            {
+                string travail = Path.Combine(d.Rep, "w"), sauv = Path.Combine(d.Rep, "s"), log = Path.Combine(d.Rep, "l"), tele = Path.Combine(d.Rep, "t");
+                foreach (var r in new[] { sauv, log, tele }) Directory.CreateDirectory(r);
+                var ui = new ParamUI();
+                void Saisir(string t, string max)
+                {
+                    Get<TextBox>(ui, "tbRepTravail").Text = t;
+                    Get<TextBox>(ui, "tbRepSauv").Text = sauv;
+                    Get<TextBox>(ui, "tbRepRapports").Text = log;
+                    Get<TextBox>(ui, "tbRepTelecharge").Text = tele;
+                    Get<TextBox>(ui, "tbMaxErr").Text = max;
+                    Click(ui, "btnEnregistrer_Click");
+                }
+                var srv = new ParamRepertoiresSrv();
+                string Lu(ParamRep p) => srv.ChargerParamRepertoiresByKeys(Environment.UserName, p.ToString()).Value;
+                string avant = Lu(ParamRep.TRAVAIL);
+
+                Saisir(travail, "0");
+                var err = Get<ErrorProvider>(ui, "errorProvider");
+                Assert.Contains("n'existe pas", err.GetError(Get<TextBox>(ui, "tbRepTravail")));
+                Assert.NotEmpty(err.GetError(Get<TextBox>(ui, "tbMaxErr")));
+                Assert.Equal(avant, Lu(ParamRep.TRAVAIL));
+                Assert.Equal("1000", Lu(ParamRep.NB_MAX_ERR_AGREG));
+                Assert.False(ui.IsDisposed);
+
+                Directory.CreateDirectory(travail);
+                Saisir(travail, "250");
+                Assert.True(ui.IsDisposed);
+                Assert.Equal(travail, Lu(ParamRep.TRAVAIL));
+                Assert.Equal(sauv, Lu(ParamRep.SAUVEGARDE));
+                Assert.Equal(log, Lu(ParamRep.RAPPORT));
+                Assert.Equal(tele, Lu(ParamRep.TELECHARGE));
+                Assert.Equal("250", Lu(ParamRep.NB_MAX_ERR_AGREG));
+                Assert.Equal(false.ToString(), Lu(ParamRep.AFFICHE_PARAM));
+                Assert.Equal(250, DruidesInfos.NbErrAgregMax);
+                // The facility's folders are made under the chosen ones
+                Assert.True(Directory.Exists(Path.Combine(travail, Finess)));
+                Assert.True(Directory.Exists(Path.Combine(log, Finess)));
+            }
+        }
+
+        // A USMP entry typed in the entry form, saved, then exported for the period: the file holds the line the FICHSUP
+        // screen takes (finess, type, year, period, UCD code, amount in cents).
+        [Fact]
+        public void FichsupEntry_IsSavedAndExportedAsTheFileOfThePeriod()
+        {
+            using (var d = new ScreenDriver())
+            using (var ui = new USMP_UI(""))
+            {
+                // The row the grid adds (Mono's grid cannot add one while bound: the form's list is not bound yet)
+                USMP u = Get<BindingList<USMP>>(ui, "_liste").AddNew();
+                u.Finess = Finess; u.Annee = "2023"; u.Periode = "3"; u.CodeUCD = "9000001"; u.Montant = "12.5";
+                Call(ui, "Enregistrer");
+
+                USMP lu = Assert.Single(new USMPSrv().ChargerListeParPeriode("3", "2023"));
+                Assert.True(lu.Id > 0);
+                Assert.Equal("9000001", lu.CodeUCD);
+
+                Call(ui, "Exporter");
+                Assert.Equal(McoInfos.Fichsup.FichierUsmp, ui.FichierExport);
+                Assert.Equal(new[] { Finess + USMPSrv.TYPE_FICHIER + "202303" + "      9000001" + "000001250" }, File.ReadAllLines(ui.FichierExport));
+                Assert.True(d.SawText("1 ligne(s) exportée(s)"));
+                Assert.DoesNotContain(d.Seen, s => s.Contains("Erreur"));
+            }
+        }
+
+        // Each category screen's check refuses to start while its required files are not chosen (nothing ticked on the
+        // FICHSUP screens), marking each of them, and leaves the screen usable.
+        [Theory]
+        [InlineData(typeof(ucMcoSejours), "btnControler_Click", "ucImportFichierRSS,ucImportFichierANOHOSP,ucImportFichierUM")]
+        [InlineData(typeof(ucMcoSejoursLamda), "btn_Controler_Click", "ucImportFichierRSS,ucImportFichierANOHOSP,ucImportFichierUM")]
+        [InlineData(typeof(ucMcoRsfAce), "btnControler_Click", "ucImportFichierRSFACE")]
+        [InlineData(typeof(ucMcoRsfAceLamda), "btnControler_Click", "ucImportFichierRSFACE")]
+        [InlineData(typeof(ucMcoRsfOqn), "btnControler_Click", "ucImportFichierRSF,ucImportFichierRSS,ucImportFichierUM")]
+        [InlineData(typeof(ucMcoFichsup), "btnControler_Click", "ucImportFichierLac,ucImportFichierSmur,ucImportFichierUsmp")]
+        [InlineData(typeof(ucMcoFichsupOqn), "btnControler_Click", "ucImportFichierPpco,ucImportFichierPCR_TAG")]
+        public void Check_WaitsForTheRequiredFiles(Type ecran, string handler, string requis)
+        {
+            using (var d = new ScreenDriver())
+            {
+                var uc = (UserControl)Activator.CreateInstance(ecran);
+                using (Show(uc))
+                {
+                    Click(uc, handler);
+                    Pump(300);
+                    var err = Get<ErrorProvider>(uc, "errorProvider");
+                    foreach (var champ in requis.Split(','))
+                        Assert.NotEmpty(err.GetError(Get<ucImportFichier>(uc, champ)));
+                    Assert.True(Get<Button>(uc, "btnControler").Enabled);
+                    Assert.False(DruidesInfos.TokenControleEnCours);
+                }
+            }
+        }
+
+        // FICHSUP screen, lactarium file chosen: the check groups the facility's lines of the right length, posts them to
+        // the controller of 002 (which writes its result log) and reports the lines left out.
+        [Fact]
+        public void FichsupCheck_GroupsTheFileAndPostsItToTheController()
+        {
+            using (var d = new ScreenDriver())
+            {
+                DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
+                ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
+                DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.FICHSUP;
+                string Lac(string finess, string geo) => (finess + geo + "G54202303").PadRight(83, '0');
+                string fic = Path.Combine(d.Rep, "lac.txt");
+                File.WriteAllLines(fic, new[] { Lac(Finess, "987654321"), Lac("987654320", "987654321"), Lac(Finess, "987654322").Substring(0, 80) });
+                // The application signature sent with the check hashes the executable and the checksum file named by the
+                // setting NomFichierChecksum (absent from the runner's settings, so read under that name); the HTML report
+                // takes its style sheet from Source beside the executable
+                var uc = new ucMcoFichsup();
+                using (BesideExecutable("NomFichierChecksum", "x"))
+                using (BesideExecutable(Path.Combine("Source", "StyleC4Druides.css"), "body {}"))
+                using (Show(uc))
+                {
+                    var imp = Get<ucImportFichier>(uc, "ucImportFichierLac");
+                    imp.NomFichier = fic;
+                    Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
+                    Assert.True(imp.cbFic.Checked);
+
+                    Click(uc, "btnControler_Click");
+                    Assert.True(Until(() => DruidesInfos.TokenControleEnCours, 30));
+                    Assert.True(Until(() => !DruidesInfos.TokenControleEnCours));
+                    Pump(500);
+
+                    Assert.True(File.Exists(McoInfos.Fichsup.FichierRegroupLac), string.Join("\n", d.Seen));
+                    JArray lignes = (JArray)JObject.Parse(File.ReadAllText(McoInfos.Fichsup.FichierRegroupLac))["fichsups"];
+                    Assert.Equal(new[] { Lac(Finess, "987654321") }, lignes.Select(l => (string)l));
+                    Assert.Single(ControlerFixture.ReadLog(McoInfos.Fichsup.FichierResultLogLacGZip));
+                    string detail = File.ReadAllText(McoInfos.Fichsup.FichierRapportFsLacAgregDetailCsv);
+                    Assert.Contains("987654320", detail);
+                    Assert.Contains("longueur actuelle 80", detail);
+                    Assert.True(File.Exists(McoInfos.Fichsup.FichierRapportFsLacGlobal));
+                    Assert.DoesNotContain(d.Seen, s => s.Contains("Erreur"));
+                }
+            }
+        }
+
+        // The UM window loads the units file, checks each line against the facility's sites and the authorisation types,
+        // and exports the corrected list as the fixed-width file the stays screen takes.
+        [Fact]
+        public void UmFile_IsLoadedCheckedAndExported()
+        {
+            using (var d = new ScreenDriver())
+            {
+                string cwd = Directory.GetCurrentDirectory();
+                string refs = Path.Combine(d.Rep, "Configurations", "Guide", "Pages", "UMMCO");
+                Directory.CreateDirectory(refs);
+                File.WriteAllText(Path.Combine(refs, "A_QUATEVIA_TypeAutorisation.json"), "[{\"TypeAutorisation\":\"101\",\"Libelle\":\"Rea\",\"ListeModesHospit\":\"9M\"}]");
+                File.WriteAllText(Path.Combine(refs, "FINESS_Amendement.json"), "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[{\"FinessGeo\":\"987654321\"}]}]");
+                string fic = Path.Combine(d.Rep, "um.txt");
+                File.WriteAllLines(fic, new[] {
+                    "1001987654321101202301010109",
+                    "1002987654321101202301010059",
+                    "1002987654321101202301010209",
+                    "1003111111111101202313990109",
+                    "100498765432110120230101" });
+                Directory.SetCurrentDirectory(d.Rep);
+                try
+                {
+                    using (var ui = new UmMcoUI(fic))
+                    {
+                        Show(ui);
+                        var liste = Get<BindingList<UmMco>>(ui, "_liste");
+                        Assert.Equal(new[] { "1001", "1002", "1002", "1003" }, liste.Select(u => u.NumUM));
+
+                        Assert.False((bool)Call(ui, "Controler"));
+                        Assert.Equal("", liste[0].PourAffichageErreur);
+                        Assert.Contains("en double", liste[1].PourAffichageErreur);
+                        Assert.Contains("Finess géographique", liste[3].PourAffichageErreur);
+                        Assert.Contains("Date d'effet", liste[3].PourAffichageErreur);
+
+                        liste.RemoveAt(3);
+                        liste.RemoveAt(2);
+                        Call(ui, "Exporter");
+                        Assert.Equal(fic, ui.FichierExport);
+                        Assert.Equal(new[] { "1001987654321101202301010109", "1002987654321101202301010059" }, File.ReadAllLines(fic));
+                    }
+                }
+                finally { Directory.SetCurrentDirectory(cwd); }
+            }
+        }
+    }
+}

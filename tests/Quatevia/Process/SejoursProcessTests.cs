@@ -9,8 +9,7 @@ namespace Druides.Tests.Quatevia.Process
     [Collection("MiWigProcess")]
     public class SejoursProcessTests
     {
-        internal const string Blocked = "Blocked: Setup's three Datexp* Finess loaders read /mnt/data/FinessReferenceConfiguration/FinessReference.json; "
-            + "funcInitialisationChries' finally calls the grouper's native freersa (genrsa2022MSC, DllNotFoundException); Sejours DruidesLocalDb "
+        internal const string Blocked = "Blocked: funcInitialisationChries' finally calls the grouper's native freersa (genrsa2022MSC, DllNotFoundException); Sejours DruidesLocalDb "
             + "keeps no error (SaveVerifStatusToDb(bag, 0, true) returns at nbRec 0, stores only differenceList keys) and CreateLogFromVerifStatus "
             + "never writes the .sqlite log that FillTraitementLogsGzip zips.";
 

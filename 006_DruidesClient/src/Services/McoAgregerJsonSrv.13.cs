@@ -1,6 +1,5 @@
 using DruidesClient.Models;
 using DruidesClient.Properties;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using DruidesClient.Models;
 using Microsoft.Win32;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System;

@@ -45,7 +45,6 @@ namespace DruidesClient.UI
 {
     internal static class Program
     {
-        internal static Serilog.ILogger Log { get; private set; } = Serilog.Core.Logger.None;
         /// <summary>
         /// Point d'entrée principal de l'application.
         /// </summary>
@@ -145,7 +144,6 @@ namespace DruidesClient.UI
             .Filter.ByExcluding("EndsWith(RequestPath, '/')") // URLs terminant par un slash
             .WriteToSimpleAndRichTextBox()
             .CreateLogger();
-            Log = serilogLogger;
             // Passing true lets the logging provider dispose the Serilog logger when the service
             // provider is disposed.
             services.AddLogging(x => { x.SetMinimumLevel(LogLevel.Information); x.AddSerilog(serilogLogger, true); });

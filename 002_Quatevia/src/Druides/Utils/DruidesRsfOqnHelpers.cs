@@ -13,11 +13,6 @@ namespace Druides.Utils
     /// </summary>
     public class DruidesRsfOqnHelpers
     {
-        // Written from its caller (RsfOqnMcoProcess): how many runs each counter name has seen.
-        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, long> counters = new System.Collections.Concurrent.ConcurrentDictionary<string, long>();
-
-        public long IncCount(string name) => counters.AddOrUpdate(name, 1, (k, n) => n + 1);
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateVerForRsf(string uid
                     , string finess

@@ -10,10 +10,6 @@ namespace Druides.Utils
 {
     public class DruidesSejoursLamdaHelpers
     {
-        // Written from its caller (SejoursLamdaMcoProcess.RunBatchAsync), which hands it on to the
-        // work of each record; nothing sets it here.
-        public string es256Key { get; set; }
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateVerForSejoursLamda(string uid
                     , string finess

@@ -64,9 +64,6 @@ namespace DruidesClient.UI.DruidesColor
     /// </summary>
     [ProvideProperty("DruidesForeColor", typeof(System.Windows.Forms.Control))]
     [ProvideProperty("DruidesBackColor", typeof(System.Windows.Forms.Control))]
-    [ProvideProperty("LoadColor", typeof(System.Windows.Forms.Control))]
-    [ProvideProperty("NoLock", typeof(System.Windows.Forms.Control))]
-    [ProvideProperty("ReverseColor", typeof(System.Windows.Forms.Control))]
     public class DruidesColorExtenderProvider : System.ComponentModel.Component, IExtenderProvider
     {
         /// <summary>
@@ -140,16 +137,6 @@ namespace DruidesClient.UI.DruidesColor
             // designer.
             return extendee is System.Windows.Forms.Control;
         }
-
-        // Per-control flags set by the designers (LoadColor, NoLock, ReverseColor) and the form shown while loading.
-        private readonly System.Collections.Generic.Dictionary<Control, bool> _loadColor = new System.Collections.Generic.Dictionary<Control, bool>(), _noLock = new System.Collections.Generic.Dictionary<Control, bool>(), _reverseColor = new System.Collections.Generic.Dictionary<Control, bool>();
-        public Form FormLoader { get; set; }
-        public bool GetLoadColor(Control control) => _loadColor.TryGetValue(control, out var v) && v;
-        public void SetLoadColor(Control control, bool value) => _loadColor[control] = value;
-        public bool GetNoLock(Control control) => _noLock.TryGetValue(control, out var v) && v;
-        public void SetNoLock(Control control, bool value) => _noLock[control] = value;
-        public bool GetReverseColor(Control control) => _reverseColor.TryGetValue(control, out var v) && v;
-        public void SetReverseColor(Control control, bool value) => _reverseColor[control] = value;
 
     }
 

@@ -26,22 +26,6 @@ namespace DruidesClient.UI.UC
         public TypeFichier TypeFichier { get; set; }
         public TypeSelection TypeSelection { get; set; }
         public ImportFichier ImportFichierEnCours { get; set; }
-        public bool AutoNwPreselectionForListeFichierImport { get; set; }
-        public MessageBoxButtons ButtonImportMsgBoxBtn { get; set; }
-        public bool FormatCourt { get; set; }
-        public bool NoModificationCboss { get; set; }
-        public string NomPrenomRcvDs { get; set; }
-        public string RepCour { get; set; }
-        public string RepInput { get; set; }
-        public string RepOutput { get; set; }
-        public string RepProgr { get; set; }
-        public string RepRcv { get; set; }
-        public string RepRcvDs { get; set; }
-        public string RepSnd { get; set; }
-        public string RepSndSec { get; set; }
-        public string RepSrcCourrier { get; set; }
-        public string RepSrcFichier { get; set; }
-        public string RepSrcListFichier { get; set; }
 
         public string TitreFichier { get => lblTitre.Text; set => lblTitre.Text = value; }
         public string NomFichier { get => txtFichierImport.Text; set => txtFichierImport.Text = value ?? string.Empty; }
@@ -124,8 +108,5 @@ namespace DruidesClient.UI.UC
             new ImportFichierSrv().Enregistrer(ref obj);
             ImportFichierEnCours = obj;
         }
-
-        /// <summary>The path as shown, without surrounding blanks.</summary>
-        public string AfficherCheminFichier() => NomFichier.Trim();
     }
 }

@@ -7,7 +7,6 @@ namespace DruidesClient.UI.UC
     using DruidesClient.Models;
     using static DruidesClient.Models.McoInfos;
     using Microsoft.Extensions.DependencyInjection;
-    using Microsoft.WindowsAPICodePack.Shell;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

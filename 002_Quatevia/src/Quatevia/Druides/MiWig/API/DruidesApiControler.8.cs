@@ -44,7 +44,7 @@ namespace Quatevia.Druides.MiWig.API
                 // FinessUserPwd. A bad key, malformed Base64 or invalid JSON throws and ends in
                 // the catch below.
                 FinessUserPwd userPwd = JsonConvert.DeserializeObject<FinessUserPwd>(this.encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, this.GetLabelText()))));
-                // Only the exact, case-sensitive value "DMis" selects visualValo; any other
+                // Only the exact, case-sensitive value "DMis" selects _apivisualvalomcodgf; any other
                 // statut, null included, goes to visualValoMcoOqnEPmsi.
                 if (statut == "DMis")
                     return await this._apivisualvalomcodgf.ProcessVisualValoGet(year, periodeNumber, finessData, fileTypeValo, type, repSauvegarde, resfile, userPwd.User, userPwd.Password).ConfigureAwait(false);

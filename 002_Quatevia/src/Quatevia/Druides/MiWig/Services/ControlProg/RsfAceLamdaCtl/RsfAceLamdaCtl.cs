@@ -215,8 +215,7 @@ namespace Quatevia.Druides.MiWig.Services.ControlProg.RsfAceLamdaCtl
                                 _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(RsfAceH)).ConvertFrom(ligne) as RsfAceH);
                                 break;
                             case KeyStr.RsfAceTypeEnregL:
-                                // Type L lines go to the generic record type rather than a
-                                // dedicated class.
+                                // Type L lines go to RsfAceL.
                                 _rsfAcedata.Add(TypeDescriptor.GetConverter(typeof(RsfAceL)).ConvertFrom(ligne) as RsfAceL);
                                 break;
                             case KeyStr.RsfAceTypeEnregM:

@@ -232,8 +232,7 @@ namespace Quatevia.Druides.MiWig.Services.ControlProgRsfAceMco.RsfAceCtl
                                 ladonnee.Add(convash.ConvertFrom(s) as SharedAce.Domaine.RsfAceH);
                                 break;
                             case "L":
-                                // Type L records are converted to the base AceRecord type rather
-                                // than to a dedicated subtype.
+                                // Type L records are converted to RsfAceL.
                                 var convasl = TypeDescriptor.GetConverter(typeof(SharedAce.Domaine.RsfAceL));
                                 ladonnee.Add(convasl.ConvertFrom(s) as SharedAce.Domaine.RsfAceL);
                                 break;

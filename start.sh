@@ -6,6 +6,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 out=006_DruidesClient/bin/Release/net48
 [ -f "$out/DruidesOfflineUI.exe" ] || dotnet build Druides.sln -c Release -nologo -v q
+[ -f "$out/libgenrsa2022MSC.so" ] || bash stubs/genrsa/build.sh "$out"
 server=stubs/PlatformServer/bin/Release/net48/PlatformServer.exe
 mono "$server" 5080 "${PLATFORM_DATA:-$HOME/.druides-platform}" > /tmp/druides-platform.log 2>&1 &
 server_pid=$!

@@ -38,11 +38,14 @@ namespace NFOIN0.Tech
 
         public X509Certificate2 GetCertificateFromResource(string pathToCert, string passWord)
         {
-            Assembly asm = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            string name = asm.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith(pathToCert, StringComparison.OrdinalIgnoreCase));
-            if (name == null) return new X509Certificate2(pathToCert, passWord);
-            using (Stream s = asm.GetManifestResourceStream(name))
-            using (MemoryStream ms = new MemoryStream()) { s.CopyTo(ms); return new X509Certificate2(ms.ToArray(), passWord); }
+            foreach (Assembly asm in new[] { Assembly.GetEntryAssembly(), Assembly.GetExecutingAssembly() })
+            {
+                string name = asm?.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith(pathToCert, StringComparison.OrdinalIgnoreCase));
+                if (name == null) continue;
+                using (Stream s = asm.GetManifestResourceStream(name))
+                using (MemoryStream ms = new MemoryStream()) { s.CopyTo(ms); return new X509Certificate2(ms.ToArray(), passWord); }
+            }
+            return new X509Certificate2(pathToCert, passWord);
         }
 
         public string GetSubjectKeyIdentifier(X509Certificate2 cert)

@@ -8,7 +8,6 @@ using System.Net.Http;
 using System.Text;
 using CacheManager.Core;
 using Druides.Utils;
-using ICSharpCode.SharpZipLib.GZip;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -97,7 +96,7 @@ namespace Druides.Tests.Quatevia.Process
         public static string GzJson(string dir, string name, object content)
         {
             var path = Path.Combine(dir, name);
-            using (var gz = new GZipOutputStream(File.Create(path)))
+            using (var gz = new System.IO.Compression.GZipStream(File.Create(path), System.IO.Compression.CompressionMode.Compress))
             using (var sw = new StreamWriter(gz, new UTF8Encoding(false)))
                 sw.Write(JsonConvert.SerializeObject(content));
             return path;

@@ -15,27 +15,43 @@ namespace Druides.Tests.Quatevia.Process
     [Collection("MiWigProcess")]
     public class RsfOqnProcessTests
     {
-        internal const string Blocked = "Blocked: Magic.Init (NFOIN0 pseudonymisation) finds no keyAlias/passWord setting nor CNAM certificate and "
-            + "Magic.Cleanup in finally then throws; runMos' finally calls the grouper's native freersa (genrsa2022MSC, DllNotFoundException); "
-            + "RsfOqn DruidesLocalDb stores VerifStatus fields nothing sets (cle, sev, path...) and CreateLogFromVerifStatus selects columns its "
-            + "status table lacks (honor, set_ID).";
+        internal const string Blocked = "Blocked: RsfOqn DruidesLocalDb.CreateLogFromVerifStatus reads columns its status table lacks (honor, set_ID: "
+            + "'no such column: honor') and never binds @idperiode; past that, it keeps only status rows whose path is 'AU' or 'BO', and "
+            + "SaveVerifStatusToDb fills path, idperiode, uid, error, description... from VerifStatus fields nothing sets: the process's statuses "
+            + "hold IsItOK/Type/Id/Uid*/Errors only and no source gives a status the path 'AU' or 'BO', so no error of a run can reach the log.";
 
         // PostCommanderControlesRsfOqn: two stays, the second leaving before it enters; the run's log names its error.
+        // The run is made in a domain whose settings file is the program's (NFOIN0 reads keyAlias through ConfigurationManager).
         [Fact(Skip = Blocked)]
         public void RsfOqn_ResultLogHoldsTheFaultyStaysError()
         {
-            var dir = ProcessHost.NewDir();
-            var proc = ProcessHost.Provider().GetRequiredService<RsfOqnMcoProcess>();
-            var input = ProcessHost.GzJson(dir, "rsfoqn.json.gz", new object[] {
-                new { DossierId = "D1", dossier = new { dateEntreeSejour = "2024-03-04T00:00:00", dateSortieSejour = "2024-03-08T00:00:00" } },
-                new { DossierId = "D2", dossier = new { dateEntreeSejour = "2024-03-20T00:00:00", dateSortieSejour = "2024-03-10T00:00:00" } } });
-            var resLog = Path.Combine(dir, "log.zip");
-            proc.Setup();
-            StepEnum step;
-            try { step = proc.Process(input, Path.Combine(dir, "datexp.json.gz"), "H1", Guid.NewGuid().ToString(), "2024-03", "750712184", "MCO", "RSF", "OQN", "1.0.0", resLog, Path.Combine(dir, "counter.txt"), false).GetAwaiter().GetResult(); }
-            finally { proc.TearDown(); }
-            Assert.True(File.Exists(resLog), step + "\n" + ProcessHost.Errors());
-            Assert.True(ProcessHost.ZipHolds(resLog, "BAD_SEJOUR_DATE_COHERENCE"));
+            var domain = AppDomain.CreateDomain("program", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(Run).Assembly.Location), ConfigurationFile = typeof(Run).Assembly.Location + ".config" });
+            try
+            {
+                var res = ((Run)domain.CreateInstanceAndUnwrap(typeof(Run).Assembly.FullName, typeof(Run).FullName)).Process();
+                Assert.True(File.Exists(res[0]), res[1]);
+                Assert.True(ProcessHost.ZipHolds(res[0], "BAD_SEJOUR_DATE_COHERENCE"));
+            }
+            finally { AppDomain.Unload(domain); }
+        }
+
+        public sealed class Run : MarshalByRefObject
+        {
+            /// <summary>The result log's path, and the step with the errors logged.</summary>
+            public string[] Process()
+            {
+                var dir = ProcessHost.NewDir();
+                var proc = ProcessHost.Provider().GetRequiredService<RsfOqnMcoProcess>();
+                var input = ProcessHost.GzJson(dir, "rsfoqn.json.gz", new object[] {
+                    new { DossierId = "D1", dossier = new { dateEntreeSejour = "2024-03-04T00:00:00", dateSortieSejour = "2024-03-08T00:00:00" } },
+                    new { DossierId = "D2", dossier = new { dateEntreeSejour = "2024-03-20T00:00:00", dateSortieSejour = "2024-03-10T00:00:00" } } });
+                var resLog = Path.Combine(dir, "log.zip");
+                proc.Setup();
+                StepEnum step;
+                try { step = proc.Process(input, Path.Combine(dir, "datexp.json.gz"), "H1", Guid.NewGuid().ToString(), "2024-03", "750712184", "MCO", "RSF", "OQN", "1.0.0", resLog, Path.Combine(dir, "counter.txt"), false).GetAwaiter().GetResult(); }
+                finally { proc.TearDown(); }
+                return new[] { resLog, step + "\n" + ProcessHost.Errors() };
+            }
         }
 
         // The stay rules the process applies before any check of its lines: only the first failing one is reported, for that stay.

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ApiTransmissions.Models.TransmitSteps;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Druides.Tests.Quatevia.Process
@@ -9,29 +10,52 @@ namespace Druides.Tests.Quatevia.Process
     [Collection("MiWigProcess")]
     public class SejoursProcessTests
     {
-        internal const string Blocked = "Blocked: funcInitialisationChries' finally calls the grouper's native freersa (genrsa2022MSC, DllNotFoundException); Sejours DruidesLocalDb "
-            + "keeps no error (SaveVerifStatusToDb(bag, 0, true) returns at nbRec 0, stores only differenceList keys) and CreateLogFromVerifStatus "
-            + "never writes the .sqlite log that FillTraitementLogsGzip zips.";
-
         // PostCommanderControlesSejMcoDgf: two stays, the second leaving before it enters; the run's log names its error.
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void SejMcoDgf_ResultLogHoldsTheFaultyStaysError()
         {
-            var dir = ProcessHost.NewDir();
-            var proc = ProcessHost.Provider().GetRequiredService<global::Quatevia.Druides.MiWig.Services.SejoursMcoProcess>();
-            var input = ProcessHost.GzJson(dir, "sejours.json.gz", new[] { new {
+            var (step, resLog) = Run(new[] { new {
                 listDossiersId = "L1",
                 dossiers = new object[] {
                     new { dossierId = "D1", dateEntreeSejour = "2024-03-04T00:00:00", dateSortieSejour = "2024-03-08T00:00:00", dateNaissance = "1980-01-02T00:00:00", sexe = "1" },
                     new { dossierId = "D2", dateEntreeSejour = "2024-03-20T00:00:00", dateSortieSejour = "2024-03-10T00:00:00", dateNaissance = "1975-05-06T00:00:00", sexe = "2" },
                 } } });
+            Assert.True(ProcessHost.ZipHolds(resLog, "date_sejour_debut_apres_fin"));
+            // No stay passed its checks: controls end, nothing is to transmit.
+            Assert.Equal(StepEnum.TRANSMIT_IMPOSSIBLE, step);
+        }
+
+        // Launching's checks on a stays list: a list whose ids repeat forwards none of its stays, a stay needs both dates,
+        // a same-day stay passes the date check, a list without stays is reported.
+        [Theory]
+        [InlineData("[{dossierId:'D1',dateEntreeSejour:'2024-03-04',dateSortieSejour:'2024-03-08'},{dossierId:'D1',dateEntreeSejour:'2024-03-05',dateSortieSejour:'2024-03-09'}]", "id_dossier_doublons", "pas_eds_ns_sexe")]
+        [InlineData("[{dossierId:'D1',dateEntreeSejour:'2024-03-04'}]", "date_sejour_debut_fin_obligatoires", "pas_eds_ns_sexe")]
+        [InlineData("[{dossierId:'D1',dateEntreeSejour:'2024-03-04',dateSortieSejour:'2024-03-04'}]", "pas_eds_ns_sexe_date_naissance", "date_sejour_debut_apres_fin")]
+        [InlineData(null, "liste_dossier_vide_ou_null", "id_dossier_doublons")]
+        public void SejMcoDgf_StaysListChecks(string dossiers, string expected, string absent)
+        {
+            var rec = new JObject { ["listDossiersId"] = "L1" };
+            if (dossiers != null) rec["dossiers"] = JArray.Parse(dossiers);
+            var (_, resLog) = Run(new JArray(rec));
+            Assert.True(ProcessHost.ZipHolds(resLog, expected));
+            Assert.False(ProcessHost.ZipHolds(resLog, absent));
+        }
+
+        private static (StepEnum, string) Run(object stays)
+        {
+            // Each run starts the program anew: a connection an earlier one left in the pool in exclusive locking mode
+            // (InitDbFile's) would keep the working file locked.
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            var dir = ProcessHost.NewDir();
+            var proc = ProcessHost.Provider().GetRequiredService<global::Quatevia.Druides.MiWig.Services.SejoursMcoProcess>();
+            var input = ProcessHost.GzJson(dir, "sejours.json.gz", stays);
             var resLog = Path.Combine(dir, "log.zip");
             proc.Setup();
             StepEnum step;
             try { step = proc.Process(input, Path.Combine(dir, "datexp.json.gz"), Guid.NewGuid().ToString(), "2024-03", "750712184", "MCO", "SEJ", "DGF", "1.0.0", resLog, Path.Combine(dir, "counter.txt")).GetAwaiter().GetResult(); }
             finally { proc.TearDown(); }
             Assert.True(File.Exists(resLog), step + "\n" + ProcessHost.Errors());
-            Assert.True(ProcessHost.ZipHolds(resLog, "date_sejour_debut_apres_fin"));
+            return (step, resLog);
         }
     }
 }

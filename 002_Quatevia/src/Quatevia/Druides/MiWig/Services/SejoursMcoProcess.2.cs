@@ -189,7 +189,7 @@ namespace Quatevia.Druides.MiWig.Services
                 if (result == StepEnum.CONTROLS_STARTED)
                 {
                     // Save verification application status
-                    await this.tempDb.SaveVerifStatusToDb(this.verifStatuses, 0, true).ConfigureAwait(false);
+                    await this.tempDb.FillInWithRecords(this.verifStatuses, 0, true).ConfigureAwait(false);
 
                     this.logger.LogWarning($"--- SejoursMcoProcess.Process - uid: {uid} - SaveFlatfileToDbAsync SaveVerifStatusToDb exit");
 

@@ -62,7 +62,7 @@ namespace Quatevia.Druides.MiWig.Services
                 }
 
                 // on recupere un dernier verif status
-                await tempDb.CreateLogFromVerifStatus(uid,
+                await tempDb.WriteResultsSqliteAsync(uid,
                     Path.Combine(destFolder, finess + "_" +
                         idperiode.Replace(".", "_") + NOM_FICHIER_LOG_SQLITE + uid + SQLITE_EXT)).ConfigureAwait(false);
 
@@ -122,7 +122,7 @@ namespace Quatevia.Druides.MiWig.Services
                     return;
                 }
 
-                await tempDb.SaveVerifStatusToDb(verifStatuses,
+                await tempDb.FillInWithRecords(verifStatuses,
                     bulkNumber, false).ConfigureAwait(false);
             }
             catch (Exception ex)

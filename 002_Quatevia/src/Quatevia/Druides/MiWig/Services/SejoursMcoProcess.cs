@@ -64,6 +64,7 @@ namespace Quatevia.Druides.MiWig.Services
             // blocks until each InitDb has finished, so every later query can assume the tables
             // exist.
             tempDb.InitDb(System.IO.Path.GetTempPath()).Wait();
+            tempDb.InitDbFile(System.IO.Path.GetTempPath()).Wait();
             transmitDb.InitDb(System.IO.Path.GetTempPath()).Wait();
 
             logger = log;

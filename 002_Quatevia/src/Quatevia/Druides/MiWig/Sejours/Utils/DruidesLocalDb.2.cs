@@ -61,6 +61,8 @@ public partial class DruidesLocalDb
                     cmd.CommandText = "CREATE INDEX IF NOT EXISTS \"uuidrowid_cle_rss_idx\" ON \"uuidrowid\" (\"cle_rss\" ASC)";
                     cmd.Prepare();
                     await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
+                    cmd.CommandText = WorkTables;
+                    await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
 
                     // With no journal and no syncing, writes are faster, but a crash during a
                     // write can leave the file corrupt.

@@ -13,6 +13,16 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
         private const string DbConnectionString = "Data Source=";
 
         /// <summary>
+        /// Tables of the working file that FillInWithRecords writes, with the columns and conflict keys
+        /// its statements use; raw_objects, read by Get and WriteResultsSqliteAsync, shows Main's statuses.
+        /// </summary>
+        private const string WorkTables = "CREATE TABLE IF NOT EXISTS Main (Id TEXT PRIMARY KEY, UidTraitement TEXT, UidSejour TEXT, Type TEXT, JsonDruidesRecord BLOB, BufferedDruidesRecord BLOB, IsItOK INTEGER);"
+            + "CREATE TABLE IF NOT EXISTS TotalSej (UidSejour TEXT PRIMARY KEY, UidTraitement TEXT, DateHeureSortieReconstituee TEXT);"
+            + "CREATE TABLE IF NOT EXISTS TableVfaTot (UidSejour TEXT PRIMARY KEY, UidTraitement TEXT);"
+            + "CREATE TABLE IF NOT EXISTS TableSeqSej (UidSejour TEXT PRIMARY KEY, UidTraitement TEXT);"
+            + "CREATE VIEW IF NOT EXISTS raw_objects AS SELECT UidTraitement AS ckey, JsonDruidesRecord AS json FROM Main;";
+
+        /// <summary>
         /// The NAF_PARAM_* and ARGPARSE_* values are read from the environment; when the environment
         /// lacks one, it is taken from the program's settings file (appSettings).
         /// </summary>

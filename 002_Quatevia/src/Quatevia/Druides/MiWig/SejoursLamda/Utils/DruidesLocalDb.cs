@@ -65,6 +65,13 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             // refverifstatus is read by CreateDataCounterFromVerifStatus.
             command.CommandText = "CREATE TABLE IF NOT EXISTS refverifstatus (id TEXT PRIMARY KEY)";
             await command.ExecuteNonQueryAsync().ConfigureAwait(false);
+            // RemoveFromDbByRecordType deletes from umseqlist by recordtype, a column its CREATE TABLE lacks.
+            command.CommandText = "SELECT COUNT(*) FROM pragma_table_info('umseqlist') WHERE name = 'recordtype'";
+            if ((long)await command.ExecuteScalarAsync().ConfigureAwait(false) == 0)
+            {
+                command.CommandText = "ALTER TABLE umseqlist ADD COLUMN recordtype TEXT";
+                await command.ExecuteNonQueryAsync().ConfigureAwait(false);
+            }
         }
 
         /// <summary>
@@ -420,14 +427,18 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
         }
 
         /// <summary>
-        /// Rows are keyed "verifstatus-&lt;uid&gt;-&lt;idx&gt;". With forced, idx is nbRec as
-        /// given. Otherwise nbRec is added to the count of rows already under that prefix. Example:
-        /// 3 rows and nbRec 2 give "-5". The bag must not be empty, because its first item supplies
-        /// the uid.
+        /// Rows are keyed "&lt;uid&gt;verifstatus-&lt;idx&gt;", uid first like the other keys of the
+        /// run, which CreateLogFromVerifStatus and RemoveFromDb read by the uid prefix. With forced,
+        /// idx is nbRec as given. Otherwise nbRec is added to the count of rows already under that
+        /// prefix. Example: 3 rows and nbRec 2 give "-5". The bag is drained, and must not be empty,
+        /// because its first item supplies the uid (UidTraitement).
         /// </summary>
         public async Task SaveVerifStatusToDb(ConcurrentBag<VerifStatus> cb, long nbRec = 0, bool forced = false)
         {
             long idx;
+            var batch = new List<VerifStatus>();
+            while (cb.TryTake(out var vs)) batch.Add(vs);
+            var uid = batch.FirstOrDefault().UidTraitement;
             //Validation stockage de nbRec
             if (forced)
             {
@@ -437,13 +448,13 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             else
             {
                 //c'est une incrementation 
-                idx = await CountVerifStatus("verifstatus-" + cb.FirstOrDefault().uid);
+                idx = await CountVerifStatus(uid + "verifstatus-");
                 idx += nbRec;
             }
-            var verifstatuskey = "verifstatus-"+cb.FirstOrDefault().uid + "-" + idx;
-            // The items are joined with " ;\n". CreateLogFromVerifStatus splits on ';' and trims,
-            // so each item comes back as one log line.
-            var verifstatusjson = string.Join(" ;\n", cb);
+            var verifstatuskey = uid + "verifstatus-" + idx;
+            // The items are joined as JSON with " ;\n". CreateLogFromVerifStatus splits on ';' and
+            // trims, so each item comes back as one log line.
+            var verifstatusjson = string.Join(" ;\n", batch.Select(Newtonsoft.Json.JsonConvert.SerializeObject));
             // This goes through an insert or replace, so a key that already exists is overwritten
             // rather than duplicated.
             await SaveToDb(verifstatuskey, verifstatusjson);

@@ -42,10 +42,16 @@ namespace Druides.Tests.Process2
         public ControlerFixture()
         {
             Directory.SetCurrentDirectory(Output);
-            // The loaders test File.Exists(@"Fichiers\X.json"): under Mono a file of that very name must
+            // The loaders test File.Exists(@"Folder\X.json"): under Mono a file of that very name must
             // stand beside the folder (MONO_IOMAP maps the read, not the test).
-            foreach (var f in Directory.GetFiles("Fichiers"))
-                global::Druides.Tests.Quatevia.VerifE2.FichsupLoaderTests.WriteRef(@"Fichiers\" + Path.GetFileName(f), File.ReadAllText(f));
+            foreach (var f in Directory.GetFiles(Output, "*.json", SearchOption.AllDirectories).Where(f => Path.GetDirectoryName(f) != Output))
+                global::Druides.Tests.Quatevia.VerifE2.FichsupLoaderTests.WriteRef(f.Substring(Output.Length + 1).Replace('/', '\\'), File.ReadAllText(f));
+            // Run without an app domain (-noappdomain), ConfigurationManager reads the runner's settings, not the program's
+            // (Druides.Tests.dll.config, i.e. 006's App.config): its NAF_PARAM_/ARGPARSE_ settings go where the code reads them first.
+            var program = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(new System.Configuration.ExeConfigurationFileMap { ExeConfigFilename = typeof(ControlerFixture).Assembly.Location + ".config" }, System.Configuration.ConfigurationUserLevel.None);
+            foreach (System.Configuration.KeyValueConfigurationElement kv in program.AppSettings.Settings)
+                if ((kv.Key.StartsWith("NAF_PARAM_") || kv.Key.StartsWith("ARGPARSE_")) && Environment.GetEnvironmentVariable(kv.Key) == null)
+                    Environment.SetEnvironmentVariable(kv.Key, kv.Value);
             var s = new ServiceCollection();
             s.AddSingleton<IConfiguration>(new ConfigurationBuilder().Build());
             s.AddSingleton(CacheFactory.Build(cb => cb.WithDictionaryHandle("handle1")));
@@ -123,6 +129,17 @@ namespace Druides.Tests.Process2
             using (var r = new StreamReader(z.Entries.Single().Open()))
                 return JArray.Parse(r.ReadToEnd());
         }
+
+        /// <summary>True when an entry of the zip at path holds text.</summary>
+        public static bool ZipHolds(string path, string text)
+        {
+            using (var zip = ZipFile.OpenRead(path))
+                return zip.Entries.Any(e => { using (var r = new StreamReader(e.Open(), Encoding.GetEncoding("ISO-8859-1"))) return r.ReadToEnd().Contains(text); });
+        }
+
+        /// <summary>The project's hidden string n, read through its own table.</summary>
+        public static string Hidden(int n) => (string)typeof(SejoursMcoProcess).Assembly.GetType("StringTable.StringLookup")
+            .GetMethod("Lookup", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { n });
 
         public static string NewDir()
         {

@@ -1,15 +1,17 @@
 using System;
 using System.IO;
 using ApiTransmissions.Models.TransmitSteps;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-namespace Druides.Tests.Quatevia.Process
+namespace Druides.Tests.Process2
 {
-    [Collection("MiWigProcess")]
+    [Collection("MiWig processes")]
     public class SejoursProcessTests
     {
+        readonly ControlerFixture fx;
+        public SejoursProcessTests(ControlerFixture fx) { this.fx = fx; }
+
         // PostCommanderControlesSejMcoDgf: two stays, the second leaving before it enters; the run's log names its error.
         [Fact]
         public void SejMcoDgf_ResultLogHoldsTheFaultyStaysError()
@@ -20,7 +22,7 @@ namespace Druides.Tests.Quatevia.Process
                     new { dossierId = "D1", dateEntreeSejour = "2024-03-04T00:00:00", dateSortieSejour = "2024-03-08T00:00:00", dateNaissance = "1980-01-02T00:00:00", sexe = "1" },
                     new { dossierId = "D2", dateEntreeSejour = "2024-03-20T00:00:00", dateSortieSejour = "2024-03-10T00:00:00", dateNaissance = "1975-05-06T00:00:00", sexe = "2" },
                 } } });
-            Assert.True(ProcessHost.ZipHolds(resLog, "date_sejour_debut_apres_fin"));
+            Assert.True(ControlerFixture.ZipHolds(resLog, "date_sejour_debut_apres_fin"));
             // No stay passed its checks: controls end, nothing is to transmit.
             Assert.Equal(StepEnum.TRANSMIT_IMPOSSIBLE, step);
         }
@@ -37,24 +39,18 @@ namespace Druides.Tests.Quatevia.Process
             var rec = new JObject { ["listDossiersId"] = "L1" };
             if (dossiers != null) rec["dossiers"] = JArray.Parse(dossiers);
             var (_, resLog) = Run(new JArray(rec));
-            Assert.True(ProcessHost.ZipHolds(resLog, expected));
-            Assert.False(ProcessHost.ZipHolds(resLog, absent));
+            Assert.True(ControlerFixture.ZipHolds(resLog, expected));
+            Assert.False(ControlerFixture.ZipHolds(resLog, absent));
         }
 
-        private static (StepEnum, string) Run(object stays)
+        (StepEnum, string) Run(object stays)
         {
-            // Each run starts the program anew: a connection an earlier one left in the pool in exclusive locking mode
-            // (InitDbFile's) would keep the working file locked.
-            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-            var dir = ProcessHost.NewDir();
-            var proc = ProcessHost.Provider().GetRequiredService<global::Quatevia.Druides.MiWig.Services.SejoursMcoProcess>();
-            var input = ProcessHost.GzJson(dir, "sejours.json.gz", stays);
-            var resLog = Path.Combine(dir, "log.zip");
-            proc.Setup();
-            StepEnum step;
-            try { step = proc.Process(input, Path.Combine(dir, "datexp.json.gz"), Guid.NewGuid().ToString(), "2024-03", "750712184", "MCO", "SEJ", "DGF", "1.0.0", resLog, Path.Combine(dir, "counter.txt")).GetAwaiter().GetResult(); }
-            finally { proc.TearDown(); }
-            Assert.True(File.Exists(resLog), step + "\n" + ProcessHost.Errors());
+            fx.AssertBuilt<global::Quatevia.Druides.MiWig.Services.SejoursMcoProcess>();
+            var dir = ControlerFixture.NewDir();
+            string input = ControlerFixture.InputGz(dir, new[] { stays }), resLog = Path.Combine(dir, "log.zip");
+            var step = fx.Run(api => api.PostCommanderControlesSejMcoDgf("2024-03", "2024-03", input, Path.Combine(dir, "datexp.json.gz"), ControlerFixture.LoginPwd("750712184"),
+                Guid.NewGuid().ToString(), "MCO", "SEJ", "DGF", "1.0.0", resLog, Path.Combine(dir, "counter.txt")));
+            Assert.True(File.Exists(resLog), step.ToString());
             return (step, resLog);
         }
     }

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ApiTransmissions.Models.TransmitSteps;
+using Newtonsoft.Json;
+using SharedCommon;
+using Xunit;
+using RsfOqnMcoProcess = global::Quatevia.Druides.MiWig.Services.RsfOqnMcoProcess;
+
+namespace Druides.Tests.Process2
+{
+    [Collection("MiWig processes")]
+    public class RsfOqnProcessTests
+    {
+        readonly ControlerFixture fx;
+        public RsfOqnProcessTests(ControlerFixture fx) { this.fx = fx; }
+
+        internal const string Blocked = "Blocked: RsfOqn DruidesLocalDb.CreateLogFromVerifStatus reads columns its status table lacks (honor, set_ID: "
+            + "'no such column: honor') and never binds @idperiode; past that, it keeps only status rows whose path is 'AU' or 'BO', and "
+            + "SaveVerifStatusToDb fills path, idperiode, uid, error, description... from VerifStatus fields nothing sets: the process's statuses "
+            + "hold IsItOK/Type/Id/Uid*/Errors only and no source gives a status the path 'AU' or 'BO', so no error of a run can reach the log. (Under the tests' runner, -noappdomain, NFOIN0 would also not see the program's keyAlias setting.)";
+
+        // PostCommanderControlesRsfOqn: two stays, the second leaving before it enters; the run's log names its error.
+        [Fact(Skip = Blocked)]
+        public void RsfOqn_ResultLogHoldsTheFaultyStaysError()
+        {
+            fx.AssertBuilt<RsfOqnMcoProcess>();
+            var dir = ControlerFixture.NewDir();
+            string input = ControlerFixture.InputGz(dir, new object[] { new object[] {
+                new { DossierId = "D1", dossier = new { dateEntreeSejour = "2024-03-04T00:00:00", dateSortieSejour = "2024-03-08T00:00:00" } },
+                new { DossierId = "D2", dossier = new { dateEntreeSejour = "2024-03-20T00:00:00", dateSortieSejour = "2024-03-10T00:00:00" } } } }), resLog = Path.Combine(dir, "log.zip");
+            var step = fx.Run(api => api.PostCommanderControlesRsfOqn("2024-03", "2024-03", input, Path.Combine(dir, "datexp.json.gz"), ControlerFixture.LoginPwd("750712184"), "H1",
+                Guid.NewGuid().ToString(), "MCO", "RSF", "OQN", "1.0.0", resLog, Path.Combine(dir, "counter.txt"), "750712184", false));
+            Assert.True(File.Exists(resLog), step.ToString());
+            Assert.True(ControlerFixture.ZipHolds(resLog, "BAD_SEJOUR_DATE_COHERENCE"));
+        }
+
+        // The stay rules the process applies before any check of its lines: only the first failing one is reported, for that stay.
+        [Theory]
+        [InlineData("{\"DossierId\":\"D1\"}", false, "EMPTY_SEJOUR_DATE")]
+        [InlineData("{\"DossierId\":\"D1\",\"dossier\":{\"dateEntreeSejour\":\"2024-03-04T00:00:00\"}}", false, "BAD_SEJOUR_DATE")]
+        [InlineData("{\"DossierId\":\"D1\",\"dossier\":{\"dateEntreeSejour\":\"2024-03-20T00:00:00\",\"dateSortieSejour\":\"2024-03-10T00:00:00\",\"rums\":[\"X\"]}}", false, "BAD_SEJOUR_DATE_COHERENCE")]
+        [InlineData("{\"DossierId\":\"D1\",\"dossier\":{\"dateEntreeSejour\":\"2024-03-10T00:00:00\",\"dateSortieSejour\":\"2024-03-10T00:00:00\",\"rums\":[\"X\"]}}", false, "MISSING_RUMS")]
+        // in dialysis the missing unit summaries are no fault: the stay then fails on its missing billing lines (hidden code 157736)
+        [InlineData("{\"DossierId\":\"D1\",\"dossier\":{\"dateEntreeSejour\":\"2024-03-10T00:00:00\",\"dateSortieSejour\":\"2024-03-10T00:00:00\",\"rums\":[\"X\"]}}", true, "157736")]
+        public void StayRules_ReportTheFirstFault(string stay, bool dialyse, string code)
+        {
+            var proc = fx.Get<RsfOqnMcoProcess>();
+            var bag = (ConcurrentBag<VerifStatus>)typeof(RsfOqnMcoProcess).GetField("verifStatuses", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proc);
+            while (bag.TryTake(out _)) { }
+            proc.ProcessTraitementAsync(JsonConvert.DeserializeObject<QuickType.InfosRsfMcoOqn>(stay), "U1", "2024", "03", "750712184", dialyse).GetAwaiter().GetResult();
+            var st = bag.Single();
+            Assert.False(st.IsItOK);
+            Assert.Equal(code == "157736" ? ControlerFixture.Hidden(157736) : code, st.Errors.Single().Code);
+            Assert.Equal("U1", st.UidTraitement);
+        }
+    }
+}

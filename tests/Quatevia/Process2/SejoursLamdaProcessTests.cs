@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ApiTransmissions.Models.TransmitSteps;
 using Xunit;
 using Proc = Quatevia.Druides.MiWig.Services.SejoursLamdaMcoProcess;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using CacheManager.Core;
 using MsRsfMcoOqn.Controls;
 using MsRsfMcoOqn.Domaine;
@@ -19,8 +18,7 @@ namespace Druides.Tests.RsfRss
     {
         private const string Finess = "750712184";
         // Activity value a FINESS entry must carry for MCO (the project's hidden string 442, read through its own table).
-        private static readonly string McoAce = (string)typeof(Controles).Assembly.GetType("StringTable.StringLookup")
-            .GetMethod("Lookup", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { 442 });
+        private static readonly string McoAce = Process2.ControlerFixture.Hidden(442);
 
         // The references as RsfOqnCtl loads them: FINESS by FinessPmsi in "Finess", NABM acts by code in "Nabm".
         private static Controles NewControles()

@@ -186,12 +186,79 @@ namespace Druides.Tests.Client
                     Assert.True(File.Exists(McoInfos.Fichsup.FichierRegroupLac), string.Join("\n", d.Seen));
                     JArray lignes = (JArray)JObject.Parse(File.ReadAllText(McoInfos.Fichsup.FichierRegroupLac))["fichsups"];
                     Assert.Equal(new[] { Lac(Finess, "987654321") }, lignes.Select(l => (string)l));
-                    Assert.Single(ControlerFixture.ReadLog(McoInfos.Fichsup.FichierResultLogLacGZip));
+                    // The line reaches the lactarium check (its type is named as the control reads it), which refuses the
+                    // facility absent from the shipped reference
+                    var statut = Assert.Single(ControlerFixture.ReadLog(McoInfos.Fichsup.FichierResultLogLacGZip));
+                    Assert.NotEqual("20", (string)statut["Errors"][0]["Code"]);
                     string detail = File.ReadAllText(McoInfos.Fichsup.FichierRapportFsLacAgregDetailCsv);
                     Assert.Contains("987654320", detail);
                     Assert.Contains("longueur actuelle 80", detail);
                     Assert.True(File.Exists(McoInfos.Fichsup.FichierRapportFsLacGlobal));
                     Assert.DoesNotContain(d.Seen, s => s.Contains("Erreur"));
+
+                    // Ended TRANSMIT_IMPOSSIBLE: the lot is recorded without an address, and transmit sends nothing
+                    Assert.False(Assert.Single(new TransmissionUrlSrv().ChargerTransmissionUrlByKeys(Finess, "2023", "3", "MCO", "FICHSUP", "LACTARIUM")).EstRattachee);
+                    Click(uc, "BtnTransmettreFichsup_Click");
+                    Assert.True(Until(() => d.SawText("Aucune URL trouvée pour la sous-catégorie 'LACTARIUM'"), 30));
+                }
+            }
+        }
+
+        // FICHSUP screen, April 2023 (RIHN files are taken in April and December 2023 only), RIHN producer and requester
+        // files of a facility in the reference: the check ends TRANSMIT_POSSIBLE and records the lot with its address, the
+        // run under which the control keeps the archive it built from both lines. (Transmit then hands that lot to
+        // GenerateAndSendM0, whose branches compare the type with hidden strings: it stops there, before the platform.)
+        [Fact]
+        public void FichsupCheck_OfAValidRihnFile_RecordsTheLotWithTheAddressOfItsArchive()
+        {
+            string rihnp = Shared.SharedRecordLine.Build(61, 0, Finess, 9, "RIH", 12, "2023", 16, "04", 18, "BENEF0001", 27, "P001", 31, "         1", 41, "         1", 51, "       100");
+            string rihnd = Shared.SharedRecordLine.Build(51, 0, Finess, 9, "RIH", 12, "2023", 16, "04", 18, Finess, 27, "D001", 31, "         1", 41, "       100");
+            string code(string c) => "[{\"CodeRihn\":\"" + c + "\",\"Libelle\":\"x\",\"Tarif\":\"1\",\"DateDebut\":\"2020-01-01T00:00:00\",\"DateFin\":\"2030-12-31T00:00:00\"}]";
+            var refs = new[] { (@"Fichiers\FINESS.json", "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[]}]"),
+                (@"Fichiers\RIHNLC_PRODUCTEUR.json", code("P001")), (@"Fichiers\RIHNLC_DEMANDEUR.json", code("D001")) };
+            var avant = refs.Select(r => File.ReadAllText(Path.Combine(ControlerFixture.Output, r.Item1.Replace('\\', '/')))).ToArray();
+            var process = fx.Get<global::Quatevia.Druides.MiWig.FichSupMcoProcess>();
+            using (var d = new ScreenDriver())
+            using (BesideExecutable("NomFichierChecksum", "x"))
+            using (BesideExecutable(Path.Combine("Source", "StyleC4Druides.css"), "body {}"))
+            {
+                try
+                {
+                    // The control's loaders read their references when they are made: made again at the check
+                    foreach (var r in refs) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(r.Item1, r.Item2);
+                    process.TearDown();
+                    DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
+                    ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
+                    DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.FICHSUP;
+                    DruidesInfos.Periode = DruidesInfos.PeriodeForM0 = "4"; DruidesInfos.AnneePeriode = "2023-04";
+                    var uc = new ucMcoFichsup();
+                    using (Show(uc))
+                    {
+                        foreach (var (champ, ligne) in new[] { ("ucImportFichierRihnProd", rihnp), ("ucImportFichierRihnDemand", rihnd) })
+                        {
+                            var imp = Get<ucImportFichier>(uc, champ);
+                            imp.NomFichier = Path.Combine(d.Rep, champ + ".txt");
+                            File.WriteAllText(imp.NomFichier, ligne + "\r\n");
+                            Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
+                        }
+                        Click(uc, "btnControler_Click");
+                        Assert.True(Until(() => DruidesInfos.TokenControleEnCours, 30));
+                        Assert.True(Until(() => !DruidesInfos.TokenControleEnCours));
+                        Pump(500);
+
+                        Assert.All(ControlerFixture.ReadLog(McoInfos.Fichsup.FichierResultLogRihnGZip), s => Assert.True((bool)s["IsItOK"]));
+                        var lot = Assert.Single(new TransmissionUrlSrv().ChargerTransmissionUrlByKeys(Finess, "2023", "4", "MCO", "FICHSUP", "RIHN"));
+                        Assert.True(lot.EstRattachee, string.Join("\n", d.Seen));
+                        string arch = Path.Combine(d.Rep, "arch.zip");
+                        Assert.True(System.Threading.Tasks.Task.Run(() => process.GetArchInBytes(lot.Url, arch)).Result);
+                        Assert.True(ControlerFixture.ZipHolds(arch, rihnp) && ControlerFixture.ZipHolds(arch, rihnd));
+                        Assert.True(File.Exists(McoInfos.Fichsup.FichierResultCounterRihn));
+                    }
+                }
+                finally
+                {
+                    for (int i = 0; i < refs.Length; i++) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
+                    process.TearDown();
                 }
             }
         }

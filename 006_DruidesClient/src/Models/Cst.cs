@@ -707,14 +707,15 @@ namespace DruidesClient.Models
             public static string CodeTypeProcessRsfAceLamda = "QUAL_PROCESS_RSFACE_LAMDA";
             public static string CodeTypeProcessRsfOqn = "QUAL_PROCESS_RSF_OQN";
             public static string CodeTypeProcessRsfOqnDia = "QUAL_PROCESS_RSF_OQN_DIA";
-            public static string CodeTypeProcessFsRihn = "QUAL_PROCESS_FS_RIHN";
-            public static string CodeTypeProcessFsLac = "QUAL_PROCESS_FS_LAC";
-            public static string CodeTypeProcessFsSmur = "QUAL_PROCESS_FS_SMUR";
-            public static string CodeTypeProcessFsPpco = "QUAL_PROCESS_FS_PPCO";
-            public static string CodeTypeProcessFsUsmp = "QUAL_PROCESS_FS_USMP";
-            public static string CodeTypeProcessFsPcr = "QUAL_PROCESS_FS_PCR";
-            public static string CodeTypeProcessFsVaccin = "QUAL_PROCESS_FS_VACCIN";
-            public static string CodeTypeProcessFsMonkeyPox = "QUAL_PROCESS_FS_MONKEYPOX";
+            // FICHSUP: the idfichsup under which the FICHSUP control (FichSupMcoProcess) reads each type
+            public static string CodeTypeProcessFsRihn = "rihn";
+            public static string CodeTypeProcessFsLac = "minr";
+            public static string CodeTypeProcessFsSmur = "minp";
+            public static string CodeTypeProcessFsPpco = "mac";
+            public static string CodeTypeProcessFsUsmp = "mat";
+            public static string CodeTypeProcessFsPcr = "pcr";
+            public static string CodeTypeProcessFsVaccin = "mir";
+            public static string CodeTypeProcessFsMonkeyPox = "mnh";
 
             //------------------------------------------------------------------------------------
             // Chemins des endroits où on a le droit de mettre les sensus

@@ -1,8 +1,9 @@
-// Written for the build: the error type the RIHN (demandeur) controls put on their errors.
+// Written for the build: the type the RIHN (demandeur) controls put on their statuses and errors, the record type under
+// which FichSupMcoProcess.BuildArchives reads the run's correct demandeur lines.
 namespace MsFsRihnd.Interfaces
 {
     public static class GlobalErrorType
     {
-        public const string FIRST_LAYER = "FIRST_LAYER";
+        public const string FIRST_LAYER = "fichsuprihnd";
     }
 }

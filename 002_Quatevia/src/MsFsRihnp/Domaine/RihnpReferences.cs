@@ -1,5 +1,6 @@
 // Written for the build: the reference entries (FINESS, RIHN producer codes), cache regions and
-// error type the RIHN (producteur) controls and the RIHN loader use.
+// error type the RIHN (producteur) controls and the RIHN loader use (the record type under which
+// FichSupMcoProcess.BuildArchives reads the run's correct producteur lines).
 using System;
 using System.Collections.Generic;
 using Common.JSon;
@@ -40,6 +41,6 @@ namespace MsFsRihnp.Domaine
 
     public static class ErrorType
     {
-        public const string Error = "Error";
+        public const string Error = "fichsuprihnp";
     }
 }

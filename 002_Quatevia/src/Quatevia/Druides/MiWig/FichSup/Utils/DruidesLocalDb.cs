@@ -506,7 +506,10 @@ namespace Quatevia.Druides.MiWig.FichSup.Utils
                     {
                         long i = 0;
                         cmd.CommandText = @"REPLACE INTO rundb (key, keyfield, keytsfield, type, data, iscorrect) 
-                        VALUES (@key, @keyfield, @keytsfield, @type, @data, @iscorrect);";
+                        VALUES (@key, @keyfield, @keytsfield, @type, @data, @iscorrect);"
+                            // A correct record's line joins the run's set (keyed by its uid) that OkRecordsSetNotEmpty
+                            // and BuildArchives read.
+                            + @" INSERT INTO okrecordsset (key, keytsfield, type, data) SELECT @keyfield, @keytsfield, @type, @datarecord WHERE @iscorrect;";
 
                         SqliteParameter key = new SqliteParameter("@key", DbType.String);
                         SqliteParameter keyfield = new SqliteParameter("@keyfield", DbType.String);
@@ -652,7 +655,7 @@ namespace Quatevia.Druides.MiWig.FichSup.Utils
 
                 // The directory is not created here and must already exist when the writer opens
                 // the file. A null idperiode throws at the Replace call below.
-                var tmpDir = Path.Combine(new string[] { Path.GetTempPath(), "monwiig", champs, processType, uid });
+                var tmpDir = Path.Combine(new string[] { Path.GetTempPath(), "FichsupTemp", champs, processType, uid });
                 // Dashes in idperiode become underscores in the file name. For example, "A-B"
                 // gives "finess_A_B_idfichsup_uid.__intermed__".
                 string tmpfile = Path.Combine(tmpDir, $"{finess}_{idperiode.Replace("-", "_")}_{idfichsup}_{uid}.__intermed__");

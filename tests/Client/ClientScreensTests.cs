@@ -204,10 +204,11 @@ namespace Druides.Tests.Client
             }
         }
 
-        // FICHSUP screen, April 2023 (RIHN files are taken in April and December 2023 only), RIHN producer and requester
-        // files of a facility in the reference: the check ends TRANSMIT_POSSIBLE and records the lot with its address, the
-        // run under which the control keeps the archive it built from both lines. (Transmit then hands that lot to
-        // GenerateAndSendM0, whose branches compare the type with hidden strings: it stops there, before the platform.)
+        // FICHSUP screen, April 2023 chosen in the main window (RIHN files are taken in April and December 2023 only), RIHN
+        // producer and requester files of a facility in the reference: the check ends TRANSMIT_POSSIBLE and records the lot
+        // with its address, the run under which the control keeps the archive it built from both lines. (Transmit then hands
+        // that lot to GenerateAndSendM0, whose branches compare the type with hidden strings: it stops there, before the
+        // platform.)
         [Fact]
         public void FichsupCheck_OfAValidRihnFile_RecordsTheLotWithTheAddressOfItsArchive()
         {
@@ -230,10 +231,22 @@ namespace Druides.Tests.Client
                     DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
                     ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
                     DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.FICHSUP;
-                    DruidesInfos.Periode = DruidesInfos.PeriodeForM0 = "4"; DruidesInfos.AnneePeriode = "2023-04";
+                    // The main window opened as sign-in opens it, at a first start (nothing saved), April 2023 chosen there
+                    var settings = (System.Configuration.ApplicationSettingsBase)typeof(DruidesUI).Assembly.GetType("DruidesClient.Properties.Settings").GetProperty("Default").GetValue(null);
+                    foreach (System.Configuration.SettingsProperty p in settings.Properties) settings[p.Name] = p.DefaultValue;
+                    DruidesInfos.Periode = (string)settings["Periode"];
+                    // What GetAnnee reads from the program's settings (the runner's own are loaded here)
+                    DruidesInfos.Annee = "2024"; DruidesInfos.AnneePrecedente = "2023";
                     var uc = new ucMcoFichsup();
+                    using (var main = new DruidesUI())
+                    using (Show(main))
                     using (Show(uc))
                     {
+                        Assert.Equal("2024-01", DruidesInfos.AnneePeriode);
+                        Get<ComboBox>(main, "cbAnnee").SelectedItem = "2023";
+                        Get<ComboBox>(main, "cbPeriode").SelectedIndex = 3;
+                        Click(main, "btnGetListFichiers_Click");
+                        Pump(500);
                         foreach (var (champ, ligne) in new[] { ("ucImportFichierRihnProd", rihnp), ("ucImportFichierRihnDemand", rihnd) })
                         {
                             var imp = Get<ucImportFichier>(uc, champ);
@@ -258,6 +271,55 @@ namespace Druides.Tests.Client
                 finally
                 {
                     for (int i = 0; i < refs.Length; i++) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
+                    process.TearDown();
+                }
+            }
+        }
+
+        // FICHSUP OQN screen, PCR file of a facility in the reference: the line reaches the PCR check under the name its
+        // control reads (fs_pcr), joins the run's set of correct lines, and the check ends TRANSMIT_POSSIBLE and records the
+        // lot with the address of its archive.
+        [Fact]
+        public void FichsupOqnCheck_OfAValidPcrFile_RecordsTheLotWithTheAddressOfItsArchive()
+        {
+            string pcr = Shared.SharedRecordLine.Build(31, 0, Finess, 9, "001", 12, "X9998020X", 21, "1");
+            string reference = Path.Combine(ControlerFixture.Output, "Fichiers", "FINESS.json"), avant = File.ReadAllText(reference);
+            var process = fx.Get<global::Quatevia.Druides.MiWig.FichSupOqnMcoProcess>();
+            using (var d = new ScreenDriver())
+            using (BesideExecutable("NomFichierChecksum", "x"))
+            using (BesideExecutable(Path.Combine("Source", "StyleC4Druides.css"), "body {}"))
+            {
+                try
+                {
+                    Quatevia.VerifE2.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[]}]");
+                    process.TearDown();
+                    DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
+                    ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
+                    DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.OQN; DruidesInfos.categorieSelect = Categories.FICHSUPOQN;
+                    var uc = new ucMcoFichsupOqn();
+                    using (Show(uc))
+                    {
+                        var imp = Get<ucImportFichier>(uc, "ucImportFichierPCR_TAG");
+                        imp.NomFichier = Path.Combine(d.Rep, "pcr.txt");
+                        File.WriteAllText(imp.NomFichier, pcr + "\r\n");
+                        Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
+                        Click(uc, "btnControler_Click");
+                        Assert.True(Until(() => DruidesInfos.TokenControleEnCours, 30));
+                        Assert.True(Until(() => !DruidesInfos.TokenControleEnCours));
+                        Pump(500);
+
+                        Assert.True((bool)Assert.Single(ControlerFixture.ReadLog(McoInfos.FichsupOqn.FichierResultLogPcrGZip))["IsItOK"], string.Join("\n", d.Seen));
+                        var lot = Assert.Single(new TransmissionUrlSrv().ChargerTransmissionUrlByKeys(Finess, "2023", "3", "MCO", "FICHSUPOQN", "PCR"));
+                        Assert.True(lot.EstRattachee, string.Join("\n", d.Seen));
+                        // The archive kept under that address holds the line as the check rewrote it
+                        string arch = Path.Combine(d.Rep, "arch.zip");
+                        Assert.True(System.Threading.Tasks.Task.Run(() => process.GetArchInBytes(lot.Url, arch)).Result);
+                        Assert.True(ControlerFixture.ZipHolds(arch, Finess + " 202303X9998020X1"));
+                    }
+                }
+                finally
+                {
+                    Quatevia.VerifE2.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", avant);
                     process.TearDown();
                 }
             }

@@ -12,7 +12,7 @@ namespace DruidesClient.Properties
         [System.Configuration.UserScopedSetting, System.Configuration.DefaultSettingValue("")]
         public string FinessSaisi { get => (string)this[nameof(FinessSaisi)]; set => this[nameof(FinessSaisi)] = value; }
 
-        [System.Configuration.UserScopedSetting, System.Configuration.DefaultSettingValue("")]
+        [System.Configuration.UserScopedSetting, System.Configuration.DefaultSettingValue("1")]
         public string Periode { get => (string)this[nameof(Periode)]; set => this[nameof(Periode)] = value; }
 
         [System.Configuration.UserScopedSetting, System.Configuration.DefaultSettingValue("")]

@@ -463,7 +463,7 @@ namespace DruidesClient.Services
                 // The header combines the FINESS identifier, the period label and the year.
                 stream.WriteLine(@"<div class=""RapportInfo"">" +
                                         DruidesInfos.FinessPmsi + @" - " +
-                                        (DruidesInfos.Periode == "00" ? "Toutes périodes" : Cst.Mois[Convert.ToInt32(DruidesInfos.Periode) - 1]) + @" " +
+                                        (DruidesInfos.Periode == "0" ? "Toutes périodes" : Cst.Mois[Convert.ToInt32(DruidesInfos.Periode) - 1]) + @" " +
                                         DruidesInfos.Annee + @"</div>");
                 stream.WriteLine(@"<div class=""RapportDateExtraction"">");
                 // Uses the local machine clock and culture for the generation date and time.

@@ -28,9 +28,9 @@ namespace DruidesClient.UI
                 DruidesInfos.Periode = ((cbPeriode.Items.IndexOf(DruidesInfos.PeriodeLibelle)) + 1).ToString();
                 Properties.Settings.Default.Periode = DruidesInfos.Periode;
                 Properties.Settings.Default.Save();
-                // Builds year + "12" + two-digit period, so Annee "2024" with Periode "3" gives
-                // "20241203".
-                DruidesInfos.AnneePeriode = DruidesInfos.Annee + "12" + DruidesInfos.Periode.PadLeft(2, '0');
+                // Builds year + "-" + two-digit period, so Annee "2024" with Periode "3" gives
+                // "2024-03".
+                DruidesInfos.AnneePeriode = DruidesInfos.Annee + "-" + DruidesInfos.Periode.PadLeft(2, '0');
             }
 
             try
@@ -55,8 +55,8 @@ namespace DruidesClient.UI
                 Properties.Settings.Default.Periode = DruidesInfos.Periode;
                 Properties.Settings.Default.PeriodeForM0 = DruidesInfos.PeriodeForM0;
                 Properties.Settings.Default.Save();
-                // The test period "0" pads to "00", so Annee "2024" gives "20241200".
-                DruidesInfos.AnneePeriode = DruidesInfos.Annee + "12" + DruidesInfos.Periode.PadLeft(2, '0');
+                // The test period "0" pads to "00", so Annee "2024" gives "2024-00".
+                DruidesInfos.AnneePeriode = DruidesInfos.Annee + "-" + DruidesInfos.Periode.PadLeft(2, '0');
 
                 // The orange colour shows the user that the test period is active.
                 chkPeriodeTestM0.BackColor = Color.DarkOrange;
@@ -72,7 +72,7 @@ namespace DruidesClient.UI
                 Properties.Settings.Default.Periode = DruidesInfos.Periode;
                 Properties.Settings.Default.PeriodeForM0 = DruidesInfos.PeriodeForM0;
                 Properties.Settings.Default.Save();
-                DruidesInfos.AnneePeriode = DruidesInfos.Annee + "12" + DruidesInfos.Periode.PadLeft(2, '0');
+                DruidesInfos.AnneePeriode = DruidesInfos.Annee + "-" + DruidesInfos.Periode.PadLeft(2, '0');
 
                 chkPeriodeTestM0.BackColor = DruidesColor.DruidesColor.Bleu.Color;
                 panelAnneePeriode.BackColor = DruidesColor.DruidesColor.Bleu.Color;

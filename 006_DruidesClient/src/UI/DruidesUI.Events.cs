@@ -69,10 +69,10 @@ namespace DruidesClient.UI
                     TransmissionStatut statutTrans = null;
 
                     //RIHN
-                    if (DruidesInfos.AnneePeriode.Replace("M11", "") == "202304" || DruidesInfos.AnneePeriode.Replace("M11", "") == "202312" || (DruidesInfos.Periode == "M0" && (DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202304" || DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202312")))
+                    if (DruidesInfos.AnneePeriode.Replace("-", "") == "202304" || DruidesInfos.AnneePeriode.Replace("-", "") == "202312" || (DruidesInfos.Periode == "0" && (DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202304" || DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202312")))
                     {
-                        // This is reached only when the period, with any "M11" removed from
-                        // AnneePeriode, is 202304 or 202312. For an M0 period, the year is joined
+                        // This is reached only when the period, with the "-" removed from
+                        // AnneePeriode, is 202304 or 202312. For the test period "0", the year is joined
                         // to PeriodeForM0 padded to two digits instead: Annee "2023" with
                         // PeriodeForM0 "4" gives "202304". The single status fetched here drives
                         // both the Rihn and RihnBis indicators.
@@ -187,10 +187,10 @@ namespace DruidesClient.UI
                     TransmissionStatut statutTrans = null;
 
                     //RIHN
-                    if (DruidesInfos.AnneePeriode.Replace("M11", "") == "202304" || DruidesInfos.AnneePeriode.Replace("M11", "") == "202312" || (DruidesInfos.Periode == "M0" && (DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202304" || DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202312")))
+                    if (DruidesInfos.AnneePeriode.Replace("-", "") == "202304" || DruidesInfos.AnneePeriode.Replace("-", "") == "202312" || (DruidesInfos.Periode == "0" && (DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202304" || DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0') == "202312")))
                     {
                         // Same period rule as the FICHSUP branch: only 202304 or 202312, directly
-                        // or through an M0 period, and one status feeds both the Rihn and RihnBis
+                        // or through the test period "0", and one status feeds both the Rihn and RihnBis
                         // indicators.
                         statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);

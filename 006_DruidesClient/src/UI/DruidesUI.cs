@@ -306,7 +306,7 @@ namespace DruidesClient.UI
         private void InitPeriode()
         {
             DruidesInfos.Periode = Settings.Default.Periode;
-            if (DruidesInfos.Periode == "00")
+            if (DruidesInfos.Periode == "0")
             {
                 DruidesInfos.PeriodeForM0 = Settings.Default.PeriodeForM0;
                 if (DruidesInfos.PeriodeForM0 == null || string.IsNullOrEmpty(DruidesInfos.PeriodeForM0))
@@ -328,9 +328,9 @@ namespace DruidesClient.UI
             }
 
             DruidesInfos.PeriodeLibelle = cbPeriode.Text;
-            // Builds the key as year, underscore, two-digit period, e.g. "2024" and "4" give
-            // "2024_04"; a test period keeps "00", giving "2024_00".
-            DruidesInfos.AnneePeriode = DruidesInfos.Annee + "_" + DruidesInfos.Periode.PadLeft(2, '0');
+            // Builds the key as year, dash, two-digit period, e.g. "2024" and "4" give
+            // "2024-04"; the test period "0" gives "2024-00".
+            DruidesInfos.AnneePeriode = DruidesInfos.Annee + "-" + DruidesInfos.Periode.PadLeft(2, '0');
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace DruidesClient.UI
             // Unlike InitPeriode, this only restores the period values and never touches the combo
             // box, so it can run before the period list is filled.
             DruidesInfos.Periode = Settings.Default.Periode;
-            if (DruidesInfos.Periode == "00")
+            if (DruidesInfos.Periode == "0")
             {
                 DruidesInfos.PeriodeForM0 = Settings.Default.PeriodeForM0;
                 if (DruidesInfos.PeriodeForM0 == null || string.IsNullOrEmpty(DruidesInfos.PeriodeForM0))
@@ -558,7 +558,7 @@ namespace DruidesClient.UI
             DruidesInfos.Annee = cbAnnee.SelectedItem.ToString();
             Settings.Default.Annee = DruidesInfos.Annee;
             Settings.Default.Save();
-            DruidesInfos.AnneePeriode = DruidesInfos.Annee + "_" + DruidesInfos.Periode.PadLeft(2, '0');
+            DruidesInfos.AnneePeriode = DruidesInfos.Annee + "-" + DruidesInfos.Periode.PadLeft(2, '0');
         }
 
         /// <summary>

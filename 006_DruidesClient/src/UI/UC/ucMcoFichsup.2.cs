@@ -56,7 +56,7 @@ namespace DruidesClient.UI.UC
             // which keeps RIHN files out of later steps.
             if (String.Compare(DruidesInfos.AnneePeriode.Replace("-", ""), (202304).ToString()) == 0 ||
                 String.Compare(DruidesInfos.AnneePeriode.Replace("-", ""), (202312).ToString()) == 0 ||
-                (DruidesInfos.Periode == "M0" &&
+                (DruidesInfos.Periode == "0" &&
                  (String.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), (202304).ToString()) == 0 ||
                   String.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), (202312).ToString()) == 0)))
             {

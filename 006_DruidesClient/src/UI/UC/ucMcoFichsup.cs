@@ -152,15 +152,15 @@ namespace DruidesClient.UI.UC
                 }
             }
             // The RIHN producer and requester groups are only active for two periods: 202304 and
-            // 202312. The first pair of tests strips every "M" from AnneePeriode, so "2023M04"
-            // becomes "202304". For period "M0", the month comes from PeriodeForM0 padded to two
+            // 202312. The first pair of tests strips the "-" from AnneePeriode, so "2023-04"
+            // becomes "202304". For the test period "0", the month comes from PeriodeForM0 padded to two
             // digits, so Annee "2023" with PeriodeForM0 "4" gives "202304". String.Compare with 0
             // acts as an exact string match here. Any other result disables both RIHN groups and
             // their state controls. ValiderSaisies repeats this same test, so the two copies must
             // change together.
-            if ((string.Compare(DruidesInfos.AnneePeriode.Replace("M", ""), 202304.ToString()) == 0
-                || string.Compare(DruidesInfos.AnneePeriode.Replace("M", ""), 202312.ToString()) == 0)
-                || (DruidesInfos.Periode == "M0" && (string.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), 202304.ToString()) == 0
+            if ((string.Compare(DruidesInfos.AnneePeriode.Replace("-", ""), 202304.ToString()) == 0
+                || string.Compare(DruidesInfos.AnneePeriode.Replace("-", ""), 202312.ToString()) == 0)
+                || (DruidesInfos.Periode == "0" && (string.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), 202304.ToString()) == 0
                 || (string.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), 202312.ToString()) == 0))))
             {
                 gbRihnProd.Enabled = true;
@@ -256,9 +256,9 @@ namespace DruidesClient.UI.UC
                 !McoInfos.Fichsup.UsmpSelected && !McoInfos.Fichsup.TransportSelected && !McoInfos.Fichsup.PcrSelected &&
                 !McoInfos.Fichsup.VaccinSelected && !McoInfos.Fichsup.MonkeyPoxSelected)
             {
-                if ((string.Compare(DruidesInfos.AnneePeriode.Replace("M", ""), 202304.ToString()) == 0
-                    || string.Compare(DruidesInfos.AnneePeriode.Replace("M", ""), 202312.ToString()) == 0)
-                    || (DruidesInfos.Periode == "M0" && (string.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), 202304.ToString()) == 0
+                if ((string.Compare(DruidesInfos.AnneePeriode.Replace("-", ""), 202304.ToString()) == 0
+                    || string.Compare(DruidesInfos.AnneePeriode.Replace("-", ""), 202312.ToString()) == 0)
+                    || (DruidesInfos.Periode == "0" && (string.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), 202304.ToString()) == 0
                     || (string.Compare(DruidesInfos.Annee + DruidesInfos.PeriodeForM0.PadLeft(2, '0'), 202312.ToString()) == 0))))
                 {
                     errorProvider.SetError(ucImportFichierRihnProd, "Vous devez sélectionner au moins un fichier");

@@ -171,7 +171,7 @@ namespace DruidesClient.UI.UC
                                 Champs.MCO,
                                 Categories.FICHSUPOQN,
                                 SousCategories.RIHN,
-                                Cst.MCO.CodeTypeProcessFsRihn,
+                                "fs_rihnp",
                                 DruidesInfos.FinessPmsi,
                                 false
                             )
@@ -274,7 +274,7 @@ namespace DruidesClient.UI.UC
                                 Champs.MCO,
                                 Categories.FICHSUPOQN,
                                 SousCategories.PPCO,
-                                Cst.MCO.CodeTypeProcessFsPpco,
+                                "fs_ppco",
                                 DruidesInfos.FinessPmsi,
                                 false
                             )
@@ -362,7 +362,7 @@ namespace DruidesClient.UI.UC
                                 Champs.MCO,
                                 Categories.FICHSUPOQN,
                                 SousCategories.PCR,
-                                Cst.MCO.CodeTypeProcessFsPcr,
+                                "fs_pcr",
                                 DruidesInfos.FinessPmsi,
                                 false
                             )
@@ -448,7 +448,7 @@ namespace DruidesClient.UI.UC
                                 Champs.MCO,
                                 Categories.FICHSUPOQN,
                                 SousCategories.VACCIN,
-                                Cst.MCO.CodeTypeProcessFsVaccin,
+                                "fs_vaccin",
                                 DruidesInfos.FinessPmsi,
                                 false
                             )
@@ -534,7 +534,7 @@ namespace DruidesClient.UI.UC
                                 Champs.MCO,
                                 Categories.FICHSUPOQN,
                                 SousCategories.MONKEYPOX,
-                                Cst.MCO.CodeTypeProcessFsMonkeyPox,
+                                "fs_mo",
                                 DruidesInfos.FinessPmsi,
                                 false
                             )

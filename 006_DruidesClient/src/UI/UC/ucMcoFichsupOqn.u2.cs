@@ -40,10 +40,10 @@ namespace DruidesClient.UI.UC
 
 namespace SharedAnoHosp
 {
-    /// <summary>Period parts as DruidesUI builds them: AnneePeriode = Annee + "_" + Periode, Periode "00" for M0.</summary>
+    /// <summary>Period parts as DruidesUI builds them: AnneePeriode = Annee + "-" + Periode, Periode "0" for M0.</summary>
     public static class Constantes
     {
-        public const string PREFIXCLASSIQUEPERIODE = "_";
-        public const string PERIODE_EGALE_M0 = "00";
+        public const string PREFIXCLASSIQUEPERIODE = "-";
+        public const string PERIODE_EGALE_M0 = "0";
     }
 }

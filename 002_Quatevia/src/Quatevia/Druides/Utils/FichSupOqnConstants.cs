@@ -4,8 +4,9 @@ namespace Common.Utils
 {
     public static class Constants
     {
-        /// <summary>Folder under the temp path holding the OQN fichsup runs (champs/processType/uid below it).</summary>
-        public const string STATICWORKINGDIR = "FichsupOqnTemp";
+        /// <summary>Folder under the temp path holding the OQN fichsup runs (champs/processType/uid below it), where
+        /// DruidesLocalDb.CreateDataCounterFromVerifStatus writes the counter.</summary>
+        public const string STATICWORKINGDIR = "Druides";
         /// <summary>Key suffix of the zipped control log.</summary>
         public const string RESZIPFILEEXT = "_verif.gz";
         /// <summary>Key suffix of the transmission archive.</summary>

@@ -334,7 +334,10 @@ FROM druides" +
                 using var command = connection.CreateCommand();
                 long cpt = 0L;
 
-                command.CommandText = @"INSERT INTO items VALUES ($key, $uidTraitement, $uidDossier, $type, $json, $data, $isok)";
+                command.CommandText = @"INSERT INTO items VALUES ($key, $uidTraitement, $uidDossier, $type, $json, $data, $isok)"
+                    // A correct record's line joins the run's set (its uid and type) that OkRecordsSetNotEmpty and
+                    // SaveToFile read.
+                    + @"; INSERT INTO druides (key, uid, recordtype, record) SELECT $key, $uidTraitement, $type, $data WHERE $isok;";
                 var key = new SqliteParameter("$key", DbType.String);
                 var uidTraitement = new SqliteParameter("$uidTraitement", DbType.String);
                 var uidDossier = new SqliteParameter("$uidDossier", DbType.String);

@@ -204,6 +204,11 @@ namespace Druides.Tests.Client
             }
         }
 
+        /// <summary>The references a RIHN check reads: the facility Finess, producer code P001, requester code D001.</summary>
+        internal static readonly (string, string)[] RihnReferences = new[] { (@"Fichiers\FINESS.json", "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[]}]"),
+            (@"Fichiers\RIHNLC_PRODUCTEUR.json", RihnCode("P001")), (@"Fichiers\RIHNLC_DEMANDEUR.json", RihnCode("D001")) };
+        static string RihnCode(string c) => "[{\"CodeRihn\":\"" + c + "\",\"Libelle\":\"x\",\"Tarif\":\"1\",\"DateDebut\":\"2020-01-01T00:00:00\",\"DateFin\":\"2030-12-31T00:00:00\"}]";
+
         // FICHSUP screen, April 2023 chosen in the main window (RIHN files are taken in April and December 2023 only), RIHN
         // producer and requester files of a facility in the reference: the check ends TRANSMIT_POSSIBLE and records the lot
         // with its address, the run under which the control keeps the archive it built from both lines. (Transmit then hands
@@ -214,9 +219,7 @@ namespace Druides.Tests.Client
         {
             string rihnp = Shared.SharedRecordLine.Build(61, 0, Finess, 9, "RIH", 12, "2023", 16, "04", 18, "BENEF0001", 27, "P001", 31, "         1", 41, "         1", 51, "       100");
             string rihnd = Shared.SharedRecordLine.Build(51, 0, Finess, 9, "RIH", 12, "2023", 16, "04", 18, Finess, 27, "D001", 31, "         1", 41, "       100");
-            string code(string c) => "[{\"CodeRihn\":\"" + c + "\",\"Libelle\":\"x\",\"Tarif\":\"1\",\"DateDebut\":\"2020-01-01T00:00:00\",\"DateFin\":\"2030-12-31T00:00:00\"}]";
-            var refs = new[] { (@"Fichiers\FINESS.json", "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[]}]"),
-                (@"Fichiers\RIHNLC_PRODUCTEUR.json", code("P001")), (@"Fichiers\RIHNLC_DEMANDEUR.json", code("D001")) };
+            var refs = RihnReferences;
             var avant = refs.Select(r => File.ReadAllText(Path.Combine(ControlerFixture.Output, r.Item1.Replace('\\', '/')))).ToArray();
             var process = fx.Get<global::Quatevia.Druides.MiWig.FichSupMcoProcess>();
             using (var d = new ScreenDriver())
@@ -233,7 +236,9 @@ namespace Druides.Tests.Client
                     DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.FICHSUP;
                     // The main window opened as sign-in opens it, at a first start (nothing saved), April 2023 chosen there
                     var settings = (System.Configuration.ApplicationSettingsBase)typeof(DruidesUI).Assembly.GetType("DruidesClient.Properties.Settings").GetProperty("Default").GetValue(null);
-                    foreach (System.Configuration.SettingsProperty p in settings.Properties) settings[p.Name] = p.DefaultValue;
+                    foreach (var f in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "user.config", SearchOption.AllDirectories))
+                        if (File.ReadAllText(f).Contains("DruidesClient.Properties.Settings")) File.Delete(f);
+                    settings.Reload();
                     DruidesInfos.Periode = (string)settings["Periode"];
                     // What GetAnnee reads from the program's settings (the runner's own are loaded here)
                     DruidesInfos.Annee = "2024"; DruidesInfos.AnneePrecedente = "2023";
@@ -243,10 +248,14 @@ namespace Druides.Tests.Client
                     using (Show(uc))
                     {
                         Assert.Equal("2024-01", DruidesInfos.AnneePeriode);
+                        // Each choice saved for the next start
                         Get<ComboBox>(main, "cbAnnee").SelectedItem = "2023";
+                        settings.Reload();
+                        Assert.Equal("1", settings["Periode"]);
                         Get<ComboBox>(main, "cbPeriode").SelectedIndex = 3;
-                        Click(main, "btnGetListFichiers_Click");
                         Pump(500);
+                        settings.Reload();
+                        Assert.Equal("4", settings["Periode"]);
                         foreach (var (champ, ligne) in new[] { ("ucImportFichierRihnProd", rihnp), ("ucImportFichierRihnDemand", rihnd) })
                         {
                             var imp = Get<ucImportFichier>(uc, champ);
@@ -266,6 +275,17 @@ namespace Druides.Tests.Client
                         Assert.True(System.Threading.Tasks.Task.Run(() => process.GetArchInBytes(lot.Url, arch)).Result);
                         Assert.True(ControlerFixture.ZipHolds(arch, rihnp) && ControlerFixture.ZipHolds(arch, rihnd));
                         Assert.True(File.Exists(McoInfos.Fichsup.FichierResultCounterRihn));
+
+                        // The test period: ticked, the key takes it and April is kept; it survives the next start's Load
+                        Get<CheckBox>(main, "chkPeriodeTestM0").Checked = true;
+                        Pump(500);
+                        Assert.Equal("2023-00", DruidesInfos.AnneePeriode);
+                        using (var next = new DruidesUI())
+                        using (Show(next))
+                        {
+                            settings.Reload();
+                            Assert.Equal(("2023-00", "0", "4"), (DruidesInfos.AnneePeriode, settings["Periode"], settings["PeriodeForM0"]));
+                        }
                     }
                 }
                 finally

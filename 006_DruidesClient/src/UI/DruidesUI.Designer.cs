@@ -54,6 +54,7 @@ namespace DruidesClient.UI
             this.cbPeriode.Name = Protection.StringTable.Get(8238);
             this.cbPeriode.Size = new System.Drawing.Size(240, 23);
             this.cbPeriode.TabIndex = 12;
+            this.cbPeriode.SelectedIndexChanged += new System.EventHandler(this.btnGetListFichiers_Click);
             this.cbPeriode.SelectedIndexChanged += new System.EventHandler(this.cbPeriode_SelectedIndexChanged);
             // 
             // cbAnnee

@@ -68,5 +68,40 @@ namespace Druides.Tests.Process2
             Assert.True(fx.Get<FichSupOqnMcoProcess>().GetLogBytes(uid, Path.Combine(dir, "back.gz")).Result);
             Assert.Equal(File.ReadAllBytes(log), File.ReadAllBytes(Path.Combine(dir, "back.gz")));
         }
+
+        // OQN RIHN file (what the OQN screen hands as fs_rihnp): a valid producer line (61) and requester line (51) of a
+        // facility in the references both reach the archive kept under the run's uid, the lot's address.
+        [Fact]
+        public void FichsupOqn_rihn_run_archives_its_producer_and_requester_lines()
+        {
+            fx.AssertBuilt<FichSupOqnMcoProcess>();
+            var dir = ControlerFixture.NewDir();
+            const string finess = Client.ScreenDriver.Finess;
+            string rihnp = Build(61, 0, finess, 9, "001", 12, "2023", 16, "04", 18, "BENEF0001", 27, "P001", 31, "         1", 41, "         1", 51, "       100");
+            string rihnd = Build(51, 0, finess, 9, "001", 12, "2023", 16, "04", 18, finess, 27, "D001", 31, "         1", 41, "       100");
+            var input = ControlerFixture.InputGz(dir, new object[] { new { fichsups = new[] { rihnp, rihnd } } });
+            string log = Path.Combine(dir, "log.gz"), counter = Path.Combine(dir, "counter.json"), arch = Path.Combine(dir, "arch.zip");
+            var refs = Client.ClientScreensTests.RihnReferences;
+            var avant = refs.Select(r => File.ReadAllText(Path.Combine(ControlerFixture.Output, r.Item1.Replace('\\', '/')))).ToArray();
+            var process = fx.Get<FichSupOqnMcoProcess>();
+            try
+            {
+                foreach (var r in refs) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(r.Item1, r.Item2);
+                process.TearDown();
+                var uid = System.Guid.NewGuid().ToString();
+                var step = fx.Run(api => api.PostCommanderControlesFichsupOqn("2023-04", "2023-04", input, ControlerFixture.LoginPwd(finess),
+                    uid, "MCO", "FichSupOqn", "fs_rihnp", log, counter));
+
+                Assert.Equal(StepEnum.TRANSMIT_POSSIBLE, step);
+                Assert.All(ControlerFixture.ReadLog(log), s => Assert.True((bool)s["IsItOK"]));
+                Assert.True(process.GetArchInBytes(uid, arch).Result);
+                Assert.True(ControlerFixture.ZipHolds(arch, rihnp) && ControlerFixture.ZipHolds(arch, rihnd));
+            }
+            finally
+            {
+                for (int i = 0; i < refs.Length; i++) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
+                process.TearDown();
+            }
+        }
     }
 }

@@ -513,6 +513,7 @@ namespace Quatevia.Druides.MiWig
                                         IdPeriode = idperiode,
                                         RawData = record
                                     }).ConfigureAwait(false);
+                                    verif1.Type = "Fs_rihnp";
                                     await this.SaveVerifStatus(verif1).ConfigureAwait(false);
                                 }
                                 else
@@ -555,6 +556,7 @@ namespace Quatevia.Druides.MiWig
                                         IdPeriode = idperiode,
                                         RawData = record
                                     }).ConfigureAwait(false);
+                                    verif1.Type = "Fs_rihnd";
                                     await this.SaveVerifStatus(verif1).ConfigureAwait(false);
                                 }
                                 else

@@ -34,7 +34,7 @@ namespace ApiResultats.Services
             }
             else
             {
-                baseUrl =   "https://epmsi.quatevia.sante.fr/custom/RipsOrgaMensuel";
+                baseUrl =   "https://epmsi.quatevia.sante.fr/custom/RipsOrgaMensuel/";
             }
             _client.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["ApiResultats.BaseUrl"] ?? baseUrl);
         }

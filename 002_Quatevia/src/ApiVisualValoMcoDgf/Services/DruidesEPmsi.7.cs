@@ -78,7 +78,8 @@ namespace ApiVisualValoMcoDgf.Services
                                         completeLigne += tableauSplit[i] + sep;
                                     }
                                     // Pour supprimer le caractère séparateur de la fin.
-                                    completeLigne = completeLigne.Substring(0, completeLigne.Length - 1);
+                                    if (completeLigne.Length > 0)
+                                        completeLigne = completeLigne.Substring(0, completeLigne.Length - 1);
                                     pCompleLigne.Value = completeLigne;
                                     await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
                                 }
@@ -92,11 +93,11 @@ namespace ApiVisualValoMcoDgf.Services
                             cmd.CommandText = "DROP INDEX IF EXISTS BDRsa_DoublonLigne;";
                             await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
 
-                            cmd.CommandText = "CREATE UNIQUE INDEX IF NOT EXISTS BDRsa_DoublonLigne ON BDRsa (IndexFile, CleFile, CompleLigne);";
+                            // Nettoie d'abord un minimum la base.
+                            cmd.CommandText = "DELETE FROM BDRsa where NumberOfRowAuto not in(SELECT MIN(NumberOfRowAuto) From BDRsa GROUP BY IndexFile, CleFile, CompleLigne);";
                             await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
 
-                            // En dernier nettoie un minimum la base.
-                            cmd.CommandText = "DELETE FROM BDRsa where NumberOfRowAuto not in(SELECT MIN(NumberOfRowAuto) From BDRsa GROUP BY IndexFile, CleFile, CompleLigne);";
+                            cmd.CommandText = "CREATE UNIQUE INDEX IF NOT EXISTS BDRsa_DoublonLigne ON BDRsa (IndexFile, CleFile, CompleLigne);";
                             await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
                         } // Fin using command.
                         transaction.Commit();

@@ -148,6 +148,7 @@ namespace ApiVisualValoMcoDgf.Services
                         if (Resultat != null)
                         {
                             // Sauvegarde des fichiers
+                            Directory.CreateDirectory(pathProjectTempSauv);
                             using (MemoryStream zipStream = new MemoryStream(Resultat))
                             {
                                 using (var archive = new ZipArchive(zipStream))
@@ -155,11 +156,11 @@ namespace ApiVisualValoMcoDgf.Services
                                     foreach (var entity in archive.Entries)
                                     {
                                         // Entry.Name drops the folder part, so all entries land
-                                        // flat in the backup folder. ExtractToFile does not
-                                        // overwrite: a name that already exists, or two entries
-                                        // with the same name, throws. The outer catch turns that
-                                        // into a 500 response.
-                                        entity.ExtractToFile(Path.Combine(pathProjectTempSauv, entity.Name));
+                                        // flat in the backup folder. A file that already exists
+                                        // is overwritten, and of two entries with the same name
+                                        // the last one wins. Other extraction errors reach the
+                                        // outer catch, which turns them into a 500 response.
+                                        entity.ExtractToFile(Path.Combine(pathProjectTempSauv, entity.Name), true);
                                     }
                                     archive.Dispose();
                                 }
@@ -471,10 +472,10 @@ namespace ApiVisualValoMcoDgf.Services
                         FileInfo[] Files = dir.GetFiles();
                         foreach (FileInfo file in Files)
                         {
-                            // While unpacking is still in progress, .txt files are kept even when
-                            // their name lacks a wanted substring. Files deleted here cannot be
-                            // used by a later archive level.
-                            if (MatchesAnyExtension(extensions, file.FullName) == false && Path.GetExtension(file.FullName) != ".txt" )
+                            // While unpacking is still in progress, .txt and .zip files are kept
+                            // even when their name lacks a wanted substring. Files deleted here
+                            // cannot be used by a later archive level.
+                            if (MatchesAnyExtension(extensions, file.FullName) == false && Path.GetExtension(file.FullName) != ".txt" && Path.GetExtension(file.FullName) != ".zip" )
                             {
                                 File.Delete(file.FullName);
                             }
@@ -1151,7 +1152,7 @@ namespace ApiVisualValoMcoDgf.Services
                 bulkCopy.DestinationQuery = $"UPDATE TRANSFERT_SEJOUR_VALO set" +
                                             $" SECTEUR = @stas_cfref_sec," +
                                             $" TECH_AMBU = @stas_cfref_tam" +
-                                            $" WHERE NUM_SEJOUR = @stas_num_nas;";
+                                            $" WHERE CODE_SEJOUR = @stas_num_nas;";
 
 
                 var transfertSTA = bulkCopy.GetListFromCSVFile<DataInValo>(fileSta, '|');
@@ -1228,7 +1229,7 @@ namespace ApiVisualValoMcoDgf.Services
                 bulkCopy.DestinationQuery = $"UPDATE TRANSFERT_SEJOUR_OFF_VALO set" +
                                             $" SECTEUR = @stas_cfref_sec," +
                                             $" TECH_AMBU = @stas_cfref_tam" +
-                                            $" WHERE NUM_SEJOUR = @stas_num_nas;";
+                                            $" WHERE CODE_SEJOUR = @stas_num_nas;";
 
 
                 var transfertSTA = bulkCopy.GetListFromCSVFile<DataInValo>(fileSta, '|');
@@ -1319,7 +1320,7 @@ namespace ApiVisualValoMcoDgf.Services
                 bulkCopy.DestinationQuery = $"UPDATE TRANSFERT_SEJOUR_VALO set" +
                                             $" SECTEUR = @stas_cfref_sec," +
                                             $" TECH_AMBU = @stas_cfref_tam" +
-                                            $" WHERE NUM_SEJOUR = @stas_num_nas;";
+                                            $" WHERE CODE_SEJOUR = @stas_num_nas;";
 
                 var transfertSTA = bulkCopy.GetListFromCSVFile<DataInValo>(fileSta, '|');
                 if (transfertSTA.Any() && transfertSTA.Count > 0)
@@ -1510,12 +1511,12 @@ namespace ApiVisualValoMcoDgf.Services
                 // The ACE and quality databases are attached to the transfer connection so that
                 // one SELECT can join all three. The LEFT JOINs keep stays with no ACE or quality
                 // match. A stay with several correspondence rows appears once per row.
-                var query = $"ATTACH DATABASE '{dbPath_ace}' AS AceDb; " +
-                            $"ATTACH DATABASE '{dbPath_qualite}' AS QualiteDb; " +
+                var query = $"ATTACH DATABASE '{new SqliteConnectionStringBuilder(dbPath_ace).DataSource}' AS AceDb; " +
+                            $"ATTACH DATABASE '{new SqliteConnectionStringBuilder(dbPath_qualite).DataSource}' AS QualiteDb; " +
                             $"SELECT t.*, acecorr.skf_cod_correspondance, LPAD('0', 13 - LENGTH(@finess), '0')|| @finess as FINESS_GEO, 'C' as STATUT, null as STATUT_SEJOUR, 0 as NBACTES, 0 as NBACTESPRA, 0 as NBACTESPLATEAU, 0 as NBACTESMR, " +
                             $"@finess as FINESS_LOC_VALO, @finess as FINESS_LOC_TRAITEMENT, 0 as VALIDITE,  case when b.NAS is not null then 1 else 0 end as QUALITE FROM TRANSFERT_SEJOUR_VALO as t  " +
-                            $"LEFT JOIN AceDb.ACE_CORRESP_RET AS acecorr ON t.NAS = acecorr.NAS " +
-                            $"LEFT JOIN QualiteDb.Qualite as b on t.NUM_SEJOUR= b.NAS ";
+                            $"LEFT JOIN AceDb.ACE_CORRESP_RET AS acecorr ON t.CODE_SEJOUR = acecorr.NAS " +
+                            $"LEFT JOIN QualiteDb.Qualite as b on t.CODE_SEJOUR= b.NAS ";
 
                 var command = new SqliteCommand(query, connect);
                 // FINESS is bound as a parameter. A null FINESS is bound as DBNull, so every
@@ -1559,12 +1560,12 @@ namespace ApiVisualValoMcoDgf.Services
             try
             {
                 // Same query as ExportSejours, but read from the OFF table and tagged 'L'.
-                var query = $"ATTACH DATABASE '{dbPath_ace}' AS AceDb; " +
-                            $"ATTACH DATABASE '{dbPath_qualite}' AS QualiteDb; " +
+                var query = $"ATTACH DATABASE '{new SqliteConnectionStringBuilder(dbPath_ace).DataSource}' AS AceDb; " +
+                            $"ATTACH DATABASE '{new SqliteConnectionStringBuilder(dbPath_qualite).DataSource}' AS QualiteDb; " +
                             $"SELECT t.*, acecorr.skf_cod_correspondance, LPAD('0', 13 - LENGTH(@finess), '0')|| @finess as FINESS_GEO, 'L' as STATUT, null as STATUT_SEJOUR, 0 as NBACTES, 0 as NBACTESPRA, 0 as NBACTESPLATEAU, 0 as NBACTESMR, " +
                             $"@finess as FINESS_LOC_VALO, @finess as FINESS_LOC_TRAITEMENT, 0 as VALIDITE,  case when b.NAS is not null then 1 else 0 end as QUALITE FROM TRANSFERT_SEJOUR_OFF_VALO as t " +
-                            $"LEFT JOIN AceDb.ACE_CORRESP_RET AS acecorr ON t.NAS = acecorr.NAS " +
-                            $"LEFT JOIN QualiteDb.Qualite as b on t.NUM_SEJOUR= b.NAS ";
+                            $"LEFT JOIN AceDb.ACE_CORRESP_RET AS acecorr ON t.CODE_SEJOUR = acecorr.NAS " +
+                            $"LEFT JOIN QualiteDb.Qualite as b on t.CODE_SEJOUR= b.NAS ";
 
                 var command = new SqliteCommand(query, connect);
                 command.Parameters.AddWithValue("@finess", (object)finess ?? DBNull.Value);
@@ -1644,7 +1645,7 @@ namespace ApiVisualValoMcoDgf.Services
                 // FINESS is bound as a parameter, like in ExportSejours. NUM_SEJOUR is output a
                 // second time as NUM_SEJOUR_RET.
                 var query = $"SELECT t.NAS, t.IPP, t.UF_PROVENANCE, t.MODE_ENTREE_DESTINATION, t.SEXE, t.ANNEE, t.TYPE_HEBERGEMENT, t.DP, t.DEPARTEMENT_GEO, t.DEPARTEMENT_RES, LPAD('0', 13 - LENGTH(@finess), '0')|| @finess as FINESS_GEO, @finess as FINESS_LOC_VALO, @finess as FINESS_LOC_TRAITEMENT, " +
-                            $"  t.NUM_SEJOUR, t.CODE_SEJOUR, t.CODE_DP, t.CODE_DA, EHT, t.EBMT, t.JOURNEE_UHCD, t.SECTEUR, t.TECH_AMBU, t.Origine_RQDS,NUM_SEJOUR as NUM_SEJOUR_RET, t.STATUT from TRANSFERT_SEJOUR_VALO_NON_VALO_RET as t";
+                            $"  t.CODE_SEJOUR as NUM_SEJOUR, t.CODE_SEJOUR, t.CODE_DP, t.CODE_DA, EHT, t.EBMT, t.JOURNEE_UHCD, t.SECTEUR, t.TECH_AMBU, null as Origine_RQDS,t.CODE_SEJOUR as NUM_SEJOUR_RET, t.STATUT from TRANSFERT_SEJOUR_VALO_NON_VALO_RET as t";
 
                 var command = new SqliteCommand(query, connect);
                 command.Parameters.AddWithValue("@finess", (object)finess ?? DBNull.Value);

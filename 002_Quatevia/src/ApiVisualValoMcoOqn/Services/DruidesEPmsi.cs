@@ -437,7 +437,7 @@ namespace ApiVisualValoMcoOqn.Services
 
             try
             {
-                _listRepTempSauv = Directory.GetFiles(repTempSauv, "*");
+                _listRepTempSauv = Directory.GetFiles(repTempSauv, "*").Where(f => Path.GetExtension(f) == ApiInfo_Miwig_AppSettings.NOE_TYPE_FILE_PARAM_ZIP).ToArray();
 
                 while (_listRepTempSauv.Count() > 0)
                 {
@@ -459,7 +459,7 @@ namespace ApiVisualValoMcoOqn.Services
                         }
                     }
 
-                    _listRepTempSauv = Directory.GetFiles(repTempSauv, "*");
+                    _listRepTempSauv = Directory.GetFiles(repTempSauv, "*").Where(f => Path.GetExtension(f) == ApiInfo_Miwig_AppSettings.NOE_TYPE_FILE_PARAM_ZIP).ToArray();
                 }
 
                 foreach (string file in Directory.GetFiles(repTempSauv))

@@ -73,7 +73,7 @@ namespace CreateArchive.Archiver
 					fileStream2 = null;
 					try
 					{
-						fileStream2 = new FileStream(sFilesPath[i], FileMode.Open);
+						fileStream2 = new FileStream(sFilesPath[i], FileMode.Open, FileAccess.Read, FileShare.Read);
 						byte[] array = new byte[fileStream2.Length];
 						// A single Read call is assumed to fill the buffer; the length cast to int
 						// limits each file to 2 GB.

@@ -219,7 +219,7 @@ namespace MsAce.Controls
             // Art51 is optional, but only the exact empty string skips the check. Unlike the
             // optional dates, a whitespace-only Art51 is still tested against pattern 24450.
             if (c.Art51 != string.Empty && !Regex.IsMatch(c.Art51, StringTable.StringLookup.Lookup(24450))) { valid = false; erreurs.Add(new SharedCommon.Error { Type = StringTable.StringLookup.Lookup(1024), Code = StringTable.StringLookup.Lookup(24466), Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(24478), PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(24542) + c.Art51 + StringTable.StringLookup.Lookup(1178) }); }
-            return true;
+            return valid;
         }
 
     }

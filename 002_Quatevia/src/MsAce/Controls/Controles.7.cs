@@ -121,7 +121,7 @@ namespace MsAce.Controls
             isOk &= ControleRsfAceMntRembAMC(value.MntRembAMC, value.TypeEnrgt,
                 TraitementMsAce.GetFileInfo(DomaineMsAce.MtRemboursementAmc), listErreurs);
 
-            return true;
+            return isOk;
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace MsAce.Controls
                 });
             }
 
-            return true;
+            return isOk;
         }
     }
 }

@@ -217,7 +217,7 @@ namespace MsAce.Controls
         });
       }
 
-      return true;
+      return resultat;
     }
     #endregion
   }

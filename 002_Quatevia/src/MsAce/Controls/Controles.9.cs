@@ -473,7 +473,7 @@ namespace MsAce.Controls
                 });
             }
 
-            return true;
+            return e;
         }
     }
 }

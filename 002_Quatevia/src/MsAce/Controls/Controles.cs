@@ -128,7 +128,7 @@ namespace MsAce.Controls
                         SharedAce.Domaine.RsfAceA aceA = aceType.ConvertFrom(str) as SharedAce.Domaine.RsfAceA;
                         // Must run before dateEntree is updated below. It also sets the static
                         // AnonymizedHosp that this call relies on.
-                        dataFinal = BuildAnonymizedRecords(aceA, str);
+                        dataFinal.AddRange(BuildAnonymizedRecords(aceA, str));
                         detailAceB.Add(FormatRecordALine(aceA, nbEnregB));
                         // Every following detail line measures its day offset from this date until
                         // the next type A line.

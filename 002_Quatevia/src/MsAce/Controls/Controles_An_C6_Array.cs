@@ -169,7 +169,7 @@ namespace MsAce.Controls {
                 d.Add(new SharedCommon.Error { Type = "2", Code = $"_{185}", Message = $"Tag {c.TypeEnrgt}", PlusInfos = $"Tag {c.TypeEnrgt} value ({c.CodeActe5}) : Manquant dans nomenclatures <NABM.Code>" });
             }
             #endregion
-            return true;
+            return e;
         }
     }
 }

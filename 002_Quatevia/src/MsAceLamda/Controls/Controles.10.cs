@@ -213,7 +213,7 @@ namespace MsAceLamda.Controls
                 });
             }
 
-            return true;
+            return isOk;
         }
 
         /// <summary>

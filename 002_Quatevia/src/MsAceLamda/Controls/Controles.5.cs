@@ -680,7 +680,7 @@ namespace MsAceLamda.Controls
                 }
             }
 
-            return true;
+            return isValid;
         }
     }
 }

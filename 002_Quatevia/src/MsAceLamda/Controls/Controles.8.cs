@@ -187,7 +187,7 @@ namespace MsAceLamda.Controls
             }
             #endregion
 
-            return true;
+            return bRes;
         }
     }
 }

@@ -160,10 +160,9 @@ namespace MsAceLamda.Controls
                         _index++;
                        RsfAceA ace = conv.ConvertFrom(ligne) as RsfAceA;
                         
-                        // The pseudonymised lines are rebuilt on every A line, so only the lines
-                        // of the last A record in sortieAce are kept and placed ahead of all the
-                        // formatted lines.
-                        ListAce = BuildPseudonymisedRecords(ace, ligne);
+                        // The pseudonymised lines of every A record in sortieAce are collected
+                        // and placed ahead of all the formatted lines.
+                        ListAce.AddRange(BuildPseudonymisedRecords(ace, ligne));
                         sortieAnoncy.Add(FormatAdministrativeLine(ace, _index));
                         // Later B, C, H, L, M and P lines take their day offset from this
                         // admission date until the next A line replaces it; a detail line before
@@ -335,9 +334,8 @@ namespace MsAceLamda.Controls
             // cases an empty string keeps the slot.
             if ((!string.IsNullOrEmpty(Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128).ToString().Trim())) && (Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128) != "".PadLeft(128, 'X')))
             {
-                // Unlike the other linked lines, this type code has a leading space, " 0D", so the
-                // line is one character longer than its siblings.
-                ListAce.Add(entreeSejour.Substring(0, 16) + "00" + idxLiaison + " 0D" + Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128));
+                // Like the other linked lines, this type code is two characters, "0D".
+                ListAce.Add(entreeSejour.Substring(0, 16) + "00" + idxLiaison + "0D" + Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128));
             }
             else
             {

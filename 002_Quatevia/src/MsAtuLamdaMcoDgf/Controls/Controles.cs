@@ -195,7 +195,7 @@ namespace MsAtuLamdaMcoDgf.Controls
 							$"{_data.Data.PrixUnitaireAchat}" +
 							$"{DateCaisson.Month.ToString().PadLeft(2, '0')}" +
 							$"{DateCaisson.Year.ToString().PadLeft(4, '0')}" +
-							$"{(Math.Min(Math.Max((DateCaisson - _data.DateEntree).Days, 0), 9999)).ToString().PadLeft(4, '0')}" +
+							$"{(Math.Min(Math.Max((DateCaisson.Date - _data.DateEntree.Date).Days, 0), 9999)).ToString().PadLeft(4, '0')}" +
 							$"{_data.Data.Validation}" +
 							$"{Fmt.Filler}" +
 							$"{_data.Data.Indication}" +

@@ -232,7 +232,7 @@ namespace MsAtuMcoDgf.Controls
                         Data.Data.PrixUnitaireAchat +
                         dtAdministration.Month.ToString().PadLeft(2, '0') +
                         dtAdministration.Year.ToString().PadLeft(4, '0') +
-                        Math.Min(Math.Max((dtAdministration - Data.DateEntree).Days, 0), 9999).ToString().PadLeft(4, '0') +
+                        Math.Min(Math.Max((dtAdministration.Date - Data.DateEntree.Date).Days, 0), 9999).ToString().PadLeft(4, '0') +
                         Data.Data.Validation +
                         Resources.ASI0500[1] +    //on met ASI0500 car valeur à vide non controlée mais pas utilisée
                         Data.Data.Indication

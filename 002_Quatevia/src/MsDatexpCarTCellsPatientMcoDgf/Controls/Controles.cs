@@ -120,6 +120,7 @@ namespace MsDatexpCarTCellsPatientMcoDgf.Controls
 				// "5/3/2024" fails and "05/03/2024" passes.
 				if (_enumValuesCarTCellsPatient[Constants.Position.date_comm_cart(Data.AnneePeriode)].Trim().Length > 0 && !DateTime.TryParseExact(_enumValuesCarTCellsPatient[Constants.Position.date_comm_cart(Data.AnneePeriode)], "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date_comm_cart))
 				{
+					goodChecks = false;
 					lstErreurs.Add(new SharedCommon.Error() { Type = "AVERTIS", Code = "864", Message = "la date de la CPSM doit être une date au format jj/mm/aaaa", PlusInfos = "La date de la CPSM envoyée " + _enumValuesCarTCellsPatient[Constants.Position.date_comm_cart(Data.AnneePeriode)] + " doit être une date au format jj/mm/aaaa" });
 				}
 
@@ -131,6 +132,7 @@ namespace MsDatexpCarTCellsPatientMcoDgf.Controls
 
 				if (_enumValuesCarTCellsPatient[Constants.Position.date_rcp(Data.AnneePeriode)].Trim().Length > 0 && !DateTime.TryParseExact(_enumValuesCarTCellsPatient[Constants.Position.date_rcp(Data.AnneePeriode)], "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date_rcp))
 				{
+					goodChecks = false;
 					lstErreurs.Add(new SharedCommon.Error() { Type = "AVERTIS", Code = "869", Message = "la date de la RCP doit être une date au format jj/mm/aaaa", PlusInfos = "La date de la RCP envoyée " + _enumValuesCarTCellsPatient[Constants.Position.date_rcp(Data.AnneePeriode)] + " doit être une date au format jj/mm/aaaa" });
 				}
 

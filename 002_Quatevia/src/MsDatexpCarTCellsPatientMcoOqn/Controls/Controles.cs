@@ -83,8 +83,9 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 				// AnneePeriode, and only entries with Mco "1" count.
 				if ((findi) & (superok) && (finessref.listFinessInfos.Where(f => (f.Mco == "1") && (f.Annee == Data.AnneePeriode.Substring(0, 4)) && (f.FinessGeo == cols[(int)Constants.Position.finess_geo(Data.AnneePeriode)])).Count() == 0))
 				{
-					// This error does not clear verif, so a record whose geographic facility is
-					// not registered still passes.
+					// This error clears verif, so a record whose geographic facility is
+					// not registered is rejected.
+					verif = false;
 					lstErreurs.Add(new Error()
 					{
 						Type = Quatevia.Outils.Constants.TYPE_RETOUR_SERVICE_ERR_FATAL,
@@ -131,9 +132,10 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 				}
 				// Blank input was already reported as missing above, so only a non-blank value
 				// that is not an exact yyyyMMdd date lands here, e.g. "2023-01-05". This error
-				// does not clear verif, so the record still passes.
+				// clears verif, so the record is rejected.
 				if (cols[Constants.Position.date_comm_cart(Data.AnneePeriode)].Trim().Length > 0 && !DateTime.TryParseExact(cols[Constants.Position.date_comm_cart(Data.AnneePeriode)], "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime date_comm_cart))
 				{
+					verif = false;
 					lstErreurs.Add(new Error()
 					{
 						Type = Quatevia.Outils.Constants.TYPE_RETOUR_SERVICE_ERR_FATAL,
@@ -153,10 +155,11 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 						PlusInfos = Quatevia.Outils.Constants.MSG_ERR_DATERCP_OBLIG
 					});
 				}
-				// As with date_comm_cart, a malformed date_rcp adds an error but leaves verif
-				// unchanged.
+				// As with date_comm_cart, a malformed date_rcp adds an error and clears
+				// verif.
 				if (cols[Constants.Position.date_rcp(Data.AnneePeriode)].Trim().Length > 0 && !DateTime.TryParseExact(cols[Constants.Position.date_rcp(Data.AnneePeriode)], "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime date_rcp))
 				{
+					verif = false;
 					lstErreurs.Add(new Error()
 					{
 						Type = Quatevia.Outils.Constants.TYPE_RETOUR_SERVICE_ERR_FATAL,

@@ -88,10 +88,10 @@ namespace MsDatexpCarTCellsSuiviMcoDgf.Controls
                     // "1" for the year of the period, taken as the first four characters of
                     // AnneePeriode, e.g. "2023" from "202306".
                     int iCount = lsEpmsiEtFiness.listFinessInfos.Where(c => c.Mco == "1" && c.Annee == this.Data.AnneePeriode.Substring(0, 4) && c.FinessGeo == spLine[Constants.Position.finess_geo(this.Data.AnneePeriode)]).Count();
-                    // This error is recorded without clearing IsItOk, so an unauthorised
-                    // geographic facility alone does not reject the record.
+                    // An unauthorised geographic facility clears IsItOk and rejects the record.
                     if (iCount == 0)
                     {
+                        IsItOk = false;
                         Errors.Add(new Error()
                         {
                             Type = "ERREUR",

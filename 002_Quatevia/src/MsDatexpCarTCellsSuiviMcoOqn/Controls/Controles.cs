@@ -93,10 +93,11 @@ namespace MsDatexpCarTCellsSuiviMcoOqn.Controls
 
                 // Only reached with a non-null finess: when the lookup fails retourFiness is false
                 // and short-circuits before listFinessInfos is read. A missing geographic
-                // registration adds FINESS02 but leaves retour true, so the record is still
-                // accepted.
+                // registration adds FINESS02 and sets retour to false, so the record is
+                // rejected.
                 if (retourFinessGeo && retourFiness && finess.listFinessInfos.Where(c => c.Mco == "MCO" && c.Annee == Data.AnneePeriode.Substring(0, 4) && c.FinessGeo == infosGenerales[Constants.Position.finess_geo(Data.AnneePeriode)]).Count() == 0)
                 {
+                    retour = false;
                     errors.Add(new Error
                     {
                         Type = "Semantique",

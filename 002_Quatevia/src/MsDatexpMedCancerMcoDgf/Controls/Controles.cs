@@ -108,9 +108,10 @@ namespace MsDatexpMedCancerMcoDgf.Controls
                 }
 
                 // Date fields may be blank, since a blank skips the check. When one is present it
-                // must be exactly yyyyMMdd, e.g. "20230115". These errors do not clear ok.
+                // must be exactly yyyyMMdd, e.g. "20230115". These errors clear ok.
                 if (tabData[5].Trim().Length > 0 && !DateTime.TryParseExact(tabData[5], "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
                 {
+                    ok = false;
                     ret.Add(new Error()
                     {
                         Type = TypeError.REJECT,
@@ -121,6 +122,7 @@ namespace MsDatexpMedCancerMcoDgf.Controls
                 }
                 if (tabData[6].Trim().Length > 0 && !DateTime.TryParseExact(tabData[6], "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
                 {
+                    ok = false;
                     ret.Add(new Error()
                     {
                         Type = TypeError.REJECT,
@@ -132,6 +134,7 @@ namespace MsDatexpMedCancerMcoDgf.Controls
 
                 if (tabData[25].Trim().Length>0 &&  !DateTime.TryParseExact(tabData[25], "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
                 {
+                    ok = false;
                     ret.Add(new Error()
                     {
                         Type = TypeError.REJECT,
@@ -142,8 +145,8 @@ namespace MsDatexpMedCancerMcoDgf.Controls
                 }
 
             }
-            // ok is only cleared by the column, facility, qualification and patient id checks. A
-            // date error alone still reaches this branch, and its Error entries are dropped.
+            // ok is cleared by the column, facility, qualification, patient id and date checks. Any
+            // error keeps the record out of this branch.
             if (ok)
             {
                 return await Task.FromResult(new VerifStatus()

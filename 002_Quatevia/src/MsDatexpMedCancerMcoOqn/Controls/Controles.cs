@@ -80,11 +80,11 @@ namespace MsDatexpMedCancerMcoOqn.Controls
                 }
                 if (dspFields[5].Trim().Length > 0)
                 {
-                    // Date errors are added without clearing isOk, so a badly formatted date is
-                    // reported only if another check fails; otherwise the record still counts as
-                    // valid.
+                    // Date errors clear isOk, so a badly formatted date is reported and the record
+                    // is rejected.
                     if (!DateTime.TryParseExact(dspFields[5], "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var dateReception)) //daterc
                     {
+                        isOk = false;
                         controleErrors.Add(new Error { Type = "501", Code = "15", Message = "Vérification de donnée", PlusInfos = "La date de reception du DSPpatient " + dspFields[5] + " n'est pas au format 'yyyyMMdd'" });
                     }
                 }
@@ -93,6 +93,7 @@ namespace MsDatexpMedCancerMcoOqn.Controls
                 {
                     if (!DateTime.TryParseExact(dspFields[6], "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var dateRendezVous)) //rdez
                     {
+                        isOk = false;
                         controleErrors.Add(new Error { Type = "501", Code = "16", Message = "Vérification de donnée", PlusInfos = "La date de rendez-vous " + dspFields[6] + " n'est pas au format 'yyyyMMdd'" });
                     }
                 }
@@ -103,6 +104,7 @@ namespace MsDatexpMedCancerMcoOqn.Controls
                 {
                     if (!DateTime.TryParseExact(dspFields[25], "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var dateRemise))
                     {
+                        isOk = false;
                         controleErrors.Add(new Error { Type = "501", Code = "17", Message = "Vérification de donnée", PlusInfos = "La date de délivrance du CRmspatho " + dspFields[25] + " n'est pas au format 'yyyyMMdd'" });
                     }
                 }

@@ -44,7 +44,7 @@ namespace MsDipLamdaMcoDgf.Controls
             }
 
             // Quantité attendue : Positif
-            if (!Regex.IsMatch(Data.Data.Quantite, @"^\d+$"))
+            if (!Regex.IsMatch(Data.Data.Quantite, @"^\d+$") || !int.TryParse(Data.Data.Quantite, out _))
             {
 
                 IsItOk = false;

@@ -64,11 +64,11 @@ namespace MsDipMcoDgf.Controls
                 });
             }
 
-            // Convert.ToInt32 throws OverflowException for digit strings above int.MaxValue, which
-            // the 17-digit pattern still allows.
+            // Converted to 64 bits because the 17-digit pattern allows digit strings above
+            // int.MaxValue.
             if (IsQuantityValid)
             {
-                int _quantity = Convert.ToInt32(this.Data.Data.Quantite);
+                long _quantity = Convert.ToInt64(this.Data.Data.Quantite);
                 // Stay length counts both entry and exit days, so a same-day stay allows a
                 // quantity of 1 and entry 1st to exit 3rd allows 3.
                 if (_quantity > (this.Data.DateSortie.Date - this.Data.DateEntree.Date).Days + 1)

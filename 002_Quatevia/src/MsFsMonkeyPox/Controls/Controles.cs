@@ -82,7 +82,7 @@ namespace MsFsMonkeyPox.Controls
                 });
             }
             // controle sur le nb de prestation  qui doit etre numerique ou vide 
-            if (!Regex.IsMatch(this.Data.Data.NbPrestation, @"$[0-9]"))
+            if (!Regex.IsMatch(this.Data.Data.NbPrestation, @"^[0-9]*$"))
             {
                 IsItOk = false;
                 errors.Add(new Error()

@@ -59,12 +59,10 @@ namespace MsFsPpco.Controls
                 errors.Add(new Error { Type = Constantes.TYPE_ERROR, Code = "PPCO_PERIODE", Message = "PERIODE", PlusInfos = "Periode =" + Data.Data.Periode + "doit etre soit 1 - 12 ou 13 - 24" });
             }
 
-            // Splits on every '-', not just the first, so the period part of the key ends at the
-            // next dash.
-            string[] fromIdPeriode = Data.IdPeriode.Split('-');
+            // Splits on the first '-' only, so the period part of the key keeps its own dashes.
+            string[] fromIdPeriode = Data.IdPeriode.Split(new[] { '-' }, 2);
             // Both halves must equal Annee and Periode exactly as strings, so a key like
-            // "2019-1-12" splits into three parts and this compares only "2019" and "1", never
-            // matching a period such as "1 - 12". If the key has no '-', fromIdPeriode[1] throws
+            // "2019-1-12" splits into "2019" and "1-12". If the key has no '-', fromIdPeriode[1] throws
             // IndexOutOfRangeException instead of adding an error.
             if ( (Data.Data.Annee != fromIdPeriode[0]) || (Data.Data.Periode != fromIdPeriode[1]) )
             {

@@ -192,9 +192,11 @@ namespace MsFsRihnp.Controls
                 // Builds the first day of the declared month. Year "2023", period "04" gives 1
                 // April 2023, which must fall within the producer's DateDebut..DateFin range, both
                 // ends inclusive, compared by date only.
-                var date = new DateTime(Convert.ToInt32(_dataWk.Data.Annee), Convert.ToInt32(_dataWk.Data.Periode), 1);
-                if (date.Date < producteur!.DateDebut.Date ||
-                    date.Date > producteur!.DateFin.Date)
+                var an = Convert.ToInt32(_dataWk.Data.Annee);
+                var mois = Convert.ToInt32(_dataWk.Data.Periode);
+                if (an == 0 || mois > 12 ||
+                    new DateTime(an, mois, 1).Date < producteur!.DateDebut.Date ||
+                    new DateTime(an, mois, 1).Date > producteur!.DateFin.Date)
                     {
                     okW = false;
                     errors.Add(new Error()

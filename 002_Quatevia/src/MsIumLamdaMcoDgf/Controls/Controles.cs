@@ -40,7 +40,7 @@ namespace MsIumLamdaMcoDgf.Controls
             Boolean modeHospitOk = true;
             // A blank NumUM is rejected before the pattern test, so all-space values fail even if
             // the pattern would accept them.
-            if (Data.Data.NumUM.Trim() == "" || !System.Text.RegularExpressions.Regex.IsMatch(Data.Data.NumUM, Definition.num_um))
+            if (Data.Data.NumUM.Trim() == "" || !System.Text.RegularExpressions.Regex.IsMatch(Data.Data.NumUM.Trim(), Definition.num_um))
             {
                 status = false;
                 Errors.Add(new Error { Type = "ium", Code = "103", Message = "NumUM n'est pas correct", PlusInfos = "\"" + Data.Data.NumUM + "\" ne correspond pas à la rubrique", });
@@ -128,7 +128,7 @@ namespace MsIumLamdaMcoDgf.Controls
             // in the cache.
             if (modeHospitOk && typeAutorisationOk)
             {
-                if (typeAutorisation == null || !typeAutorisation.ListeModesHospit.Contains(Data.Data.ModeHospit))
+                if (typeAutorisation == null || !typeAutorisation.ListeModesHospit.Split(';').Contains(Data.Data.ModeHospit))
                 {
                     string[] listeModeHospit = typeAutorisation.ListeModesHospit.Split(';');
                     // With a single allowed mode, for example "2", the declared mode is replaced

@@ -4,7 +4,7 @@ namespace MsIumLamdaMcoDgf.Domaine
 {
     public static class Definition
     {
-        public const string num_um = "[0-9]{2,3}";
+        public const string num_um = "^[0-9]{2,4}$";
         public const string SignedYear = "^[0-9]{4}$";
         /// <summary>Day, month, year, as the record's eight-character date field holds it.</summary>
         public const string DateFormat = "ddMMyyyy";

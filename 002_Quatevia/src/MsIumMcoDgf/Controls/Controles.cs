@@ -43,9 +43,8 @@ namespace MsIumMcoDgf.Controls
             string ModeHospit = string.Empty;
 
 
-            // The pattern is not anchored, so any value holding two consecutive digits passes,
-            // e.g. "A12B". Trim throws if NumUM is null.
-            if (Data.Data.NumUM.Trim()==string.Empty || !Regex.IsMatch(Data.Data.NumUM, "[0-9]{2,3}"))
+            // The trimmed value must hold digits only, at least two of them. Trim throws if NumUM is null.
+            if (Data.Data.NumUM.Trim()==string.Empty || !Regex.IsMatch(Data.Data.NumUM.Trim(), "^[0-9]{2,4}$"))
             {
                 isitok = false; 
                 errors.Add(new Error()
@@ -205,10 +204,9 @@ namespace MsIumMcoDgf.Controls
             ModeHospit = Data.Data.ModeHospit;
 
                 // Checked only when the stay mode is one of M, C, Y and the authorization type was
-                // found. The Contains test works on the raw ';'-separated string, so a listed mode
-                // passes without splitting.
+                // found. The mode must equal one item of the ';'-separated list.
                 if (test6 && test4 && TypeAutorisation != null &&
-                    !TypeAutorisation.ListeModesHospit.Contains(Data.Data.ModeHospit))
+                    !TypeAutorisation.ListeModesHospit.Split(';').Contains(Data.Data.ModeHospit))
                 {
                     // With a single allowed mode, the record's mode is replaced by that mode and
                     // the error is logged without clearing isitok, so the record can still succeed

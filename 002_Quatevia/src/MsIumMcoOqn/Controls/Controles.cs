@@ -67,7 +67,7 @@ namespace MsIumMcoOqn.Controls
             string modeHospit=string.Empty;
 
             // Trim on a null NumUM would throw, so NumUM must not be null.
-            if (Data.Data.NumUM.Trim() == string.Empty || !Regex.IsMatch(Data.Data.NumUM, ConstantesUmRef.formatnumum))
+            if (Data.Data.NumUM.Trim() == string.Empty || !Regex.IsMatch(Data.Data.NumUM.Trim(), ConstantesUmRef.formatnumum))
             {
                 golbalControleValid = false;
                 erreurs.Add(new Error()
@@ -196,9 +196,8 @@ namespace MsIumMcoOqn.Controls
             // checks, so autorisation is non-null whenever the flags are true.
             if (ControlModeHospit & ControlTypeAutorisation)
             {
-                // Contains on the raw string is a substring test over the semicolon-separated
-                // list, not a per-item match.
-                if(autorisation!=null && !autorisation.ListeModesHospit.Contains(Data.Data.ModeHospit))
+                // The semicolon-separated list is split so the mode must match one item exactly.
+                if(autorisation!=null && !autorisation.ListeModesHospit.Split(ConstantesUmRef.PointVirgule).Contains(Data.Data.ModeHospit))
                 {
                     string[] modehospits = autorisation.ListeModesHospit.Split(ConstantesUmRef.PointVirgule);
                     // With a single allowed mode the record is corrected to that mode; with

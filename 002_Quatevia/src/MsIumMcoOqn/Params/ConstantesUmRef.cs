@@ -5,7 +5,7 @@ namespace MsIumMcoOqn.Params
     public static class ConstantesUmRef
     {
         public const string TypeErreur = "ium";
-        public const string formatnumum = "[0-9]{2,3}";
+        public const string formatnumum = "^[0-9]{2,4}$";
         public const string FormatDateAnnee = "^[0-9]{4}$";
         public const string FormatDateFichier = "ddMMyyyy";
         public const string CachekeyFiness = "refIdentification";

@@ -116,7 +116,7 @@ namespace MsMedLamdaMcoDgf.Controls
             {
                 // An indication missing from the reference list and one present but outside its
                 // date range give two different error codes.
-                if (_ref.listIndications.Where(c => c.Indication == Data.Data.Indication).Count() == 0)
+                if (_ref.listIndications == null || _ref.listIndications.Where(c => c.Indication == Data.Data.Indication).Count() == 0)
                 {
                     _errors.Add(new SharedCommon.Error() { Type = Constants.TypeTraitement, Code = Constants.GHS_MED_B13, Message = Constants.GHS_MED_B13_MES, PlusInfos = string.Concat("Code : ", Data.Data.Code, " non indiqué comme traceur pour GHS 9999") });
                 }

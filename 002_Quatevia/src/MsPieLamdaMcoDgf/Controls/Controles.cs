@@ -74,10 +74,11 @@ namespace MsPieLamdaMcoDgf.Controls
                 TimeSpan ts = (end.Date - start.Date);
                 // Only 0 or 1 day is accepted, and the one-day case allows for a stay that crosses
                 // midnight. A negative difference (end before start) is also rejected. Note that
-                // this failure clears datesOk but not ok.
+                // this failure clears both datesOk and ok.
                 if (ts.Days != 0 && ts.Days != 1)
                 {
                     datesOk = false;
+                    ok = false;
                     errors.Add(new Error
                     {
                         Type = "RET_CERR2_PROG_GEN",

@@ -56,7 +56,7 @@ namespace MsPieMcoDgf.Controls
             {
                 // Only a span of 0 or 1 day passes. A start and end two days apart gives 2 and is
                 // rejected.
-                CfDates = false;
+                CfCodesDates = CfDates = false;
                 localErrors.Add(new Error() { Type = "FlowError", Code = "D003", Message = "Période de prestation > 24h", PlusInfos = "Période de prestation de " + (DateFinPresta.Date - DateDebutPresta.Date).Days + " jours. Attendu : 1 jours" });
             }
             if (String.IsNullOrEmpty(this.Data.Data.Code)) { CfCodesDates = CfCode = false; localErrors.Add(new Error() { Type = "FlowError", Code = "P001", Message = "Code PIE obligatoire.", PlusInfos = "Code PIE absent" }); }

@@ -143,11 +143,11 @@ namespace MsPorgLamdaMcoDgf.Controls
             if (verifStatusOK)
             {
                 // This check runs only when every earlier check passed, so dateValid is known to
-                // hold a parsed date here. It adds a 52 error but leaves verifStatusOK true, so a
-                // sampling date outside the stay is reported while the line is still accepted with
-                // IsItOK true.
+                // hold a parsed date here. It adds a 52 error and sets verifStatusOK to false, so a
+                // sampling date outside the stay rejects the line.
                 if ((dateValid.Date < Data!.DateEntree.Date) || (dateValid.Date > Data!.DateSortie.Date))
                 {
+                    verifStatusOK = false;
                     err.Add(new() { Type = SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.ErrorBatch, Code = SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.CodeErrorCoherence52, Message = SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.ErrorMSGCoherence52Porg, PlusInfos = $"{SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.ErrorMsgMediTypeList}{Data.Data.DatePrelevement}, {SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.ErrorMSGCoherence52FS}{Data.DateEntree.ToString(SharedPorgMcoDgf.Utils.ConstFormatExtractDate.FormatDateYYYYMMDD)}, {SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.ErrorMSGCoherence52FR}{Data.DateSortie.ToString(SharedPorgMcoDgf.Utils.ConstFormatExtractDate.FormatDateYYYYMMDD)} {SharedPorgMcoDgf.Utils.ConstErreursTypesSharedCommon.ErrorMSGCoherence52FT}" });
                 }
             }

@@ -157,6 +157,8 @@ namespace MsPorgMcoDgf.Controls
 
             // Gestion des blocs d'erreurs si date entree > date de prelevement
             if (isItOk && datePrelev.Date < Data.DateEntree.Date)
+            {
+                isItOk = false;
                 errors.Add(new Error
                 {
                     Type = SharedCommon.SharedCommon.TypeError,
@@ -165,6 +167,7 @@ namespace MsPorgMcoDgf.Controls
                     PlusInfos = "La date " + Data.Data.DatePrelevement +
                                 " de prélèvement ne peut être inférieur à la date d'entrée (" + Data.DateEntree.ToString(MessageResource.DateFormatSlash) + ")."
                 });
+            }
 
             // A passing record returns a compact key instead of the raw line. CoherenceRun tells
             // the two apart by length.

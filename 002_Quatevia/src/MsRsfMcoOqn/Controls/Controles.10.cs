@@ -422,7 +422,7 @@ namespace MsRsfMcoOqn.Controls
 				}
 			#endregion
 
-			return true;
+			return e;
 		}
 	}
 }

@@ -125,7 +125,7 @@ namespace MsRsfMcoOqn.Controls
                 errors.Add(new SharedCommon.Error() { Type = StringTable.StringLookup.Lookup(38622), Code = StringTable.StringLookup.Lookup(36460), Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27654), PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27778) + record.MntTotIndem + StringTable.StringLookup.Lookup(1178) });
             }
 
-            return true;
+            return isValid;
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace MsRsfMcoOqn.Controls
                 {
                     if (item is RsfA insuranceRecord)
                     {
-                        isValid = isValid && ValidateRecord(insuranceRecord, ref errors);
+                        isValid &= ValidateRecord(insuranceRecord, ref errors);
                     }
 
                     if (item is RsfB actRecord)

@@ -494,9 +494,10 @@ namespace MsRsfMcoOqn.Controls
         {
             bool isControleFormat = true;
 
-            // The value must be exactly two characters. The first is '0' or a blank, and the
-            // second is one of blank, 2, 4, 9, A, X or '-'. For example, "0A" and "  " match.
-            if (!Regex.IsMatch(justifExoTM, "^[0 ][ 249AX-]{1}$"))
+            // The value must be exactly two characters. Either the first is '0' or a blank and the
+            // second is one of blank, 2, 4, 9, A, X or '-', or the first is one of 2, 4, 9, A, X or
+            // '-' and the second is '0'. For example, "0A", "A0" and "  " match.
+            if (!Regex.IsMatch(justifExoTM, "^([0 ][ 249AX-]{1}|[249AX-]0)$"))
             {
                 isControleFormat = false;
                 listeMsgErr.Add(new Error()

@@ -72,9 +72,9 @@ namespace MsRsfMcoOqn.Controls
         public bool ControleRsfOqnQuantite(string qte, string typeEnrgt, string codeErreur, Int32 digit, List<SharedCommon.Error> listeMsgErr)
         {
             bool res = true;
-            // The digit count sets how many characters follow the leading 1–9, so the total length
-            // is digit + 1 and zero is rejected: digit = 2 accepts "100" to "999" only.
-            string champ = @"^[1-9][0-9]{" + digit.ToString() + "}$";
+            // The digit count sets how many characters may follow the leading 1–9, so the total
+            // length is at most digit + 1 and zero is rejected: digit = 2 accepts "1" to "999".
+            string champ = @"^[1-9][0-9]{0," + digit.ToString() + "}$";
 
             if (!Regex.IsMatch(qte, champ))
             {
@@ -152,10 +152,9 @@ namespace MsRsfMcoOqn.Controls
         public bool ControleRsfOqnPrixUnit(string prixUnit, string typeEnrgt, string codeErreur, List<SharedCommon.Error> listeMsgErr)
         {
             bool res = true;
-            // A whole part of 0, or 2 to 9 digits with no leading zero, then a dot and exactly two
-            // decimals. A single digit from 1 to 9 fails: "0.50" and "10.00" pass, "5.00" and
-            // "05.00" fail.
-            if (!Regex.IsMatch(prixUnit, @"^([1-9][0-9]{1,8}|0)\.[0-9]{2}$"))
+            // A whole part of 0, or 1 to 9 digits with no leading zero, then a dot and exactly two
+            // decimals: "0.50", "5.00" and "10.00" pass, "05.00" fails.
+            if (!Regex.IsMatch(prixUnit, @"^([1-9][0-9]{0,8}|0)\.[0-9]{2}$"))
             {
                 res = false;
                 listeMsgErr.Add(new SharedCommon.Error { Type = "R", Code = codeErreur, Message = "Le champ " + typeEnrgt + " est non conforme au format attendu (Code numérique de longueur variable maxi 11 caractères)", PlusInfos = "Le champ " + typeEnrgt + " doit comporter entre 1 et 9 chiffres avant virgule puis suivi de 2 chiffres après la virgule = " + prixUnit + ".rb" });
@@ -186,7 +185,7 @@ namespace MsRsfMcoOqn.Controls
             {
                 // Type 834 uses the same unsigned pattern as the unit price, so negative amounts
                 // fail for it.
-                champ = @"^([1-9][0-9]{1,8}|0)\.[0-9]{2}$";
+                champ = @"^([1-9][0-9]{0,8}|0)\.[0-9]{2}$";
             }
             // With a type other than 836 or 834 the pattern stays empty and every value passes.
             if (!Regex.IsMatch(mntBaseRemb, champ))
@@ -239,7 +238,7 @@ namespace MsRsfMcoOqn.Controls
             }
             else if (typeEnrgt == "834") //P
             {
-                champ = @"^([1-9][0-9]{1,8}|0)\.[0-9]{2}$";
+                champ = @"^([1-9][0-9]{0,8}|0)\.[0-9]{2}$";
             }
             // Types other than 836 and 834 keep the empty pattern and always pass.
             if (!Regex.IsMatch(mntRembAMO, champ))
@@ -271,7 +270,7 @@ namespace MsRsfMcoOqn.Controls
             }
             else if (typeEnrgt == "834") //P
             {
-                champ = @"^([1-9][0-9]{1,8}|0)\.[0-9]{2}$";
+                champ = @"^([1-9][0-9]{0,8}|0)\.[0-9]{2}$";
             }
             // Types other than 836 and 834 keep the empty pattern and always pass.
             if (!Regex.IsMatch(mntTotDep, champ))

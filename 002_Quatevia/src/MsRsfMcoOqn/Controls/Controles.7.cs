@@ -272,7 +272,7 @@ namespace MsRsfMcoOqn.Controls
                 d.Add(new Error { Type = "38622", Code = "17392", Message = "Indiv " + c.TypeEnrgt + " PasConf ControleRsfOqnArt51,", PlusInfos = "Indiv " + c.TypeEnrgt + " ControleRsfOqnArt51,ASCII=" + c.Art51 + ",Var=CodePec" });
             }
 
-            return true;
+            return ret;
         }
         #endregion
     }

@@ -114,7 +114,7 @@ namespace MsRsfMcoOqn.Controls
             // all the others for this record.
             isValid &= ControleRsfOqnMntRembNoemieRet(record.MntRembNoemieRet, record.TypeEnrgt, StringTable.StringLookup.Lookup(41130), errors);
             isValid &= ControleRsfOqnNatOpeNoemieRet(record.NatOpeNoemieRet, record.TypeEnrgt, StringTable.StringLookup.Lookup(41142), errors);
-            return true;
+            return isValid;
         }
         /// <summary>
         /// Permet de vérifier les enregistrement C (détail d'actes)
@@ -192,7 +192,7 @@ namespace MsRsfMcoOqn.Controls
             isValid &= ControleRsfOqnMntRembAMC(record.MntRembAMC, record.TypeEnrgt, StringTable.StringLookup.Lookup(25540), errors);
             isValid &= ControleRsfOqnMntRembNoemieRet(record.MntRembNoemieRet, record.TypeEnrgt, StringTable.StringLookup.Lookup(25648), errors);
             isValid &= ControleRsfOqnNatOpeNoemieRet(record.NatOpeNoemieRet, record.TypeEnrgt, StringTable.StringLookup.Lookup(25876), errors);
-            return true;
+            return isValid;
         }
     }
 }

@@ -183,7 +183,7 @@ namespace MsRsfMcoOqn.Controls
                     PlusInfos = "Sortie RssOqn " + rsf.TypeEnrgt + " : Indication de lien avec subvention = " + rsf.Indication + " non valide."
                 });
             }
-            return true;
+            return valide;
         }
 
         /// <summary>
@@ -236,7 +236,7 @@ namespace MsRsfMcoOqn.Controls
                     PlusInfos = "Sortie RssOqn " + rsf.TypeEnrgt + " : numéro de l’entité pour le transfert = " + rsf.EtabTransfert + " non valide."
                 });
             }
-            return true;
+            return valide;
         }
     }
 }

@@ -25,18 +25,17 @@ namespace MsRss.Controls
     public class Controles
     {
         private readonly ICacheManager<object> Cache;
-        private static RsaService rsagen;
+        private readonly RsaService rsagen;
 
         public Wrapup Rawdata { get; set; }
 
         /// <summary>
-        /// The service passed here replaces the static instance, so every Controles instance uses
-        /// the last one constructed.
+        /// Each instance keeps the service passed to its own constructor.
         /// </summary>
         public Controles(ICacheManager<object> cache, RsaService rsagen)
         {
             Cache = cache;
-            Controles.rsagen = rsagen;
+            this.rsagen = rsagen;
         }
         /// <summary>
         /// Point d'entrée des appels
@@ -45,7 +44,7 @@ namespace MsRss.Controls
         public async Task<VerifStatus> Run()
         {
             var ListError = new List<Error>();
-            var ListPossibleDato = new List<string>() { "DATOTP" };
+            var ListPossibleDato = new List<string>() { "2022", "2023" };
             bool isItOK = true;
             bool isItOK2 = true;
             //**************************Vérification*********************************
@@ -89,9 +88,7 @@ namespace MsRss.Controls
                 rsagen.RumsGroupesRaw = Rawdata.Rss;
                 rsagen.lesUms = Rawdata.Ium;
 
-                // The setters above must run before genereRsa, because generation reads them. The
-                // service is held in a static field, so these values stay set on the shared
-                // instance after this call.
+                // The setters above must run before genereRsa, because generation reads them.
                 CodeErrorRsa codeErrorRsa = (CodeErrorRsa)rsagen.genereRsa(Rawdata.AnneeCampagne);
 
                 // A NONE code alone does not mean success. The output must also exceed 200
@@ -190,7 +187,7 @@ namespace MsRss.Controls
                 // Only reached when generation returned something other than NO_RSA and the output
                 // is longer than 200 characters. The first 36 characters are dropped, and every
                 // offset below counts from that point.
-                string RsaXML = Controles.rsagen.RsaOut.ToString().Substring(36);
+                string RsaXML = rsagen.RsaOut.ToString().Substring(36);
                 // The three characters at offsets 9 to 11 choose the layout. Any value other than
                 // 600, 603 or 605 throws, so a new version needs its own case here.
                 string versionRSA = RsaXML.Substring(9, 3); // récupère le numéro de version de l'algorithme de chainage des RUMs
@@ -206,8 +203,8 @@ namespace MsRss.Controls
                         , RsaXML.Substring(0, 107)
                         , (Rawdata.TopMaisnais) ? "1" : "0"
                         , RsaXML.Substring(108)
-                        , Controles.rsagen.Legout.ToString()
-                        , Controles.rsagen.Difout);
+                        , rsagen.Legout.ToString()
+                        , rsagen.Difout);
                         break;
 
                     case "603":
@@ -216,8 +213,8 @@ namespace MsRss.Controls
                         , RsaXML.Substring(0, 107)
                         , (Rawdata.TopMaisnais) ? "1" : "0"
                         , RsaXML.Substring(108)
-                        , Controles.rsagen.Legout.ToString()
-                        , Controles.rsagen.Difout);
+                        , rsagen.Legout.ToString()
+                        , rsagen.Difout);
                         break;
 
                     case "605":
@@ -231,8 +228,8 @@ namespace MsRss.Controls
                             , RsaXML.Substring(108, 100)
                             , (Rawdata.TopTransposeSU) ? "1" : "0"
                             , RsaXML.Substring(209)
-                            , Controles.rsagen.Legout.ToString()
-                            , Controles.rsagen.Difout);
+                            , rsagen.Legout.ToString()
+                            , rsagen.Difout);
                         break;
 
                     default:

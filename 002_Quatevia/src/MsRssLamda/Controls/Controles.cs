@@ -22,9 +22,9 @@ namespace MsRssLamda.Controls
     public class Controles
     {
         /// <summary>
-        /// Static, so every new instance replaces the generator shared by all instances.
+        /// Generator owned by this instance.
         /// </summary>
-        static RsaService _rsagen;
+        private readonly RsaService _rsagen;
         private readonly ICacheManager<object> _cache;
         private RssRaw _rawdata;
 

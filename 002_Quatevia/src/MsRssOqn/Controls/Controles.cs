@@ -21,10 +21,9 @@ namespace MsRssOqn.Controls
     public class Controles
     {
         /// <summary>
-        /// This is static and reassigned by every constructor, so all instances share the last
-        /// generator passed in.
+        /// Each instance keeps the generator passed to its own constructor.
         /// </summary>
-        static RsaService rsagen;
+        readonly RsaService rsagen;
         readonly ICacheManager<object> cache;
 
         public RssRaw Rawdata { get; set; }
@@ -32,7 +31,7 @@ namespace MsRssOqn.Controls
         public Controles(ICacheManager<object> cache, RsaService rsagen)
         {
             this.cache = cache;
-            Controles.rsagen = rsagen;
+            this.rsagen = rsagen;
         }
 
         public async Task<VerifStatus> Run()
@@ -79,15 +78,15 @@ namespace MsRssOqn.Controls
             {
                 // The generator's inputs are set as properties before genereRsa reads them, so
                 // this assignment order must come first.
-                Controles.rsagen.StatutEtab = this.Rawdata.Secteur;
-                Controles.rsagen.RumsGroupesRaw = this.Rawdata.Rss;
-                Controles.rsagen.Ums = this.Rawdata.Ium;
-                int codeRetour = Controles.rsagen.genereRsa(this.Rawdata.AnneeCampagne);
+                this.rsagen.StatutEtab = this.Rawdata.Secteur;
+                this.rsagen.RumsGroupesRaw = this.Rawdata.Rss;
+                this.rsagen.Ums = this.Rawdata.Ium;
+                int codeRetour = this.rsagen.genereRsa(this.Rawdata.AnneeCampagne);
 
                 // Success needs both a return code other than invalid-input and generated output
                 // longer than 200 characters. A global error with any other code leaves isOK true
                 // and still builds the line.
-                isOK = (codeRetour != Code_Retour.CodeErr_CHAINE_RSA_INVALIDE && Controles.rsagen.RsaOut.ToString().Length > 200);
+                isOK = (codeRetour != Code_Retour.CodeErr_CHAINE_RSA_INVALIDE && this.rsagen.RsaOut.ToString().Length > 200);
 
                 //Les erreurs globales
                 if (codeRetour != 0)
@@ -110,7 +109,7 @@ namespace MsRssOqn.Controls
                                 Type = "FIN",
                                 Code = Code_Retour.CodeErr_IJ_DURATION_TOO_LONG_RSA,
                                 Message = "Deux durées consécutives des IJ supérieure à 365...",
-                                PlusInfos = string.Format("Deux IJ sont non cohérentes entre elles, ou durée > 365, deux IJ : {0}...", Controles.rsagen.Sejnonautorout)
+                                PlusInfos = string.Format("Deux IJ sont non cohérentes entre elles, ou durée > 365, deux IJ : {0}...", this.rsagen.Sejnonautorout)
                             });
                             break;
                         // Return code 11 means the summary could not be matched to its detail
@@ -145,11 +144,11 @@ namespace MsRssOqn.Controls
                     }
                 }
                 //Les erreurs locales
-                else if (Controles.rsagen.Legout.Length > 0)
+                else if (this.rsagen.Legout.Length > 0)
                 {
                     // Only four-character entries of the semicolon-separated list are treated as
                     // care unit codes. Empty entries from trailing separators are skipped.
-                    foreach (string val in Controles.rsagen.Legout.ToString().Split(';').Where(o => o.Length == 4))
+                    foreach (string val in this.rsagen.Legout.ToString().Split(';').Where(o => o.Length == 4))
                     {
                         // A label found in the "UF" cache region means the unit is known but
                         // cannot be merged. No label means the unit is unknown. Both cases are
@@ -183,7 +182,7 @@ namespace MsRssOqn.Controls
             {
                 // Drops the first 36 characters of the generated summary; every offset below
                 // counts from this point.
-                string Zone230 = Controles.rsagen.RsaOut.ToString().Substring(36);
+                string Zone230 = this.rsagen.RsaOut.ToString().Substring(36);
                 // The three characters at offsets 9 to 11 select the layout used to rebuild the
                 // line.
                 string monCasPMSI = Zone230.Substring(9,3);
@@ -193,17 +192,17 @@ namespace MsRssOqn.Controls
                     case Cste.R231_MCO_PREFIX:
                         // Character 107 is replaced by the TopMaisnais flag (1 or 0), so the line
                         // keeps its length. Legout and Difout are then appended.
-                        monRssInsert = string.Format("{0}{1}{2}{3}{4}", Zone230.Substring(0, 107), this.Rawdata.TopMaisnais ? 1 : 0, Zone230.Substring(108), Controles.rsagen.Legout.ToString(), Controles.rsagen.Difout);
+                        monRssInsert = string.Format("{0}{1}{2}{3}{4}", Zone230.Substring(0, 107), this.Rawdata.TopMaisnais ? 1 : 0, Zone230.Substring(108), this.rsagen.Legout.ToString(), this.rsagen.Difout);
                         break;
                     case Cste.R231_MCO_PREFIX_REHABPSY:
-                        monRssInsert = string.Format("{0}{1}{2}{3}{4}", Zone230.Substring(0, 107), this.Rawdata.TopMaisnais ? 1 : 0, Zone230.Substring(108), Controles.rsagen.Legout.ToString(), Controles.rsagen.Difout);
+                        monRssInsert = string.Format("{0}{1}{2}{3}{4}", Zone230.Substring(0, 107), this.Rawdata.TopMaisnais ? 1 : 0, Zone230.Substring(108), this.rsagen.Legout.ToString(), this.rsagen.Difout);
                         break;
                     case Cste.R231_MCO_PREFIX_PASS:
                         // Two single characters are replaced: 107 with TopMaisnais and 208 with
                         // TopTransposeSU. The 100 characters at 108 to 207 are kept between them.
                         // For example, the pieces are 107 + 1 + 100 + 1 characters, then the rest
                         // from 209.
-                        monRssInsert = string.Format("{0}{1}{2}{3}{4}{5}{6}", Zone230.Substring(0, 107), this.Rawdata.TopMaisnais ? 1 : 0, Zone230.Substring(108, 100), this.Rawdata.TopTransposeSU ? 1 : 0, Zone230.Substring(209), Controles.rsagen.Legout.ToString(), Controles.rsagen.Difout);
+                        monRssInsert = string.Format("{0}{1}{2}{3}{4}{5}{6}", Zone230.Substring(0, 107), this.Rawdata.TopMaisnais ? 1 : 0, Zone230.Substring(108, 100), this.Rawdata.TopTransposeSU ? 1 : 0, Zone230.Substring(209), this.rsagen.Legout.ToString(), this.rsagen.Difout);
                         break;
                     default:
                         // Any other code in the three-character field stops the run here with an

@@ -129,9 +129,9 @@ namespace MsTransLamdaMcoDgf.Controls
 				}
 			}
 
-			// Both bounds are inclusive; the comparison includes the time of day of DateEntree and
-			// DateSortie, while dttrans is at midnight.
-			if (flag && rawdate && (!(dttrans >= Data.DateEntree) || !(dttrans <= Data.DateSortie)))
+			// Both bounds are inclusive; DateEntree is compared by calendar day, the comparison
+			// includes the time of day of DateSortie, and dttrans is at midnight.
+			if (flag && rawdate && (!(dttrans >= Data.DateEntree.Date) || !(dttrans <= Data.DateSortie)))
 			{
 				RawData = "94";
 				list.Add(new SharedCommon.Error

@@ -299,9 +299,8 @@ namespace MsTransmit.Transmit
         /// <returns></returns>
         public string TransmitPanier()
         {
-            // Blocks on the async method. Every await inside uses ConfigureAwait(false) only on
-            // the first call, so calling this from a thread with a synchronisation context can
-            // deadlock on the later awaits.
+            // Blocks on the async method. Every await inside uses ConfigureAwait(false), so the
+            // continuations do not need the calling thread's synchronisation context.
             return TransmitPanierAsync().Result;
         }
 
@@ -488,9 +487,8 @@ namespace MsTransmit.Transmit
                         {
                             counRetry++;
                             // isOk is preset to true once counRetry exceeds nbRetry, so the loop
-                            // makes at most four passes (counRetry 1 to 4). A pass that throws on
-                            // the fourth attempt leaves isOk true and the loop ends silently
-                            // without any part having been confirmed.
+                            // makes at most four passes (counRetry 1 to 4). A pass that throws
+                            // sets isOk back to false, so the loop retries.
                             isOk = counRetry > nbRetry;
 
                             // balayage des fichiers
@@ -507,7 +505,7 @@ namespace MsTransmit.Transmit
                                     // request in the private overload allows only one minute.
                                     handler.Timeout = new TimeSpan(0, 3, 0);
 
-                                    foreach (var fichier in lfiles)
+                                    foreach (var fichier in lfiles.Skip(fileProso - 1))
                                     {
                                         stopWatch2 = Stopwatch.StartNew();
                                         MultipartFormDataContent form = new MultipartFormDataContent();
@@ -542,9 +540,9 @@ namespace MsTransmit.Transmit
                                             {
                                                 message.Version = HttpVersion.Version11;
                                                 message.Content = form;
-                                                using (var res = await handler.SendAsync(message))
+                                                using (var res = await handler.SendAsync(message).ConfigureAwait(false))
                                                 {
-                                                    msg = await res.Content.ReadAsStringAsync();
+                                                    msg = await res.Content.ReadAsStringAsync().ConfigureAwait(false);
                                                     stopWatch2.Stop();
                                                     // Parts are accepted when the reply starts with the
                                                     // OK token, while the announce step requires an
@@ -556,10 +554,8 @@ namespace MsTransmit.Transmit
                                                         _Log.LogInformation(string.Format(Resources.transmit_log_valid_separation, fileProso, lfiles.Count, (int)stopWatch2.Elapsed.TotalSeconds));
                                                         isOk = true;
                                                         // A confirmed part resets the retry count, so each
-                                                        // part gets a fresh budget. A retry pass, however,
-                                                        // restarts the foreach from the first file, which
-                                                        // resends parts already accepted, while fileProso
-                                                        // keeps counting from where it stopped.
+                                                        // part gets a fresh budget. A retry pass resumes at
+                                                        // the first part not yet confirmed.
                                                         counRetry = 0;
                                                         fileProso++;
                                                     }
@@ -578,6 +574,7 @@ namespace MsTransmit.Transmit
                             }
                             catch (Exception ex)
                             {
+                                isOk = false;
                                 // quand on est au dernier fichier on sort en erreur
                                 if (fileProso == filesCount)
                                 {
@@ -653,9 +650,9 @@ namespace MsTransmit.Transmit
                 {
                     message.Version = HttpVersion.Version11;
                     message.Content = form;
-                    using (var res = await handler.SendAsync(message))
+                    using (var res = await handler.SendAsync(message).ConfigureAwait(false))
                     {
-                        var retour = await res.Content.ReadAsStringAsync();
+                        var retour = await res.Content.ReadAsStringAsync().ConfigureAwait(false);
                         return retour;
                     }
                 }

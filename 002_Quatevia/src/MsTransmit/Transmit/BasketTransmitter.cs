@@ -174,10 +174,10 @@ namespace MsTransmit.Transmit
             // this exact line would be cut short by the receiver.
             Boundary = "---------------------------";
 
-            // Each part starts with CRLF plus the boundary, which ends the previous part's
-            // content; BoundaryEnd adds one more CRLF after it.
-            BoundaryBegin = "\r\n" + Boundary;
-            BoundaryEnd = BoundaryBegin + "\r\n";
+            // Each part starts with CRLF plus the boundary and a CRLF, which ends the previous part's
+            // content; BoundaryEnd closes the body with the boundary followed by two dashes.
+            BoundaryBegin = "\r\n" + Boundary + "\r\n";
+            BoundaryEnd = "\r\n" + Boundary + "--\r\n";
         }
 
         /// <summary>
@@ -287,10 +287,10 @@ namespace MsTransmit.Transmit
             {
                 try
                 {
-                    // Opening the request stream is what forces the connection; nothing is
-                    // actually sent, and the request is aborted right after.
-                    StreamWriter requestWriter = new StreamWriter(Request.GetRequestStream());
-                    requestWriter.Close();
+                    // Getting the response is what forces the connection; the response is
+                    // closed and the request is aborted right after.
+                    WebResponse response = Request.GetResponse();
+                    response.Close();
                 }
                 catch
                 {

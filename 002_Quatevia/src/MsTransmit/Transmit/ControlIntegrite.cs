@@ -46,7 +46,7 @@ namespace MsTransmit.Transmit
                     _fsReadFile = null;
                     try
                     {
-                        _fsReadFile = new FileStream(sFilesPath[i], System.IO.FileMode.Open);
+                        _fsReadFile = new FileStream(sFilesPath[i], System.IO.FileMode.Open, FileAccess.Read);
                         // Each file is read into memory in one buffer, and the cast to int limits
                         // files to about 2 GB. A single Read may return fewer bytes than asked.
                         byte[] _aRead = new byte[_fsReadFile.Length];

@@ -126,7 +126,7 @@ namespace MsTransmit.Transmit
             LoadDefault();
             System.Net.WebRequest.DefaultWebProxy.Credentials = CredentialCache.DefaultCredentials;
             IWebProxy myproxy = WebRequest.GetSystemWebProxy();
-            if (myproxy != null)
+            if (myproxy != null && !myproxy.IsBypassed(new Uri("http://isntf-epop.quatevia.sante.fr/socket/")))
             {
                 Uri myuri = myproxy.GetProxy(new Uri("http://isntf-epop.quatevia.sante.fr/socket/"));
                 UseProxy = true;

@@ -85,7 +85,7 @@ namespace MsTransmit.Transmit.Network
             /// </summary>
             public const string DispatcherBadConstructorParameter = "Le paramètre n°{0} dans l'appel dans l'appel du constructeur du type {1} est invalide";
             public const string DispatcherBadConstructorHeader = "Le constructeur comportant {0} paramètres pour le type {1} n'a pas été trouvée sur le serveur avec la signature fournie";
-            public const string DispatcherUnableToInstanciateObject = "Impossible de lancer l'instanciation distante du type {} depuis le client";
+            public const string DispatcherUnableToInstanciateObject = "Impossible de lancer l'instanciation distante du type {0} depuis le client";
             public const string DispatcherDialogOnUnknownConnection = "Vous avez tenté d'ouvrir un dialogue client-serveur sur une connexion qui n'existe pas (connexion n° {0})";
             public const string DispatcherDialogOnClosedConnection = "Vous avez tenté d'ouvrir un dialogue client-serveur sur une connexion qui est fermée (connexion n° {0})";
         }

@@ -139,8 +139,9 @@ namespace MsTransmit.Transmit.Network
                 try
                 {
                     ListenerStateChange(NetworkListenerState.Connecting);
-                    ipAddress = Dns.GetHostEntry(_ipAddress).AddressList[0];
-                    socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    IPAddress[] addresses = Dns.GetHostEntry(_ipAddress).AddressList;
+                    ipAddress = addresses.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork) ?? addresses[0];
+                    socket = new Socket(ipAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                     socket.Connect(new IPEndPoint(ipAddress, _port));
                     result = FindOrAddConnection(socket);
                     DateTime startTime = DateTime.Now;

@@ -188,13 +188,16 @@ namespace MsTransmit.Transmit.Network
     /// <param name="_dataToSend">Donnees à envoyer</param>
     protected virtual void InternalSend(ISerializable _dataToSend)
     {
+      // les acquittements n'attendent pas la fin de l'envoi en cours
+      bool isAcknowledgment = _dataToSend is NetworkPacketAcknowledgment;
+
       // attendre que l'envoi precedent soit termine
-      while (!sendingFile && sending && Connected)
+      while (!isAcknowledgment && !sendingFile && sending && Connected)
       {
         DoEvents();
       }
 
-      if (!sendingFile)
+      if (!sendingFile && !isAcknowledgment)
       {
         sending = true;
       }
@@ -295,8 +298,8 @@ namespace MsTransmit.Transmit.Network
                   // sinon, on chiffre...
                   else
                   {
-                    cryptographedBuffer = cryptographyBuffer;
-                    cryptographedBufferLength = transmissionRsa.Encrypt(dataToWrite, 0, dataToWrite.Length, cryptographyBuffer);
+                    cryptographedBuffer = new byte[cryptographyBuffer.Length];
+                    cryptographedBufferLength = transmissionRsa.Encrypt(dataToWrite, 0, dataToWrite.Length, cryptographedBuffer);
                   }
 
                   // envoi final
@@ -339,7 +342,7 @@ namespace MsTransmit.Transmit.Network
       }
       finally
       {
-        if (!sendingFile)
+        if (!sendingFile && !isAcknowledgment)
         {
           sending = false;
         }

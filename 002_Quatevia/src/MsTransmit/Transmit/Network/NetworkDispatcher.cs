@@ -295,7 +295,7 @@ namespace MsTransmit.Transmit.Network
 			// to peers through it.
 			listener.Close();
 
-			foreach (NetworkDialog t_Dialog in dialogs)
+			foreach (NetworkDialog t_Dialog in dialogs.ToArray())
 			{
 				if (t_Dialog.State == NetworkDialogState.Begun)
 				{

@@ -94,7 +94,7 @@ namespace MsTransmit.Transmit.Network
 		{
 			try
 			{
-				if (!Directory.Exists(Path.GetDirectoryName(this.logFilePath)))
+				if (!String.IsNullOrEmpty(Path.GetDirectoryName(this.logFilePath)) && !Directory.Exists(Path.GetDirectoryName(this.logFilePath)))
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(this.logFilePath));
 				}

@@ -106,22 +106,30 @@ namespace MsTransmit.Transmit.Network{
 		protected void AcceptCallback(IAsyncResult ar) {
 			if (State == NetworkListenerState.Listening) {
 				Socket listener = (Socket)ar.AsyncState;
-				Socket cnxSocket = listener.EndAccept(ar);
+				try {
+					Socket cnxSocket = listener.EndAccept(ar);
 
-				// crée la connexion et enregistre sa liste de connexions
-				NetworkConnection cnx = FindOrAddConnection(cnxSocket);
-				if (ListenerConnectionOpened(cnx)) {
-					cnx.Send(new NetworkMessageConnectionAutorization());
+					// crée la connexion et enregistre sa liste de connexions
+					NetworkConnection cnx = FindOrAddConnection(cnxSocket);
+					if (ListenerConnectionOpened(cnx)) {
+						cnx.Send(new NetworkMessageConnectionAutorization());
+					}
+					else {
+						NetworkMessageConnectionAbort msgCnxAbort = new NetworkMessageConnectionAbort(
+							new NetworkException(String.Format("Connection on IP address {0} is not allowed.", cnx.RemoteIPAdress))
+						);
+						cnx.Send(new NetworkPacket(msgCnxAbort));
+						CloseConnection(cnx);
+						Connections.Remove(cnx);
+					}
 				}
-				else {
-					NetworkMessageConnectionAbort msgCnxAbort = new NetworkMessageConnectionAbort(
-						new NetworkException(String.Format("Connection on IP address {0} is not allowed.", cnx.RemoteIPAdress))
-					);
-					cnx.Send(new NetworkPacket(msgCnxAbort));
-					CloseConnection(cnx);
-					Connections.Remove(cnx);
+				catch (Exception) {
 				}
-				listener.BeginAccept(new AsyncCallback(AcceptCallback), listener);
+				try {
+					listener.BeginAccept(new AsyncCallback(AcceptCallback), listener);
+				}
+				catch (Exception) {
+				}
 			}
 		}
 

@@ -225,10 +225,13 @@ namespace MsTransmit.Transmit.Network
 		public PropertyInfo FindProperty(
 			int _connectionId, int _objectId, NetworkMessagePropertyHeader _propertyHeader)
 		{
-			MemberInfo[] membersInfo = InstanciatedObjetById(_connectionId, _objectId).GetType().FindMembers(
+			MemberInfo[] membersInfo = InstanciatedObjetById(_connectionId, _objectId).InstanciatedObject.GetType().FindMembers(
 				MemberTypes.Property,
 				BindingFlags.Instance | BindingFlags.Public,
-				null,
+				delegate(MemberInfo objMemberInfo, object objSearch)
+				{
+					return objMemberInfo.Name.ToString().ToUpper().Equals(objSearch.ToString().ToUpper());
+				},
 				_propertyHeader.PropertyName);
 			if ((membersInfo != null) && (membersInfo.Length > 0))
 			{
@@ -266,7 +269,7 @@ namespace MsTransmit.Transmit.Network
 			ParameterInfo[] parameterInfos = methodInfo.GetParameters();
 			for (int i = 0; i < _methodHeader.ParametersTypes.ParametersCount; i++)
 			{
-				if (!_methodHeader.ParametersTypes.ParameterType(i).Equals(parameterInfos[i].ParameterType))
+				if (!parameterInfos[i].ParameterType.IsAssignableFrom(_methodHeader.ParametersTypes.ParameterType(i)))
 				{
 					throw new DispatcherException(
 						string.Format(
@@ -286,7 +289,7 @@ namespace MsTransmit.Transmit.Network
 		/// </summary>
 		public NetworkMessageValue CallPropertyGet(int _connectionId, int _objectId, NetworkMessagePropertyHeader _propertyHeader)
 		{
-			object targetObject = InstanciatedObjetById(_connectionId, _objectId);
+			object targetObject = InstanciatedObjetById(_connectionId, _objectId).InstanciatedObject;
 			PropertyInfo propertyInfo = FindProperty(_connectionId, _objectId, _propertyHeader);
 			if (propertyInfo == null)
 			{
@@ -313,7 +316,7 @@ namespace MsTransmit.Transmit.Network
 		/// <param name="_propertyValue">La valeur sous un format compatible avec le transport</param>
 		public void CallPropertySet(int _connectionId, int _objectId, NetworkMessagePropertyHeader _propertyHeader, NetworkMessageValue _propertyValue)
 		{
-			object targetObject = InstanciatedObjetById(_connectionId, _objectId);
+			object targetObject = InstanciatedObjetById(_connectionId, _objectId).InstanciatedObject;
 			PropertyInfo propertyInfo = FindProperty(_connectionId, _objectId, _propertyHeader);
 			if (propertyInfo == null)
 			{

@@ -79,7 +79,7 @@ namespace MsTransmit.Transmit.Network
 						if (_message is NetworkMessageValue)
 						{
 							var value = (_message as NetworkMessageValue).Value;
-							if (value.GetType().Equals(methodHeader.ParametersTypes.ParameterType(parameterIndex)))
+							if (value == null || value.GetType().Equals(methodHeader.ParametersTypes.ParameterType(parameterIndex)))
 							{
 								parameters.Add(new NetworkMessageValue(value));
 								parameterIndex++;
@@ -92,6 +92,8 @@ namespace MsTransmit.Transmit.Network
 									Send(new NetworkMessageValue(true));
 								}
 							}
+							else
+								Abort(new DispatcherException(string.Format(StringLookup.Lookup(50792), GetType().Name, methodHeader.ParametersTypes.ParameterType(parameterIndex), value.GetType().Name)), true);
 						}
 						else
 							Abort(new DispatcherException(string.Format(StringLookup.Lookup(50792), GetType().Name, typeof(NetworkMessageValue).Name, _message.GetType().Name)), true);

@@ -89,7 +89,7 @@ namespace MsTransmit.Transmit.Network
                     if ( _message is NetworkMessageValue )
                     {
                         object value = (_message as NetworkMessageValue).Value;
-                        if ( value.GetType().Equals(this.message.ConstructorParametersTypes.ParameterType(this.parameterNumber)) )
+                        if ( value == null || value.GetType().Equals(this.message.ConstructorParametersTypes.ParameterType(this.parameterNumber)) )
                         {
                             this.parametersValues.Add(value);
                             this.parameterNumber++;
@@ -97,6 +97,7 @@ namespace MsTransmit.Transmit.Network
                                 this.InstanciateObject();
                             else this.Send(new NetworkMessageValue(true));
                         }
+                        else this.Abort(new DispatcherException(string.Format("Le paramètre {0} du constructeur n'est pas du type attendu '{1}'", this.parameterNumber, this.message.ConstructorParametersTypes.ParameterType(this.parameterNumber))), true);
                     }
                     else this.Abort(new DispatcherException(string.Format("Dans un objet '{0}', une message de type '{1}' est attendu, or il s'agit d'un '{2}", this.GetType().Name, typeof(NetworkMessageValue).Name, _message.GetType().Name)), true);
                     break;

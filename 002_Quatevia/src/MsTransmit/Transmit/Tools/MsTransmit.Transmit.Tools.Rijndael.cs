@@ -65,8 +65,8 @@ namespace MsTransmit.Transmit.Tools
 		{
 			if (src.Length == 0 || srcLength == 0 || this._rsa == null)
 				return 0;
-			int blockCount = (src.Length / this.mySrcBlockLength);
-			if (src.Length % this.mySrcBlockLength > 0)
+			int blockCount = (srcLength / this.mySrcBlockLength);
+			if (srcLength % this.mySrcBlockLength > 0)
 				blockCount++;
 			int totalCryptedLength = blockCount * this.myKeySize;
 
@@ -78,7 +78,7 @@ namespace MsTransmit.Transmit.Tools
 			int currentDstOffset = 0;
 			while (currentBlock < blockCount)
 			{
-				Library.CopyByteArray(this._rsa.Encrypt(Library.GetByteArrayRange(src, currentSrcOffest, this.mySrcBlockLength), false), 0, dst, currentDstOffset, this.myKeySize);
+				Library.CopyByteArray(this._rsa.Encrypt(Library.GetByteArrayRange(src, currentSrcOffest, Math.Min(this.mySrcBlockLength, srcOffset + srcLength - currentSrcOffest)), false), 0, dst, currentDstOffset, this.myKeySize);
 				currentBlock++;
 				currentSrcOffest += this.mySrcBlockLength;
 				currentDstOffset += this.myKeySize;
@@ -182,7 +182,7 @@ namespace MsTransmit.Transmit.Tools
 	public static class Library
 	{
 
-		internal static WindowsVersion systemVersion;
+		internal static WindowsVersion systemVersion = WindowsVersion.Unknown;
 
 		public static WindowsVersion GetSystemVersion()
 		{
@@ -323,7 +323,7 @@ namespace MsTransmit.Transmit.Tools
 					}
 					catch { }
 
-					if (_proxyPort != 0 && !sansPort)
+					if (_proxyPort != 0 && !sansPort && !uri.IsAbsoluteUri)
 					{
 						webProxy = new WebProxy(c, _proxyPort);
 					}

@@ -41,9 +41,12 @@ namespace MsTransmit.Transmit.Tools
 		{
 			ICryptoTransform Decryptor = this._keys.Service.CreateDecryptor(this._keys.Service.Key, this._keys.Service.IV);
 			CryptoStream cStream = new CryptoStream(new MemoryStream(data), Decryptor, CryptoStreamMode.Read);
+			MemoryStream output = new MemoryStream();
 			byte[] Buffer = new byte[data.Length];
-			cStream.Read(Buffer, 0, Buffer.Length);
-			return Buffer;
+			int read;
+			while ((read = cStream.Read(Buffer, 0, Buffer.Length)) > 0)
+				output.Write(Buffer, 0, read);
+			return output.ToArray();
 		}
 
 		public string Decrypt(string data)

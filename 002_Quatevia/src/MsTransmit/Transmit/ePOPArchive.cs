@@ -398,6 +398,8 @@ namespace MsTransmit.Transmit
             this.sSECRETKEY = string.Empty;
             this.sSECRETKEYSALT = string.Empty;
             this.sDRUIDES_TRANSMISSION_ID = string.Empty;
+            this.bIS_CRYPTED = false;
+            this.sDRUIDES_BASKET_SIGNATURE = string.Empty;
             this.iONLY_HVI = 0;
         }
         #endregion Methodes publiques

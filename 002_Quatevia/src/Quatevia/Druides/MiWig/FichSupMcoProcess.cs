@@ -396,7 +396,7 @@ namespace Quatevia.Druides.MiWig
                 }
                 else
                 {
-                    m_step = ApiTransmissions.Models.TransmitSteps.StepEnum.UNDEFINED;
+                    m_step = ApiTransmissions.Models.TransmitSteps.StepEnum.CONTROLS_FAULTED;
                 }
                 // The counter and the database rows for this uid are removed on every path that
                 // does not throw. The catch below repeats this cleanup.

@@ -229,10 +229,9 @@ namespace Quatevia.Druides.MiWig
                 // Réinitialiser les ids et les stocker pour des traitements plus efficaces
                 this.RemoveIdToProcess(uid);
 
-                // The whole working folder for this field and process type is removed, including
-                // the uid subfolders of earlier runs, because the later zip creation uses
+                // This run's uid subfolder is removed because the later zip creation uses
                 // ZipArchiveMode.Create and fails on an existing file.
-                string workingofolder = Path.Combine(Path.GetTempPath(), Common.Utils.Constants.STATICWORKINGDIR, champs, processType);
+                string workingofolder = Path.Combine(Path.GetTempPath(), Common.Utils.Constants.STATICWORKINGDIR, champs, processType, uid);
                 if (Directory.Exists(workingofolder))
                 {
                     Directory.Delete(workingofolder, true);
@@ -320,7 +319,7 @@ namespace Quatevia.Druides.MiWig
                 }
                 else
                 {
-                    result = ApiTransmissions.Models.TransmitSteps.StepEnum.UNDEFINED;
+                    result = ApiTransmissions.Models.TransmitSteps.StepEnum.CONTROLS_FAULTED;
                 }
                 // The counter is dropped on both the normal and the error path so the dictionary
                 // does not keep one entry per finished treatment.

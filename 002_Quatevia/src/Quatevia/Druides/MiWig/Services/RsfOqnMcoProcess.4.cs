@@ -23,8 +23,8 @@ namespace Quatevia.Druides.MiWig.Services
                 string file, string fileDatexp, string idperiode, bool dialyse, string categorie, string versionAppli)
         {
             // The step value moves forward through the phases: CONTROLS_STARTED, then
-            // CONTROLS_ENDED, then TRANSMIT_POSSIBLE or TRANSMIT_IMPOSSIBLE. Any branch that ends
-            // early sets UNDEFINED.
+            // CONTROLS_ENDED, then TRANSMIT_POSSIBLE or TRANSMIT_IMPOSSIBLE. A run with nothing
+            // counted sets CONTROLS_FAULTED; any other branch that ends early sets UNDEFINED.
             TransmitSteps.StepEnum stepReturned = TransmitSteps.StepEnum.UNDEFINED;
 
             try
@@ -74,8 +74,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                 #region Traitement complémentaire des résultats
                 // Only a strictly positive counter result moves on to the control phase; zero or a
-                // negative value ends the run with UNDEFINED, not CONTROLS_FAULTED, because the
-                // else branch further down overwrites this value.
+                // negative value ends the run with CONTROLS_FAULTED.
                 if (counterExecResult > 0) { stepReturned = TransmitSteps.StepEnum.CONTROLS_STARTED; } else { stepReturned = TransmitSteps.StepEnum.CONTROLS_FAULTED; }
 
                 if (stepReturned == TransmitSteps.StepEnum.CONTROLS_STARTED) //On Success
@@ -142,7 +141,7 @@ namespace Quatevia.Druides.MiWig.Services
                 }
                 else
                 {
-                    stepReturned = TransmitSteps.StepEnum.UNDEFINED; //The controle has failed to run
+                    stepReturned = TransmitSteps.StepEnum.CONTROLS_FAULTED; //The controle has failed to run
                 }
                 #endregion
 

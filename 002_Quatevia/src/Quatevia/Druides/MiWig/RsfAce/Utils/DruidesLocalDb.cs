@@ -251,7 +251,7 @@ namespace Quatevia.Druides.MiWig.RsfAce.Utils
                                     if (!string.IsNullOrEmpty(lofstr.ElementAt(4).Trim()) && string.CompareOrdinal(
                                                 lofstr.ElementAt(4).Trim(), 0,
                                                 pattern2, 0,
-                                                128) ==
+                                                128) !=
                                         0)
                                     {
                                         await lof_sw[ StringLookup.Lookup(150346) ].WriteAsync(lofstr.ElementAt(4) + StringLookup.Lookup(448) + slen8levenement + StringLookup.Lookup(37070)).ConfigureAwait(false);

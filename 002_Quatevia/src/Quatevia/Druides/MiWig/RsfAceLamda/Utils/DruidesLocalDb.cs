@@ -178,8 +178,8 @@ namespace Quatevia.Druides.MiWig.RsfAceLamda.Utils
                 // A run of 16 'X' marks a blanked identifier. Fields that start with it are
                 // skipped below.
                 string banon = new('X', 16);
-                // A run of 128 'X' is compared against element 4. That element is written only
-                // when it is exactly this value.
+                // A run of 128 'X' is compared against element 4. That element is skipped when
+                // it starts with this value.
                 string kscryptUid = new('X', 128);
                 HashSet<string> kscryptUids = new();
                 HashSet<string> kscryptUidsCnam = new();
@@ -258,9 +258,9 @@ namespace Quatevia.Druides.MiWig.RsfAceLamda.Utils
                             }
                             if (!string.IsNullOrEmpty(theList.ElementAt(4).Trim()))
                             {
-                                // Unlike the other fields, this one is written only when it equals
-                                // the blank marker.
-                                if (string.CompareOrdinal(theList.ElementAt(4).Trim(), 0, kscryptUid, 0, 128) == 0)
+                                // Like the other fields, this one is skipped when it holds the
+                                // blank marker.
+                                if (string.CompareOrdinal(theList.ElementAt(4).Trim(), 0, kscryptUid, 0, 128) != 0)
                                 {
                                     await lof_sw[StringLookup.Lookup(150346)].WriteAsync(theList.ElementAt(4) + ";" + recordNumber + Environment.NewLine).ConfigureAwait(false);
                                 }
@@ -549,7 +549,7 @@ namespace Quatevia.Druides.MiWig.RsfAceLamda.Utils
                 foreach (IDataRecord record in reader)
                 {
                     // Extraire les champs
-                    yield return string.Format("{0}", record[StringLookup.Lookup(136042)]);
+                    yield return new UTF8Encoding(false).GetString((byte[])record[StringLookup.Lookup(136042)]);
                 }
 
                 reader.Close();

@@ -167,16 +167,15 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
             {
 
                 SqliteConnection? connection = null;
-                // useDepRss selects the dbFilePath file, the only one where FINESS_CONTACT_V_NOW
-                // is created; otherwise the query hits a file without that table and the error is
-                // only logged.
+                // Both branches open the dbFilePath file, the only one where FINESS_CONTACT_V_NOW
+                // is created; a query error is only logged.
                 if (this.useDepRss)
                 {
                     connection = new SqliteConnection(@"Data source=" + this.dbFilePath + @";Cache=Shared;");
                 }
                 else
                 {
-                    connection = new SqliteConnection(@"Data source=" + this.dbFileName + @";Cache=Shared;");
+                    connection = new SqliteConnection(@"Data source=" + this.dbFilePath + @";Cache=Shared;");
                 }
                 // The connection is not in a using block; if the query throws, Close is skipped
                 // and the connection is not closed here.

@@ -17,8 +17,8 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
         {
             var uidFiness = new HashSet<string>();
             using (var sqlConnection = new SqliteConnection(
-                       $"Data Source={dbFilePath};Version=3;" +
-                       "Pooling=True;Max Pool Size=100;Cache=Default;Journal Mode=Off;Synchronous=Off;Locking Mode=Exclusive;"))
+                       $"Data Source={dbFilePath};" +
+                       "Cache=Default;"))
             {
                 sqlConnection.Open();
                 using (var cmd = sqlConnection.CreateCommand())
@@ -36,7 +36,8 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                             // characters 9 to 12 are trimmed then padded back to exactly four
                             // characters, so the set merges codes differing only in surrounding
                             // spaces.
-                            uidFiness.Add(utf8.GetString((byte[])reader["uidFiness"]).Substring(9, 4).Trim()
+                            var raw = utf8.GetString((byte[])reader["uidFiness"]);
+                            uidFiness.Add((raw.Length > 9 ? raw.Substring(9, Math.Min(4, raw.Length - 9)) : string.Empty).Trim()
                                 .PadRight(4, ' '));
                         }
                     }

@@ -19,7 +19,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
             try
             {
                 // Mode=ReadWrite opens only an existing database file and never creates one.
-                using (var connection = new SqliteConnection("Data Source=" + dbFileName + ";Foreign Keys=false;Mode=ReadWrite;Pooling=False;Synchronous=0;Journal Mode=Off"))
+                using (var connection = new SqliteConnection("Data Source=" + dbFileName + ";Foreign Keys=false;Mode=ReadWrite;Pooling=False"))
                 {
                     connection.Open();
                     using (var command = connection.CreateCommand())
@@ -48,7 +48,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
         public async Task ResetTableAsync()
         {
             // Unlike the insert, failures here are neither caught nor logged.
-            using (var connection = new SqliteConnection("Data Source=" + dbFilePath + ";Foreign Keys=false;Mode=ReadWrite;Pooling=False;Synchronous=0;Journal Mode=Off"))
+            using (var connection = new SqliteConnection("Data Source=" + dbFilePath + ";Foreign Keys=false;Mode=ReadWrite;Pooling=False"))
             {
                 connection.Open();
                 using (var command = connection.CreateCommand())

@@ -18,7 +18,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
         {
             try
             {
-                using (var connection = new SqliteConnection("Data Source=" + this.dataDirectory + ";Version=3;"))
+                using (var connection = new SqliteConnection("Data Source=" + this.dataDirectory + ";"))
                 {
                     // Open runs synchronously before the awaited deletes, so the calling thread
                     // blocks while the file is opened.
@@ -67,7 +67,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             {
                 // The file path is concatenated into the connection string, so a dataDirectory
                 // containing a semicolon changes the connection settings.
-                using (var connection = new SqliteConnection("Data Source=" + this.dataDirectory + ";Version=3;"))
+                using (var connection = new SqliteConnection("Data Source=" + this.dataDirectory + ";"))
                 {
                     connection.Open();
 

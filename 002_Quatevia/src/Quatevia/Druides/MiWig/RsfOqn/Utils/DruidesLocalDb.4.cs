@@ -179,7 +179,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                                             await lof_sw[StringTable.StringLookup.Lookup(146948)].WriteAsync(linesBuffer.ElementAt(3) + StringTable.StringLookup.Lookup(448) + periodLabel + StringTable.StringLookup.Lookup(37070)).ConfigureAwait(false);
                                         }
 
-                                        if (!string.IsNullOrEmpty(linesBuffer.ElementAt(4).Trim()) && string.CompareOrdinal(linesBuffer.ElementAt(4).Trim(), 0, savedYear, 0, 128) == 0)
+                                        if (!string.IsNullOrEmpty(linesBuffer.ElementAt(4).Trim()) && string.CompareOrdinal(linesBuffer.ElementAt(4).Trim(), 0, savedYear, 0, 128) != 0)
                                         {
                                             await lof_sw[StringTable.StringLookup.Lookup(146948)].WriteAsync(linesBuffer.ElementAt(4) + StringTable.StringLookup.Lookup(448) + periodLabel + StringTable.StringLookup.Lookup(37070)).ConfigureAwait(false);
                                         }

@@ -181,7 +181,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                                            'MedWarningPrs' as recordtype,
                                            sum(numberofwarnings) as counter
                                            from TAB_RSS
-                                           --where UID = @uid
+                                           where UID = @uid
                                       ";
                             cmd.Parameters.AddWithValue("@uid", uid);
                             cmd.Prepare();

@@ -508,7 +508,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                 await connection.OpenAsync();
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = "SELECT count(*) as countrecords FROM data WHERE set_ID = @set_ID AND verifstatus=1";
+                    command.CommandText = "SELECT count(*) as countrecords FROM data WHERE uid = @set_ID AND verifstatus=1";
                     command.Parameters.AddWithValue("@set_ID", key);
                     nbrec = Convert.ToInt64(command.ExecuteScalar());
                 }

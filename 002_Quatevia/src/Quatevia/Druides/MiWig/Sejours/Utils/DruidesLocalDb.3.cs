@@ -31,7 +31,7 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
         FROM {MTablesNames.SejVTable}
         WHERE {MTablesNames.UidCol} = $uid
     )
-    SELECT SUBSTR(fmt_second, 10, 4) as typtrt, RowNum
+    SELECT SUBSTR(fmt_second, 10, 4) as typtrt, {MColonnes.ColDFmtFull.ColFmtSecond}, RowNum
     FROM RankedData
     WHERE RowNum <= 1000000;
 ";

@@ -262,9 +262,9 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                     {
                         while (await reader.ReadAsync().ConfigureAwait(false))
                         {
-                            // Bytes are written as UTF-8 but read back as ASCII. Any non-ASCII
-                            // character comes back as "?". The cast throws if the column is NULL.
-                            yield return Encoding.ASCII.GetString((byte[])reader[0]);
+                            // Bytes are written and read back as UTF-8. The cast throws if the
+                            // column is NULL.
+                            yield return Encoding.UTF8.GetString((byte[])reader[0]);
                         }
                     }
                 }

@@ -45,9 +45,9 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                         // started asynchronously.
                         foreach (IDataRecord record in dr)
                         {
-                            // Formatting through "{0}" turns a null column value into an empty
-                            // string instead of throwing.
-                            yield return string.Format("{0}", record["json"]);
+                            // The stored bytes are decoded as UTF-8; the cast throws if the
+                            // column is NULL.
+                            yield return textEncoding.GetString((byte[])record["json"]);
                         }
                     }
                 }

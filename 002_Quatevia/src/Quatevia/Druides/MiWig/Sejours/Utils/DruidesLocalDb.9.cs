@@ -95,7 +95,9 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                     }
                     using (var command = cnn.CreateCommand())
                     {
-                        command.CommandText = @"DROP TABLE IF EXISTS ACTE";
+                        command.CommandText =
+                                            @"DELETE FROM SEJOUR WHERE RecordType = @recordType;";
+                        command.Parameters.AddWithValue("@recordType", recordtype ?? string.Empty);
                         command.Prepare();
 
                         await command.ExecuteNonQueryAsync().ConfigureAwait(false);

@@ -526,11 +526,11 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                         reader.GetString(7),
                         reader.GetString(8));
 
-                    var a = verifidx.Split('|');
+                    var a = verifidx.Split(new[] { "|||" }, StringSplitOptions.None);
 
-                    // WriteAllText overwrites the file, so rows that share codegeo, year,
-                    // generatedid and uid leave only the last row's line.
-                    File.WriteAllText(
+                    // Lines are appended, so rows that share codegeo, year, generatedid and uid
+                    // each add their own line to the same file.
+                    File.AppendAllText(
                         Path.GetDirectoryName(filename) + Path.DirectorySeparatorChar + codegeo + year + "110000_" + generatedid + "_" + uid + ".Log_MultipleSejours.csv",
                         //uid,codegeo,year,period,generatedid,alpha,seqidx,id
                         uid + "#" +
@@ -541,9 +541,9 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                         alpha + "#" +
                         seqidx + "#" +
                         id + "#" +
-                        a[0].Substring(0, a[0].Length - 3) + "#" +//identification
-                        a[1]//fileref
-                        );
+                        a[0] + "#" +//identification
+                        a[1] +//fileref
+                        Environment.NewLine);
                 }
                 connection.Close();
             }
@@ -566,13 +566,13 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                 using var reader = await command.ExecuteReaderAsync();
                 while (await reader.ReadAsync())
                 {
-                    var a = reader.GetString(0).Split('|');
+                    var a = reader.GetString(0).Split(new[] { "|||" }, StringSplitOptions.None);
                     // Lines are appended, so calling this again adds duplicates to the existing
                     // file.
                     File.AppendAllText(
                         resFileCounter,
                         //uid,codegeo,year,period,generatedid,alpha,seqidx,id
-                        uid + "#" + champs + "#" + processType + "#" + a[0].Substring(0, a[0].Length - 3) + "#" + a[1] + Environment.NewLine);
+                        uid + "#" + champs + "#" + processType + "#" + a[0] + "#" + a[1] + Environment.NewLine);
                 }
                 connection.Close();
             }

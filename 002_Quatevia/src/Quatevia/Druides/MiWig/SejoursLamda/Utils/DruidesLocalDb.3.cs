@@ -22,7 +22,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                 using (var cmd = command.CreateCommand())
                 {
                     UTF8Encoding encoding = new UTF8Encoding(false);
-                    cmd.CommandText = "SELECT Num,FileName FROM Druide WHERE UidExe=$uid and (FileName like 'RUMPATIENTV%' or FileName like 'RUMPOLYTV%') and right(FileName,3)='.V4'";
+                    cmd.CommandText = "SELECT Num,FileName FROM Druide WHERE UidExe=$uid and (FileName like 'RUMPATIENTV%' or FileName like 'RUMPOLYTV%') and substr(CAST(FileName AS TEXT),-3)='.V4'";
                     // A null uid is bound as SQL NULL, and "UidExe = NULL" is never true, so the
                     // result is then empty.
                     cmd.Parameters.AddWithValue("$uid", (object)uid ?? DBNull.Value);

@@ -54,8 +54,8 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
 						UTF8Encoding encoding = new UTF8Encoding(false);
 						string[] fields = null;
 						string[] parts = null;
-						command.CommandText = "SELECT MLD,DATE_NAISSANCE,ENC_LD FROM UnitesMedicales WHERE INFO_LD is NULL AND (ENTETE_LD LIKE 'lof.%' OR ENTETE_LD LIKE 'lodist.%') AND CODE IN(SELECT CODE FROM Sejours WHERE VOUCHER=@uid) UNION ALL " +
-						                      "SELECT MLD,DATE_NAISSANCE,ENC_LD FROM RepasSejour WHERE INFO_LD is NULL AND (ENTETE_LD LIKE 'lof.%' OR ENTETE_LD LIKE 'lodist.%') AND VOUCHER=@uid;";
+						command.CommandText = "SELECT MLD,DATE_NAISSANCE,ENC_LD,ENTETE_LD,TYPE_LD,REPLIES_LD,DATA_LD,FIRST_DATA_LD,LOG_DATA_LD FROM UnitesMedicales WHERE INFO_LD is NULL AND (ENTETE_LD LIKE 'lof.%' OR ENTETE_LD LIKE 'lodist.%') AND CODE IN(SELECT CODE FROM Sejours WHERE VOUCHER=@uid) UNION ALL " +
+						                      "SELECT MLD,DATE_NAISSANCE,ENC_LD,ENTETE_LD,TYPE_LD,REPLIES_LD,DATA_LD,FIRST_DATA_LD,LOG_DATA_LD FROM RepasSejour WHERE INFO_LD is NULL AND (ENTETE_LD LIKE 'lof.%' OR ENTETE_LD LIKE 'lodist.%') AND VOUCHER=@uid;";
 						command.Parameters.AddWithValue("@uid", uid);
 						command.Prepare();
 						using (var reader = await command.ExecuteReaderAsync().ConfigureAwait(false))
@@ -139,7 +139,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
 											var part = fields[rowIndex].Split(';');
 											// Entries sent to filteredIds or pendingIds are keyed
 											// by their first two fields. Repeats are stored once.
-											if (string.CompareOrdinal(part[3], 0, "l_dataInput_", 0, 12) == 0)
+											if (string.CompareOrdinal(part[3], 0, "l_dataInput_", 0, 12) == 0 && string.CompareOrdinal(part[3], 0, "l_dataInput_GHM_", 0, 13) != 0)
 											{
 												filteredIds.Add(part[0] + ";" + part[1]);
 												string line;

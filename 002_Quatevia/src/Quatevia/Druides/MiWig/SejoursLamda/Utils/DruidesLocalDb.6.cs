@@ -103,14 +103,14 @@ public partial class DruidesLocalDb
             // ITE results are selected by uid alone. Every other process type is selected by
             // facility, type, period and counter.
             if (processType == "ITE")
-                key = $"{SejoursLamdaTraitements.DIR_RESULTAT}{uid}.*.1";
+                key = $"{SejoursLamdaTraitements.DIR_RESULTAT}{uid}.%.1";
             else
             {
                 // The counter is left-padded to three digits, for example 7 becomes 007. Longer
                 // values are kept unchanged. A null counter throws here, and the error is logged
                 // and rethrown.
                 resFileCounter = resFileCounter.PadLeft(3, '0');
-                key = $"{SejoursLamdaTraitements.DIR_RESULTAT}{finess}.*.{processType}.{idperiode}.*.{resFileCounter}";
+                key = $"{SejoursLamdaTraitements.DIR_RESULTAT}{finess}.%.{processType}.{idperiode}.%.{resFileCounter}";
             }
 
             command.CommandText = $"SELECT Value FROM {TableName} WHERE Key like $key;";
@@ -156,8 +156,8 @@ public partial class DruidesLocalDb
                 {
                     foreach (IDataRecord r in reader)
                     {
-                        var data = r["Value"];
-                        yield return $"{data}";
+                        var data = (byte[])r["Value"];
+                        yield return encoding.GetString(data);
                     }
                 }
             }

@@ -209,6 +209,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                         if (tmpString.Length > 69)
                         {
                             var verifstatus = tmpString.Substring(68, 1);
+                            var txtkey = tmp_zipfilename + verifstatus;
                             int numvarmedact = Convert.ToInt32(tmpString.Substring(113, 1));
                             int numvarmedligne = Convert.ToInt32(tmpString.Substring(135, 1));
                             // The UM blocks start after two variable-length zones: 2 chars per
@@ -216,9 +217,9 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                             // counts 2 and 1 give 247 + 4 + 7 = 258.
                             int startfield = 247 + numvarmedact * 2 + numvarmedligne * 7;
 
-                            if (!txtmonths.ContainsKey(verifstatus))
+                            if (!txtmonths.ContainsKey(txtkey))
                             {
-                                txtmonths.Add(verifstatus, new List<string>());
+                                txtmonths.Add(txtkey, new List<string>());
                             }
 
                             // Status 1 and 8 are split into 61-char slices, one per UM plus one
@@ -231,11 +232,11 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                                 {
                                     if (i == 0)
                                     {
-                                        txtmonths[verifstatus].Add(tmpString.Substring(startfield + i * 61, 61) + "000000000000");
+                                        txtmonths[txtkey].Add(tmpString.Substring(startfield + i * 61, 61) + "000000000000");
                                     }
                                     else
                                     {
-                                        txtmonths[verifstatus].Add(tmpString.Substring(startfield + i * 61, 61));
+                                        txtmonths[txtkey].Add(tmpString.Substring(startfield + i * 61, 61));
                                     }
                                 }
                             }
@@ -251,7 +252,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                                     updateZero += tmpString.Substring(startfield + i * 61, 2) + "0000" + tmpString.Substring(61 * i + startfield + 6, 55);
                                 }
                                 updateZero += tmpString.Substring(61 * numUM + startfield, tmpString.Length - (startfield + 61 * numUM));
-                                txtmonths[verifstatus].Add(updateZero + "000000000000");
+                                txtmonths[txtkey].Add(updateZero + "000000000000");
 
                             }
 
@@ -302,30 +303,38 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                     {
                         if (fusion)
                         {
-                            // Statuses 0 and 4 are added empty so their loops run even when no
+                            // Statuses 0, 1, 4 and 8 are added empty so their loops run even when no
                             // record of that status was read.
-                            if (!txtmonths.ContainsKey("0"))
+                            if (!txtmonths.ContainsKey(filemonth.Value + "0"))
                             {
-                                txtmonths.Add("0", new List<string>());
+                                txtmonths.Add(filemonth.Value + "0", new List<string>());
                             }
-                            if (!txtmonths.ContainsKey("4"))
+                            if (!txtmonths.ContainsKey(filemonth.Value + "1"))
                             {
-                                txtmonths.Add("4", new List<string>());
+                                txtmonths.Add(filemonth.Value + "1", new List<string>());
                             }
-                            foreach (var tmpString in txtmonths["1"])
+                            if (!txtmonths.ContainsKey(filemonth.Value + "4"))
+                            {
+                                txtmonths.Add(filemonth.Value + "4", new List<string>());
+                            }
+                            if (!txtmonths.ContainsKey(filemonth.Value + "8"))
+                            {
+                                txtmonths.Add(filemonth.Value + "8", new List<string>());
+                            }
+                            foreach (var tmpString in txtmonths[filemonth.Value + "1"])
                             {
                                 // The 6 chars from offset 1 are appended to each line. The comment
                                 // below says this is needed when two status-8 records share the
                                 // same L_Idrssdecoupage.
                                 lof_sw_internaltmp[ConfigUtils.DATWORKSPACEPATH + Path.DirectorySeparatorChar + zipFilenamePart + "verif1.txt"].WriteLine(tmpString + tmpString.Substring(1, 6));
                             }
-                            foreach (var tmpString in txtmonths["8"])
+                            foreach (var tmpString in txtmonths[filemonth.Value + "8"])
                             {
                                 //On etait dans le cas étrange d'un 2ème record verifstatus = 8 avec le même champ L_Idrssdecoupage. 
                                 //ca provoquait à une erreur lors de l'ajout du mois dans kscrypt donc on ajoute le mois qui corrige le pb dans les fichiers txt
                                 lof_sw_internaltmp[ConfigUtils.DATWORKSPACEPATH + Path.DirectorySeparatorChar + zipFilenamePart + "verif8.txt"].WriteLine(tmpString + tmpString.Substring(1, 6));
                             }
-                            foreach (var tmpString in txtmonths["0"])
+                            foreach (var tmpString in txtmonths[filemonth.Value + "0"])
                             {
                                 //on met le numéro de séquence de --txt dans 246,31
                                 lof_sw_internaltmp[ConfigUtils.DATWORKSPACEPATH + Path.DirectorySeparatorChar + zipFilenamePart + "DAT1.txt"].WriteLine(tmpString.Substring(0, 246) + tmpString.Substring(1, 6) + tmpString.Substring(26, 222));
@@ -334,7 +343,11 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                         }
                         else
                         {
-                            foreach (var tmpString in txtmonths["4"])
+                            if (!txtmonths.ContainsKey(filemonth.Value + "4"))
+                            {
+                                txtmonths.Add(filemonth.Value + "4", new List<string>());
+                            }
+                            foreach (var tmpString in txtmonths[filemonth.Value + "4"])
                             {
                                 //ecriture du fichier pour le mois courant
                                 var zipFilenameTxt = tmpString.Substring(61, 55).Replace("TXTNATURE4__VALEUR", "");

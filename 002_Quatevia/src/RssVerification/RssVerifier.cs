@@ -45,11 +45,12 @@ namespace RssVerification
         {
             try
             {
-                if (File.Exists("data/ErrFgMco2023.json"))
+                string cheminRef = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "data/ErrFgMco2023.json");
+                if (File.Exists(cheminRef))
                 {
                     // This file is read as Windows-1252, unlike the other reference files, which
                     // are read as UTF-8 without BOM.
-                    List<ErrFgMcoRef> RefErrFgMco = JsonConvert.DeserializeObject<List<ErrFgMcoRef>>(File.ReadAllText("data/ErrFgMco2023.json", Encoding.GetEncoding(1252)));
+                    List<ErrFgMcoRef> RefErrFgMco = JsonConvert.DeserializeObject<List<ErrFgMcoRef>>(File.ReadAllText(cheminRef, Encoding.GetEncoding(1252)));
                     // The region is cleared only after parsing succeeds, so a malformed file
                     // leaves the previous entries in place.
                     cache.ClearRegion(Constants.ERRFGMCOREF_CACHE_REGION);

@@ -35,12 +35,13 @@ namespace Quatevia.Druides.MiWig.Services.ControlProgRss
         {
             try
             {
-                // This relative file path is resolved against the current working directory,
-                // unlike the RSA tables folder.
-                if (File.Exists(Properties.Resources.NOM_FICHIER_REFFGMCO))
+                // This relative file path is resolved against the assembly folder,
+                // like the RSA tables folder.
+                string cheminRef = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Properties.Resources.NOM_FICHIER_REFFGMCO);
+                if (File.Exists(cheminRef))
                 {
                     List<MsRss.Domaine.ErrFgMcoRef> list
-                        = JsonConvert.DeserializeObject<List<MsRss.Domaine.ErrFgMcoRef>>(File.ReadAllText(Properties.Resources.NOM_FICHIER_REFFGMCO, Encoding.GetEncoding(1252)));
+                        = JsonConvert.DeserializeObject<List<MsRss.Domaine.ErrFgMcoRef>>(File.ReadAllText(cheminRef, Encoding.GetEncoding(1252)));
                     cache.ClearRegion(Properties.Resources.REFFGMCODEF);
                     foreach (MsRss.Domaine.ErrFgMcoRef o in list)
                     {

@@ -852,7 +852,7 @@ namespace Quatevia.Druides.MiWig.Services
                     case @"A":
                         // An unparsable date becomes MinValue, which falls outside the range, so
                         // the A line is kept whole.
-                        if (!DateTime.TryParseExact(s.Substring(PositionRsfAceA.DateSortie(s.Length), 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result2))
+                        if (!DateTime.TryParseExact(s.Substring(PositionRsfAceA.DateSortie(s.Length), 8), "ddMMyyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result2))
                         {
                             result2 = DateTime.MinValue;
                         }

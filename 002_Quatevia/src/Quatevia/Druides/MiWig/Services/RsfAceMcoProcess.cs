@@ -284,7 +284,7 @@ namespace Quatevia.Druides.MiWig.Services
                 }
                 else
                 {
-                    stepRes = StepEnum.UNDEFINED;
+                    stepRes = StepEnum.CONTROLS_FAULTED;
                 }
 
                 RemoveStatusCount(uid);
@@ -779,7 +779,7 @@ namespace Quatevia.Druides.MiWig.Services
                     case "A":
                         {
                             // On récupère la date de sortie
-                            if (!DateTime.TryParseExact(line.Substring(PositionRsfAceA.DateSortie(line.Length), 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate_DemarreSurFacture))
+                            if (!DateTime.TryParseExact(line.Substring(PositionRsfAceA.DateSortie(line.Length), 8), "ddMMyyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate_DemarreSurFacture))
                             {
                                 parsedDate_DemarreSurFacture = DateTime.MinValue;
                             }

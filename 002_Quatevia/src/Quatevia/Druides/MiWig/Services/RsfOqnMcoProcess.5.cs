@@ -126,9 +126,9 @@ namespace Quatevia.Druides.MiWig.Services
                 openStreams.Add(diagFF);
                 StreamWriter diagFFWriter = new StreamWriter(diagFF, utf8EncodingNoBom);
                 writersByName.Add("diag", diagFFWriter);
-                // Unlike its neighbours, this file goes into processedNames, so it is bundled into
-                // the RSF zip rather than listed for the final archive.
-                processedNames.Add(Path.Combine(lastText, finess + "_" + pendingText + "_" + currentText + "_dad.ttl"));
+                // Like its header, this file goes into pendingNames, so it is listed for the final
+                // archive.
+                pendingNames.Add(Path.Combine(lastText, finess + "_" + pendingText + "_" + currentText + "_dad.ttl"));
 
                 FileStream alapHF = new FileStream(Path.Combine(lastText, finess + "_" + pendingText + "_" + currentText + "_hsej.ttl"), FileMode.Create, FileAccess.Write, FileShare.Write, 12 * 1024, true);
                 openStreams.Add(alapHF);

@@ -233,8 +233,8 @@ namespace Quatevia.Druides.MiWig.Services
                 counters.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
 
                 // A stay needs both IUM and RUM lines, unless rssFictif is set, in which case it
-                // goes to the length check even with empty lists.
-                if ((iums.Count > 0 && rums.Count > 0) || rssFictif)
+                // goes to the length check even with no IUM lines.
+                if ((iums.Count > 0 || rssFictif) && rums.Count > 0)
                 {
                     // The last RUM must be at least 192 characters long; a shorter one rejects the
                     // whole stay with a status carrying that length, and nothing is sent to the
@@ -287,8 +287,8 @@ namespace Quatevia.Druides.MiWig.Services
                 }
                 else
                 {
-                    // A stay with no IUM or no RUM lines, and without rssFictif, is rejected with
-                    // both counts, RUM first and IUM second.
+                    // A stay with no RUM lines, or with no IUM lines and without rssFictif, is
+                    // rejected with both counts, RUM first and IUM second.
                     await HandleVerifStatusAsync(new Verif
                     {
                         IsItOK = false,

@@ -203,10 +203,10 @@ namespace Quatevia.Druides.MiWig.Services
         public async Task<bool> GetLogBytes(string uid, string outputfile)
         {
             var res = false;
-            // The output file is opened before the read, so if fetching the log fails an existing
-            // or empty file is still left at that path. OpenWrite does not truncate, so stale
-            // bytes past the new length stay when an older, longer file is overwritten.
-            using var fileLog = File.OpenWrite(outputfile);
+            // The output file is opened before the read, so if fetching the log fails an empty
+            // file is still left at that path. Create truncates any existing file, so no bytes
+            // from an older, longer file remain.
+            using var fileLog = File.Create(outputfile);
             try
             {
                 var logs = await tempDb.GetLog(uid);
@@ -225,7 +225,7 @@ namespace Quatevia.Druides.MiWig.Services
         public async Task<bool> GetArchBytes(string uid, string outputfile, string typeArchive)
         {
             var res = false;
-            using var fileArch = File.OpenWrite(outputfile);
+            using var fileArch = File.Create(outputfile);
             try
             {
                 byte[] bytesArchive = await tempDb.GetArch(uid, typeArchive);
@@ -244,7 +244,7 @@ namespace Quatevia.Druides.MiWig.Services
         public async Task<bool> GetArchInBytes(string uid, string outputfile)
         {
             var res = false;
-            using var fileArch = File.OpenWrite(outputfile);
+            using var fileArch = File.Create(outputfile);
             try
             {
                 byte[] bytesArchive = await tempDb.GetArchIn(uid);
@@ -269,7 +269,7 @@ namespace Quatevia.Druides.MiWig.Services
         public async Task<bool> GetArchDifBytes(string uid, string outputfile)
         {
             var res = false;
-            using var fileArch = File.OpenWrite(outputfile);
+            using var fileArch = File.Create(outputfile);
             try
             {
                 // Same empty-archive rule as GetArchInBytes: no bytes means false and nothing is

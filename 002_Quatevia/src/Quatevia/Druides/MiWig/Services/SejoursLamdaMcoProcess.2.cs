@@ -162,7 +162,7 @@ namespace Quatevia.Druides.MiWig.Services
         }
         else
         {
-          stepEnum = StepEnum.UNDEFINED;
+          stepEnum = StepEnum.CONTROLS_FAULTED;
         }
         this.RemovePendingUpload(uid);
         await this.tempDb.RemoveFromDb(uid).ConfigureAwait(false);

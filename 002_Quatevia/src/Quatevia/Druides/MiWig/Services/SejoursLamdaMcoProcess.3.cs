@@ -258,6 +258,7 @@ namespace Quatevia.Druides.MiWig.Services
                 // Runs only after every writer and stream is closed, because CreateEntryFromFile
                 // opens each file for reading. Each entry keeps only the file name, so the zip has
                 // no folder structure.
+                File.Delete(Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJERR.zip"));
                 using (ZipArchive zipfile = ZipFile.Open(Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJERR.zip"), ZipArchiveMode.Create))
                 {
                     foreach (string fileName in fileListErr)
@@ -273,6 +274,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                 // Fills the zip from fileListsej, and this method never adds to that list. The zip
                 // is still created and then stored under the ELA5 key.
+                File.Delete(Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJ.zip"));
                 using (ZipArchive zipfilesej = ZipFile.Open(Path.Combine(vCurrentPath, finess + "." + annee + "." + mois + "." + "SEJ.zip"), ZipArchiveMode.Create))
                 {
                     foreach (string fileName in fileListsej)

@@ -49,9 +49,10 @@ namespace Quatevia.Druides.MiWig.Services
                 string fulltxt = Path.Combine(workingFolder, finess + "_" + idperiode.Replace(".", "_") + "_log_" + uid + ".zip");
 
                 // Create mode makes a new file, so a zip left over from an earlier run with the
-                // same uid makes this throw, and the method returns false. The using block must
+                // same uid is deleted first. The using block must
                 // close before SaveToDb and File.Copy, because the archive is only complete once
                 // it is disposed.
+                File.Delete(fulltxt);
                 using (var archive = ZipFile.Open(fulltxt, ZipArchiveMode.Create))
                 {
                     // The source path must match the JSON path that CreateLogFromVerifStatus just

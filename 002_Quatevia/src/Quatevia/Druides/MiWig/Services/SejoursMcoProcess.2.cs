@@ -124,8 +124,8 @@ namespace Quatevia.Druides.MiWig.Services
                                             string resLogGZip,
                                             string resFileCounter)
         {
-            // UNDEFINED is kept when controls could not start or the log archive failed; only an
-            // exception yields CONTROLS_FAULTED from the catch block.
+            // UNDEFINED is kept when the log archive failed; CONTROLS_FAULTED is returned when
+            // nothing was loaded or when an exception reaches the catch block.
             StepEnum result = StepEnum.UNDEFINED;
 
             try
@@ -258,7 +258,7 @@ namespace Quatevia.Druides.MiWig.Services
                 }
                 else
                 {
-                    result = StepEnum.UNDEFINED;
+                    result = StepEnum.CONTROLS_FAULTED;
                 }
 
                 // Key and uid records are cleared on the normal path here and again in the catch

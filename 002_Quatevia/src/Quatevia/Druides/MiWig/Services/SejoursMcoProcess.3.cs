@@ -16,8 +16,8 @@ namespace Quatevia.Druides.MiWig.Services
         /// <summary>
         /// Builds the data files for one month of stays, zips two subsets, builds the signed
         /// archive and stores each package under the transaction id with suffixes _3, _4 and _1.
-        /// Returns false only when an exception is caught; it still returns true when
-        /// ConstruitArchive reports failure, in which case no _1 package is saved.
+        /// Returns false when an exception is caught or when ConstruitArchive reports failure,
+        /// in which case no _1 package is saved.
         /// </summary>
         public async Task<bool> SejoursMco(string uid, string categorie, string idperiode, string versionAppli, string finess, string champs, string processType)
         {
@@ -334,12 +334,16 @@ namespace Quatevia.Druides.MiWig.Services
                 // must happen before this point.
                 CreationArchive archive = new CreationArchive(archInfos);
 
-                // A false result skips only the database save. The method still returns true.
+                // A false result skips the database save and the method returns false.
                 if (archive.ConstruitArchive())
                 {
                     // Saved under "_1" using the archive path set in archInfos, ending in
                     // "_05_VERTICALITE.cda".
                     await tempDb.SaveToDb(uid + "_1", archInfos.ArchiveFileName).ConfigureAwait(false);
+                }
+                else
+                {
+                    return false;
                 }
             }
 

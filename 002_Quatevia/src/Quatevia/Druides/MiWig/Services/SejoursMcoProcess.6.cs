@@ -231,10 +231,9 @@ namespace Quatevia.Druides.MiWig.Services
                 foreach (var item in iums ?? new List<string>())
                 {
                     var uid = Guid.NewGuid().ToString();
-                    // Substring(0, 16) throws for lines shorter than 16 characters. That happens
-                    // before the length check, so such a line aborts the whole batch through the
-                    // catch.
-                    var rawId = uid + "   " + item.Substring(0, 16);
+                    // Lines shorter than 16 characters use the whole line in the record id, so the
+                    // length check below still reports them.
+                    var rawId = uid + "   " + (item.Length >= 16 ? item.Substring(0, 16) : item);
                     // The counter is bumped once per line, before validation.
                     pendingFileKeys.AddOrUpdate(traitementId, 0, (_, i) => i + 1);
 

@@ -34,7 +34,7 @@ namespace Quatevia.Druides.MiWig.Services
                         // PositionMedMcoDgf. The same position is used for all three record kinds.
                         switch (line.Substring(SharedMedMcoDgf.Utils.PositionMedMcoDgf.TypePresta(), 2))
                         {
-                            case "11":
+                            case "01":
                                 // When a date is missing, GetValueOrDefault passes
                                 // DateTime.MinValue rather than null.
                                 SharedCommon.VerifStatus ret = await medicalCache.VerifyAsync(new SharedMedMcoDgf.Messages.FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);

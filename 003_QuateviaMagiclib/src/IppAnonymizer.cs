@@ -158,7 +158,7 @@ namespace Quatevia.Magiclib
 		{
 			try
 			{
-				if (Regex.IsMatch(stIn.JOUR_NAISS + stIn.MOIS_NAISS + stIn.ANNEE_NAISS, "[0-9 ]{8}"))
+				if (Regex.IsMatch(stIn.JOUR_NAISS + stIn.MOIS_NAISS + stIn.ANNEE_NAISS, "[0 ]{8}"))
 				{
 					stCtl.RET_CTL_DATE_NAISS = "2";
 					return;

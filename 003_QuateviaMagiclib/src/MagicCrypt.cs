@@ -13,6 +13,7 @@ namespace Quatevia.Magiclib
     public static class MagicCrypt
     {
         static bool init = false;// Initialisez avec la valeur "false" par défaut 
+        static readonly object keyLock = new object();
         
         #region Declaration RSA
         static RSACryptoServiceProvider grcode = null;
@@ -92,10 +93,12 @@ namespace Quatevia.Magiclib
             //Retourner une chaine de 344 X
             string result = string.Empty.PadLeft(344, 'X');
 
-            // Key selection writes the shared static field, so two calls running at once can
-            // encrypt with each other's key. Codes "0" to "4" pick distinct keys; every other
+            // Key selection writes the shared static field; the lock keeps selection and use
+            // together so calls running at once do not mix keys. Codes "0" to "4" pick distinct keys; every other
             // listed code uses the first key. Any other value, including null, throws before
             // encryption.
+            lock (keyLock)
+            {
             switch (grcode)
             {
                 case "0":
@@ -169,6 +172,7 @@ namespace Quatevia.Magiclib
             {
                 // Rethrowing the caught variable restarts the stack trace at this line.
                 throw e;
+            }
             }
 
             return result;

@@ -18,7 +18,7 @@ namespace Quatevia.Magiclib
 
         public const string PATTERN_DATE = "^0{8}$", PATTERN_DATE_FICTIVE = "^0{8}$";
         public const string PN_STOP = "^0{1,15}$", PN_STOP_0 = "^0{1,15}$";
-        public const string PATTERN_NIR_CORSE = "^[1257]([0-9]{12}|[0-9]AB[0-9]{10})$", PATTERN_CLE_NIR = "^[0-9]{2}$";
+        public const string PATTERN_NIR_CORSE = "^[1257]([0-9]{12}|[0-9]{4}2[AB][0-9]{6})$", PATTERN_CLE_NIR = "^[0-9]{2}$";
         public const string PATTERN_CTL_EFLUX = "^(0|1|2){1}$", PATTERN_CTL_REGIME = "^[0-3]{1}$";
         public const string PATTERN_CTL_NAT_PIECE_JUST = "^(0|1|2|3|4){1}$", PATTERN_CTL_BENEF_CMU = "^(0|1){1}$";
         public const string PATTERN_FINESS_9 = "^(2A|2B|[0-9]{2}|9[A-F1-6]){1}[0-9]{7}$", PATTERN_HOSPIT_PO = "^(0|1|2){1}$";

@@ -259,12 +259,12 @@ namespace Quatevia.Magiclib {
         public void CtlNirBenef() {
             // An all-zero value (1 to 15 zeros) gives "2" and is tested before the format check. A
             // zero NIR is therefore never reported as malformed.
-            CtlVarUtilis.RET_CTL_NIR_BENEF = Regex.IsMatch(VidHospParam.NIR_BENEF, "^0{1,15}$") ? "2" : Regex.IsMatch(VidHospParam.NIR_BENEF, "^[1257]([0-9]{12}|[0-9]AB[0-9]{10})$") ? "0" : "1";
+            CtlVarUtilis.RET_CTL_NIR_BENEF = Regex.IsMatch(VidHospParam.NIR_BENEF, "^0{1,15}$") ? "2" : Regex.IsMatch(VidHospParam.NIR_BENEF, "^[1257]([0-9]{12}|[0-9]{4}2[AB][0-9]{6})$") ? "0" : "1";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CheckIns() {
-            CtlVarUtilis.RET_CTL_INS = Regex.IsMatch(VidHospParam.INS, "^0{1,15}$") ? "2" : Regex.IsMatch(VidHospParam.INS, "^[1257]([0-9]{12}|[0-9]AB[0-9]{10})$") ? "0" : "1";
+            CtlVarUtilis.RET_CTL_INS = Regex.IsMatch(VidHospParam.INS, "^0{1,15}$") ? "2" : Regex.IsMatch(VidHospParam.INS, "^[1257]([0-9]{12}|[0-9]{4}2[AB][0-9]{6})$") ? "0" : "1";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -479,7 +479,7 @@ namespace Quatevia.Magiclib {
         public void CheckNir() {
             // Same three-way result as the beneficiary NIR check: "2" for all zeros, "0" for a
             // valid format, "1" otherwise.
-            CtlVarUtilis.RET_CTL_NIR = Regex.IsMatch(VidHospParam.NIR, "^0{1,15}$") ? "2" : Regex.IsMatch(VidHospParam.NIR, "^[1257]([0-9]{12}|[0-9]AB[0-9]{10})$") ? "0" : "1";
+            CtlVarUtilis.RET_CTL_NIR = Regex.IsMatch(VidHospParam.NIR, "^0{1,15}$") ? "2" : Regex.IsMatch(VidHospParam.NIR, "^[1257]([0-9]{12}|[0-9]{4}2[AB][0-9]{6})$") ? "0" : "1";
         }
 
         /// <summary>
@@ -847,10 +847,10 @@ namespace Quatevia.Magiclib {
                 "CtlDateDebValidPec",
                 "CtlPecEtabLe",
                 "CtlNatPieceJustDroit",
-                "CltNirBenefKey",
-                "CtlInsKey",
                 "CtlNirBenef",
                 "CheckIns",
+                "CltNirBenefKey",
+                "CtlInsKey",
                 "CtlFinessPmsi",
                 "CtlNoAdminMere",
                 "CtlHospitPO",

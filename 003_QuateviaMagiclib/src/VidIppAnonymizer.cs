@@ -368,7 +368,7 @@ namespace Quatevia.Magiclib
             if (_fmtCtlVar.RET_CTL_NIR == "0" && _fmtCtlVar.RET_CTL_NUM_IPP == "0")
             {
                 strRet = MagicCrypt.CryptForRct(
-                string.Format("{0}{1}{2}{3}{4}",
+                string.Format("{0}{1}{2}{3}{4}{5}",
                     _fmtVidHosp.NIR,
                     _fmtVidHosp.CLE_NIR,
                     _fmtCtlVar.RET_CTL_NIR_INDIVIDU == "0" ? _fmtVidHosp.NIR_INDIVIDU + _fmtVidHosp.CLE_NIR_INDIVIDU : string.Empty.PadLeft(15),

@@ -143,6 +143,7 @@ namespace DruidesClient.Common
                         catch (Exception e)
                         {
                             Console.WriteLine(e.Message);
+                            throw;
                         }
                     }
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -11,7 +12,13 @@ namespace DruidesClient.Common
     {
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            return DateTime.Parse(reader.Value.ToString());
+            string text = reader.Value.ToString();
+            DateTime result;
+            if (DateTime.TryParseExact(text, "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+            {
+                return result;
+            }
+            return DateTime.Parse(text);
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)

@@ -40,8 +40,8 @@ namespace DruidesClient.Common
                         {
                             if ((certificate.Subject == certificate.Issuer) && (status.Status == System.Security.Cryptography.X509Certificates.X509ChainStatusFlags.UntrustedRoot))
                             {
-                                // Self-signed certificates with an untrusted root are valid. 
-                                continue;
+                                // Self-signed certificates with an untrusted root are invalid.
+                                return false;
                             }
                             else
                             {
@@ -55,8 +55,7 @@ namespace DruidesClient.Common
                         }
                     }
 
-                    // When processing reaches this line, the only errors in the certificate chain are 
-                    // untrusted root errors for self-signed certificates.
+                    // When processing reaches this line, no error status remains in the certificate chain.
                     return true;
                 }
                 else
@@ -357,10 +356,12 @@ namespace DruidesClient.Common
 
                     try
                     {
-                        Image im = Image.FromFile(filename);
-                        Graphics v = Graphics.FromImage(im);
-                        ImageFormat format = im.RawFormat;
-                        isImage = true;
+                        using (Image im = Image.FromFile(filename))
+                        using (Graphics v = Graphics.FromImage(im))
+                        {
+                            ImageFormat format = im.RawFormat;
+                            isImage = true;
+                        }
                     }
                     catch
                     {

@@ -744,7 +744,7 @@ namespace DruidesClient.Models
             public static string UrlpubTraitementsRsfAce = "pub" + "\\" + "traitements" + "\\" + "rsfAce";
             public static string UrlpubTraitementsFichsup = "pub" + "\\" + "traitements" + "\\" + "fichesup";
             public static string UrlprivTraitementsRsfOqn = "prive" + "\\" + "transmissions" + "\\" + "MCO";
-            public static string UrlprivTraitementsFichsup = "transmissions" + "\\" + "fichesupOqn";
+            public static string UrlprivTraitementsFichsup = "prive" + "\\" + "transmissions" + "\\" + "fichesupOqn";
             // 
             public static string UrlpubValidations = "pub" + "\\" + "validations";
             public static string UrlprivValidations = "prive" + "\\" + "validations";

@@ -77,9 +77,8 @@ namespace DruidesClient.Models
         }
 
         /// <summary>
-        /// Copies fields one by one: the lists rums, iums, immunos and dmintraghs are shared with
-        /// the source, not duplicated, so adding to one shows in both. anohosp, meds, dmis, porgs,
-        /// pies, dips, maisnaiss and transps are not copied and stay null.
+        /// Copies fields one by one: the lists are shared with
+        /// the source, not duplicated, so adding to one shows in both.
         /// </summary>
         public McoSejourDossier(McoSejourDossier mcosejdoss)
         {
@@ -99,6 +98,14 @@ namespace DruidesClient.Models
             iums = mcosejdoss.iums;
             immunos = mcosejdoss.immunos;
             dmintraghs = mcosejdoss.dmintraghs;
+            anohosp = mcosejdoss.anohosp;
+            meds = mcosejdoss.meds;
+            dmis = mcosejdoss.dmis;
+            porgs = mcosejdoss.porgs;
+            pies = mcosejdoss.pies;
+            dips = mcosejdoss.dips;
+            maisnaiss = mcosejdoss.maisnaiss;
+            transps = mcosejdoss.transps;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace DruidesClient.Services
 
             }
             // The row to update is selected by the Id parameter.
-            SQL_UPDATE = SQL_UPDATE.TrimEnd(',') + " WHERE " + NOM_CHAMP_ID + " = @val_" + NOM_CHAMP_ID + " COLLATE NOCASE";
+            SQL_UPDATE = SQL_UPDATE.TrimEnd(',') + " WHERE " + NOM_CHAMP_ID + " = @champ_0 COLLATE NOCASE";
         }
 
         /// <summary>

@@ -92,8 +92,9 @@ namespace DruidesClient.Services
 
         public long DerniereSequence()
         {
-            // The cast throws when the table is empty, because MAX returns NULL there.
-            return (long)BaseDruides.SelectionScalar("SELECT MAX(Id) FROM " + ImportOptions.TABLE);
+            // An empty table yields 0, because MAX returns NULL there.
+            object max = BaseDruides.SelectionScalar("SELECT MAX(Id) FROM " + ImportOptions.TABLE);
+            return (max == null || max == DBNull.Value) ? 0 : (long)max;
         }
 
         public void Enregistrer(ref ImportOptions obj )

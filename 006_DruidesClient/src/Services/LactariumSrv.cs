@@ -127,9 +127,9 @@ namespace DruidesClient.Services
 
         public long DerniereSequence()
         {
-            // MAX(Id) on an empty table returns NULL, so this cast assumes the table has at least
-            // one row.
-            return (long)BaseDruides.SelectionScalar(@"SELECT MAX(Id) FROM G54");
+            // MAX(Id) on an empty table returns NULL, in which case 0 is returned.
+            object result = BaseDruides.SelectionScalar(@"SELECT MAX(Id) FROM G54");
+            return (result == null || result is DBNull) ? 0 : (long)result;
         }
 
         /// <summary>
@@ -227,13 +227,14 @@ namespace DruidesClient.Services
             try
             {
                 Lactarium obj = new Lactarium();
+                List<Lactarium> source = ChargerListeParPeriode(periodeDest, anneeDest);
 
                 // Supprimer les objets de la période/année destination
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
 
                 // Copies the records of the period and year passed in as arguments into the
                 // current DruidesInfos period and year.
-                foreach (Lactarium g54 in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (Lactarium g54 in source)
                 {
                     // The same object is reused for every row. Resetting Id to -1 on each pass
                     // makes Enregistrer insert a new row and not update the source.

@@ -445,11 +445,13 @@ namespace DruidesClient.Services
                 // fields before the next iteration overwrites them.
                 PCR_TAG item_dest = new PCR_TAG();
 
+                var source = ChargerListeParPeriode(periodeDest, anneeDest);
+
                 // Supprimer les tags présents sur l'année/période courante (si déjà présents)
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
 
                 // Recopier les tags de la période source (en les associant à l'année/période courante)
-                foreach (var item in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (var item in source)
                 {
                     // Resetting Id to -1 on each pass makes Enregistrer insert a new row instead
                     // of updating the source row.

@@ -193,8 +193,9 @@ namespace DruidesClient.Services
                 // The current period (DruidesInfos.Periode / Annee) is emptied first, and the
                 // records of periodeDest/anneeDest are then copied into it. Despite their names,
                 // the parameters are the source of the copy, not its destination.
+                List<PPCO> source = ChargerListeParPeriode(periodeDest, anneeDest);
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
-                foreach(PPCO itemSource in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach(PPCO itemSource in source)
                 {
                     // Id is reset to -1 on every pass so that Enregistrer inserts a new row
                     // instead of updating the source row. The single PPCO instance is reused,

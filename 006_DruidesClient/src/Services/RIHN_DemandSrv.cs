@@ -331,12 +331,14 @@ namespace DruidesClient.Services
                 // previous row.
                 RIHN_Demand currentRIHN_Demand = new RIHN_Demand();
 
+                List<RIHN_Demand> source = ChargerListeParPeriode(periodeDest, anneeDest);
+
                 //On supprime les RIHN_Demand de la période courante
                 SupprimerParAnneePeriode(DruidesInfos.Periode,
                     DruidesInfos.Annee);
 
                 //Pour chaque RIHN_Demand de la période sélectionnée
-                foreach (RIHN_Demand item in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (RIHN_Demand item in source)
                 {
                     //On crée un nouvel enregistrement, avec les données modifiées (période, annnée)
                     currentRIHN_Demand.Id = -1;

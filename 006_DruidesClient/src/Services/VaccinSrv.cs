@@ -324,11 +324,9 @@ namespace DruidesClient.Services
                 // -1 on each pass, so Enregistrer always takes the INSERT branch.
                 Vaccin dossier = new Vaccin();
 
-                // The destination rows are deleted before the source rows are loaded. If the
-                // source period/year equals DruidesInfos.Periode/Annee, the load therefore comes
-                // back empty and nothing is copied.
-                SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
+                // The source rows are loaded before the destination rows are deleted.
                 var liste = ChargerListeParPeriode(periodeDest, anneeDest);
+                SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
                 foreach (var item in liste)
                 {
                     // Id -1 is the marker Enregistrer uses to choose INSERT instead of UPDATE.

@@ -7,6 +7,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Windows.Forms;
 
 namespace DruidesClient.Services
@@ -195,7 +196,7 @@ namespace DruidesClient.Services
                 }
                 if (fichierDatexp != string.Empty)
                 {
-                    using (StreamReader file = new StreamReader(fichierDatexpAnsi, utf8WithoutBom))
+                    using (StreamReader file = new StreamReader(fichierDatexpAnsi, Encoding.Default))
                     {
                         bool isHeaderOk = true;
                         if ((line = file.ReadLine()) != null)

@@ -515,7 +515,7 @@ namespace DruidesClient.Services
                                     {
                                         // Only the presence of the key matters. A duplicate
                                         // identifier is ignored, so each key appears once.
-                                        this.dicoFichCompMaisNaiss.Add(idLink, "0000"); //le contenu n'a pas d influence
+                                        this.dicoFichCompMaisNaiss.Add(idLink, sLine); //le contenu n'a pas d influence sur le rattachement
                                     }
                                 }
                                 else

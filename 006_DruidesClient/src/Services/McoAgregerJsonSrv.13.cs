@@ -250,9 +250,6 @@ namespace DruidesClient.Services
                         }
                     }
                 }
-                // No reader is opened for this file, so nothing is read back for these keys. The
-                // record is built from whatever ligneFicComp last held, which is the last line
-                // decoded for an earlier file, or the empty string if none was read.
                 if (File.Exists(McoInfos.SejoursLamda.Fichcomp.FichierMaisNaiss))
                 {
                     foreach (var maisnaiss in dicoFichCompMaisNaiss.Keys)
@@ -261,7 +258,7 @@ namespace DruidesClient.Services
                         {
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(CreateRecord(ligneFicComp, Resources.maisnaiss, Resources.AhnonRattacheAnoelies, Resources.ahOut, Resources.ahOut));
+                                lstErrAgreg.Add(CreateRecord(dicoFichCompMaisNaiss[maisnaiss], Resources.maisnaiss, Resources.AhnonRattacheAnoelies, Resources.ahOut, Resources.ahOut));
                             }
                         }
                     }

@@ -45,7 +45,9 @@ namespace DruidesClient.Services
             int bytePos = (int)reader.GetType().InvokeMember("bytePos", flags, null, reader, null);
             //calculate the number of bytes that have been processed
             //Use the current encoding as taken from the current reader instance
-            int processedBytes = reader.CurrentEncoding.GetByteCount(charBuffer, charPos, byteLen - charPos);
+            //number of chars currently held in charBuffer
+            int charLen = (int)reader.GetType().InvokeMember("charLen", flags, null, reader, null);
+            int processedBytes = reader.CurrentEncoding.GetByteCount(charBuffer, charPos, charLen - charPos);
             //this is the really tricky bit: find multi-byte sequences at the end of the buffer 
             //remove the length of a partial character sequence from the end of byteBuffer
             //so we do not process partial characters

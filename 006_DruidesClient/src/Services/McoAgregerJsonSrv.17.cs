@@ -249,6 +249,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
                 }
 
@@ -338,6 +339,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataLac = null;
@@ -424,6 +426,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataSmur = null;
@@ -509,6 +512,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataPpco = null;
@@ -593,6 +597,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataUsmp = null;
@@ -655,10 +660,9 @@ namespace DruidesClient.Services
                                 }
                                 else
                                 {
-                                    // The length message quotes characters 9-11 of the line. This
-                                    // needs a line of at least 12 characters, and a shorter line
-                                    // makes Substring throw here and stops the run.
-                                    records.Add(CreateRecord(line, "103932", "97998", "98008", string.Format("Le fichsup PCR : {0} ({1} / \"{2}\") ligne ignorée, car la longueur est différente de 31", line.Length, line.Substring(9, 3), 31)));
+                                    // The length message quotes characters 9-11 of the line. A
+                                    // shorter line is padded with spaces before they are taken.
+                                    records.Add(CreateRecord(line, "103932", "97998", "98008", string.Format("Le fichsup PCR : {0} ({1} / \"{2}\") ligne ignorée, car la longueur est différente de 31", line.Length, line.PadRight(12).Substring(9, 3), 31)));
                                 }
                             }
                         }
@@ -672,6 +676,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataPcr = null;
@@ -751,6 +756,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataVaccin = null;
@@ -826,6 +832,7 @@ namespace DruidesClient.Services
 
                         }).ContinueWith((prevTask) =>
                         {
+                            prevTask.GetAwaiter().GetResult();
                         }, ts);
 
                     dataMonkeyPox = null;

@@ -120,8 +120,8 @@ namespace DruidesClient.Services
                                             case "A":
                                                 // A case is written only when the next header
                                                 // arrives, because only then are all its lines
-                                                // known. An empty month means no header has been
-                                                // accepted yet, so there is nothing to flush.
+                                                // known. An empty month means no accepted header is
+                                                // pending, so there is nothing to flush.
                                                 if (month != string.Empty)
                                                 {
 
@@ -133,6 +133,7 @@ namespace DruidesClient.Services
                                                     // the array from starting with a comma.
                                                     jsonWriter.WriteRaw((!dbHtrue ? "," : string.Empty) + outputString);
                                                     dbHtrue = false;
+                                                    month = string.Empty;
                                                 }
 
                                                 // A fresh case is started for every header, accepted
@@ -210,7 +211,7 @@ namespace DruidesClient.Services
                                                         {
                                                             // A header rejected here still replaced the case
                                                             // object above, so following lines of this invoice
-                                                            // go into a case that is not populated.
+                                                            // are not kept.
                                                             records.Add(this.CreateRecord(line, fileCopy, "FINESS_TYP_ERR", "F_PMSI_ET_TYP_REC_D_1_N",
                                                             $"FINESS_PMSI: {line.Substring(PositionRsfA.FinessPmsi(line.Length), 9)} invalide pour l'établissement {McoInfos.RsfOqn.FinessRsf}!"));
                                                         }
@@ -521,8 +522,11 @@ namespace DruidesClient.Services
 
                                 // The last case has no following header to trigger its flush, so
                                 // it is written here, before the array is closed.
-                                outputString = JsonConvert.SerializeObject(oMcoRsfMonth);
-                                jsonWriter.WriteRaw((!dbHtrue ? "," : string.Empty) + outputString);
+                                if (month != string.Empty)
+                                {
+                                    outputString = JsonConvert.SerializeObject(oMcoRsfMonth);
+                                    jsonWriter.WriteRaw((!dbHtrue ? "," : string.Empty) + outputString);
+                                }
                                 jsonWriter.WriteEndArray();
                             }
                         }

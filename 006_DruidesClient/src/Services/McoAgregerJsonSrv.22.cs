@@ -234,10 +234,9 @@ namespace DruidesClient.Services
                                         if (dtSUm > seq.DateSortie)
                                             seq.DateSortie = dtSUm;
 
-                                        // Once set, the death flag stays set. Here an entry mode
-                                        // of "0" also counts, unlike for a new stay at line 203,
-                                        // where only exit mode "9" is checked.
-                                        seq.EstDecede |= bufferModeSortieRumTr == "9" || bufferModeEntreeRumTr == "0";
+                                        // Once set, the death flag stays set. As for a new stay,
+                                        // only exit mode "9" is checked.
+                                        seq.EstDecede |= bufferModeSortieRumTr == "9";
                                         //ici bizarrement on ajoute juste les uf du rum traité, is_all est chargé pour le 1er rum
                                         //mais pas pour les suivants donc on ne prendrait que ces uf la si on ne fait pas cela
                                         if (dicoIUM.ContainsKey(iums))

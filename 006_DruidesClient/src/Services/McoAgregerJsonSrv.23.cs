@@ -342,12 +342,11 @@ namespace DruidesClient.Services
                             .OrderBy(x => x.codeGeo)
                             .ToList();
 
-                        // && binds tighter than ||, so the CodeGeo and CodNum membership checks
-                        // apply only to the exit-date test. A line passes on a recent session date
-                        // or an early entry date whatever its CodNum. Grouping by key then keeps
+                        // The CodeGeo and CodNum membership checks apply to every date test.
+                        // Grouping by key then keeps
                         // one record per key, the one with the smallest PmsiDateCrea by ordinal
                         // string order.
-                        var pmsiRelevant = periodPmsiPres.Where(p => p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0 && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
+                        var pmsiRelevant = periodPmsiPres.Where(p => (p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0) && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
                             .GroupBy(p => p.key)
                             .Select(pg => pg.Select(p => p.record).OrderBy(p => p.PmsiDateCrea).FirstOrDefault())
                             .ToList();
@@ -377,7 +376,7 @@ namespace DruidesClient.Services
                         // Same filter as the first file. Rows sorted by nAdministratif before
                         // grouping do not change which record wins, because each group is
                         // re-sorted by PmsiDateCrea.
-                        var pmsiRelevant = periodPmsiPres.Where(p => p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0 && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
+                        var pmsiRelevant = periodPmsiPres.Where(p => (p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0) && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
                             .GroupBy(p => p.key)
                             .Select(pg => pg.Select(p => p.record).OrderBy(p => p.PmsiDateCrea).FirstOrDefault())
                             .ToList();
@@ -537,9 +536,9 @@ namespace DruidesClient.Services
                             .OrderBy(x => x.codeGeo)
                             .ToList();
 
-                        // && binds tighter than ||, so the request checks constrain only the
-                        // exit-date test, as in the other keyed methods.
-                        var pmsiRelevant = pmsiStrCentre.Where(p => p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0 && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
+                        // The request checks apply to every date test, as in the other keyed
+                        // methods.
+                        var pmsiRelevant = pmsiStrCentre.Where(p => (p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0) && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
                            .GroupBy(p => p.key)
                            .Select(pg => pg.Select(p => p.record).OrderBy(p => p.PmsiDateCrea).FirstOrDefault())
                            .ToList();
@@ -571,7 +570,7 @@ namespace DruidesClient.Services
                             .OrderBy(x => x.nAdministratif)
                             .ToList();
 
-                        var pmsiRelevant = pmsiStrRumed.Where(p => p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0 && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
+                        var pmsiRelevant = pmsiStrRumed.Where(p => (p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0) && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
                            .GroupBy(p => p.key)
                            .Select(pg => pg.Select(p => p.record).OrderBy(p => p.PmsiDateCrea).FirstOrDefault())
                            .ToList();
@@ -817,7 +816,7 @@ namespace DruidesClient.Services
                         // Each group keeps its record with the smallest PmsiDateCrea.
                         // FirstOrDefault cannot return null here, because every group holds at
                         // least one element.
-                        var pmsiRelevant = pmsiStrCentre.Where(p => p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0 && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
+                        var pmsiRelevant = pmsiStrCentre.Where(p => (p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0) && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
                           .GroupBy(p => p.key)
                           .Select(pg => pg.Select(p => p.record).OrderBy(p => p.PmsiDateCrea).FirstOrDefault())
                           .ToList();
@@ -850,7 +849,7 @@ namespace DruidesClient.Services
                             .OrderBy(x => x.nAdministratif)
                             .ToList();
 
-                        var pmsiRelevant = pmsiStrRumed.Where(p => p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0 && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
+                        var pmsiRelevant = pmsiStrRumed.Where(p => (p.record.Infos.DateSeance.CompareTo(dateRef.ToString("yyyyMMdd")) >= 0 || p.pmsiDateEntree.CompareTo(earlyDateRef) <= 0 || p.pmsiDateSortie.CompareTo(earlyDateRef) <= 0) && rihnCodeGeoDemande.Contains(p.record.Infos.CodeGeo) && rihnCodNumDemande.Contains(p.record.Infos.CodNum))
                           .GroupBy(p => p.key)
                           .Select(pg => pg.Select(p => p.record).OrderBy(p => p.PmsiDateCrea).FirstOrDefault())
                           .ToList();
@@ -907,7 +906,7 @@ namespace DruidesClient.Services
                     Annee = int.Parse(lineResult[0]),
                     Semaine = 0
                 },
-                PmsiDateCrea = lineResult[20] + lineResult[20],
+                PmsiDateCrea = lineResult[20] + lineResult[21],
                 PmsiSemaine = int.Parse(lineResult[21]),
             };
         }

@@ -274,8 +274,11 @@ public partial class McoAgregerJsonSrv
                         }
                         _fichierRihn.Flush();
                         _fichierRihn.Close();
-                    }).ContinueWith((_) =>
-                         Tick(ref _dicoTicks, Resource.t019), _ui);
+                    }).ContinueWith((_t) =>
+                    {
+                        _t.GetAwaiter().GetResult();
+                        Tick(ref _dicoTicks, Resource.t019);
+                    }, _ui);
                 }
             }
             #endregion
@@ -377,8 +380,11 @@ public partial class McoAgregerJsonSrv
                         }
                         _fichierPpco.Flush();
                         _fichierPpco.Close();
-                    }).ContinueWith((_) =>
-                    Tick(ref _dicoTicks, $"{Resource.t020}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataPpco.fichsups.Count)}"), _ui);
+                    }).ContinueWith((_t) =>
+                    {
+                        _t.GetAwaiter().GetResult();
+                        Tick(ref _dicoTicks, $"{Resource.t020}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataPpco.fichsups.Count)}");
+                    }, _ui);
                 }
 
                 // Released once written, since the lines are no longer needed after this point.
@@ -472,8 +478,11 @@ public partial class McoAgregerJsonSrv
                         }
                         _fichierPcr.Flush();
                         _fichierPcr.Close();
-                    }).ContinueWith((_) =>
-                    Tick(ref _dicoTicks, $"{Resource.t022}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataPcr.fichsups.Count)}"), _ui);
+                    }).ContinueWith((_t) =>
+                    {
+                        _t.GetAwaiter().GetResult();
+                        Tick(ref _dicoTicks, $"{Resource.t022}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataPcr.fichsups.Count)}");
+                    }, _ui);
                 }
                 _dataPcr = null;
             }
@@ -562,8 +571,11 @@ public partial class McoAgregerJsonSrv
                         }
                         _fichierVaccin.Flush();
                         _fichierVaccin.Close();
-                    }).ContinueWith((_) =>
-                    Tick(ref _dicoTicks, $"{Resource.t024}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataVaccin.fichsups.Count)}"), _ui);
+                    }).ContinueWith((_t) =>
+                    {
+                        _t.GetAwaiter().GetResult();
+                        Tick(ref _dicoTicks, $"{Resource.t024}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataVaccin.fichsups.Count)}");
+                    }, _ui);
                 }
                 _dataVaccin = null;
             }
@@ -651,8 +663,11 @@ public partial class McoAgregerJsonSrv
                         }
                         _fichierMonkeyPox.Flush();
                         _fichierMonkeyPox.Close();
-                    }).ContinueWith((_) =>
-                    Tick(ref _dicoTicks, $"{Resource.t033}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataMonkeyPox.fichsups.Count)}"), _ui);
+                    }).ContinueWith((_t) =>
+                    {
+                        _t.GetAwaiter().GetResult();
+                        Tick(ref _dicoTicks, $"{Resource.t033}{string.Format(new NumberFormatInfo { NumberGroupSeparator = " " }, "{0:, 0}", _dataMonkeyPox.fichsups.Count)}");
+                    }, _ui);
                 }
                 _dataMonkeyPox = null;
             }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using System.Text;
 
 using System.Linq;
 using System.IO.Compression;
@@ -232,7 +233,7 @@ namespace DruidesClient.Services
                     File.Delete(McoInfos.RsfOqn.FichierRegroupRsfDatexpGZip);
 
                 // The output is written without a BOM, while the ANSI intermediates are read back
-                // using the same UTF-8 encoding object.
+                // using the system ANSI encoding.
                 using (StreamWriter outputFile = new StreamWriter(McoInfos.RsfOqn.FichierRegroupRsfDatexp, false, utf8WithoutBom))
                 {
                     using (JsonTextWriter writer = new JsonTextWriter(outputFile))
@@ -246,7 +247,7 @@ namespace DruidesClient.Services
                             // the array.
                             if (File.Exists(kvp.Value))
                             { 
-                                using (StreamReader sr = new StreamReader(kvp.Value, utf8WithoutBom))
+                                using (StreamReader sr = new StreamReader(kvp.Value, Encoding.Default))
                                 {
                                     first = true;
                                     McoDatexps mcodatexp = new McoDatexps();

@@ -112,19 +112,6 @@ namespace DruidesClient.Services
                                             // Sortie de facture
                                             case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340962):
                                                 {
-                                                    // A new invoice header first flushes the invoice
-                                                    // built so far. identfacture stays empty until a
-                                                    // header has been accepted, so nothing is written
-                                                    // before that.
-                                                    if (identfacture != string.Empty)
-                                                    {
-                                                        resultRsfAL = JsonConvert.SerializeObject(mcodata);
-                                                        // Only the first flushed invoice goes out without a
-                                                        // leading newline.
-                                                        writer.WriteRaw((!bFirstMcoData ? Environment.NewLine : String.Empty) + resultRsfAL);
-                                                        bFirstMcoData = false; // Ecriture du premier séjour
-                                                    }
-
                                                     // On vérifie si l'entrée est valide
                                                     sDateSortie = readline.Substring(PositionRsfAceA.DateSortie(readline.Length), 8);
                                                     if (DateTime.TryParseExact(sDateSortie, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340970), CultureInfo.InvariantCulture, DateTimeStyles.None, out dtSortie))
@@ -144,6 +131,18 @@ namespace DruidesClient.Services
                                                         // and the previous invoice stays current.
                                                         if (longueurs.Contains(readline.Length))
                                                         {
+                                                            // An accepted invoice header first flushes the
+                                                            // invoice built so far. identfacture stays empty
+                                                            // until a header has been accepted, so nothing is
+                                                            // written before that.
+                                                            if (identfacture != string.Empty)
+                                                            {
+                                                                resultRsfAL = JsonConvert.SerializeObject(mcodata);
+                                                                // Only the first flushed invoice goes out without a
+                                                                // leading newline.
+                                                                writer.WriteRaw((!bFirstMcoData ? Environment.NewLine : String.Empty) + resultRsfAL);
+                                                                bFirstMcoData = false; // Ecriture du premier séjour
+                                                            }
                                                             mcodata = new McoRsfAceLamda();
                                                             mcodata.rsfaces = new List<string>();
                                                             // Trimming and then left-padding to 9 gives a

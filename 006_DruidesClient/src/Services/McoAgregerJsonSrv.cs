@@ -150,11 +150,12 @@ namespace DruidesClient.Services
                 else
                 {
                   // When a mother admission number is present, it is renumbered with the same
-                  // anoHospOut as the stay itself. This keeps the mother and the stay pointing to
-                  // the same renumbered admission within each replica. The part between Filler1
+                  // replica pattern as the stay itself. This keeps the stay pointing to the
+                  // mother's renumbered admission within each replica. The part between Filler1
                   // and the mother field is copied unchanged.
                   xL1 = ligne.Substring(16, 24) + anoHospOut + ligne.Substring(SharedAnoHosp.Utils.PositionAnoHosp.Filler1(structure), SharedAnoHosp.Utils.PositionAnoHosp.NumAdminSejMere(structure) - SharedAnoHosp.Utils.PositionAnoHosp.Filler1(structure))
-                    + anoHospOut + ligne.Substring(SharedAnoHosp.Utils.PositionAnoHosp.NumAdminSejMere(structure) + 20);
+                    + ligne.Substring(SharedAnoHosp.Utils.PositionAnoHosp.NumAdminSejMere(structure), 6) + x.ToString().PadLeft(8, '0') + ligne.Substring(SharedAnoHosp.Utils.PositionAnoHosp.NumAdminSejMere(structure) + 14, 6)
+                    + ligne.Substring(SharedAnoHosp.Utils.PositionAnoHosp.NumAdminSejMere(structure) + 20);
                 }
 
                 // The signature is computed over the renumbered body, so it must come after both

@@ -296,9 +296,10 @@ ORDER BY
                 // One instance is reused for every row; this works because Enregistrer is given Id
                 // -1 each time and only reads the fields.
                 MonkeyPox enr = new MonkeyPox();
+                List<MonkeyPox> listeSource = ChargerListeParPeriode(periodeDest, anneeDest);
                 // Suppression des enregistrements de la période courante
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
-                foreach (MonkeyPox obj in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (MonkeyPox obj in listeSource)
                 {
                     // Id -1 makes Enregistrer insert a new row instead of updating the source row.
                     enr.Id = -1;

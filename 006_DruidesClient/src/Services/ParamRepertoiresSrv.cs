@@ -137,6 +137,12 @@ namespace DruidesClient.Services
                     throw new Exception(string.Format(MessageErreur.ERR_INSERTION_TABLE, requete));
                 }
 
+                // Une nouvelle entrée reçoit l'identifiant de la dernière séquence
+                if (ParamRep.Id == -1)
+                {
+                    ParamRep.Id = DerniereSequence();
+                }
+
             }
             catch (Exception ex)
             {

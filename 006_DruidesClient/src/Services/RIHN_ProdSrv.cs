@@ -200,6 +200,10 @@ namespace DruidesClient.Services
                     donnees.ChampsFormat.Add(DruidesInfos.BaseDruides.CreerChampFormat(champ, obj));
                 }
 
+                // On an update the last parameter is the id of the WHERE clause.
+                if (obj.Id != -1)
+                    donnees.ChampsFormat.Add(new ChampFormat("id", 0, 0, DbType.Int64, obj.Id));
+
                 if (!DruidesInfos.BaseDruides.Insertion(requete, donnees))
                 {
                     throw new Exception(string.Format(MessageErreur.ERR_INSERTION_TABLE, requete));
@@ -280,12 +284,12 @@ namespace DruidesClient.Services
                 // time, so every save is an insert.
                 RIHN_Prod ligne = new RIHN_Prod();
 
+                var source = ChargerListeParPeriode(periodeDest, anneeDest);
+
                 //Nettoyage de ce qui peut être déjà fait
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
 
-                // The source period is read after the current one is cleared, so rows deleted
-                // above are not read here.
-                foreach (var element in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (var element in source)
                 {
                     ligne.Id = -1;
                     ligne.Finess = element.Finess;

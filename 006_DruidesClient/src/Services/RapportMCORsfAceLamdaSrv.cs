@@ -78,8 +78,8 @@ namespace DruidesClient.Services
             List<ErreurGroupe> LstErrGroupDetailAgreg = new List<ErreurGroupe>();
 
             // Both keys are merged into one report. The agregated error count and the three detail
-            // lists accumulate across both keys. The dossier count and the error count are
-            // overwritten, so the last key present in each dictionary wins.
+            // lists accumulate across both keys, as does the error count. The dossier count is
+            // overwritten, so the last key present in its dictionary wins.
             List<string> ListClefTypeErr = new List<string> { "Lamda", "LamdaZ" };
 
             long intNbDossiers = 0;
@@ -103,7 +103,7 @@ namespace DruidesClient.Services
                     if (dicErreurCount.ContainsKey(ClefTypeErr))
                     {
                         // Nb Erreurs Detail Rsf Ace
-                        intNbErreurs = dicErreurCount[ClefTypeErr];
+                        intNbErreurs = intNbErreurs + dicErreurCount[ClefTypeErr];
                     }
                     if (dicErreurDetailCount.ContainsKey(ClefTypeErr))
                     {
@@ -209,11 +209,11 @@ namespace DruidesClient.Services
                 sw.WriteLine("</tr><tr><td>&nbsp;</td></tr>");
 
                 sw.WriteLine("<tr><td style=\"text-align: center;\">"
-                + "<a href='file:///" + McoInfos.RsfAce.FichierRapportRsfAceGlobalJson + "'>" + "Fichier JSON" + "</a>"
+                + "<a href='file:///" + McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalJson + "'>" + "Fichier JSON" + "</a>"
                 + "<a> &nbsp;  ---  &nbsp; </a>"
-                + "<a href='file:///" + McoInfos.RsfAce.FichierRapportRsfAceGlobalXml + "'>" + "Fichier XML" + "</a>"
+                + "<a href='file:///" + McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalXml + "'>" + "Fichier XML" + "</a>"
                 + "<a> &nbsp;  ---  &nbsp; </a>"
-                + "<a href='file:///" + McoInfos.RsfAce.FichierRapportRsfAceGlobalCsv + "'>" + "Fichier CSV" + "</a>"
+                + "<a href='file:///" + McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalCsv + "'>" + "Fichier CSV" + "</a>"
                     + "</td></tr>");
 
                 sw.WriteLine("<tr><td> &nbsp; </td></tr>");

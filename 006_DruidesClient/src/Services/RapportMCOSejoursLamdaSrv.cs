@@ -144,9 +144,9 @@ namespace DruidesClient.Services
 					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105676));
 				}
 				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105324));
-				// The links written here point to the file names under McoInfos.Sejours, while the
-				// summaries below are written to the McoInfos.SejoursLamda paths.
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114330) + McoInfos.Sejours.FichierRapportSejourGlobalJson + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114408) + McoInfos.Sejours.FichierRapportSejourGlobalXml + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114462) + McoInfos.Sejours.FichierRapportSejourGlobalCsv + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105632));
+				// The links written here point to the McoInfos.SejoursLamda paths that the
+				// summaries below are written to.
+				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114330) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalJson + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114408) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalXml + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114462) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalCsv + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105632));
 				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105676));
 				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790), new List<string>
 				{

@@ -33,8 +33,10 @@ namespace DruidesClient.Services
                                                         "Group By Annee, Periode  " +
                                                         "ORDER BY Annee DESC, cast(periode as int) DESC";
 
-        private string SQL_INSERT = "Insert into SMUR (Finess, " + "@Champs" + ") Values (@finess, @" +
-                                    "@Champs".Replace(",", ",@") + ")";
+        private const string CHAMPS = "TypeFichier,Annee,Periode,FinessSMUR,NbSortiesPrim,NbSortiesSecond,NbTIIH";
+
+        private string SQL_INSERT = "Insert into SMUR (Finess, " + CHAMPS + ") Values (@finess, @" +
+                                    CHAMPS.Replace(",", ",@") + ")";
 
         private string SQL_UPDATE;
 
@@ -42,7 +44,7 @@ namespace DruidesClient.Services
         {
             SQL_UPDATE = "UPDATE SMUR SET ";
             SQL_UPDATE += "Finess = @finess,";
-            foreach (string ch in "@Champs".Split(','))
+            foreach (string ch in CHAMPS.Split(','))
             {
                 SQL_UPDATE += ch + " = @" + ch + ",";
             }
@@ -149,7 +151,8 @@ namespace DruidesClient.Services
                 }
 
                 // Mise dans les champs des propriétés
-                foreach (string propriete in "@Champs".Split(','))
+                parametres.ChampsFormat.Add(new ChampFormat("finess", 0, 0, DbType.String, obj.Finess, null));
+                foreach (string propriete in CHAMPS.Split(','))
                 {
                     parametres.ChampsFormat.Add(DruidesInfos.BaseDruides.CreerChampFormat(propriete, "RsfCourier", obj));
                 }
@@ -212,8 +215,7 @@ namespace DruidesClient.Services
 
         /// <summary>
         /// Replaces every row of the current period (DruidesInfos.Periode and Annee) with copies of
-        /// the rows from the given period. The deletion runs first, so when the given period is the
-        /// current one, nothing is left to copy.
+        /// the rows from the given period, read before the deletion.
         /// </summary>
         public void DupliquerParAnnePeriode(string periodeDest, string anneeDest)
         {
@@ -222,8 +224,9 @@ namespace DruidesClient.Services
                 // One instance is reused for every row. Setting Id back to -1 on each pass makes
                 // Enregistrer insert a new row each time instead of updating the previous copy.
                 SMUR nouveau = new SMUR();
+                List<SMUR> source = ChargerListeParPeriode(periodeDest, anneeDest);
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
-                foreach (SMUR obj in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (SMUR obj in source)
                 {
                     nouveau.Id = -1;
                     nouveau.Finess = obj.Finess;

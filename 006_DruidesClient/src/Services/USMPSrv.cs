@@ -247,13 +247,16 @@ namespace DruidesClient.Services
                 // its fields only during that call.
                 USMP mcoCSTC = new USMP();
 
+                // Chargement de la période source avant la suppression
+                List<USMP> lstSource = ChargerListeParPeriode(periodeDest, anneeDest);
+
                 // Suppression de l'ancienne période pour ne rien ecraser
                 SupprimerParAnneePeriode(DruidesInfos.Periode, DruidesInfos.Annee);
 
-                // This loads the source period given by the parameters. The rows are always
+                // The source period given by the parameters was loaded above. The rows are always
                 // written to DruidesInfos.Periode and DruidesInfos.Annee, not to periodeDest and
                 // anneeDest.
-                foreach (var itemCharge in ChargerListeParPeriode(periodeDest, anneeDest))
+                foreach (var itemCharge in lstSource)
                 {
                     // With Id = -1, Enregistrer runs SQL_INSERT, so every copy gets a new
                     // AUTOINCREMENT id instead of updating the source row.
@@ -426,11 +429,11 @@ namespace DruidesClient.Services
                         ligne.Append((item.CodeUCD).PadLeft(13, ' '));
 
                         decimal montant;
-                        // A comma is mapped to the current culture's separator before parsing with
+                        // A comma or a dot is mapped to the current culture's separator before parsing with
                         // that culture. If TryParse fails, montant stays 0 and a zero amount is
                         // written instead of an error. Example: "12,34" parses as 12.34 under both
                         // separators.
-                        decimal.TryParse(item.Montant.Replace(",", decimalSeparator), out montant);
+                        decimal.TryParse(item.Montant.Replace(",", decimalSeparator).Replace(".", decimalSeparator), out montant);
                         // The amount is written in cents, zero-padded to 9 digits: 12.34 gives
                         // 1234, written as 000001234. Convert.ToInt32 rounds half to even, and a
                         // value over Int32.MaxValue / 100 throws OverflowException.

@@ -74,7 +74,11 @@ namespace DruidesClient.Services
         {
             var stopwatch = new Stopwatch();
 
-            string pageContents = await response.Content.ReadAsStringAsync();
+            using (var client = new HttpClient())
+            {
+                response = await client.DeleteAsync(Url).ConfigureAwait(false);
+                string pageContents = await response.Content.ReadAsStringAsync();
+            }
             return "Delete";
         }
     }

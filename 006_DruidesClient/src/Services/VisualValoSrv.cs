@@ -45,7 +45,7 @@ namespace DruidesClient.Services
                     // off.
                     httpClient.Timeout = Timeout.InfiniteTimeSpan; //instancier le delais d'attente de réponse a infini
                     httpClient.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue("gzip"));
-                    httpClient.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue("application/json"));
+                    httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", ConnexionInfos.EncodeLoginPwd);
 
                     using (var request = new HttpRequestMessage(HttpMethod.Get, url))

@@ -185,8 +185,8 @@ namespace DruidesClient.UI
                 {
                     this.cbFinessPMSI.SelectedIndex = index;
                     // Runs after the selection, on the item's own first 9 characters. They must
-                    // all be digits with no leading zero.
-                    if (!Regex.IsMatch(this.cbFinessPMSI.Text.Substring(0, 9), @"^[1-9]\d*$"))
+                    // all be digits.
+                    if (!Regex.IsMatch(this.cbFinessPMSI.Text.Substring(0, 9), @"^\d{9}$"))
                     {
                         this.errorProvider.SetError(this.cbFinessPMSI, DruidesClient.Properties.Resources.FINESS_PMSI_INCOMPLET);
                         blnRetour &= false;
@@ -539,6 +539,7 @@ namespace DruidesClient.UI
             DruidesInfos.FinessPmsi = string.Empty;
             // Clears the stored encrypted credentials, so a later activation cannot restore them.
             ConnexionInfos.EncodeLoginPwd = string.Empty;
+            ConnexionInfos.TypeDeconnexion = TypeDeconnexion.NONE;
 
             //On efface les valeurs du combobox FINESS
             this.cbFinessPMSI.SelectedIndex = -1;
@@ -656,7 +657,7 @@ namespace DruidesClient.UI
             // from temp.
             if (System.IO.File.Exists(Path.Combine(Path.GetTempPath(), Cst.Nom_BDD_User)))
             {
-                System.IO.File.Copy(Path.Combine(Path.GetTempPath(), Cst.Nom_BDD_User), Path.Combine(rebasePath, Cst.Nom_BDD_User));
+                System.IO.File.Copy(Path.Combine(Path.GetTempPath(), Cst.Nom_BDD_User), Path.Combine(rebasePath, Cst.Nom_BDD_User), true);
                 System.IO.File.Delete(Path.Combine(Path.GetTempPath(), Cst.Nom_BDD_User));
             }
 

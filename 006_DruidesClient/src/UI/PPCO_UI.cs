@@ -409,13 +409,16 @@ namespace DruidesClient.UI
                 ViderControles(panelSaisie, "");
                 // Session period 0 maps to the thirteenth combo entry (index 12). Period n maps to
                 // index n - 1, so "3" gives index 2.
-                if (Convert.ToInt32(DruidesInfos.Periode) == 0)
+                if (DruidesInfos.Periode != string.Empty)
                 {
-                    cbPeriode.SelectedIndex = 12;
-                }
-                else
-                {
-                    cbPeriode.SelectedIndex = Convert.ToInt32(DruidesInfos.Periode) - 1;
+                    if (Convert.ToInt32(DruidesInfos.Periode) == 0)
+                    {
+                        cbPeriode.SelectedIndex = 12;
+                    }
+                    else
+                    {
+                        cbPeriode.SelectedIndex = Convert.ToInt32(DruidesInfos.Periode) - 1;
+                    }
                 }
 
 
@@ -424,7 +427,7 @@ namespace DruidesClient.UI
             else if (_modeSaisie == ModeSaisie.MODIFICATION || _modeSaisie == ModeSaisie.LECTURE)
             {
                 // gestion du combo de la période 
-                if (Convert.ToInt32(DruidesInfos.Periode) == 0)
+                if (string.IsNullOrEmpty(_objCourant.Periode))
                 {
                     cbPeriode.SelectedIndex = 12;
                 }

@@ -163,7 +163,8 @@ namespace DruidesClient.UI
 			// The KeyPress filter lets only digits and control characters through, and MaxLength
 			// is 6, so typed text converts to at most 999999. "0" and "000" both give 0 and are
 			// rejected.
-			if (Convert.ToInt32(this.tbMaxErr.Text) == 0)
+			int nbMaxErr;
+			if (!Int32.TryParse(this.tbMaxErr.Text, out nbMaxErr) || nbMaxErr <= 0)
 			{
 				// The upper bound shown is derived from MaxLength. With MaxLength 6 it reads 10^6
 				// - 1 = 999999.

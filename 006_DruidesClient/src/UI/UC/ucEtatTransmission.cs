@@ -25,15 +25,15 @@ namespace DruidesClient.UI.UC
             // tests and reads back as INDETERMINE.
             get
             {
-                if (lblEtatTransmission.Text.Contains("AUTORISÉE"))
+                if (lblEtatTransmission.Text.Contains("AUTORISEE"))
                 {
                     return EtatTransmission.AUTORISEE;
                 }
-                else if (lblEtatTransmission.Text.Contains("BLOQUÉE"))
+                else if (lblEtatTransmission.Text.Contains("BLOQUEE"))
                 {
                     return EtatTransmission.BLOQUEE;
                 }
-                else if (lblEtatTransmission.Text.Contains("FERMÉE"))
+                else if (lblEtatTransmission.Text.Contains("FERMEE"))
                 {
                     return EtatTransmission.FERMEE;
                 }

@@ -57,6 +57,7 @@ namespace DruidesClient.UI.UC
 			}
 			else
 			{
+				step = StepEnum.Erreur;
 				Invoke((Action)delegate
 				{
 					lblCollectState.Text = string.Empty;
@@ -75,8 +76,8 @@ namespace DruidesClient.UI.UC
 		private async Task SaveInfoTransmissionQUATEVIA(Task<Task> t2)
 		{
 			// t2 is the outer task of a nested Task<Task>. Its status says nothing about whether
-			// the inner task faulted, and the inner task is never awaited here.
-			if (t2.Status != TaskStatus.Faulted)
+			// the inner task faulted, so the inner task is waited on and its status checked too.
+			if (t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion && (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk))
 			{
 				TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
 				// The timestamp is taken once into dateGene, so every part of the string comes
@@ -156,6 +157,7 @@ namespace DruidesClient.UI.UC
 			}
 			else
 			{
+				step = StepEnum.Erreur;
 				Invoke((Action)delegate
 				{
 					lblCollectState.Text = string.Empty;
@@ -173,7 +175,7 @@ namespace DruidesClient.UI.UC
 		/// </summary>
 		private async Task SaveInfoTransmissionPCR(Task<Task> t2)
 		{
-			if (t2.Status != TaskStatus.Faulted)
+			if (t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion && (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk))
 			{
 				TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
 				dateGene = DateTime.Now;
@@ -244,6 +246,7 @@ namespace DruidesClient.UI.UC
 			}
 			else
 			{
+				step = StepEnum.Erreur;
 				Invoke((Action)delegate
 				{
 					lblCollectState.Text = string.Empty;
@@ -260,7 +263,7 @@ namespace DruidesClient.UI.UC
 		/// </summary>
 		private async Task SaveInfoTransmissionVaccin(Task<Task> t2)
 		{
-			if (t2.Status != TaskStatus.Faulted)
+			if (t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion && (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk))
 			{
 				TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
 				dateGene = DateTime.Now;

@@ -29,6 +29,7 @@ namespace DruidesClient.UI.UC
             // This is captured by both continuations. The second one reads the value set by the
             // first to choose its final message.
             StepEnum step = default(StepEnum);
+            bool transfertReussi = false;
 
             return transmitTask.ContinueWith(async t1 =>
             {
@@ -45,6 +46,7 @@ namespace DruidesClient.UI.UC
                         // Only records of type TYPE_RECORD_FICHSUP are passed to the report
                         // builder. Other error records are left out.
                         rapportFichsupSrv.CreerRapportsMcoFsMonkeyPox(lstErrAgreg.Where(fs => fs.Type == "TYPE_RECORD_FICHSUP").ToList());
+                        transfertReussi = true;
                     }
                     else
                     {
@@ -57,11 +59,11 @@ namespace DruidesClient.UI.UC
                     this.Invoke(afficherEtapeEnErreur);
                     FlexibleMessageBox.Show("La transmission n'a pas abouti.", "ALERTE FICHSUP MCO FICHIER", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
-            }).ContinueWith(async t2 =>
+            }).Unwrap().ContinueWith(async t2 =>
             {
-                // Runs on both branches of the first continuation, including after a
-                // non-successful step, unless that continuation itself faulted.
-                if (t2.Status != TaskStatus.Faulted)
+                // Records the inventory message only after a successful step whose first
+                // continuation completed.
+                if (t2.Status == TaskStatus.RanToCompletion && transfertReussi)
                 {
                     TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
                     DateTime dateGene;
@@ -96,7 +98,7 @@ namespace DruidesClient.UI.UC
                     this.Invoke(afficherTransmissionTerminee);
                     FlexibleMessageBox.Show(msg, "ALERTE FICHSUP MCO FICHIER", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
-                else
+                else if (t2.Status != TaskStatus.RanToCompletion)
                 {
                     this.Invoke(afficherTransmissionEnErreur);
                     FlexibleMessageBox.Show("Une erreur est survenue pendant la transmission.", "ALERTE FICHSUP MCO FICHIER", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -52,7 +52,9 @@ namespace DruidesClient.UI.UC
                     if (etatTraitement == EtatTraitement.FREE || etatTraitement == EtatTraitement.SUCCESS)
                     {
                         Invoke(new Action(() => AfficherDebutEtape(trtEnCours, numEtape, nbEtapes, sousCategorie)));
+                        result = false;
                         await DruidesInfos.TraitSrv.ProcessCommandOnPmsi(processType, DruidesInfos.AnneePeriode, datatype, finessData, ConfigurationManager.AppSettings[""]);
+                        result = true;
                         bool enCours = true;
                         int cptTracking = 1;
                         while (enCours)
@@ -94,9 +96,9 @@ namespace DruidesClient.UI.UC
                                 // the later incremented counter.
                                 int compteur = cptTracking;
                                 Invoke(new Action(() => AfficherSuiviEtape(trtEnCours, numEtape, nbEtapes, compteur)));
-                                // Blocks the calling thread for two seconds between polls; on the
-                                // UI thread the form stops responding during each wait.
-                                Thread.Sleep(2000);
+                                // Waits two seconds between polls without blocking the calling
+                                // thread, so the form stays responsive during each wait.
+                                await Task.Delay(2000);
                             }
                             cptTracking++;
                         }

@@ -63,8 +63,6 @@ namespace DruidesClient.UI.UC
                     nbOfSouscategories++;
                 if (McoInfos.Fichsup.UsmpSelected)
                     nbOfSouscategories++;
-                if (McoInfos.Fichsup.TransportSelected)
-                    nbOfSouscategories++;
                 if (McoInfos.Fichsup.PcrSelected)
                     nbOfSouscategories++;
                 if (McoInfos.Fichsup.VaccinSelected)

@@ -56,7 +56,6 @@ namespace DruidesClient.UI.UC
                 if (McoInfos.Fichsup.PpcoSelected) nbTotal++;
                 if (McoInfos.Fichsup.SmurSelected) nbTotal++;
                 if (McoInfos.Fichsup.UsmpSelected) nbTotal++;
-                    if (McoInfos.Fichsup.TransportSelected) nbTotal++;
                 if (McoInfos.Fichsup.PcrSelected) nbTotal++;
                 if (McoInfos.Fichsup.VaccinSelected) nbTotal++;
                 if (McoInfos.Fichsup.MonkeyPoxSelected) nbTotal++;

@@ -62,8 +62,6 @@ namespace DruidesClient.UI.UC
                 ++nbFileTraitement;
             if (Models.McoInfos.Fichsup.UsmpSelected)
                 ++nbFileTraitement;
-            if (Models.McoInfos.Fichsup.TransportSelected)
-                nbFileTraitement++;
             if (Models.McoInfos.Fichsup.PcrSelected)
                 nbFileTraitement++;
             if (Models.McoInfos.Fichsup.VaccinSelected)

@@ -83,15 +83,18 @@ namespace DruidesClient.UI.UC
                 // Création de l'envoyeur
                 ApiTransmitter transmitter = new ApiTransmitter(inputsCreationAnonyme);
                 // Each transmitter step returns a StepEnum that HandleSteps checks before the next
-                // step runs; a failure value is reported there but does not end this sequence.
+                // step runs; a failure value is reported there and ends this sequence.
                 ApiTransmissions.Models.TransmitSteps.StepEnum step = await transmitter.CreateZipFile(transmissionInfos);
                 await HandleSteps(step);
+                if (!EstEtapeReussie(step)) { await AbandonnerEnvoi(); return; }
 
                 step = await transmitter.PostToApi(transmissionInfos);
                 await HandleSteps(step);
+                if (!EstEtapeReussie(step)) { await AbandonnerEnvoi(); return; }
 
                 step = await transmitter.PostMessage(transmissionInfos);
                 await HandleSteps(step);
+                if (!EstEtapeReussie(step)) { await AbandonnerEnvoi(); return; }
 
                 // With 3 files this shows step 2 + 6 = 8 of 14.
                 this.ucTextProgressBar1.SetNumEtapeText(2 + (2 * cptFichsupTraite), nbEtapes, "Finalisation de l'envoi en mode connecté.");
@@ -100,6 +103,7 @@ namespace DruidesClient.UI.UC
 
                 step = await transmitter.ValidatePostToApi(transmissionInfos);
                 await HandleSteps(step);
+                if (!EstEtapeReussie(step)) { await AbandonnerEnvoi(); return; }
                 await TerminerEnvoi();
             }
             catch (Exception ex)
@@ -120,6 +124,21 @@ namespace DruidesClient.UI.UC
             SetEnvoiOrigine();
         }
 
+        private static bool EstEtapeReussie(ApiTransmissions.Models.TransmitSteps.StepEnum step)
+        {
+            return step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.CreateZip) ||
+                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.PostToApi) ||
+                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.PostMessage) ||
+                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.ValidatePostToApi) ||
+                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.None);
+        }
+
+        private async Task AbandonnerEnvoi()
+        {
+            await Task.Delay(3000);
+            SetEnvoiOrigine();
+        }
+
         private async Task FinalizePostToApi(ApiTransmitter transmitter)
         {
             // Runs on a worker thread so the UI thread is not blocked while finalizing.
@@ -133,12 +152,8 @@ namespace DruidesClient.UI.UC
         /// </summary>
         private async Task HandleSteps(ApiTransmissions.Models.TransmitSteps.StepEnum step)
         {
-            // PostMessage is not in this list, so a PostMessage result takes the failure branch
-            // and the PostMessage case inside is never reached.
-            if (step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.CreateZip) ||
-                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.PostToApi) ||
-                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.ValidatePostToApi) ||
-                    step.Equals(ApiTransmissions.Models.TransmitSteps.StepEnum.None))
+            // Only success steps, PostMessage included, take the first branch.
+            if (EstEtapeReussie(step))
             {
                 Invoke(new Action(() =>
                 {

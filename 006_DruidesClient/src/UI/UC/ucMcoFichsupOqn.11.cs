@@ -106,7 +106,7 @@ namespace DruidesClient.UI.UC
                         File.Copy(filenameOrigine, pathFilePmsiSource);
 
                         await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, pathFileSendRs, pathFilePmsiSource, crfiles,
-                      targetFile, fileNameBase, datatype, DruidesInfos.PeriodeForM0,0).ContinueWith(r => { }, scheduler);
+                      targetFile, fileNameBase, datatype, DruidesInfos.PeriodeForM0,0).ContinueWith(r => { r.GetAwaiter().GetResult(); }, scheduler);
 
                         if (listTransmisionUrl.Count == 0)
                         {
@@ -214,11 +214,9 @@ namespace DruidesClient.UI.UC
                                 FlexibleMessageBox.Show("Erreur lancement traitement serveur." +
                                                 "\nProblème pour déclencher le traitement pour ce finess " + finessData + " auprès du serveur " + etatTraitTracking.ToString() + " ."
                                                     , "Catégorie en cours", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                                // This is thrown after the message box has already been shown. The
-                                // outer catch then shows it a second time and the method still
-                                // returns true.
-                                throw new Exception("Erreur lancement traitement serveur." +
-                                                "\nProblème pour déclencher le traitement pour ce finess " + finessData + " auprès du serveur. Etat : " + etatTraitTracking.ToString() + " .");
+                                // The error has been shown once; the result is set to false and
+                                // the loop ends because the state is not PROCESSING.
+                                hasBeenProcessed = false;
                             }
                         }
                         else
@@ -226,9 +224,9 @@ namespace DruidesClient.UI.UC
                             // cptTracking is never incremented, so the suffix is always a single
                             // dot.
                             Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, trtEnCours + "".PadLeft(cptTracking, '.')); }));
-                            // Thread.Sleep blocks the calling thread. On the UI thread the form
-                            // stops repainting between polls.
-                            System.Threading.Thread.Sleep(2000);
+                            // The delay is awaited, so the calling thread stays free and the form
+                            // keeps repainting between polls.
+                            await Task.Delay(2000);
                         }
                     }
                 }

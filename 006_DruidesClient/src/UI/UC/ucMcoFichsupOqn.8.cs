@@ -13,13 +13,15 @@ namespace DruidesClient.UI.UC
     public partial class ucMcoFichsupOqn : UserControl
     {
         /// <summary>
-        /// Runs after the transmission task completes; t2 wraps the inner task, so only a fault of
-        /// the outer task takes the failure branch. Any other status, including Canceled, counts as
-        /// success.
+        /// Runs after the transmission task completes; t2 wraps the inner task, so the success
+        /// branch is taken only when both the outer and the inner task ran to completion. A fault
+        /// or a cancellation of either takes the failure branch.
         /// </summary>
         private async Task DoTransmission(Task<Task> t2)
         {
-            if (t2.Status != TaskStatus.Faulted)
+            Task inner = t2.Unwrap();
+            await Task.WhenAny(inner);
+            if (inner.Status == TaskStatus.RanToCompletion)
             {
                 TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
                 dateGene = DateTime.Now;

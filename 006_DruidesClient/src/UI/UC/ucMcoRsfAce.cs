@@ -336,7 +336,14 @@ namespace DruidesClient.UI.UC
 					ucTextProgressBar1.Titre = "Transmission du fichier de facture";
 					ucTextProgressBar1.SetNumEtapeText(0, 1, "Initialisation de l’envoi du fichier de facture RSF-ACE aux PAN-COMPO ");
 					GererAccessibiliteUC(false);
-					await Transmettre();
+					try
+					{
+						await Transmettre();
+					}
+					catch (Exception ex)
+					{
+						JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Une erreur est apparue lors de la transmission du fichier de facture : " + Environment.NewLine + ex.Message, "Transmission du fichier de facture", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
 				}
 				else
 				{
@@ -458,6 +465,7 @@ namespace DruidesClient.UI.UC
 				// read it, until the finally block resets it.
 				DruidesInfos.TokenControleEnCours = true;
 				StepEnum step = StepEnum.InError;
+				bool requeteEnEchec = false;
 				// Créer un fichier agrégé pour l'envoyer à l'api de contrôles
 				string jsonPmsi = string.Empty;
 				string jsonPan = string.Empty;
@@ -492,6 +500,7 @@ namespace DruidesClient.UI.UC
 					{
 						if (t1.Status == TaskStatus.Faulted)
 						{
+							requeteEnEchec = true;
 							Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(3, nbEtapes, "Le contrôle du fichier n'est pas terminé."); GererAccessibiliteUC(true); }));
 							JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Le contrôle du fichier n'est pas terminé.", "RSFACE", MessageBoxButtons.OK, MessageBoxIcon.Information);
 						}
@@ -514,11 +523,12 @@ namespace DruidesClient.UI.UC
 							}
 							else
 							{
+								requeteEnEchec = true;
 								Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(3, nbEtapes, "Le contrôle du fichier n'est pas terminé."); }));
 								JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Le contrôle du fichier n'est pas terminé.", "Recherche d’anomalies Agrégées en cours", MessageBoxButtons.OK, MessageBoxIcon.Information);
 							}
 						}
-					}, TaskContinuationOptions.OnlyOnRanToCompletion)
+					})
 					.ContinueWith(t2 =>
 					{
 						if (t2.Status == TaskStatus.Faulted)
@@ -526,7 +536,7 @@ namespace DruidesClient.UI.UC
 							Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "Le processus de contrôle n'a pas abouti..\n Veuillez contacter le support technique"); }));
 							JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Le processus de contrôle n'a pas abouti..\n Veuillez contacter le support technique", "Recherche d’anomalies Agrégées en cours", MessageBoxButtons.OK, MessageBoxIcon.Information);
 						}
-						else
+						else if (!requeteEnEchec)
 						{
 							TransmissionUrlSrv urlSrv = new TransmissionUrlSrv();
 							DateTime now = DateTime.Now;
@@ -976,9 +986,8 @@ namespace DruidesClient.UI.UC
 							// One dot is added per poll. The third poll shows "Traitement en
 							// cours...".
 							Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, trtEnCours + "".PadLeft(cptTracking, '.')); }));
-							// Waits 2 seconds between polls and blocks the calling thread during
-							// that time.
-							Thread.Sleep(2000);
+							// Waits 2 seconds between polls without blocking the calling thread.
+							await Task.Delay(2000);
 						}
 						cptTracking++;
 					}

@@ -562,12 +562,13 @@ namespace DruidesClient.UI.UC
                                 "Contrôle", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }, TaskContinuationOptions.OnlyOnRanToCompletion)
+                    .Unwrap()
                     .ContinueWith((t2) =>
                     {
                         // Records the inventory message of the reports against the FINESS, year,
                         // period and category keys. A timestamp suffix is added, so a control at
                         // 2024-03-05 09:07:02 gives "2024_03_05_09_07_02".
-                        if (t2.Status != TaskStatus.Faulted)
+                        if (t2.Status == TaskStatus.RanToCompletion)
                         {
                             TransmissionUrlSrv transSrv = new TransmissionUrlSrv();
                             DateTime date = DateTime.Now;
@@ -1164,7 +1165,7 @@ namespace DruidesClient.UI.UC
                                 // PROCESSING. The loop has no upper bound, so it ends only when
                                 // the server reports a state other than PROCESSING. A failed
                                 // status call maps to INDETERMINE, which also ends the loop.
-                                Thread.Sleep(2000);
+                                await Task.Delay(2000);
                             }
 
                             cptTracking++;

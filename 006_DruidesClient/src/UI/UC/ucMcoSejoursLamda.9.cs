@@ -99,10 +99,7 @@ namespace DruidesClient.UI.UC
                                                                ucTextProgressBar1.Message = Constants.Common.BarreProgress + "  --> tracking n° " + cptTracking + " ..." +
                                                                                         "   " + trtEnCours));
 
-                            // Blocks the calling thread between polls, so when this runs on the UI
-                            // thread the form does not respond while a run is tracked, about 2
-                            // seconds per poll.
-                            Thread.Sleep(2000); // Nap for 2000 ms
+                            await Task.Delay(2000); // Nap for 2000 ms
                         }
 
                         // Shown in the progress text, so the elapsed time is roughly twice this

@@ -71,9 +71,9 @@ namespace DruidesClient.UI.UC
                             // teste le retour, car c'est la fin d'un trt
                             if (etatTraitTracking == EtatTraitement.SUCCESS)
                             {
-                                // For numEtape 0 this is exactly Maximum; each later step adds one
-                                // more Maximum.
-                                this.Invoke(new Action(() => { pBarEtape.Value = ((numEtape + 1) * pBarEtape.Maximum); }));
+                                // For numEtape 0 this is exactly Maximum; later steps are capped
+                                // at Maximum.
+                                this.Invoke(new Action(() => { pBarEtape.Value = Math.Min((numEtape + 1) * pBarEtape.Maximum, pBarEtape.Maximum); }));
                                 FlexibleMessageBox.Show("Le traitement est terminé pour " + finessData + ".", "Information!", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                             else
@@ -90,9 +90,9 @@ namespace DruidesClient.UI.UC
                         {
                             // pas encore traité !!
                             this.Invoke(new Action(() => { pBarEtape.Value = (pBarEtape.Maximum / (nbEtapes + 1)) + (cptTracking++ * 2) % (pBarEtape.Maximum / (nbEtapes + 1)); }));
-                            // Waits 5 s between status polls and blocks whichever thread runs this
-                            // continuation.
-                            Thread.Sleep(5000);
+                            // Waits 5 s between status polls without blocking the calling
+                            // thread.
+                            await Task.Delay(5000);
                         }
                         // Together with the post-increment in the bar update, this adds 2 per
                         // poll. With Maximum 100 and nbEtapes 1 the slice is 50: the first poll

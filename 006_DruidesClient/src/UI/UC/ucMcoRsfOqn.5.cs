@@ -65,9 +65,7 @@ namespace DruidesClient.UI.UC
           traitementEnCours = etatTraitement == EtatTraitement.INDETERMINE || etatTraitement == EtatTraitement.PROCESSING;
           if (traitementEnCours)
           {
-            // Thread.Sleep blocks the calling thread for five seconds at a time, so the screen
-            // stops responding during each pause.
-            Thread.Sleep(5000);
+            await System.Threading.Tasks.Task.Delay(5000);
           }
           else if (etatTraitement == EtatTraitement.SUCCESS)
           {

@@ -105,7 +105,7 @@ namespace DruidesClient.UI.UC
             ucImportFichierRSS.Size = new global::System.Drawing.Size(924, 26);
             ucImportFichierRSS.TabIndex = 8;
             ucImportFichierRSS.TitreFichier = "Fichiers";
-            ucImportFichierRSS.TypeFichier = DruidesClient.Models.TypeFichier.RPSS;
+            ucImportFichierRSS.TypeFichier = DruidesClient.Models.TypeFichier.RSS;
             ucImportFichierRSS.TypeSelection = DruidesClient.Models.TypeSelection.FICHIER;
             // 
             // ucImportFichierUM

@@ -196,9 +196,9 @@ namespace DruidesClient.UI.UC
                                 , McoInfos.RsfOqn.AssoDialyse)
                                 .ContinueWith(async transmissionTask =>
                                 {
-                                    // Because of OnlyOnRanToCompletion, this continuation runs
-                                    // only after the transmission task completes normally. Its
-                                    // result is then read without blocking.
+                                    // This continuation runs whatever the outcome of the
+                                    // transmission task. When it did not fault, its result is
+                                    // then read without blocking.
                                     if (transmissionTask.Status != TaskStatus.Faulted)
                                     {
                                         step = await transmissionTask;
@@ -249,11 +249,16 @@ namespace DruidesClient.UI.UC
                                         messageResult += "Finess " + finessRsfa + " : transmission en échec." + Environment.NewLine;
                                     }
                                 },
-                                TaskContinuationOptions.OnlyOnRanToCompletion)
-                                .ContinueWith(resultTask => Invoke(new Action(() =>
+                                TaskContinuationOptions.None)
+                                .Unwrap()
+                                .ContinueWith(resultTask =>
                                 {
-                                    ucTextProgressBar1.Message = messageResult;
-                                })),
+                                    Invoke(new Action(() =>
+                                    {
+                                        ucTextProgressBar1.Message = messageResult;
+                                    }));
+                                    resultTask.GetAwaiter().GetResult();
+                                },
                                 uiScheduler
                             );
                         CptFiness++;
@@ -366,13 +371,21 @@ namespace DruidesClient.UI.UC
                             , finessRsfa
                             , false
                             , McoInfos.RsfOqn.AssoDialyse)
-                            .ContinueWith(transmissionTask => ucTextProgressBar1.ChangeEtape(ucTextProgressBar1.idxEtape, "Contrôle du résultat"),
-                            TaskContinuationOptions.OnlyOnRanToCompletion)
-                            .ContinueWith(resultTask => Invoke(new Action(() =>
+                            .ContinueWith(transmissionTask =>
                             {
-                                ucEtatTransmission.FichierRapportDetailCsv
-                                    = McoInfos.RsfOqn.FichierRapportRsfOqnDetailCsv;
-                            })),
+                                transmissionTask.GetAwaiter().GetResult();
+                                Invoke(new Action(() => ucTextProgressBar1.ChangeEtape(ucTextProgressBar1.idxEtape, "Contrôle du résultat")));
+                            },
+                            TaskContinuationOptions.None)
+                            .ContinueWith(resultTask =>
+                            {
+                                Invoke(new Action(() =>
+                                {
+                                    ucEtatTransmission.FichierRapportDetailCsv
+                                        = McoInfos.RsfOqn.FichierRapportRsfOqnDetailCsv;
+                                }));
+                                resultTask.GetAwaiter().GetResult();
+                            },
                             uiScheduler
                         );
 

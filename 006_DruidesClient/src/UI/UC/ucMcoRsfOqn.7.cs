@@ -221,7 +221,7 @@ namespace DruidesClient.UI.UC
                                                                                 result = false;
                                                                             }
                                                                         }                                                                        
-                                                                    }, TaskScheduler);
+                                                                    }, TaskScheduler).Unwrap();
                 }
           
                 return result;

@@ -30,6 +30,7 @@ namespace DruidesClient.UI.UC
                 // désactivation de la surveillance pour éviter les fermetures intempestives du token
                 DruidesInfos.TokenControleEnCours = true;
                 StepEnum step = StepEnum.WaitSteps;
+                bool controleTermine = false;
 
                 string idFichierRecu = string.Empty;
                 string idFichierEnvoye = string.Empty;
@@ -83,7 +84,7 @@ namespace DruidesClient.UI.UC
                 Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(2, nbEtapes, "Contrôle des séjours"); }));
                 // The await covers the whole continuation chain. The first continuation is an
                 // async lambda, so its Task<Task> counts as finished once that lambda returns its
-                // inner task. The second continuation does not wait for the inner task.
+                // inner task. It is unwrapped, so the second continuation waits for the inner task.
                 await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.Sejours, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0,
                                                                     idFichierRecu,
                                                                     idFichierEnvoye,
@@ -96,11 +97,9 @@ namespace DruidesClient.UI.UC
                                                                     SousCategories.SEJOURS, CodeTypeProcessSejour,
                                                                     DruidesInfos.FinessPmsi, false, false).ContinueWith(async t =>
                                                                     {
-                                                                        // With OnlyOnRanToCompletion, this continuation runs
-                                                                        // only when the check request completes normally. If
-                                                                        // the request faults, this continuation is cancelled
-                                                                        // and the next one still runs, because it sets no
-                                                                        // options.
+                                                                        // This continuation runs whatever the outcome of the
+                                                                        // check request. If the request faults, the error is
+                                                                        // shown and then passed on to the next continuation.
                                                                         if (t.Status != TaskStatus.Faulted)
                                                                         {
                                                                             // t has already completed here, so this await
@@ -113,6 +112,7 @@ namespace DruidesClient.UI.UC
                                                                             || step == StepEnum.ErrNoTokenSave || (int)step == 999)
                                                                             {
                                                                                 Invoke(new Action(() => { GererAccessibiliteUC(true); }));
+                                                                                controleTermine = true;
                                                                                 rapportSejoursSrv.CreerRapportsMcoSejour(lstErrAgreg);
                                                                                 // Assumes Trt_ReqResultAsync returned a list; a
                                                                                 // null list would throw here inside the
@@ -133,12 +133,13 @@ namespace DruidesClient.UI.UC
                                                                         {
                                                                             Invoke(new Action(() => { GererAccessibiliteUC(true); }));
                                                                             FlexibleMessageBox.Show("Une erreur est survenue", "Transmission FICHSUP-PMSI", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                                                            await t;
                                                                         }
                                                                     }
-    , TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t =>
+    , TaskContinuationOptions.None).Unwrap().ContinueWith(t =>
                                                                     {
                                                                         this.Invoke(new Action(() => { GererAccessibiliteUC(true); }));
-                                                                        if (t.Status != TaskStatus.Faulted)
+                                                                        if (t.Status == TaskStatus.RanToCompletion && controleTermine)
                                                                         {
                                                                             var trsurl = new TransmissionUrlSrv();
                                                                             var dt = DateTime.Now;
@@ -170,10 +171,11 @@ namespace DruidesClient.UI.UC
                                                                             this.Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, msg); }));
                                                                             FlexibleMessageBox.Show(msg, "Transmission FICHSUP-PMSI", MessageBoxButtons.OK, MessageBoxIcon.Information);
                                                                         }
-                                                                        else
+                                                                        else if (t.Status != TaskStatus.RanToCompletion)
                                                                         {
                                                                             this.Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "Contrôle des séjours MCO terminé"); }));
                                                                             FlexibleMessageBox.Show("Contrôle des séjours MCO terminé", "Transmission FICHSUP-PMSI", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                                                            t.GetAwaiter().GetResult();
                                                                         }
                                                                     }, scheduler
                                                                     );

@@ -65,7 +65,7 @@ namespace DruidesClient.UI.UC
 					if (etatTraitTracking == EtatTraitement.PROCESSING)
 					{
 						this.Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(cptTracking, nbEtapes, string.Format("{0}{1}{2}", trtEnCours, DruidesInfos.FinessPmsi, Msg.FluxTransmisEnCours))));
-						Thread.Sleep(2000);
+						await Task.Delay(2000);
 					}
 					else if (etatTraitTracking == EtatTraitement.SUCCESS)
 					{

@@ -54,6 +54,22 @@ namespace Druides.Tests.Client
             }
         }
 
+        // An authorised facility whose FINESS starts with zero (departments 01 to 09), chosen from the list, passes the
+        // FINESS check.
+        [Fact]
+        public void Login_AcceptsAnAuthorisedFinessStartingWithZero()
+        {
+            using (new ScreenDriver())
+            using (var ui = new ConnexionUI())
+            {
+                var cb = Get<ComboBox>(ui, "cbFinessPMSI");
+                cb.Items.Add(new ConnexionUI.ComboBoxItem<Profil>("010008407", "CH", new Profil { Finess = "010008407" }));
+                cb.Text = "010008407";
+                Assert.True((bool)Call(ui, "ValiderSaisieFinessPmsi"));
+                Assert.Equal("", Get<ErrorProvider>(ui, "errorProvider").GetError(cb));
+            }
+        }
+
         [Fact]
         public void FolderSettings_AreSavedOnlyWhenEveryEntryIsValid()
         {

@@ -140,6 +140,32 @@ namespace Druides.Tests.Client
         }
 
         [Fact]
+        public void SmurEntries_AreSavedAndReloadedByPeriod()
+        {
+            var srv = new SMURSrv();
+            srv.Enregistrer(new SMUR { Id = -1, Finess = Finess, TypeFichier = SMURSrv.TYPE_FICHIER, Annee = "2024", Periode = "3", FinessSMUR = "987654321", NbSortiesPrim = "4", NbSortiesSecond = "2", NbTIIH = "1" });
+
+            SMUR lu = Assert.Single(srv.ChargerListeParPeriode("3", "2024"));
+            Assert.Equal(Finess, lu.Finess);
+            Assert.Equal("4", lu.NbSortiesPrim);
+        }
+
+        [Fact]
+        public void FichsupAggregation_ReportsAShortPcrLineAsALengthError()
+        {
+            string source = Path.Combine(_rep, "pcr.txt");
+            File.WriteAllLines(source, new[] { "123" });
+            McoInfos.Fichsup.FichierPcr = source;
+            McoInfos.Fichsup.PcrSelected = true;
+            McoInfos.Fichsup.RihnProducteurSelected = McoInfos.Fichsup.RihnDemandeurSelected = McoInfos.Fichsup.LactariumSelected = McoInfos.Fichsup.PpcoSelected
+                = McoInfos.Fichsup.SmurSelected = McoInfos.Fichsup.UsmpSelected = McoInfos.Fichsup.VaccinSelected = McoInfos.Fichsup.MonkeyPoxSelected = false;
+
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            Record erreur = Assert.Single(new McoAgregerJsonSrv().Run().GetAwaiter().GetResult());
+            Assert.False(erreur.IsItOK);
+        }
+
+        [Fact]
         public void FichsupReport_CountsTheResultLogRecordsAndErrors()
         {
             Directory.CreateDirectory(McoInfos.Fichsup.RepResultLogRihn);

@@ -40,10 +40,10 @@ namespace Druides.Tests.Magiclib
         };
 
         // A VID-HOSP V014 line laid out field by field from the structure the code maps it on.
-        private static string Record(Dictionary<string, string> v)
+        private static string Record(Dictionary<string, string> v, Type format = null)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (FieldInfo f in typeof(FMT_VIDHOSP_V014).GetFields())
+            foreach (FieldInfo f in (format ?? typeof(FMT_VIDHOSP_V014)).GetFields())
             {
                 int n = f.GetCustomAttribute<MarshalAsAttribute>().SizeConst;
                 sb.Append((v.TryGetValue(f.Name, out string s) ? s : "").PadRight(n).Substring(0, n));
@@ -107,6 +107,27 @@ namespace Druides.Tests.Magiclib
             if (nirOrKey?.Length == 2) v["CLE_NIR"] = nirOrKey;
             else if (nirOrKey != null) v["NIR"] = nirOrKey;
             Assert.Equal(flag, Anonymise(Record(v))[16 + 3]);
+        }
+
+        // The beneficiary NIR is checked for its format, Corsican departments included, before its key.
+        [Theory]
+        [InlineData("287062A543210", null, '0')]
+        [InlineData(NirBenef, "00", '4')]      // key does not match
+        public void V014_nir_benef_check(string nirBenef, string key, char flag)
+        {
+            Dictionary<string, string> v = Stay();
+            v["NIR_BENEF"] = nirBenef;
+            v["CLE_NIR_BENEF"] = key ?? Key(nirBenef.Replace("2A", "19"));
+            Assert.Equal(flag, Anonymise(Record(v)).Substring(16)[102]);
+        }
+
+        // I00A: a real birth date is checked and found valid ('1'), not taken as absent ('2').
+        [Fact]
+        public void I00A_birth_date_is_checked()
+        {
+            var v = new Dictionary<string, string> { ["NIR"] = "0000000000000", ["JOUR_NAISS"] = "12", ["MOIS_NAISS"] = "03", ["ANNEE_NAISS"] = "1985",
+                ["SEXE_PATIENT"] = "1", ["NO_FORMAT"] = "I00A", ["FINESS_PMSI"] = "750712184", ["NUM_IPP"] = "IPP123" };
+            Assert.Equal('1', Anonymise(Record(v, typeof(FMT_VIDIPP_I00A)))[16 + 4]);
         }
 
         [Theory]

@@ -85,5 +85,17 @@ namespace Druides.Tests.Ace
             foreach (var code in new[] { "_133", "_146" })
                 Assert.Equal(code == expected ? 1 : 0, codes.Count(c => c == code));
         }
+
+        // A failed L check fails the run, which hands back the raw line.
+        [Fact]
+        public void RecordL_FaultFailsTheRun()
+        {
+            var values = Identity();
+            values["CodeActe1"] = "ZZZ9"; values["QuantiteActe1"] = "1";
+            var line = Line(LongueurRsfAceL.LG_ENREG_2022, "L", PosL, values);
+            var st = Run("2024", line, Conv<RsfAceL>(line));
+            Assert.False(st.IsItOK);
+            Assert.Equal(new[] { line }, st.Data);
+        }
     }
 }

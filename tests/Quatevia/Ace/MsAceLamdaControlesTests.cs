@@ -94,5 +94,15 @@ namespace Druides.Tests.Ace
             Assert.Single(codes, expected);
             if (notExpected != null) Assert.DoesNotContain(notExpected, codes);
         }
+
+        // A failed P check fails the run, which hands back the raw line.
+        [Fact]
+        public void RecordP_FaultFailsTheRun()
+        {
+            var line = Line(LongueurRsfAceP.LG_ENREG_2022, "P", PosP, With(ValidP(), "CodeLPP", "7654321"));
+            var st = Run("2024", false, line, Conv<RsfAceP>(line));
+            Assert.False(st.IsItOK);
+            Assert.Equal(new[] { line }, st.Data);
+        }
     }
 }

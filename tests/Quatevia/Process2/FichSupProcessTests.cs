@@ -44,6 +44,21 @@ namespace Druides.Tests.Process2
             Assert.Equal(File.ReadAllBytes(log), File.ReadAllBytes(Path.Combine(dir, "back.gz")));
         }
 
+        // An input without records ends the run as faulted.
+        [Theory]
+        [InlineData(false, "minr")]
+        [InlineData(true, "fs_ppco")]
+        public void Fichsup_run_of_an_empty_input_is_faulted(bool oqn, string idfichsup)
+        {
+            var dir = ControlerFixture.NewDir();
+            var input = ControlerFixture.InputGz(dir, new object[0]);
+            string log = Path.Combine(dir, "log.gz"), counter = Path.Combine(dir, "counter.json"), uid = System.Guid.NewGuid().ToString();
+            var step = fx.Run(api => oqn
+                ? api.PostCommanderControlesFichsupOqn("2019-01", "2019-01", input, ControlerFixture.LoginPwd("123456789"), uid, "MCO", "FichSupOqn", idfichsup, log, counter)
+                : api.PostCommanderControlesFichsup("2023-03", "2023-03", input, ControlerFixture.LoginPwd("123456789"), uid, "MCO", "FichSup", idfichsup, log, counter));
+            Assert.Equal(StepEnum.CONTROLS_FAULTED, step);
+        }
+
         [Fact]
         public void FichsupOqn_ppco_run_logs_the_record_of_unknown_folder_code()
         {

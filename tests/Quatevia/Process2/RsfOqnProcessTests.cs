@@ -56,5 +56,27 @@ namespace Druides.Tests.Process2
             Assert.Equal(code == "157736" ? ControlerFixture.Hidden(157736) : code, st.Errors.Single().Code);
             Assert.Equal("U1", st.UidTraitement);
         }
+
+        // The check that opens the RSF step once the log is written: a run with a stored record has a set to send.
+        [Fact]
+        public void OkRecordsSetNotEmpty_FindsTheRunsStoredRecord()
+        {
+            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            string uid = Guid.NewGuid().ToString();
+            Assert.False(db.OkRecordsSetNotEmpty(uid).GetAwaiter().GetResult());
+            db.SaveToDb("S 202403750712184" + uid, "RSF line").GetAwaiter().GetResult();
+            Assert.True(db.OkRecordsSetNotEmpty(uid).GetAwaiter().GetResult());
+        }
+
+        // A fictitious stay without unit summaries is rejected with its counts, as any stay without them.
+        [Fact]
+        public void FictitiousStayWithoutRums_IsRejected()
+        {
+            var proc = fx.Get<RsfOqnMcoProcess>();
+            var bag = (ConcurrentBag<VerifStatus>)typeof(RsfOqnMcoProcess).GetField("verifStatuses", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proc);
+            while (bag.TryTake(out _)) { }
+            proc.ProcessSejoursAsync(new System.Collections.Generic.List<string> { "IUM" }, null, "U1", true, "2024", "7", "D1").GetAwaiter().GetResult();
+            Assert.Equal(ControlerFixture.Hidden(21694), bag.Single().Errors.Single().Code);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using ApiTransmissions.Models.TransmitSteps;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -41,6 +42,17 @@ namespace Druides.Tests.Process2
             var (_, resLog) = Run(new JArray(rec));
             Assert.True(ControlerFixture.ZipHolds(resLog, expected));
             Assert.False(ControlerFixture.ZipHolds(resLog, absent));
+        }
+
+        // A unit index line shorter than 16 characters gets its length error like any line of wrong length.
+        [Fact]
+        public void SejMcoDgf_ShortIumLineGetsItsLengthError()
+        {
+            var proc = fx.Get<global::Quatevia.Druides.MiWig.Services.SejoursMcoProcess>();
+            var bag = (System.Collections.Concurrent.ConcurrentBag<SharedCommon.VerifStatus>)proc.GetType().GetField("verifStatuses", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(proc);
+            while (bag.TryTake(out _)) { }
+            proc.SaveIumsAsync(new System.Collections.Generic.List<string> { "123456789" }, "T1", "7", "D1", "2024", "750712184").GetAwaiter().GetResult();
+            Assert.Equal("ETEDET", Assert.Single(bag).Errors.Single().Code);
         }
 
         (StepEnum, string) Run(object stays)

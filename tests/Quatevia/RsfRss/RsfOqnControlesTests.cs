@@ -90,6 +90,19 @@ namespace Druides.Tests.RsfRss
                 Assert.Equal(c == expected, codes.Contains(c));
         }
 
+        // A record that fails a check fails the file: an RSF L with an unknown act code.
+        [Fact]
+        public void RsfL_FailedCheck_FailsTheFile()
+        {
+            int len = LongueurRsfL.LG_ENREG_2024;
+            var ctl = NewControles();
+            ctl.Rawdata = new RsfRaw { Id = "1", Annee = "2024", RawData = new List<string>() };
+            ctl.Data = new RsfOqnMcoPub { Id = "1", Data = new List<IRsf> { Conv<RsfL>(Build(len, PositionRsfL.TypeEnreg(len), "L",
+                PositionRsfL.FinessPmsi(len), Finess, PositionRsfL.DateActe1(len), "20240110", PositionRsfL.QuantiteActe1(len), " 1",
+                PositionRsfL.CodeActe1(len), "00009999")) } };
+            Assert.False(ctl.Run().GetAwaiter().GetResult().IsItOK);
+        }
+
         // RSF A (stay header): sex and birth date checks on a record cut from an A line.
         [Theory]
         [InlineData("1", "19850312", "")]

@@ -49,5 +49,16 @@ namespace Druides.Tests.RsfRss
             Assert.Equal(raw.Rss, st.Data.ToArray());
             Assert.Null(genInput);
         }
+
+        // A campaign year the grouper libraries hold reaches the generator (the stand-in builds no summary).
+        [Fact]
+        public void MsRss_GroupedYear_ReachesGeneration()
+        {
+            var gen = new genrsaMS.RsaService();
+            var raw = Rss("2023");
+            var st = new MsRss.Controls.Controles(new CacheManager.Core.BaseCacheManager<object>(), gen) { Rawdata = raw }.Run().GetAwaiter().GetResult();
+            Assert.Equal(raw.Rss, gen.RumsGroupesRaw);
+            Assert.Equal("MSMED_001", Assert.Single(st.Errors).Code);
+        }
     }
 }

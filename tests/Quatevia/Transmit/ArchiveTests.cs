@@ -62,5 +62,14 @@ namespace Quatevia.Tests.Transmit
             Assert.Equal("7V", ControlIntegrite.BinToBase32(ControlIntegrite.IntToBin(255, 10)));
             Assert.Equal(32, ControlIntegrite.CalculHashFile(a).Length);
         }
+
+        [Fact]
+        public void IntegrityHash_ReadsAFileThatAnotherReaderHoldsOpen()
+        {
+            var a = Path.Combine(dir, "a"); File.WriteAllText(a, "alpha");
+            var expected = ControlIntegrite.CalculSha256HashFile(a);
+            using (new FileStream(a, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal(expected, ControlIntegrite.CalculHashFiles(new[] { a }));
+        }
     }
 }

@@ -42,6 +42,22 @@ namespace Druides.Tests.Quatevia.VerifE1
             Assert.Equal(new[] { "FINESS01" }, S("750000009", "DATEXP").Errors.Select(e => e.Code));
             Assert.Equal(new[] { "EXP01" }, S("750000001", "CART").Errors.Select(e => e.Code));
         }
+
+        // An unregistered geographic FINESS or a malformed mandatory date rejects the record.
+        [Fact]
+        public void Patient_and_suivi_checks_reject_an_unregistered_finess_geo_or_a_malformed_date()
+        {
+            WriteFile("Data/List_Finess_PMSI.json", "[{\"FinessPmsi\":\"750000001\",\"FinessInfos\":[{\"FinessGeo\":\"750000002\",\"Mco\":\"1\",\"Annee\":\"2024\"},{\"FinessGeo\":\"750000002\",\"Mco\":\"MCO\",\"Annee\":\"2024\"}]}]");
+            var patient = new Datexp.PatientSync.PatientCacheLoader(new BaseCacheManager<object>());
+            var fields = new[] { (0, "750000002"), (1, "IPP1"), (3, "DATEXP-CAR-T-CELLS-PAT-MCO-OQN"), (4, "44"), (16, "20240105"), (17, "20240110") };
+            bool P(int i, string v) => patient.VerifyAsync(new SharedDatexpCarTCellsPatientMcoOqn.Messages.DatexpCarTCellsPatientMcoOqnRaw { FinessEpmsi = "750000001", AnneePeriode = "202403", RawData = Line(33, fields.Append((i, v)).ToArray()) }).Result.IsItOK;
+            Assert.False(P(0, "750000003"));
+            Assert.False(P(16, "2024-01-05"));
+            Assert.False(P(17, "2024-01-10"));
+            var suivi = new Datexp.SuiviSync.SuiviCacheLoader(new BaseCacheManager<object>());
+            Assert.False(suivi.CalculAsync(new SharedDatexpCarTCellsSuiviMcoOqn.Messages.DatexpCarTCellsSuiviMcoOqnRaw
+            { FinessEpmsi = "750000001", AnneePeriode = "202403", RawData = Line(47, (0, "750000003"), (1, "IPP1"), (3, "DATEXP"), (4, "CARTC"), (8, "20240301")) }).Result.IsItOK);
+        }
     }
 
     public class DatexpChecksTests
@@ -100,6 +116,26 @@ namespace Druides.Tests.Quatevia.VerifE1
             }.Run().Result;
             Assert.Equal("750000001;CAR;MCO;2024;03", Immuno("750000001;NA1;CAR;MCO").Data.Single());
             Assert.Equal(new[] { "IncoherenceFinessStructure", "ChampHorsDomaine" }, Immuno("750000009;NA1;CAR;XXX").Errors.Select(e => e.Code));
+        }
+
+        // A malformed entry date alone rejects a cancer drug record.
+        [Fact]
+        public void Cancer_checks_reject_a_malformed_date()
+        {
+            var cache = new BaseCacheManager<object>();
+            cache.Put("750000001", new MsDatexpMedCancerMcoDgf.Domaine.FinessRef(), "DatexpMedCancerMcoDgf_Verification");
+            cache.Put("750000001", new MsDatexpMedCancerMcoOqn.Domaine.FinessRef(), "refIdentificationDatexp");
+            string Cancer(string qualif) => string.Join(";", new[] { "750000001", "IPP1", "" }.Concat(qualif.Split('/')).Concat(new[] { "2024-03-01" }).Concat(Enumerable.Repeat("", 23)));
+            Assert.False(new MsDatexpMedCancerMcoDgf.Controls.Controles(cache)
+            {
+                Data = new SharedDatexpMedCancerMcoDgf.Messages.DatexpMedCancerMcoDgfPub { AnneePeriode = "202403", Data = new SharedDatexpMedCancerMcoDgf.Domaine.DatexpMedCancerMcoDgf { MedCancer = Cancer("CHC/MED") } },
+                Rawdata = new SharedDatexpMedCancerMcoDgf.Messages.DatexpMedCancerMcoDgfRaw { RawData = Cancer("CHC/MED") }
+            }.Run().Result.IsItOK);
+            Assert.False(new MsDatexpMedCancerMcoOqn.Controls.Controles(cache)
+            {
+                Data = new SharedDatexpMedCancerMcoOqn.Messages.DatexpMedCancerMcoOqnPub { AnneePeriode = "202403", Data = new SharedDatexpMedCancerMcoOqn.Domaine.DatexpMedCancerMcoOqn { MedCancer = Cancer("12/4") } },
+                Rawdata = new SharedDatexpMedCancerMcoOqn.Messages.DatexpMedCancerMcoOqnRaw { RawData = Cancer("12/4") }
+            }.Run().Result.IsItOK);
         }
     }
 }

@@ -70,6 +70,15 @@ namespace DruidesClient.UI.UC
 		}
 
 		/// <summary>
+		/// The collection succeeded: both tasks of t2 ran to completion and the step is one of the success values.
+		/// </summary>
+		private async Task<bool> CollecteReussie(Task<Task> t2)
+		{
+			return t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion
+				&& (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk);
+		}
+
+		/// <summary>
 		/// Runs after report creation. It writes the inventory message produced by
 		/// rapportFichsupSrv, so it depends on the report step having set MsgInventaireTrans first.
 		/// </summary>
@@ -77,7 +86,7 @@ namespace DruidesClient.UI.UC
 		{
 			// t2 is the outer task of a nested Task<Task>. Its status says nothing about whether
 			// the inner task faulted, so the inner task is waited on and its status checked too.
-			if (t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion && (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk))
+			if (await CollecteReussie(t2))
 			{
 				TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
 				// The timestamp is taken once into dateGene, so every part of the string comes
@@ -175,7 +184,7 @@ namespace DruidesClient.UI.UC
 		/// </summary>
 		private async Task SaveInfoTransmissionPCR(Task<Task> t2)
 		{
-			if (t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion && (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk))
+			if (await CollecteReussie(t2))
 			{
 				TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
 				dateGene = DateTime.Now;
@@ -263,7 +272,7 @@ namespace DruidesClient.UI.UC
 		/// </summary>
 		private async Task SaveInfoTransmissionVaccin(Task<Task> t2)
 		{
-			if (t2.Status == TaskStatus.RanToCompletion && (await Task.WhenAny(t2.Result)).Status == TaskStatus.RanToCompletion && (step == StepEnum.Ok || step == StepEnum.Complete || step == StepEnum.NoPipelineStepsFound || step == StepEnum.ServiceOk))
+			if (await CollecteReussie(t2))
 			{
 				TransmissionUrlSrv transmissionUrlSrv = new TransmissionUrlSrv();
 				dateGene = DateTime.Now;

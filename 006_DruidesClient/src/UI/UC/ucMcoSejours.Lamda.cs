@@ -36,6 +36,8 @@ namespace DruidesClient.UI.UC
 
             bool ret = true;
 
+            bool echec = false;
+
             TransmissionUrlSrv trUrlSrv = new TransmissionUrlSrv();
 
             EtatTraitement etatTrait = EtatTraitement.INDETERMINE;
@@ -171,6 +173,7 @@ namespace DruidesClient.UI.UC
                                                 }
                                                 else
                                                 {
+                                                    echec = true;
                                                     this.Invoke(new Action(() =>
                                                     {
                                                         ucTextProgressBar1.SetNumEtapeText(1, NbEtapes, "Fin du traitement de soumission (HS).");
@@ -179,6 +182,7 @@ namespace DruidesClient.UI.UC
                                             }
                                             catch
                                             {
+                                                echec = true;
                                                 this.Invoke(new Action(() =>
                                                 {
                                                     ucTextProgressBar1.SetNumEtapeText(1, NbEtapes, "Fin du traitement de soumission (HS).");
@@ -204,6 +208,7 @@ namespace DruidesClient.UI.UC
             }
             catch (Exception ex)
             {
+                echec = true;
                 this.Invoke(new Action(() =>
                 {
                     ucTextProgressBar1.SetNumEtapeText(1, NbEtapes, "Fin du traitement de soumission (HS) !");
@@ -236,10 +241,13 @@ namespace DruidesClient.UI.UC
                     }
                 }
 
-                this.Invoke(new Action(() =>
+                if (!echec)
                 {
-                    ucTextProgressBar1.SetNumEtapeText(1, NbEtapes, "Fin du traitement de soumission (OK) !");
-                }));
+                    this.Invoke(new Action(() =>
+                    {
+                        ucTextProgressBar1.SetNumEtapeText(1, NbEtapes, "Fin du traitement de soumission (OK) !");
+                    }));
+                }
             }
 
             // true unless an entry was skipped because a run was processing or validated.

@@ -107,7 +107,7 @@ namespace DruidesClient.UI.UC
                                 MessageBox.Show("Une erreur est survenue lors du dépot des fichiers pour le " + trsurl.FinessData + Environment.NewLine, string.Format("Envoi à échoué : Catégorie {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 result = false;
                             }
-                        }, scheduler);
+                        }, scheduler).Unwrap();
                 }
             }
             catch (Exception)

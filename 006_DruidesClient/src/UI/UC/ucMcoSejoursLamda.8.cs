@@ -196,7 +196,7 @@ namespace DruidesClient.UI.UC
                                                     FlexibleMessageBox.Show("Erreur lors de l'envoi un problème côté V2, côté client ou une impossibilité d'accéder au serveur", "Erreur lors de l'exigence " + DruidesInfos.categorieSelect.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                                 }
 
-                                            }, scheduler);
+                                            }, scheduler).Unwrap();
 
                 }
 

@@ -532,11 +532,10 @@ namespace DruidesClient.UI.UC
                 frm.ShowDialog();
 
                 // The UM path is only updated when the editor actually produced an export file.
-                // The import then points at the directory holding that file, not at the file
-                // itself.
+                // The import then points at that exported file itself.
                 if (File.Exists(frm.FichierExport))
                 {
-                    ucImportFichierUM.NomFichier = new FileInfo(frm.FichierExport).DirectoryName;
+                    ucImportFichierUM.NomFichier = frm.FichierExport;
                     ucImportFichierUM.txtFichierImport.Focus();
                     // Setting an empty message clears any earlier error shown next to the UM
                     // import.

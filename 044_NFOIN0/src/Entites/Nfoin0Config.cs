@@ -79,24 +79,24 @@ namespace NFOIN0.Entites
         /// <returns></returns>
         public object Clone(string pDomaine)
         {
-            Nfoin0Config nfo = this;
+            Nfoin0Config nfo = (Nfoin0Config)this.MemberwiseClone();
             nfo.Domaine = pDomaine;
-            return this;
+            return nfo;
         }
 
         public object CloneModeUtilisation(int pModeUtilisation)
         {
-            Nfoin0Config nfo = this;
+            Nfoin0Config nfo = (Nfoin0Config)this.MemberwiseClone();
             nfo.ModeUtilisation = pModeUtilisation;
-            return this;
+            return nfo;
         }
 
         public object CloneModeUtilisation(int pModeUtilisation, string pDomaine)
         {
-            Nfoin0Config nfo = this;
+            Nfoin0Config nfo = (Nfoin0Config)this.MemberwiseClone();
             nfo.Domaine = pDomaine;
             nfo.ModeUtilisation = pModeUtilisation;
-            return this;
+            return nfo;
         }
 
         /// <summary>

@@ -157,8 +157,8 @@ namespace NFOIN0.Service
             if (config.ModeUtilisation == ConstantesUtiles.MODE_UTILISATION_FOIN1)
             {
                 string cleMapDomaineConfig = foinConfigFactory.ConstructionCle(dom);
-                Console.WriteLine("Début production PreNP0* avec F1+AES à partir de la donnée suivante : " + Nir +
-                                  " et de la configuration : " + cleMapDomaineConfig + " .");
+                Console.WriteLine("Début production PreNP0* avec F1+AES à partir de la configuration : " +
+                                  cleMapDomaineConfig + " .");
 
                 if (!mapDomainConfig.ContainsKey(cleMapDomaineConfig))
                 {
@@ -215,8 +215,8 @@ namespace NFOIN0.Service
                 configFoin2 = mapDomainConfig2[cleMapDomaineConfigF2];
                 configFoin2P = mapDomainConfig2P[cleMapDomaineConfigF2P];
 
-                Console.WriteLine("Production NP0* avec F1/F2/F2'+ SHA + AES à partir de la donnée suivante : " + Nir +
-                                  " et des configurations : " + cleMapDomaineConfig1 + ", " + cleMapDomaineConfigF2 +
+                Console.WriteLine("Production NP0* avec F1/F2/F2'+ SHA + AES à partir des configurations : " +
+                                  cleMapDomaineConfig1 + ", " + cleMapDomaineConfigF2 +
                                   ", " + cleMapDomaineConfigF2P + ".");
 
                 string np1 = nfoin0tech.PseudonymisationFOIN(Nir, configFoin1.SecretFoin1Dechiffre, configFoin1.LettreFoin1);

@@ -92,6 +92,7 @@ namespace DruidesClient.UI.UC
 			{
 				this.Invoke(new Action(() => ucTextProgressBar1.ProgressColor = DruidesColor.DruidesColor.Blanc.Color));
 				FlexibleMessageBox.Show(ex.Message);
+				return false;
 			}
 			finally
 			{

@@ -168,6 +168,30 @@ namespace Druides.Tests.Client
             }
         }
 
+        // Stays LAMDA screen, a lot recorded with its address: the submission is refused (the platform's relay answers a
+        // failure), and the progress text ends on the HS message, not on an OK one.
+        [Fact]
+        public void SejoursLamdaTransmit_OfARefusedLot_EndsOnTheHsMessage()
+        {
+            using (var d = new ScreenDriver())
+            {
+                DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
+                DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.SEJOURS_LAMDA;
+                Directory.CreateDirectory(Path.Combine(DruidesInfos.RepTravail, Finess));
+                File.WriteAllText(McoInfos.SejoursLamda.FichierRegroupSejourLamdaGZip, "x");
+                File.WriteAllText(McoInfos.SejoursLamda.FichierOrigineSejourLamdaZip, "x");
+                new TransmissionUrlSrv().Enregistrer(new TransmissionUrl { Finess = Finess, Annee = "2023", Periode = "3", Champ = "MCO", Categorie = "SEJOURS_LAMDA",
+                    SousCategorie = "SEJOURS_LAMDA", FinessData = Finess, Url = "lot1", DateHeureGene = "20230401" });
+                var uc = new ucMcoSejoursLamda();
+                using (Show(uc))
+                {
+                    Click(uc, "btnTransmettre_Click");
+                    Assert.True(Until(() => Get<Button>(uc, "btnInOut").Enabled, 60));
+                    Assert.Equal("Fin du traitement de soumission (HS).", Get<ucTextProgressBar>(uc, "ucTextProgressBar1").Message);
+                }
+            }
+        }
+
         // FICHSUP screen, lactarium file chosen: the check groups the facility's lines of the right length, posts them to
         // the controller of 002 (which writes its result log) and reports the lines left out.
         [Fact]

@@ -114,7 +114,6 @@ namespace DruidesClient.UI.UC
 				}
 				#endregion
 			}
-			return true;
 		}
     }
 }

@@ -4,7 +4,7 @@
 # (e.g. create_signature).
 set -euo pipefail
 cd "$(dirname "$0")"
-out=006_DruidesClient/bin/Release/net48
+out=DruidesClient/bin/Release/net48
 [ -f "$out/DruidesOfflineUI.exe" ] || dotnet build Druides.sln -c Release -nologo -v q
 [ -f "$out/libgenrsa2022MSC.so" ] || bash stubs/genrsa/build.sh "$out"
 server=stubs/PlatformServer/bin/Release/net48/PlatformServer.exe

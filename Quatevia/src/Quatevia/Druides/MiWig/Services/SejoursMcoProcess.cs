@@ -28,7 +28,7 @@ namespace Quatevia.Druides.MiWig.Services
         #region Variables
         private MedicalCaching.MedicalCacheLoader medicalCache;
         private DmiMcoRegistry.DmiMcoCacheLoader sejourRecordCache;
-        private ShtApIEMTcn3iGWOGVf.SpecificMethods patientCache;
+        private PorgMcoCaching.SpecificMethods patientCache;
         private DipMcoRegistry.DipMcoCacheLoader episodeCache;
         private PieMcoCaching.PieMcoCacheLoader diagnosisCache;
         private ControlProgRss.TransMcoDgfds.TransMcoVerifier procedureCache;
@@ -109,7 +109,7 @@ namespace Quatevia.Druides.MiWig.Services
             }
             if (patientCache == null)
             {
-                patientCache = new ShtApIEMTcn3iGWOGVf.SpecificMethods(cacheManager);
+                patientCache = new PorgMcoCaching.SpecificMethods(cacheManager);
             }
             if (episodeCache == null)
             {

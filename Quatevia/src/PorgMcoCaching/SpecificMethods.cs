@@ -13,7 +13,7 @@ using Newtonsoft.Json;
 using SharedPorgMcoDgf.Domaine;
 using SharedPorgMcoDgf.Messages;
 
-namespace ShtApIEMTcn3iGWOGVf
+namespace PorgMcoCaching
 {
     /// <summary>
     /// Wraps one Controles instance over the shared cache; Data, Rawdata and LstVerifStatusCohe are

@@ -1,7 +1,7 @@
 using Quatevia.Security.Cryptography;
 using DruidesClient.Common;
 using DruidesClient.Models;
-using static j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB;
+using static ClientStrings.HiddenStringTable;
 using Newtonsoft.Json;
 using Serilog;
 using System;
@@ -23,7 +23,7 @@ namespace DruidesClient.Services
     {
       get
       {
-        return jaF3pdf1Vb(2290);
+        return Lookup(2290);
       }
     }
 
@@ -54,30 +54,30 @@ namespace DruidesClient.Services
                     return await Task.FromResult<bool>(true);
                   }
                   else
-                    throw new Exception(jaF3pdf1Vb(159620));
+                    throw new Exception(Lookup(159620));
                 }
               }
             }
             if (!flag1)
-              throw new Exception(jaF3pdf1Vb(159682));
+              throw new Exception(Lookup(159682));
             return true;
           }
-          throw new Exception(jaF3pdf1Vb(159682));
+          throw new Exception(Lookup(159682));
         }
         else
         {
           FormUrlEncodedContent content = new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) new Dictionary<string, string>()
           {
-            [jaF3pdf1Vb(130940)] = jaF3pdf1Vb(130956),
-            [jaF3pdf1Vb(60756)] = login,
-            [jaF3pdf1Vb(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
+            [Lookup(130940)] = Lookup(130956),
+            [Lookup(60756)] = login,
+            [Lookup(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
           });
           ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
           using (HttpClient client = Utils.GetConnectionInfos())
           {
             client.Timeout = new TimeSpan(0, 0, 50);
             client.BaseAddress = new Uri(ConnexionInfos.Url);
-            using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, jaF3pdf1Vb(131048)))
+            using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Lookup(131048)))
             {
               request.Version = HttpVersion.Version11;
               request.Content = (HttpContent) content;
@@ -86,13 +86,13 @@ namespace DruidesClient.Services
                 httpResponseMessage.EnsureSuccessStatusCode();
                 string[] strArray = (await httpResponseMessage.Content.ReadAsStringAsync()).Split('\n');
                 if (((IEnumerable<string>) strArray).Count<string>() <= 0)
-                  throw new Exception(jaF3pdf1Vb(131350));
+                  throw new Exception(Lookup(131350));
                 string str = strArray[0];
-                if (!(str == jaF3pdf1Vb(131090)))
+                if (!(str == Lookup(131090)))
                 {
-                  if (str == jaF3pdf1Vb(2196))
+                  if (str == Lookup(2196))
                     return await Task.FromResult<bool>(true);
-                  throw new Exception(jaF3pdf1Vb(131350));
+                  throw new Exception(Lookup(131350));
                 }
                 else
                   throw new Exception(strArray[1]);
@@ -128,12 +128,12 @@ namespace DruidesClient.Services
             client.Timeout = Timeout.InfiniteTimeSpan;
             Dictionary<string, string> dictionary = new Dictionary<string, string>()
             {
-              [jaF3pdf1Vb(130940)] = jaF3pdf1Vb(159866),
-              [jaF3pdf1Vb(159920)] = jaF3pdf1Vb(159932),
-              [jaF3pdf1Vb(60756)] = login,
-              [jaF3pdf1Vb(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
+              [Lookup(130940)] = Lookup(159866),
+              [Lookup(159920)] = Lookup(159932),
+              [Lookup(60756)] = login,
+              [Lookup(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
             };
-            using (HttpResponseMessage httpResponseMessage = await client.PostAsync(jaF3pdf1Vb(159940), (HttpContent) new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) dictionary)).ConfigureAwait(false))
+            using (HttpResponseMessage httpResponseMessage = await client.PostAsync(Lookup(159940), (HttpContent) new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) dictionary)).ConfigureAwait(false))
             {
               string jsonProfils = await httpResponseMessage.Content.ReadAsStringAsync();
               try
@@ -147,8 +147,8 @@ namespace DruidesClient.Services
               }
               catch (Exception ex)
               {
-                if (!jsonProfils.StartsWith(jaF3pdf1Vb(159984)) && !jsonProfils.StartsWith(jaF3pdf1Vb(159990)))
-                  throw new Exception(jaF3pdf1Vb(159996) + jsonProfils.Split('\n')[0]);
+                if (!jsonProfils.StartsWith(Lookup(159984)) && !jsonProfils.StartsWith(Lookup(159990)))
+                  throw new Exception(Lookup(159996) + jsonProfils.Split('\n')[0]);
                 throw ex;
               }
             }
@@ -160,13 +160,13 @@ namespace DruidesClient.Services
               if (this.userConnecte != null)
                 profilIpeJsonList = JsonConvert.DeserializeObject<List<ProfilIpeJson>>(SecurityUtilsQuatevia.DecryptString_AES(this.userConnecte.ProfilsJSon, this.TopSecret));
               else
-                throw new Exception(jaF3pdf1Vb(160070));
+                throw new Exception(Lookup(160070));
             }
             catch (Exception ex)
             {
-              if (this.userConnecte == null || !this.userConnecte.ProfilsJSon.StartsWith(jaF3pdf1Vb(159984)) || this.userConnecte.ProfilsJSon.StartsWith(jaF3pdf1Vb(159990)))
+              if (this.userConnecte == null || !this.userConnecte.ProfilsJSon.StartsWith(Lookup(159984)) || this.userConnecte.ProfilsJSon.StartsWith(Lookup(159990)))
                 throw ex;
-              throw new Exception(jaF3pdf1Vb(160070));
+              throw new Exception(Lookup(160070));
             }
           }
           foreach (ProfilIpeJson profilIpeJson1 in profilIpeJsonList)
@@ -178,10 +178,10 @@ namespace DruidesClient.Services
             };
             foreach (InfoProfilIpeJson infoProfilIpeJson in profilIpeJson.finessPmsiList)
             {
-              if (!(infoProfilIpeJson.endDate == jaF3pdf1Vb(160136)))
+              if (!(infoProfilIpeJson.endDate == Lookup(160136)))
               {
                 DateTime result;
-                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, jaF3pdf1Vb(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, Lookup(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                 {
                   int year = result.Year;
                   DateTime now = DateTime.Now;
@@ -200,10 +200,10 @@ namespace DruidesClient.Services
             }
             foreach (InfoProfilIpeJson infoProfilIpeJson in profilIpeJson.statutList)
             {
-              if (!(infoProfilIpeJson.endDate == jaF3pdf1Vb(160136)))
+              if (!(infoProfilIpeJson.endDate == Lookup(160136)))
               {
                 DateTime result;
-                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, jaF3pdf1Vb(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, Lookup(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                 {
                   int year = result.Year;
                   DateTime now = DateTime.Now;
@@ -218,17 +218,17 @@ namespace DruidesClient.Services
                 else
                   continue;
               }
-              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160172))
+              if (infoProfilIpeJson.label.ToLower() == Lookup(160172))
                 profil.LstStatuts.Add(Statuts.DGF);
-              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160182))
+              if (infoProfilIpeJson.label.ToLower() == Lookup(160182))
                 profil.LstStatuts.Add(Statuts.OQN);
             }
             foreach (InfoProfilIpeJson infoProfilIpeJson in profilIpeJson.champList)
             {
-              if (!(infoProfilIpeJson.endDate == jaF3pdf1Vb(160136)))
+              if (!(infoProfilIpeJson.endDate == Lookup(160136)))
               {
                 DateTime result;
-                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, jaF3pdf1Vb(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+                if (DateTime.TryParseExact(infoProfilIpeJson.endDate, Lookup(160148), (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                 {
                   int year = result.Year;
                   DateTime now = DateTime.Now;
@@ -243,13 +243,13 @@ namespace DruidesClient.Services
                 else
                   continue;
               }
-              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160192))
+              if (infoProfilIpeJson.label.ToLower() == Lookup(160192))
                 profil.LstChamps.Add(Champs.MCO);
-              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160202))
+              if (infoProfilIpeJson.label.ToLower() == Lookup(160202))
                 profil.LstChamps.Add(Champs.SSR);
-              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160212))
+              if (infoProfilIpeJson.label.ToLower() == Lookup(160212))
                 profil.LstChamps.Add(Champs.HAD);
-              if (infoProfilIpeJson.label.ToLower() == jaF3pdf1Vb(160222))
+              if (infoProfilIpeJson.label.ToLower() == Lookup(160222))
                 profil.LstChamps.Add(Champs.PSY);
             }
             if (!string.IsNullOrEmpty(profil.Finess))
@@ -279,19 +279,19 @@ namespace DruidesClient.Services
         FinessUserPwd cred = JsonConvert.DeserializeObject<FinessUserPwd>(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(ConnexionInfos.EncodeLoginPwd, new ConnexionSrv().TopSecret))));
         FormUrlEncodedContent content = new FormUrlEncodedContent(new Dictionary<string, string>()
         {
-          [jaF3pdf1Vb(130940)] = jaF3pdf1Vb(130956),
-          [jaF3pdf1Vb(60756)] = cred.User,
-          [jaF3pdf1Vb(130992)] = cred.Password
+          [Lookup(130940)] = Lookup(130956),
+          [Lookup(60756)] = cred.User,
+          [Lookup(130992)] = cred.Password
         });
         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
         using (HttpClient client = Utils.GetConnectionInfos())
         {
           client.Timeout = new TimeSpan(0, 0, 50);
           client.BaseAddress = new Uri(ConnexionInfos.Url);
-          using (HttpResponseMessage response = await client.PostAsync(jaF3pdf1Vb(131048), content).ConfigureAwait(false))
+          using (HttpResponseMessage response = await client.PostAsync(Lookup(131048), content).ConfigureAwait(false))
           {
             response.EnsureSuccessStatusCode();
-            return (await response.Content.ReadAsStringAsync()).Split('\n')[0] == jaF3pdf1Vb(2196);
+            return (await response.Content.ReadAsStringAsync()).Split('\n')[0] == Lookup(2196);
           }
         }
       }

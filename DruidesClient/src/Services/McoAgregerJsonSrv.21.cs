@@ -1,6 +1,6 @@
 using DruidesClient.Common;
 using DruidesClient.Models;
-using j5wkyNJoEQPLa8Rspw;
+using ClientStrings;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -63,7 +63,7 @@ namespace DruidesClient.Services
                     tasks.Add(Task.Run(() => FillDictionnaryFichcompPie(ref lstErrAgreg)));
                 if (File.Exists(McoInfos.SejoursLamda.Fichcomp.FichierDip))
                     tasks.Add(Task.Run(() => FillDictionnaryFichcompDip(ref lstErrAgreg)));
-                if (File.Exists(McoInfos.SejoursLamda.Fichcomp.FichierIvg) && DruidesInfos.Annee == HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99194))
+                if (File.Exists(McoInfos.SejoursLamda.Fichcomp.FichierIvg) && DruidesInfos.Annee == HiddenStringTable.Lookup(99194))
                     tasks.Add(Task.Run(() => FillDictionnaryFichcompIvg(ref lstErrAgreg)));
                 if (File.Exists(McoInfos.SejoursLamda.Fichcomp.FichierMaisNaiss))
                     tasks.Add(Task.Run(() => FillDictionnaryFichcompMaisNaiss(ref lstErrAgreg)));
@@ -114,8 +114,8 @@ namespace DruidesClient.Services
                     }
                 }
                 
-                Compress.CompressFile(McoInfos.SejoursLamda.FichierRegroupSejourLamda, HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(97732), true);
-                Tick(ref time, HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(160262));
+                Compress.CompressFile(McoInfos.SejoursLamda.FichierRegroupSejourLamda, HiddenStringTable.Lookup(97732), true);
+                Tick(ref time, HiddenStringTable.Lookup(160262));
                 return lstErrAgreg;
             }
             catch (Exception ex)

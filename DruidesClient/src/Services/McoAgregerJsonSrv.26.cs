@@ -34,9 +34,9 @@ namespace DruidesClient.Services
             public static string GetTempApplicationDirectoryWithNameOut(string nom) => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Cst.repDruides.Replace('\\', Path.DirectorySeparatorChar), nom)).FullName;
         }
 
-        private static class Verif_HRi1oSK7k1NQfXUmwB
+        private static class VerifStringTable
         {
-            public static string jaF3pdf1Vb(int id) => id.ToString();
+            public static string Lookup(int id) => id.ToString();
         }
 
         private static class ProtectedStrings

@@ -58,7 +58,7 @@ namespace DruidesClient.Services
 
             // The type label is passed to every CreateRecord call, so all error records from this
             // run carry the same type.
-            string typemco = Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340884);
+            string typemco = VerifStringTable.Lookup(340884);
 
 
 
@@ -96,7 +96,7 @@ namespace DruidesClient.Services
                             while ((readline = streamReader.ReadLine()) != null && records.Count < DruidesInfos.NbErrAgregMax)
                             {
                                 // Filtrer tous les caractères ayant la valeur Unicode 10 (Line feed) ou ayant une valeur Unicode de 13 (Saut de ligne).
-                                readline = String.Join("", Regex.Split(readline, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340892))).TrimStart(new char[] { '\uFEFF' });
+                                readline = String.Join("", Regex.Split(readline, VerifStringTable.Lookup(340892))).TrimStart(new char[] { '\uFEFF' });
                                 // Lines that become empty after filtering are skipped and not
                                 // counted, so nbRsfEntryRead counts only non-empty lines.
                                 if (readline.Length > 0)
@@ -110,11 +110,11 @@ namespace DruidesClient.Services
                                         switch (sTypeRsf)
                                         {
                                             // Sortie de facture
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340962):
+                                            case string type when type == VerifStringTable.Lookup(340962):
                                                 {
                                                     // On vérifie si l'entrée est valide
                                                     sDateSortie = readline.Substring(PositionRsfAceA.DateSortie(readline.Length), 8);
-                                                    if (DateTime.TryParseExact(sDateSortie, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340970), CultureInfo.InvariantCulture, DateTimeStyles.None, out dtSortie))
+                                                    if (DateTime.TryParseExact(sDateSortie, VerifStringTable.Lookup(340970), CultureInfo.InvariantCulture, DateTimeStyles.None, out dtSortie))
                                                     {
                                                         // Reorders the date from day-month-year to
                                                         // year-month-day. For example, "31122023" becomes
@@ -168,21 +168,21 @@ namespace DruidesClient.Services
                                                             // shows what the line's length was checked against.
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat))
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat))
                                                                 );
                                                         }
                                                     }
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341230), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341240), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341400) + sDateSortie + Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341454)));
+                                                            readline, typemco, VerifStringTable.Lookup(341230), VerifStringTable.Lookup(341240), VerifStringTable.Lookup(341400) + sDateSortie + VerifStringTable.Lookup(341454)));
                                                     }
                                                     break;
                                                 }                                            
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341104):
+                                            case string type when type == VerifStringTable.Lookup(341104):
                                                 {
                                                     // Detail lines use the date from the most recent
                                                     // header. If that header's date did not parse, the
@@ -210,13 +210,13 @@ namespace DruidesClient.Services
                                                                 else
                                                                 {
                                                                     records.Add(CreateRecord(
-                                                                        readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                        readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 records.Add(CreateRecord(
-                                                                    readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                    readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
 
                                                             }
                                                         }
@@ -225,10 +225,10 @@ namespace DruidesClient.Services
                                                             string resultat = string.Empty;
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat)));
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat)));
 
                                                         }
 
@@ -236,11 +236,11 @@ namespace DruidesClient.Services
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                            readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                     }
                                                     break;
                                                 }
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341748):
+                                            case string type when type == VerifStringTable.Lookup(341748):
                                                 {
                                                     // Same checks as for the previous detail type. Only
                                                     // the offset class used to read the invoice number
@@ -260,13 +260,13 @@ namespace DruidesClient.Services
                                                                 else
                                                                 {
                                                                     records.Add(CreateRecord(
-                                                                        readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                        readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 records.Add(CreateRecord(
-                                                                    readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                    readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
 
                                                             }
                                                         }
@@ -275,10 +275,10 @@ namespace DruidesClient.Services
                                                             string resultat = string.Empty;
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat)));
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat)));
 
                                                         }
 
@@ -286,11 +286,11 @@ namespace DruidesClient.Services
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                            readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                     }
                                                     break;
                                                 }
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341842):
+                                            case string type when type == VerifStringTable.Lookup(341842):
                                                 {
                                                     // Same checks as for the previous detail type. Only
                                                     // the offset class used to read the invoice number
@@ -310,13 +310,13 @@ namespace DruidesClient.Services
                                                                 else
                                                                 {
                                                                     records.Add(CreateRecord(
-                                                                        readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                        readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 records.Add(CreateRecord(
-                                                                    readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                    readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
 
                                                             }
                                                         }
@@ -325,10 +325,10 @@ namespace DruidesClient.Services
                                                             string resultat = string.Empty;
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat)));
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat)));
 
                                                         }
 
@@ -336,11 +336,11 @@ namespace DruidesClient.Services
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                            readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                     }
                                                     break;
                                                 }
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(342018):
+                                            case string type when type == VerifStringTable.Lookup(342018):
                                                 {
                                                     // Same checks as for the previous detail type. Only
                                                     // the offset class used to read the invoice number
@@ -360,13 +360,13 @@ namespace DruidesClient.Services
                                                                 else
                                                                 {
                                                                     records.Add(CreateRecord(
-                                                                        readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                        readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 records.Add(CreateRecord(
-                                                                    readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                    readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
 
                                                             }
                                                         }
@@ -375,10 +375,10 @@ namespace DruidesClient.Services
                                                             string resultat = string.Empty;
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat)));
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat)));
 
                                                         }
 
@@ -386,11 +386,11 @@ namespace DruidesClient.Services
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                            readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                     }
                                                     break;
                                                 }
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(342118):
+                                            case string type when type == VerifStringTable.Lookup(342118):
                                                 {
                                                     // Same checks as for the previous detail type. Only
                                                     // the offset class used to read the invoice number
@@ -410,13 +410,13 @@ namespace DruidesClient.Services
                                                                 else
                                                                 {
                                                                     records.Add(CreateRecord(
-                                                                        readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                        readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 records.Add(CreateRecord(
-                                                                    readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                    readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
 
                                                             }
                                                         }
@@ -425,10 +425,10 @@ namespace DruidesClient.Services
                                                             string resultat = string.Empty;
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat)));
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat)));
 
                                                         }
 
@@ -436,11 +436,11 @@ namespace DruidesClient.Services
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                            readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                     }
                                                     break;
                                                 }
-                                            case string type when type == Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(342110):
+                                            case string type when type == VerifStringTable.Lookup(342110):
                                                 {
                                                     // Same checks as for the previous detail type. Only
                                                     // the offset class used to read the invoice number
@@ -460,13 +460,13 @@ namespace DruidesClient.Services
                                                                 else
                                                                 {
                                                                     records.Add(CreateRecord(
-                                                                        readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                        readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 records.Add(CreateRecord(
-                                                                    readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                                    readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
 
                                                             }
                                                         }
@@ -475,10 +475,10 @@ namespace DruidesClient.Services
                                                             string resultat = string.Empty;
                                                             for (int i = 0; i < longueurs.Count(); i++)
                                                             {
-                                                                resultat += string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340986), i > 0 ? Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(340998) : "", longueurs[i]);
+                                                                resultat += string.Format(VerifStringTable.Lookup(340986), i > 0 ? VerifStringTable.Lookup(340998) : "", longueurs[i]);
                                                             }
                                                             records.Add(CreateRecord(
-                                                                readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341008), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341018), string.Format(Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341094), readline.Length, resultat)));
+                                                                readline, typemco, VerifStringTable.Lookup(341008), VerifStringTable.Lookup(341018), string.Format(VerifStringTable.Lookup(341094), readline.Length, resultat)));
 
                                                         }
 
@@ -486,7 +486,7 @@ namespace DruidesClient.Services
                                                     else
                                                     {
                                                         records.Add(CreateRecord(
-                                                            readline, typemco, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341558), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341568)));
+                                                            readline, typemco, VerifStringTable.Lookup(341558), VerifStringTable.Lookup(341568), VerifStringTable.Lookup(341568)));
                                                     }
                                                     break;
                                                 }
@@ -537,7 +537,7 @@ namespace DruidesClient.Services
 
                 // Compression runs in every case, so the compressed file always exists after a
                 // normal return. It holds either the invoices or an empty array.
-                Compress.CompressFile(McoInfos.RsfAceLamda.FichierRegroupRsfAceLamda, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341676), true);
+                Compress.CompressFile(McoInfos.RsfAceLamda.FichierRegroupRsfAceLamda, VerifStringTable.Lookup(341676), true);
 
                 
                 return records;
@@ -583,7 +583,7 @@ namespace DruidesClient.Services
 
 
                     //Pour chaque fichier dans le répertoire,
-                    foreach (string fileName in Directory.GetFileSystemEntries(McoInfos.RsfAceLamda.RepRsfAceLamda, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341784), SearchOption.TopDirectoryOnly))
+                    foreach (string fileName in Directory.GetFileSystemEntries(McoInfos.RsfAceLamda.RepRsfAceLamda, VerifStringTable.Lookup(341784), SearchOption.TopDirectoryOnly))
                     {
 
 
@@ -595,7 +595,7 @@ namespace DruidesClient.Services
                             while ((line = streamReader.ReadLine()) != null)
                             {
                                 //On l'écrit dans le fichier de sortie
-                                streamWriter.WriteLine(Regex.Replace(line, Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(341790), Verif_HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(10502)));
+                                streamWriter.WriteLine(Regex.Replace(line, VerifStringTable.Lookup(341790), VerifStringTable.Lookup(10502)));
                                
                             }
                         }

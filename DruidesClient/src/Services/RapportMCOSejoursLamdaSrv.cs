@@ -7,7 +7,7 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using DruidesClient.Models;
 using Serilog;
-using j5wkyNJoEQPLa8Rspw;
+using ClientStrings;
 
 namespace DruidesClient.Services
 {
@@ -31,7 +31,7 @@ namespace DruidesClient.Services
 				// returns normally.
 				if (Directory.Exists(McoInfos.SejoursLamda.RepResultLogSejourLamda))
 				{
-					string[] files = Directory.GetFiles(McoInfos.SejoursLamda.RepResultLogSejourLamda, HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(103388), SearchOption.TopDirectoryOnly);
+					string[] files = Directory.GetFiles(McoInfos.SejoursLamda.RepResultLogSejourLamda, HiddenStringTable.Lookup(103388), SearchOption.TopDirectoryOnly);
 					// Only the first file matching the pattern is used; when none matches, an
 					// empty path is passed on.
 					string inputFile = (files.Count() > 0) ? files[0] : string.Empty;
@@ -48,7 +48,7 @@ namespace DruidesClient.Services
 			{
 				// Any failure is rethrown as a plain Exception whose text carries the message and
 				// stack trace of the cause; the original exception type is lost to callers.
-				throw new Exception(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(116602) + Environment.NewLine + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(116734) + ex.Message + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(10594) + Environment.NewLine + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(116760) + ex.StackTrace);
+				throw new Exception(HiddenStringTable.Lookup(116602) + Environment.NewLine + HiddenStringTable.Lookup(116734) + ex.Message + HiddenStringTable.Lookup(10594) + Environment.NewLine + HiddenStringTable.Lookup(116760) + ex.StackTrace);
 			}
 			finally
 			{
@@ -85,72 +85,72 @@ namespace DruidesClient.Services
 				{
 					num += dicErreurAgregCount[key];
 				}
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104322));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104356));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104402));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(116792));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104480));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(116928));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104650));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104754));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117110));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104322));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104356));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104402));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(116792));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104480));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(116928));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104650));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104754));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117110));
 				InsererStyle(streamWriter);
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117200));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104852));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104878));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(104902));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117232));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105012) + DruidesInfos.FinessPmsi + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(12580) + DruidesInfos.PeriodeLibelle + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(10594) + DruidesInfos.Annee + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105086));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105100));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105136) + DateTime.Now.ToLongDateString() + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105210) + DateTime.Now.ToShortTimeString() + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105220) + DateTime.Now.Year.ToString() + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117364));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105254));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(111940));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(111970));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112042));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112094));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112174));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112228));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117380));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112412));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112536));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117520));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117666));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(117842));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(118040));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(118206));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(118376));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117200));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104852));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104878));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(104902));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117232));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(105012) + DruidesInfos.FinessPmsi + HiddenStringTable.Lookup(12580) + DruidesInfos.PeriodeLibelle + HiddenStringTable.Lookup(10594) + DruidesInfos.Annee + HiddenStringTable.Lookup(105086));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(105100));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(105136) + DateTime.Now.ToLongDateString() + HiddenStringTable.Lookup(105210) + DateTime.Now.ToShortTimeString() + HiddenStringTable.Lookup(105220) + DateTime.Now.Year.ToString() + HiddenStringTable.Lookup(117364));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(105254));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(111940));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(111970));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112042));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112094));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112174));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112228));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117380));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112412));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112536));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117520));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117666));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(117842));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(118040));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(118206));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(118376));
 				// This extra line and the matching error section further down are written only for
 				// one particular year value, so both must be changed together.
-				if (DruidesInfos.Annee == HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99194))
+				if (DruidesInfos.Annee == HiddenStringTable.Lookup(99194))
 				{
-					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(118564));
+					streamWriter.WriteLine(HiddenStringTable.Lookup(118564));
 				}
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(118760));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(112858));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(118944));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119100));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114156));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114202));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114246));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(118760));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(112858));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(118944));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(119100));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(114156));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(114202));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(114246));
 				// The warning block is written when the summed aggregate error count reaches
 				// NbErrAgregMax, not only when it exceeds it; with a limit of 100, exactly 100
 				// errors already shows it.
 				if (num >= DruidesInfos.NbErrAgregMax)
 				{
-					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(109226));
-					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(109356) + DruidesInfos.NbErrAgregMax.ToString() + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(109490));
-					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(109534));
-					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(109670));
-					streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105676));
+					streamWriter.WriteLine(HiddenStringTable.Lookup(109226));
+					streamWriter.WriteLine(HiddenStringTable.Lookup(109356) + DruidesInfos.NbErrAgregMax.ToString() + HiddenStringTable.Lookup(109490));
+					streamWriter.WriteLine(HiddenStringTable.Lookup(109534));
+					streamWriter.WriteLine(HiddenStringTable.Lookup(109670));
+					streamWriter.WriteLine(HiddenStringTable.Lookup(105676));
 				}
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105324));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(105324));
 				// The links written here point to the McoInfos.SejoursLamda paths that the
 				// summaries below are written to.
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114330) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalJson + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114408) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalXml + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114462) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalCsv + HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105632));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(105676));
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790), new List<string>
+				streamWriter.WriteLine(HiddenStringTable.Lookup(114330) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalJson + HiddenStringTable.Lookup(114408) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalXml + HiddenStringTable.Lookup(114462) + McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalCsv + HiddenStringTable.Lookup(105632));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(105676));
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(99790), HiddenStringTable.Lookup(99790), HiddenStringTable.Lookup(99790), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99790)
+					HiddenStringTable.Lookup(99790)
 				}, streamWriter, 0L);
 				// CreerRapportGlobalElement may return null; only non-null groups go into the list
 				// used for the JSON, XML and CSV summaries, so those files can hold fewer sections
@@ -159,67 +159,67 @@ namespace DruidesClient.Services
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114616), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114616), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114616), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(114616), HiddenStringTable.Lookup(114616), HiddenStringTable.Lookup(114616), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99156),
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119364),
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119422)
+					HiddenStringTable.Lookup(99156),
+					HiddenStringTable.Lookup(119364),
+					HiddenStringTable.Lookup(119422)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114626), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114662), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114662), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(114626), HiddenStringTable.Lookup(114662), HiddenStringTable.Lookup(114662), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(98890)
+					HiddenStringTable.Lookup(98890)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119476), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54496), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54496), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(119476), HiddenStringTable.Lookup(54496), HiddenStringTable.Lookup(54496), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(100464)
+					HiddenStringTable.Lookup(100464)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119532), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119612), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54074), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(119532), HiddenStringTable.Lookup(119612), HiddenStringTable.Lookup(54074), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(100568)
+					HiddenStringTable.Lookup(100568)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119628), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54096), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54096), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(119628), HiddenStringTable.Lookup(54096), HiddenStringTable.Lookup(54096), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(100990)
+					HiddenStringTable.Lookup(100990)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119736), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119812), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119812), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(119736), HiddenStringTable.Lookup(119812), HiddenStringTable.Lookup(119812), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101124)
+					HiddenStringTable.Lookup(101124)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119822), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119900), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119900), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(119822), HiddenStringTable.Lookup(119900), HiddenStringTable.Lookup(119900), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101034)
+					HiddenStringTable.Lookup(101034)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(119912), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54154), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54154), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(119912), HiddenStringTable.Lookup(54154), HiddenStringTable.Lookup(54154), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101080)
+					HiddenStringTable.Lookup(101080)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
@@ -227,11 +227,11 @@ namespace DruidesClient.Services
 				}
 				// Same year test as the one before the column headings, keeping the section in
 				// step with that conditional line.
-				if (DruidesInfos.Annee == HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(99194))
+				if (DruidesInfos.Annee == HiddenStringTable.Lookup(99194))
 				{
-					rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120010), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120116), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120116), new List<string>
+					rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(120010), HiddenStringTable.Lookup(120116), HiddenStringTable.Lookup(120116), new List<string>
 					{
-						HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101168)
+						HiddenStringTable.Lookup(101168)
 					}, streamWriter, 0L);
 					if (rapportErreurGroupe != null)
 					{
@@ -240,41 +240,41 @@ namespace DruidesClient.Services
 				}
 				// This is the only section given a non-zero count, taken from NbFichcompMaisNais;
 				// every other section passes 0.
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120126), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120210), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120230), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(120126), HiddenStringTable.Lookup(120210), HiddenStringTable.Lookup(120230), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101212)
+					HiddenStringTable.Lookup(101212)
 				}, streamWriter, McoInfos.SejoursLamda.NbFichcompMaisNais);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114748), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114860), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(114878), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(114748), HiddenStringTable.Lookup(114860), HiddenStringTable.Lookup(114878), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101266)
+					HiddenStringTable.Lookup(101266)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120272), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120332), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(54292), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(120272), HiddenStringTable.Lookup(120332), HiddenStringTable.Lookup(54292), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101378)
+					HiddenStringTable.Lookup(101378)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				rapportErreurGroupe = this.CreerRapportGlobalElement(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120348), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120436), HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120464), new List<string>
+				rapportErreurGroupe = this.CreerRapportGlobalElement(HiddenStringTable.Lookup(120348), HiddenStringTable.Lookup(120436), HiddenStringTable.Lookup(120464), new List<string>
 				{
-					HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(101426)
+					HiddenStringTable.Lookup(101426)
 				}, streamWriter, 0L);
 				if (rapportErreurGroupe != null)
 				{
 					list.Add(rapportErreurGroupe);
 				}
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(115592));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(107600));
-				streamWriter.WriteLine(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(107626));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(115592));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(107600));
+				streamWriter.WriteLine(HiddenStringTable.Lookup(107626));
 				// The three summaries are written after the HTML is complete and before the writer
 				// is closed; a failure in any of them goes to the catch below and stops the
 				// remaining ones.
@@ -286,7 +286,7 @@ namespace DruidesClient.Services
 			{
 				// The rethrown exception keeps only the message of the cause, without its stack
 				// trace.
-				throw new Exception(HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(120520) + ex.Message);
+				throw new Exception(HiddenStringTable.Lookup(120520) + ex.Message);
 			}
 			finally
 			{

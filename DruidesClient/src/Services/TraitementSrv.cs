@@ -10,7 +10,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using static j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB;
+using static ClientStrings.HiddenStringTable;
 
 namespace DruidesClient.Services
 {
@@ -76,9 +76,9 @@ namespace DruidesClient.Services
                     // drops, so cancellation has to come from elsewhere.
                     client.Timeout = System.Threading.Timeout.InfiniteTimeSpan;
 
-                    client.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue(jaF3pdf1Vb(97732)));
-                    client.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue(jaF3pdf1Vb(159482)));
-                    client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(jaF3pdf1Vb(159500), ConnexionInfos.EncodeLoginPwd);
+                    client.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue(Lookup(97732)));
+                    client.DefaultRequestHeaders.AcceptEncoding.Add(new StringWithQualityHeaderValue(Lookup(159482)));
+                    client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(Lookup(159500), ConnexionInfos.EncodeLoginPwd);
 
                     HttpResponseMessage response = null;
                     using (var request = new HttpRequestMessage(HttpMethod.Get, url))
@@ -132,7 +132,7 @@ namespace DruidesClient.Services
                         traitement = (TraitementStatut)await _druidesapi.GetEtatTraitement(anneePeriode, datatype, ConnexionInfos.EncodeLoginPwd, finessData, DruidesInfos.champSelect.ToString(), DruidesInfos.statutSelect.ToString()).ConfigureAwait(false);
                         break;
                     default:
-                        throw new ArgumentException(jaF3pdf1Vb(159514), jaF3pdf1Vb(159576));
+                        throw new ArgumentException(Lookup(159514), Lookup(159576));
                 }
                 // A null status from the API is replaced so callers can read it without a null
                 // check.

@@ -8,11 +8,11 @@ namespace Protection
     }
 }
 
-namespace j5wkyNJoEQPLa8Rspw
+namespace ClientStrings
 {
-    internal static class HRi1oSK7k1NQfXUmwB
+    internal static class HiddenStringTable
     {
-        internal static string jaF3pdf1Vb(int id) => id.ToString();
+        internal static string Lookup(int id) => id.ToString();
     }
 }
 

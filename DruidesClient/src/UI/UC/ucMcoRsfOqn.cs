@@ -91,7 +91,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 				button.Enabled = button.Enabled;
 				btnTraiter.Enabled &= !DruidesClient.Models.DruidesInfos.ModeHorsLigne;
 				btnTransmettre.Enabled &= !DruidesClient.Models.DruidesInfos.ModeHorsLigne;
-				this.ucEtatTransmission.Controls[j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(10906)].Enabled &= !DruidesClient.Models.DruidesInfos.ModeHorsLigne;
+				this.ucEtatTransmission.Controls[ClientStrings.HiddenStringTable.Lookup(10906)].Enabled &= !DruidesClient.Models.DruidesInfos.ModeHorsLigne;
 			}
 		}
 		catch
@@ -254,18 +254,18 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		cbAssoDialyse.Checked |= cbAssoDialyseMultiFiness.Checked;
 		// The option is stored as one of two literal values and saved right away. Load compares it
 		// case-insensitively against the "checked" literal.
-		importOptMultiFinessDialyse.Valeur = (cbAssoDialyseMultiFiness.Checked ? j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45424) : j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(7680));
+		importOptMultiFinessDialyse.Valeur = (cbAssoDialyseMultiFiness.Checked ? ClientStrings.HiddenStringTable.Lookup(45424) : ClientStrings.HiddenStringTable.Lookup(7680));
 		importOptSrv.Enregistrer(ref importOptMultiFinessDialyse);
 		if (cbAssoDialyseMultiFiness.Checked)
 		{
 			// In multi-site mode the RSF box takes a folder instead of a file. ValiderSaisies
 			// matches this by calling ValiderRepertoire.
-			ucImportFichierRSF.TitreFichier = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45430);
+			ucImportFichierRSF.TitreFichier = ClientStrings.HiddenStringTable.Lookup(45430);
 			ucImportFichierRSF.TypeSelection = DruidesClient.Models.TypeSelection.DOSSIER;
 		}
 		else
 		{
-			ucImportFichierRSF.TitreFichier = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45480);
+			ucImportFichierRSF.TitreFichier = ClientStrings.HiddenStringTable.Lookup(45480);
 			ucImportFichierRSF.TypeSelection = DruidesClient.Models.TypeSelection.FICHIER;
 		}
 	}
@@ -275,7 +275,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	{
 		DruidesClient.Models.McoInfos.RsfOqn.AssoDialyse = cbAssoDialyse.Checked;
 		errorProvider.Clear();
-		importOptAssoDialyse.Valeur = (cbAssoDialyse.Checked ? j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45424) : j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(7680));
+		importOptAssoDialyse.Valeur = (cbAssoDialyse.Checked ? ClientStrings.HiddenStringTable.Lookup(45424) : ClientStrings.HiddenStringTable.Lookup(7680));
 		importOptSrv.Enregistrer(ref importOptAssoDialyse);
 		if (cbAssoDialyse.Checked)
 		{
@@ -342,7 +342,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		}
 		catch (System.Exception ex)
 		{
-			JR.Utils.GUI.Forms.FlexibleMessageBox.Show(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(43904) + System.Environment.NewLine + ex.Message, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(11024), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+			JR.Utils.GUI.Forms.FlexibleMessageBox.Show(ClientStrings.HiddenStringTable.Lookup(43904) + System.Environment.NewLine + ex.Message, ClientStrings.HiddenStringTable.Lookup(11024), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 		}
 	}
 
@@ -352,11 +352,11 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		string repTelecharge = string.Empty;
 		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, false, false, true))
 		{
-			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45508);
+			ucTextProgressBar1.Titre = ClientStrings.HiddenStringTable.Lookup(45508);
 			Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog commonOpenFileDialog = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog
 			{
 				IsFolderPicker = true,
-				Title = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45566)
+				Title = ClientStrings.HiddenStringTable.Lookup(45566)
 			};
 			if (commonOpenFileDialog.ShowDialog() == Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
 			{
@@ -379,12 +379,12 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		string repTelecharge = string.Empty;
 		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, false, false, true))
 		{
-			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45680);
-			ucTextProgressBar1.SetNumEtapeText(0, 1, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(44044));
+			ucTextProgressBar1.Titre = ClientStrings.HiddenStringTable.Lookup(45680);
+			ucTextProgressBar1.SetNumEtapeText(0, 1, ClientStrings.HiddenStringTable.Lookup(44044));
 			Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog commonOpenFileDialog = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog
 			{
 				IsFolderPicker = true,
-				Title = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45790)
+				Title = ClientStrings.HiddenStringTable.Lookup(45790)
 			};
 			if (commonOpenFileDialog.ShowDialog() == Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
 			{
@@ -407,8 +407,8 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	{
 		if (DruidesClient.Services.DruidesInfosSrv.ValiderParamRep(true, true, false, false))
 		{
-			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45938);
-			ucTextProgressBar1.SetNumEtapeText(0, 1, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(44044));
+			ucTextProgressBar1.Titre = ClientStrings.HiddenStringTable.Lookup(45938);
+			ucTextProgressBar1.SetNumEtapeText(0, 1, ClientStrings.HiddenStringTable.Lookup(44044));
 			GererAccessibiliteUC(accessible: false);
 			// Validation and submission run on a pool thread and the returned task is not awaited.
 			// This method never calls GererAccessibiliteUC(true), so re-enabling the screen is
@@ -423,7 +423,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 	{
 		// This uses the same trim-then-confirm pattern as the control button. The early exit of ||
 		// applies here as well.
-		if (ValiderSaisies() && (!(ucImportFichierRSS.NomFichier == (ucImportFichierRSS.NomFichier = ucImportFichierRSS.NomFichier.TrimEnd())) || !(ucImportFichierUM.NomFichier == (ucImportFichierUM.NomFichier = ucImportFichierUM.NomFichier.TrimEnd())) || !(ucImportFichierMED.NomFichier == (ucImportFichierMED.NomFichier = ucImportFichierMED.NomFichier.TrimEnd())) || !(ucImportFichierMEDACAN.NomFichier == (ucImportFichierMEDACAN.NomFichier = ucImportFichierMEDACAN.NomFichier.TrimEnd())) || !(ucImportFichierRSF.NomFichier == (ucImportFichierRSF.NomFichier = ucImportFichierRSF.NomFichier.TrimEnd())) || !(ucImportFichierDXPMedCancer.NomFichier == (ucImportFichierDXPMedCancer.NomFichier = ucImportFichierDXPMedCancer.NomFichier.TrimEnd())) || !(ucImportFichierDXPCarTCellsPatient.NomFichier == (ucImportFichierDXPCarTCellsPatient.NomFichier = ucImportFichierDXPCarTCellsPatient.NomFichier.TrimEnd())) || !(ucImportFichierDXPCarTCellsSuivi.NomFichier == (ucImportFichierDXPCarTCellsSuivi.NomFichier = ucImportFichierDXPCarTCellsSuivi.NomFichier.TrimEnd())) || !(ucImportFichierDXPDmIntraGhs.NomFichier == (ucImportFichierDXPDmIntraGhs.NomFichier = ucImportFichierDXPDmIntraGhs.NomFichier.TrimEnd()))) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45894), j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question))
+		if (ValiderSaisies() && (!(ucImportFichierRSS.NomFichier == (ucImportFichierRSS.NomFichier = ucImportFichierRSS.NomFichier.TrimEnd())) || !(ucImportFichierUM.NomFichier == (ucImportFichierUM.NomFichier = ucImportFichierUM.NomFichier.TrimEnd())) || !(ucImportFichierMED.NomFichier == (ucImportFichierMED.NomFichier = ucImportFichierMED.NomFichier.TrimEnd())) || !(ucImportFichierMEDACAN.NomFichier == (ucImportFichierMEDACAN.NomFichier = ucImportFichierMEDACAN.NomFichier.TrimEnd())) || !(ucImportFichierRSF.NomFichier == (ucImportFichierRSF.NomFichier = ucImportFichierRSF.NomFichier.TrimEnd())) || !(ucImportFichierDXPMedCancer.NomFichier == (ucImportFichierDXPMedCancer.NomFichier = ucImportFichierDXPMedCancer.NomFichier.TrimEnd())) || !(ucImportFichierDXPCarTCellsPatient.NomFichier == (ucImportFichierDXPCarTCellsPatient.NomFichier = ucImportFichierDXPCarTCellsPatient.NomFichier.TrimEnd())) || !(ucImportFichierDXPCarTCellsSuivi.NomFichier == (ucImportFichierDXPCarTCellsSuivi.NomFichier = ucImportFichierDXPCarTCellsSuivi.NomFichier.TrimEnd())) || !(ucImportFichierDXPDmIntraGhs.NomFichier == (ucImportFichierDXPDmIntraGhs.NomFichier = ucImportFichierDXPDmIntraGhs.NomFichier.TrimEnd()))) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(ClientStrings.HiddenStringTable.Lookup(45894), ClientStrings.HiddenStringTable.Lookup(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question))
 		{
 			ucImportFichierRSS.EnregitrerFichierImport();
 			ucImportFichierUM.EnregitrerFichierImport();
@@ -438,9 +438,9 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		// Full processing needs a non-empty units file text even in dialysis mode, where
 		// ValiderSaisies itself does not require it. The user must confirm before the
 		// authentication check runs.
-		if (ValiderSaisies() && !string.IsNullOrEmpty(ucImportFichierUM.txtFichierImport.Text) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(45998), j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) && ValiderAuthentification(bCheckStatutTokenControle: true))
+		if (ValiderSaisies() && !string.IsNullOrEmpty(ucImportFichierUM.txtFichierImport.Text) && System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(ClientStrings.HiddenStringTable.Lookup(45998), ClientStrings.HiddenStringTable.Lookup(11024), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) && ValiderAuthentification(bCheckStatutTokenControle: true))
 		{
-			ucTextProgressBar1.Titre = j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(46594);
+			ucTextProgressBar1.Titre = ClientStrings.HiddenStringTable.Lookup(46594);
 			GererAccessibiliteUC(accessible: false);
 			// Each unit is processed in turn once its previous processing has ended.
 			await Export();
@@ -490,25 +490,25 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 		// with no side effects.
 		if (string.IsNullOrEmpty(uc.txtFichierImport.Text) & saisieOblig)
 		{
-			errorProvider.SetError(uc, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42272) + uc.TitreFichier);
+			errorProvider.SetError(uc, ClientStrings.HiddenStringTable.Lookup(42272) + uc.TitreFichier);
 			return false;
 		}
 		if (!string.IsNullOrEmpty(uc.txtFichierImport.Text) && !System.IO.File.Exists(uc.txtFichierImport.Text))
 		{
-			errorProvider.SetError(uc, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42350) + uc.TitreFichier + j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42384));
+			errorProvider.SetError(uc, ClientStrings.HiddenStringTable.Lookup(42350) + uc.TitreFichier + ClientStrings.HiddenStringTable.Lookup(42384));
 			return false;
 		}
 		// An existing but zero-byte file is rejected with its own message.
 		if (!string.IsNullOrEmpty(uc.txtFichierImport.Text) && System.IO.File.Exists(uc.txtFichierImport.Text) && new System.IO.FileInfo(uc.txtFichierImport.Text).Length == 0L)
 		{
-			errorProvider.SetError(uc, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42350) + uc.TitreFichier + j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42426));
+			errorProvider.SetError(uc, ClientStrings.HiddenStringTable.Lookup(42350) + uc.TitreFichier + ClientStrings.HiddenStringTable.Lookup(42426));
 			return false;
 		}
 		// An optional empty box passes. A non-empty path must point to a text file according to
 		// Utils.IsTextFile.
 		if (!string.IsNullOrEmpty(uc.txtFichierImport.Text) && !DruidesClient.Common.Utils.IsTextFile(uc.txtFichierImport.Text))
 		{
-			errorProvider.SetError(uc, j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42448) + uc.TitreFichier + j5wkyNJoEQPLa8Rspw.HRi1oSK7k1NQfXUmwB.jaF3pdf1Vb(42498));
+			errorProvider.SetError(uc, ClientStrings.HiddenStringTable.Lookup(42448) + uc.TitreFichier + ClientStrings.HiddenStringTable.Lookup(42498));
 			return false;
 		}
 		return true;

@@ -1,6 +1,6 @@
-// Written from its callers: the state refresh that ucMcoFichsup.3/.5/.6 run after loading, sending and
-// processing, the callbacks the check (ucMcoFichsup.12) runs once each sub-category is done, and the step
-// display of the processing (ucMcoFichsup.15).
+// Written from its callers: the state refresh that ucMcoFichsup.VisibleChanged/.Transmettre/.Traiter run after loading, sending and
+// processing, the callbacks the check (ucMcoFichsup.Controle) runs once each sub-category is done, and the step
+// display of the processing (ucMcoFichsup.TraiterEtape).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,7 +100,7 @@ namespace DruidesClient.UI.UC
             GererAccessibiliteUC(true);
         }
 
-        // Steps of the processing (ucMcoFichsup.15), on the progress bar.
+        // Steps of the processing (ucMcoFichsup.TraiterEtape), on the progress bar.
         private void AfficherDebutEtape(string trtEnCours, int numEtape, int nbEtapes, SousCategories sc)
             => ucTextProgressBar1.SetNumEtapeText(numEtape, nbEtapes, "Traitement " + trtEnCours + " lancé...");
 

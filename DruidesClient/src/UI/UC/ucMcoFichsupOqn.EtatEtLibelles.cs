@@ -1,5 +1,5 @@
 // Written from its callers (the FICHSUP OQN screen pieces): the state the check (FichSupRihnPpcoPcrVaccinMonkeyPox)
-// shares with its continuations (.6 to .8), the lot filter of the export, and the texts these pieces show.
+// shares with its continuations (.CallApiTransmit, .RapportsBilan, .DoTransmission), the lot filter of the export, and the texts these pieces show.
 using System;
 using System.Collections.Generic;
 using DruidesClient.Models;

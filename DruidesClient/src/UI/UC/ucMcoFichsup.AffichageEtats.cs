@@ -51,22 +51,22 @@ namespace DruidesClient.UI.UC
 
         // Without a post, the sub-category's reports were just made from the aggregation errors; after a post
         // they are made here from the result log the check brought back. Then its state controls show them.
-        private void m0FichsupTraitementCallback() => _ = AfficherControleAsync(SousCategories.RIHN);
-        private Task m0FichsupTraitementCallBackPostAsync() => FinControleAsync(SousCategories.RIHN);
-        private void m0FichsupLacTraitementCallback() => _ = AfficherControleAsync(SousCategories.LACTARIUM);
-        private Task m0FichsupLacTraitementCallBackPostAsync() => FinControleAsync(SousCategories.LACTARIUM);
-        private void m0FichsupPpcoTraitementCallback() => _ = AfficherControleAsync(SousCategories.PPCO);
-        private Task m0FichsupPpcoTraitementCallBackPostAsync() => FinControleAsync(SousCategories.PPCO);
-        private void m0FichsupSmurTraitementCallback() => _ = AfficherControleAsync(SousCategories.SMUR);
-        private Task m0FichsupSmurTraitementCallBackPostAsync() => FinControleAsync(SousCategories.SMUR);
-        private void m0FichsupUsmpTraitementCallback() => _ = AfficherControleAsync(SousCategories.USMP);
-        private Task m0FichsupUsmpTraitementCallBackPostAsync() => FinControleAsync(SousCategories.USMP);
-        private void m0FichsupPcrTraitementCallback() => _ = AfficherControleAsync(SousCategories.PCR);
-        private Task m0FichsupPcrTraitementCallBackPostAsync() => FinControleAsync(SousCategories.PCR);
-        private void m0FichsupVaccinTraitementCallback() => _ = AfficherControleAsync(SousCategories.VACCIN);
-        private Task m0FichsupVaccinTraitementCallBackPostAsync() => FinControleAsync(SousCategories.VACCIN);
-        private void m0FichsupMonkeyPoxTraitementCallback() => _ = AfficherControleAsync(SousCategories.MONKEYPOX);
-        private Task m0FichsupMonkeyPoxTraitementCallBackPostAsync() => FinControleAsync(SousCategories.MONKEYPOX);
+        private void FichsupRihnTraitementCallback() => _ = AfficherControleAsync(SousCategories.RIHN);
+        private Task FichsupRihnTraitementCallBackPostAsync() => FinControleAsync(SousCategories.RIHN);
+        private void FichsupLacTraitementCallback() => _ = AfficherControleAsync(SousCategories.LACTARIUM);
+        private Task FichsupLacTraitementCallBackPostAsync() => FinControleAsync(SousCategories.LACTARIUM);
+        private void FichsupPpcoTraitementCallback() => _ = AfficherControleAsync(SousCategories.PPCO);
+        private Task FichsupPpcoTraitementCallBackPostAsync() => FinControleAsync(SousCategories.PPCO);
+        private void FichsupSmurTraitementCallback() => _ = AfficherControleAsync(SousCategories.SMUR);
+        private Task FichsupSmurTraitementCallBackPostAsync() => FinControleAsync(SousCategories.SMUR);
+        private void FichsupUsmpTraitementCallback() => _ = AfficherControleAsync(SousCategories.USMP);
+        private Task FichsupUsmpTraitementCallBackPostAsync() => FinControleAsync(SousCategories.USMP);
+        private void FichsupPcrTraitementCallback() => _ = AfficherControleAsync(SousCategories.PCR);
+        private Task FichsupPcrTraitementCallBackPostAsync() => FinControleAsync(SousCategories.PCR);
+        private void FichsupVaccinTraitementCallback() => _ = AfficherControleAsync(SousCategories.VACCIN);
+        private Task FichsupVaccinTraitementCallBackPostAsync() => FinControleAsync(SousCategories.VACCIN);
+        private void FichsupMonkeyPoxTraitementCallback() => _ = AfficherControleAsync(SousCategories.MONKEYPOX);
+        private Task FichsupMonkeyPoxTraitementCallBackPostAsync() => FinControleAsync(SousCategories.MONKEYPOX);
 
         private Task FinControleAsync(SousCategories sc)
         {

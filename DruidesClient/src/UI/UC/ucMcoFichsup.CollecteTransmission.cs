@@ -19,7 +19,7 @@ namespace DruidesClient.UI.UC
 		/// Continuation for the USMP collection task. Only a non-faulted task is awaited, so a
 		/// faulted one never rethrows here and instead falls through to the failure message below.
 		/// </summary>
-		private async Task TransmitCollectF1Async(Task<StepEnum> t1)
+		private async Task TransmitCollectUsmpAsync(Task<StepEnum> t1)
 		{
 			if (t1.Status != TaskStatus.Faulted)
 			{
@@ -135,7 +135,7 @@ namespace DruidesClient.UI.UC
 		/// Same flow as the USMP continuation, but for PCR. It uses the PCR button and the PCR
 		/// report builder.
 		/// </summary>
-		private async Task TransmitCollectF1C1Async(Task<StepEnum> t1)
+		private async Task TransmitCollectPcrAsync(Task<StepEnum> t1)
 		{
 			if (t1.Status != TaskStatus.Faulted)
 			{
@@ -223,7 +223,7 @@ namespace DruidesClient.UI.UC
 		/// <summary>
 		/// Same flow again, but for the vaccination collection.
 		/// </summary>
-		private async Task TransmitCollectF1C2Async(Task<StepEnum> t1)
+		private async Task TransmitCollectVaccinAsync(Task<StepEnum> t1)
 		{
 			if (t1.Status != TaskStatus.Faulted)
 			{

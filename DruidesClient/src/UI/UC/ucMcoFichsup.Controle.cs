@@ -17,7 +17,7 @@ namespace DruidesClient.UI.UC
     /// <seealso cref="System.Windows.Forms.UserControl" />
     public partial class ucMcoFichsup : UserControl
     {
-        private async Task<bool> LancerControleFichierSuppressionAsync()
+        private async Task<bool> LancerControleFichsupAsync()
         {
             // Continuations that touch the form must run on the UI thread. When there is no
             // synchronization context, this falls back to the current scheduler, and the callbacks
@@ -91,7 +91,7 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.RihnOuvertsEncoursDeTraitement)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupRihnGZip, string.Empty, McoInfos.Fichsup.FichierResultLogRihnGZip, McoInfos.Fichsup.FichierResultCounterRihn, McoInfos.Fichsup.RepResultLogRihn, Champs.MCO, Categories.FICHSUP, SousCategories.RIHN, Cst.MCO.CodeTypeProcessFsRihn, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupRihnTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
@@ -100,7 +100,7 @@ namespace DruidesClient.UI.UC
                         // non-null. A null list throws here, and the catch shows the message,
                         // which stops the remaining categories.
                         rapportFichsupSrv.CreerRapportsMcoFsRihn(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.RIHN.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupRihnTraitementCallback()));
                         // This dialog is modal and blocks the loop. The next selected category is
                         // processed only after the user closes it.
                         FlexibleMessageBox.Show(Lang.msg_99999070 + Environment.NewLine + Lang.msg_10000230, Lang.msg_99999050, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -126,14 +126,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementLactarium)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupLacGZip, string.Empty, McoInfos.Fichsup.FichierResultLogLacGZip, McoInfos.Fichsup.FichierResultCounterLac, McoInfos.Fichsup.RepResultLogLac, Champs.MCO, Categories.FICHSUP, SousCategories.LACTARIUM, Cst.MCO.CodeTypeProcessFsLac, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupLacTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupLacTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the lactarium category go into
                         // these reports.
                         rapportFichsupSrv.CreerRapportsMcoFsLac(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.LACTARIUM.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupLacTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupLacTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99999075 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217100, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -153,14 +153,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementPpco)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupPpcoGZip, string.Empty, McoInfos.Fichsup.FichierResultLogPpcoGZip, McoInfos.Fichsup.FichierResultCounterPpco, McoInfos.Fichsup.RepResultLogPpco, Champs.MCO, Categories.FICHSUP, SousCategories.PPCO, Cst.MCO.CodeTypeProcessFsPpco, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupPpcoTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupPpcoTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the PPCO category go into these
                         // reports.
                         rapportFichsupSrv.CreerRapportsMcoFsPpco(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.PPCO.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupPpcoTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupPpcoTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998261 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217150, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -180,14 +180,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementSmur)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupSmurGZip, string.Empty, McoInfos.Fichsup.FichierResultLogSmurGZip, McoInfos.Fichsup.FichierResultCounterSmur, McoInfos.Fichsup.RepResultLogSmur, Champs.MCO, Categories.FICHSUP, SousCategories.SMUR, Cst.MCO.CodeTypeProcessFsSmur, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupSmurTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupSmurTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the SMUR category go into these
                         // reports.
                         rapportFichsupSrv.CreerRapportsMcoFsSmur(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.SMUR.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupSmurTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupSmurTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998262 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217170, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -207,14 +207,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementUsmp)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupUsmpGZip, string.Empty, McoInfos.Fichsup.FichierResultLogUsmpGZip, McoInfos.Fichsup.FichierResultCounterUsmp, McoInfos.Fichsup.RepResultLogUsmp, Champs.MCO, Categories.FICHSUP, SousCategories.USMP, Cst.MCO.CodeTypeProcessFsUsmp, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupUsmpTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupUsmpTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the USMP category go into these
                         // reports.
                         rapportFichsupSrv.CreerRapportsMcoFsUsmp(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.USMP.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupUsmpTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupUsmpTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998266 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217190, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -234,14 +234,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementPcr)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupPcrGZip, string.Empty, McoInfos.Fichsup.FichierResultLogPcrGZip, McoInfos.Fichsup.FichierResultCounterPcr, McoInfos.Fichsup.RepResultLogPcr, Champs.MCO, Categories.FICHSUP, SousCategories.PCR, Cst.MCO.CodeTypeProcessFsPcr, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupPcrTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupPcrTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the PCR category go into these
                         // reports.
                         rapportFichsupSrv.CreerRapportsMcoFsPcr(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.PCR.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupPcrTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupPcrTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998252 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217270, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -261,14 +261,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementVaccin)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupVaccinGZip, string.Empty, McoInfos.Fichsup.FichierResultLogVaccinGZip, McoInfos.Fichsup.FichierResultCounterVaccin, McoInfos.Fichsup.RepResultLogVaccin, Champs.MCO, Categories.FICHSUP, SousCategories.VACCIN, Cst.MCO.CodeTypeProcessFsVaccin, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupVaccinTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupVaccinTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the vaccine category go into
                         // these reports.
                         rapportFichsupSrv.CreerRapportsMcoFsVaccin(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.VACCIN.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupVaccinTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupVaccinTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998258 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217290, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -288,14 +288,14 @@ namespace DruidesClient.UI.UC
                         this.Invoke(new Action(() => this.lblMessage.Text = Application.StartupPath + FichUtil.SlashRight(ConstMisc.EnCoursTraitementMonkeyPox)));
                         // Post du json
                         await DruidesInfos.TransSrv.ControlePostRequest(DruidesClient.Models.Cst.MCO.ProcessType.FichSup, DruidesInfos.AnneePeriode, DruidesInfos.PeriodeForM0, idXml, idControle, McoInfos.Fichsup.FichierRegroupMonkeyPoxGZip, string.Empty, McoInfos.Fichsup.FichierResultLogMonkeyPoxGZip, McoInfos.Fichsup.FichierResultCounterMonkeyPox, McoInfos.Fichsup.RepResultLogMonkeyPox, Champs.MCO, Categories.FICHSUP, SousCategories.MONKEYPOX, Cst.MCO.CodeTypeProcessFsMonkeyPox, DruidesInfos.FinessPmsi, false)
-                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => m0FichsupMonkeyPoxTraitementCallBackPostAsync(), UiScheduler);
+                        .ContinueWith(t => step = t.Result, TaskContinuationOptions.OnlyOnRanToCompletion).ContinueWith(t => FichsupMonkeyPoxTraitementCallBackPostAsync(), UiScheduler);
                     }
                     else
                     {
                         // Only the aggregation errors tagged with the MonkeyPox category go into
                         // these reports.
                         rapportFichsupSrv.CreerRapportsMcoFsMonkeyPox(lstErrAgreg.Where(a => a.er.ToLower() == SousCategories.MONKEYPOX.ToString().ToLower()).ToList());
-                        this.Invoke(new Action(() => m0FichsupMonkeyPoxTraitementCallback()));
+                        this.Invoke(new Action(() => FichsupMonkeyPoxTraitementCallback()));
                         FlexibleMessageBox.Show(Lang.msg_99998267 + Environment.NewLine + Lang.msg_10000230, Lang.msg_00217310, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 

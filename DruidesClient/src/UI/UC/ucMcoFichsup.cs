@@ -234,7 +234,7 @@ namespace DruidesClient.UI.UC
                 // are not caught by the catch below, and this handler returns while the check is
                 // still running. The controls disabled just above are not re-enabled in this
                 // method.
-                Task.Run(LancerControleFichierSuppressionAsync);
+                Task.Run(LancerControleFichsupAsync);
             }
             catch (Exception ex)
             {

@@ -26,8 +26,8 @@ namespace DruidesClient.UI.UC
         public async Task<bool> ExecuteChaineCompleteMcoFichsupOnAsync(int numEtape, int nbEtapes, SousCategories sousCategorie, ProcessType processType, string datatype, ucEtatTransmission ucEtatTrans, ucEtatTransmission ucEtatTransBis, string filenameRegroup, string filenameOrigine, List<string> crfiles)
         {
 
-            var anneeMois = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode;
-            var targetFile = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
+            var finessAnneePeriode = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode;
+            var repSauvegarde = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
 
             var pathFileSendRs = string.Empty;
             var pathFilePmsiSource = string.Empty;
@@ -38,7 +38,7 @@ namespace DruidesClient.UI.UC
             var etatTraitement = EtatTraitement.INDETERMINE;
 
             var listTransmisionUrl = new List<TransmissionUrl>();
-            string readText;
+            string nomRacine;
             System.Threading.Tasks.TaskScheduler scheduler;
             // Without a synchronization context, for example when called off the UI thread, the
             // ambient scheduler is used instead.
@@ -93,10 +93,10 @@ namespace DruidesClient.UI.UC
                         // The base name is built as finess_annee_periode followed by category,
                         // sub-category and generation timestamp. Every entry gets its own pair of
                         // working copies under RepTravail\FinessPmsi.
-                        readText = anneeMois + DruidesInfos.categorieSelect + sousCategorie.ToString() + trsurl.DateHeureGene;
-                        pathFileSendRs = Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, readText + "_" + trsurl.Url + "_regroup.csv");
-                        pathFilePmsiSource = Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, readText + "_" + trsurl.Url + "_fichsup.csv");
-                        fileNameBase = readText ?? "";
+                        nomRacine = finessAnneePeriode + DruidesInfos.categorieSelect + sousCategorie.ToString() + trsurl.DateHeureGene;
+                        pathFileSendRs = Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, nomRacine + "_" + trsurl.Url + "_regroup.csv");
+                        pathFilePmsiSource = Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, nomRacine + "_" + trsurl.Url + "_fichsup.csv");
+                        fileNameBase = nomRacine ?? "";
 
                         // Any earlier copy is deleted first because File.Copy without overwrite
                         // throws if the target already exists.
@@ -106,7 +106,7 @@ namespace DruidesClient.UI.UC
                         File.Copy(filenameOrigine, pathFilePmsiSource);
 
                         await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, pathFileSendRs, pathFilePmsiSource, crfiles,
-                      targetFile, fileNameBase, datatype, DruidesInfos.PeriodeForM0,0).ContinueWith(r => { r.GetAwaiter().GetResult(); }, scheduler);
+                      repSauvegarde, fileNameBase, datatype, DruidesInfos.PeriodeForM0,0).ContinueWith(r => { r.GetAwaiter().GetResult(); }, scheduler);
 
                         if (listTransmisionUrl.Count == 0)
                         {

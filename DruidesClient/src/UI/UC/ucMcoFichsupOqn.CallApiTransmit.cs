@@ -28,7 +28,7 @@ namespace DruidesClient.UI.UC
                 if (step == StepEnum.ExecutionCompleted ||
                     step == StepEnum.ExecutionErrorPartial ||
                     step == StepEnum.ExecutionCancel ||
-                    (int)step == 999)
+                    step == StepEnum.UNDEFINED)
                 {
                     // Invoke marshals the progress update to the control's thread because this
                     // continuation may resume on a worker thread.
@@ -134,7 +134,7 @@ namespace DruidesClient.UI.UC
                 if (step == StepEnum.ExecutionCompleted ||
                     step == StepEnum.ExecutionErrorPartial ||
                     step == StepEnum.ExecutionCancel ||
-                    (int)step == 999)
+                    step == StepEnum.UNDEFINED)
                 {
                     Invoke(new Action(() =>
                     {

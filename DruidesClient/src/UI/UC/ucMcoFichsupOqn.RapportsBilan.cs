@@ -97,10 +97,9 @@ namespace DruidesClient.UI.UC
             // t1 has already completed when this runs, so the await only unwraps the result; step
             // is a shared field reused by the other sheets.
             step = await t1;
-            // 999 is not a named member of the enum, so it is compared as an int; it is accepted
-            // along with the three named outcomes.
+            // UNDEFINED (999) is accepted along with the three named outcomes.
             if (step == TransmitSteps.StepEnum.FICHIER_DEPOSE || step == TransmitSteps.StepEnum.RAPPORT_RECU ||
-                step == TransmitSteps.StepEnum.RAPPORT_ERREUR || (int) step == 999)
+                step == TransmitSteps.StepEnum.RAPPORT_ERREUR || step == TransmitSteps.StepEnum.UNDEFINED)
             {
                 this.Invoke((Action) (() =>
                 {
@@ -188,9 +187,9 @@ namespace DruidesClient.UI.UC
             }
 
             step = await t1;
-            // Same accepted outcomes as PCR, including the unnamed value 999.
+            // Same accepted outcomes as PCR, including UNDEFINED (999).
             if (step == TransmitSteps.StepEnum.FICHIER_DEPOSE || step == TransmitSteps.StepEnum.RAPPORT_RECU ||
-                step == TransmitSteps.StepEnum.RAPPORT_ERREUR || (int) step == 999)
+                step == TransmitSteps.StepEnum.RAPPORT_ERREUR || step == TransmitSteps.StepEnum.UNDEFINED)
             {
                 this.Invoke((Action) (() =>
                 {
@@ -274,7 +273,7 @@ namespace DruidesClient.UI.UC
 
             step = await t1;
             if (step == TransmitSteps.StepEnum.FICHIER_DEPOSE || step == TransmitSteps.StepEnum.RAPPORT_RECU ||
-                step == TransmitSteps.StepEnum.RAPPORT_ERREUR || (int) step == 999)
+                step == TransmitSteps.StepEnum.RAPPORT_ERREUR || step == TransmitSteps.StepEnum.UNDEFINED)
             {
                 this.Invoke((Action) (() =>
                 {

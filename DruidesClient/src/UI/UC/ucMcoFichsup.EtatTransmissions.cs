@@ -197,15 +197,13 @@ namespace DruidesClient.UI.UC
             try
             {
 
-                string codeTypeProcess = typeProcess;
-
                 TransmissionStatut transStatut;
 
                 // Offline there is no query, and the status is shown as INDETERMINE.
                 if (!DruidesInfos.ModeHorsLigne)
                 {
                     transStatut = await DruidesInfos.TransSrv.GetEtatTransmission(Cst.MCO.ProcessType.FichSup,
-                                                                                 codeTypeProcess,
+                                                                                 typeProcess,
                                                                                  DruidesInfos.AnneePeriode,
                                                                                  DruidesInfos.FinessPmsi);
 

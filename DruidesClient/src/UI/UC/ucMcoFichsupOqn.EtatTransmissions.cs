@@ -98,8 +98,6 @@ namespace DruidesClient.UI.UC
 
             try
             {
-                string processt = codeProcessFs;
-
                 // Offline mode shows the status as unavailable rather than indeterminate, and
                 // never calls the platform.
                 if (DruidesInfos.ModeHorsLigne)
@@ -108,11 +106,10 @@ namespace DruidesClient.UI.UC
                     return;
                 }
 
-                TransmissionStatut statut = await DruidesInfos.TransSrv.GetEtatTransmission(Cst.MCO.ProcessType.FichSupOqn, processt, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                TransmissionStatut statut = await DruidesInfos.TransSrv.GetEtatTransmission(Cst.MCO.ProcessType.FichSupOqn, codeProcessFs, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
                 // A state string that does not map to EtatTransmission falls back to INDETERMINE,
                 // so an unknown value never reaches the control.
-                EtatTransmission etatTransmit = Utils.ToEnum(statut.Etat, EtatTransmission.INDETERMINE);
-                ucEtatTransmit.EtatTransmission = etatTransmit;
+                ucEtatTransmit.EtatTransmission = Utils.ToEnum(statut.Etat, EtatTransmission.INDETERMINE);
             }
             catch
             {
@@ -183,8 +180,7 @@ namespace DruidesClient.UI.UC
                 };
 
                 TransmissionStatut statut = await DruidesInfos.TransSrv.GetEtatTransmission(tProcess, codeProcess, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                EtatTransmission etatTransmit = Utils.ToEnum(statut.Etat, EtatTransmission.INDETERMINE);
-                ucEtatTransmit.EtatTransmission = etatTransmit;
+                ucEtatTransmit.EtatTransmission = Utils.ToEnum(statut.Etat, EtatTransmission.INDETERMINE);
             }
             catch
             {

@@ -33,8 +33,8 @@ namespace DruidesClient.UI.UC
                 await Task.Delay(500);
                 lblEnCours.Text = $"Rapport construit et sauvegardé dans {cheminFichsupRapport}";
                 this.Refresh();
-                RetrievingLatestDruidesVersionFilesMessageBox latestVersionJson = new RetrievingLatestDruidesVersionFilesMessageBox();
-                latestVersionJson.ShowUC();
+                RetrievingLatestDruidesVersionFilesMessageBox fenetreAttente = new RetrievingLatestDruidesVersionFilesMessageBox();
+                fenetreAttente.ShowUC();
                 Tuple<string, bool> result = await rapportFichsupSrv.UploadRapportJsonFromList(dictMcoFichsupLst, cheminFichsupRapport, "mcofs.json");
                 // Item2 is the success flag and Item1 the message to show; a failed upload is
                 // reported but does not stop the rest of the method.
@@ -43,7 +43,7 @@ namespace DruidesClient.UI.UC
                     FlexibleMessageBox.Show($"{result.Item1}", "Problème", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 await Task.Delay(500);
-                latestVersionJson.HideUC();
+                fenetreAttente.HideUC();
                 // Only reached on success, so after an exception the control keeps its current
                 // Enabled state.
                 Enabled = true;

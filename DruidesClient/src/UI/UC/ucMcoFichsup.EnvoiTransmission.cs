@@ -24,7 +24,7 @@ namespace DruidesClient.UI.UC
 			// Base of the backup name, e.g. "<finess>_<annee>_<periode>". It is reused for each
 			// URL's copy name.
 			string filenameBak = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode;
-			string tmpDir = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
+			string repSauvegarde = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
 			string tmpFileDest = String.Empty;
 			string tmpFileSended = String.Empty;
 			string tmpFileOriginSended = String.Empty;
@@ -130,7 +130,7 @@ namespace DruidesClient.UI.UC
 							// The continuation runs on the scheduler captured above, so on the UI
 							// thread when one was found. It inspects the faulted state before
 							// awaiting, so a failed post shows a message instead of throwing here.
-							await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, tmpFileSended, tmpFileOriginSended, crfiles, tmpDir, tmpRootFilename, datatype, ConfigurationManager.AppSettings["urllasttest"], 0, 0, "").ContinueWith(async t2 =>
+							await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, tmpFileSended, tmpFileOriginSended, crfiles, repSauvegarde, tmpRootFilename, datatype, ConfigurationManager.AppSettings["urllasttest"], 0, 0, "").ContinueWith(async t2 =>
 							{
 								if (t2.Status != TaskStatus.Faulted)
 								{

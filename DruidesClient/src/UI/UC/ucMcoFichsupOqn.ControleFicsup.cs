@@ -27,7 +27,7 @@ namespace DruidesClient.UI.UC
         {
             // Prefix shared by the per-batch result names, for example "FINESS-ANNEE-PERIODE".
             string filename = $"{DruidesInfos.FinessPmsi}-{DruidesInfos.Annee}-{DruidesInfos.Periode}";
-            string repTrav = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
+            string repSauvegarde = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
 
             string crFileName = string.Empty;
             string file_reg = string.Empty;
@@ -89,7 +89,7 @@ namespace DruidesClient.UI.UC
                     // only until the lambda reaches its first await that has not already
                     // completed. Here the lambda awaits only the finished t2, so its body runs to
                     // the end before the loop goes on.
-                    await DruidesInfos.TransSrv.ExportPanier(trsurl.Url, file_reg, file_origine, crfiles, repTrav, exportdir, dossierName, datatype, true).ContinueWith(async t2 =>
+                    await DruidesInfos.TransSrv.ExportPanier(trsurl.Url, file_reg, file_origine, crfiles, repSauvegarde, exportdir, dossierName, datatype, true).ContinueWith(async t2 =>
                     {
                         Invoke(() => ucTextProgressBar1.SetNumEtapeText(cptFichsup, nbFichsup, $"Réception du résultat du contrôle FICHSUP pour la soussous catégorie {sousCategorie}"));
 

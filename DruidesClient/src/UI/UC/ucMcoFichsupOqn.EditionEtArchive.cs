@@ -35,17 +35,17 @@ namespace DruidesClient.UI.UC
             {
                 case TypeFichier.RIHNPROD:
                     {
-                        var ocom = new RIHN_ProdUI(ucImp.NomFichier);
-                        ocom.statut = Statuts.OQN;
-                        ocom.ShowDialog();
+                        var editeur = new RIHN_ProdUI(ucImp.NomFichier);
+                        editeur.statut = Statuts.OQN;
+                        editeur.ShowDialog();
                         // An empty FichierExport means the editor closed without producing a file,
                         // so the slot keeps its previous file and state.
-                        if (String.IsNullOrEmpty(ocom.FichierExport))
+                        if (String.IsNullOrEmpty(editeur.FichierExport))
                             break;
                         ucImp.cbFic.Checked = true;
                         // The exported file replaces the original import path, so later steps read
                         // the file edited by hand.
-                        ucImp.NomFichier = ocom.FichierExport;
+                        ucImp.NomFichier = editeur.FichierExport;
                         errorProvider.SetError(ucImp, "");
                         // This runs after NomFichier is set, so the saved import record points at
                         // the exported file.
@@ -53,72 +53,72 @@ namespace DruidesClient.UI.UC
                         break;
                     }
                 case TypeFichier.RIHNDEMAND:
-                    { var ocom = new RIHN_DemandUI(ucImp.NomFichier); ocom.statut = Statuts.OQN; ocom.ShowDialog();
+                    { var editeur = new RIHN_DemandUI(ucImp.NomFichier); editeur.statut = Statuts.OQN; editeur.ShowDialog();
                         // As for the production file, nothing changes unless the editor produced
                         // an export file.
-                        if (String.IsNullOrEmpty(ocom.FichierExport))
+                        if (String.IsNullOrEmpty(editeur.FichierExport))
                             break;
                         ucImp.cbFic.Checked = true;
-                        ucImp.NomFichier = ocom.FichierExport;
+                        ucImp.NomFichier = editeur.FichierExport;
                         errorProvider.SetError(ucImp, "");
                         ucImp.EnregitrerFichierImport();
                         break; }
                 case TypeFichier.PPCO:
                     {
-                        var ocom = new PPCO_UI(ucImp.NomFichier);
-                        ocom.statut = Statuts.OQN;
-                        ocom.ShowDialog();
+                        var editeur = new PPCO_UI(ucImp.NomFichier);
+                        editeur.statut = Statuts.OQN;
+                        editeur.ShowDialog();
                         // As above, the slot is updated only when the editor produced an export
                         // file.
-                        if (String.IsNullOrEmpty(ocom.FichierExport))
+                        if (String.IsNullOrEmpty(editeur.FichierExport))
                             break;
                         ucImp.cbFic.Checked = true;
-                        ucImp.NomFichier = ocom.FichierExport;
+                        ucImp.NomFichier = editeur.FichierExport;
                         errorProvider.SetError(ucImp, "");
                         ucImp.EnregitrerFichierImport();
                         break;
                     }
                 case TypeFichier.PCR_TAG:
                     {
-                        var ocom = new PCR_TAG_UI(ucImp.NomFichier);
-                        ocom.statut = Statuts.OQN;
-                        ocom.ShowDialog();
+                        var editeur = new PCR_TAG_UI(ucImp.NomFichier);
+                        editeur.statut = Statuts.OQN;
+                        editeur.ShowDialog();
                         // As above, the slot is updated only when the editor produced an export
                         // file.
-                        if (String.IsNullOrEmpty(ocom.FichierExport))
+                        if (String.IsNullOrEmpty(editeur.FichierExport))
                             break;
                         ucImp.cbFic.Checked = true;
-                        ucImp.NomFichier = ocom.FichierExport;
+                        ucImp.NomFichier = editeur.FichierExport;
                         errorProvider.SetError(ucImp, "");
                         ucImp.EnregitrerFichierImport();
                         break;
                     }
                 case TypeFichier.VACCIN:
                     {
-                        var ocom = new VaccinUI(ucImp.NomFichier);
-                        ocom.statut = Statuts.OQN;
-                        ocom.ShowDialog();
+                        var editeur = new VaccinUI(ucImp.NomFichier);
+                        editeur.statut = Statuts.OQN;
+                        editeur.ShowDialog();
                         // As above, the slot is updated only when the editor produced an export
                         // file.
-                        if (String.IsNullOrEmpty(ocom.FichierExport))
+                        if (String.IsNullOrEmpty(editeur.FichierExport))
                             break;
                         ucImp.cbFic.Checked = true;
-                        ucImp.NomFichier = ocom.FichierExport;
+                        ucImp.NomFichier = editeur.FichierExport;
                         errorProvider.SetError(ucImp, "");
                         ucImp.EnregitrerFichierImport();
                         break;
                     }
                 case TypeFichier.MONKEYPOX:
                     {
-                        var ocom = new MonkeyPoxUI(ucImp.NomFichier);
-                        ocom.statut = Statuts.OQN;
-                        ocom.ShowDialog();
+                        var editeur = new MonkeyPoxUI(ucImp.NomFichier);
+                        editeur.statut = Statuts.OQN;
+                        editeur.ShowDialog();
                         // As above, the slot is updated only when the editor produced an export
                         // file.
-                        if (String.IsNullOrEmpty(ocom.FichierExport))
+                        if (String.IsNullOrEmpty(editeur.FichierExport))
                             break;
                         ucImp.cbFic.Checked = true;
-                        ucImp.NomFichier = ocom.FichierExport;
+                        ucImp.NomFichier = editeur.FichierExport;
                         errorProvider.SetError(ucImp, "");
                         ucImp.EnregitrerFichierImport();
                         break;

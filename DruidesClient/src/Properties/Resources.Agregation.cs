@@ -1,5 +1,5 @@
 // The text resources that the callers (GestionBase, McoAgregerJsonSrv) read and the generated
-// part lacks. Record types follow the codes McoAgregerJsonSrv.12 gives each supplementary file.
+// part lacks. Record types follow the codes McoAgregerJsonSrv.NonRattachesSejours gives each supplementary file.
 namespace DruidesClient.Properties
 {
     internal partial class Resources

@@ -53,11 +53,8 @@ namespace DruidesClient.Services
 
 
     Dictionary<string, double> time;
-    #region AJOUTDVP3-283
     DateTime _d0;
-    #endregion
 
-    #region AJOUTDVP3-352
     byte[] newline = Encoding.UTF8.GetBytes(Environment.NewLine);
     /// <summary>
     /// No byte-order mark is written, so character offsets in the fixed-width output lines match
@@ -65,11 +62,8 @@ namespace DruidesClient.Services
     /// </summary>
     Encoding utf8WithoutBom = new UTF8Encoding(false);
 
-    #endregion
 
-    #region AJOUTDVP3-422
     DateTime dateStructUrg2023;
-    #endregion
 
     /// <summary>
     /// The UI thread's scheduler when the instance is created there; the screens create it inside
@@ -420,7 +414,7 @@ namespace DruidesClient.Services
     }
     #endregion
 
-    #region AJOUTDVP3-422 Gérer les structures d'urgence
+    #region Gérer les structures d'urgence
 
     /// <summary>
     /// The method returns the RSS line unchanged unless the provenance code matches and the

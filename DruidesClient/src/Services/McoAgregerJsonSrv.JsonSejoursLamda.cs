@@ -91,11 +91,11 @@ namespace DruidesClient.Services
                 // is passed in, so the serialiser can take it into account.
                 if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                 {
-                    var gg = Task.Run(async () => await WriteColJsonMco(McoInfos.SejoursLamda.FichierRegroupSejourLamda, lstErrAgreg.Count));
+                    var trtSerialize = Task.Run(async () => await WriteColJsonMco(McoInfos.SejoursLamda.FichierRegroupSejourLamda, lstErrAgreg.Count));
                     // The blocking Wait inside an async method holds this thread until the whole
                     // file is written.
-                    gg.Wait();
-                    lstErrAgreg.AddRange(gg.Result);
+                    trtSerialize.Wait();
+                    lstErrAgreg.AddRange(trtSerialize.Result);
                 }
                 // Checked again after serialisation, because the errors it adds can push the total
                 // past the limit.

@@ -60,9 +60,9 @@ namespace DruidesClient.Services
                     // field 1. For example, "120|58" reads 58 bytes starting at byte 120. The
                     // supplementary-file entries below use fields 1 and 2 instead, so the two
                     // layouts must not be swapped.
-                    string[] arrZzzAnoHosp = this.dicoAnohosp[cle].Split("|"[0]);
-                    brAnohosp.BaseStream.Seek(Convert.ToInt64(arrZzzAnoHosp[0]), SeekOrigin.Begin);
-                    msg = enc1.GetString(brAnohosp.ReadBytes(Convert.ToInt32(arrZzzAnoHosp[1])));
+                    string[] champsAnoHosp = this.dicoAnohosp[cle].Split("|"[0]);
+                    brAnohosp.BaseStream.Seek(Convert.ToInt64(champsAnoHosp[0]), SeekOrigin.Begin);
+                    msg = enc1.GetString(brAnohosp.ReadBytes(Convert.ToInt32(champsAnoHosp[1])));
                     // This removes every CRLF pair, not just a trailing one, so "A\r\nB\r\n"
                     // becomes "AB". A lone \r or \n is kept. The TrimStart is needed because
                     // decoding with this encoding keeps a byte order mark as U+FEFF. That only
@@ -99,12 +99,12 @@ namespace DruidesClient.Services
                             // For supplementary-file entries, field 1 is the byte offset and field
                             // 2 the byte length. Field 0 is not read here. A non-numeric field
                             // makes Convert throw, and a missing field makes the indexer throw.
-                            string[] arrZzzMed = arrMed.Split("|"[0]);
-                            brMed.BaseStream.Seek(Convert.ToInt64(arrZzzMed[1]), SeekOrigin.Begin);
+                            string[] champsMed = arrMed.Split("|"[0]);
+                            brMed.BaseStream.Seek(Convert.ToInt64(champsMed[1]), SeekOrigin.Begin);
                             // ReadBytes returns fewer bytes than asked for when the offset plus
                             // the length runs past the end of the file. A short message is then
                             // recorded without any error.
-                            msg = enc1.GetString(brMed.ReadBytes(Convert.ToInt32(arrZzzMed[2])));
+                            msg = enc1.GetString(brMed.ReadBytes(Convert.ToInt32(champsMed[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -127,9 +127,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrMedApac in this.dicoFichCompMedAtu[cle3])
                         {
-                            string[] arrZzzMedApac = arrMedApac.Split("|"[0]);
-                            brMedApac.BaseStream.Seek(Convert.ToInt64(arrZzzMedApac[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brMedApac.ReadBytes(Convert.ToInt32(arrZzzMedApac[2])));
+                            string[] champsMedApac = arrMedApac.Split("|"[0]);
+                            brMedApac.BaseStream.Seek(Convert.ToInt64(champsMedApac[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brMedApac.ReadBytes(Convert.ToInt32(champsMedApac[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -149,9 +149,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrDmi in this.dicoFichCompDmi[cle4])
                         {
-                            string[] arrZzzDmi = arrDmi.Split("|"[0]);
-                            brDmi.BaseStream.Seek(Convert.ToInt64(arrZzzDmi[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brDmi.ReadBytes(Convert.ToInt32(arrZzzDmi[2])));
+                            string[] champsDmi = arrDmi.Split("|"[0]);
+                            brDmi.BaseStream.Seek(Convert.ToInt64(champsDmi[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brDmi.ReadBytes(Convert.ToInt32(champsDmi[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -171,9 +171,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrPo in this.dicoFichCompPo[cle5])
                         {
-                            string[] arrZzzPo = arrPo.Split("|"[0]);
-                            brPos.BaseStream.Seek(Convert.ToInt64(arrZzzPo[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brPos.ReadBytes(Convert.ToInt32(arrZzzPo[2])));
+                            string[] champsPo = arrPo.Split("|"[0]);
+                            brPos.BaseStream.Seek(Convert.ToInt64(champsPo[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brPos.ReadBytes(Convert.ToInt32(champsPo[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -193,9 +193,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrPie in this.dicoFichCompPie[cle6])
                         {
-                            string[] arrZzzPie = arrPie.Split("|"[0]);
-                            brPie.BaseStream.Seek(Convert.ToInt64(arrZzzPie[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brPie.ReadBytes(Convert.ToInt32(arrZzzPie[2])));
+                            string[] champsPie = arrPie.Split("|"[0]);
+                            brPie.BaseStream.Seek(Convert.ToInt64(champsPie[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brPie.ReadBytes(Convert.ToInt32(champsPie[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -215,9 +215,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrDip in this.dicoFichCompDip[cle7])
                         {
-                            string[] arrZzzDip = arrDip.Split("|"[0]);
-                            brDip.BaseStream.Seek(Convert.ToInt64(arrZzzDip[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brDip.ReadBytes(Convert.ToInt32(arrZzzDip[2])));
+                            string[] champsDip = arrDip.Split("|"[0]);
+                            brDip.BaseStream.Seek(Convert.ToInt64(champsDip[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brDip.ReadBytes(Convert.ToInt32(champsDip[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -250,9 +250,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrMedAcan in this.dicoFichCompMedAcan[cle9])
                         {
-                            string[] arrZzzMedAcan = arrMedAcan.Split("|"[0]);
-                            brMedAcan.BaseStream.Seek(Convert.ToInt64(arrZzzMedAcan[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brMedAcan.ReadBytes(Convert.ToInt32(arrZzzMedAcan[2])));
+                            string[] champsMedAcan = arrMedAcan.Split("|"[0]);
+                            brMedAcan.BaseStream.Seek(Convert.ToInt64(champsMedAcan[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brMedAcan.ReadBytes(Convert.ToInt32(champsMedAcan[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -272,9 +272,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrTransp in this.dicoFichCompTransp[cle10])
                         {
-                            string[] arrZzzTransp = arrTransp.Split("|"[0]);
-                            brTransp.BaseStream.Seek(Convert.ToInt64(arrZzzTransp[1]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brTransp.ReadBytes(Convert.ToInt32(arrZzzTransp[2])));
+                            string[] champsTransp = arrTransp.Split("|"[0]);
+                            brTransp.BaseStream.Seek(Convert.ToInt64(champsTransp[1]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brTransp.ReadBytes(Convert.ToInt32(champsTransp[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -300,9 +300,9 @@ namespace DruidesClient.Services
                             // The immunotherapy and intra-GHS device entries use the same layout
                             // as the anonymisation index: offset in field 0 and length in field 1,
                             // not fields 1 and 2.
-                            string[] arrZzzImmuno = arrImmuno.Split("|"[0]);
-                            brImmuno.BaseStream.Seek(Convert.ToInt64(arrZzzImmuno[0]), SeekOrigin.Begin);
-                            msg = enc1.GetString(brImmuno.ReadBytes(Convert.ToInt32(arrZzzImmuno[1])));
+                            string[] champsImmuno = arrImmuno.Split("|"[0]);
+                            brImmuno.BaseStream.Seek(Convert.ToInt64(champsImmuno[0]), SeekOrigin.Begin);
+                            msg = enc1.GetString(brImmuno.ReadBytes(Convert.ToInt32(champsImmuno[1])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
@@ -322,9 +322,9 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrDm in this.dicoDatexpDmIntraGhs[cle12])
                         {
-                            string[] arrZzzDm = arrDm.Split("|"[0]);
-                            BrDmIntraGhs.BaseStream.Seek(Convert.ToInt64(arrZzzDm[0]), SeekOrigin.Begin);
-                            msg = enc1.GetString(BrDmIntraGhs.ReadBytes(Convert.ToInt32(arrZzzDm[1])));
+                            string[] champsDm = arrDm.Split("|"[0]);
+                            BrDmIntraGhs.BaseStream.Seek(Convert.ToInt64(champsDm[0]), SeekOrigin.Begin);
+                            msg = enc1.GetString(BrDmIntraGhs.ReadBytes(Convert.ToInt32(champsDm[1])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {

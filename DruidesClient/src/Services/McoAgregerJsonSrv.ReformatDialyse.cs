@@ -85,7 +85,7 @@ namespace DruidesClient.Services
                                 };
                                 JsonSerializer serializer = JsonSerializer.Create(serSettings);
                                 jsonWriter.WriteStartArray();
-                                bool dbHtrue = true;
+                                bool isFirst = true;
 
                                 month = string.Empty;
                                 string line;
@@ -128,11 +128,11 @@ namespace DruidesClient.Services
                                                     outputString = JsonConvert.SerializeObject(oMcoRsfMonth);
                                                     // WriteRaw bypasses the JsonTextWriter's own
                                                     // separator handling, so the comma between array
-                                                    // elements is added by hand. dbHtrue stays true
+                                                    // elements is added by hand. isFirst stays true
                                                     // until the first element is written, which keeps
                                                     // the array from starting with a comma.
-                                                    jsonWriter.WriteRaw((!dbHtrue ? "," : string.Empty) + outputString);
-                                                    dbHtrue = false;
+                                                    jsonWriter.WriteRaw((!isFirst ? "," : string.Empty) + outputString);
+                                                    isFirst = false;
                                                     month = string.Empty;
                                                 }
 
@@ -525,7 +525,7 @@ namespace DruidesClient.Services
                                 if (month != string.Empty)
                                 {
                                     outputString = JsonConvert.SerializeObject(oMcoRsfMonth);
-                                    jsonWriter.WriteRaw((!dbHtrue ? "," : string.Empty) + outputString);
+                                    jsonWriter.WriteRaw((!isFirst ? "," : string.Empty) + outputString);
                                 }
                                 jsonWriter.WriteEndArray();
                             }

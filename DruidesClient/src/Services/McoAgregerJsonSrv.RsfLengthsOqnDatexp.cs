@@ -197,7 +197,7 @@ namespace DruidesClient.Services
             string line = string.Empty;
             bool first = true;
             int sbFirst = 0;
-            Dictionary<Models.Datexp, string> dadatexp = new Dictionary<Models.Datexp, string>();
+            Dictionary<Models.Datexp, string> fichiersDatexp = new Dictionary<Models.Datexp, string>();
             try
             {
                 
@@ -219,9 +219,9 @@ namespace DruidesClient.Services
 
                 // The keys' ToString values become the "type" field of each JSON entry, so
                 // renaming enum members changes the output.
-                dadatexp.Add(Models.Datexp.CARTCELLS_PATIENT, McoInfos.RsfOqn.Datexp.FichierCarTCellsPatientAnsi);
-                dadatexp.Add(Models.Datexp.CARTCELLS_SUIVI, McoInfos.RsfOqn.Datexp.FichierCarTCellsSuiviAnsi);
-                dadatexp.Add(Models.Datexp.MEDCANCER, McoInfos.RsfOqn.Datexp.FichierMedCancerAnsi);
+                fichiersDatexp.Add(Models.Datexp.CARTCELLS_PATIENT, McoInfos.RsfOqn.Datexp.FichierCarTCellsPatientAnsi);
+                fichiersDatexp.Add(Models.Datexp.CARTCELLS_SUIVI, McoInfos.RsfOqn.Datexp.FichierCarTCellsSuiviAnsi);
+                fichiersDatexp.Add(Models.Datexp.MEDCANCER, McoInfos.RsfOqn.Datexp.FichierMedCancerAnsi);
 
                 #region génération d'un seul fichier json pour ensuite le compresser
                 // Both the JSON output and its GZip output are removed first so stale results
@@ -241,7 +241,7 @@ namespace DruidesClient.Services
                         JsonSerializer jsonSerializerv = JsonSerializer.Create(new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
                         writer.WriteStartArray();  // [ 
                         // Files are written in insertion order: patients, follow-up, cancer drugs.
-                        foreach (KeyValuePair<Models.Datexp, string> kvp in dadatexp)
+                        foreach (KeyValuePair<Models.Datexp, string> kvp in fichiersDatexp)
                         {
                             // A missing input file is skipped silently and produces no entry in
                             // the array.
@@ -279,9 +279,9 @@ namespace DruidesClient.Services
                                                 // still emit a null field.
                                                 if (mcodatexp.datexps == null)
                                                 {
-                                                    List<string> dalm = new List<string>();
-                                                    dalm.Add(line);
-                                                    mcodatexp.datexps = dalm;
+                                                    List<string> lignesDatexp = new List<string>();
+                                                    lignesDatexp.Add(line);
+                                                    mcodatexp.datexps = lignesDatexp;
                                                 }
                                                 else
                                                 {
@@ -318,8 +318,8 @@ namespace DruidesClient.Services
             {
                 dsecc.Clear();
                 dsecc = null;
-                dadatexp.Clear();
-                dadatexp = null;
+                fichiersDatexp.Clear();
+                fichiersDatexp = null;
 
                 #region delete fichier temporaire Ansi
                 // The ANSI intermediates are always deleted, whether the run succeeds or fails, so

@@ -28,9 +28,9 @@ namespace DruidesClient.Services
         /// <summary>
         ///     Start asynchronous writing
         /// </summary>
-        /// <param name="ficRsfDialyse"></param>
+        /// <param name="ficRsf"></param>
         /// <returns>the aggregation errors</returns>
-        public async Task<List<Record>> WriteRsfOQN(string ficRsfDialyse)
+        public async Task<List<Record>> WriteRsfOQN(string ficRsf)
         {
             // Start time of the run.
             _d0 = DateTime.Now;

@@ -116,7 +116,7 @@ namespace DruidesClient.Services
       try
       {
         Profils.LstProfils = new List<Profil>();
-        List<ProfilIpeJson> profilIpeJsonList = (List<ProfilIpeJson>) null;
+        List<ProfilIpeJson> profilIpeJsonList = null;
         UserSrv userSrv = new UserSrv();
         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
         SecurityUtilsQuatevia.AesKeyString = TopSecret;

@@ -233,7 +233,7 @@ namespace DruidesClient.Services
                 string[] champs = "Finess,TypeFichier,Annee,Periode,FinessProducteur,CodeActe,NbActe,MntActe".Split(',');
                 foreach (string champ in champs)
                 {
-                    argument.ChampsFormat.Add(BaseDruides.CreerChampFormat(champ, ConstantesChampRIHN.CHAMP_ID, (object)obj));
+                    argument.ChampsFormat.Add(BaseDruides.CreerChampFormat(champ, ConstantesChampRIHN.CHAMP_ID, obj));
                 }
 
                 // A false result is turned into an exception, so callers only need to handle

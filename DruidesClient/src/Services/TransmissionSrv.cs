@@ -31,8 +31,7 @@ namespace DruidesClient.Services
         {
             try
             {
-                ApiResponse response = (ApiResponse)await _druidesapi.PostSendToePmsi(ConnexionInfos.EncodeLoginPwd, uid, jsoninfile, originefile, crfiles, archdir, archfilenamepattern, datatype, DruidesInfos.champSelect.ToString(), DruidesInfos.statutSelect.ToString(), periodForM0, annee, periode, finessData).ConfigureAwait(false);
-                return response;
+                return await _druidesapi.PostSendToePmsi(ConnexionInfos.EncodeLoginPwd, uid, jsoninfile, originefile, crfiles, archdir, archfilenamepattern, datatype, DruidesInfos.champSelect.ToString(), DruidesInfos.statutSelect.ToString(), periodForM0, annee, periode, finessData).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
@@ -50,8 +49,7 @@ namespace DruidesClient.Services
         {
             try
             {
-                ApiResponse response = (ApiResponse)await _druidesapi.ExportPanier(uid, jsoninfile, originefile, crfiles, archdir, exportdir, archfilenamepattern, datatype, DruidesInfos.statutSelect.ToString(), dialyse).ConfigureAwait(false);
-                return response;
+                return await _druidesapi.ExportPanier(uid, jsoninfile, originefile, crfiles, archdir, exportdir, archfilenamepattern, datatype, DruidesInfos.statutSelect.ToString(), dialyse).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
@@ -67,8 +65,7 @@ namespace DruidesClient.Services
         {
             try
             {
-                ApiResponse response = (ApiResponse)await _druidesapi.GenerationOutZip(uid, outzipfile, crfiles, filepattern, extTra, extUmCorresp, datatype, DruidesInfos.statutSelect.ToString(), dialyse).ConfigureAwait(false);
-                return response;
+                return await _druidesapi.GenerationOutZip(uid, outzipfile, crfiles, filepattern, extTra, extUmCorresp, datatype, DruidesInfos.statutSelect.ToString(), dialyse).ConfigureAwait(false);
             }
             catch (Exception ex)
             {

@@ -58,8 +58,6 @@ namespace DruidesClient.Services
         /// </summary>
         public List<Users> ChargerUsersByKeys(string user)
         {
-            List<Users> listUserss = null;
-
             try
             {
                 // Création de la table si elle n'existe pas
@@ -70,8 +68,7 @@ namespace DruidesClient.Services
                 // plain login.
                 requete.ChampsFormat.Add(new ChampFormat(FichierUsers.FIELD_1, 0, 550, DbType.String, user));
 
-                listUserss = TransformationListObjetMetier(BaseDruidesUser.Selection(FichierUsers.SELECT_USERS_BY_KEYS, requete));
-                return listUserss;
+                return TransformationListObjetMetier(BaseDruidesUser.Selection(FichierUsers.SELECT_USERS_BY_KEYS, requete));
             }
             catch (Exception ex)
             {

@@ -92,12 +92,7 @@ namespace DruidesClient.Services
             // Saving to repSauvegarde and resfile is left to the controller.
             try
             {
-                var ext = await _druidesapi.GetVisualValoBytes(idPeriode, fileType, processType, repSauvegarde, resfile, ConnexionInfos.EncodeLoginPwd, champ, statut, finessData).ConfigureAwait(false);
-
-                // The cast throws InvalidCastException if the controller returns another type, and
-                // that exception is rethrown to the caller.
-                var ret = (ApiResponse)ext;
-                return ret;
+                return await _druidesapi.GetVisualValoBytes(idPeriode, fileType, processType, repSauvegarde, resfile, ConnexionInfos.EncodeLoginPwd, champ, statut, finessData).ConfigureAwait(false);
 
             }
             catch

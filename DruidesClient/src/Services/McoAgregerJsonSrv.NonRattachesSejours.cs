@@ -1,4 +1,5 @@
 using DruidesClient.Models;
+using DruidesClient.Properties;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -76,7 +77,7 @@ namespace DruidesClient.Services
                         // The key is passed twice, as the last two CreateRecord arguments. The
                         // second argument is the error code for this file, and each file below
                         // passes its own code.
-                        lstErrAgreg.Add(this.CreateRecord(msg, "1", McoInfos.Sejours.FichierAnoHosp, cle, cle));
+                        lstErrAgreg.Add(this.CreateRecord(msg, Resources.anohosp, McoInfos.Sejours.FichierAnoHosp, cle, cle));
                     }
                 }
                 if (File.Exists(McoInfos.Sejours.Fichcomp.FichierMed))
@@ -108,7 +109,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "11", McoInfos.Sejours.Fichcomp.FichierMed, cle2, cle2));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.med, McoInfos.Sejours.Fichcomp.FichierMed, cle2, cle2));
                             }
                         }
                     }
@@ -133,7 +134,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "19", McoInfos.Sejours.Fichcomp.FichierMedapac, cle3, cle3));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.medAtu, McoInfos.Sejours.Fichcomp.FichierMedapac, cle3, cle3));
                             }
                         }
                     }
@@ -155,7 +156,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "7", McoInfos.Sejours.Fichcomp.FichierDmi, cle4, cle4));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.dmi, McoInfos.Sejours.Fichcomp.FichierDmi, cle4, cle4));
                             }
                         }
                     }
@@ -177,7 +178,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "8", McoInfos.Sejours.Fichcomp.FichierPo, cle5, cle5));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.po, McoInfos.Sejours.Fichcomp.FichierPo, cle5, cle5));
                             }
                         }
                     }
@@ -199,7 +200,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "9", McoInfos.Sejours.Fichcomp.FichierPie, cle6, cle6));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.pie, McoInfos.Sejours.Fichcomp.FichierPie, cle6, cle6));
                             }
                         }
                     }
@@ -221,7 +222,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "10", McoInfos.Sejours.Fichcomp.FichierDip, cle7, cle7));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.dip, McoInfos.Sejours.Fichcomp.FichierDip, cle7, cle7));
                             }
                         }
                     }
@@ -235,7 +236,7 @@ namespace DruidesClient.Services
                     {
                         if (!this.dicoRss.ContainsKey(cle8) && lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                         {
-                            lstErrAgreg.Add(this.CreateRecord(cle8, "12", McoInfos.Sejours.Fichcomp.FichierMaisNaiss, cle8, cle8));
+                            lstErrAgreg.Add(this.CreateRecord(cle8, Resources.maisnaiss, McoInfos.Sejours.Fichcomp.FichierMaisNaiss, cle8, cle8));
                         }
                     }
                 }
@@ -256,7 +257,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "14", McoInfos.Sejours.Fichcomp.FichierMedacan, cle9, cle9));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.medacan, McoInfos.Sejours.Fichcomp.FichierMedacan, cle9, cle9));
                             }
                         }
                     }
@@ -278,7 +279,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "18", McoInfos.Sejours.Fichcomp.FichierTransp, cle10, cle10));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.transp, McoInfos.Sejours.Fichcomp.FichierTransp, cle10, cle10));
                             }
                         }
                     }
@@ -306,7 +307,7 @@ namespace DruidesClient.Services
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
                             if (lstErrAgreg.Count < DruidesInfos.NbErrAgregMax)
                             {
-                                lstErrAgreg.Add(this.CreateRecord(msg, "20", McoInfos.Sejours.Datexp.FichierImmuno, cle11, cle11));
+                                lstErrAgreg.Add(this.CreateRecord(msg, Resources.immuno, McoInfos.Sejours.Datexp.FichierImmuno, cle11, cle11));
                             }
                         }
                     }

@@ -1,5 +1,5 @@
 // Written from its caller (ucMcoFichsupOqn, check of the OQN FICHSUP files): builds the grouped gzip file the control
-// (002 FichSupOqnMcoProcess) reads: QuickType.FichSupOqn.FichSup objects ({"fichsups":[lines]}), one per selected file,
+// (Quatevia's FichSupOqnMcoProcess) reads: QuickType.FichSupOqn.FichSup objects ({"fichsups":[lines]}), one per selected file,
 // from its ANSI copy. A selected file that is missing or unreadable gives an error record instead.
 using System.Collections.Generic;
 using System.IO;

@@ -80,10 +80,10 @@ namespace DruidesClient.Services
 				// Sums every count in dicErreurAgregCount to decide on the error-limit warning; an
 				// empty dictionary gives 0, so the warning then appears only if NbErrAgregMax is 0
 				// or less.
-				int num = 0;
+				int nbErreursAgreg = 0;
 				foreach (string key in dicErreurAgregCount.Keys)
 				{
-					num += dicErreurAgregCount[key];
+					nbErreursAgreg += dicErreurAgregCount[key];
 				}
 				streamWriter.WriteLine(HiddenStringTable.Lookup(104322));
 				streamWriter.WriteLine(HiddenStringTable.Lookup(104356));
@@ -135,7 +135,7 @@ namespace DruidesClient.Services
 				// The warning block is written when the summed aggregate error count reaches
 				// NbErrAgregMax, not only when it exceeds it; with a limit of 100, exactly 100
 				// errors already shows it.
-				if (num >= DruidesInfos.NbErrAgregMax)
+				if (nbErreursAgreg >= DruidesInfos.NbErrAgregMax)
 				{
 					streamWriter.WriteLine(HiddenStringTable.Lookup(109226));
 					streamWriter.WriteLine(HiddenStringTable.Lookup(109356) + DruidesInfos.NbErrAgregMax.ToString() + HiddenStringTable.Lookup(109490));

@@ -78,10 +78,10 @@ public class RapportMCOSejoursSrv : RapportSrv
 			// Total of aggregated errors over all keys, used only to warn that the aggregate cap
 			// was reached. With a cap of 500 and counts 300 and 200, the total is 500 and the
 			// warning is shown, because the test uses >=.
-			int num = 0;
+			int nbErreursAgreg = 0;
 			foreach (string key in dicErreurAgregCount.Keys)
 			{
-				num += dicErreurAgregCount[key];
+				nbErreursAgreg += dicErreurAgregCount[key];
 			}
 			streamWriter.WriteLine("<html>");
 			streamWriter.WriteLine("<head>");
@@ -116,7 +116,7 @@ public class RapportMCOSejoursSrv : RapportSrv
 			streamWriter.WriteLine("Les fichiers suivants sont disponibles pour plus de détails :");
 			streamWriter.WriteLine("</h3>");
 			// This only warns in the HTML report. Truncating the list to the cap happens upstream.
-			if (num >= DruidesInfos.NbErrAgregMax)
+			if (nbErreursAgreg >= DruidesInfos.NbErrAgregMax)
 			{
 				streamWriter.WriteLine("<h3 class=\"message\">");
 				streamWriter.WriteLine("Attention : le nombre maximal d'erreurs agrégées (" + DruidesInfos.NbErrAgregMax + ") est atteint.");

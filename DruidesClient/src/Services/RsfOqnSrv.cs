@@ -13,22 +13,22 @@ namespace DruidesClient.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetFinessRsfa(string fileRsf)
         {
-            string str = string.Empty;
+            string ligne = string.Empty;
             UTF8Encoding encoding = new UTF8Encoding(false);
             using (StreamReader reader = new StreamReader(fileRsf, encoding))
             {
-                while ((str = reader.ReadLine()) != null)
+                while ((ligne = reader.ReadLine()) != null)
                 {
                     // Strips all whitespace inside the line and a leading byte order mark, so
                     // column positions are counted on the compacted text.
-                    str = string.Join("", Regex.Split(str, "\\s+")).TrimStart(new char[] { '\uFEFF' });
+                    ligne = string.Join("", Regex.Split(ligne, "\\s+")).TrimStart(new char[] { '\uFEFF' });
                     // Only the first record whose compacted text starts with "A" is used; the
                     // search stops there.
-                    if ((str.Length > 0) && (str.Substring(0, 1) == "A"))
+                    if ((ligne.Length > 0) && (ligne.Substring(0, 1) == "A"))
                     {
                         // The offset depends on the line length, so lines of different lengths are
                         // read at different positions.
-                        return str.Substring(PositionRsfA.FinessPmsi(str.Length), 9);
+                        return ligne.Substring(PositionRsfA.FinessPmsi(ligne.Length), 9);
                     }
                 }
             }

@@ -87,24 +87,24 @@ namespace DruidesClient.Services
             try
             {
                 this._lstUmRss = new List<string>();
-                string str = string.Empty;
+                string formatRss = string.Empty;
                 using (StreamReader reader = new StreamReader(ficRss, this.utf8WithoutBom))
                 {
-                    string str2 = "";
-                    while ((str2 = reader.ReadLine()) != null)
+                    string ligne = "";
+                    while ((ligne = reader.ReadLine()) != null)
                     {
-                        str2 = string.Join("", Regex.Split(str2, @"\s+")).TrimStart(new char[] { '\uFEFF' });
+                        ligne = string.Join("", Regex.Split(ligne, @"\s+")).TrimStart(new char[] { '\uFEFF' });
                         // Lines shorter than 192 characters after compaction are skipped without
                         // error.
-                        if (str2.Length >= 0xc0)
+                        if (ligne.Length >= 0xc0)
                         {
                             // Characters 9 to 11 are passed to PositionRss.Um to find where the
                             // 4-character unit number sits on this line.
-                            str = str2.Substring(9, 3);
-                            string str3 = str2.Substring(PositionRss.GetCareUnitCode(str), 4);
-                            if (!this._lstUmRss.Contains(str3))
+                            formatRss = ligne.Substring(9, 3);
+                            string numUm = ligne.Substring(PositionRss.GetCareUnitCode(formatRss), 4);
+                            if (!this._lstUmRss.Contains(numUm))
                             {
-                                this._lstUmRss.Add(str3);
+                                this._lstUmRss.Add(numUm);
                             }
                         }
                     }
@@ -169,10 +169,10 @@ namespace DruidesClient.Services
                 using (StreamWriter writer = new StreamWriter(exportFile, false, this.utf8WithoutBom))
                 {
                     StringBuilder builder = new StringBuilder();
-                    bool flag = true;
+                    bool nbLitsNumerique = true;
                     foreach (UmMco umMco in list)
                     {
-                        int num;
+                        int nbLits;
                         builder.Clear();
                         // NumUM must not be null here; a longer value is written in full and
                         // shifts every following column.
@@ -207,10 +207,10 @@ namespace DruidesClient.Services
                         }
                         // Zero, negative or non-numeric bed counts become three spaces; 7 becomes
                         // "007".
-                        flag = int.TryParse(umMco.NbLits, out num);
-                        if (!string.IsNullOrEmpty(umMco.NbLits) & flag)
+                        nbLitsNumerique = int.TryParse(umMco.NbLits, out nbLits);
+                        if (!string.IsNullOrEmpty(umMco.NbLits) & nbLitsNumerique)
                         {
-                            if (num > 0)
+                            if (nbLits > 0)
                             {
                                 builder.Append(umMco.NbLits.PadLeft(3, '0'));
                             }
@@ -251,53 +251,53 @@ namespace DruidesClient.Services
         {
             try
             {
-                List<string> list = new List<string>();
-                List<UmMco> list2 = new List<UmMco>();
+                List<string> erreurs = new List<string>();
+                List<UmMco> listeUm = new List<UmMco>();
                 using (StreamReader reader = new StreamReader(ficUm, this.utf8WithoutBom))
                 {
-                    string str = "";
-                    int num = 0;
-                    int num2 = 0;
-                    while ((str = reader.ReadLine()) != null)
+                    string ligne = "";
+                    int idUm = 0;
+                    int numLigne = 0;
+                    while ((ligne = reader.ReadLine()) != null)
                     {
                         // All whitespace is removed before measuring, so blanks inside fields
                         // shrink the line and the slices below are taken from the compacted text.
-                        str = string.Join("", Regex.Split(str, @"\s+")).TrimStart(new char[] { '\uFEFF' });
-                        num2++;
+                        ligne = string.Join("", Regex.Split(ligne, @"\s+")).TrimStart(new char[] { '\uFEFF' });
+                        numLigne++;
                         try
                         {
                             List<string> lstErreurLigne = new List<string>();
                             UmMco item = new UmMco();
-                            if (str.Length != 0x1c)
+                            if (ligne.Length != 0x1c)
                             {
-                                lstErreurLigne.Add("Fichier invalide (longueur d'une ligne)  N°" + num2.ToString() + " :" + str);
+                                lstErreurLigne.Add("Fichier invalide (longueur d'une ligne)  N°" + numLigne.ToString() + " :" + ligne);
                             }
                             else
                             {
-                                // Id counts only accepted lines, while num2 counts every line read
+                                // Id counts only accepted lines, while numLigne counts every line read
                                 // and is used in messages.
-                                item.Id = num++;
-                                item.NumUM = str.Substring(0, 4);
-                                item.FinessGeo = str.Substring(4, 9);
-                                item.TypeAutorisation = str.Substring(13, 3).Trim();
-                                item.DateEffet = str.Substring(0x10, 8);
-                                item.NbLits = str.Substring(0x18, 3).Trim();
-                                item.ModeHospit = str.Substring(0x1b, 1);
+                                item.Id = idUm++;
+                                item.NumUM = ligne.Substring(0, 4);
+                                item.FinessGeo = ligne.Substring(4, 9);
+                                item.TypeAutorisation = ligne.Substring(13, 3).Trim();
+                                item.DateEffet = ligne.Substring(0x10, 8);
+                                item.NbLits = ligne.Substring(0x18, 3).Trim();
+                                item.ModeHospit = ligne.Substring(0x1b, 1);
                                 // The duplicate check runs against the units imported so far,
                                 // before this one is added.
-                                item = this.ControlerChampsUM(item, list2, num2, ref lstErreurLigne);
-                                list2.Add(item);
+                                item = this.ControlerChampsUM(item, listeUm, numLigne, ref lstErreurLigne);
+                                listeUm.Add(item);
                             }
                             // The collected messages are never returned; each unit keeps its own
                             // in PourAffichageErreur.
-                            list.AddRange(lstErreurLigne);
+                            erreurs.AddRange(lstErreurLigne);
                         }
                         catch
                         {
                         }
                     }
                 }
-                return list2;
+                return listeUm;
             }
             catch (IOException exception)
             {
@@ -320,12 +320,12 @@ namespace DruidesClient.Services
             {
                 this.ChargerLesUMDepuisRSS(ficRSS);
                 List<UmMco> list = new List<UmMco>();
-                int num = 0;
-                foreach (string str in this.ListeUM_RSS)
+                int idUm = 0;
+                foreach (string numUm in this.ListeUM_RSS)
                 {
                     UmMco item = new UmMco();
-                    item.Id = num++;
-                    item.NumUM = str;
+                    item.Id = idUm++;
+                    item.NumUM = numUm;
                     item.PourAffichageErreur = "Unité médicale non renseignée dans la table des Autorisations :";
                     list.Add(item);
                 }
@@ -367,32 +367,32 @@ namespace DruidesClient.Services
                 {
                     lstErreurLigne.Add("Ligne " + numLigne.ToString() + " - Finess géographique non renseigné dans la liste des Finess - " + umfic.FinessGeo);
                 }
-                TypeAutorUM_Ref ref2 = (from o in this.TypesAutorisationUM
+                TypeAutorUM_Ref typeAutorRef = (from o in this.TypesAutorisationUM
                                         where o.TypeAutorisation == umfic.TypeAutorisation
                                         select o).FirstOrDefault<TypeAutorUM_Ref>();
-                if (ref2 == null)
+                if (typeAutorRef == null)
                 {
                     lstErreurLigne.Add("Ligne " + numLigne.ToString() + " - Type d'autorisation non renseigné dans la liste des Types d'autorisation (Table QUATEVIA) -" + umfic.TypeAutorisation);
                 }
-                DateTime result = new DateTime();
-                if (!DateTime.TryParseExact(umfic.DateEffet, "yyyyMMdd", CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+                DateTime dateEffet = new DateTime();
+                if (!DateTime.TryParseExact(umfic.DateEffet, "yyyyMMdd", CultureInfo.CurrentCulture, DateTimeStyles.None, out dateEffet))
                 {
                     lstErreurLigne.Add("Ligne " + numLigne.ToString() + " - Date d'effet (AAAAMMJJ) valeur incorrecte -" + umfic.DateEffet);
                 }
-                int num = 0;
+                int nbLits = 0;
                 // An empty bed count is accepted and stored as "0"; a non-numeric value is
                 // reported and left as it is.
-                if ((umfic.NbLits != "") && !int.TryParse(umfic.NbLits, out num))
+                if ((umfic.NbLits != "") && !int.TryParse(umfic.NbLits, out nbLits))
                 {
                     lstErreurLigne.Add("Ligne " + numLigne.ToString() + " - Nombre de lits valeur incorrecte -" + umfic.NbLits);
                 }
                 else
                 {
-                    umfic.NbLits = num.ToString();
+                    umfic.NbLits = nbLits.ToString();
                 }
                 // The mode is only checked when the authorisation type exists in the reference
                 // table.
-                if ((ref2 != null) && !ref2.ListeModesHospit.Contains(umfic.ModeHospit))
+                if ((typeAutorRef != null) && !typeAutorRef.ListeModesHospit.Contains(umfic.ModeHospit))
                 {
                     lstErreurLigne.Add("Ligne " + numLigne.ToString() + " - Mode d'hospit. non renseigné dans la liste des Modes d'hospit. liés au type d'autorisation -" + umfic.TypeAutorisation + " - valeur " + umfic.ModeHospit);
                 }
@@ -411,11 +411,11 @@ namespace DruidesClient.Services
             this.GererChampsAffichageGrille(ref umfic);
             if (lstErreurLigne.Count > 0)
             {
-                foreach (string str in lstErreurLigne)
+                foreach (string erreur in lstErreurLigne)
                 {
                     // Only the text before the first ';' of each message is shown, one message per
                     // line, and the trailing line break is removed.
-                    umfic.PourAffichageErreur = umfic.PourAffichageErreur + str.Split(new char[] { ';' })[0] + "\n";
+                    umfic.PourAffichageErreur = umfic.PourAffichageErreur + erreur.Split(new char[] { ';' })[0] + "\n";
                 }
                 umfic.PourAffichageErreur = umfic.PourAffichageErreur.TrimEnd(new char[] { '\n' });
             }
@@ -426,12 +426,12 @@ namespace DruidesClient.Services
         internal void GererChampsAffichageGrille(ref UmMco objCourant)
         {
             string typeAuto = objCourant.TypeAutorisation;
-            TypeAutorUM_Ref ref2 = (from o in this.TypesAutorisationUM
+            TypeAutorUM_Ref typeAutorRef = (from o in this.TypesAutorisationUM
                                     where o.TypeAutorisation == typeAuto
                                     select o).FirstOrDefault<TypeAutorUM_Ref>();
-            if (ref2 != null)
+            if (typeAutorRef != null)
             {
-                objCourant.PourAffichageTypeAutorisation = ref2.ToString();
+                objCourant.PourAffichageTypeAutorisation = typeAutorRef.ToString();
             }
             else
             {

@@ -39,7 +39,7 @@ public partial class McoAgregerJsonSrv
         // the requester lines.
         McoFichsup _dataRihn = new();
         _dataRihn.fichsups = [];
-        string _finessj = string.Empty;
+        string _ligneLue = string.Empty;
         // Set by either RIHN section. The combined RIHN output is then rebuilt even when both
         // inputs gave no valid line.
         bool _bolRihn = false;
@@ -67,28 +67,28 @@ public partial class McoAgregerJsonSrv
                 Utils.any2ansi(McoInfos.FichsupOqn.FichierRihnProducteur, McoInfos.FichsupOqn.FichierRihnProducteurAnsi);
                 using StreamReader _streamj = new(McoInfos.FichsupOqn.FichierRihnProducteurAnsi, utf8WithoutBom);
 
-                while ((_finessj = _streamj.ReadLine()) != null)
+                while ((_ligneLue = _streamj.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _finessj = string.Join("", Regex.Split(_finessj, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
 
                     // Blank lines are skipped without creating an error record.
-                    if (_finessj.Length > 0)
+                    if (_ligneLue.Length > 0)
                     {
                         // Only 61-character lines are processed. Any other length is logged with
                         // the actual and expected lengths.
-                        if (_finessj.Length == 61)
+                        if (_ligneLue.Length == 61)
                         {
                             // Controle FINESS géographique
-                            if (_finessj[..9] == DruidesInfos.FinessPmsi)
+                            if (_ligneLue[..9] == DruidesInfos.FinessPmsi)
                             {
 
                                 // Calcul de la clé
                                 _idrhsj = string.Concat(
-                                    _finessj.Substring(12, 4),                  // N° RHS
-                                    _finessj.Substring(16, 2),                  // N° RHS
-                                    _finessj.Substring(18, 9).Trim().PadRight(9),   // Date sortie
-                                    _finessj.Substring(27, 4).Trim().PadRight(4));  // Mois de sortie
+                                    _ligneLue.Substring(12, 4),                  // N° RHS
+                                    _ligneLue.Substring(16, 2),                  // N° RHS
+                                    _ligneLue.Substring(18, 9).Trim().PadRight(9),   // Date sortie
+                                    _ligneLue.Substring(27, 4).Trim().PadRight(4));  // Mois de sortie
 
                                 // Enregistrements uniques
                                 if (!dicoRihnp.ContainsKey(_idrhsj))
@@ -98,11 +98,11 @@ public partial class McoAgregerJsonSrv
                                     // character: 16 + 1 + 43 = 60 characters instead of 61.
                                     if (DruidesInfos.Periode == "0")
                                     {
-                                        dicoRihnp.Add(_idrhsj, string.Concat(_finessj[..16], "0", _finessj[18..]));
+                                        dicoRihnp.Add(_idrhsj, string.Concat(_ligneLue[..16], "0", _ligneLue[18..]));
                                     }
                                     else
                                     {
-                                        dicoRihnp.Add(_idrhsj, _finessj);
+                                        dicoRihnp.Add(_idrhsj, _ligneLue);
                                     }
                                 }
                                 else
@@ -110,7 +110,7 @@ public partial class McoAgregerJsonSrv
                                     // A repeated key is logged here and also queued for removal.
                                     // The first occurrence stays in the dictionary only until the
                                     // cleanup loop below.
-                                    _records.Add(CreateRecord(_finessj, Resource.i018, Resource.e139, Resource.e139, Resource.e143 + _finessj + Resource.me05));
+                                    _records.Add(CreateRecord(_ligneLue, Resource.i018, Resource.e139, Resource.e139, Resource.e143 + _ligneLue + Resource.me05));
                                     _lstj.Add(_idrhsj);
                                 }
                             }
@@ -118,12 +118,12 @@ public partial class McoAgregerJsonSrv
                             {
                                 // The line's first 9 characters differ from the FINESS in
                                 // DruidesInfos.FinessPmsi, so the line is logged and dropped.
-                                _records.Add(CreateRecord(_finessj, Resource.i018, Resource.e059, Resource.e060, Resource.e077 + _finessj[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
+                                _records.Add(CreateRecord(_ligneLue, Resource.i018, Resource.e059, Resource.e060, Resource.e077 + _ligneLue[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
                             }
                         }
                         else
                         {
-                            _records.Add(CreateRecord(_finessj, Resource.i018, Resource.e209, Resource.e212, string.Format(Resource.e213, _finessj.Length, 61)));
+                            _records.Add(CreateRecord(_ligneLue, Resource.i018, Resource.e209, Resource.e212, string.Format(Resource.e213, _ligneLue.Length, 61)));
                         }
                     }
                 }
@@ -170,26 +170,26 @@ public partial class McoAgregerJsonSrv
                 Utils.any2ansi(McoInfos.FichsupOqn.FichierRihnDemandeur, McoInfos.FichsupOqn.FichierRihnDemandeurAnsi);
                 using StreamReader _streamd = new(McoInfos.FichsupOqn.FichierRihnDemandeurAnsi, utf8WithoutBom);
 
-                while ((_finessj = _streamd.ReadLine()) != null)
+                while ((_ligneLue = _streamd.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _finessj = string.Join("", Regex.Split(_finessj, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
 
-                    if (_finessj.Length > 0)
+                    if (_ligneLue.Length > 0)
                     {
                         // Requester lines must be exactly 51 characters.
-                        if (_finessj.Length == 51)
+                        if (_ligneLue.Length == 51)
                         {
                             // Controle FINESS géographique
-                            if (_finessj[..9] == DruidesInfos.FinessPmsi)
+                            if (_ligneLue[..9] == DruidesInfos.FinessPmsi)
                             {
 
                                 // Calcul de la clé
                                 _idrhsd = string.Concat(
-                                    _finessj.Substring(12, 4),                  // N° RHS
-                                    _finessj.Substring(16, 2),                  // N° RHS
-                                    _finessj.Substring(18, 9).Trim().PadRight(9),   // Date sortie
-                                    _finessj.Substring(27, 4).Trim().PadRight(4));  // Mois de sortie
+                                    _ligneLue.Substring(12, 4),                  // N° RHS
+                                    _ligneLue.Substring(16, 2),                  // N° RHS
+                                    _ligneLue.Substring(18, 9).Trim().PadRight(9),   // Date sortie
+                                    _ligneLue.Substring(27, 4).Trim().PadRight(4));  // Mois de sortie
 
                                 // Enregistrements uniques
                                 if (!dicoRihnd.ContainsKey(_idrhsd))
@@ -200,27 +200,27 @@ public partial class McoAgregerJsonSrv
                                     {
                                         // The key comes from positions 12 to 30 of the
                                         // 51-character line, the same layout as for producers.
-                                        dicoRihnd.Add(_idrhsd, string.Concat(_finessj[..16], "0", _finessj[18..]));
+                                        dicoRihnd.Add(_idrhsd, string.Concat(_ligneLue[..16], "0", _ligneLue[18..]));
                                     }
                                     else
                                     {
-                                        dicoRihnd.Add(_idrhsd, _finessj);
+                                        dicoRihnd.Add(_idrhsd, _ligneLue);
                                     }
                                 }
                                 else
                                 {
-                                    _records.Add(CreateRecord(_finessj, Resource.i019, Resource.e139, Resource.e143, Resource.e146 + _finessj + Resource.me05));
+                                    _records.Add(CreateRecord(_ligneLue, Resource.i019, Resource.e139, Resource.e143, Resource.e146 + _ligneLue + Resource.me05));
                                     _lstd.Add(_idrhsd);
                                 }
                             }
                             else
                             {
-                                _records.Add(CreateRecord(_finessj, Resource.i019, Resource.e059, Resource.e060, Resource.e077 + _finessj[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
+                                _records.Add(CreateRecord(_ligneLue, Resource.i019, Resource.e059, Resource.e060, Resource.e077 + _ligneLue[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
                             }
                         }
                         else
                         {
-                            _records.Add(CreateRecord(_finessj, Resource.i019, Resource.e209, Resource.e212, string.Format(Resource.e213, _finessj.Length, 51)));
+                            _records.Add(CreateRecord(_ligneLue, Resource.i019, Resource.e209, Resource.e212, string.Format(Resource.e213, _ligneLue.Length, 51)));
                         }
                     }
                 }
@@ -314,24 +314,24 @@ public partial class McoAgregerJsonSrv
                 Utils.any2ansi(McoInfos.FichsupOqn.FichierPpco, McoInfos.FichsupOqn.FichierPpcoAnsi);
                 using StreamReader _streamp = new(McoInfos.FichsupOqn.FichierPpcoAnsi, utf8WithoutBom);
 
-                while ((_finessj = _streamp.ReadLine()) != null)
+                while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _finessj = string.Join("", Regex.Split(_finessj, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
 
-                    if (_finessj.Length > 0)
+                    if (_ligneLue.Length > 0)
                     {
                         // PPCO lines must be exactly 238 characters. With period "0", the rewrite
                         // below writes 237.
-                        if (_finessj.Length == 238)
+                        if (_ligneLue.Length == 238)
                         {
                             // Controle FINESS géographique
-                            if (_finessj[..9] == DruidesInfos.FinessPmsi)
+                            if (_ligneLue[..9] == DruidesInfos.FinessPmsi)
                             {
 
                                 // Calcul de la clé
-                                _idppco = string.Concat(_finessj.Substring(12, 4),          // N° RHS
-                                                        _finessj.Substring(16, 2));         // N° RHS
+                                _idppco = string.Concat(_ligneLue.Substring(12, 4),          // N° RHS
+                                                        _ligneLue.Substring(16, 2));         // N° RHS
 
                                 // Enregistrements uniques
                                 if (!dicoPpco.ContainsKey(_idppco))
@@ -340,30 +340,30 @@ public partial class McoAgregerJsonSrv
                                     // the output list, so the output keeps file order.
                                     if (DruidesInfos.Periode == "0")
                                     {
-                                        dicoPpco.Add(_idppco, string.Concat(_finessj[..16], "0", _finessj[18..]));
-                                        _dataPpco.fichsups.Add(string.Concat(_finessj[..16], "0", _finessj[18..]));
+                                        dicoPpco.Add(_idppco, string.Concat(_ligneLue[..16], "0", _ligneLue[18..]));
+                                        _dataPpco.fichsups.Add(string.Concat(_ligneLue[..16], "0", _ligneLue[18..]));
                                     }
                                     else
                                     {
-                                        dicoPpco.Add(_idppco, _finessj);
-                                        _dataPpco.fichsups.Add(_finessj);
+                                        dicoPpco.Add(_idppco, _ligneLue);
+                                        _dataPpco.fichsups.Add(_ligneLue);
                                     }
                                 }
                                 else
                                 {
                                     // Unlike RIHN, the first occurrence is kept, and only later
                                     // repeats are logged and dropped.
-                                    _records.Add(CreateRecord(_finessj, Resource.i020, Resource.e139, Resource.e164, Resource.e165 + _finessj + Resource.me05));
+                                    _records.Add(CreateRecord(_ligneLue, Resource.i020, Resource.e139, Resource.e164, Resource.e165 + _ligneLue + Resource.me05));
                                 }
                             }
                             else
                             {
-                                _records.Add(CreateRecord(_finessj, Resource.i020, Resource.e059, Resource.e060, Resource.e077 + _finessj[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
+                                _records.Add(CreateRecord(_ligneLue, Resource.i020, Resource.e059, Resource.e060, Resource.e077 + _ligneLue[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
                             }
                         }
                         else
                         {
-                            _records.Add(CreateRecord(_finessj, Resource.i020, Resource.e209, Resource.e212, string.Format(Resource.e213, _finessj.Length, 238)));
+                            _records.Add(CreateRecord(_ligneLue, Resource.i020, Resource.e209, Resource.e212, string.Format(Resource.e213, _ligneLue.Length, 238)));
                         }
                     }
                 }
@@ -420,38 +420,38 @@ public partial class McoAgregerJsonSrv
                 Utils.any2ansi(McoInfos.FichsupOqn.FichierPcr, McoInfos.FichsupOqn.FichierPcrAnsi);
                 using StreamReader _streamp = new(McoInfos.FichsupOqn.FichierPcrAnsi, utf8WithoutBom);
 
-                while ((_finessj = _streamp.ReadLine()) != null)
+                while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _finessj = string.Join("", Regex.Split(_finessj, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
 
-                    if (_finessj.Length > 0)
+                    if (_ligneLue.Length > 0)
                     {
-                        if (_finessj.Length == 31)
+                        if (_ligneLue.Length == 31)
                         {
                             // Controle FINESS géographique
-                            if (_finessj[..9] == DruidesInfos.FinessPmsi)
+                            if (_ligneLue[..9] == DruidesInfos.FinessPmsi)
                             {
 
                                 // Calcul de la clé
-                                _idpcr = string.Concat(_finessj.Substring(12, 9).Trim().PadRight(9));   // N° séjour
+                                _idpcr = string.Concat(_ligneLue.Substring(12, 9).Trim().PadRight(9));   // N° séjour
 
                                 // Enregistrements uniques
                                 if (!dicoPcr.ContainsKey(_idpcr))
                                 {
                                     // The first occurrence is kept in file order, and later
                                     // repeats are logged.
-                                    dicoPcr.Add(_idpcr, _finessj);
-                                    _dataPcr.fichsups.Add(_finessj);
+                                    dicoPcr.Add(_idpcr, _ligneLue);
+                                    _dataPcr.fichsups.Add(_ligneLue);
                                 }
                                 else
                                 {
-                                    _records.Add(CreateRecord(_finessj, Resource.i021, Resource.e139, Resource.e165, Resource.e167 + _finessj + Resource.me05));
+                                    _records.Add(CreateRecord(_ligneLue, Resource.i021, Resource.e139, Resource.e165, Resource.e167 + _ligneLue + Resource.me05));
                                 }
                             }
                             else
                             {
-                                _records.Add(CreateRecord(_finessj, Resource.i021, Resource.e059, Resource.e060, Resource.e077 + _finessj[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
+                                _records.Add(CreateRecord(_ligneLue, Resource.i021, Resource.e059, Resource.e060, Resource.e077 + _ligneLue[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
                             }
                         }
                         else
@@ -460,7 +460,7 @@ public partial class McoAgregerJsonSrv
                             // includes the three characters at positions 9–11 only when the line
                             // has at least 12 characters, which avoids an out-of-range Substring
                             // on short lines.
-                            _records.Add(CreateRecord(_finessj, Resource.i021, Resource.e209, Resource.e212, string.Format("La taille de la ligne est de {0} alors que celle de $PP{1} est de {2}", _finessj.Length, _finessj.Length >= 12 ? _finessj.Substring(9, 3) : string.Empty, 31)));
+                            _records.Add(CreateRecord(_ligneLue, Resource.i021, Resource.e209, Resource.e212, string.Format("La taille de la ligne est de {0} alors que celle de $PP{1} est de {2}", _ligneLue.Length, _ligneLue.Length >= 12 ? _ligneLue.Substring(9, 3) : string.Empty, 31)));
                         }
                     }
                 }
@@ -516,45 +516,45 @@ public partial class McoAgregerJsonSrv
                 Utils.any2ansi(McoInfos.FichsupOqn.FichierVaccin, McoInfos.FichsupOqn.FichierVaccinAnsi);
                 using StreamReader _streamp = new(McoInfos.FichsupOqn.FichierVaccinAnsi, utf8WithoutBom);
 
-                while ((_finessj = _streamp.ReadLine()) != null)
+                while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _finessj = string.Join("", Regex.Split(_finessj, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
 
-                    if (_finessj.Length > 0)
+                    if (_ligneLue.Length > 0)
                     {
                         // Vaccine lines must be exactly 26 characters and are written without a
                         // period rewrite.
-                        if (_finessj.Length == 26)
+                        if (_ligneLue.Length == 26)
                         {
                             // Controle FINESS géographique
-                            if (_finessj[..9] == DruidesInfos.FinessPmsi)
+                            if (_ligneLue[..9] == DruidesInfos.FinessPmsi)
                             {
                                 // Calcul de la clé
-                                _idvaccin = string.Concat(_finessj.Substring(12, 3).Trim().PadRight(3),     // Vaccin (PV62)
-                                    _finessj.Substring(15, 1).Trim().PadRight(1));  // Vaccin (PV62)
+                                _idvaccin = string.Concat(_ligneLue.Substring(12, 3).Trim().PadRight(3),     // Vaccin (PV62)
+                                    _ligneLue.Substring(15, 1).Trim().PadRight(1));  // Vaccin (PV62)
 
                                 // Enregistrements uniques
                                 if (!dicoVaccins.ContainsKey(_idvaccin))
                                 {
-                                    dicoVaccins.Add(_idvaccin, _finessj);
-                                    _dataVaccin.fichsups.Add(_finessj);
+                                    dicoVaccins.Add(_idvaccin, _ligneLue);
+                                    _dataVaccin.fichsups.Add(_ligneLue);
                                 }
                                 else
                                 {
                                     // A repeat of an already kept key is logged, and only the
                                     // first line stays.
-                                    _records.Add(CreateRecord(_finessj, Resource.i022, Resource.e139, Resource.e143, Resource.e166 + _finessj + Resource.me05));
+                                    _records.Add(CreateRecord(_ligneLue, Resource.i022, Resource.e139, Resource.e143, Resource.e166 + _ligneLue + Resource.me05));
                                 }
                             }
                             else
                             {
-                                _records.Add(CreateRecord(_finessj, Resource.i022, Resource.e059, Resource.e060, Resource.e077 + _finessj[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
+                                _records.Add(CreateRecord(_ligneLue, Resource.i022, Resource.e059, Resource.e060, Resource.e077 + _ligneLue[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
                             }
                         }
                         else
                         {
-                            _records.Add(CreateRecord(_finessj, Resource.i022, Resource.e209, Resource.e212, string.Format(Resource.e213, _finessj.Length, 26)));
+                            _records.Add(CreateRecord(_ligneLue, Resource.i022, Resource.e209, Resource.e212, string.Format(Resource.e213, _ligneLue.Length, 26)));
                         }
                     }
                 }
@@ -609,44 +609,44 @@ public partial class McoAgregerJsonSrv
                 Utils.any2ansi(McoInfos.FichsupOqn.FichierMonkeyPox, McoInfos.FichsupOqn.FichierMonkeyPoxAnsi);
                 using StreamReader _streamp = new(McoInfos.FichsupOqn.FichierMonkeyPoxAnsi, utf8WithoutBom);
 
-                while ((_finessj = _streamp.ReadLine()) != null)
+                while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _finessj = string.Join("", Regex.Split(_finessj, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
 
-                    if (_finessj.Length > 0)
+                    if (_ligneLue.Length > 0)
                     {
                         // MONKEYPOX uses the same 26-character layout and key positions as VACCIN,
                         // but with its own dictionary.
-                        if (_finessj.Length == 26)
+                        if (_ligneLue.Length == 26)
                         {
                             // Controle FINESS géographique
-                            if (_finessj[..9] == DruidesInfos.FinessPmsi)
+                            if (_ligneLue[..9] == DruidesInfos.FinessPmsi)
                             {
                                 // Calcul de la clé
-                                _idmonkeypox = string.Concat(_finessj.Substring(12, 3).Trim().PadRight(3),     // MONKEYPOX (PV68)
-                                    _finessj.Substring(15, 1).Trim().PadRight(1));  // MONKEYPOX (PV68)
+                                _idmonkeypox = string.Concat(_ligneLue.Substring(12, 3).Trim().PadRight(3),     // MONKEYPOX (PV68)
+                                    _ligneLue.Substring(15, 1).Trim().PadRight(1));  // MONKEYPOX (PV68)
 
                                 // Enregistrements uniques
                                 if (!dicoMonkeyPox.ContainsKey(_idmonkeypox))
                                 {
-                                    dicoMonkeyPox.Add(_idmonkeypox, _finessj);
-                                    _dataMonkeyPox.fichsups.Add(_finessj);
+                                    dicoMonkeyPox.Add(_idmonkeypox, _ligneLue);
+                                    _dataMonkeyPox.fichsups.Add(_ligneLue);
                                 }
                                 else
                                 {
                                     // The first occurrence is kept, and later repeats are logged.
-                                    _records.Add(CreateRecord(_finessj, Resource.i023, Resource.e139, Resource.e143, Resource.e173 + _finessj + Resource.me05));
+                                    _records.Add(CreateRecord(_ligneLue, Resource.i023, Resource.e139, Resource.e143, Resource.e173 + _ligneLue + Resource.me05));
                                 }
                             }
                             else
                             {
-                                _records.Add(CreateRecord(_finessj, Resource.i023, Resource.e059, Resource.e060, Resource.e077 + _finessj[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
+                                _records.Add(CreateRecord(_ligneLue, Resource.i023, Resource.e059, Resource.e060, Resource.e077 + _ligneLue[..9] + Resource.e080 + DruidesInfos.FinessPmsi + Resource.me10));
                             }
                         }
                         else
                         {
-                            _records.Add(CreateRecord(_finessj, Resource.i023, Resource.e209, Resource.e212, string.Format(Resource.e213, _finessj.Length, 26)));
+                            _records.Add(CreateRecord(_ligneLue, Resource.i023, Resource.e209, Resource.e212, string.Format(Resource.e213, _ligneLue.Length, 26)));
                         }
                     }
                 }

@@ -1,4 +1,4 @@
-// Written from its caller (ucMcoFichsup.13): the line separator of the inventory messages kept with the
+// Written from its caller (ucMcoFichsup.ExportSousCategorie): the line separator of the inventory messages kept with the
 // transmission URLs (RapportSrv.CreerMsgInventaireTransmis ends each line with Environment.NewLine).
 namespace DruidesClient.Models
 {

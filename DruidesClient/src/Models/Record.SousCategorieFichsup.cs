@@ -1,4 +1,4 @@
-// Written from its caller (ucMcoFichsup.12, which reports the aggregation errors of each sub-category): the
+// Written from its caller (ucMcoFichsup.Controle, which reports the aggregation errors of each sub-category): the
 // sub-category, in lower case, of the file a record was read from, known from the record type that
 // McoAgregerJsonSrv.Run gives each file's errors.
 namespace DruidesClient.Models

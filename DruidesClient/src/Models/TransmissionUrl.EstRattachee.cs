@@ -1,4 +1,4 @@
-// Written from its callers (ucMcoFichsup.13 / .14, export and transmission of the FICHSUP files): a row
+// Written from its callers (ucMcoFichsup.ExportSousCategorie / .EnvoiTransmission, export and transmission of the FICHSUP files): a row
 // is attached when the check gave it the URL its basket is exported and sent under.
 namespace DruidesClient.Models
 {

@@ -1,4 +1,4 @@
-// Written from their callers (ucMcoSejours.8/.9, ucMcoSejoursLamda.9): the texts and name parts the
+// Written from their callers (ucMcoSejours.Transmission/.Traitement, ucMcoSejoursLamda.Traitement): the texts and name parts the
 // stays screens show or build file names with.
 using DruidesClient.Models;
 

@@ -109,7 +109,7 @@ namespace DruidesClient.UI.UC
 
                                                                             // Step 6 si sauvegarde token + Step 4 si pas sauvegarde token renvoi NOTOKEN
                                                                             if (step == StepEnum.ErrTokensExpires || step == StepEnum.Abort
-                                                                            || step == StepEnum.ErrNoTokenSave || (int)step == 999)
+                                                                            || step == StepEnum.ErrNoTokenSave || step == StepEnum.UNDEFINED)
                                                                             {
                                                                                 Invoke(new Action(() => { GererAccessibiliteUC(true); }));
                                                                                 controleTermine = true;

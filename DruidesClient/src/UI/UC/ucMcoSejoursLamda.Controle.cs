@@ -114,7 +114,7 @@ namespace DruidesClient.UI.UC
                             if (step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_RESULT
                                 || step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_WARNING
                                 || step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_FINISH
-                                || (int)step == 999)
+                                || step == ApiTransmissions.Models.TransmitSteps.StepEnum.UNDEFINED)
                             {
                                 Invoke(new Action(delegate
                                 {
@@ -122,7 +122,7 @@ namespace DruidesClient.UI.UC
                                 }));
 
                                 // Error reports are written only for the result, warning, finish
-                                // and 999 steps; any other step shows the step 3 text instead.
+                                // and UNDEFINED steps; any other step shows the step 3 text instead.
                                 rapportSejoursLamdaSrv.CreerRapportsMcoSejourLamda(lstErrAgreg);
 
                                 // The warning threshold is inclusive: it appears when the error
@@ -201,7 +201,7 @@ namespace DruidesClient.UI.UC
 
                             string msg = string.Empty;
                             // The message differs only for NEXT_WARNING; every other step reaching
-                            // here, including 999, gets the default sent text.
+                            // here, including UNDEFINED, gets the default sent text.
                             if (step == ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_WARNING)
                             {
                                 msg = "";

@@ -315,20 +315,20 @@ namespace DruidesClient.UI
                         if (bln == true)
                         {
                             // Walks the list backwards because RemoveAt shifts the later items
-                            // down. Only profiles whose LstChamps holds a 0 are kept. All others
+                            // down. Only profiles whose LstChamps holds MCO are kept. All others
                             // are dropped before the combo box is filled.
                             for (int i = Profils.LstProfils.Count - 1; i >= 0; i--)
                             {
-                                bool H = false;
-                                foreach (Int32 cht in Profils.LstProfils[i].LstChamps)
+                                bool champMco = false;
+                                foreach (Champs champ in Profils.LstProfils[i].LstChamps)
                                 {
-                                    if (cht == 0)
+                                    if (champ == Champs.MCO)
                                     {
-                                        H = true;
+                                        champMco = true;
                                     }
                                 }
 
-                                if (!H)
+                                if (!champMco)
                                 {
                                     Profils.LstProfils.RemoveAt(i);
                                 }

@@ -547,7 +547,7 @@ namespace DruidesClient.UI
             {
                 textBox.Text = "";
             }
-            errorProvider.SetError(textBox, (string)null);
+            errorProvider.SetError(textBox, null);
             return;
         }
         #endregion

@@ -480,13 +480,13 @@ namespace DruidesClient.UI.UC
 
                 // Controler runs off the UI thread, so every progress update goes through Invoke
                 // to reach the controls.
-                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "suppression des rapports ...")));
+                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "suppression des rapports ..."));
 
                 // Old reports are deleted first so that a failed run cannot leave earlier results
                 // looking current.
                 rapportRsfAceLamdaSrv.SupprimerRapports();
 
-                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(2, nbEtapes, "agrégation des rsf en cours ...")));
+                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(2, nbEtapes, "agrégation des rsf en cours ..."));
 
                 lstErrAgreg = mcoAgregerRsfAceSrv.AgregerRsfAceLamdaToJson();
 
@@ -502,7 +502,7 @@ namespace DruidesClient.UI.UC
                 //création de l'archive des fichiers originaux
                 this.CreerArchiveOrigine();
 
-                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(3, nbEtapes, "exécution du contrôle ...")));
+                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(3, nbEtapes, "exécution du contrôle ..."));
 
                 // The step returned by the control request decides whether reports are built now
                 // or the user is told to follow the control in 'Etat Contrôle'.
@@ -525,8 +525,8 @@ namespace DruidesClient.UI.UC
                                 || step == ApiTransmissions.Models.TransmitSteps.StepEnum.EXECUTION_KO
                                 || step == ApiTransmissions.Models.TransmitSteps.StepEnum.MCO_COMPRESSION)
                             {
-                                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(4, nbEtapes,
-                                    "Création du rapport ...")));
+                                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(4, nbEtapes,
+                                    "Création du rapport ..."));
 
                                 // The reports are built from the aggregation errors gathered in
                                 // step 2, so they reflect the local aggregation as well as the
@@ -544,20 +544,20 @@ namespace DruidesClient.UI.UC
                             }
                             else
                             {
-                                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(3, nbEtapes,
-                                    "Le contrôle est en cours en cours, vous pouvez suivre son avancement dans le menu 'Etat Contrôle'")));
+                                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(3, nbEtapes,
+                                    "Le contrôle est en cours en cours, vous pouvez suivre son avancement dans le menu 'Etat Contrôle'"));
                                 JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Le contrôle est en cours en cours, vous pouvez suivre son avancement dans le menu 'Etat Contrôle'",
                                     "Contrôle RSF ACE", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                         }
                         else
                         {
-                            this.Invoke((Action)(() =>
+                            this.Invoke(() =>
                             {
                                 this.ucTextProgressBar1.SetNumEtapeText(3, nbEtapes,
                                     "Le contrôle est en cours en cours, vous pouvez suivre son avancement dans le menu 'Etat Contrôle'");
                                 this.GererAccessibiliteUC(true);
-                            }));
+                            });
                             JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Le contrôle est en cours en cours, vous pouvez suivre son avancement dans le menu 'Etat Contrôle'",
                                 "Contrôle", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
@@ -590,12 +590,12 @@ namespace DruidesClient.UI.UC
                                 msg = "en cours ...";
                             }
 
-                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, msg)));
+                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, msg));
                             JR.Utils.GUI.Forms.FlexibleMessageBox.Show(msg, "Contrôle RSF ACE", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;
                         }
 
-                        this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "Une erreur a été rencontré lors du contrôle, veuillez contactez le support")));
+                        this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "Une erreur a été rencontré lors du contrôle, veuillez contactez le support"));
                         JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Une erreur a été rencontré lors du contrôle, veuillez contactez le support",
                             "Contrôle RSF ACE", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }, scheduler);
@@ -612,11 +612,11 @@ namespace DruidesClient.UI.UC
                 // disabled.
                 DruidesInfos.TokenControleEnCours = false;
 
-                this.Invoke((Action)(() =>
+                this.Invoke(() =>
                 {
                     this.GererAccessibiliteUC(true);
                     Application.DoEvents();
-                }));
+                });
             }
 
             return result;
@@ -673,7 +673,7 @@ namespace DruidesClient.UI.UC
                     {
                         foreach (TransmissionUrl trsurl in lstTransUrl.Where(t => t.Url != null && t.Url != string.Empty))
                         {
-                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "export du panier en cours ...")));
+                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "export du panier en cours ..."));
 
                             // The basket name is built from FINESS, year, period, category,
                             // subcategory and the URL's generation timestamp. The work copy adds
@@ -707,7 +707,7 @@ namespace DruidesClient.UI.UC
                                 {
                                     // The continuation re-enables the buttons as soon as the web
                                     // service answers, before the result message is shown.
-                                    this.Invoke((Action)(() => this.GererAccessibiliteUC(true)));
+                                    this.Invoke(() => this.GererAccessibiliteUC(true));
 
                                     if (t2.Status != TaskStatus.Faulted)
                                     {
@@ -715,7 +715,7 @@ namespace DruidesClient.UI.UC
 
                                         if (res.Status == "OK")
                                         {
-                                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "fin export panier")));
+                                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "fin export panier"));
                                             JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Finess " + trsurl.FinessData + " : export du panier effectué" +
                                                 System.Environment.NewLine + System.Environment.NewLine +
                                                 trsurl.MsgInventaireTrans.Replace("<br/>", "\r\n").Replace("&nbsp;", " "),
@@ -723,7 +723,7 @@ namespace DruidesClient.UI.UC
                                         }
                                         else
                                         {
-                                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur export panier : " + res.Message)));
+                                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur export panier : " + res.Message));
                                             JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Erreur finess " + trsurl.FinessData + " : " + System.Environment.NewLine + res.Message,
                                                 string.Format("Export panier {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                             result = false;
@@ -731,8 +731,8 @@ namespace DruidesClient.UI.UC
                                     }
                                     else
                                     {
-                                        this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
-                                            "Une erreur a été rencontré lors de l'export du panier, veuillez contactez le support")));
+                                        this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
+                                            "Une erreur a été rencontré lors de l'export du panier, veuillez contactez le support"));
                                         JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Erreur finess " + trsurl.FinessData + " : échec de l'export du panier",
                                             string.Format("Export panier {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                         result = false;
@@ -743,8 +743,8 @@ namespace DruidesClient.UI.UC
                 }
                 catch (Exception ex)
                 {
-                    this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(0, 1,
-                        "Une erreur a été rencontré lors de l'export du panier, veuillez contactez le support")));
+                    this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(0, 1,
+                        "Une erreur a été rencontré lors de l'export du panier, veuillez contactez le support"));
                     throw ex;
                 }
             }
@@ -755,7 +755,7 @@ namespace DruidesClient.UI.UC
                 if (fichierPanierTravail != string.Empty && File.Exists(fichierPanierTravail)) { File.Delete(fichierPanierTravail); }
                 if (fichierOrigineTravail != string.Empty && File.Exists(fichierOrigineTravail)) { File.Delete(fichierOrigineTravail); }
 
-                this.Invoke((Action)(() => this.GererAccessibiliteUC(true)));
+                this.Invoke(() => this.GererAccessibiliteUC(true));
             }
 
             return result;
@@ -815,7 +815,7 @@ namespace DruidesClient.UI.UC
                     {
                         foreach (TransmissionUrl trsurl in lstTransUrl.Where(t => t.Url != null && t.Url != string.Empty))
                         {
-                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "construction des in.out")));
+                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "construction des in.out"));
 
                             // fichierOut does not depend on the URL, so with several URLs each
                             // pass rebuilds the same .out.zip.
@@ -852,7 +852,7 @@ namespace DruidesClient.UI.UC
                                 string.Empty, string.Empty, Cst.MCO.CodeTypeProcessRsfAceLamda, true)
                                 .ContinueWith(async (t2) =>
                                 {
-                                    this.Invoke((Action)(() => this.GererAccessibiliteUC(true)));
+                                    this.Invoke(() => this.GererAccessibiliteUC(true));
 
                                     if (t2.Status != TaskStatus.Faulted)
                                     {
@@ -860,13 +860,13 @@ namespace DruidesClient.UI.UC
 
                                         if (res.Status == "OK")
                                         {
-                                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "fin construction in.out")));
+                                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "fin construction in.out"));
                                             JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Finess " + trsurl.FinessData + " : génération des in.out effectuée",
                                                 "Génération in.out " + DruidesInfos.categorieSelect.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                                         }
                                         else
                                         {
-                                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur génération in.out : " + res.Message)));
+                                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur génération in.out : " + res.Message));
                                             JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Erreur finess " + trsurl.FinessData + " : " + System.Environment.NewLine + res.Message,
                                                 string.Format("Génération in.out {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                             result = false;
@@ -874,8 +874,8 @@ namespace DruidesClient.UI.UC
                                     }
                                     else
                                     {
-                                        this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
-                                            string.Format("erreur génération in.out ({0})", t2.Status))));
+                                        this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
+                                            string.Format("erreur génération in.out ({0})", t2.Status)));
                                         JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Erreur finess " + trsurl.FinessData + " : échec de la génération des in.out",
                                             string.Format("Génération in.out {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                         result = false;
@@ -886,14 +886,14 @@ namespace DruidesClient.UI.UC
                 }
                 catch (Exception ex)
                 {
-                    this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
-                        "Une erreur a été rencontré lors de la génération des in.out, veuillez contactez le support")));
+                    this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
+                        "Une erreur a été rencontré lors de la génération des in.out, veuillez contactez le support"));
                     throw ex;
                 }
             }
             finally
             {
-                this.Invoke((Action)(() => this.GererAccessibiliteUC(true)));
+                this.Invoke(() => this.GererAccessibiliteUC(true));
             }
 
             return result;
@@ -966,15 +966,15 @@ namespace DruidesClient.UI.UC
                             // the next URL instead of stopping.
                             if (etatTraitement == EtatTraitement.PROCESSING || etatTraitement == EtatTraitement.VALIDATED)
                             {
-                                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
-                                    "transmission impossible, un traitement est en cours ou validé")));
+                                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
+                                    "transmission impossible, un traitement est en cours ou validé"));
                                 JR.Utils.GUI.Forms.FlexibleMessageBox.Show("transmission impossible, un traitement est en cours ou validé",
                                     "Transmission", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                 result = false;
                                 continue;
                             }
 
-                            this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "transmission en cours ...")));
+                            this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "transmission en cours ..."));
 
                             // The same naming as in Exporter, so transmission and export produce
                             // identical work file names for a given URL.
@@ -1007,21 +1007,21 @@ namespace DruidesClient.UI.UC
 
                                          if (res.Status == "OK")
                                          {
-                                             this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "fin transmission")));
+                                             this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "fin transmission"));
                                              JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Finess " + trsurl.FinessData + " : transmission effectuée" +
                                                  System.Environment.NewLine + System.Environment.NewLine + trsurl.MsgInventaireTrans,
                                                  "Transmission " + DruidesInfos.categorieSelect.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                                          }
                                          else
                                          {
-                                             this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur transmission : " + res.Message)));
+                                             this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur transmission : " + res.Message));
                                              JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Erreur finess " + trsurl.FinessData + " : " + res.Message,
                                                  string.Format("Transmission {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                          }
                                      }
                                      else
                                      {
-                                         this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur transmission")));
+                                         this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur transmission"));
                                          JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Finess " + trsurl.FinessData + " : échec de la transmission",
                                              string.Format("Transmission {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                      }
@@ -1029,7 +1029,7 @@ namespace DruidesClient.UI.UC
 
                             if (lstTransUrl.Count == 0)
                             {
-                                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "aucune transmission")));
+                                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "aucune transmission"));
                                 JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Finess " + trsurl.FinessData + " : aucune url de transmission pour " +
                                     DruidesInfos.categorieSelect.ToString() +
                                     (SousCategories.RSFACE_LAMDA.ToString() != string.Empty ? " / " + SousCategories.RSFACE_LAMDA.ToString() : "") + " !",
@@ -1040,7 +1040,7 @@ namespace DruidesClient.UI.UC
                 }
                 catch (Exception ex)
                 {
-                    this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur transmission")));
+                    this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur transmission"));
                     throw ex;
                 }
             }
@@ -1066,7 +1066,7 @@ namespace DruidesClient.UI.UC
                     }
                 }
 
-                this.Invoke((Action)(() => this.GererAccessibiliteUC(true)));
+                this.Invoke(() => this.GererAccessibiliteUC(true));
             }
 
             return result;
@@ -1138,14 +1138,14 @@ namespace DruidesClient.UI.UC
                             {
                                 if (etatTraitTracking == EtatTraitement.SUCCESS)
                                 {
-                                    this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "traitement terminé")));
+                                    this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "traitement terminé"));
                                     JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Le traitement du finess " + DruidesInfos.FinessPmsi + " s'est terminé avec succès",
                                         "Traitement", MessageBoxButtons.OK, MessageBoxIcon.Information);
                                 }
                                 else
                                 {
-                                    this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
-                                        "traitement en échec (" + etatTraitTracking.ToString() + ")")));
+                                    this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
+                                        "traitement en échec (" + etatTraitTracking.ToString() + ")"));
                                     JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Finess " + DruidesInfos.FinessPmsi + " : traitement en erreur (" + etatTraitTracking.ToString() + ")",
                                         "Traitement", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                     // Thrown after the message box so the outer catch sets the
@@ -1160,7 +1160,7 @@ namespace DruidesClient.UI.UC
                                 // The dot count grows by one per poll, so the text reads
                                 // "traitement en cours ." on the first pass and "traitement en
                                 // cours ..." on the third.
-                                this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, trtEnCours + "".PadLeft(cptTracking, '.'))));
+                                this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, trtEnCours + "".PadLeft(cptTracking, '.')));
                                 // Polls the server every two seconds while the state stays
                                 // PROCESSING. The loop has no upper bound, so it ends only when
                                 // the server reports a state other than PROCESSING. A failed
@@ -1173,8 +1173,8 @@ namespace DruidesClient.UI.UC
                     }
                     else
                     {
-                        this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
-                            "Traitement impossible, un traitement est déjà en cours ou validé")));
+                        this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes,
+                            "Traitement impossible, un traitement est déjà en cours ou validé"));
                         JR.Utils.GUI.Forms.FlexibleMessageBox.Show("Traitement impossible, un traitement est déjà en cours ou validé",
                             "Traitement", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return false;
@@ -1182,7 +1182,7 @@ namespace DruidesClient.UI.UC
                 }
                 catch (Exception ex)
                 {
-                    this.Invoke((Action)(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur traitement")));
+                    this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "erreur traitement"));
                     JR.Utils.GUI.Forms.FlexibleMessageBox.Show(ex.Message);
                 }
             }

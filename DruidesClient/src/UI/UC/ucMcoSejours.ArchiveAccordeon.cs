@@ -283,7 +283,7 @@ namespace DruidesClient.UI.UC
             {
                 if (itemfils.GetType() == typeof(ucImportFichier))
                 {
-                    if (!string.IsNullOrEmpty(this.errorProvider.GetError((ucImportFichier)itemfils as Control)))
+                    if (!string.IsNullOrEmpty(this.errorProvider.GetError((ucImportFichier)itemfils)))
                     {
                         // false means expand. If the group is already open, GererAccordeon returns
                         // without moving anything.

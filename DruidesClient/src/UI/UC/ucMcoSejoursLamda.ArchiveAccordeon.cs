@@ -335,7 +335,7 @@ namespace DruidesClient.UI.UC
 		{
 			foreach (Control control in gb.Controls)
 			{
-				if (control.GetType() == typeof(ucImportFichier) && !string.IsNullOrEmpty(errorProvider.GetError((Control)(control as ucImportFichier))))
+				if (control.GetType() == typeof(ucImportFichier) && !string.IsNullOrEmpty(errorProvider.GetError(control as ucImportFichier)))
 				{
 					GererAccordeon(gb, false);
 					break;

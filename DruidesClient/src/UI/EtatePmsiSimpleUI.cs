@@ -96,7 +96,7 @@ namespace DruidesClient.UI
 
         private string InitSousTitre()
         {
-            var at = string.Empty;
+            var sousTitre = string.Empty;
             // Only MCO with one of the five listed categories gets a category prefix. Every other
             // case leaves it empty, so the subtitle starts with the period text.
             switch (DruidesInfos.champSelect)
@@ -105,19 +105,19 @@ namespace DruidesClient.UI
                     switch (DruidesInfos.categorieSelect)
                     {
                         case Categories.SEJOURS:
-                            at = Exe.Ro(11050);
+                            sousTitre = Exe.Lookup(11050);
                             break;
                         case Categories.RSFACE:
-                            at = Exe.Ro(11080);
+                            sousTitre = Exe.Lookup(11080);
                             break;
                         case Categories.RSFOQN:
-                            at = Exe.Ro(11110);
+                            sousTitre = Exe.Lookup(11110);
                             break;
                         case Categories.SEJOURS_LAMDA:
-                            at = Exe.Ro(11140);
+                            sousTitre = Exe.Lookup(11140);
                             break;
                         case Categories.RSFACE_LAMDA:
-                            at = Exe.Ro(11182);
+                            sousTitre = Exe.Lookup(11182);
                             break;
                     }
                     break;
@@ -130,8 +130,8 @@ namespace DruidesClient.UI
                 default:
                     break;
             }
-            at += Exe.Ro(10568) + DruidesInfos.PeriodeLibelle + Exe.Ro(10594) + DruidesInfos.Annee;
-            return at;
+            sousTitre += Exe.Lookup(10568) + DruidesInfos.PeriodeLibelle + Exe.Lookup(10594) + DruidesInfos.Annee;
+            return sousTitre;
         }
         
 
@@ -178,7 +178,7 @@ namespace DruidesClient.UI
             this.btnQuitter.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.btnQuitter.FlatAppearance.BorderColor = System.Drawing.Color.Silver;
             this.btnQuitter.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.btnQuitter.Font = new System.Drawing.Font(Exe.Ro(928), 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnQuitter.Font = new System.Drawing.Font(Exe.Lookup(928), 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnQuitter.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(95)))), ((int)(((byte)(88)))), ((int)(((byte)(112)))));
             this.btnQuitter.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnQuitter.ImageIndex = 2;
@@ -208,7 +208,7 @@ namespace DruidesClient.UI
             // gbEtatTransTrait
             // 
             this.gbEtatTransTrait.Controls.Add(this.ucEtatePMSISimple1);
-            this.gbEtatTransTrait.Font = new System.Drawing.Font(Exe.Ro(928), 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.gbEtatTransTrait.Font = new System.Drawing.Font(Exe.Lookup(928), 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.gbEtatTransTrait.Location = new System.Drawing.Point(8, 186);
             this.gbEtatTransTrait.Name = "gbEtatTransTrait";
             this.gbEtatTransTrait.Size = new System.Drawing.Size(595, 153);
@@ -233,7 +233,7 @@ namespace DruidesClient.UI
             // gbEtatValidation
             // 
             this.gbEtatValidation.Controls.Add(this.ucEtatePMSIValidation1);
-            this.gbEtatValidation.Font = new System.Drawing.Font(Exe.Ro(928), 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.gbEtatValidation.Font = new System.Drawing.Font(Exe.Lookup(928), 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.gbEtatValidation.Location = new System.Drawing.Point(8, 60);
             this.gbEtatValidation.Name = "gbEtatValidation";
             this.gbEtatValidation.Size = new System.Drawing.Size(595, 124);
@@ -254,7 +254,7 @@ namespace DruidesClient.UI
             // lblSousTitre
             // 
             this.lblSousTitre.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(23)))), ((int)(((byte)(161)))), ((int)(((byte)(224)))));
-            this.lblSousTitre.Font = new System.Drawing.Font(Exe.Ro(928), 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblSousTitre.Font = new System.Drawing.Font(Exe.Lookup(928), 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblSousTitre.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblSousTitre.Location = new System.Drawing.Point(3, 33);
             this.lblSousTitre.Name = "lblSousTitre";
@@ -265,7 +265,7 @@ namespace DruidesClient.UI
             // lblTitre
             // 
             this.lblTitre.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(23)))), ((int)(((byte)(161)))), ((int)(((byte)(224)))));
-            this.lblTitre.Font = new System.Drawing.Font(Exe.Ro(928), 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblTitre.Font = new System.Drawing.Font(Exe.Lookup(928), 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblTitre.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitre.Location = new System.Drawing.Point(3, 2);
             this.lblTitre.Name = "lblTitre";
@@ -286,7 +286,7 @@ namespace DruidesClient.UI
             // 
             // pbWait
             // 
-            this.pbWait.Image = ((System.Drawing.Image)(resources.GetObject(Exe.Ro(10938))));
+            this.pbWait.Image = ((System.Drawing.Image)(resources.GetObject(Exe.Lookup(10938))));
             this.pbWait.Location = new System.Drawing.Point(416, 347);
             this.pbWait.Name = "pbWait";
             this.pbWait.Size = new System.Drawing.Size(40, 40);
@@ -305,10 +305,10 @@ namespace DruidesClient.UI
             this.Controls.Add(this.btnQuitter);
             this.Controls.Add(this.panel1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject(Exe.Ro(2204))));
-            this.Name = Exe.Ro(11264);
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject(Exe.Lookup(2204))));
+            this.Name = Exe.Lookup(11264);
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = Exe.Ro(11024);
+            this.Text = Exe.Lookup(11024);
             this.Load += new System.EventHandler(this.EtatePmsiSimpleUI_Load);
             this.panel1.ResumeLayout(false);
             this.gbEtatTransTrait.ResumeLayout(false);

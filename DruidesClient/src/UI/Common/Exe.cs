@@ -4,6 +4,6 @@ namespace DruidesClient.UI
 {
     internal static class Exe
     {
-        internal static string Ro(int id) => id.ToString();
+        internal static string Lookup(int id) => id.ToString();
     }
 }

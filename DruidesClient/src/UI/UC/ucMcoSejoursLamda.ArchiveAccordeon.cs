@@ -31,7 +31,7 @@ namespace DruidesClient.UI.UC
 		public bool CreerArchiveOrigine()
 		{
 			bool result = true;
-			string text = string.Empty;
+			string nomEntree = string.Empty;
 			try
 			{
 				// An existing archive is deleted first, so the new one never keeps entries from an
@@ -49,168 +49,168 @@ namespace DruidesClient.UI.UC
 						// file becomes Finess_Annee_Periode_003_ plus the RSS extension. From the
 						// 1000th file on, the number has four digits, because PadLeft only pads
 						// and never truncates.
-						int num = 1;
+						int numFichier = 1;
 						// The RSS, ANOHOSP and UM folders are read without an emptiness test. An
 						// empty or invalid path makes Directory.GetFiles throw, and that exception
 						// ends the whole archive creation.
-						string[] files = Directory.GetFiles(ucImportFichierRSS.txtFichierImport.Text);
-						foreach (string text2 in files)
+						string[] fichiersRss = Directory.GetFiles(ucImportFichierRSS.txtFichierImport.Text);
+						foreach (string fichier in fichiersRss)
 						{
-							text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionRss;
-							ZipFileExtensions.CreateEntryFromFile(destination, text2, text, CompressionLevel.Fastest);
-							num++;
+							nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionRss;
+							ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+							numFichier++;
 						}
-						num = 1;
-						string[] files2 = Directory.GetFiles(ucImportFichierANOHOSP.txtFichierImport.Text);
-						foreach (string text3 in files2)
+						numFichier = 1;
+						string[] fichiersAnoHosp = Directory.GetFiles(ucImportFichierANOHOSP.txtFichierImport.Text);
+						foreach (string fichier in fichiersAnoHosp)
 						{
-							text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionAnoHosp;
-							ZipFileExtensions.CreateEntryFromFile(destination, text3, text, CompressionLevel.Fastest);
-							num++;
+							nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionAnoHosp;
+							ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+							numFichier++;
 						}
-						num = 1;
-						string[] files3 = Directory.GetFiles(ucImportFichierUM.txtFichierImport.Text);
-						foreach (string text4 in files3)
+						numFichier = 1;
+						string[] fichiersUm = Directory.GetFiles(ucImportFichierUM.txtFichierImport.Text);
+						foreach (string fichier in fichiersUm)
 						{
-							text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionUm;
-							ZipFileExtensions.CreateEntryFromFile(destination, text4, text, CompressionLevel.Fastest);
-							num++;
+							nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionUm;
+							ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+							numFichier++;
 						}
-						num = 1;
+						numFichier = 1;
 						// The optional folders are added only when a path was entered. Files in
 						// subfolders are not included, because GetFiles only lists the top level.
 						if (!string.IsNullOrEmpty(ucImportFichierMED.txtFichierImport.Text))
 						{
-							string[] files4 = Directory.GetFiles(ucImportFichierMED.txtFichierImport.Text);
-							foreach (string text5 in files4)
+							string[] fichiersMed = Directory.GetFiles(ucImportFichierMED.txtFichierImport.Text);
+							foreach (string fichier in fichiersMed)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMed;
-								ZipFileExtensions.CreateEntryFromFile(destination, text5, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMed;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierMEDAPAC.txtFichierImport.Text))
 						{
-							string[] files5 = Directory.GetFiles(ucImportFichierMEDAPAC.txtFichierImport.Text);
-							foreach (string text6 in files5)
+							string[] fichiersMedApac = Directory.GetFiles(ucImportFichierMEDAPAC.txtFichierImport.Text);
+							foreach (string fichier in fichiersMedApac)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMedAtu;
-								ZipFileExtensions.CreateEntryFromFile(destination, text6, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMedAtu;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierDMI.txtFichierImport.Text))
 						{
-							string[] files6 = Directory.GetFiles(ucImportFichierDMI.txtFichierImport.Text);
-							foreach (string text7 in files6)
+							string[] fichiersDmi = Directory.GetFiles(ucImportFichierDMI.txtFichierImport.Text);
+							foreach (string fichier in fichiersDmi)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcDmi;
-								ZipFileExtensions.CreateEntryFromFile(destination, text7, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcDmi;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierPIE.txtFichierImport.Text))
 						{
-							string[] files7 = Directory.GetFiles(ucImportFichierPIE.txtFichierImport.Text);
-							foreach (string text8 in files7)
+							string[] fichiersPie = Directory.GetFiles(ucImportFichierPIE.txtFichierImport.Text);
+							foreach (string fichier in fichiersPie)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcPie;
-								ZipFileExtensions.CreateEntryFromFile(destination, text8, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcPie;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierPO.txtFichierImport.Text))
 						{
-							string[] files8 = Directory.GetFiles(ucImportFichierPO.txtFichierImport.Text);
-							foreach (string text9 in files8)
+							string[] fichiersPo = Directory.GetFiles(ucImportFichierPO.txtFichierImport.Text);
+							foreach (string fichier in fichiersPo)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcPorg;
-								ZipFileExtensions.CreateEntryFromFile(destination, text9, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcPorg;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierDIP.txtFichierImport.Text))
 						{
-							string[] files9 = Directory.GetFiles(ucImportFichierDIP.txtFichierImport.Text);
-							foreach (string text10 in files9)
+							string[] fichiersDip = Directory.GetFiles(ucImportFichierDIP.txtFichierImport.Text);
+							foreach (string fichier in fichiersDip)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcDip;
-								ZipFileExtensions.CreateEntryFromFile(destination, text10, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcDip;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierIVG.txtFichierImport.Text))
 						{
-							string[] files10 = Directory.GetFiles(ucImportFichierIVG.txtFichierImport.Text);
-							foreach (string text11 in files10)
+							string[] fichiersIvg = Directory.GetFiles(ucImportFichierIVG.txtFichierImport.Text);
+							foreach (string fichier in fichiersIvg)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcIvg;
-								ZipFileExtensions.CreateEntryFromFile(destination, text11, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcIvg;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierMaisNaiss.txtFichierImport.Text))
 						{
-							string[] files11 = Directory.GetFiles(ucImportFichierMaisNaiss.txtFichierImport.Text);
-							foreach (string text12 in files11)
+							string[] fichiersMaisNaiss = Directory.GetFiles(ucImportFichierMaisNaiss.txtFichierImport.Text);
+							foreach (string fichier in fichiersMaisNaiss)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMaisNais;
-								ZipFileExtensions.CreateEntryFromFile(destination, text12, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMaisNais;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierMEDACAN.txtFichierImport.Text))
 						{
-							string[] files12 = Directory.GetFiles(ucImportFichierMEDACAN.txtFichierImport.Text);
-							foreach (string text13 in files12)
+							string[] fichiersMedAcan = Directory.GetFiles(ucImportFichierMEDACAN.txtFichierImport.Text);
+							foreach (string fichier in fichiersMedAcan)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMedAcan;
-								ZipFileExtensions.CreateEntryFromFile(destination, text13, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcMedAcan;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierTRANSP.txtFichierImport.Text))
 						{
-							string[] files13 = Directory.GetFiles(ucImportFichierTRANSP.txtFichierImport.Text);
-							foreach (string text14 in files13)
+							string[] fichiersTransp = Directory.GetFiles(ucImportFichierTRANSP.txtFichierImport.Text);
+							foreach (string fichier in fichiersTransp)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcTransp;
-								ZipFileExtensions.CreateEntryFromFile(destination, text14, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionFcTransp;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
-						num = 1;
+						numFichier = 1;
 						// HOSPPMSI files are archived only while the checkbox is ticked, even if a
 						// path is filled in.
 						if (!string.IsNullOrEmpty(ucImportFichierHOSPPMSI.txtFichierImport.Text) && cbHOSPPMSI.Checked)
 						{
-							string[] files14 = Directory.GetFiles(ucImportFichierHOSPPMSI.txtFichierImport.Text);
-							foreach (string text15 in files14)
+							string[] fichiersHospPmsi = Directory.GetFiles(ucImportFichierHOSPPMSI.txtFichierImport.Text);
+							foreach (string fichier in fichiersHospPmsi)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionHospPmsi;
-								ZipFileExtensions.CreateEntryFromFile(destination, text15, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionHospPmsi;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
 
-						num = 1;
+						numFichier = 1;
 						if (!string.IsNullOrEmpty(ucImportFichierDXPImmuno.txtFichierImport.Text))
 						{
-							string[] files15 = Directory.GetFiles(ucImportFichierDXPImmuno.txtFichierImport.Text);
-							foreach (string text16 in files15)
+							string[] fichiersDxpImmuno = Directory.GetFiles(ucImportFichierDXPImmuno.txtFichierImport.Text);
+							foreach (string fichier in fichiersDxpImmuno)
 							{
-								text = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + num.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionDxpImmuno;
-								ZipFileExtensions.CreateEntryFromFile(destination, text16, text, CompressionLevel.Fastest);
-								num++;
+								nomEntree = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode + "_" + numFichier.ToString().PadLeft(3, '0') + "_" + Cst.MCO.ExtensionDxpImmuno;
+								ZipFileExtensions.CreateEntryFromFile(destination, fichier, nomEntree, CompressionLevel.Fastest);
+								numFichier++;
 							}
 						}
 					}
@@ -268,8 +268,8 @@ namespace DruidesClient.UI.UC
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GererAccordeon(GroupBox gb, bool? Aplier = null)
 		{
-			int num = 21;
-			int num2 = 0;
+			int hauteurMini = 21;
+			int hauteurBougerCrt = 0;
 			PictureBox pictureBox = null;
 			// The last PictureBox child is taken as the arrow icon, so every section needs one.
 			foreach (Control control in gb.Controls)
@@ -287,41 +287,41 @@ namespace DruidesClient.UI.UC
 			{
 				// A section whose stored full height is already 21 cannot collapse any further, so
 				// nothing moves.
-				if (_hauteursCtrl_accordeon[gb.Name] == num)
+				if (_hauteursCtrl_accordeon[gb.Name] == hauteurMini)
 				{
 					return;
 				}
 				// Shift example: a section that is 200 high moves the sections below it by -179
 				// when it collapses.
-				num2 = (gb.Height - num) * -1;
-				gb.Height = num;
+				hauteurBougerCrt = (gb.Height - hauteurMini) * -1;
+				gb.Height = hauteurMini;
 				pictureBox.Image = Resources.PicRight;
 			}
 			else
 			{
 				// Expanding applies only from the collapsed height, which keeps sections from
 				// being shifted twice.
-				if (gb.Height != num)
+				if (gb.Height != hauteurMini)
 				{
 					return;
 				}
-				num2 = _hauteursCtrl_accordeon[gb.Name] - num;
+				hauteurBougerCrt = _hauteursCtrl_accordeon[gb.Name] - hauteurMini;
 				gb.Height = _hauteursCtrl_accordeon[gb.Name];
 				pictureBox.Image = Resources.PicDown;
 			}
-			bool flag = false;
+			bool gbTrouve = false;
 			// Only the sections after this one in the dictionary's key order are moved, so that
 			// order must match the top-to-bottom layout.
 			foreach (string key in _hauteursCtrl_accordeon.Keys)
 			{
 				if (key == gb.Name)
 				{
-					flag = true;
+					gbTrouve = true;
 				}
-				if (flag && key != gb.Name)
+				if (gbTrouve && key != gb.Name)
 				{
 					GroupBox groupBox = (GroupBox)panelMain.Controls[key];
-					groupBox.Location = new Point(groupBox.Location.X, groupBox.Location.Y + num2);
+					groupBox.Location = new Point(groupBox.Location.X, groupBox.Location.Y + hauteurBougerCrt);
 				}
 			}
 		}

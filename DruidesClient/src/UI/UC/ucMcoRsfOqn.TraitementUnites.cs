@@ -19,7 +19,7 @@ namespace DruidesClient.UI.UC
     /// Pour chaque unité fonctionnelle RSFOQN (hors unité globale), attendre la fin du traitement en cours
     /// puis lancer le traitement de l'unité si l'état du traitement est SUCCESS.
     /// </summary>
-    private async System.Threading.Tasks.Task Export()
+    private async System.Threading.Tasks.Task TraiterUnitesFonctionnelles()
     {
       List<TransmissionUrl> tuSelect = new List<TransmissionUrl>();
       var transmissionUrlSrv = new TransmissionUrlSrv();

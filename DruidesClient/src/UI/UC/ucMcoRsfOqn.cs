@@ -443,7 +443,7 @@ public partial class ucMcoRsfOqn : System.Windows.Forms.UserControl
 			ucTextProgressBar1.Titre = ClientStrings.HiddenStringTable.Lookup(46594);
 			GererAccessibiliteUC(accessible: false);
 			// Each unit is processed in turn once its previous processing has ended.
-			await Export();
+			await TraiterUnitesFonctionnelles();
 			GererAccessibiliteUC(accessible: true);
 		}
 	}

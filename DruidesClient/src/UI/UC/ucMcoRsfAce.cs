@@ -472,7 +472,7 @@ namespace DruidesClient.UI.UC
 				// There are four progress steps: clean reports, aggregate, remote control, then
 				// build the reports.
 				int nbEtapes = 4;
-				McoAgregerJsonSrv agrjsrsfAce = new McoAgregerJsonSrv();
+				McoAgregerJsonSrv mcoAgregerJsonSrv = new McoAgregerJsonSrv();
 				RapportMCORsfAceSrv rapportRsfAceSrv = new RapportMCORsfAceSrv();
 				// On supprime les rapports existants
 				Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Préparation des fichiers en erreurs"); }));
@@ -482,7 +482,7 @@ namespace DruidesClient.UI.UC
 				Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(2, nbEtapes, "Agrégation du fichier d'origine en cours"); }));
 				// The aggregation errors are kept for the report step that runs after the remote
 				// control.
-				lstErrAgreg = agrjsrsfAce.AgregerRsfAceToJson();
+				lstErrAgreg = mcoAgregerJsonSrv.AgregerRsfAceToJson();
 				step = StepEnum.InError;
 				//uuid:	groupement de chiffres et de lettres utilisés pour identifier une ressource unique (ici, c'est la facture/le panier) Obligatoire
 				Guid gd = Guid.NewGuid();

@@ -141,11 +141,11 @@ namespace DruidesClient.UI.UC
                         lstUmCsv.Add(McoInfos.RsfOqn.FichierRapportRsfOqnDetailCsv);
                         lstUmCsv.Add(McoInfos.RsfOqn.FichierRapportRsfOqnAgregDetailCsv);
                     }
-                    String td = trsurl.Dialyse ? Cst.MCO.CodeTypeProcessRsfOqnDia : Cst.MCO.CodeTypeProcessRsfOqn;
+                    String codeTypeProcess = trsurl.Dialyse ? Cst.MCO.CodeTypeProcessRsfOqnDia : Cst.MCO.CodeTypeProcessRsfOqn;
                     // Awaiting the ContinueWith result waits only until the continuation has run,
                     // not for any task it returns; the continuation returns Task.CompletedTask, so
                     // facilities are still sent one at a time, in list order.
-                    await DruidesInfos.TransSrv.GenerationOutZip(trsurl.Url, insertZipFull, lstUmCsv, FicTemp, Cst.MCO.ExtensionTra, Cst.MCO.ExtensionUmCoresp, td, trsurl.Dialyse).ContinueWith<Task>(delegate (Task<ApiResponse> t2)
+                    await DruidesInfos.TransSrv.GenerationOutZip(trsurl.Url, insertZipFull, lstUmCsv, FicTemp, Cst.MCO.ExtensionTra, Cst.MCO.ExtensionUmCoresp, codeTypeProcess, trsurl.Dialyse).ContinueWith<Task>(delegate (Task<ApiResponse> t2)
                     {
                         // Code de la continuation
 

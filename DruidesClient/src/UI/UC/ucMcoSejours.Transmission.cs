@@ -34,8 +34,8 @@ namespace DruidesClient.UI.UC
             int nbEtapes = 1;
             // Joins FinessPmsi, Annee and Periode with underscores; this key is used in every file
             // name built below.
-            string periode = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode;
-            string appDataDesktop = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
+            string finessAnneePeriode = DruidesInfos.FinessPmsi + "_" + DruidesInfos.Annee + "_" + DruidesInfos.Periode;
+            string repSauvegardeFiness = Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
 
             string filenameForUrl = string.Empty;
             string fileGz = string.Empty;
@@ -91,7 +91,7 @@ namespace DruidesClient.UI.UC
                     {
                         Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, Messages.InfoCompressionDonnee)));
 
-                        filenameForUrl = string.Format(ConstantesGlobales.FormatNameSejour, periode, DruidesInfos.categorieSelect.ToString(), SousCategories.SEJOURS.ToString(), trsurl.DateHeureGene);
+                        filenameForUrl = string.Format(ConstantesGlobales.FormatNameSejour, finessAnneePeriode, DruidesInfos.categorieSelect.ToString(), SousCategories.SEJOURS.ToString(), trsurl.DateHeureGene);
                         // The address is part of the copy's name, so each address gets its own gz
                         // and zip copies in the working folder and the prepared source files are
                         // left untouched.
@@ -120,7 +120,7 @@ namespace DruidesClient.UI.UC
 
                         // The continuation runs on the UI context captured above when there is
                         // one; a faulted or cancelled post is not raised from here.
-                        await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, fileGz, fileZip, lstfileJson, appDataDesktop, UrlSouche, CodeTypeProcessSejour, DruidesInfos.PeriodeForM0, 0, 0, "")
+                        await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, fileGz, fileZip, lstfileJson, repSauvegardeFiness, UrlSouche, CodeTypeProcessSejour, DruidesInfos.PeriodeForM0, 0, 0, "")
                             .ContinueWith(async prevTask =>
                             {
                                 //S'il y a une erreur remote dans l'appel HTTP

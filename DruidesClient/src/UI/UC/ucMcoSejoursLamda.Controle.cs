@@ -40,7 +40,7 @@ namespace DruidesClient.UI.UC
 
                 int nbEtapes = 4;
 
-                McoAgregerJsonSrv LstMcoAgregerJsonSrv = new McoAgregerJsonSrv();
+                McoAgregerJsonSrv mcoAgregerJsonSrv = new McoAgregerJsonSrv();
                 var rapportSejoursLamdaSrv = new RapportMCOSejoursLamdaSrv();
 
                 Invoke(
@@ -59,7 +59,7 @@ namespace DruidesClient.UI.UC
                     ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, Cst.Strings.TEXTE_ETAPE21);
                 }));
 
-                lstErrAgreg = await LstMcoAgregerJsonSrv.AgregerSejourLamdaToJson();
+                lstErrAgreg = await mcoAgregerJsonSrv.AgregerSejourLamdaToJson();
 
                 // Log output is considered present only when the result directory holds more than
                 // one entry, so a single file or folder there counts as no logs.

@@ -37,8 +37,8 @@ namespace DruidesClient.UI.UC
                 {
                     // Any failure reading the status counts as INDETERMINE, which falls to the
                     // refusal branch, so a call that cannot be read never starts a new run.
-                    var x = await DruidesInfos.TraitSrv.GetEtatTraitement(ProcessType.SejoursLamda, Cst.MCO.CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                    etatTrt = Utils.ToEnum<DruidesClient.Models.EtatTraitement>(x.Etat, DruidesClient.Models.EtatTraitement.INDETERMINE);
+                    var statutTrt = await DruidesInfos.TraitSrv.GetEtatTraitement(ProcessType.SejoursLamda, Cst.MCO.CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    etatTrt = Utils.ToEnum<DruidesClient.Models.EtatTraitement>(statutTrt.Etat, DruidesClient.Models.EtatTraitement.INDETERMINE);
                 }
                 catch
                 {
@@ -63,8 +63,8 @@ namespace DruidesClient.UI.UC
                         {
                             // A failed poll is also read as INDETERMINE, which ends the loop and
                             // is reported as an error rather than retried.
-                            var s = await DruidesInfos.TraitSrv.GetEtatTraitement(ProcessType.SejoursLamda, Cst.MCO.CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                            etatTraitTracking = Utils.ToEnum<DruidesClient.Models.EtatTraitement>(s.Etat, DruidesClient.Models.EtatTraitement.INDETERMINE);
+                            var statutTracking = await DruidesInfos.TraitSrv.GetEtatTraitement(ProcessType.SejoursLamda, Cst.MCO.CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                            etatTraitTracking = Utils.ToEnum<DruidesClient.Models.EtatTraitement>(statutTracking.Etat, DruidesClient.Models.EtatTraitement.INDETERMINE);
                         }
                         catch
                         {
@@ -136,8 +136,8 @@ namespace DruidesClient.UI.UC
                     // maj tranmission
                     try
                     {
-                        var e = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.SejoursLamda, CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
-                        ucEtatTransmission.EtatTransmission = Utils.ToEnum<DruidesClient.Models.EtatTransmission>(e.Etat, DruidesClient.Models.EtatTransmission.INDETERMINE);
+                        var statutTransmission = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.SejoursLamda, CodeTypeProcessSejourLamda, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                        ucEtatTransmission.EtatTransmission = Utils.ToEnum<DruidesClient.Models.EtatTransmission>(statutTransmission.Etat, DruidesClient.Models.EtatTransmission.INDETERMINE);
                     }
                     catch
                     {

@@ -31,7 +31,7 @@ namespace DruidesClient.UI.UC
                 this.Cursor = Cursors.AppStarting;
                 this.pbWait.Visible = true;
 
-                // A - lancer traitement si pas deja en cours
+                // lancer traitement si pas deja en cours
                 EtatTraitement etatTrt;
                 try
                 {
@@ -45,16 +45,14 @@ namespace DruidesClient.UI.UC
                     etatTrt = DruidesClient.Models.EtatTraitement.INDETERMINE;
                 }
 
-                // A1
                 if (etatTrt == DruidesClient.Models.EtatTraitement.FREE || etatTrt == DruidesClient.Models.EtatTraitement.SUCCESS)
                 {
-                    // A2
                     this.Invoke(new Action(() => trtEnCours = DruidesInfos.FinessPmsi));
 
                     await DruidesInfos.TraitSrv.ProcessCommandOnPmsi(ProcessType.SejoursLamda, DruidesInfos.AnneePeriode, Cst.MCO.CodeTypeProcessSejourLamda,
                                                                      DruidesInfos.FinessPmsi, DruidesInfos.PeriodeForM0);
 
-                    // A3 - tracking
+                    // tracking
                     int cptTracking = 1;
                     bool wTrackingInProgress = true;
                     while (wTrackingInProgress)

@@ -344,9 +344,9 @@ namespace DruidesClient.UI
                             {
                                 this.cbFinessPMSI.Items.Clear();
                                 ComboBoxItem<Profil> o = null;
-                                foreach (Profil fn in Profils.LstProfils)
+                                foreach (Profil profil in Profils.LstProfils)
                                 {
-                                    o = new ComboBoxItem<Profil>(fn.Finess, fn.RaisonSociale, fn);
+                                    o = new ComboBoxItem<Profil>(profil.Finess, profil.RaisonSociale, profil);
                                     
                                     cbFinessPMSI.Items.Add(o);
                                 }

@@ -680,15 +680,15 @@ namespace DruidesClient.UI
             {
                 try
                 {
-                    var filed = new CommonOpenFileDialog
+                    var dlgSelectionner = new CommonOpenFileDialog
                     {
                         IsFolderPicker = true,
                         Title = "Support de sauvegarde"
                     };
 
-                    if (filed.ShowDialog() == CommonFileDialogResult.Ok)
+                    if (dlgSelectionner.ShowDialog() == CommonFileDialogResult.Ok)
                     {
-                        repTelecharge = filed.FileName;
+                        repTelecharge = dlgSelectionner.FileName;
                     }
                 }
                 catch (Exception ex)

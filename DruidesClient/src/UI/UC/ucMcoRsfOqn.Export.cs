@@ -27,16 +27,16 @@ namespace DruidesClient.UI.UC
 		/// </summary>
 		private async Task<bool> DemanderRapport(string repTelecharge)
 		{
-            var TransmissionUrlSrv = new TransmissionUrlSrv();
+            var transmissionUrlSrv = new TransmissionUrlSrv();
 
 			// Folder built from the backup directory and the PMSI FINESS; it is passed to
-			// ExportPanier as zipRSF for every target.
-			string zipRSF = System.IO.Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
+			// ExportPanier as repSauvegardeFiness for every target.
+			string repSauvegardeFiness = System.IO.Path.Combine(DruidesInfos.RepSauvegarde, DruidesInfos.FinessPmsi);
 			string NomFichierDuZip = "";
 			string _repertoireDestinationTelechargement = repTelecharge;
 			string NomFichierChemin = "";
 			string NomFichierCheminDest = "";
-			string NomRepImport = "";
+			string NomFichierOrigine = "";
 			string NomFichierDuZipComplet = "";
 			List<string> listeFichiersBases = new List<string>();
 
@@ -50,12 +50,12 @@ namespace DruidesClient.UI.UC
                 // Continuations are scheduled on the UI context when one exists, so that the
                 // message boxes they show run there; without a context the current scheduler is
                 // used.
-                var TaskScheduler = System.Threading.SynchronizationContext.Current != null
+                var scheduler = System.Threading.SynchronizationContext.Current != null
                                   ? System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext()
                                   : System.Threading.Tasks.TaskScheduler.Current;
 
                 //Récupération des TransmissionUrl
-                trsurls = TransmissionUrlSrv.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode,
+                trsurls = transmissionUrlSrv.ChargerTransmissionUrlByKeys(DruidesInfos.FinessPmsi, DruidesInfos.Annee, DruidesInfos.Periode,
                                                                             DruidesInfos.champSelect.ToString(), DruidesInfos.categorieSelect.ToString(),
                                                                                 DruidesClient.Models.SousCategories.RSFOQN.ToString());
 
@@ -91,7 +91,7 @@ namespace DruidesClient.UI.UC
                     // targets apart.
                     NomFichierChemin = $"{NomFichierDuZip}_{DruidesInfos.categorieSelect}_{SousCategories.RSFOQN}_{trsurl.DateHeureGene}";
                     NomFichierCheminDest = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.DateHeureGene}{trsurl.Url}_Inv.zip");
-                    NomRepImport = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.Url}_Orig.zip");
+                    NomFichierOrigine = System.IO.Path.Combine(DruidesInfos.RepTravail, DruidesInfos.FinessPmsi, $"{NomFichierChemin}_{trsurl.Url}_Orig.zip");
                     NomFichierDuZipComplet = $"{NomFichierChemin}";
 
                     // File.Copy without overwrite throws if the target exists, so any file left
@@ -113,14 +113,13 @@ namespace DruidesClient.UI.UC
                     }
 
                     //fichier origine 
-                    if (File.Exists(NomRepImport))
+                    if (File.Exists(NomFichierOrigine))
                     {
-                        File.Delete(NomRepImport);
+                        File.Delete(NomFichierOrigine);
                     }
-                    // The original zip is copied to a file path even though the variable is named
-                    // as a directory; any existing file there is deleted first for the same
-                    // overwrite reason.
-                    File.Copy(McoInfos.RsfOqn.FichierOrigineRsfZip, NomRepImport);
+                    // The original zip is copied to a file path; any existing file there is deleted
+                    // first for the same overwrite reason.
+                    File.Copy(McoInfos.RsfOqn.FichierOrigineRsfZip, NomFichierOrigine);
 
                     // The list is rebuilt for every target so that dialysis and standard report
                     // names never mix.
@@ -152,9 +151,9 @@ namespace DruidesClient.UI.UC
                     // file and report list chosen above.
                     await DruidesInfos.TransSrv.ExportPanier(trsurl.Url,
                                                              NomFichierCheminDest,
-                                                                 NomRepImport,
+                                                                 NomFichierOrigine,
                                                                  listeFichiersBases,
-                                                                 zipRSF,
+                                                                 repSauvegardeFiness,
                                                                  _repertoireDestinationTelechargement,
                                                                  NomFichierDuZipComplet,
                                                                      trsurl.Dialyse ? DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqnDia : DruidesClient.Models.Cst.MCO.CodeTypeProcessRsfOqn,
@@ -221,7 +220,7 @@ namespace DruidesClient.UI.UC
                                                                                 result = false;
                                                                             }
                                                                         }                                                                        
-                                                                    }, TaskScheduler).Unwrap();
+                                                                    }, scheduler).Unwrap();
                 }
           
                 return result;
@@ -245,9 +244,9 @@ namespace DruidesClient.UI.UC
                     File.Delete(NomFichierCheminDest);
                 }
 
-                if (null != NomRepImport && NomRepImport != string.Empty && File.Exists(NomRepImport))
+                if (null != NomFichierOrigine && NomFichierOrigine != string.Empty && File.Exists(NomFichierOrigine))
                 {
-                    File.Delete(NomRepImport);
+                    File.Delete(NomFichierOrigine);
                 }
 
                 // Re-enabling runs on every exit path, including the early return when no URL is

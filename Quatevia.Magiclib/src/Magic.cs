@@ -186,12 +186,12 @@ namespace Quatevia.Magiclib
                     File.Delete(AnoHospFile);
                 }
                 
-                Encoding spanishEncoding = new UTF8Encoding(false);
+                Encoding utf8NoBom = new UTF8Encoding(false);
                 // Create the decoder and encoder
-                using (StreamReader input = new StreamReader(VidHospFile, spanishEncoding))
+                using (StreamReader input = new StreamReader(VidHospFile, utf8NoBom))
                 {
                     // Append is false, so the output file is truncated whatever it held.
-                    using (StreamWriter output = new StreamWriter(AnoHospFile, false, spanishEncoding))
+                    using (StreamWriter output = new StreamWriter(AnoHospFile, false, utf8NoBom))
                     {
                         string s = string.Empty;
 
@@ -239,14 +239,14 @@ namespace Quatevia.Magiclib
 				{
 					File.Delete(AnoHospFile);
 				}
-                Encoding spanishEncoding = new UTF8Encoding(false);
+                Encoding utf8NoBom = new UTF8Encoding(false);
 
                 if (File.Exists(VidHospFile)) 
 				{
 					// Create the decoder and encoder
-					using (StreamReader input = new StreamReader(VidHospFile, spanishEncoding))
+					using (StreamReader input = new StreamReader(VidHospFile, utf8NoBom))
 					{
-						using (StreamWriter output = new StreamWriter(AnoHospFile, true, spanishEncoding))
+						using (StreamWriter output = new StreamWriter(AnoHospFile, true, utf8NoBom))
 						{
 							string s = string.Empty;
 
@@ -267,11 +267,11 @@ namespace Quatevia.Magiclib
 				if (File.Exists(VidIppFile)) 
 				{
 					// Create the decoder and encoder
-					using (StreamReader input = new StreamReader(VidIppFile, spanishEncoding))
+					using (StreamReader input = new StreamReader(VidIppFile, utf8NoBom))
 					{
 						// Append is true, so the identifier lines follow the hospital lines
 						// instead of replacing them.
-						using (StreamWriter output = new StreamWriter(AnoHospFile, true, spanishEncoding))
+						using (StreamWriter output = new StreamWriter(AnoHospFile, true, utf8NoBom))
 						{
 							string s = string.Empty;
 

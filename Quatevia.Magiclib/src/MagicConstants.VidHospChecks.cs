@@ -32,7 +32,7 @@ namespace Quatevia.Magiclib
         public const string PATTERN_ASSURE_NUM = "^[\\s|1-5]{1}$", PATTERN_NUM_ENTREE = "^[0-9]{8}$", PATTERN_RANG_NAISS = "^[0-9]{1}$";
         public const string PATTERN_CENTRE_GESTION = "^00[0-9]{2}$", PATTERN_ACC_TRAV = "^[0-9]{1}$", PATTERN_ORG_COMP = "^[0-9]{3}$";
 
-        public const string XC_GSw4Q8 = nameof(VidHospV013.CtlCodeParticipAssure), XC_NIR = nameof(VidHospV013.CtlNir),
+        public const string XC_PARTICIP = nameof(VidHospV013.CtlCodeParticipAssure), XC_NIR = nameof(VidHospV013.CtlNir),
             XC_NIR_KEY = nameof(VidHospV013.CltNirKey), XC_NIR_BENEF = nameof(VidHospV013.CtlNirBenef),
             XC_NIR_BENEFKEY = nameof(VidHospV013.CltNirBenefKey), XC_SEXPAT = nameof(VidHospV013.CtlSexe),
             XC_NATAS = nameof(VidHospV013.CtlNatAssur), XC_NO_ADMIN = nameof(VidHospV013.CtlIdAdminSej),

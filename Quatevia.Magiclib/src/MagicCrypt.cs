@@ -16,7 +16,7 @@ namespace Quatevia.Magiclib
         static readonly object keyLock = new object();
         
         #region Declaration RSA
-        static RSACryptoServiceProvider grcode = null;
+        static RSACryptoServiceProvider selectedKey = null;
         static RSACryptoServiceProvider My8F6C65E5904B646BE094AEDBF4577470 = null;
         static RSACryptoServiceProvider MyB482290153DB41A08AC14072C78CFB7D = null;
         static RSACryptoServiceProvider MyD862040C36224929AFAC89724ADAB6B8 = null;
@@ -102,55 +102,55 @@ namespace Quatevia.Magiclib
             switch (grcode)
             {
                 case "0":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "1":
-                    MagicCrypt.grcode = MyB482290153DB41A08AC14072C78CFB7D;
+                    MagicCrypt.selectedKey = MyB482290153DB41A08AC14072C78CFB7D;
                     break;
                 case "2":
-                    MagicCrypt.grcode = MyD862040C36224929AFAC89724ADAB6B8;
+                    MagicCrypt.selectedKey = MyD862040C36224929AFAC89724ADAB6B8;
                     break;
                 case "3":
-                    MagicCrypt.grcode = MyE8E267BFF0F947ACBD4A4B2B241C5A04;
+                    MagicCrypt.selectedKey = MyE8E267BFF0F947ACBD4A4B2B241C5A04;
                     break;
                 case "4":
-                    MagicCrypt.grcode = FINESS;
+                    MagicCrypt.selectedKey = FINESS;
                     break;
                 case "200":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "210":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "220":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "230":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "400":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "410":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "420":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "430":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "500":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "510":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "520":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 case "530":
-                    MagicCrypt.grcode = My8F6C65E5904B646BE094AEDBF4577470;
+                    MagicCrypt.selectedKey = My8F6C65E5904B646BE094AEDBF4577470;
                     break;
                 default:
                     throw new Exception("GrCode not supported by MagicLibrary");
@@ -166,7 +166,7 @@ namespace Quatevia.Magiclib
                 // OAEP padding adds randomness, so the same identifier encrypts to a different
                 // string on each call. With a 2048-bit key the 256-byte output becomes 344 Base64
                 // characters, the same length as the placeholder.
-                result = Convert.ToBase64String(MagicCrypt.grcode.Encrypt(dataToEncrypt, true)); // OAEP padding = true (version 4.0)
+                result = Convert.ToBase64String(MagicCrypt.selectedKey.Encrypt(dataToEncrypt, true)); // OAEP padding = true (version 4.0)
             }
             catch (Exception e)
             {

@@ -966,7 +966,7 @@ namespace Quatevia.Magiclib
             // before NIR_KEY, and NIR_BENEF before NIR_BENEFKEY, because each key check reads the
             // result written by the check before it.
             ARRAY_CTL = new string[]{
-                MagicConstants.XC_GSw4Q8,
+                MagicConstants.XC_PARTICIP,
                 MagicConstants.XC_NIR,
                 MagicConstants.XC_NIR_KEY,
                 MagicConstants.XC_NIR_BENEF,

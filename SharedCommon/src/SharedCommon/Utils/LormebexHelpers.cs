@@ -36,11 +36,11 @@ public static class LormebexHelpers
     WebProxy webProxy;
     if (Uri.TryCreate(_proxyHost, UriKind.RelativeOrAbsolute, out Uri uri))
     {
-      bool flag = false;
+      bool nonDefaultPort = false;
       try
       {
         // Port throws on a relative Uri, so the flag stays false in that case.
-        flag = uri.Port != 80;
+        nonDefaultPort = uri.Port != 80;
       }
       catch
       {
@@ -57,7 +57,7 @@ public static class LormebexHelpers
       }
       // When the Uri carries a port other than 80, the address is used as it is, and the explicit
       // port is dropped.
-      webProxy = _proxyPort == 0 || flag ? new WebProxy(address) : new WebProxy(address, _proxyPort);
+      webProxy = _proxyPort == 0 || nonDefaultPort ? new WebProxy(address) : new WebProxy(address, _proxyPort);
     }
     else
       webProxy = new WebProxy(_proxyHost, _proxyPort);

@@ -263,14 +263,14 @@ namespace Quatevia.Magiclib
 			{
 				// The input must be at least 120 characters or Substring throws; upper-casing
 				// makes lower-case A/B letters match the checks.
-				VidHospStr = VidHospStr.Substring(0, 120).ToUpper();
+				VidHospStr = VidHospStr.Substring(0, MagicConstants.LG_MIN_VID_IPP_I00A).ToUpper();
 
 				i = Marshal.StringToBSTR(VidHospStr);
 				stIn = (FMT_VIDIPP_I00A)Marshal.PtrToStructure(i, typeof(FMT_VIDIPP_I00A));
 
 				// Filling with 47 '0' characters makes every control result default to "0" until a
 				// check sets it.
-				c = Marshal.StringToBSTR(string.Empty.PadLeft(47, '0'));
+				c = Marshal.StringToBSTR(string.Empty.PadLeft(MagicConstants.LG_CTL_FMT_I00A, '0'));
 				stCtl = (FMT_CTL_VAR_I00A)Marshal.PtrToStructure(c, typeof(FMT_CTL_VAR_I00A));
 
 				foreach (string M in aryMthdNameList)
@@ -303,7 +303,7 @@ namespace Quatevia.Magiclib
 		{
 			// The 344-character placeholder matches the encrypted length requested below, so the
 			// output keeps a fixed width.
-			string vid = "X".PadLeft(344, 'X');
+			string vid = "X".PadLeft(MagicConstants.LG_ZONE_CHIFFREE, 'X');
 			if (stCtl.RET_CTL_NIR == "1" &&
 					stCtl.RET_CTL_NUM_IPP == "1")
 			{

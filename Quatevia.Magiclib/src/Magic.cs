@@ -102,7 +102,7 @@ namespace Quatevia.Magiclib
 		public void Process()
 		{
 			// Default format MAGIC 2.0
-            if (VidHosp.Length > 52) Process(Supportedformat); // Default
+            if (VidHosp.Length > MagicConstants.LG_MIN) Process(Supportedformat); // Default
             else AnoHosp = MagicConstants.NULL_SUPPORTED;
 		}
 		
@@ -110,32 +110,32 @@ namespace Quatevia.Magiclib
 		public void Process(List<string> supportefFormat)
 		{
 			// Init INITIAL HOSP REDUCING SIZE AND VALUE
-			int initSize = 52;
+			int initSize = MagicConstants.LG_MIN;
 			int endSize = -1;
 
 			// Check Only in start if GRCODE is supported
-			if (VidHosp.Length > 52 && supportefFormat.Contains(VidHosp.Substring(48, 4).ToUpper()))
+			if (VidHosp.Length > MagicConstants.LG_MIN && supportefFormat.Contains(VidHosp.Substring(MagicConstants.POS_NO_FMT, MagicConstants.LG_NO_FMT).ToUpper()))
 			{
-				switch (VidHosp.Substring(48, 4).ToUpper())
+				switch (VidHosp.Substring(MagicConstants.POS_NO_FMT, MagicConstants.LG_NO_FMT).ToUpper())
 				{
 					case "V013":
-						initSize = 373;
-						endSize = 5022;
+						initSize = MagicConstants.LG_MIN_VID_HOSP_V013;
+						endSize = MagicConstants.LG_MAX_VID_HOSP_V013;
                         oVidHospBase = oVidHospV013;
                         break;
 					case "V014":
-						initSize = 389;
-						endSize = 5038;
+						initSize = MagicConstants.LG_MIN_VID_HOSP_V014;
+						endSize = MagicConstants.LG_MAX_VID_HOSP_V014;
 						oVidHospBase = oVidHospV014;
 						break;
 					case "I00A":
-						initSize = 120;
-						endSize = 4977;
+						initSize = MagicConstants.LG_MIN_VID_IPP_I00A;
+						endSize = MagicConstants.LG_MAX_VID_IPP_I00A;
 						oVidHospBase = oVidIppI00A;
 						break;
 					case "I00B":
-						initSize = 135;
-						endSize = 135;
+						initSize = MagicConstants.LG_MIN_VID_IPP_I00B;
+						endSize = MagicConstants.LG_MAX_VID_IPP_I00B;
 						oVidHospBase = oVidIppI00B;
 						break;
 					default:

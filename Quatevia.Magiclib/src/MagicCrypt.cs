@@ -91,7 +91,7 @@ namespace Quatevia.Magiclib
             }
 
             //Retourner une chaine de 344 X
-            string result = string.Empty.PadLeft(344, 'X');
+            string result = string.Empty.PadLeft(MagicConstants.LG_ZONE_CHIFFREE, 'X');
 
             // Key selection writes the shared static field; the lock keeps selection and use
             // together so calls running at once do not mix keys. Codes "0" to "4" pick distinct keys; every other

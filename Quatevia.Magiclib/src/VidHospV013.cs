@@ -368,7 +368,7 @@ namespace Quatevia.Magiclib
             // The fallback is 344 'X' characters. Its width must equal the length of the
             // CryptForRct output so that the fields after it in the anonymised line stay at fixed
             // positions.
-            string sData = string.Empty.PadLeft(344, 'X');
+            string sData = string.Empty.PadLeft(MagicConstants.LG_ZONE_CHIFFREE, 'X');
             // A pseudonym is produced only when the code is valid, the NIR has passed both its
             // pattern and key checks, and a stay number is present. Otherwise the X filler is
             // used.
@@ -904,7 +904,7 @@ namespace Quatevia.Magiclib
                 // Only the first 373 characters are mapped, upper-cased so that code patterns and
                 // the "2A"/"2B" replacements in the key checks match lower-case input as well. A
                 // string shorter than 373 characters makes Substring throw before any check runs.
-                VidHospStr = VidHospStr.Substring(0, 373).ToUpper();
+                VidHospStr = VidHospStr.Substring(0, MagicConstants.LG_MIN_VID_HOSP_V013).ToUpper();
                 // The string is copied into unmanaged memory so that PtrToStructure can lay the
                 // fixed-width FMT_VIDHOSP_V013 fields over it. The structure layout therefore has
                 // to match the 373-character record exactly.
@@ -913,7 +913,7 @@ namespace Quatevia.Magiclib
 
                 // The control record starts as 47 '0' characters. Any result field that no check
                 // method writes keeps its initial value from this buffer.
-                ctlPtr = Marshal.StringToBSTR(string.Empty.PadLeft(47, '0'));
+                ctlPtr = Marshal.StringToBSTR(string.Empty.PadLeft(MagicConstants.LG_CTL_FMT_V013, '0'));
                 CTL_VID_HOSP_V013 = (FMT_CTL_VAR_V013)Marshal.PtrToStructure(ctlPtr, typeof(FMT_CTL_VAR_V013));
 
                 // Checks run in the order of ARRAY_CTL. That order matters: the key checks read

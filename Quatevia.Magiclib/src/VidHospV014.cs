@@ -311,7 +311,7 @@ namespace Quatevia.Magiclib {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string BuildReconstitutedKey() {
-            string strCle = string.Empty.PadLeft(344, 'X');
+            string strCle = string.Empty.PadLeft(MagicConstants.LG_ZONE_CHIFFREE, 'X');
 
             // A key is built only for CODE_GR HN or MC, and only when both the NIR and the
             // admission number have passed. A NIR with flag "2" or "4" gives the placeholder.
@@ -798,7 +798,7 @@ namespace Quatevia.Magiclib {
                 // The record is cut to its first 389 characters, so a shorter input throws here.
                 // It is upper-cased before any check runs because the patterns only match
                 // upper-case letters (2A, 2B, HN, MC, R, V and so on).
-                this.VidHospStr = this.VidHospStr.Substring(0, 389).ToUpper();
+                this.VidHospStr = this.VidHospStr.Substring(0, MagicConstants.LG_MIN_VID_HOSP_V014).ToUpper();
                 // The string is copied to unmanaged memory as a BSTR so the fixed-layout record
                 // structure can be read straight over its characters.
                 pStr = Marshal.StringToBSTR(this.VidHospStr);
@@ -806,7 +806,7 @@ namespace Quatevia.Magiclib {
 
                 // The flag structure is read from a buffer of 47 '0' characters. Any flag a check
                 // does not assign keeps whatever the structure read from that buffer.
-                rStr = Marshal.StringToBSTR(string.Empty.PadLeft(47, '0'));
+                rStr = Marshal.StringToBSTR(string.Empty.PadLeft(MagicConstants.LG_CTL_FMT_V014, '0'));
                 this.CtlVarUtilis = (FMT_CTL_VAR_V014)Marshal.PtrToStructure(rStr, typeof(FMT_CTL_VAR_V014));
 
                 // Each check is called by name, in the order set in the constructor. Renaming a

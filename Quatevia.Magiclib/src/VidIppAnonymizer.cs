@@ -339,11 +339,11 @@ namespace Quatevia.Magiclib
             IntPtr ptr2 = IntPtr.Zero;
             try
             {
-                VidHospStr = VidHospStr.Substring(0, 135).ToUpper();
+                VidHospStr = VidHospStr.Substring(0, MagicConstants.LG_MIN_VID_IPP_I00B).ToUpper();
                 ptr1 = Marshal.StringToBSTR(VidHospStr);
                 _fmtVidHosp = (FMT_VIDIPP_I00B)Marshal.PtrToStructure(ptr1, typeof(FMT_VIDIPP_I00B));
 
-                ptr2 = Marshal.StringToBSTR(string.Empty.PadLeft(47, '0'));
+                ptr2 = Marshal.StringToBSTR(string.Empty.PadLeft(MagicConstants.LG_CTL_FMT_I00B, '0'));
                 _fmtCtlVar = (FMT_CTL_VAR_I00B)Marshal.PtrToStructure(ptr2, typeof(FMT_CTL_VAR_I00B));
                 foreach (string methode in _methodesAppelees)
                     GetType().InvokeMember(methode, BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null, this, null);
@@ -364,7 +364,7 @@ namespace Quatevia.Magiclib
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string GetCryptRct()
         {
-            string strRet = string.Empty.PadLeft(344, 'X');
+            string strRet = string.Empty.PadLeft(MagicConstants.LG_ZONE_CHIFFREE, 'X');
             if (_fmtCtlVar.RET_CTL_NIR == "0" && _fmtCtlVar.RET_CTL_NUM_IPP == "0")
             {
                 strRet = MagicCrypt.CryptForRct(

@@ -101,9 +101,9 @@ namespace SharedAce.Models
                 StatutPat = ss.Substring(PositionRsfAceA.StatutPatient(ss.Length), 1),
                 PaysAss = ss.Substring(PositionRsfAceA.PaysAss(ss.Length) , 3),
                 IPP = ss.Substring(PositionRsfAceA.Ipp(ss.Length), 20).Trim().PadRight(20), /// la référence est IPP mais pas toujours"NIP" ou "IPP&NumLocaux"
-                INS = ss.Length != 285 ? ss.Substring(PositionRsfAceA.Ins(ss.Length), 15) : string.Empty, /// "285 Enregistrement A version 2012v1" (-> valeur PositionRsfAceA.Version.V2012V1)
-                Art51 = ss.Length != 285 ? ss.Substring(PositionRsfAceA.Art51(ss.Length), 1) : string.Empty, /// "285 Enregistrement A version 2012v1" (-> valeur PositionRsfAceA.Version.V2012V1)
-                NumFacture = ss.Length != 285 ? ss.Substring(PositionRsfAceA.NumFacture(ss.Length), 9) : string.Empty  /// "285 Enregistrement A version 2012v1" (-> valeur PositionRsfAceA.Version.V2012V1)
+                INS = ss.Length != LongueurRsfAceA.LG_ENREG_2021 ? ss.Substring(PositionRsfAceA.Ins(ss.Length), 15) : string.Empty, /// "285 Enregistrement A version 2012v1" (-> valeur PositionRsfAceA.Version.V2012V1)
+                Art51 = ss.Length != LongueurRsfAceA.LG_ENREG_2021 ? ss.Substring(PositionRsfAceA.Art51(ss.Length), 1) : string.Empty, /// "285 Enregistrement A version 2012v1" (-> valeur PositionRsfAceA.Version.V2012V1)
+                NumFacture = ss.Length != LongueurRsfAceA.LG_ENREG_2021 ? ss.Substring(PositionRsfAceA.NumFacture(ss.Length), 9) : string.Empty  /// "285 Enregistrement A version 2012v1" (-> valeur PositionRsfAceA.Version.V2012V1)
             };
             // Every field of the result is a substring of the input, with no trimming except on
             // IPP.

@@ -61,7 +61,7 @@ namespace SharedAce.Models
                 ,MntRembAMO        = ls.Substring(PositionRsfAceB.MontantRembAMO(ls.Length), 8)
                 ,MntTotDep         = ls.Substring(PositionRsfAceB.MontantTotDep(ls.Length), 8)
                 ,MntRembAMC        = ls.Substring(PositionRsfAceB.MontantRembAMC(ls.Length), 7)
-                ,NumFacture        = (ls.Length == 155) ? string.Empty : ls.Substring(PositionRsfAceB.NumFacture(ls.Length), 9)
+                ,NumFacture        = (ls.Length == LongueurRsfAceB.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceB.NumFacture(ls.Length), 9)
             };  
 
             // A length of 155 marks the older format with no invoice number, so NumFacture is

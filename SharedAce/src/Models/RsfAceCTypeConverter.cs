@@ -63,7 +63,7 @@ namespace SharedAce.Models
                   ,MntRembAMC      = ls.Substring(PositionRsfAceC.MontantRembAMC(ls.Length), 7).Trim().PadLeft(7, '0')          // Montant AMC
                   ,TypeUnitConsult = ls.Substring(PositionRsfAceC.TypeUniteConsult(ls.Length), 2)                               // Type d'unité de base des consultations ou type de supp
                   ,CoeffMCO        = ls.Substring(PositionRsfAceC.CoeffMCO(ls.Length), 5).Trim().PadLeft(5, '0')                // Coefficient MCO
-                  ,NumFacture      = (ls.Length == 152) ? string.Empty : ls.Substring(PositionRsfAceC.NumFacture(ls.Length), 9) //Numéro de facture
+                  ,NumFacture      = (ls.Length == LongueurRsfAceC.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceC.NumFacture(ls.Length), 9) //Numéro de facture
             };
 
             // The record comes back with every field set; none is left null.

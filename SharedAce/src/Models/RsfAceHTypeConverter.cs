@@ -52,7 +52,7 @@ namespace SharedAce.Models
                 ,Qte               = ls.Substring(PositionRsfAceH.Quantite(ls.Length), 3).Trim().PadLeft(3, '0')
                 ,MntTotFact        = ls.Substring(PositionRsfAceH.MontantTotFactTTC(ls.Length), 7).Trim().PadLeft(7, '0')
                 ,Indication        = ls.Substring(PositionRsfAceH.Indication(ls.Length), 7)
-                ,NumFacture        = (ls.Length == 119) ? string.Empty : ls.Substring(PositionRsfAceH.NumFacture(ls.Length), 9) 
+                ,NumFacture        = (ls.Length == LongueurRsfAceH.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceH.NumFacture(ls.Length), 9) 
             };
             // The returned record always has a non-null NumFacture, empty for the older layout.
             return lh;

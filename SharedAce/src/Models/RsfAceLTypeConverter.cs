@@ -66,7 +66,7 @@ namespace SharedAce.Models
                 ll.CodeActe5      = ls.Substring(PositionRsfAceL.CodeActe5(ls.Length), 8).TrimStart(new char[] { '0', ' ' }).Trim();
                 // A length of 156 is the older layout and has no invoice number; all other lengths
                 // read 9 characters.
-                ll.NumFacture = (ls.Length == 156) ? string.Empty : ls.Substring(PositionRsfAceL.NumFacture(ls.Length), 9);
+                ll.NumFacture = (ls.Length == LongueurRsfAceL.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceL.NumFacture(ls.Length), 9);
             };
 
             return ll;

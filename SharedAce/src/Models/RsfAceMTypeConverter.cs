@@ -79,7 +79,7 @@ namespace SharedAce.Models
                   ,Dent14                       = ls.Substring(PositionRsfAceM.Dent14(ls.Length), 2).Trim().PadLeft(2, '0')      //Numéro dent 14
                   ,Dent15                       = ls.Substring(PositionRsfAceM.Dent15(ls.Length), 2).Trim().PadLeft(2, '0')      //Numéro dent 15
                   ,Dent16                       = ls.Substring(PositionRsfAceM.Dent16(ls.Length), 2).Trim().PadLeft(2, '0')      //Numéro dent 16
-                  ,NumFacture                   = (ls.Length == 128) ? string.Empty : ls.Substring(PositionRsfAceM.NumFacture(ls.Length), 9)                                          //Numéro de facture
+                  ,NumFacture                   = (ls.Length == LongueurRsfAceM.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceM.NumFacture(ls.Length), 9)                                          //Numéro de facture
         };
                 
             // The record is returned with every field set, NumFacture included.

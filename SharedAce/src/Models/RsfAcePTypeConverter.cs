@@ -52,7 +52,7 @@ namespace SharedAce.Models
                   ,PrixAchatUnit   = ls.Substring(PositionRsfAceP.PrixAchatUnit(ls.Length), 7).Trim().PadLeft(7, '0') //Prix d'achat unitaire
                   ,MntUnitIndem    = ls.Substring(PositionRsfAceP.MontantUnitEcartIndemn(ls.Length), 7).Trim().PadLeft(7, '0') //Montant unitaire de l'écart indemnisable
                   ,MntTotIndem     = ls.Substring(PositionRsfAceP.MontantTotEcartIdemn(ls.Length), 7).Trim().PadLeft(7, '0') //Montant total de l'écart indemnisable
-                  ,NumFacture   = (ls.Length == 119) ? string.Empty : ls.Substring(PositionRsfAceP.NumFacture(ls.Length), 9) //Numéro de facture
+                  ,NumFacture   = (ls.Length == LongueurRsfAceP.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceP.NumFacture(ls.Length), 9) //Numéro de facture
             };
             // The returned record never has a null NumFacture.
             return lp;

@@ -81,10 +81,10 @@ namespace SharedRsfMcoOqn.Models
                 NumOrgCompl = data.Substring(PositionRsfA.NumOrgCompl(lenEnrgt), 10),
                 NumAcc = data.Substring(PositionRsfA.NumAcc(lenEnrgt), 9),
                 IPP = data.Substring(PositionRsfA.Ipp(lenEnrgt), 20).Trim().ToUpper().PadRight(20),
-                INS = lenEnrgt != 241
+                INS = lenEnrgt != LongueurRsfA.LG_ENREG_2021
                     ? data.Substring(PositionRsfA.Ins(lenEnrgt), 15)
                     : string.Empty.PadRight(15),
-                Art51 = lenEnrgt != 241
+                Art51 = lenEnrgt != LongueurRsfA.LG_ENREG_2021
                     ? data.Substring(PositionRsfA.Art51(lenEnrgt), 1)
                     : string.Empty
             };

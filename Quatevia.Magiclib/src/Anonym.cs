@@ -161,8 +161,6 @@ namespace Quatevia.Magiclib
                 if (encryptionContext != null)
                 {
 
-                    UTF8Encoding encoding = new UTF8Encoding(false);
-
                     JsonSerializer serializer = new JsonSerializer();
 
                     // The file is opened in append mode, so each call adds another JSON object

@@ -207,8 +207,7 @@ namespace NFOIN0.Service
             FoinConfigFactoryImpl foinf = new FoinConfigFactoryImpl();
             try
             {
-                Dictionary<String, Foin1Config> mapConfig = foinf.LoadConfig();
-                return mapConfig;
+                return foinf.LoadConfig();
             }
             catch (System.Configuration.ConfigurationErrorsException cex)
             {

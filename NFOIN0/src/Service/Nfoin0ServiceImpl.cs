@@ -263,8 +263,7 @@ namespace NFOIN0.Service
 
                 Console.WriteLine("Production du NP0* avec SHA+AES.");
 
-                var c = CreationNNP0ouNP0SansFOIN(Nir, dom);
-                np0sté = c;
+                np0sté = CreationNNP0ouNP0SansFOIN(Nir, dom);
             }
             else
             {
@@ -298,8 +297,7 @@ namespace NFOIN0.Service
                 cnp0 = nfoin0tech.Encrypt(nnp0, pair.EncryptionContext.EncrypteurPaddingPKCS7);
             }
 
-            string nNP0 = pDomaine + config.Niveau + ConstantesUtiles.MILLESIME + nfoin0tech.Base64UrlEncode(cnp0);
-            return nNP0;
+            return pDomaine + config.Niveau + ConstantesUtiles.MILLESIME + nfoin0tech.Base64UrlEncode(cnp0);
         }
 
 

@@ -26,6 +26,6 @@ namespace SharedIumMcoOqn.Models
                 ModeHospit = raw.Substring(27, 1)
 
             }
-            : (object)base.ConvertFrom(context, culture, value);
+            : base.ConvertFrom(context, culture, value);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in written for the build: the 8- and 32-character signatures that 002/006 call on MagicSign
+// Stand-in written for the build: the 8- and 32-character signatures that Quatevia/DruidesClient call on MagicSign
 // (MagicSign_8 checks the record signature that Magic's seal writes with ComputeCrc32Hex).
 namespace Quatevia.Magiclib
 {

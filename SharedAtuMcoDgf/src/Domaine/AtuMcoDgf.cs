@@ -1,4 +1,4 @@
-// Written from the callers in 002 (no source for it in the tree).
+// Written from the callers in Quatevia (no source for it in the tree).
 using System.ComponentModel;
 using SharedAtuMcoDgf.Models;
 

@@ -1,4 +1,4 @@
-// Written from the callers in 002 and this part's Longueur/Position classes (no source for it in the tree).
+// Written from the callers in Quatevia and this part's Longueur/Position classes (no source for it in the tree).
 using System;
 using System.ComponentModel;
 using System.Globalization;

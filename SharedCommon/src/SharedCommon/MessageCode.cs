@@ -1,4 +1,4 @@
-// Written from its caller in 002 (MsAnoHospLamdaMco): code of the record integrity failure.
+// Written from its caller in Quatevia (MsAnoHospLamdaMco): code of the record integrity failure.
 namespace SharedCommon
 {
     public static class MessageCode

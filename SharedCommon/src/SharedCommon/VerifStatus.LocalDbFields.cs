@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 namespace SharedCommon
 {
     /// <summary>
-    /// Members of VerifStatus read by the local databases of 002 (MiWig Sejours, SejoursLamda and
+    /// Members of VerifStatus read by the local databases of Quatevia (MiWig Sejours, SejoursLamda and
     /// RsfOqn DruidesLocalDb), written from those readers. They are not part of the JSON form.
     /// </summary>
     public partial class VerifStatus

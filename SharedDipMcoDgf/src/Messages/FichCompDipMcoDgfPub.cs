@@ -1,4 +1,4 @@
-// Written from the callers in 002 (no source for it in the tree), on the pattern of the other FichComp messages.
+// Written from the callers in Quatevia (no source for it in the tree), on the pattern of the other FichComp messages.
 using System;
 using SharedCommon;
 using SharedDipMcoDgf.Domaine;

@@ -1,4 +1,4 @@
-// Written for the build (006's McoAgregerJsonSrv reads the fields at these positions): field offsets of a
+// Written for the build (DruidesClient's McoAgregerJsonSrv reads the fields at these positions): field offsets of a
 // FICHCOMP MED cancer (DGF) line, from Longueur, as MedCancerMcoDgfTypeConverter reads them.
 namespace SharedMedCancerMcoDgf.Utils
 {

@@ -1,4 +1,4 @@
-// Written for the build (006's McoAgregerJsonSrv reads the fields at these positions): field offsets of a
+// Written for the build (DruidesClient's McoAgregerJsonSrv reads the fields at these positions): field offsets of a
 // FICHCOMP MED cancer (OQN) line, from Longueur, as MedCancerMcoOqnTypeConverter reads them.
 namespace SharedMedCancerMcoOqn.Utils
 {

@@ -1,4 +1,4 @@
-// Written for the build (002's Sejours processes read the type at this position): field offsets of a
+// Written for the build (Quatevia's Sejours processes read the type at this position): field offsets of a
 // FICHCOMP MED (DGF) line, from Longueur, as the other FICHCOMP parts give them.
 namespace SharedMedMcoDgf.Utils
 {

@@ -1,5 +1,5 @@
 // Layout codes of the generated RSA line (3 characters at offset 9 once the first 36 are dropped), written from
-// its caller (002 MsRssLamda Controles.Run); values are those 002 MsRss.Controles switches on for the same three layouts.
+// its caller (Quatevia MsRssLamda Controles.Run); values are those Quatevia MsRss.Controles switches on for the same three layouts.
 namespace SharedRss.Messages
 {
     public static class RssMessage

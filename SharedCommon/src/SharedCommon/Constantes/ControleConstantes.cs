@@ -1,4 +1,4 @@
-// Written from its caller in 002 (MsDatexpImmunoMcoDgf): message type and error codes of the data checks.
+// Written from its caller in Quatevia (MsDatexpImmunoMcoDgf): message type and error codes of the data checks.
 namespace SharedCommon.Constantes
 {
     public static class Constantes

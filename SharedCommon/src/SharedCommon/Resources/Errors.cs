@@ -1,6 +1,6 @@
-// Error code and text table of the RSS checks (used by 002 MsRssLamda), written from its callers:
+// Error code and text table of the RSS checks (used by Quatevia MsRssLamda), written from its callers:
 // Err* without suffix = error code, *Msg = message, other entries = formats filled by string.Format.
-// Codes follow the sibling RSS check (002 MsRss): SRSS_REF_* for the campaign year, MSMED_* for generation, SRSS_IUM_* per unit code.
+// Codes follow the sibling RSS check (Quatevia MsRss): SRSS_REF_* for the campaign year, MSMED_* for generation, SRSS_IUM_* per unit code.
 namespace SharedCommon.Resources
 {
     public static class Errors

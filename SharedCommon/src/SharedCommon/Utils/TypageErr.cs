@@ -1,4 +1,4 @@
-// Written for the build (002's Sejours Lamda run names it): record types, codes and texts of the FICHCOMP
+// Written for the build (Quatevia's Sejours Lamda run names it): record types, codes and texts of the FICHCOMP
 // rejections made before a line reaches its checks. The types are the FICHCOMP parts' RECORD_TYPE values.
 namespace SharedCommon.Utils
 {

@@ -18,7 +18,7 @@ namespace Quatevia.Security.Cryptography
         {
             KeySize = 256,          // la clé AES sera de 32 bytes
             Mode = CipherMode.CBC,  // mode "Cipher-Block chaining"
-            Padding = PaddingMode.PKCS7   // PKCS7 pour encoding avec OpenSSim
+            Padding = PaddingMode.PKCS7   // PKCS7 pour encoding avec OpenSSL
         };
         private static string __AesKeyId__;
         private static string __AesCryptedKeyPairs__;

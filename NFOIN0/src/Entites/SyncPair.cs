@@ -16,7 +16,7 @@ namespace NFOIN0.Entites
         public byte[] SessionKeyPadding { get; set; }
 
         /// <summary>
-        /// EncryptionCotext contenant les informations ClefSession chiffrée, le NP0 témoin, le certificat avec son Id et les deux Encryptor pour les deux cas (avec/sans padding).
+        /// EncryptionContext contenant les informations ClefSession chiffrée, le NP0 témoin, le certificat avec son Id et les deux Encryptor pour les deux cas (avec/sans padding).
         /// </summary>
         public EncryptionContext EncryptionContext { get; set; }
         

@@ -1,4 +1,4 @@
-// Written from its caller (ucMcoFichsup.12): what the FICHSUP screen shows while a sub-category is checked.
+// Written from its caller (ucMcoFichsup.Controle): what the FICHSUP screen shows while a sub-category is checked.
 namespace DruidesClient.UI.UC
 {
     internal static class ConstMisc

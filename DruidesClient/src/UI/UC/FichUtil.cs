@@ -1,4 +1,4 @@
-// Written from its caller (ucMcoFichsup.12, which puts the text after the application folder).
+// Written from its caller (ucMcoFichsup.Controle, which puts the text after the application folder).
 using System.IO;
 
 namespace DruidesClient.UI.UC

@@ -1,4 +1,4 @@
-// Stand-in for the numbered message table the FICHSUP check (ucMcoFichsup.12) takes its texts from: the
+// Stand-in for the numbered message table the FICHSUP check (ucMcoFichsup.Controle) takes its texts from: the
 // table isn't in the tree, so, as for the other hidden-string tables, each message gives its number as text.
 using System.Runtime.CompilerServices;
 

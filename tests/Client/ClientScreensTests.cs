@@ -269,7 +269,7 @@ namespace Druides.Tests.Client
                 try
                 {
                     // The control's loaders read their references when they are made: made again at the check
-                    foreach (var r in refs) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(r.Item1, r.Item2);
+                    foreach (var r in refs) Quatevia.Loaders.FichsupLoaderTests.WriteRef(r.Item1, r.Item2);
                     process.TearDown();
                     DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
                     ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
@@ -330,7 +330,7 @@ namespace Druides.Tests.Client
                 }
                 finally
                 {
-                    for (int i = 0; i < refs.Length; i++) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
+                    for (int i = 0; i < refs.Length; i++) Quatevia.Loaders.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
                     process.TearDown();
                 }
             }
@@ -351,7 +351,7 @@ namespace Druides.Tests.Client
             {
                 try
                 {
-                    Quatevia.VerifE2.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[]}]");
+                    Quatevia.Loaders.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", "[{\"FinessPmsi\":\"" + Finess + "\",\"FinessInfos\":[]}]");
                     process.TearDown();
                     DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
                     ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
@@ -379,7 +379,7 @@ namespace Druides.Tests.Client
                 }
                 finally
                 {
-                    Quatevia.VerifE2.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", avant);
+                    Quatevia.Loaders.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", avant);
                     process.TearDown();
                 }
             }

@@ -45,7 +45,7 @@ namespace Druides.Tests.Process2
             // The loaders test File.Exists(@"Folder\X.json"): under Mono a file of that very name must
             // stand beside the folder (MONO_IOMAP maps the read, not the test).
             foreach (var f in Directory.GetFiles(Output, "*.json", SearchOption.AllDirectories).Where(f => Path.GetDirectoryName(f) != Output))
-                global::Druides.Tests.Quatevia.VerifE2.FichsupLoaderTests.WriteRef(f.Substring(Output.Length + 1).Replace('/', '\\'), File.ReadAllText(f));
+                global::Druides.Tests.Quatevia.Loaders.FichsupLoaderTests.WriteRef(f.Substring(Output.Length + 1).Replace('/', '\\'), File.ReadAllText(f));
             // Run without an app domain (-noappdomain), ConfigurationManager reads the runner's settings, not the program's
             // (Druides.Tests.dll.config, i.e. 006's App.config): its NAF_PARAM_/ARGPARSE_ settings go where the code reads them first.
             var program = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(new System.Configuration.ExeConfigurationFileMap { ExeConfigFilename = typeof(ControlerFixture).Assembly.Location + ".config" }, System.Configuration.ConfigurationUserLevel.None);

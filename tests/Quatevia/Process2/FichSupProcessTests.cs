@@ -101,7 +101,7 @@ namespace Druides.Tests.Process2
             var process = fx.Get<FichSupOqnMcoProcess>();
             try
             {
-                foreach (var r in refs) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(r.Item1, r.Item2);
+                foreach (var r in refs) Quatevia.Loaders.FichsupLoaderTests.WriteRef(r.Item1, r.Item2);
                 process.TearDown();
                 var uid = System.Guid.NewGuid().ToString();
                 var step = fx.Run(api => api.PostCommanderControlesFichsupOqn("2023-04", "2023-04", input, ControlerFixture.LoginPwd(finess),
@@ -114,7 +114,7 @@ namespace Druides.Tests.Process2
             }
             finally
             {
-                for (int i = 0; i < refs.Length; i++) Quatevia.VerifE2.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
+                for (int i = 0; i < refs.Length; i++) Quatevia.Loaders.FichsupLoaderTests.WriteRef(refs[i].Item1, avant[i]);
                 process.TearDown();
             }
         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CacheManager.Core;
-using Druides.Tests.Quatevia.VerifE1;
+using Druides.Tests.Quatevia.Checks;
 using Quatevia.Druides.MiWig.Services.ControlProg.RsfAceLamdaCtl;
 using SharedAce.Utils;
 using Xunit;
@@ -44,7 +44,7 @@ namespace Druides.Tests.Process2
         {
             WriteRefs();
             Assert.ThrowsAny<Exception>(() => new RsfAceLamdaCtl(new BaseCacheManager<object>(), null));
-            Quatevia.VerifE2.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", Finess);
+            Quatevia.Loaders.FichsupLoaderTests.WriteRef(@"Fichiers\FINESS.json", Finess);
             var ctl = new RsfAceLamdaCtl(new BaseCacheManager<object>(), null);
             string[] Codes(string field, string value) => ctl.VerifData(Raw("2024", P(field, value)), false).Result.Errors.Select(e => e.Code).ToArray();
             Assert.Empty(Codes(null, null).Intersect(new[] { "168", "169", "170", "171", "Coherence9" }));

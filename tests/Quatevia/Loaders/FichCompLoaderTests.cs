@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CacheManager.Core;
-using Druides.Tests.Quatevia.VerifE1;
+using Druides.Tests.Quatevia.Checks;
 using SharedCommon;
 using Xunit;
-using static Druides.Tests.Quatevia.VerifE2.FichsupLoaderTests;
+using static Druides.Tests.Quatevia.Loaders.FichsupLoaderTests;
 using static Druides.Tests.Shared.SharedRecordLine;
 
-namespace Druides.Tests.Quatevia.VerifE2
+namespace Druides.Tests.Quatevia.Loaders
 {
     // The stay supplement loaders (IUM, MED, PIE, PORG) fill the cache from their reference files; the
     // checks then accept a good record (rewriting it) and give their codes on faulty ones.

@@ -14,7 +14,7 @@ using static Druides.Tests.Shared.SharedRecordLine;
 using PosDip = SharedDipMcoDgf.Utils.PositionDipMcoDgf;
 using PosDmi = SharedDmiMcoDgf.Utils.PositionDmiMcoDgf;
 
-namespace Druides.Tests.Quatevia.VerifE1
+namespace Druides.Tests.Quatevia.Checks
 {
     public class FichCompChecksTests
     {

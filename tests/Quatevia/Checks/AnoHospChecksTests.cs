@@ -6,7 +6,7 @@ using SharedAnoHosp.Messages;
 using SharedAnoHosp.Utils;
 using Xunit;
 
-namespace Druides.Tests.Quatevia.VerifE1
+namespace Druides.Tests.Quatevia.Checks
 {
     public class AnoHospChecksTests
     {

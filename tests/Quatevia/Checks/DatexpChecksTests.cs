@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using SharedCommon;
 using Xunit;
 
-namespace Druides.Tests.Quatevia.VerifE1
+namespace Druides.Tests.Quatevia.Checks
 {
     [Collection("WorkDir")]
     public class DatexpOqnLoaderTests : WorkDirTest

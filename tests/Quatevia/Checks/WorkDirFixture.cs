@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-namespace Druides.Tests.Quatevia.VerifE1
+namespace Druides.Tests.Quatevia.Checks
 {
     // The loaders read their reference files from paths relative to the working directory: these tests
     // run alone, each in a fresh temporary working directory.
@@ -12,7 +12,7 @@ namespace Druides.Tests.Quatevia.VerifE1
     public abstract class WorkDirTest : IDisposable
     {
         private readonly string previous = Environment.CurrentDirectory;
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "VerifE1_" + Guid.NewGuid().ToString("N"));
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "Checks_" + Guid.NewGuid().ToString("N"));
 
         protected WorkDirTest()
         {

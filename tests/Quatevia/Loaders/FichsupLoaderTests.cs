@@ -4,12 +4,12 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using CacheManager.Core;
-using Druides.Tests.Quatevia.VerifE1;
+using Druides.Tests.Quatevia.Checks;
 using SharedCommon;
 using Xunit;
 using static Druides.Tests.Shared.SharedRecordLine;
 
-namespace Druides.Tests.Quatevia.VerifE2
+namespace Druides.Tests.Quatevia.Loaders
 {
     // The fichsup loaders fill the shared cache from Fichiers\FINESS.json (and the RIHN code files); each
     // check then gives its code on a faulty record and none on a good one.

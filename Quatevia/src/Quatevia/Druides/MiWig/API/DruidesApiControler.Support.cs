@@ -1,4 +1,4 @@
-// Stand-in written from the callers in DruidesApiControler.2.cs to .8.cs: members those pieces read
+// Stand-in written from the callers in the other DruidesApiControler.*.cs pieces: members those pieces read
 // that no piece defines.
 using Newtonsoft.Json;
 using Quatevia.Security.Cryptography;

@@ -122,7 +122,7 @@ namespace Quatevia.Druides.MiWig.API
 		}
 /*******************************  GET ***************************************/
 		// GetEtatTransmission, GetEtatTraitement, GetEtatValidation, PostEtatValidation and
-		// PostCommanderTraitement stand in DruidesApiControler.2.cs.
+		// PostCommanderTraitement stand in DruidesApiControler.Etats.cs.
 
 		/****
 		 * commander le controle groupage sej mco

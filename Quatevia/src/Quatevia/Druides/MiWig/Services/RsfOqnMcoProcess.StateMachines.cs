@@ -1,5 +1,5 @@
-// Written for the build: the state machines RsfOqnMcoProcess.2.cs starts (their MoveNext bodies were not in the
-// sources). Each one awaits the method of .9/.10 that does the same work under its own name and parameter order.
+// Written for the build: the state machines RsfOqnMcoProcess.RecordRouting.cs starts (their MoveNext bodies were not in the
+// sources). Each one awaits the method of .DatexpAndSejours/.IumDmIntraGhsMed that does the same work under its own name and parameter order.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,6 @@
-// Written for the build: record types, codes and texts of the PORG, DIP and DMI rejections SejoursLamdaMcoProcess.8
+// Written for the build: record types, codes and texts of the PORG, DIP and DMI rejections SejoursLamdaMcoProcess.PorgDipMedCancer
 // makes (their namespace, Quatevia.Druides.Verif.ProgHosp.Utils, exists nowhere; as a namespace it would hide the
-// "Verif" alias RsfOqnMcoProcess.9 uses, so they stand here).
+// "Verif" alias RsfOqnMcoProcess.DatexpAndSejours uses, so they stand here).
 namespace Quatevia.Druides.MiWig.Services
 {
     public partial class SejoursLamdaMcoProcess

@@ -6,7 +6,7 @@ namespace Quatevia.Druides.MiWig.Transmit.Utils;
 /// </summary>
 internal static class DruidesLiterraux
 {
-    public const string Java_iu_util_UUID_randomUUID = "druides_transmit.sqlite";
+    public const string TransmitDbFileName = "druides_transmit.sqlite";
 
     public const string LockWalAndSync = "PRAGMA synchronous = NORMAL;";
     public const string EnableWalMode = "PRAGMA journal_mode = WAL;";
@@ -19,16 +19,16 @@ internal static class DruidesLiterraux
     public const string create = "CREATE TABLE IF NOT EXISTS transmitdata (id TEXT NOT NULL, data BLOB);";
 
     // The key is put between the quotes by the caller (quotes doubled).
-    public const string select_data_from = "SELECT id, data FROM transmitdata WHERE id = '";
-    public const string Select_data__Where_id_ = "SELECT data FROM transmitdata WHERE id = '";
+    public const string SelectIdAndDataWhereId = "SELECT id, data FROM transmitdata WHERE id = '";
+    public const string SelectDataWhereId = "SELECT data FROM transmitdata WHERE id = '";
     public const string OrderByDescLimit1 = "' ORDER BY rowid DESC LIMIT 1;";
-    public const string First = "data";
-    public const string delete_from__where_id_ = "DELETE FROM transmitdata WHERE id = '";
-    public const string dotknown_wal_checkpoint_ = "'; PRAGMA wal_checkpoint;";
-    public const string dotknown_wal_checkpoint_truncate = "PRAGMA wal_checkpoint(TRUNCATE);";
+    public const string DataColumn = "data";
+    public const string DeleteWhereId = "DELETE FROM transmitdata WHERE id = '";
+    public const string EndKeyAndWalCheckpoint = "'; PRAGMA wal_checkpoint;";
+    public const string WalCheckpointTruncate = "PRAGMA wal_checkpoint(TRUNCATE);";
 
-    public const string LongBusinessException = "Aucun document enregistré pour la clé '";
-    public const string documentdotknownerror = "' : document inconnu.";
-    public const string LongBusinessException_2 = "Lecture de la base de transmission en erreur : ";
-    public const string doubledotstacktrace = " : stacktrace : ";
+    public const string NoDocumentForKey = "Aucun document enregistré pour la clé '";
+    public const string UnknownDocument = "' : document inconnu.";
+    public const string TransmitDbReadError = "Lecture de la base de transmission en erreur : ";
+    public const string StackTraceSeparator = " : stacktrace : ";
 }

@@ -23,7 +23,7 @@ public sealed class DruidesLocalDb
 		{
 			Directory.CreateDirectory(tmpdir);
 		}
-		_dbFile = Path.Combine(tmpdir, DruidesLiterraux.Java_iu_util_UUID_randomUUID);
+		_dbFile = Path.Combine(tmpdir, DruidesLiterraux.TransmitDbFileName);
 
 		using (var conn = new SqliteConnection("Data Source=" + _dbFile + ";Mode=ReadWriteCreate;"))
 	{
@@ -98,7 +98,7 @@ public sealed class DruidesLocalDb
 
 			using (var cmd = conn.CreateCommand())
 			{
-				cmd.CommandText = DruidesLiterraux.select_data_from + key?.Replace("'", "''") + DruidesLiterraux.OrderByDescLimit1;
+				cmd.CommandText = DruidesLiterraux.SelectIdAndDataWhereId + key?.Replace("'", "''") + DruidesLiterraux.OrderByDescLimit1;
 				using (var reader = await cmd.ExecuteReaderAsync().ConfigureAwait(false))
 				{
 						if (await reader.ReadAsync().ConfigureAwait(false))
@@ -109,7 +109,7 @@ public sealed class DruidesLocalDb
 						}
 						else
 						{
-							_log.LogWarning(DruidesLiterraux.LongBusinessException + key + DruidesLiterraux.documentdotknownerror);
+							_log.LogWarning(DruidesLiterraux.NoDocumentForKey + key + DruidesLiterraux.UnknownDocument);
 							return false;
 						}
 					}
@@ -119,7 +119,7 @@ public sealed class DruidesLocalDb
 		}
 			catch (Exception ex)
 			{
-				_log.LogError(DruidesLiterraux.LongBusinessException_2 + ex.Message + DruidesLiterraux.doubledotstacktrace + ex.StackTrace);
+				_log.LogError(DruidesLiterraux.TransmitDbReadError + ex.Message + DruidesLiterraux.StackTraceSeparator + ex.StackTrace);
 				return false;
 			}
 
@@ -137,14 +137,14 @@ public sealed class DruidesLocalDb
 
 			using (var cmd = conn.CreateCommand())
 			{
-				cmd.CommandText = DruidesLiterraux.Select_data__Where_id_ + key?.Replace("'", "''") + DruidesLiterraux.OrderByDescLimit1;
+				cmd.CommandText = DruidesLiterraux.SelectDataWhereId + key?.Replace("'", "''") + DruidesLiterraux.OrderByDescLimit1;
 				using (var reader = await cmd.ExecuteReaderAsync().ConfigureAwait(false))
 				{
 					if (await reader.ReadAsync().ConfigureAwait(false))
-							File.Copy(new System.Text.UTF8Encoding(false).GetString((byte[])reader[DruidesLiterraux.First]), outputfile);
+							File.Copy(new System.Text.UTF8Encoding(false).GetString((byte[])reader[DruidesLiterraux.DataColumn]), outputfile);
 					else
 					{
-						_log.LogWarning(DruidesLiterraux.LongBusinessException + key + DruidesLiterraux.documentdotknownerror);
+						_log.LogWarning(DruidesLiterraux.NoDocumentForKey + key + DruidesLiterraux.UnknownDocument);
 						return false;
 					}
 				}
@@ -154,7 +154,7 @@ public sealed class DruidesLocalDb
 	}
 		catch (Exception ex)
 	{
-			_log.LogError(DruidesLiterraux.LongBusinessException_2 + ex.Message + DruidesLiterraux.doubledotstacktrace + ex.StackTrace);
+			_log.LogError(DruidesLiterraux.TransmitDbReadError + ex.Message + DruidesLiterraux.StackTraceSeparator + ex.StackTrace);
 			return false;
 	}
 
@@ -170,14 +170,14 @@ public sealed class DruidesLocalDb
 
 			using (var cmd = conn.CreateCommand())
 			{
-				cmd.CommandText = DruidesLiterraux.delete_from__where_id_ + key?.Replace("'", "''") + DruidesLiterraux.dotknown_wal_checkpoint_;
+				cmd.CommandText = DruidesLiterraux.DeleteWhereId + key?.Replace("'", "''") + DruidesLiterraux.EndKeyAndWalCheckpoint;
 				cmd.Prepare();
 				await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
 			}
 
 			using (var cmd = conn.CreateCommand())
 			{
-				cmd.CommandText = DruidesLiterraux.dotknown_wal_checkpoint_truncate;
+				cmd.CommandText = DruidesLiterraux.WalCheckpointTruncate;
 				cmd.Prepare();
 				await cmd.ExecuteNonQueryAsync().ConfigureAwait(false);
 			}

@@ -25,11 +25,10 @@ namespace Quatevia.Druides.MiWig.API
         public async Task<ApiResponse> GenerateAndSendM0(string encodeloginpwd, string datatype, string statut, string uid, string archfilenamepattern, List<string> crfiles, string jsoninfile, string originefile, string archdir, string periodForM0)
         {
             // These three locals sit outside the try so the finally block can delete whatever temp
-            // files were created. Despite their names, each holds a temp file path, not a
-            // credential.
-            string encodedPassword = string.Empty;
-            string userKey = string.Empty;
-            string loginToken = string.Empty;
+            // files were created.
+            string archInPath = string.Empty;
+            string logPath = string.Empty;
+            string crZipPath = string.Empty;
 
             try
             {
@@ -41,19 +40,18 @@ namespace Quatevia.Druides.MiWig.API
                 // here, before any file is written, and the catch block logs and rethrows it.
                 global::Druides.Models.FinessUserPwd finessCredentials = JsonConvert.DeserializeObject<global::Druides.Models.FinessUserPwd>(encoding.GetString(Convert.FromBase64String(Quatevia.Security.Cryptography.SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, this.GetLabelText()))));
 
-                // Every working file goes under the user's temp folder, so the "serverUrl" name
-                // refers to a local directory, not a URL.
-                string serverUrl = Path.GetTempPath();
+                // Every working file goes under the user's temp folder.
+                string tempDir = Path.GetTempPath();
 
                 string sourcesfilename = string.Empty;
                 string logfilename = string.Empty;
                 string pmsistr = string.Empty;
-                string responseBody = string.Empty;
+                string archPath = string.Empty;
                 // The three fetch flags and saveRequired must all be true before anything is
                 // exported or sent. saveRequired starts true, so an empty crfiles list still
                 // counts as success.
                 bool backuparch = false;
-                bool loginSucceeded = false;
+                bool archInFetched = false;
                 bool backuplog = false;
                 // saveRequired stays true unless a listed correction file is missing.
                 bool saveRequired = true;
@@ -68,27 +66,26 @@ namespace Quatevia.Druides.MiWig.API
                     // suffix. For example, pattern "A", separator "_" and uid "7" give "A_7"
                     // followed by the suffix. Two calls with the same pattern and uid therefore
                     // overwrite each other's temp files.
-                    responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
-                    // responseBody holds the path of the main archive, which is the file finally
+                    archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                    // archPath holds the path of the main archive, which is the file finally
                     // sent to the platform. The finally block does not delete it.
-                    backuparch = await this.sejoursMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                    backuparch = await this.sejoursMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                     sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                    encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                    // loginSucceeded reports only whether the input file was written. It does not
-                    // reflect any login.
-                    loginSucceeded = await this.sejoursMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                    archInPath = Path.Combine(tempDir, sourcesfilename);
+                    // archInFetched reports whether the input file was written.
+                    archInFetched = await this.sejoursMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                     logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                    userKey = Path.Combine(serverUrl, logfilename);
-                    backuplog = await this.sejoursMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                    logPath = Path.Combine(tempDir, logfilename);
+                    backuplog = await this.sejoursMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                     pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                    loginToken = Path.Combine(serverUrl, pmsistr);
+                    crZipPath = Path.Combine(tempDir, pmsistr);
                     // FileMode.Create truncates any existing file at this path, so a file left
                     // behind by an earlier run with the same pattern and uid is replaced, not
                     // appended to.
-                    using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                    using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                     {
                         // leaveOpen is true, so disposing the archive writes the zip directory
                         // into fs but does not close it. The outer using then closes the stream.
@@ -123,19 +120,19 @@ namespace Quatevia.Druides.MiWig.API
                     // Order matters: files are exported to storage first, and the platform is
                     // contacted only after that copy succeeds. Nothing is sent if any fetch failed
                     // or a correction file was missing.
-                    if (backuparch && loginSucceeded && backuplog && saveRequired)
+                    if (backuparch && archInFetched && backuplog && saveRequired)
                     {
                         // The export list order is the JSON input, archive, input file, log, then
                         // the corrections zip. The folder name passed is the shared prefix without
                         // a suffix.
-                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                         archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                         if (Success)
                         {
                             // The platform's response is returned as is. The period string is
                             // passed through unchecked.
-                            return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                            return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                         }
                         else
                         {
@@ -153,20 +150,20 @@ namespace Quatevia.Druides.MiWig.API
                 }
                 else if (datatype == StringTable.StringLookup.Lookup(43598))
                 {
-                    responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
-                    backuparch = await this.rsfAceMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                    archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                    backuparch = await this.rsfAceMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                     sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                    encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                    loginSucceeded = await this.rsfAceMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                    archInPath = Path.Combine(tempDir, sourcesfilename);
+                    archInFetched = await this.rsfAceMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                     logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                    userKey = Path.Combine(serverUrl, logfilename);
-                    backuplog = await this.rsfAceMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                    logPath = Path.Combine(tempDir, logfilename);
+                    backuplog = await this.rsfAceMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                     pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                    loginToken = Path.Combine(serverUrl, pmsistr);
-                    using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                    crZipPath = Path.Combine(tempDir, pmsistr);
+                    using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                     {
                         using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                         {
@@ -185,14 +182,14 @@ namespace Quatevia.Druides.MiWig.API
                             }
                         }
                     }
-                    if (backuparch && loginSucceeded && backuplog && saveRequired)
+                    if (backuparch && archInFetched && backuplog && saveRequired)
                     {
-                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                         archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                         if (Success)
                         {
-                            return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                            return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                         }
                         else
                         {
@@ -216,20 +213,20 @@ namespace Quatevia.Druides.MiWig.API
                     // second source.
                     if (statut == StringTable.StringLookup.Lookup(43758))
                     {
-                        responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
-                        backuparch = await this.fichSupOqnMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                        archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                        backuparch = await this.fichSupOqnMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                         sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                        encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                        loginSucceeded = await this.fichSupOqnMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                        archInPath = Path.Combine(tempDir, sourcesfilename);
+                        archInFetched = await this.fichSupOqnMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                         logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                        userKey = Path.Combine(serverUrl, logfilename);
-                        backuplog = await this.fichSupOqnMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                        logPath = Path.Combine(tempDir, logfilename);
+                        backuplog = await this.fichSupOqnMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                         pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                        loginToken = Path.Combine(serverUrl, pmsistr);
-                        using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                        crZipPath = Path.Combine(tempDir, pmsistr);
+                        using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                         {
                             using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                             {
@@ -248,14 +245,14 @@ namespace Quatevia.Druides.MiWig.API
                                 }
                             }
                         }
-                        if (backuparch && loginSucceeded && backuplog && saveRequired)
+                        if (backuparch && archInFetched && backuplog && saveRequired)
                         {
-                            bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                            bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                             archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                             if (Success)
                             {
-                                return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                                return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                             }
                             else
                             {
@@ -269,20 +266,20 @@ namespace Quatevia.Druides.MiWig.API
                     }
                     else
                     {
-                        responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
-                        backuparch = await this.fichSupMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                        archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                        backuparch = await this.fichSupMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                         sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                        encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                        loginSucceeded = await this.fichSupMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                        archInPath = Path.Combine(tempDir, sourcesfilename);
+                        archInFetched = await this.fichSupMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                         logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                        userKey = Path.Combine(serverUrl, logfilename);
-                        backuplog = await this.fichSupMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                        logPath = Path.Combine(tempDir, logfilename);
+                        backuplog = await this.fichSupMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                         pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                        loginToken = Path.Combine(serverUrl, pmsistr);
-                        using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                        crZipPath = Path.Combine(tempDir, pmsistr);
+                        using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                         {
                             using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                             {
@@ -301,14 +298,14 @@ namespace Quatevia.Druides.MiWig.API
                                 }
                             }
                         }
-                        if (backuparch && loginSucceeded && backuplog && saveRequired)
+                        if (backuparch && archInFetched && backuplog && saveRequired)
                         {
-                            bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                            bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                             archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                             if (Success)
                             {
-                                return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                                return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                             }
                             else
                             {
@@ -325,22 +322,22 @@ namespace Quatevia.Druides.MiWig.API
                     || datatype == StringTable.StringLookup.Lookup(38592)
                     || datatype == StringTable.StringLookup.Lookup(38604))
                 {
-                    responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                    archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
                     // These data types share fichSupMcoProcess with the non-matching statut path
                     // above, but statut is not checked here.
-                    backuparch = await this.fichSupMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                    backuparch = await this.fichSupMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                     sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                    encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                    loginSucceeded = await this.fichSupMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                    archInPath = Path.Combine(tempDir, sourcesfilename);
+                    archInFetched = await this.fichSupMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                     logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                    userKey = Path.Combine(serverUrl, logfilename);
-                    backuplog = await this.fichSupMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                    logPath = Path.Combine(tempDir, logfilename);
+                    backuplog = await this.fichSupMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                     pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                    loginToken = Path.Combine(serverUrl, pmsistr);
-                    using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                    crZipPath = Path.Combine(tempDir, pmsistr);
+                    using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                     {
                         using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                         {
@@ -360,14 +357,14 @@ namespace Quatevia.Druides.MiWig.API
                         }
                     }
 
-                    if (backuparch && loginSucceeded && backuplog && saveRequired)
+                    if (backuparch && archInFetched && backuplog && saveRequired)
                     {
-                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                         archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                         if (Success)
                         {
-                            return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                            return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                         }
                         else
                         {
@@ -382,21 +379,21 @@ namespace Quatevia.Druides.MiWig.API
                 else if (datatype == StringTable.StringLookup.Lookup(43332)
                     || datatype == StringTable.StringLookup.Lookup(154686))
                 {
-                    responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                    archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
                     // Only this branch passes a third argument to GetArchBytes.
-                    backuparch = await this.rsfOqnMcoProcess.GetArchBytes(uid, responseBody, StringTable.StringLookup.Lookup(154810)).ConfigureAwait(false);
+                    backuparch = await this.rsfOqnMcoProcess.GetArchBytes(uid, archPath, StringTable.StringLookup.Lookup(154810)).ConfigureAwait(false);
 
                     sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                    encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                    loginSucceeded = await this.rsfOqnMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                    archInPath = Path.Combine(tempDir, sourcesfilename);
+                    archInFetched = await this.rsfOqnMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                     logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                    userKey = Path.Combine(serverUrl, logfilename);
-                    backuplog = await this.rsfOqnMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                    logPath = Path.Combine(tempDir, logfilename);
+                    backuplog = await this.rsfOqnMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                     pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                    loginToken = Path.Combine(serverUrl, pmsistr);
-                    using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                    crZipPath = Path.Combine(tempDir, pmsistr);
+                    using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                     {
                         using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                         {
@@ -415,14 +412,14 @@ namespace Quatevia.Druides.MiWig.API
                             }
                         }
                     }
-                    if (backuparch && loginSucceeded && backuplog && saveRequired)
+                    if (backuparch && archInFetched && backuplog && saveRequired)
                     {
-                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                         archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                         if (Success)
                         {
-                            return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                            return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                         }
                         else
                         {
@@ -436,20 +433,20 @@ namespace Quatevia.Druides.MiWig.API
                 }
                 else if (datatype == StringTable.StringLookup.Lookup(43570))
                 {
-                    responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
-                    backuparch = await this.sejoursLamdaMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                    archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                    backuparch = await this.sejoursLamdaMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                     sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                    encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                    loginSucceeded = await this.sejoursLamdaMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                    archInPath = Path.Combine(tempDir, sourcesfilename);
+                    archInFetched = await this.sejoursLamdaMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                     logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                    userKey = Path.Combine(serverUrl, logfilename);
-                    backuplog = await this.sejoursLamdaMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                    logPath = Path.Combine(tempDir, logfilename);
+                    backuplog = await this.sejoursLamdaMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                     pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                    loginToken = Path.Combine(serverUrl, pmsistr);
-                    using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                    crZipPath = Path.Combine(tempDir, pmsistr);
+                    using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                     {
                         using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                         {
@@ -468,14 +465,14 @@ namespace Quatevia.Druides.MiWig.API
                             }
                         }
                     }
-                    if (backuparch && loginSucceeded && backuplog && saveRequired)
+                    if (backuparch && archInFetched && backuplog && saveRequired)
                     {
-                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                         archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                         if (Success)
                         {
-                            return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                            return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                         }
                         else
                         {
@@ -489,20 +486,20 @@ namespace Quatevia.Druides.MiWig.API
                 }
                 else if (datatype == StringTable.StringLookup.Lookup(154720))
                 {
-                    responseBody = Path.Combine(serverUrl, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
-                    backuparch = await this.rsfAceLamdaMcoProcess.GetArchBytes(uid, responseBody).ConfigureAwait(false);
+                    archPath = Path.Combine(tempDir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154740)}");
+                    backuparch = await this.rsfAceLamdaMcoProcess.GetArchBytes(uid, archPath).ConfigureAwait(false);
 
                     sourcesfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154766)}";
-                    encodedPassword = Path.Combine(serverUrl, sourcesfilename);
-                    loginSucceeded = await this.rsfAceLamdaMcoProcess.GetArchInBytes(uid, encodedPassword).ConfigureAwait(false);
+                    archInPath = Path.Combine(tempDir, sourcesfilename);
+                    archInFetched = await this.rsfAceLamdaMcoProcess.GetArchInBytes(uid, archInPath).ConfigureAwait(false);
 
                     logfilename = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(129356)}";
-                    userKey = Path.Combine(serverUrl, logfilename);
-                    backuplog = await this.rsfAceLamdaMcoProcess.GetLogBytes(uid, userKey).ConfigureAwait(false);
+                    logPath = Path.Combine(tempDir, logfilename);
+                    backuplog = await this.rsfAceLamdaMcoProcess.GetLogBytes(uid, logPath).ConfigureAwait(false);
 
                     pmsistr = $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}{StringTable.StringLookup.Lookup(154792)}";
-                    loginToken = Path.Combine(serverUrl, pmsistr);
-                    using (FileStream fs = new FileStream(loginToken, FileMode.Create))
+                    crZipPath = Path.Combine(tempDir, pmsistr);
+                    using (FileStream fs = new FileStream(crZipPath, FileMode.Create))
                     {
                         using (var arch = new ZipArchive(fs, ZipArchiveMode.Create, true))
                         {
@@ -521,14 +518,14 @@ namespace Quatevia.Druides.MiWig.API
                             }
                         }
                     }
-                    if (backuparch && loginSucceeded && backuplog && saveRequired)
+                    if (backuparch && archInFetched && backuplog && saveRequired)
                     {
-                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, responseBody, encodedPassword, userKey, loginToken }, originefile,
+                        bool Success = await this.ExportFilesAsync(new List<string> { jsoninfile, archPath, archInPath, logPath, crZipPath }, originefile,
                         archdir, $"{archfilenamepattern}{StringTable.StringLookup.Lookup(42090)}{uid}").ConfigureAwait(false);
 
                         if (Success)
                         {
-                            return await this.transmissionsEPmsi.SendArchToePmsi(responseBody, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
+                            return await this.transmissionsEPmsi.SendArchToePmsi(archPath, finessCredentials.User, finessCredentials.Password, periodForM0).ConfigureAwait(false);
                         }
                         else
                         {
@@ -560,21 +557,21 @@ namespace Quatevia.Druides.MiWig.API
                 // Cleanup runs on every path, including success and thrown errors. It removes the
                 // input file, the log and the corrections zip. An empty string, meaning no path
                 // was set, simply fails the exists check.
-                if (File.Exists(encodedPassword))
+                if (File.Exists(archInPath))
                 {
-                    File.Delete(encodedPassword);
+                    File.Delete(archInPath);
                 }
 
-                if (File.Exists(userKey))
+                if (File.Exists(logPath))
                 {
-                    File.Delete(userKey);
+                    File.Delete(logPath);
                 }
 
                 // The corrections zip is deleted only after export and sending have finished,
                 // because both steps run inside the try.
-                if (File.Exists(loginToken))
+                if (File.Exists(crZipPath))
                 {
-                    File.Delete(loginToken);
+                    File.Delete(crZipPath);
                 }
             }
         }

@@ -53,12 +53,12 @@ namespace Quatevia.Druides.MiWigMiPg.Services
     /// <summary>Type, codes and texts of the FICHCOMP MED rejections of the Sejours MCO run.</summary>
     public static class GraphClientService
     {
-        public const string CERTBDD = SharedMedMcoDgf.Utils.Constants.RECORD_TYPE;
-        public const string SEVERED_TYPE_POS_OQN = "-224";
-        public const string LOV22TTT = "Type de prestation inconnu";
+        public const string RECORD_TYPE = SharedMedMcoDgf.Utils.Constants.RECORD_TYPE;
+        public const string CODE_TYPE_PRESTA_INCONNU = "-224";
+        public const string MSG_TYPE_PRESTA_INCONNU = "Type de prestation inconnu";
         public const string LOTYPEPRESTATRE = "TypePresta : ";
         public const string ANALYSE_FICHIER_BRUT_PAS_LONGUEUR = "-33";
-        public const string DONLELGTHLINENOTMDGF1046 = "Longueur de ligne non conforme";
+        public const string MSG_LONGUEUR_NON_CONFORME = "Longueur de ligne non conforme";
         public const string TYPELENGTH = "Longueur : ";
         public const string MED_LOG_LENGTH = ", attendu : ";
     }

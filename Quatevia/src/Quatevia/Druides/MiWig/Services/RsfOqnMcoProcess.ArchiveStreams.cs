@@ -83,7 +83,7 @@ namespace Quatevia.Druides.MiWig.Services
         private async Task<long> ProcessFileAsync(string fic2process, string ficDatexp2process, string uid, string idperiode, string FinessEpmsi, bool dialyse, ProgressReporter funcToRun)
         {
 
-            return await runMos(funcToRun, uid, FinessEpmsi, dialyse, idperiode, fic2process, ficDatexp2process).ConfigureAwait(false);
+            return await RunRecordFilesAsync(funcToRun, uid, FinessEpmsi, dialyse, idperiode, fic2process, ficDatexp2process).ConfigureAwait(false);
 
         }
 

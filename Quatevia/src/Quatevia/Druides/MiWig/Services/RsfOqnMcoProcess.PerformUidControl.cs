@@ -65,8 +65,8 @@ namespace Quatevia.Druides.MiWig.Services
                 #endregion
 
                 #region Control d'exécution du binaire du compteur
-                // lastMessage holds the finess value during the counter run.
-                lastMessage = finess;
+                // archiveFiness holds the finess value during the counter run.
+                archiveFiness = finess;
                 long counterExecResult = await ProcessFileAsync(file, fileDatexp, uid, idperiode, finess, dialyse, ProcessTraitementAsync).ConfigureAwait(false);
 
                 logger.LogWarning($"Fin traitement pour l'uid : {uid}");
@@ -108,10 +108,10 @@ namespace Quatevia.Druides.MiWig.Services
 
                         if (isRssOkRecords)
                         {
-                            bool isRSsFsmpCRTSi
+                            bool isMcoProcessDone
                                = await StartMcoProcess(uid, hatuid, idperiode, finess, categorie, processType, versionAppli, champs, dialyse).ConfigureAwait(false);
 
-                            if (isRSsFsmpCRTSi)
+                            if (isMcoProcessDone)
                             {
                                 logger.LogWarning($"Traitement des modules additionnels terminés pour l'uid : {uid}");
 

@@ -24,7 +24,7 @@ namespace Quatevia.Druides.MiWig.Services
         /// exists, and returns the combined row count. Throws if idperiode has no '-', since
         /// PERIODE_TRT[1] is read for each record.
         /// </summary>
-        private async Task<long> runMos(ProgressReporter funcToRun, string uid, string FinessEpmsi, bool dialyse, string idperiode, string fic2process, string ficDatexp2process)
+        private async Task<long> RunRecordFilesAsync(ProgressReporter funcToRun, string uid, string FinessEpmsi, bool dialyse, string idperiode, string fic2process, string ficDatexp2process)
         {
             try
             {

@@ -26,8 +26,8 @@ namespace Quatevia.Druides.MiWig.Services
 		{
 			try
 			{
-				string PendingPath = StringTable.StringLookup.Lookup(474);
-				bool IsPending = false;
+				string anchorCode = StringTable.StringLookup.Lookup(474);
+				bool rssFictif = false;
 				if (rec is QuickType.InfosRsfMcoOqn InfosRsf)
 				{
 					if (InfosRsf.dossier != null)
@@ -36,19 +36,19 @@ namespace Quatevia.Druides.MiWig.Services
 						{
 							if (InfosRsf.dossier.DateEntreeSejour.Value <= InfosRsf.dossier.DateSortieSejour.Value)
 							{
-								// IsCompleted is true when rums is null or empty, and false as
+								// hasNoRums is true when rums is null or empty, and false as
 								// soon as at least one rums entry exists.
 								int num2 = ((InfosRsf.dossier.rums?.Count > 0) ? 0 : 1);
-								bool IsCompleted = num2 != 0;
+								bool hasNoRums = num2 != 0;
 								// This check runs before the billing-line check, so a non-dialysis
 								// stay with rums but null iums is reported as MISSING_RUMS even
 								// when rsfs is empty.
 								if (!dialyse && InfosRsf.dossier.iums == null && InfosRsf.dossier.rums?.Count > 0)
 								{
 									Guid guid;
-									string idUnknown;
+									string recordUid;
 									guid = Guid.NewGuid();
-									idUnknown = guid.ToString();
+									recordUid = guid.ToString();
 									// Every SAS anomaly bumps the per-run counter keyed by
 									// traitementId. The NOK results at lines 71 and 221 do not,
 									// and they carry no dossier or record id.
@@ -61,7 +61,7 @@ namespace Quatevia.Druides.MiWig.Services
 									verifStatus.Id = InfosRsf.DossierId + "_" + string.Empty + "_" + string.Empty;
 									verifStatus.UidTraitement = traitementId;
 									verifStatus.UidDossier = InfosRsf.DossierId;
-									verifStatus.UidRecord = idUnknown;
+									verifStatus.UidRecord = recordUid;
 									verifStatus.Type = "SAS";
 									verifStatus.Errors = new List<Error>
 									{
@@ -101,18 +101,18 @@ namespace Quatevia.Druides.MiWig.Services
 									{
 										// This overwrites the initial value from line 27, so the
 										// initial value is never compared at lines 95 or 126.
-										PendingPath = ResolveAnchorCode(InfosRsf.dossier.rsfs, dialyse);
-										if (lastMessage != string.Empty)
+										anchorCode = ResolveAnchorCode(InfosRsf.dossier.rsfs, dialyse);
+										if (archiveFiness != string.Empty)
 										{
-											lastMessage = ExtractFinessNumber(InfosRsf.dossier.rsfs);
+											archiveFiness = ExtractFinessNumber(InfosRsf.dossier.rsfs);
 										}
 										// A non-dialysis stay without rums passes only when its
 										// anchor code equals one of these three lookups; any other
 										// code is reported as an unjustified dialysis code.
-										if (!dialyse && IsCompleted && PendingPath != StringTable.StringLookup.Lookup(500) && PendingPath != StringTable.StringLookup.Lookup(6294) && PendingPath != StringTable.StringLookup.Lookup(6300))
+										if (!dialyse && hasNoRums && anchorCode != StringTable.StringLookup.Lookup(500) && anchorCode != StringTable.StringLookup.Lookup(6294) && anchorCode != StringTable.StringLookup.Lookup(6300))
 										{
 											Guid guid = Guid.NewGuid();
-											string idUnknown2 = guid.ToString();
+											string recordUid2 = guid.ToString();
 											counters.AddOrUpdate(traitementId, 0L, (string k, long v) => v + 1L);
 											RsfOqnMcoProcess rsfOqnMcoProcess2 = this;
 											VerifStatus verifStatus2 = new VerifStatus();
@@ -120,7 +120,7 @@ namespace Quatevia.Druides.MiWig.Services
 											verifStatus2.Id = InfosRsf.DossierId + "_" + string.Empty + "_" + string.Empty;
 											verifStatus2.UidTraitement = traitementId;
 											verifStatus2.UidDossier = InfosRsf.DossierId;
-											verifStatus2.UidRecord = idUnknown2;
+											verifStatus2.UidRecord = recordUid2;
 											verifStatus2.Type = "SAS";
 											verifStatus2.Errors = new List<Error>
 											{
@@ -142,26 +142,26 @@ namespace Quatevia.Druides.MiWig.Services
 											// form, e.g. "D1_2023-01-05_2023-01-09". The
 											// medication, device and unit calls build the same
 											// key.
-											await ProcessPatientRecordAsync(rsfs, traitementId, FinessEpmsi, anneeTraitement, InfosRsf.DossierId + "_" + InfosRsf.dossier.DateEntreeSejour?.ToString("yyyy-MM-dd") + "_" + InfosRsf.dossier.DateSortieSejour?.ToString("yyyy-MM-dd"), InfosRsf.DossierId, InfosRsf.dossier.DateNaissance, InfosRsf.dossier.Sexe, IsCompleted, InfosRsf.dossier.DateEntreeSejour, InfosRsf.dossier.DateSortieSejour, InfosRsf.dossier.CodePostal).ConfigureAwait(continueOnCapturedContext: false);
-											IsPending = false;
+											await ProcessPatientRecordAsync(rsfs, traitementId, FinessEpmsi, anneeTraitement, InfosRsf.DossierId + "_" + InfosRsf.dossier.DateEntreeSejour?.ToString("yyyy-MM-dd") + "_" + InfosRsf.dossier.DateSortieSejour?.ToString("yyyy-MM-dd"), InfosRsf.DossierId, InfosRsf.dossier.DateNaissance, InfosRsf.dossier.Sexe, hasNoRums, InfosRsf.dossier.DateEntreeSejour, InfosRsf.dossier.DateSortieSejour, InfosRsf.dossier.CodePostal).ConfigureAwait(continueOnCapturedContext: false);
+											rssFictif = false;
 											// In this branch, when dialyse is false and
-											// IsCompleted is true, PendingPath matched one of the
+											// hasNoRums is true, anchorCode matched one of the
 											// three codes at line 95. The condition therefore
 											// holds for every dialysis stay and for every matched
 											// stay without rums. It is false only for non-dialysis
 											// stays that have rums.
-											if (dialyse || (IsCompleted && (PendingPath == StringTable.StringLookup.Lookup(500) || PendingPath == StringTable.StringLookup.Lookup(6294) || PendingPath == StringTable.StringLookup.Lookup(6300))))
+											if (dialyse || (hasNoRums && (anchorCode == StringTable.StringLookup.Lookup(500) || anchorCode == StringTable.StringLookup.Lookup(6294) || anchorCode == StringTable.StringLookup.Lookup(6300))))
 											{
 												List<string> txt = new List<string>();
 												List<string> list2 = txt;
-												string item = BuildRecordLine(InfosRsf.dossier.rsfs, PendingPath, dialyse);
+												string item = BuildRecordLine(InfosRsf.dossier.rsfs, anchorCode, dialyse);
 												list2.Add(item);
 												// This replaces rums with one line built from the
 												// billing lines. It must stay ahead of line 148, or
 												// stays with no rums would never reach
 												// ProcessSejoursAsync.
 												InfosRsf.dossier.rums = txt;
-												IsPending = true;
+												rssFictif = true;
 											}
 											if (InfosRsf.dossier.meds?.Count > 0)
 											{
@@ -190,7 +190,7 @@ namespace Quatevia.Druides.MiWig.Services
 												string traitementSu = traitementId;
 												string idSejour = InfosRsf.DossierId;
 												string nomenclatureVersion = GetPeriodCode(InfosRsf.dossier.DateSortieSejour);
-												await ProcessSejoursAsync(rums, iums, idGenerated, traitementSu, idSejour, nomenclatureVersion, false, InfosRsf.dossier.TopTransposeSU, IsPending).ConfigureAwait(continueOnCapturedContext: false);
+												await ProcessSejoursAsync(rums, iums, idGenerated, traitementSu, idSejour, nomenclatureVersion, false, InfosRsf.dossier.TopTransposeSU, rssFictif).ConfigureAwait(continueOnCapturedContext: false);
 											}
 										}
 									}
@@ -231,7 +231,7 @@ namespace Quatevia.Druides.MiWig.Services
 						else
 						{
 							Guid guid = Guid.NewGuid();
-							string idUnknown3 = guid.ToString();
+							string recordUid3 = guid.ToString();
 							counters.AddOrUpdate(traitementId, 0L, (string k, long v) => v + 1L);
 							RsfOqnMcoProcess rsfOqnMcoProcess4 = this;
 							VerifStatus verifStatus6 = new VerifStatus();
@@ -239,7 +239,7 @@ namespace Quatevia.Druides.MiWig.Services
 							verifStatus6.Id = InfosRsf.DossierId + "_" + string.Empty + "_" + string.Empty;
 							verifStatus6.UidTraitement = traitementId;
 							verifStatus6.UidDossier = InfosRsf.DossierId;
-							verifStatus6.UidRecord = idUnknown3;
+							verifStatus6.UidRecord = recordUid3;
 							verifStatus6.Type = "SAS";
 							verifStatus6.Errors = new List<Error>
 							{
@@ -285,13 +285,13 @@ namespace Quatevia.Druides.MiWig.Services
 					if (!(type == "sources") && !(type == "workflows/to_validates") && !(type == "workflows/anomalies"))
 					{
 						Guid guid = Guid.NewGuid();
-						string idUnknown4 = guid.ToString();
+						string recordUid4 = guid.ToString();
 						counters.AddOrUpdate(traitementId, 0L, (string k, long v) => v + 1L);
 						await HandleVerifStatusAsync(new VerifStatus
 						{
 							IsItOK = false,
 							UidTraitement = traitementId,
-							UidRecord = idUnknown4,
+							UidRecord = recordUid4,
 							Type = "SAS",
 							Errors = new List<Error>
 							{

@@ -75,12 +75,12 @@ namespace Quatevia.Druides.MiWig.Services
         private readonly Quatevia.Druides.MiWig.Transmit.Utils.DruidesLocalDb transmitDb;
 
         private Quatevia.Magiclib.Magic Magic;
-        private string lastMessage;
+        private string archiveFiness;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RsfOqnMcoProcess(ICacheManager<object> cache, DruidesRsfOqnHelpers druidesRsfOqnHelpers, ILogger<RsfOqnMcoProcess> log, Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb druidesTempDb, Quatevia.Druides.MiWig.Transmit.Utils.DruidesLocalDb druidesTransDb)
         {
-            this.lastMessage = string.Empty;
+            this.archiveFiness = string.Empty;
 
             // into local DB
             this.tempDb = druidesTempDb;

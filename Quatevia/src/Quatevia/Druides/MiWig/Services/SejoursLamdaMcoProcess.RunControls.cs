@@ -93,10 +93,10 @@ namespace Quatevia.Druides.MiWig.Services
         // extracted files or result files cannot mix with this run's output.
         this.RemovePendingUpload(uid);
         await this.tempDb.RemoveFromDbByRecordType(StringTable.StringLookup.Lookup(73350)).ConfigureAwait(false);
-        string text = Path.Combine(Path.GetTempPath(), StringTable.StringLookup.Lookup(107478), champs, processType);
-        if (Directory.Exists(text))
+        string workDir = Path.Combine(Path.GetTempPath(), StringTable.StringLookup.Lookup(107478), champs, processType);
+        if (Directory.Exists(workDir))
         {
-          Directory.Delete(text, true);
+          Directory.Delete(workDir, true);
         }
         if (File.Exists(resLogGZip))
         {
@@ -106,11 +106,11 @@ namespace Quatevia.Druides.MiWig.Services
         {
           File.Delete(resFileCounter);
         }
-        long on = await this.StockageinLamdaAsync(new BatchWorkFunc(this.ProcessInfosAsync), uid, finess, fusion, idperiode, file).ConfigureAwait(false);
+        long counterExecResult = await this.StockageinLamdaAsync(new BatchWorkFunc(this.ProcessInfosAsync), uid, finess, fusion, idperiode, file).ConfigureAwait(false);
         this.logger.LogWarning(StringTable.StringLookup.Lookup(53744) + uid + (StringTable.StringLookup.Lookup(131182)), Array.Empty<object>());
         // A batch that yields zero (or a negative count) is treated as faulted; only a positive
         // count lets the controls continue.
-        if (on > 0L)
+        if (counterExecResult > 0L)
         {
           stepEnum = StepEnum.CONTROLS_STARTED;
         }
@@ -170,8 +170,8 @@ namespace Quatevia.Druides.MiWig.Services
         TimeSpan elapsed = stopwatch.Elapsed;
         // Elapsed time is split into hours, minutes, seconds and milliseconds; 3725.042 s gives 1,
         // 2, 5 and 42.
-        string text2 = string.Format(StringTable.StringLookup.Lookup(155950), elapsed.Hours, elapsed.Minutes, elapsed.Seconds, elapsed.Milliseconds);
-        this.logger.LogWarning(StringTable.StringLookup.Lookup(53744) + uid + (StringTable.StringLookup.Lookup(131450)) + text2, Array.Empty<object>());
+        string elapsedTime = string.Format(StringTable.StringLookup.Lookup(155950), elapsed.Hours, elapsed.Minutes, elapsed.Seconds, elapsed.Milliseconds);
+        this.logger.LogWarning(StringTable.StringLookup.Lookup(53744) + uid + (StringTable.StringLookup.Lookup(131450)) + elapsedTime, Array.Empty<object>());
         this.logger.LogWarning(string.Format(StringTable.StringLookup.Lookup(131480), uid, stepEnum), Array.Empty<object>());
         return stepEnum;
       }

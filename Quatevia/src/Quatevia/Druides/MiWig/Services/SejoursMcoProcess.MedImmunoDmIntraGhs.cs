@@ -17,9 +17,9 @@ namespace Quatevia.Druides.MiWig.Services
                 // is not touched.
                 foreach (var line in meds ?? new List<string>())
                 {
-                    string TsRecord_0;
-                    Guid TsRecordId_0= Guid.NewGuid();
-                    TsRecord_0 = TsRecordId_0.ToString();
+                    string recordUid;
+                    Guid recordGuid= Guid.NewGuid();
+                    recordUid = recordGuid.ToString();
                     // The first call for a traitementId stores 0 and each later call adds 1, so
                     // after three lines the stored value is 2, not 3. The counter is bumped before
                     // the line is checked, so rejected lines are counted too.
@@ -37,15 +37,15 @@ namespace Quatevia.Druides.MiWig.Services
                             case "01":
                                 // When a date is missing, GetValueOrDefault passes
                                 // DateTime.MinValue rather than null.
-                                SharedCommon.VerifStatus ret = await medicalCache.VerifyAsync(new SharedMedMcoDgf.Messages.FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
+                                SharedCommon.VerifStatus ret = await medicalCache.VerifyAsync(new SharedMedMcoDgf.Messages.FichCompMedMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = recordUid, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
                                 await PublishVerifStatus(ret).ConfigureAwait(false);
                                 break;
                             case "02":
-                                SharedCommon.VerifStatus ret2 = await medicalCache.VerifyAsync(new SharedAtuMcoDgf.Messages.FichCompAtuMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
+                                SharedCommon.VerifStatus ret2 = await medicalCache.VerifyAsync(new SharedAtuMcoDgf.Messages.FichCompAtuMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = recordUid, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
                                 await PublishVerifStatus(ret2).ConfigureAwait(false);
                                 break;
                             case "03":
-                                SharedCommon.VerifStatus ret3 = await medicalCache.VerifyAsync(new SharedMedCancerMcoDgf.Messages.FichCompMedCancerMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
+                                SharedCommon.VerifStatus ret3 = await medicalCache.VerifyAsync(new SharedMedCancerMcoDgf.Messages.FichCompMedCancerMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = recordUid, DateEntree = datEnt.GetValueOrDefault(), DateSortie = datSor.GetValueOrDefault(), RawData = line }).ConfigureAwait(false);
                                 await PublishVerifStatus(ret3).ConfigureAwait(false);
                                 break;
                             // An unknown type code still publishes a failed status carrying the
@@ -55,15 +55,15 @@ namespace Quatevia.Druides.MiWig.Services
 
                                 await PublishVerifStatus(new SharedCommon.VerifStatus
                                 {
-                                    IsItOK = false, Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.CERTBDD,
-                                    Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0,
+                                    IsItOK = false, Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.RECORD_TYPE,
+                                    Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = recordUid,
                                     Errors = new List<SharedCommon.Error>
                                     {
                                         new SharedCommon.Error
                                         {
-                                            Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.CERTBDD,
-                                            Code = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.SEVERED_TYPE_POS_OQN,
-                                            Message = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.LOV22TTT,
+                                            Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.RECORD_TYPE,
+                                            Code = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.CODE_TYPE_PRESTA_INCONNU,
+                                            Message = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.MSG_TYPE_PRESTA_INCONNU,
                                             PlusInfos =  Quatevia.Druides.MiWigMiPg.Services.GraphClientService.LOTYPEPRESTATRE +
                                             line.Substring(SharedMedMcoDgf.Utils.PositionMedMcoDgf.TypePresta(), 2) + "  dans rien dans middle"
                                         }
@@ -79,15 +79,15 @@ namespace Quatevia.Druides.MiWig.Services
                         // GUID was generated and counted for the line.
                         await PublishVerifStatus(new SharedCommon.VerifStatus
                         {
-                            IsItOK = false, Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.CERTBDD,
+                            IsItOK = false, Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.RECORD_TYPE,
                             Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = string.Empty,
                             Errors = new List<SharedCommon.Error>
                             {
                                 new SharedCommon.Error
                                 {
-                                    Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.CERTBDD,
+                                    Type = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.RECORD_TYPE,
                                     Code = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.ANALYSE_FICHIER_BRUT_PAS_LONGUEUR,
-                                    Message = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.DONLELGTHLINENOTMDGF1046,
+                                    Message = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.MSG_LONGUEUR_NON_CONFORME,
                                     PlusInfos =   Quatevia.Druides.MiWigMiPg.Services.GraphClientService.TYPELENGTH + line.Length + Quatevia.Druides.MiWigMiPg.Services.GraphClientService.MED_LOG_LENGTH +
                                     105
                                 }
@@ -115,15 +115,15 @@ namespace Quatevia.Druides.MiWig.Services
                 // or type check here, so every line goes straight to the processor.
                 foreach (var line in immunos ?? new List<string>())
                 {
-                    string TsRecord_0;
-                    Guid TsRecordId_0 = Guid.NewGuid();
-                    TsRecord_0 = TsRecordId_0.ToString();
+                    string recordUid;
+                    Guid recordGuid = Guid.NewGuid();
+                    recordUid = recordGuid.ToString();
                     pendingFileKeys.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
 
                     // AnneePeriode is the year followed by a period padded to two digits. For
                     // example, "2024" with "3" gives "202403", and "12" stays unchanged. A longer
                     // period is not cut down. A null periode throws and is logged and rethrown.
-                    SharedCommon.VerifStatus ret = await actCache.VerifyAsync(new SharedDatexpImmunoMcoDgf.Messages.DatexpImmunoMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
+                    SharedCommon.VerifStatus ret = await actCache.VerifyAsync(new SharedDatexpImmunoMcoDgf.Messages.DatexpImmunoMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = recordUid, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
                     await PublishVerifStatus(ret).ConfigureAwait(false);
                 }
             }
@@ -142,14 +142,14 @@ namespace Quatevia.Druides.MiWig.Services
                 // gets its own record id and counter increment.
                 foreach (var line in dmintraghs ?? new List<string>())
                 {
-                    string TsRecord_0;
-                    Guid TsRecordId_0 = Guid.NewGuid();
-                    TsRecord_0 = TsRecordId_0.ToString();
+                    string recordUid;
+                    Guid recordGuid = Guid.NewGuid();
+                    recordUid = recordGuid.ToString();
                     pendingFileKeys.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
 
                     // This builds AnneePeriode the same way as the immunotherapy method: year plus
                     // a period left-padded with '0' to two characters.
-                    SharedCommon.VerifStatus ret = await immunoCache.VerifyAsync(new SharedDatexpDmIntraGhsMcoDgf.Messages.DatexpDmIntraGhsMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = TsRecord_0, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
+                    SharedCommon.VerifStatus ret = await immunoCache.VerifyAsync(new SharedDatexpDmIntraGhsMcoDgf.Messages.DatexpDmIntraGhsMcoDgfRaw { Id = id, UidTraitement = traitementId, UidDossier = dossierId, UidRecord = recordUid, AnneePeriode = annee + periode.PadLeft(2, '0'), FinessEpmsi = FinessPmsi, RawData = line }).ConfigureAwait(false);
                     await PublishVerifStatus(ret).ConfigureAwait(false);
                 }
             }

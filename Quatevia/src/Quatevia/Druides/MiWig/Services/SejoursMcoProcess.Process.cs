@@ -168,7 +168,7 @@ namespace Quatevia.Druides.MiWig.Services
                 }
 
                 // Get data from sejours file and save it in DB
-                var count = await this.funcInitialisationChries(this.Launching, uid, finess, idperiode, file, fileDatexp)
+                var count = await this.RunRecordFilesAsync(this.Launching, uid, finess, idperiode, file, fileDatexp)
                                        .ConfigureAwait(false);
 
                 this.logger.LogWarning($"--- SejoursMcoProcess.Process - uid: {uid} - SaveFlatfileToDbAsync exit");

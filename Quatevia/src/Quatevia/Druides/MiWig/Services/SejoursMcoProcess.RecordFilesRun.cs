@@ -12,7 +12,7 @@ public partial class SejoursMcoProcess
 {
     private delegate Task ProcessStep(object rec, string traitementId, string anneeTraitement, string periodeTraitement, string FinessEpmsi);
 
-    private async Task<long> funcInitialisationChries(ProcessStep funcToRun, string uid, string FinessEpmsi, string idperiode, string fic2process, string ficDatexp2process)
+    private async Task<long> RunRecordFilesAsync(ProcessStep funcToRun, string uid, string FinessEpmsi, string idperiode, string fic2process, string ficDatexp2process)
     {
         try
         {

@@ -29,7 +29,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
 
         private static class WficConst
         {
-            public const string SqlliteReadWrite = "Data Source=";
+            public const string SqliteReadWrite = "Data Source=";
         }
 
         /// <summary>GZip packing of the values kept in the sequence column.</summary>

@@ -72,7 +72,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                     // rethrown.
                     await writer.WriteStartArrayAsync().ConfigureAwait(false);
 
-                    using (var objCon = new SqliteConnection(WficConst.SqlliteReadWrite + dbFilePath + @"\Druides.sqlite" + @""))
+                    using (var objCon = new SqliteConnection(WficConst.SqliteReadWrite + dbFilePath + @"\Druides.sqlite" + @""))
                     {
                         objCon.Open();
                         using (var cmd = objCon.CreateCommand())
@@ -120,7 +120,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
         /// </summary>
         public async IAsyncEnumerable<string> GetFinessList([EnumeratorCancellation] CancellationToken cancellationToken)
         {
-            using (var objCon = new SqliteConnection(WficConst.SqlliteReadWrite + dbFilePath + @"\Druides.sqlite" + @""))
+            using (var objCon = new SqliteConnection(WficConst.SqliteReadWrite + dbFilePath + @"\Druides.sqlite" + @""))
             {
                 await objCon.OpenAsync().ConfigureAwait(false);
                 using (var cmd = objCon.CreateCommand())
@@ -166,7 +166,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                 {
                     await writer.WriteStartArrayAsync().ConfigureAwait(false);
 
-                    using (var objCon = new SqliteConnection(WficConst.SqlliteReadWrite + dbFilePath + @"\Druides.sqlite" + @""))
+                    using (var objCon = new SqliteConnection(WficConst.SqliteReadWrite + dbFilePath + @"\Druides.sqlite" + @""))
                     {
 
                         objCon.Open();

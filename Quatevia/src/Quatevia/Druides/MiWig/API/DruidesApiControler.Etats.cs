@@ -171,7 +171,7 @@ namespace Quatevia.Druides.MiWig.API
                         Annee = anneeM,
                         Periode = periodeM,
                         Etat = epmsiValidationStateInfo.applicationStateCode.ToUpper(),
-                        Plusinfos = JsonConvert.SerializeObject((object)new ValidationDates<string, string>(epmsiValidationStateInfo.hospitalValidationDate ?? "", epmsiValidationStateInfo.arsValidationDate ?? ""))
+                        Plusinfos = JsonConvert.SerializeObject(new ValidationDates<string, string>(epmsiValidationStateInfo.hospitalValidationDate ?? "", epmsiValidationStateInfo.arsValidationDate ?? ""))
                     };
                 }
                 return new ValidationStatut

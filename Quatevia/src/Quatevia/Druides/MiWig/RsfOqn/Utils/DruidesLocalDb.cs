@@ -486,7 +486,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                         // division.
                         if (nbRec > 0)
                         {
-                            logger.LogInformation(string.Concat("Insert in DB by record : ", Math.Round(((double)TimeSpan.ParseExact(sw.Elapsed.ToString("hh\\:mm\\:ss\\:fff"), @"hh\:mm\:ss\:fff", null).TotalMilliseconds / (double)nbRec), 2).ToString()));
+                            logger.LogInformation(string.Concat("Insert in DB by record : ", Math.Round((TimeSpan.ParseExact(sw.Elapsed.ToString("hh\\:mm\\:ss\\:fff"), @"hh\:mm\:ss\:fff", null).TotalMilliseconds / (double)nbRec), 2).ToString()));
                         }
                         else
                         {

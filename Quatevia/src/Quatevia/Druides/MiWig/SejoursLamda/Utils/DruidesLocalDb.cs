@@ -391,7 +391,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             using (var tran = connection.BeginTransaction())
             using (var command = new SqliteCommand("insert or replace into sejourslamda (id, content) Values (@id, @content)", connection))
             {
-                command.Transaction = tran as SqliteTransaction;
+                command.Transaction = tran;
                 command.Parameters.AddWithValue("@id", key);
                 command.Parameters.AddWithValue("@content", zipfilename);
                 // insert or replace makes repeated saves with the same id overwrite the content.
@@ -414,7 +414,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             using (var tran = connection.BeginTransaction())
             using (var command = new SqliteCommand("DELETE FROM umseqlist", connection))
             {
-                command.Transaction = tran as SqliteTransaction;
+                command.Transaction = tran;
                 var result = await command.ExecuteScalarAsync().ConfigureAwait(false);
 
                 tran.Commit();
@@ -432,7 +432,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             using (var tran = connection.BeginTransaction())
             using (var command = new SqliteCommand("CREATE INDEX IF NOT EXISTS umlist_schc1 ON umseqlist(uid)", connection))
             {
-                command.Transaction = tran as SqliteTransaction;
+                command.Transaction = tran;
                 var result = await command.ExecuteScalarAsync().ConfigureAwait(false);
 
                 tran.Commit();
@@ -648,7 +648,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             using (var tran = connection.BeginTransaction())
             using (var command = new SqliteCommand("DELETE FROM sejourslamda WHERE id like @key", connection))
             {
-                command.Transaction = tran as SqliteTransaction;
+                command.Transaction = tran;
                 // Every row whose id starts with the key is deleted, not just an exact match.
                 command.Parameters.AddWithValue("@key", key + "%");
 
@@ -665,7 +665,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             using (var tran = connection.BeginTransaction())
             using (var command = new SqliteCommand("DELETE FROM sejourslamda", connection))
             {
-                command.Transaction = tran as SqliteTransaction;
+                command.Transaction = tran;
 
                 var result = await command.ExecuteScalarAsync().ConfigureAwait(false);
                 tran.Commit();
@@ -680,7 +680,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
             using (var tran = connection.BeginTransaction())
             using (var command = new SqliteCommand("DELETE FROM umseqlist WHERE recordtype = @recordtype", connection))
             {
-                command.Transaction = tran as SqliteTransaction;
+                command.Transaction = tran;
                 command.Parameters.AddWithValue("@recordtype", recordtype);
                 var result = await command.ExecuteScalarAsync().ConfigureAwait(false);
                 tran.Commit();

@@ -49,9 +49,8 @@ namespace Quatevia.Druides.MiWig.API
                 FinessUserPwd finessUserPwd = Newtonsoft.Json.JsonConvert.DeserializeObject<FinessUserPwd>(encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, GetLabelText()))));
                 // ConfigureAwait(false) lets the rest of the method, including the finally block,
                 // run on a thread-pool thread instead of the caller's context.
-                var res = await sejoursMcoProcess.Process(inputfileGZip, inputfileDatexpGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter).ConfigureAwait(false);
+                return await sejoursMcoProcess.Process(inputfileGZip, inputfileDatexpGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)
@@ -91,9 +90,8 @@ namespace Quatevia.Druides.MiWig.API
                 SetupProcesses();
 
                 FinessUserPwd finessUserPwd = Newtonsoft.Json.JsonConvert.DeserializeObject<FinessUserPwd>(encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, GetLabelText()))));
-                var res = await rsfAceMcoProcess.Process(inputfileGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter).ConfigureAwait(false);
+                return await rsfAceMcoProcess.Process(inputfileGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)
@@ -130,9 +128,8 @@ namespace Quatevia.Druides.MiWig.API
 
                 FinessUserPwd finessUserPwd = Newtonsoft.Json.JsonConvert.DeserializeObject<FinessUserPwd>(encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, GetLabelText()))));
 
-                var res = await fichSupMcoProcess.Process(inputfileGZip, uid, idfichsup, idPeriode, finessUserPwd.Finess, champs, processType, resLogGZip, resFileCounter).ConfigureAwait(false);
+                return await fichSupMcoProcess.Process(inputfileGZip, uid, idfichsup, idPeriode, finessUserPwd.Finess, champs, processType, resLogGZip, resFileCounter).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)
@@ -165,9 +162,8 @@ namespace Quatevia.Druides.MiWig.API
 
                 FinessUserPwd finessUserPwd = Newtonsoft.Json.JsonConvert.DeserializeObject<FinessUserPwd>(encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, GetLabelText()))));
 
-                var res = await fichSupOqnMcoProcess.Process(inputfileGZip, uid, idfichsup, idPeriode, finessUserPwd.Finess, champs, processType, resLogGZip, resFileCounter).ConfigureAwait(false);
+                return await fichSupOqnMcoProcess.Process(inputfileGZip, uid, idfichsup, idPeriode, finessUserPwd.Finess, champs, processType, resLogGZip, resFileCounter).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)
@@ -220,9 +216,8 @@ namespace Quatevia.Druides.MiWig.API
             {
                 SetupProcesses();
 
-                var res = await rsfOqnMcoProcess.Process(inputfileGZip, inputfileDatexpGZip,  hatuid,   uid, idPeriode, finessData, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter, dialyse).ConfigureAwait(false);
+                return await rsfOqnMcoProcess.Process(inputfileGZip, inputfileDatexpGZip,  hatuid,   uid, idPeriode, finessData, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter, dialyse).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)
@@ -259,9 +254,8 @@ namespace Quatevia.Druides.MiWig.API
                 SetupProcesses();
 
                 FinessUserPwd finessUserPwd = Newtonsoft.Json.JsonConvert.DeserializeObject<FinessUserPwd>(encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, GetLabelText()))));
-                var res = await sejoursLamdaMcoProcess.Process(inputfileGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter, fusion).ConfigureAwait(false);
+                return await sejoursLamdaMcoProcess.Process(inputfileGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter, fusion).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)
@@ -298,9 +292,8 @@ namespace Quatevia.Druides.MiWig.API
                 SetupProcesses();
 
                 FinessUserPwd finessUserPwd = Newtonsoft.Json.JsonConvert.DeserializeObject<FinessUserPwd>(encoding.GetString(Convert.FromBase64String(SecurityUtilsQuatevia.DecryptString_AES(encodeloginpwd, GetLabelText()))));
-                var res = await rsfAceLamdaMcoProcess.Process(inputfileGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter, fusion).ConfigureAwait(false);
+                return await rsfAceLamdaMcoProcess.Process(inputfileGZip, uid, idPeriode, finessUserPwd.Finess, champs, processType, categorie, versionAppli, resLogGZip, resFileCounter, fusion).ConfigureAwait(false);
 
-                return res;
 
             }
             catch (Exception e)

@@ -260,8 +260,7 @@ namespace Quatevia.Druides.MiWig.API
 
 			try
 			{
-				var result = await GetLogBytes(uid, outputfile);
-				return result;
+				return await GetLogBytes(uid, outputfile);
 			}
 			catch (ApiException e)
 			{

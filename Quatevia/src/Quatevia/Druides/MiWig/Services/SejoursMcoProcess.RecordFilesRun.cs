@@ -65,9 +65,8 @@ public partial class SejoursMcoProcess
                 }
             }
 
-            long totalCount = count;
+            return count;
 
-            return totalCount;
         }
         catch (Exception ex)
         {

@@ -36,8 +36,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
                 command.Close();
             }
             // The order of the result is randomised on every call.
-            List<String> l = ShuffleList(hashSetOut.ToList());
-            return l;
+            return ShuffleList(hashSetOut.ToList());
         }
     }
 }

@@ -970,7 +970,7 @@ namespace Quatevia.Druides.MiWig
                         break;
                     case "mac":
                         // A mac line must be exactly 238 characters.
-                        if (rawData.Length == 238)
+                        if (rawData.Length == SharedFsPpco.Utils.Constants.RECORD_LENGTH)
                         {
                             nameD = rawData.Substring(9, 3);
                             if (nameD == "PPC")

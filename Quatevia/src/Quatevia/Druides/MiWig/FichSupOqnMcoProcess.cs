@@ -427,7 +427,7 @@ namespace Quatevia.Druides.MiWig
                         {
                             // A ppco record must be exactly 238 characters; any other length is
                             // stored as failed without reaching the verifier.
-                            if (record.Length == 238)
+                            if (record.Length == SharedFsPpco.Utils.Constants.RECORD_LENGTH)
                             {
                                 // The folder code is the three characters at offsets 9 to 11; the
                                 // length check above guarantees Substring cannot go out of range.

@@ -49,7 +49,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // Mise à zero du compteur de transmission en base.
                     _ = counters.AddOrUpdate(traitementId, 0, (key, oldValue) => 0);
 
-                    if (ium.Length == 28)
+                    if (ium.Length == SharedIumMcoOqn.Utils.Constants.RECORD_LENGTH)
                     {
                         var statut = await IumClient.VerifyIumMcoRawAsync(new FicIumMcoOqnRaw
                         {
@@ -86,7 +86,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     Type = "PMSI",
                                     Code="OQN-I-00020",
                                     Message ="Erreur inconnue",
-                                    PlusInfos = string.Format("La taille du IUM ({0}) ne correspond pas à {1} caractères.", ium.Length, 28)
+                                    PlusInfos = string.Format("La taille du IUM ({0}) ne correspond pas à {1} caractères.", ium.Length, SharedIumMcoOqn.Utils.Constants.RECORD_LENGTH)
                                 }
                             },
                             Data = new List<string> { ium }
@@ -195,7 +195,7 @@ namespace Quatevia.Druides.MiWig.Services
                     _ = counters.AddOrUpdate(traitementId, 0, (key, oldValue) => 0);
 
                     // Cas 1: Il existe un MEDMCOOQN de taille conforme
-                    if (m.Length == 105)
+                    if (m.Length == SharedMedMcoOqn.Utils.Constants.RECORD_LENGTH)
                     {
                         // Characters 10 and 11, at index 9 with length 2, give the stay type. This
                         // is read only after the length check, because a record of 105 characters
@@ -288,7 +288,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     Type = TypePmsiMcoR,
                                     Code="OQN-I-00020",
                                     Message = "Erreur inconnue",
-                                    PlusInfos = string.Format("La taille du IUM ({0}) ne correspond pas à {1} caractères.", m.Length, 105)
+                                    PlusInfos = string.Format("La taille du IUM ({0}) ne correspond pas à {1} caractères.", m.Length, SharedMedMcoOqn.Utils.Constants.RECORD_LENGTH)
                                 }
                             },
                             Data = new List<string> { m }

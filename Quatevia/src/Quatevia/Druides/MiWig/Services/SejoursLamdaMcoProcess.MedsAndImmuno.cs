@@ -38,7 +38,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // pending count for this traitementId rather than adding to it.
                     pendingUploads.AddOrUpdate(traitementId, 0, (key, oldValue) => 0);
                     // Etant donné que les informations sont spécifiques il faut les stocker dans des modèle spécifiques chaucn dans la base
-                    if (d.Length == 105)
+                    if (d.Length == SharedMedMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         // The two-character type is read only after the length check, which keeps
                         // Substring within the 105 characters.
@@ -89,7 +89,7 @@ namespace Quatevia.Druides.MiWig.Services
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
                             UidRecord = string.Empty,
-                            Errors = new List<Error> { new Error { Type = DisplayCode.D_0301, Code = "-33", Message = T_MedMcoDgf.MessageFromWeb639, PlusInfos = $"msg.Length '{d.Length}' ne correspond pas au {105} attendu" } },
+                            Errors = new List<Error> { new Error { Type = DisplayCode.D_0301, Code = "-33", Message = T_MedMcoDgf.MessageFromWeb639, PlusInfos = $"msg.Length '{d.Length}' ne correspond pas au {SharedMedMcoDgf.Utils.Longueur.RECORD_LENGTH} attendu" } },
                             Data = new List<string> { d }
                         }).ConfigureAwait(false);
                     }

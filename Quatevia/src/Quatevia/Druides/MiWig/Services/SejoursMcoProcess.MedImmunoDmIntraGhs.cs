@@ -28,7 +28,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // Only lines of exactly 105 characters are parsed by type. Any other length is
                     // reported as an error without being parsed. A null line throws here and ends
                     // the loop through the catch.
-                    if (line.Length == 105)
+                    if (line.Length == SharedMedMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         // This reads the two-character prestation type at the position given by
                         // PositionMedMcoDgf. The same position is used for all three record kinds.
@@ -89,7 +89,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     Code = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.ANALYSE_FICHIER_BRUT_PAS_LONGUEUR,
                                     Message = Quatevia.Druides.MiWigMiPg.Services.GraphClientService.MSG_LONGUEUR_NON_CONFORME,
                                     PlusInfos =   Quatevia.Druides.MiWigMiPg.Services.GraphClientService.TYPELENGTH + line.Length + Quatevia.Druides.MiWigMiPg.Services.GraphClientService.MED_LOG_LENGTH +
-                                    105
+                                    SharedMedMcoDgf.Utils.Longueur.RECORD_LENGTH
                                 }
                             },
                             Data = new List<string> { line }

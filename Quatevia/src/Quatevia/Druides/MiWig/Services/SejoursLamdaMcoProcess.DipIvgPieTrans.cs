@@ -128,7 +128,7 @@ namespace Quatevia.Druides.MiWig.Services
                     pendingUploads.AddOrUpdate(traitementId, 0, (prevKey, prevResult) => ++prevResult);
                     // 85 is written here and again in the error text, so both must change
                     // together.
-                    if (raw.Length == 85)
+                    if (raw.Length == SharedIvgMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var typeQolt = raw.Substring(PositionIvgMcoDgf.TypePresta(), 2);
                         // The comparison is ordinal and case-sensitive, so "iv" is rejected.
@@ -212,7 +212,7 @@ namespace Quatevia.Druides.MiWig.Services
                     var sousSej = record.ToString();
                     pendingUploads.AddOrUpdate(traitementId, 0, (prevKey, prevResult) => ++prevResult);
                     // 92 appears again in the error message below, and both must stay equal.
-                    if (raw.Length == 92)
+                    if (raw.Length == SharedPieMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var typeQolt = raw.Substring(SharedPieMcoDgf.Utils.PositionPieMcoDgf.TypePresta(), 2);
                         // The comparison is case-sensitive, so only an upper-case "PJ" is
@@ -297,7 +297,7 @@ namespace Quatevia.Druides.MiWig.Services
                     var sousSej = record.ToString();
                     pendingUploads.AddOrUpdate(traitementId, 0, (prevKey, prevResult) => ++prevResult);
                     // 63 is repeated in the error text, so keep the two in step.
-                    if (raw.Length == 63)
+                    if (raw.Length == SharedTransMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var typeQolt = raw.Substring(SharedTransMcoDgf.Utils.PositionTransMcoDgf.TypePresta(), 2);
                         // The comparison is case-sensitive, so only "PJ" passes.

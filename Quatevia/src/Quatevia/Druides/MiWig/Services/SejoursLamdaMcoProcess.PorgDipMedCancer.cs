@@ -37,7 +37,7 @@ namespace Quatevia.Druides.MiWig.Services
           var porgUid = guid.ToString();
           // Length is checked before the substring, so the two-character read at the type position
           // cannot run past the end of a short record.
-          if (porg.Length == 92)
+          if (porg.Length == SharedPorgMcoDgf.Utils.Longueur.RECORD_LENGTH)
           {
             var typePresta = porg.Substring(SharedPorgMcoDgf.Utils.PositionPorgMcoDgf.TypePresta(), 2);
             if (typePresta == "09")
@@ -124,7 +124,7 @@ namespace Quatevia.Druides.MiWig.Services
           var nbClient = pendingUploads.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
           var guid = Guid.NewGuid();
           var dipUid = guid.ToString();
-          if (dip.Length == 92)
+          if (dip.Length == SharedDipMcoDgf.Utils.Longueur.RECORD_LENGTH)
           {
             var typePresta = dip.Substring(SharedDipMcoDgf.Utils.PositionDipMcoDgf.TypePresta(), 2);
             if (typePresta == "12")
@@ -204,7 +204,7 @@ namespace Quatevia.Druides.MiWig.Services
           var nbClient = pendingUploads.AddOrUpdate(traitementId, 0, (key, oldValue) => oldValue + 1);
           var guid = Guid.NewGuid();
           var dmiUid = guid.ToString();
-          if (dmi.Length == 92)
+          if (dmi.Length == SharedDmiMcoDgf.Utils.Longueur.RECORD_LENGTH)
           {
             var typePresta = dmi.Substring(SharedDmiMcoDgf.Utils.PositionDmiMcoDgf.TypePresta(), 2);
             if (typePresta == "16")

@@ -226,7 +226,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                         // Only 28-character IUMs are sent on; any other length is recorded as a
                         // format error.
-                        if (ium.Length == 28)
+                        if (ium.Length == SharedIumMcoDgf.Utils.Constants.RECORD_LENGTH)
                         {
                             var verifStatus = await supplementLookup.VerifyWithFusionAsync(new FicIumMcoDgfRaw
                             {

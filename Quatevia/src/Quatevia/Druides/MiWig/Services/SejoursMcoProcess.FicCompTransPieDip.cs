@@ -39,7 +39,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                     // Transport lines must be exactly 63 characters. Any other length is rejected
                     // without reading the type, and the raw line is kept in Data for the report.
-                    if (lta.Length != 63)
+                    if (lta.Length != SharedTransMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var resVerif = new VerifStatus
                         {
@@ -162,7 +162,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                     // Lines in this list must be exactly 92 characters; any other length is
                     // rejected before any field is read.
-                    if (lta.Length != 92)
+                    if (lta.Length != SharedPieMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var resVerif = new VerifStatus
                         {
@@ -278,7 +278,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                     // Lines in this list must be exactly 92 characters; other lengths are rejected
                     // before reading the type.
-                    if (lta.Length != 92)
+                    if (lta.Length != SharedDipMcoDgf.Utils.Longueur.RECORD_LENGTH)
                     {
                         var resVerif = new VerifStatus
                         {

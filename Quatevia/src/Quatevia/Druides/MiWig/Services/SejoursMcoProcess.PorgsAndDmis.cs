@@ -33,7 +33,7 @@ namespace Quatevia.Druides.MiWig.Services
 					pendingFileKeys.AddOrUpdate(traitementId, 0L, (string key, long count) => count + 1);
 					// Only lines of exactly 92 characters are parsed. Any other length is rejected
 					// with an error that reports the actual length next to 92.
-					if (raw.Length == 92)
+					if (raw.Length == SharedPorgMcoDgf.Utils.Longueur.RECORD_LENGTH)
 					{
 						// Reading the two-character type code at this position is safe because the
 						// line length was checked just above.
@@ -136,7 +136,7 @@ namespace Quatevia.Druides.MiWig.Services
 				{
 					string newGuid = Guid.NewGuid().ToString();
 					pendingFileKeys.AddOrUpdate(traitementId, 0L, (string key, long count) => count + 1);
-					if (raw.Length == 92)
+					if (raw.Length == SharedDmiMcoDgf.Utils.Longueur.RECORD_LENGTH)
 					{
 						string text = raw.Substring(PositionDmiMcoDgf.TypePresta(), 2);
 						if (text == StringTable.StringLookup.Lookup(72394))

@@ -239,7 +239,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                     // Only 28-character lines are submitted. Other lengths get an ETEDET status
                     // and are not removed from iums.
-                    if (item.Length == 28)
+                    if (item.Length == SharedIumMcoDgf.Utils.Constants.RECORD_LENGTH)
                     {
                         var ret = await transposedStayCache.SubmitIumMcoAsync(new SharedIumMcoDgf.Messages.FicIumMcoDgfRaw
                         {

@@ -274,10 +274,10 @@ namespace Quatevia.Druides.MiWig.API
                 // object needs them.
                 int anneeM = Convert.ToInt32(anneePeriodeArray[0]);
                 int periodeM = Convert.ToInt32(anneePeriodeArray[1]);
-                if (this.traitementEPmsi.TryGetProcessType(type, champs.ToLower(), statut.ToLower(), out var text))
+                if (this.traitementEPmsi.TryGetProcessType(type, champs.ToLower(), statut.ToLower(), out var processType))
                 {
                     // periodForM0 is passed through unchanged to the command.
-                    ApiResponse apiResponse = await this.traitementEPmsi.ProcessCommand(anneeM, periodeM, finessData, champs.ToLower(), statut.ToLower(), finessUserPwd.User, finessUserPwd.Password, text, periodForM0).ConfigureAwait(continueOnCapturedContext: false);
+                    ApiResponse apiResponse = await this.traitementEPmsi.ProcessCommand(anneeM, periodeM, finessData, champs.ToLower(), statut.ToLower(), finessUserPwd.User, finessUserPwd.Password, processType, periodForM0).ConfigureAwait(continueOnCapturedContext: false);
                     // A null apiResponse throws here and is turned into false by the catch.
                     return apiResponse.Status == StringTable.StringLookup.Lookup(154584);
                 }

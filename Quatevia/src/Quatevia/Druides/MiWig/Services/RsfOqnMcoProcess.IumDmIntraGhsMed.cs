@@ -44,7 +44,7 @@ namespace Quatevia.Druides.MiWig.Services
                     // characters of the record. Math.Min keeps Substring from throwing on a record
                     // shorter than 16 characters. For example, a 10-character record adds all 10
                     // characters.
-                    var ummUid = Guid.NewGuid().ToString() + TransfertCount + ium.Substring(0, Math.Min(16, ium.Length));
+                    var recordUid = Guid.NewGuid().ToString() + TransfertCount + ium.Substring(0, Math.Min(16, ium.Length));
 
                     // Mise à zero du compteur de transmission en base.
                     _ = counters.AddOrUpdate(traitementId, 0, (key, oldValue) => 0);
@@ -56,7 +56,7 @@ namespace Quatevia.Druides.MiWig.Services
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
-                            UidRecord = ummUid,
+                            UidRecord = recordUid,
                             Annee = anneeTraitement,
                             FinessEpmsi = FinessEpmsi,
                             RawData = ium,
@@ -79,7 +79,7 @@ namespace Quatevia.Druides.MiWig.Services
                             Id = id,
                             UidTraitement = traitementId,
                             UidDossier = dossierId,
-                            UidRecord = ummUid,
+                            UidRecord = recordUid,
                             Errors = new List<Error>
                             {
                                 new Error {
@@ -129,7 +129,7 @@ namespace Quatevia.Druides.MiWig.Services
         {
             try
             {
-                var ummUid = string.Empty;
+                var recordUid = string.Empty;
 
                 if (dmintraghs == null)
                 {
@@ -138,7 +138,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                 foreach (var dmintragh in dmintraghs)
                 {
-                    ummUid = Guid.NewGuid().ToString();
+                    recordUid = Guid.NewGuid().ToString();
 
                     // Mise à zero du compteur de transmission en base.
                     _ = counters.AddOrUpdate(traitementId, 0, (key, oldValue) => 0);
@@ -150,7 +150,7 @@ namespace Quatevia.Druides.MiWig.Services
                         Id = id,
                         UidTraitement = traitementId,
                         UidDossier = dossierId,
-                        UidRecord = ummUid,
+                        UidRecord = recordUid,
                         AnneePeriode = annee + periode.PadLeft(2, '0'),
                         FinessEpmsi = FinessPmsi,
                         RawData = dmintragh
@@ -180,7 +180,7 @@ namespace Quatevia.Druides.MiWig.Services
         {
             try
             {
-                var ummUid = string.Empty;
+                var recordUid = string.Empty;
 
                 if (meds == null)
                 {
@@ -189,7 +189,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                 foreach (var m in meds)
                 {
-                    ummUid = Guid.NewGuid().ToString();
+                    recordUid = Guid.NewGuid().ToString();
 
                     // Mise à zero du compteur de transmission en base.
                     _ = counters.AddOrUpdate(traitementId, 0, (key, oldValue) => 0);
@@ -200,11 +200,11 @@ namespace Quatevia.Druides.MiWig.Services
                         // Characters 10 and 11, at index 9 with length 2, give the stay type. This
                         // is read only after the length check, because a record of 105 characters
                         // always contains them.
-                        var endBytes = m.Substring(9, 2);
+                        var typeSejour = m.Substring(9, 2);
 
-                        switch (endBytes)
+                        switch (typeSejour)
                         {
-                            // Determination du type de séjour [endBytes == 1A]
+                            // Determination du type de séjour [typeSejour == 1A]
                             case MedTypeMedOqnHospit:
                                 // The hospital-stay type is stored as FichCompMedMcoOqnRaw.
                                 var statut = await MedClient.VerifyData(new FichCompMedMcoOqnRaw()
@@ -212,7 +212,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     Id = id,
                                     UidTraitement = traitementId,
                                     UidDossier = dossierId,
-                                    UidRecord = ummUid,
+                                    UidRecord = recordUid,
                                     DateEntree = datEnt.GetValueOrDefault(),
                                     DateSortie = datSor.GetValueOrDefault(),
                                     RawData = m
@@ -222,7 +222,7 @@ namespace Quatevia.Druides.MiWig.Services
 
                                 break;
 
-                            // Determination du type de séjour [endBytes == 28]
+                            // Determination du type de séjour [typeSejour == 28]
                             case MedTypeMedOqnAmbulatoire:
                                 // The outpatient type is stored as FichCompMedCancerMcoOqnRaw,
                                 // with the same fields as the hospital-stay case.
@@ -231,7 +231,7 @@ namespace Quatevia.Druides.MiWig.Services
                                     Id = id,
                                     UidTraitement = traitementId,
                                     UidDossier = dossierId,
-                                    UidRecord = ummUid,
+                                    UidRecord = recordUid,
                                     DateEntree = datEnt.GetValueOrDefault(),
                                     DateSortie = datSor.GetValueOrDefault(),
                                     RawData = m
@@ -253,14 +253,14 @@ namespace Quatevia.Druides.MiWig.Services
                                     Id = id,
                                     UidTraitement = traitementId,
                                     UidDossier = dossierId,
-                                    UidRecord = ummUid,
+                                    UidRecord = recordUid,
                                     Errors = new List<Error>
                                 {
                                     new Error {
                                         Type = TypePmsiMcoR,
                                         Code="OQN-I-00018",
                                         Message ="Erreur inconnue",
-                                        PlusInfos = $"Type de séjour en fichier MEDMCOOQN attendu = 28 ou 1A. Valeur obtenue = {endBytes}"
+                                        PlusInfos = $"Type de séjour en fichier MEDMCOOQN attendu = 28 ou 1A. Valeur obtenue = {typeSejour}"
                                     }
                                 },
                                     Data = new List<string> { m }

@@ -15,7 +15,7 @@ namespace Quatevia.Druides.MiWig.Services
             List<string> rsfsFiltered = rsfs ?? [];
             var uidRecord = Guid.NewGuid();
             string uiRecord = uidRecord.ToString();
-            string uidFin = string.Empty;
+            string acceptedLengthsText = string.Empty;
 
             // Resets this treatment's counter to 0 whether or not it already exists, so each run
             // starts from zero.
@@ -23,9 +23,9 @@ namespace Quatevia.Druides.MiWig.Services
 
             if (rsfsFiltered.Count > 0)
             {
-                List<int> containsIn = [];
-                bool positionAOK = true;
-                string lastLineNoKo = string.Empty;
+                List<int> acceptedLengths = [];
+                bool allLengthsOk = true;
+                string lastRejectedRecord = string.Empty;
                 string dtSortie = string.Empty;
                 foreach (var rsf in rsfsFiltered)
                 {
@@ -38,23 +38,23 @@ namespace Quatevia.Druides.MiWig.Services
                         dtSortie = string.Concat(dtSortie.Substring(4, 4), dtSortie.Substring(2, 2), dtSortie.Substring(0, 2));
                     }
                     // tous les enreg A doivent être de même taille
-                    containsIn = ResolveRuleCodes(rsf, dtSortie);
-                    // Only the codes resolved for the current record are checked, and containsIn
+                    acceptedLengths = ResolveAcceptedLengths(rsf, dtSortie);
+                    // Only the lengths resolved for the current record are checked, and acceptedLengths
                     // keeps the list from the last record for the error text. A record whose
                     // length is not in the list marks the batch as failed, but the loop keeps
                     // going.
-                    if (containsIn.Contains(rsf.Length))
+                    if (acceptedLengths.Contains(rsf.Length))
                     {
                         continue;
                     }
 
                     // Keeps only the last record with a rejected length, and its length is
                     // reported in the P030 message.
-                    lastLineNoKo = rsf;
-                    positionAOK = false;
+                    lastRejectedRecord = rsf;
+                    allLengthsOk = false;
                 }
 
-                if (positionAOK)
+                if (allLengthsOk)
                 {
                     // The validator receives the original rsfs list. It cannot be null here,
                     // because an empty or null list never reaches this branch. Missing dates are
@@ -80,11 +80,11 @@ namespace Quatevia.Druides.MiWig.Services
                 }
                 else
                 {
-                    for (int contain = 0; contain < containsIn.Count; contain++)
+                    for (int contain = 0; contain < acceptedLengths.Count; contain++)
                     {
                         // Builds the list of accepted lengths for the error message. The separator
                         // is added only before the second and later entries.
-                        uidFin += string.Format(StringTable.StringLookup.Lookup(156310), (contain > 0 ? StringTable.StringLookup.Lookup(156326) : string.Empty), containsIn[contain]);
+                        acceptedLengthsText += string.Format(StringTable.StringLookup.Lookup(156310), (contain > 0 ? StringTable.StringLookup.Lookup(156326) : string.Empty), acceptedLengths[contain]);
                     }
 
                     await HandleVerifStatusAsync(new SharedCommon.VerifStatus()
@@ -98,8 +98,8 @@ namespace Quatevia.Druides.MiWig.Services
                         Errors = [new SharedCommon.Error() {
                                 Type = "A",
                                 Code = "P030",
-                                Message = $"Le dernier enreg. de la longueur {lastLineNoKo.Length} ne peut pas être etudié avec les enreg. élémentaires et multiples (longueur) identifiées : {uidFin}",
-                                PlusInfos = $"Le dernier enreg. de la longueur {lastLineNoKo.Length} ne peut pas être etudié avec les enreg. élémentaires et multiples (longueur) identifiées : {uidFin}"
+                                Message = $"Le dernier enreg. de la longueur {lastRejectedRecord.Length} ne peut pas être etudié avec les enreg. élémentaires et multiples (longueur) identifiées : {acceptedLengthsText}",
+                                PlusInfos = $"Le dernier enreg. de la longueur {lastRejectedRecord.Length} ne peut pas être etudié avec les enreg. élémentaires et multiples (longueur) identifiées : {acceptedLengthsText}"
                             }
                         ],
                         Data = rsfs!

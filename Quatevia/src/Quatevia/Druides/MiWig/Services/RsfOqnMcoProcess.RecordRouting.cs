@@ -10,11 +10,11 @@ namespace Quatevia.Druides.MiWig.Services
     public partial class RsfOqnMcoProcess
     {
         /// <summary>
-        /// Maps a record's type and a date to zero or more rate codes, one entry for every date
+        /// Maps a record's type and a date to zero or more accepted record lengths, one entry for every date
         /// window that contains the date.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private List<int> ResolveRuleCodes(string record, string dateValue)
+        private List<int> ResolveAcceptedLengths(string record, string dateValue)
         {
             // The type position depends on the record length, so records of different layout
             // versions are read at their own offset; a record shorter than that offset plus one

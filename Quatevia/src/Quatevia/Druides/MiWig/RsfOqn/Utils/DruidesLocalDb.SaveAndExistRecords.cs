@@ -40,21 +40,21 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
 
                 using var cmdStates = cnx.CreateCommand();
                 cmdStates.CommandText = StringLookup.Lookup(140116);
-                var uid = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(138876), System.Data.DbType.String);
+                var idParam = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(138876), System.Data.DbType.String);
                 var fidTrt = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140454), System.Data.DbType.String);
                 var fidDos = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140486), System.Data.DbType.String);
                 var ctrl = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140512), System.Data.DbType.String);
                 var info = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140538), System.Data.DbType.Binary);
-                var rawb = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140564), System.Data.DbType.Binary);
-                var fvic = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140590), System.Data.DbType.Boolean);
+                var rawDataParam = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140564), System.Data.DbType.Binary);
+                var isItOkParam = new Microsoft.Data.Sqlite.SqliteParameter(StringLookup.Lookup(140590), System.Data.DbType.Boolean);
 
-                cmdStates.Parameters.Add(uid);
+                cmdStates.Parameters.Add(idParam);
                 cmdStates.Parameters.Add(fidTrt);
                 cmdStates.Parameters.Add(fidDos);
                 cmdStates.Parameters.Add(ctrl);
                 cmdStates.Parameters.Add(info);
-                cmdStates.Parameters.Add(rawb);
-                cmdStates.Parameters.Add(fvic);
+                cmdStates.Parameters.Add(rawDataParam);
+                cmdStates.Parameters.Add(isItOkParam);
 
                 cmdStates.Prepare();
 
@@ -71,13 +71,13 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                     {
                         continue;
                     }
-                    uid.Value = vs.UidTraitement + StringLookup.Lookup(141596) + vs.UidDossier + StringLookup.Lookup(141602) + vs.UidRecord + StringLookup.Lookup(141608) + vs.Id;
+                    idParam.Value = vs.UidTraitement + StringLookup.Lookup(141596) + vs.UidDossier + StringLookup.Lookup(141602) + vs.UidRecord + StringLookup.Lookup(141608) + vs.Id;
                     fidTrt.Value = vs.UidTraitement;
                     fidDos.Value = vs.UidTraitement + StringLookup.Lookup(141596) + vs.UidDossier;
                     ctrl.Value = vs.Type;
                     info.Value = utf8WithoutBom.GetBytes(JsonConvert.SerializeObject(vs));
-                    rawb.Value = vs.Data != null ? utf8WithoutBom.GetBytes(vs.Data[0]) : utf8WithoutBom.GetBytes(string.Empty);
-                    fvic.Value = vs.IsItOK;
+                    rawDataParam.Value = vs.Data != null ? utf8WithoutBom.GetBytes(vs.Data[0]) : utf8WithoutBom.GetBytes(string.Empty);
+                    isItOkParam.Value = vs.IsItOK;
                     if (vs.Type == StringLookup.Lookup(73350) && vs.IsItOK)
                     {
                         updb.Value = vs.Data[0].Substring(109, 1) switch
@@ -97,13 +97,13 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                     it++;
                     if (cb.TryTake(out VerifStatus vs))
                     {
-                        uid.Value = vs.UidTraitement + StringLookup.Lookup(141596) + vs.UidDossier + StringLookup.Lookup(141602) + vs.UidRecord + StringLookup.Lookup(141608) + vs.Id;
+                        idParam.Value = vs.UidTraitement + StringLookup.Lookup(141596) + vs.UidDossier + StringLookup.Lookup(141602) + vs.UidRecord + StringLookup.Lookup(141608) + vs.Id;
                         fidTrt.Value = vs.UidTraitement;
                         fidDos.Value = vs.UidTraitement + StringLookup.Lookup(141596) + vs.UidDossier;
                         ctrl.Value = vs.Type;
                         info.Value = utf8WithoutBom.GetBytes(JsonConvert.SerializeObject(vs));
-                        rawb.Value = vs.Data != null ? utf8WithoutBom.GetBytes(vs.Data[0]) : utf8WithoutBom.GetBytes(string.Empty);
-                        fvic.Value = vs.IsItOK;
+                        rawDataParam.Value = vs.Data != null ? utf8WithoutBom.GetBytes(vs.Data[0]) : utf8WithoutBom.GetBytes(string.Empty);
+                        isItOkParam.Value = vs.IsItOK;
                         if (vs.Type == StringLookup.Lookup(73350) && vs.IsItOK)
                         {
                             updb.Value = vs.Data[0].Substring(109, 1) switch

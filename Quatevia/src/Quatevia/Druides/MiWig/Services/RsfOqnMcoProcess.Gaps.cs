@@ -1,5 +1,5 @@
 // Written for the build: values the RsfOqnMcoProcess pieces read unqualified and that no part holds (their static
-// usings named namespaces nothing holds), and the string hash the compiled switch of .2 was written with.
+// usings named namespaces nothing holds), and the string hash the compiled switch of .RecordRouting was written with.
 namespace Quatevia.Druides.MiWig.Services
 {
     public partial class RsfOqnMcoProcess

@@ -58,7 +58,7 @@ namespace Quatevia.Druides.MiWig.Services
         private readonly Quatevia.Druides.MiWig.RsfAceLamda.Utils.DruidesLocalDb _druidesTempDb;
         private readonly Quatevia.Druides.MiWig.Transmit.Utils.DruidesLocalDb _druidesTransDb;
 
-        private Magic _magiMs;
+        private Magic _magic;
         /// <summary>
         /// Both local databases are initialised synchronously in the temp folder, so the instance
         /// is usable as soon as construction returns.
@@ -78,7 +78,7 @@ namespace Quatevia.Druides.MiWig.Services
             _druidesTransDb.InitDb(Path.GetTempPath()).Wait();
             logger = log;
             mycache = cache;
-            _magiMs = new Magic();
+            _magic = new Magic();
             _druidesRsfAceLamdaHelpers = druidesRsfAceLamdaHelpers;
             var procCount = ((Environment.ProcessorCount * 2));
             if (verifStatusBag == null)
@@ -106,7 +106,7 @@ namespace Quatevia.Druides.MiWig.Services
         public void Setup()
         {
             if (_rsfAceLamdaCtl == null)
-                _rsfAceLamdaCtl = new RsfAceLamdaCtl(mycache, _magiMs);
+                _rsfAceLamdaCtl = new RsfAceLamdaCtl(mycache, _magic);
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace Quatevia.Druides.MiWig.Services
             try
             {
                 //Magiclib init
-                _magiMs.Init();
+                _magic.Init();
 
                 logger.LogWarning(new string('*', 80));
                 logger.LogWarning("Début du process RSF ace : " + uid);
@@ -323,7 +323,7 @@ namespace Quatevia.Druides.MiWig.Services
             {
                 // Runs whatever the outcome, pairing with the Init call at the start of the try
                 // block.
-                _magiMs.Cleanup();
+                _magic.Cleanup();
             }
         }
         

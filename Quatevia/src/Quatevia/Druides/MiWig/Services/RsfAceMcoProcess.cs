@@ -192,10 +192,10 @@ namespace Quatevia.Druides.MiWig.Services
                 // The whole champs/processType tree is wiped before the run. ZipFile.Open in
                 // Create mode throws if the zip file already exists, so stale output would make
                 // both archive steps fail.
-                var apg_input = Path.Combine(Path.GetTempPath(), @"Druides", champs, processType);
-                if (Directory.Exists(apg_input))
+                var workDir = Path.Combine(Path.GetTempPath(), @"Druides", champs, processType);
+                if (Directory.Exists(workDir))
                 {
-                    Directory.Delete(apg_input, true);
+                    Directory.Delete(workDir, true);
                 }
 
                 // File.Copy in SaveLogArchive does not overwrite, so an existing resLogGZip would
@@ -334,62 +334,62 @@ namespace Quatevia.Druides.MiWig.Services
             int monthint = System.Convert.ToInt32(lstyearmonth[1]);
             string month = monthint.ToString();
 
-            string apg_input = Path.Combine(new string[] { Path.GetTempPath(), @"Druides", champs, processType, uid });
+            string workDir = Path.Combine(new string[] { Path.GetTempPath(), @"Druides", champs, processType, uid });
             List<string> lstFilesToCreate = new List<string>();
 
             try
             {
                 _log.LogWarning($"Process, uidTrans={uid}, SaveFile");
 
-                if (!Directory.Exists(apg_input))
+                if (!Directory.Exists(workDir))
                 {
-                    Directory.CreateDirectory(apg_input);
+                    Directory.CreateDirectory(workDir);
                 }
 
                 // All four writers use UTF-8 without a BOM, so files start directly with data.
-                FileStream fileStreamText = new FileStream(Path.Combine(apg_input, finess + "-" + year + "-" + month + ".rsf"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
+                FileStream fileStreamText = new FileStream(Path.Combine(workDir, finess + "-" + year + "-" + month + ".rsf"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
                 lstFS.Add(fileStreamText);
                 StreamWriter swText = new StreamWriter(fileStreamText, utf8WithoutBom);
                 writers.Add("RSF", swText);
 
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + ".rsf"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + ".rsf"));
 
-                FileStream fileStreamDebug = new FileStream(Path.Combine(apg_input, finess + "-" + year + "-" + month + "debug.rsf"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
+                FileStream fileStreamDebug = new FileStream(Path.Combine(workDir, finess + "-" + year + "-" + month + "debug.rsf"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
                 lstFS.Add(fileStreamDebug);
 
                 StreamWriter swDebug = new StreamWriter(fileStreamDebug, utf8WithoutBom);
                 writers.Add("Debug", swDebug);
 
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + "debug.rsf"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + "debug.rsf"));
 
-                FileStream fileStreamTexten = new FileStream(Path.Combine(apg_input, finess + "-" + year + "-" + month + "en.rsf"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
+                FileStream fileStreamTexten = new FileStream(Path.Combine(workDir, finess + "-" + year + "-" + month + "en.rsf"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
                 lstFS.Add(fileStreamTexten);
                 StreamWriter swTexten = new StreamWriter(fileStreamTexten, utf8WithoutBom);
                 writers.Add("RSFEN", swTexten);
 
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + "en.rsf"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + "en.rsf"));
                 // The "dn" files are not opened here. SaveRsfAceToFile receives their paths and
                 // writes them itself, but they are listed for the archive now.
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + "dn.rsf"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + "dn.rsf"));
 
-                FileStream fileStreamStatus = new FileStream(Path.Combine(apg_input, finess + "-" + year + "-" + month + "-verif_status.csv"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
+                FileStream fileStreamStatus = new FileStream(Path.Combine(workDir, finess + "-" + year + "-" + month + "-verif_status.csv"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
                 lstFS.Add(fileStreamStatus);
                 StreamWriter swStatus = new StreamWriter(fileStreamStatus, utf8WithoutBom);
                 writers.Add("Status", swStatus);
 
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + "-verif_status.csv"));
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + "dn-verif_status.csv"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + "-verif_status.csv"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + "dn-verif_status.csv"));
 
-                FileStream fileStreamErrors = new FileStream(Path.Combine(apg_input, finess + "-" + year + "-" + month + "-erreurs.csv"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
+                FileStream fileStreamErrors = new FileStream(Path.Combine(workDir, finess + "-" + year + "-" + month + "-erreurs.csv"), FileMode.Create, FileAccess.Write, FileShare.Write, 12288, true);
                 lstFS.Add(fileStreamErrors);
                 StreamWriter swErrors = new StreamWriter(fileStreamErrors, utf8WithoutBom);
                 writers.Add("Errors", swErrors);
 
-                lstFilesToCreate.Add(Path.Combine(apg_input, finess + "-" + year + "-" + month + "-erreurs.csv"));
+                lstFilesToCreate.Add(Path.Combine(workDir, finess + "-" + year + "-" + month + "-erreurs.csv"));
 
                 // This is the only place the month is padded back to two digits: "7" becomes "07"
                 // for the database query. The file names keep "7".
-                await _DruidesLocalDbTemp.SaveRsfAceToFile(writers, finess, year, month.PadLeft(2, '0'), uid, Path.Combine(apg_input, finess + "-" + year + "-" + month + "dn.rsf"), Path.Combine(apg_input, finess + "-" + year + "-" + month + "dn-verif_status.csv")).ConfigureAwait(false);
+                await _DruidesLocalDbTemp.SaveRsfAceToFile(writers, finess, year, month.PadLeft(2, '0'), uid, Path.Combine(workDir, finess + "-" + year + "-" + month + "dn.rsf"), Path.Combine(workDir, finess + "-" + year + "-" + month + "dn-verif_status.csv")).ConfigureAwait(false);
 
                 // Writers are closed before their streams so buffered text is flushed. Closing a
                 // writer also closes its FileStream, and the second close that follows has no
@@ -414,16 +414,16 @@ namespace Quatevia.Druides.MiWig.Services
 
                 // Creates an empty zip at the output archive path before storing it as
                 // "{uid}_in.json". CreationArchive later uses the same file name.
-                using (ZipArchive archive = ZipFile.Open(Path.Combine(apg_input, $"{finess}-{year}-{month}_out.zip"), ZipArchiveMode.Create))
+                using (ZipArchive archive = ZipFile.Open(Path.Combine(workDir, $"{finess}-{year}-{month}_out.zip"), ZipArchiveMode.Create))
                 {
                 }
 
-                await _DruidesLocalDbTemp.SaveToDb($"{uid}_in.json", Path.Combine(apg_input, $"{finess}-{year}-{month}_out.zip")).ConfigureAwait(false);
+                await _DruidesLocalDbTemp.SaveToDb($"{uid}_in.json", Path.Combine(workDir, $"{finess}-{year}-{month}_out.zip")).ConfigureAwait(false);
 
-                _dh.CreateVerForRsfAce(uid, finess, year, month, categorie, versionAppli, apg_input);
+                _dh.CreateVerForRsfAce(uid, finess, year, month, categorie, versionAppli, workDir);
 
-                // Added after CreateVerForRsfAce has written this file into apg_input.
-                lstFilesToCreate.Add(apg_input + @"\" + finess + "-" + year + "-" + month + "_verif_version.csv");
+                // Added after CreateVerForRsfAce has written this file into workDir.
+                lstFilesToCreate.Add(workDir + @"\" + finess + "-" + year + "-" + month + "_verif_version.csv");
 
                 ArchiveInfos liste_archive = new ArchiveInfos();
 
@@ -444,7 +444,7 @@ namespace Quatevia.Druides.MiWig.Services
                 // SHA-256 of the constant, and ArchiveID also takes the "01" prefix followed by
                 // the uid.
                 liste_archive.Iscrypted = false;
-                liste_archive.ArchiveFileName = Path.Combine(apg_input, $"{finess}-{year}-{month}_out.zip");
+                liste_archive.ArchiveFileName = Path.Combine(workDir, $"{finess}-{year}-{month}_out.zip");
                 liste_archive.ListeFichiers = lstFilesToCreate;
                 liste_archive.SignaturePOP = @"01" + SharedCommon.Utils.Crypto.ComputeSha256Hash(SharedCommon.Utils.Constants.SIGNATUREEPOP, "utf-8");
                 liste_archive.OnlyHvi = 1;
@@ -485,20 +485,20 @@ namespace Quatevia.Druides.MiWig.Services
             {
                 _log.LogWarning($"Process, uidTrans={uid}, SaveFile");
 
-                string apg_input = Path.Combine(new string[] { Path.GetTempPath(), @"Druides", champs, processType, uid });
-                if (!Directory.Exists(apg_input))
+                string workDir = Path.Combine(new string[] { Path.GetTempPath(), @"Druides", champs, processType, uid });
+                if (!Directory.Exists(workDir))
                 {
-                    Directory.CreateDirectory(apg_input);
+                    Directory.CreateDirectory(workDir);
                 }
 
                 // The dash is removed from the period for the log name: for example "YYYY-07"
                 // gives "finess-YYYY07_LOG_uid.json".
-                await _DruidesLocalDbTemp.CreateLogFromVerifStatus(uid, Path.Combine(apg_input, finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + ".json")).ConfigureAwait(false);
+                await _DruidesLocalDbTemp.CreateLogFromVerifStatus(uid, Path.Combine(workDir, finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + ".json")).ConfigureAwait(false);
 
-                var zipToGzipResFile = Path.Combine(apg_input, finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + "_new.json");
+                var zipToGzipResFile = Path.Combine(workDir, finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + "_new.json");
                 using (ZipArchive archive = ZipFile.Open(zipToGzipResFile, ZipArchiveMode.Create))
                 {
-                    archive.CreateEntryFromFile(Path.Combine(apg_input, finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + ".json"),
+                    archive.CreateEntryFromFile(Path.Combine(workDir, finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + ".json"),
                         finess + "-" + idperiode.Replace(@"-", "") + @"_LOG_" + uid + ".json",
                         CompressionLevel.Fastest);
                 }
@@ -552,8 +552,8 @@ namespace Quatevia.Druides.MiWig.Services
                 string[] lstyearmonth = idperiode.Split(new char[] { '-' });
 
                 // Un identifiant de l'enregistrement qui est unique pour chaque enregistrement
-                Guid fooguid = Guid.NewGuid();
-                string uidRecord = fooguid.ToString();
+                Guid recordGuid = Guid.NewGuid();
+                string uidRecord = recordGuid.ToString();
                 string msgerr = string.Empty;
 
                 // Pour di-9, gestion d'un seuil a partir duquel on enregistre les infos dans la base de controles
@@ -654,11 +654,11 @@ namespace Quatevia.Druides.MiWig.Services
 
         private List<int> CalculTaille(string txt, string numStaybillDate)
         {
-            string tagrmp;
+            string recordType;
             List<int> def = new List<int>();
 
-            tagrmp = txt.Substring(PositionRsfAceA.TypeEnreg(txt.Length), 1);
-            switch (tagrmp)
+            recordType = txt.Substring(PositionRsfAceA.TypeEnreg(txt.Length), 1);
+            switch (recordType)
             {
                 case "A":
                     {
@@ -767,14 +767,14 @@ namespace Quatevia.Druides.MiWig.Services
         private List<string> TruncateRecords(List<string> rsface)
         {
             List<string> def = new List<string>();
-            string tagrmp = string.Empty;
+            string recordType = string.Empty;
             DateTime parsedDate_DemarreSurFacture = DateTime.MinValue;
 
             foreach (string line in rsface)
             {
                 int length;
-                tagrmp = line.Substring(PositionRsfAceA.TypeEnreg(line.Length), 1);
-                switch (tagrmp)
+                recordType = line.Substring(PositionRsfAceA.TypeEnreg(line.Length), 1);
+                switch (recordType)
                 {
                     case "A":
                         {

@@ -20,7 +20,7 @@ namespace Druides.Tests.Process2
         internal const string Blocked = "Blocked: RsfOqn DruidesLocalDb.CreateLogFromVerifStatus reads columns its status table lacks (honor, set_ID: "
             + "'no such column: honor') and never binds @idperiode; past that, it keeps only status rows whose path is 'AU' or 'BO', and "
             + "SaveVerifStatusToDb fills path, idperiode, uid, error, description... from VerifStatus fields nothing sets: the process's statuses "
-            + "hold IsItOK/Type/Id/Uid*/Errors only and no source gives a status the path 'AU' or 'BO', so no error of a run can reach the log. The other status store (DruidesLocalDb.6 SaveAsync, statuses kept as JSON) takes its connection string and SQL from hidden strings. (Under the tests' runner, -noappdomain, NFOIN0 would also not see the program's keyAlias setting.)";
+            + "hold IsItOK/Type/Id/Uid*/Errors only and no source gives a status the path 'AU' or 'BO', so no error of a run can reach the log. The other status store (DruidesLocalDb.SaveAndExistRecords SaveAsync, statuses kept as JSON) takes its connection string and SQL from hidden strings. (Under the tests' runner, -noappdomain, NFOIN0 would also not see the program's keyAlias setting.)";
 
         // PostCommanderControlesRsfOqn: two stays, the second leaving before it enters; the run's log names its error.
         [Fact(Skip = Blocked)]

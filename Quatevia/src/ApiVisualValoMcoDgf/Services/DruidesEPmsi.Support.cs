@@ -1,4 +1,4 @@
-// Stand-in written from its callers (DruidesEPmsi.cs, DruidesEPmsi.7.cs): the constants of the
+// Stand-in written from its callers (DruidesEPmsi.cs, DruidesEPmsi.RsaCorrespLoading.cs): the constants of the
 // BDRsa / BDCorresp loaders and the CSV export helpers.
 using System.Data;
 using System.Data.Common;

@@ -1,4 +1,4 @@
-// Written from the calls in Controles.2.cs, .3.cs and .7.cs (nothing in the tree holds them): the
+// Written from the calls in Controles.FieldChecks.cs, .AmountChecksAndHelpers.cs and .RsfAceBAndC.cs (nothing in the tree holds them): the
 // message texts of the amount checks, the fields checked on B and C records with the error code
 // each reports, and the two FINESS filters. The FINESS filter follows the twin in MsAceLamda
 // (IsMatchingFiness).
@@ -71,7 +71,7 @@ namespace MsAce.Controls
         }
     }
 
-    /// <summary>Message texts of the amount checks (Controles.3.cs).</summary>
+    /// <summary>Message texts of the amount checks (Controles.AmountChecksAndHelpers.cs).</summary>
     internal static class cRessources
     {
         internal static System.Resources.ResourceManager ResourceManager { get; } = new Textes();

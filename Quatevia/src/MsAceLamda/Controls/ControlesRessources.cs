@@ -1,4 +1,4 @@
-// Written from the calls in Controles.7.cs, .9.cs and .10.cs (nothing in the tree holds them):
+// Written from the calls in Controles.RsfAceH.cs, .RsfAceM.cs and .RsfAceP.cs (nothing in the tree holds them):
 // error types, the cache regions of the drug references and the texts and codes of the P record
 // checks. The cache regions must be the ones the reference loaders fill.
 namespace MsAceLamda.Controls
@@ -21,7 +21,7 @@ namespace MsAceLamda.Controls
         public const string RefDgfAtuMcoDgf = "ATU MCO DGF";
     }
 
-    /// <summary>Texts and codes of the P record checks (Controles.10.cs).</summary>
+    /// <summary>Texts and codes of the P record checks (Controles.RsfAceP.cs).</summary>
     internal static class Resources
     {
         public const string ComControllesColErr = "ERR";

@@ -1,4 +1,4 @@
-// Written for the checks of Controles.7.cs (H record), which read these formats by name; the
+// Written for the checks of Controles.RsfAceH.cs (H record), which read these formats by name; the
 // values follow the RSF ACE H layout (SharedAce LongueurRsfAceH): dates AAAAMMJJ, whole amounts,
 // a 7-character indication.
 namespace MsAceLamda.Domaine

@@ -1,4 +1,4 @@
-// Written from its callers (Controles.10.cs, checks of the RSF L records): error type given to those checks.
+// Written from its callers (Controles.RsfL.cs, checks of the RSF L records): error type given to those checks.
 namespace MsRsfMcoOqn.Context
 {
     public static class ErrorsConstant

@@ -22,11 +22,11 @@ namespace ApiVisualValoMcoDgf.Services
             try {
                 // This sets the shared path field that the other three methods read when they
                 // build their connection strings, so this method has to run before them.
-                firstUnusedText = Path.Combine(secondUnusedText, StringTable.StringLookup.Lookup(108550));
+                sqliteFilePath = Path.Combine(tempDir, StringTable.StringLookup.Lookup(108550));
                 // The connection string is the looked-up prefix, then the file path, then the
                 // looked-up suffix. The declaration disposes the connection when the try block
                 // ends, including when it ends with an exception.
-                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + firstUnusedText + StringTable.StringLookup.Lookup(448));
+                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + sqliteFilePath + StringTable.StringLookup.Lookup(448));
                 // Open is synchronous. A missing folder or a locked file fails here, before any
                 // statement runs.
                 connection.Open();
@@ -69,7 +69,7 @@ namespace ApiVisualValoMcoDgf.Services
             try {
                 // This reads the path set by CreerBaseLiteLocaleAsync. If that has not run, the
                 // field holds whatever value it had before.
-                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + firstUnusedText + StringTable.StringLookup.Lookup(448));
+                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + sqliteFilePath + StringTable.StringLookup.Lookup(448));
                 connection.Open();
 
                 // These five statements run in sequence on one connection. If one fails, the ones
@@ -111,7 +111,7 @@ namespace ApiVisualValoMcoDgf.Services
             try {
                 // This uses the same database file as the table-creation methods, so the objects
                 // it refers to must already exist there.
-                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + firstUnusedText + StringTable.StringLookup.Lookup(448));
+                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + sqliteFilePath + StringTable.StringLookup.Lookup(448));
                 connection.Open();
 
                 using (var command = connection.CreateCommand())
@@ -151,7 +151,7 @@ namespace ApiVisualValoMcoDgf.Services
         private async Task CreerTableAceAsync()
         { 
             try {
-                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + firstUnusedText + StringTable.StringLookup.Lookup(448));
+                using var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + sqliteFilePath + StringTable.StringLookup.Lookup(448));
                 connection.Open();
 
                 using (var command = connection.CreateCommand())

@@ -9,14 +9,14 @@ namespace ApiVisualValoMcoDgf.Services
     {
         /// <summary>
         /// Creates the tables this class's imports write to, in the per-facility file named from
-        /// firstUnusedText plus "_Datapmsi.sqlite". Every statement uses IF NOT EXISTS, so repeated
+        /// sqliteFilePath plus "_Datapmsi.sqlite". Every statement uses IF NOT EXISTS, so repeated
         /// calls leave existing tables and their rows untouched.
         /// </summary>
         public async Task CreateMsi()
         {
             try
             {
-                using (var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + firstUnusedText + "_Datapmsi.sqlite"))
+                using (var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + sqliteFilePath + "_Datapmsi.sqlite"))
                 {
                     connection.Open();
                     using (var command = connection.CreateCommand())
@@ -61,7 +61,7 @@ namespace ApiVisualValoMcoDgf.Services
         {
             try
             {
-                using (var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + firstUnusedText + "_Datapmsi.sqlite"))
+                using (var connection = new SqliteConnection(StringTable.StringLookup.Lookup(108592) + sqliteFilePath + "_Datapmsi.sqlite"))
                 {
                     connection.Open();
                     using (var command = connection.CreateCommand())

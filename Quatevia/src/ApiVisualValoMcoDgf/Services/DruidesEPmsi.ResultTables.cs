@@ -23,9 +23,9 @@ namespace ApiVisualValoMcoDgf.Services
             {
                 try
                 {
-                    // The database file comes from firstUnusedText. Every method in this class
+                    // The database file comes from sqliteFilePath. Every method in this class
                     // opens its own connection to that same file.
-                    using (var connection = new SqliteConnection($"Data Source={firstUnusedText};"))
+                    using (var connection = new SqliteConnection($"Data Source={sqliteFilePath};"))
                     {
                         connection.Open();
 
@@ -183,7 +183,7 @@ namespace ApiVisualValoMcoDgf.Services
             {
                 try
                 {
-                    using (var connection = new SqliteConnection($"Data Source={firstUnusedText};"))
+                    using (var connection = new SqliteConnection($"Data Source={sqliteFilePath};"))
                     {
                         connection.Open();
 
@@ -323,7 +323,7 @@ namespace ApiVisualValoMcoDgf.Services
                 // it.
                 SqliteDataReader reader = null;
                 string result_input;
-                using (var connection = new SqliteConnection($"Data Source={firstUnusedText};"))
+                using (var connection = new SqliteConnection($"Data Source={sqliteFilePath};"))
                 {
                     connection.Open();
 
@@ -381,7 +381,7 @@ namespace ApiVisualValoMcoDgf.Services
             {
                 try
                 {
-                    using (var connection = new SqliteConnection($"Data Source={firstUnusedText};"))
+                    using (var connection = new SqliteConnection($"Data Source={sqliteFilePath};"))
                     {
                         connection.Open();
 
@@ -486,7 +486,7 @@ namespace ApiVisualValoMcoDgf.Services
                 // Declared inside the try, so the catch block cannot reach it. The reader is
                 // released only through the Close call below.
                 SqliteDataReader reader = null;
-                using (var connection = new SqliteConnection($"Data Source={firstUnusedText};"))
+                using (var connection = new SqliteConnection($"Data Source={sqliteFilePath};"))
                 {
                     connection.Open();
 

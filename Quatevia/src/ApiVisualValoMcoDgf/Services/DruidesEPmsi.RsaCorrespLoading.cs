@@ -18,7 +18,7 @@ namespace ApiVisualValoMcoDgf.Services
             StreamReader streamReader = null;
             try
             {
-                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + firstUnusedText + Separator))
+                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + sqliteFilePath + Separator))
                 {
                     cnxSql.Open();
                     // All inserts and the index statements share one transaction, so the file is
@@ -123,7 +123,7 @@ namespace ApiVisualValoMcoDgf.Services
             StreamReader readFileCorresp = null;
             try
             {
-                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + firstUnusedText + Separator))
+                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + sqliteFilePath + Separator))
                 {
                     cnxSql.Open();
                     using (var transaction = cnxSql.BeginTransaction())
@@ -184,7 +184,7 @@ namespace ApiVisualValoMcoDgf.Services
         {
             try
             {
-                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + firstUnusedText + Separator))
+                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + sqliteFilePath + Separator))
                 {
                     cnxSql.Open();
                     using (var transaction = cnxSql.BeginTransaction())
@@ -220,7 +220,7 @@ namespace ApiVisualValoMcoDgf.Services
         {
             try
             {
-                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + firstUnusedText + Separator))
+                using (SqliteConnection cnxSql = new SqliteConnection(ConnectionStringPrefix + sqliteFilePath + Separator))
                 {
                     cnxSql.Open();
                     using (var transaction = cnxSql.BeginTransaction())

@@ -63,23 +63,23 @@ namespace ApiVisualValoMcoDgf.Services
                     //Chemin Visual Impact - Valo
                     if(checkDownload)
                     {
-                        this.secondUnusedText            = Path.Combine(Path.GetTempPath(), "DruidesEPmsi", "Imp_Val", idTransmissiondruidesEPmsi);
-                        if (Directory.Exists(this.secondUnusedText))
+                        this.tempDir            = Path.Combine(Path.GetTempPath(), "DruidesEPmsi", "Imp_Val", idTransmissiondruidesEPmsi);
+                        if (Directory.Exists(this.tempDir))
                         {
                             // Si le dossier existe on le supprime avec tout ses liens
-                            Directory.Delete(this.secondUnusedText, true);
+                            Directory.Delete(this.tempDir, true);
                         }
-                        Directory.CreateDirectory(this.secondUnusedText);
+                        Directory.CreateDirectory(this.tempDir);
                         // setup the directory for db file
-                        this.thirdUnusedText             = this.secondUnusedText + "DataImp_Val";
-                        if (Directory.Exists(this.thirdUnusedText))
+                        this.tempDirSauvegarde             = this.tempDir + "DataImp_Val";
+                        if (Directory.Exists(this.tempDirSauvegarde))
                         {
                             // Si le dossier existe on le supprime avec tout ses liens
-                            Directory.Delete(this.thirdUnusedText, true);
+                            Directory.Delete(this.tempDirSauvegarde, true);
                         }
-                        Directory.CreateDirectory(this.thirdUnusedText);
+                        Directory.CreateDirectory(this.tempDirSauvegarde);
                         //Chemin de la sauvegarde DruidesEPmsi
-                        pathDruidesEPmsiBaseSauvegarde   = Path.Combine(this.secondUnusedText, "Sauvegarde");
+                        pathDruidesEPmsiBaseSauvegarde   = Path.Combine(this.tempDir, "Sauvegarde");
                     }
                     //
                     // Recupération des fichiers
@@ -97,7 +97,7 @@ namespace ApiVisualValoMcoDgf.Services
                                 // ExtractToDirectory throws if an entry already exists on disk;
                                 // the folder was just recreated empty, so only the archive file
                                 // itself can collide with an entry named "Sauvegarde".
-                                ZipFile.ExtractToDirectory(pathDruidesEPmsiBaseSauvegarde, this.secondUnusedText);
+                                ZipFile.ExtractToDirectory(pathDruidesEPmsiBaseSauvegarde, this.tempDir);
                                 // An unlisted fileTypeValo leaves _sqlFile empty, so the search
                                 // pattern becomes "*.db" and the first .db file found anywhere in
                                 // the archive is used.
@@ -122,10 +122,10 @@ namespace ApiVisualValoMcoDgf.Services
                                 // The search is recursive, so only the first match moves to the
                                 // top of the folder; further matches stay where they were
                                 // extracted.
-                                var files = Directory.GetFiles(this.secondUnusedText, $"*{_sqlFile}.db", SearchOption.AllDirectories);
+                                var files = Directory.GetFiles(this.tempDir, $"*{_sqlFile}.db", SearchOption.AllDirectories);
                                 if (files.Length != 0)
                                 {
-                                    string targetFile = Path.Combine(this.secondUnusedText, Path.GetFileName(files[0]));
+                                    string targetFile = Path.Combine(this.tempDir, Path.GetFileName(files[0]));
                                     // The comparison ignores case because Windows paths are
                                     // case-insensitive; a file already at the top level is left in
                                     // place. Without this check, Copy then Delete on the same path
@@ -160,7 +160,7 @@ namespace ApiVisualValoMcoDgf.Services
                             apiResponse.Message         = "Erreur DruidesEPmsi Fichier Zip";
                         } 
                         //Sauvegarde
-                        if (checkDownload && !(this.GetFilesSauvegarde(idTransmissiondruidesEPmsi, repSauvegarde, this.thirdUnusedText, type)))
+                        if (checkDownload && !(this.GetFilesSauvegarde(idTransmissiondruidesEPmsi, repSauvegarde, this.tempDirSauvegarde, type)))
                         {
                             checkDownload               = false;
                             apiResponse.Code            = 400;
@@ -196,7 +196,7 @@ namespace ApiVisualValoMcoDgf.Services
                     {
                         try
                         {
-                            var importDb                 = await this.ImportDb(fileTypeValo, this.secondUnusedText, this.thirdUnusedText);
+                            var importDb                 = await this.ImportDb(fileTypeValo, this.tempDir, this.tempDirSauvegarde);
                             if (!importDb)
                             {
                                 checkDownload            = false;
@@ -218,7 +218,7 @@ namespace ApiVisualValoMcoDgf.Services
                     {
                         try
                         {
-                            var exportDb = await this.ExportDb(year, period, finess, fileTypeValo, this.secondUnusedText, repSauvegarde, resfile);
+                            var exportDb = await this.ExportDb(year, period, finess, fileTypeValo, this.tempDir, repSauvegarde, resfile);
                             if (!exportDb)
                             {
                                 checkDownload            = false;
@@ -248,10 +248,10 @@ namespace ApiVisualValoMcoDgf.Services
                 finally
                 {
                     // RESULTAT & Nettoyage DU DOSSIER
-                    if (Directory.Exists(this.secondUnusedText))
+                    if (Directory.Exists(this.tempDir))
                     {                        
                         // Si le dossier existe on le supprime avec tout ses liens
-                        Directory.Delete(this.secondUnusedText, true);
+                        Directory.Delete(this.tempDir, true);
                     }
                 }
             }

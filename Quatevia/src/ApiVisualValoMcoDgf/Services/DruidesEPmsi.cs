@@ -29,9 +29,9 @@ namespace ApiVisualValoMcoDgf.Services
         private readonly IConfiguration _appsettingsConfig;
         private readonly ILogger<DruidesEPmsi> logger;
 
-        private string firstUnusedText;
-        private string secondUnusedText;
-        private string thirdUnusedText;
+        private string sqliteFilePath;
+        private string tempDir;
+        private string tempDirSauvegarde;
         /// <summary>
         /// The encoding writes no byte-order mark. It is used to read the process-type reference
         /// file.
@@ -696,7 +696,7 @@ namespace ApiVisualValoMcoDgf.Services
         public async Task CreateTableSejours()
         {
             bool result;
-            var dbPath_transfert = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_transfert = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";";
             try
             {
                 var client = new SqliteConnection(dbPath_transfert);
@@ -791,7 +791,7 @@ namespace ApiVisualValoMcoDgf.Services
         public async Task CreateTableSejoursLamda()
         {
             bool result;
-            var dbPath_transfert = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_transfert = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";";
 
             try
             {
@@ -882,7 +882,7 @@ namespace ApiVisualValoMcoDgf.Services
         {
             bool result;
 
-            var dbPath_ace = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Ace.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_ace = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Ace.db") + "; " + "Password=" + tempDir + ";";
 
             // Unlike the stay tables, the ACE tables are dropped and recreated on each run. Their
             // schema always follows this code, and their content starts empty.
@@ -937,7 +937,7 @@ namespace ApiVisualValoMcoDgf.Services
         public async Task CreateTableQualite()
         {
             bool result;
-            var dbPath_qualite = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Qualite.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_qualite = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Qualite.db") + "; " + "Password=" + tempDir + ";";
             // The Qualite table is rebuilt the same way, so each run starts with an empty table
             // and the current schema.
             var query = $"BEGIN TRANSACTION; " +
@@ -983,7 +983,7 @@ namespace ApiVisualValoMcoDgf.Services
         public async Task CreateTableSejoursNonValo()
         {
             bool result;
-            var dbPath_transfert = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_transfert = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";";
             try
             {
                 var client = new SqliteConnection(dbPath_transfert);
@@ -1085,7 +1085,7 @@ namespace ApiVisualValoMcoDgf.Services
         {
             // Pooling=False stops the connection from being kept in a pool after the copy, so the
             // database file is not held open by an idle pooled connection.
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
             var transfertSejour = bulkCopy.GetListFromCSVFile<DataInValo>(fileRsa, '|');
 
             // The two conditions are equivalent. An empty RSA file inserts nothing, and the method
@@ -1171,7 +1171,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="fileSta">Nom en entrée du fichier STA</param>
         public async Task InsertSejoursLamda(string fileRsa, string fileTra, string fileSta)
         {
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
             var transfertSejour = bulkCopy.GetListFromCSVFile<DataInValo>(fileRsa, '|');
 
             if (transfertSejour.Any() && transfertSejour.Count > 0)
@@ -1247,7 +1247,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="fileCorresp">Nom en entrée du fichier Correspondance ACE</param>
         public async Task InsertAce(string fileAce, string fileCorresp)
         {
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Ace.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Ace.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
 
             // Table de corresp ACE
             if (File.Exists(fileCorresp))
@@ -1270,7 +1270,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="fileSta">Nom en entrée du fichier STA</param>
         public async Task InsertQualite(string fileValo, string fileTra, string fileSta)
         {
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Qualite.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Qualite.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
 
             // Table de resultat Valo Qualite
             if (File.Exists(fileValo))
@@ -1289,7 +1289,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="fileTra">Nom en entrée du fichier TRA</param>
         public async Task InsertTra(string fileTra)
         {
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
 
             // Table des diagnostics associés
             if (File.Exists(fileTra))
@@ -1310,7 +1310,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="fileSta">Nom en entrée du fichier STA</param>
         public async Task InsertSta(string fileSta)
         {
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
 
             // Table des séances STA
             if (File.Exists(fileSta))
@@ -1355,9 +1355,9 @@ namespace ApiVisualValoMcoDgf.Services
         public async Task InsertEpmsiLocal()
         {
             // tentative de chargement u fichier epmsi en local
-            string FileRsa = Path.Combine(thirdUnusedText, "PMSI", "Temp", "RSA.txt");
-            string FileTra = Path.Combine(thirdUnusedText, "PMSI", "Temp", "TRA.txt");
-            string FileSta = Path.Combine(thirdUnusedText, "PMSI", "Temp", "STA.txt");
+            string FileRsa = Path.Combine(tempDirSauvegarde, "PMSI", "Temp", "RSA.txt");
+            string FileTra = Path.Combine(tempDirSauvegarde, "PMSI", "Temp", "TRA.txt");
+            string FileSta = Path.Combine(tempDirSauvegarde, "PMSI", "Temp", "STA.txt");
 
             if (File.Exists(FileRsa))
             {
@@ -1374,16 +1374,16 @@ namespace ApiVisualValoMcoDgf.Services
         /// </summary>
         public async Task InsertEpmsiPmsi()
         {
-            string FileRsa = Path.Combine(thirdUnusedText, "Tmp", "RSA.txt");
-            string FileTra = Path.Combine(thirdUnusedText, "Tmp", "TRA.txt");
-            string FileSta = Path.Combine(thirdUnusedText, "Tmp", "STA.txt");
+            string FileRsa = Path.Combine(tempDirSauvegarde, "Tmp", "RSA.txt");
+            string FileTra = Path.Combine(tempDirSauvegarde, "Tmp", "TRA.txt");
+            string FileSta = Path.Combine(tempDirSauvegarde, "Tmp", "STA.txt");
             if (File.Exists(FileRsa))
             {
                 await this.InsertSejours(FileRsa, FileTra, FileSta);
             }
 
             // Table de resultat Valo Qualite
-            string FileValo = Path.Combine(thirdUnusedText, "Tmp", "RSA.txt");
+            string FileValo = Path.Combine(tempDirSauvegarde, "Tmp", "RSA.txt");
             if (File.Exists(FileValo))
             {
                 await this.InsertValoQualite(FileValo);
@@ -1424,7 +1424,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="fileSta">Nom en entrée du fichier STA</param>
         public async Task InsertSejoursNonValo(string fileRsa, string fileTra, string fileSta)
         {
-            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";Pooling=False;");
+            var bulkCopy = new SqliteBulkCopy($"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";Pooling=False;");
             var transfertSejour = bulkCopy.GetListFromCSVFile<DataInValo>(fileRsa, '|');
 
             if (transfertSejour.Any() && transfertSejour.Count > 0)
@@ -1498,11 +1498,11 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="ResultFileName">Nom du fichier résultat</param>
         public async Task ExportSejours(string finess, string ValoFileName, string ResultFileName)
         {
-            var dbPath_transfert = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_transfert = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";";
 
-            var dbPath_ace = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Ace.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_ace = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Ace.db") + "; " + "Password=" + tempDir + ";";
 
-            var dbPath_qualite = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Qualite.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_qualite = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Qualite.db") + "; " + "Password=" + tempDir + ";";
 
             var connect = new SqliteConnection(dbPath_transfert);
             try
@@ -1549,11 +1549,11 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="ResultFileName">Nom du fichier résultat</param>
         public async Task ExportSejoursLamda(string finess, string ValoFileName, string ResultFileName)
         {
-            var dbPath_transfert = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_transfert = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";";
 
-            var dbPath_ace = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Ace.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_ace = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Ace.db") + "; " + "Password=" + tempDir + ";";
 
-            var dbPath_qualite = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Qualite.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_qualite = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Qualite.db") + "; " + "Password=" + tempDir + ";";
 
             var connect = new SqliteConnection(dbPath_transfert);
 
@@ -1594,7 +1594,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="ResultFileName">Nom du fichier résultat</param>
         public async Task ExportAce(string finess, string ValoFileName, string ResultFileName)
         {
-            var dbPath_ace = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Ace.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_ace = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Ace.db") + "; " + "Password=" + tempDir + ";";
             // The FINESS is placed inside SQL string literals, so single quotes are doubled. For
             // example O'B becomes 'O''B'. A null FINESS stays null and produces empty literals.
             var safeFiness = finess?.Replace("'", "''");
@@ -1618,7 +1618,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="ResultFileName">Nom du fichier résultat</param>
         public async Task ExportQualite(string finess, string ValoFileName, string ResultFileName)
         {
-            string dbPath_qualite = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Qualite.db") + "; " + "Password=" + secondUnusedText + ";";
+            string dbPath_qualite = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Qualite.db") + "; " + "Password=" + tempDir + ";";
             var safeFiness = finess?.Replace("'", "''");
             // One output row per quality stay, with the FINESS repeated in the three FINESS
             // columns.
@@ -1637,7 +1637,7 @@ namespace ApiVisualValoMcoDgf.Services
         /// <param name="ResultFileName">Nom du fichier résultat</param>
         public async Task ExportSejoursNonValo(string finess, string ValoFileName, string ResultFileName)
         {
-            var dbPath_transfert = @"Data Source=" + Path.Combine(thirdUnusedText, "Tmp", "Transfert.db") + "; " + "Password=" + secondUnusedText + ";";
+            var dbPath_transfert = @"Data Source=" + Path.Combine(tempDirSauvegarde, "Tmp", "Transfert.db") + "; " + "Password=" + tempDir + ";";
             var connect = new SqliteConnection(dbPath_transfert);
 
             try

@@ -21,7 +21,7 @@ namespace MsAceLamda.Controls
         {
             exportStream = null;
             dataReader = null;
-            Placeholder = string.Empty;
+            AnonymizedHosp = string.Empty;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace MsAceLamda.Controls
         private bool fusion;
         private static FileStream exportStream;
         private static BinaryReader dataReader;
-        public static string Placeholder;
+        public static string AnonymizedHosp;
         private string contextSuffix;
         #endregion
 
@@ -249,19 +249,19 @@ namespace MsAceLamda.Controls
             builder.Append(rsfAceA.INS.PadLeft(15)); // INS
             builder.Append(rsfAceA.Art51.PadLeft(1));
             // Runs the anonymiser on the fixed-width line just built; every later
-            // Placeholder.Substring call in this method reads the result it stores in the static
-            // Placeholder field, so this call must come before any of them.
+            // AnonymizedHosp.Substring call in this method reads the result it stores in the static
+            // AnonymizedHosp field, so this call must come before any of them.
             AnonymizeRecord(builder.ToString());
             var builder1 = new System.Text.StringBuilder();
             // Characters 16 to 18 of the anonymised result are passed to every PositionAnoHosp
             // lookup below, so the offsets of the other zones depend on this three-character
             // value.
-            var temp = Placeholder.Substring(16, 3);
+            var temp = AnonymizedHosp.Substring(16, 3);
             builder1.Append(idxLiaison);
             builder1.Append(rsfAceA.FinessPmsi);
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.CrNumImmat(temp), 1));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.CrDateNaiss(temp), 1));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.CrSexe(temp), 1));
+            builder1.Append(AnonymizedHosp.Substring(PositionAnoHosp.CrNumImmat(temp), 1));
+            builder1.Append(AnonymizedHosp.Substring(PositionAnoHosp.CrDateNaiss(temp), 1));
+            builder1.Append(AnonymizedHosp.Substring(PositionAnoHosp.CrSexe(temp), 1));
             builder1.Append("F");
             // The admission date is what is passed to ValidateBirthDate at this point.
             builder1.Append(ValidateBirthDate(rsfAceA.DateEntree));
@@ -271,7 +271,7 @@ namespace MsAceLamda.Controls
             builder1.Append("".PadLeft(9));
             // The pseudo-date delay comes from a 12-character encrypted zone of the anonymised
             // result combined with the admission date.
-            builder1.Append(SecurityUtilsQuatevia.GetDelaiPseudoDate(Placeholder.Substring(PositionAnoHosp.ZoneChiffreePseudoDate(temp), 12), rsfAceA.DateEntree));
+            builder1.Append(SecurityUtilsQuatevia.GetDelaiPseudoDate(AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreePseudoDate(temp), 12), rsfAceA.DateEntree));
             builder1.Append("".PadLeft(8));
             builder1.Append(rsfAceA.DateEntree);
             builder1.Append(rsfAceA.DateSortie);
@@ -283,9 +283,9 @@ namespace MsAceLamda.Controls
             builder1.Append("".PadLeft(9));
             // filler
             builder1.Append("".PadLeft(12,'0'));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.IppPosition(temp), 1));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.InsPosition(temp), 1));
-            builder1.Append(Placeholder.Substring(PositionAnoHosp.Art51Position(temp), 1));
+            builder1.Append(AnonymizedHosp.Substring(PositionAnoHosp.IppPosition(temp), 1));
+            builder1.Append(AnonymizedHosp.Substring(PositionAnoHosp.InsPosition(temp), 1));
+            builder1.Append(AnonymizedHosp.Substring(PositionAnoHosp.Art51Position(temp), 1));
             // filler
             builder1.Append("".PadLeft(30));
             builder1.Append(rsfAceA.MntTotSejFact);
@@ -308,18 +308,18 @@ namespace MsAceLamda.Controls
             builder1.Append("".PadLeft(64));
             builder1.Append(rsfAceA.Art51.PadLeft(1));
             ListAce.Add(builder1.ToString());
-            string entreeSejour = Placeholder.Substring(PositionAnoHosp.ZoneChiffreeKeyPairs("0"), 361);
+            string entreeSejour = AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreeKeyPairs("0"), 361);
 
             // Each linked line is the first 16 characters of a key zone, then "00", the linkage
             // index, then a two-digit type code and the encrypted or hashed payload.
-            ListAce.Add(entreeSejour.Substring(0, 16) + "00" + idxLiaison + "01" + Placeholder.Substring(PositionAnoHosp.ZoneChiffreePseudoF1Chiffre("0"), 64));
+            ListAce.Add(entreeSejour.Substring(0, 16) + "00" + idxLiaison + "01" + AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreePseudoF1Chiffre("0"), 64));
          
-            string entreeSejourCnam = Placeholder.Substring(PositionAnoHosp.ZoneChiffreeCnamKeyPairs("0"), 425);
-            ListAce.Add(entreeSejourCnam.Substring(0, 16) + "00" + idxLiaison + "01" + Placeholder.Substring(PositionAnoHosp.ZoneChiffreeCnamInfoPseudoChiffree("0"), 94));
-            // Placeholder characters 0 to 19 of the permanent patient id zone decide whether an
+            string entreeSejourCnam = AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreeCnamKeyPairs("0"), 425);
+            ListAce.Add(entreeSejourCnam.Substring(0, 16) + "00" + idxLiaison + "01" + AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreeCnamInfoPseudoChiffree("0"), 94));
+            // AnonymizedHosp characters 0 to 19 of the permanent patient id zone decide whether an
             // IPP hash line is written; when that zone is blank, an empty string stands in so the
             // list keeps the same number of entries.
-            if (!string.IsNullOrEmpty(Placeholder.Substring(PositionAnoHosp.IdPermanentPatient("0"), 20).ToString().Trim()))
+            if (!string.IsNullOrEmpty(AnonymizedHosp.Substring(PositionAnoHosp.IdPermanentPatient("0"), 20).ToString().Trim()))
             {
                 // The IPP is trimmed and right-padded to 20 before hashing, so the same IPP gives
                 // the same hash whatever padding it had in the input.
@@ -332,10 +332,10 @@ namespace MsAceLamda.Controls
 
             // The INS zone is left out when it is blank or when it is 128 'X' characters; in both
             // cases an empty string keeps the slot.
-            if ((!string.IsNullOrEmpty(Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128).ToString().Trim())) && (Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128) != "".PadLeft(128, 'X')))
+            if ((!string.IsNullOrEmpty(AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128).ToString().Trim())) && (AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128) != "".PadLeft(128, 'X')))
             {
                 // Like the other linked lines, this type code is two characters, "0D".
-                ListAce.Add(entreeSejour.Substring(0, 16) + "00" + idxLiaison + "0D" + Placeholder.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128));
+                ListAce.Add(entreeSejour.Substring(0, 16) + "00" + idxLiaison + "0D" + AnonymizedHosp.Substring(PositionAnoHosp.ZoneChiffreeIns("0"), 128));
             }
             else
             {
@@ -372,15 +372,15 @@ namespace MsAceLamda.Controls
                 magicProcessor.VidHosp = ligneCrypte;
                 magicProcessor.Supportedformat = MagicConstants.SUPPORTED_FORMAT_LIST;
                 magicProcessor.Process();
-                // Placeholder is static, so every instance of this class shares it, and the last
+                // AnonymizedHosp is static, so every instance of this class shares it, and the last
                 // processed record overwrites it.
-                Placeholder = magicProcessor.AnoHosp;
+                AnonymizedHosp = magicProcessor.AnoHosp;
             }
             catch
             {
                 // Clears the shared result before rethrowing so that no later stay can read an
                 // anonymised value left by an earlier record.
-                Placeholder = string.Empty;
+                AnonymizedHosp = string.Empty;
 
                 throw;
             }

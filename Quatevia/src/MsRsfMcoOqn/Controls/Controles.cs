@@ -71,8 +71,8 @@ namespace MsRsfMcoOqn.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<VerifStatus> Run()
         {
-            // The checks and the pseudonymised output are built by RunStateMachine.
-            return await RunStateMachine().ConfigureAwait(false);
+            // The checks and the pseudonymised output are built by VerifTransForm.
+            return await VerifTransForm().ConfigureAwait(false);
         }
 
 

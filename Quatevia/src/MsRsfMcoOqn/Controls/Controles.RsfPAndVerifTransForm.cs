@@ -153,7 +153,7 @@ namespace MsRsfMcoOqn.Controls
         /// the file status. Only a fully valid file gets anonymised data; otherwise the raw data is
         /// returned with the errors.
         /// </summary>
-        public async Task<VerifStatus> RunStateMachine()
+        public async Task<VerifStatus> VerifTransForm()
         {
             // currentYear must be set before any record is validated, because the FINESS matching
             // compares against it.

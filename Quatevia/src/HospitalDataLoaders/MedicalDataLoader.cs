@@ -20,8 +20,8 @@ namespace HospitalDataLoaders
     /// </summary>
     internal class MedicalDataLoader
     {
-        private readonly Controles Controls;
-        private readonly MsMedCancerMcoOqn.Controls.Controles Controls2;
+        private readonly Controles MedControls;
+        private readonly MsMedCancerMcoOqn.Controls.Controles MedCancerControls;
         private readonly ICacheManager<object> _cache;
         private Encoding encoding = new UTF8Encoding(false);
 
@@ -29,8 +29,8 @@ namespace HospitalDataLoaders
         {
             _cache = cache;
             // Both control sets share one cache but read different regions.
-            Controls = new Controles(_cache);
-            Controls2 = new MsMedCancerMcoOqn.Controls.Controles(_cache);
+            MedControls = new Controles(_cache);
+            MedCancerControls = new MsMedCancerMcoOqn.Controls.Controles(_cache);
             LoadMedRefs();
             LoadMedCancerRefs();
         }
@@ -109,7 +109,7 @@ namespace HospitalDataLoaders
             {
                 // The whole RawData value is converted into one record, not split into lines.
                 var converter = TypeDescriptor.GetConverter(typeof(DrugAdministration));
-                Controls.Data = new FichCompMedMcoOqnPub()
+                MedControls.Data = new FichCompMedMcoOqnPub()
                 {
                     Id = data1.Id,
                     UidTraitement = data1.UidTraitement,
@@ -119,15 +119,15 @@ namespace HospitalDataLoaders
                     DateSortie = data1.DateSortie,
                     Data = converter.ConvertFrom(data1.RawData) as DrugAdministration,
                 };
-                Controls.Rawdata = data1;
-                verifStatus = await Controls.Run().ConfigureAwait(false);
+                MedControls.Rawdata = data1;
+                verifStatus = await MedControls.Run().ConfigureAwait(false);
             }
             else if (fc is SharedMedCancerMcoOqn.Messages.FichCompMedCancerMcoOqnRaw data2)
             {
                 // Cancer-drug records go to the second control set and keep their own Data and
                 // Rawdata state.
                 var converter = TypeDescriptor.GetConverter(typeof(SharedMedCancerMcoOqn.Domaine.MedCancerMcoOqn));
-                Controls2.Data = new SharedMedCancerMcoOqn.Messages.FichCompMedCancerMcoOqnPub()
+                MedCancerControls.Data = new SharedMedCancerMcoOqn.Messages.FichCompMedCancerMcoOqnPub()
                 {
                     Id = data2.Id,
                     UidTraitement = data2.UidTraitement,
@@ -137,8 +137,8 @@ namespace HospitalDataLoaders
                     DateSortie = data2.DateSortie,
                     Data = converter.ConvertFrom(data2.RawData) as SharedMedCancerMcoOqn.Domaine.MedCancerMcoOqn,
                 };
-                Controls2.Rawdata = data2;
-                verifStatus = await Controls2.Run().ConfigureAwait(false);
+                MedCancerControls.Rawdata = data2;
+                verifStatus = await MedCancerControls.Run().ConfigureAwait(false);
             }
             return verifStatus;
         }

@@ -159,8 +159,8 @@ namespace MsFsPcr.Controls
                 }
             }
             // NbAct is matched against REGX_NBTIRET; the message requires a count of at least 1.
-            var int_2 = Regex.IsMatch(this.Data.Data.NbAct, Constante.REGX_NBTIRET);
-            if (!int_2)
+            var isNbActValid = Regex.IsMatch(this.Data.Data.NbAct, Constante.REGX_NBTIRET);
+            if (!isNbActValid)
             {
                 k = false;
                 ctResult.Add(new Error

@@ -8,14 +8,14 @@ namespace MsAce.Controls
 	public partial class Controles
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private string LookupRecordId(string c, string d)
+		private string LookupRecordId(string code, string indexFilePath)
 		{
 			// Upper-casing comes first so that the pattern test, the prefix tests and the list
 			// search all compare in one case.
-			string text = c.ToUpper();
+			string upperCode = code.ToUpper();
 			// This is the allowed list for starred codes. Its last entry is the same value that is
 			// returned for rejected input.
-			string[] array = new string[]
+			string[] starredCodes = new string[]
 			{
 				StringTable.StringLookup.Lookup(6694),
 				StringTable.StringLookup.Lookup(6708),
@@ -237,32 +237,32 @@ namespace MsAce.Controls
 			{
 				// The upper-cased code must match this pattern first; anything that fails it
 				// returns the same value as the excluded prefixes and the unlisted starred codes.
-				if (!Regex.IsMatch(text, StringTable.StringLookup.Lookup(926)))
+				if (!Regex.IsMatch(upperCode, StringTable.StringLookup.Lookup(926)))
 				{
 					return StringTable.StringLookup.Lookup(6664);
 				}
-				if (text.StartsWith(StringTable.StringLookup.Lookup(9662)) || text.StartsWith(StringTable.StringLookup.Lookup(9670)))
+				if (upperCode.StartsWith(StringTable.StringLookup.Lookup(9662)) || upperCode.StartsWith(StringTable.StringLookup.Lookup(9670)))
 				{
 					return StringTable.StringLookup.Lookup(6664);
 				}
-				if (text.StartsWith(StringTable.StringLookup.Lookup(9678)))
+				if (upperCode.StartsWith(StringTable.StringLookup.Lookup(9678)))
 				{
 					// Codes with the starred prefix skip the index file altogether. They are
 					// accepted only when they appear exactly in the upper-cased list above, and
 					// they are then returned unchanged.
-					if (Array.IndexOf<string>(array, text) == -1)
+					if (Array.IndexOf<string>(starredCodes, upperCode) == -1)
 					{
 						return StringTable.StringLookup.Lookup(6664);
 					}
-					return text;
+					return upperCode;
 				}
 				else
 				{
-					if (File.Exists(d))
+					if (File.Exists(indexFilePath))
 					{
 						if (fileStream == null)
 						{
-							fileStream = new FileStream(d, FileMode.Open, FileAccess.Read, FileShare.Read);
+							fileStream = new FileStream(indexFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
 						}
 						if (binaryReader == null)
 						{
@@ -278,88 +278,88 @@ namespace MsAce.Controls
 					}
 					try
 					{
-						int num = 64;
-						int num2 = 2;
-						int num5;
+						int preambleSize = 64;
+						int slotSize = 2;
+						int slotNumber;
 						// The prefix number that selects a header slot depends on the first two
 						// characters. At or above the bound string, the first three characters are
 						// read as digits and shifted up by 20, keeping them clear of the slots
 						// used by the two special prefixes below.
-						if (string.Compare(text, 0, StringTable.StringLookup.Lookup(9750), 0, 2) >= 0)
+						if (string.Compare(upperCode, 0, StringTable.StringLookup.Lookup(9750), 0, 2) >= 0)
 						{
-							num5 = Convert.ToInt32(text.Substring(0, 3)) + 20;
+							slotNumber = Convert.ToInt32(upperCode.Substring(0, 3)) + 20;
 						}
-						else if (string.Compare(text, 0, StringTable.StringLookup.Lookup(9758), 0, 2) == 0)
+						else if (string.Compare(upperCode, 0, StringTable.StringLookup.Lookup(9758), 0, 2) == 0)
 						{
 							// For this two-character prefix the third character is appended to a
 							// fixed string before parsing, so the slot number comes from that
 							// string plus one trailing digit instead of the code's own first
 							// characters.
-							num5 = Convert.ToInt32(StringTable.StringLookup.Lookup(9750) + text.Substring(2, 1));
+							slotNumber = Convert.ToInt32(StringTable.StringLookup.Lookup(9750) + upperCode.Substring(2, 1));
 						}
-						else if (string.Compare(text, 0, StringTable.StringLookup.Lookup(9766), 0, 2) == 0)
+						else if (string.Compare(upperCode, 0, StringTable.StringLookup.Lookup(9766), 0, 2) == 0)
 						{
-							num5 = Convert.ToInt32(StringTable.StringLookup.Lookup(9774) + text.Substring(2, 1));
+							slotNumber = Convert.ToInt32(StringTable.StringLookup.Lookup(9774) + upperCode.Substring(2, 1));
 						}
 						else
 						{
 							// Other codes use their first three characters read directly as a
 							// number, so a non-digit there throws a FormatException.
-							num5 = Convert.ToInt32(text.Substring(0, 3));
+							slotNumber = Convert.ToInt32(upperCode.Substring(0, 3));
 						}
 						// Header slots are 2 bytes each after a 64-byte preamble, so slot n sits
-						// at (n - 1) * 2 + 64; for num5 = 5 that is offset 72. Slot 1 is the first
-						// entry, so num5 of 0 would seek to 62, inside the preamble.
-						int num6 = (num5 - 1) * num2 + num;
-						fileStream.Seek((long)num6, SeekOrigin.Begin);
+						// at (n - 1) * 2 + 64; for slotNumber = 5 that is offset 72. Slot 1 is the first
+						// entry, so slotNumber of 0 would seek to 62, inside the preamble.
+						int slotOffset = (slotNumber - 1) * slotSize + preambleSize;
+						fileStream.Seek((long)slotOffset, SeekOrigin.Begin);
 						// Each header slot holds a big-endian 16-bit start index; the slot that
 						// follows gives the end index, so their difference is the number of 4-byte
 						// records for this prefix.
-						int num7 = Convert.ToInt32((int)binaryReader.ReadByte() * 256 + (int)binaryReader.ReadByte());
-						int num8 = Convert.ToInt32((int)binaryReader.ReadByte() * 256 + (int)binaryReader.ReadByte());
+						int firstRecord = Convert.ToInt32((int)binaryReader.ReadByte() * 256 + (int)binaryReader.ReadByte());
+						int endRecord = Convert.ToInt32((int)binaryReader.ReadByte() * 256 + (int)binaryReader.ReadByte());
 						// An equal start and end means no records exist for this prefix, so the
 						// code goes straight to the fallback category without reading the record
 						// area.
-						if (num8 - num7 == 0)
+						if (endRecord - firstRecord == 0)
 						{
-							return this.MapCodeToCategory(text);
+							return this.MapCodeToCategory(upperCode);
 						}
-						int num9 = 1020;
-						int num10 = 4;
-						byte[] array2 = new byte[(num8 - num7) * num10];
+						int headerSlotCount = 1020;
+						int recordSize = 4;
+						byte[] records = new byte[(endRecord - firstRecord) * recordSize];
 						// The record area begins after 1020 header slots of 2 bytes plus the
 						// 64-byte preamble, that is at 2104; record k is 4 bytes long, so start
 						// index 10 lands at 2104 + 40 = 2144.
-						fileStream.Seek((long)(num9 * num2 + num7 * num10 + num), SeekOrigin.Begin);
-						array2 = binaryReader.ReadBytes((num8 - num7) * num10);
+						fileStream.Seek((long)(headerSlotCount * slotSize + firstRecord * recordSize + preambleSize), SeekOrigin.Begin);
+						records = binaryReader.ReadBytes((endRecord - firstRecord) * recordSize);
 						// Characters 3 and 4 of the code are read as a two-digit number and
 						// matched against the first byte of each record, which caps the usable
 						// values at 0 to 99. A code shorter than five characters or with
 						// non-digits there throws here.
-						int num11 = Convert.ToInt32(text.Substring(3, 2));
-						int num12 = 0;
-						bool flag = (int)array2[num12] != num11;
+						int suffix = Convert.ToInt32(upperCode.Substring(3, 2));
+						int position = 0;
+						bool notFound = (int)records[position] != suffix;
 						// This is a linear scan in steps of 4 through the records for this prefix.
 						// The inner bound check stops the read one record past the end, so a miss
-						// leaves num12 equal to the record count times 4.
-						while (flag && num12 < (num8 - num7) * 4)
+						// leaves position equal to the record count times 4.
+						while (notFound && position < (endRecord - firstRecord) * 4)
 						{
-							num12 += 4;
-							if (num12 < (num8 - num7) * 4)
+							position += 4;
+							if (position < (endRecord - firstRecord) * 4)
 							{
-								flag = ((int)array2[num12] != num11);
+								notFound = ((int)records[position] != suffix);
 							}
 						}
-						if (num12 < (num8 - num7) * 4)
+						if (position < (endRecord - firstRecord) * 4)
 						{
 							// The last three bytes of the matching record form a big-endian 24-bit
 							// number; bytes 0x01 0x02 0x03 give 1 * 65536 + 2 * 256 + 3 = 66051.
-							long num13 = (long)((int)array2[num12 + 1] * 256 * 256 + (int)array2[num12 + 2] * 256 + (int)array2[num12 + 3]);
-							return this.BuildCodeFromNumber(num13);
+							long value = (long)((int)records[position + 1] * 256 * 256 + (int)records[position + 2] * 256 + (int)records[position + 3]);
+							return this.BuildCodeFromNumber(value);
 						}
 						// If no record carries this suffix, the result is the same fallback
 						// category used for an empty prefix.
-						return this.MapCodeToCategory(text);
+						return this.MapCodeToCategory(upperCode);
 					}
 					catch (Exception ex)
 					{

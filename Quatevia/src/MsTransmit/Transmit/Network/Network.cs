@@ -20,7 +20,7 @@ namespace MsTransmit.Transmit.Network
         protected override void Activate()
         {
             IPEndPoint localEndPoint = endPoint;
-            if (localEndPoint == null) localEndPoint = new IPEndPoint(IPAddress.Any, 3358);
+            if (localEndPoint == null) localEndPoint = new IPEndPoint(IPAddress.Any, Constants.DefaultPort);
             else localEndPoint = new IPEndPoint(localEndPoint.Address, localEndPoint.Port);
             listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             listener.Bind(localEndPoint);    
@@ -151,7 +151,7 @@ namespace MsTransmit.Transmit.Network
                     while (!result.Autorized && result.Connected && (result.AbortException == null))
                     {
                         Thread.Sleep(10);
-                        if (connectionTimedOut = DateTime.Now.Subtract(startTime).TotalSeconds > 5d)
+                        if (connectionTimedOut = DateTime.Now.Subtract(startTime).TotalSeconds > Constants.ConnectionTimeOut)
                             break;
                     }
                     if ((result.AbortException != null) || !result.Autorized)
@@ -181,7 +181,7 @@ namespace MsTransmit.Transmit.Network
         }
         public NetworkConnection Connect(string _ipAdress)
         {
-            return Connect(_ipAdress, 3358);
+            return Connect(_ipAdress, Constants.DefaultPort);
         }
     }
     /// <summary>

@@ -83,7 +83,7 @@ namespace MsTransmit.Transmit.Network
 
             // 1 is the dialog type code for a method call. The server uses it to pick the matching
             // dialog.
-            this.Send(new NetworkMessageDialogBegin(1));
+            this.Send(new NetworkMessageDialogBegin(Constants.DialogTypes.MethodCall));
         }
 
         /// <summary>

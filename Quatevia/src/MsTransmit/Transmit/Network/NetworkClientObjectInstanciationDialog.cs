@@ -81,7 +81,7 @@ namespace MsTransmit.Transmit.Network
             base.Begin();
 
             // 2 is the dialog type code for object instantiation. 1 is used for method calls.
-            Send(new NetworkMessageDialogBegin(2));
+            Send(new NetworkMessageDialogBegin(Constants.DialogTypes.ObjetInstanciation));
         }
 
         /// <summary>

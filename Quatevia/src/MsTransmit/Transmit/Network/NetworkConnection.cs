@@ -252,7 +252,7 @@ namespace MsTransmit.Transmit.Network
                   try
                   {
                     // buffer d'envoi
-                    byte[] fileStreamBuffer = new byte[128450];
+                    byte[] fileStreamBuffer = new byte[Constants.FileTransfertBufferSize];
                     int fileStreamBufferLength = 0;
 
                     // envoi du début de fichier
@@ -531,7 +531,7 @@ namespace MsTransmit.Transmit.Network
           {
             try
             {
-              socket.BeginReceive(ReceptionBuffer, 0, 262144, SocketFlags.None, new AsyncCallback(ReadCallback), this);
+              socket.BeginReceive(ReceptionBuffer, 0, Constants.ReceptionBufferSize, SocketFlags.None, new AsyncCallback(ReadCallback), this);
             }
             catch
             {
@@ -667,7 +667,7 @@ namespace MsTransmit.Transmit.Network
     /// <param name="_socket">Socket de connexion</param>
     public NetworkConnection(int _id, Socket _socket)
     {
-      receptionBuffer = new byte[262144];
+      receptionBuffer = new byte[Constants.ReceptionBufferSize];
       cryptographyBuffer = new byte[262144];
 
       id = _id;

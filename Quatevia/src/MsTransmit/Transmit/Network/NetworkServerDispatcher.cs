@@ -49,15 +49,15 @@ namespace MsTransmit.Transmit.Network
 		{
 			switch (_dialogType)
 			{
-				case 1:
+				case Constants.DialogTypes.MethodCall:
 					return new NetworkServerMethodCallDialog(this, _connectionId);
-				case 2:
+				case Constants.DialogTypes.ObjetInstanciation:
 					return new NetworkServerObjectInstanciationDialog(this, _connectionId);
-				case 3:
+				case Constants.DialogTypes.ObjectRelease:
 					return new NetworkServerObjectReleaseDialog(this, _connectionId);
-				case 5:
+				case Constants.DialogTypes.PropertyGet:
 					return new NetworkServerPropertyGetDialog(this, _connectionId);
-				case 4:
+				case Constants.DialogTypes.PropertySet:
 					return new NetworkServerPropertySetDialog(this, _connectionId);
 				default:
 					throw new DispatcherException(string.Format("Unknown Dialog type {0}", _dialogType));

@@ -57,8 +57,7 @@ namespace ApiVisualValoMcoDgf.Services
                     // Reading the body as a stream avoids holding the whole reply as a string; the
                     // stream is disposed with the response at the end of this using block, so
                     // deserialization must finish inside it.
-                    ProcessStates states = JsonUtils.DeserializeJsonFromStream<ProcessStates>(responseStream);
-                    return states;
+                    return JsonUtils.DeserializeJsonFromStream<ProcessStates>(responseStream);
                 }
             }
             catch

@@ -64,7 +64,7 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 			if (verif)
 			{
 				// Verif sur le finess chargé en cache
-				FinessRef finessref = (FinessRef)Cache.Get(Data.FinessEpmsi, "Datexp_LFPMSI") as FinessRef;
+				FinessRef finessref = (FinessRef)Cache.Get(Data.FinessEpmsi, "Datexp_LFPMSI");
 				// A missing cache entry is fatal, and it also stops the facility-year check below.
 				if (finessref is null)
 				{
@@ -81,7 +81,7 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 				// Reached even when finessref is null, but superok is then false and the && stops
 				// before listFinessInfos is read. The year is the first four characters of
 				// AnneePeriode, and only entries with Mco "1" count.
-				if ((findi) & (superok) && (finessref.listFinessInfos.Where(f => (f.Mco == "1") && (f.Annee == Data.AnneePeriode.Substring(0, 4)) && (f.FinessGeo == cols[(int)Constants.Position.finess_geo(Data.AnneePeriode)])).Count() == 0))
+				if ((findi) & (superok) && (finessref.listFinessInfos.Where(f => (f.Mco == "1") && (f.Annee == Data.AnneePeriode.Substring(0, 4)) && (f.FinessGeo == cols[Constants.Position.finess_geo(Data.AnneePeriode)])).Count() == 0))
 				{
 					// This error clears verif, so a record whose geographic facility is
 					// not registered is rejected.
@@ -91,7 +91,7 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 						Type = Quatevia.Outils.Constants.TYPE_RETOUR_SERVICE_ERR_FATAL,
 						Code = Quatevia.Outils.Constants.ERR_SVC_ACE_03,
 						Message = Quatevia.Outils.Constants.MSG_ERRSVCACE_03,
-						PlusInfos = $"{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03}{cols[(int)Constants.Position.finess_geo(Data.AnneePeriode)]}{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03_2}{Data.FinessEpmsi}{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03_3}{Data.AnneePeriode.Substring(0, 4)}{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03_4}"
+						PlusInfos = $"{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03}{cols[Constants.Position.finess_geo(Data.AnneePeriode)]}{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03_2}{Data.FinessEpmsi}{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03_3}{Data.AnneePeriode.Substring(0, 4)}{Quatevia.Outils.Constants.PLUSINFOS_ERRSVCACE_03_4}"
 					});
 				}
 				// vérif de id_exp et id_ord
@@ -219,10 +219,10 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 			string[] cols = csv.Split(';');
 
 			//identifiant et encodage des champs sensibles à stocker dans csv
-			string line = $"{idsejour}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{finessepmsi}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[(int)Constants.Position.id_exp(Data.AnneePeriode)]}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[(int)Constants.Position.id_ord(Data.AnneePeriode)]}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{periode.Substring(0, 4)}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{periode.Substring(4, 2)}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[(int)Constants.Position.finess_geo(Data.AnneePeriode)]}";
+			string line = $"{idsejour}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{finessepmsi}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[Constants.Position.id_exp(Data.AnneePeriode)]}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[Constants.Position.id_ord(Data.AnneePeriode)]}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{periode.Substring(0, 4)}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{periode.Substring(4, 2)}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[Constants.Position.finess_geo(Data.AnneePeriode)]}";
 			// Copies every column from no_trait to the end, swapping decimal commas for dots. The
 			// IPP and INS columns are written only in hashed, encrypted form.
-			for (int i = (int)Constants.Position.no_trait(Data.AnneePeriode); i < Constants.NB_CHAMPS(Data.AnneePeriode); i++)
+			for (int i = Constants.Position.no_trait(Data.AnneePeriode); i < Constants.NB_CHAMPS(Data.AnneePeriode); i++)
 			{
 				line = $"{line}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{cols[i].Replace(',', '.')}";
 			}
@@ -230,10 +230,10 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 
 			// A value of spaces only still passes this check. It is trimmed and then padded back
 			// to 20 characters before hashing.
-			if (!string.IsNullOrEmpty(cols[(int)Constants.Position.ipp(Data.AnneePeriode)]))
+			if (!string.IsNullOrEmpty(cols[Constants.Position.ipp(Data.AnneePeriode)]))
 			{
 				//hash+encodage
-				res.Add($"{SecurityUtilsQuatevia.AesKeyId}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{idsejour.ToString()}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{SecurityUtilsQuatevia.EncryptString_AES(CryptPMSI.hashIPP(cols[(int)Constants.Position.ipp(Data.AnneePeriode)].Trim().PadRight(20, ' ')))}");
+				res.Add($"{SecurityUtilsQuatevia.AesKeyId}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{idsejour.ToString()}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{SecurityUtilsQuatevia.EncryptString_AES(CryptPMSI.hashIPP(cols[Constants.Position.ipp(Data.AnneePeriode)].Trim().PadRight(20, ' ')))}");
 			}
 			else
 			{
@@ -242,10 +242,10 @@ namespace MsDatexpCarTCellsPatientMcoOqn.Controls
 			}
 			// INS is optional, since Run never checks it; it is padded to 128 characters and
 			// hashed with SHA-256 before encryption.
-			if (!string.IsNullOrEmpty(cols[(int)Constants.Position.ins(Data.AnneePeriode)]))
+			if (!string.IsNullOrEmpty(cols[Constants.Position.ins(Data.AnneePeriode)]))
 			{
 				//hash+encodage
-				res.Add($"{SecurityUtilsQuatevia.AesKeyId}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{idsejour.ToString()}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{SecurityUtilsQuatevia.EncryptString_AES(SecurityUtilsQuatevia.HashString_SHA256(cols[(int)Constants.Position.ins(Data.AnneePeriode)].Trim().PadRight(128, ' ')))}");
+				res.Add($"{SecurityUtilsQuatevia.AesKeyId}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{idsejour.ToString()}{Quatevia.Outils.Constants.CST_SEPARATOR_CHAR}{SecurityUtilsQuatevia.EncryptString_AES(SecurityUtilsQuatevia.HashString_SHA256(cols[Constants.Position.ins(Data.AnneePeriode)].Trim().PadRight(128, ' ')))}");
 			}
 			else
 			{

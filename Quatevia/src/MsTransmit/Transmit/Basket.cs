@@ -652,8 +652,7 @@ namespace MsTransmit.Transmit
                     message.Content = form;
                     using (var res = await handler.SendAsync(message).ConfigureAwait(false))
                     {
-                        var retour = await res.Content.ReadAsStringAsync().ConfigureAwait(false);
-                        return retour;
+                        return await res.Content.ReadAsStringAsync().ConfigureAwait(false);
                     }
                 }
             }
@@ -715,10 +714,8 @@ namespace MsTransmit.Transmit
                         Resources.support_fs_file_details);
                 }
             }
-            // This local shadows the static CompilationNumber field, which is therefore left
-            // unchanged.
-            var CompilationNumber = ControlIntegrite.CalculVersion(compilationFileList.ToArray());
-            return CompilationNumber;
+            // The static CompilationNumber field is left unchanged.
+            return ControlIntegrite.CalculVersion(compilationFileList.ToArray());
         }
     }
 }

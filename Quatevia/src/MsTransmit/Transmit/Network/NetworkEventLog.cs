@@ -120,7 +120,7 @@ namespace MsTransmit.Transmit.Network
 						sbLine.Append ("TEXTE");
 						sw.Write(sbLine.ToString() + "\r\n");
 					}
-					sw.Write(((NetworkEvent)events[i]).ToStringRow() + "\r\n");
+					sw.Write(events[i].ToStringRow() + "\r\n");
 				}
 				this.flushedCount = this.events.Count;
 				sw.Close();

@@ -33,7 +33,6 @@ namespace MsAceLamda.Controls
             // && ...` would stop later checks from running and lose their messages from ls.
             isValid &= result;
 
-            // #38393
             if (result)
             {
                 // The referential check runs only after the format check passed, so a malformed

@@ -1,6 +1,6 @@
 // Written for the build: the settings the reference loaders read through
 // StManager.Instance.GetValeur(KeyStr.X) (file paths, messages) and the cache region names they
-// use directly (KeyStr). Both are partial: other parts of 002 add their keys in their own part,
+// use directly (KeyStr). Both are partial: other parts of Quatevia add their keys in their own part,
 // and their values in AjouterAutresValeurs.
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in written from its callers (006 UI controls): the steps a transmission reports.
+// Stand-in written from its callers (DruidesClient UI controls): the steps a transmission reports.
 // The process steps are those of Druides.Models.TransmitSteps.StepEnum. Unknown keeps 999, the value callers test as "(int)step == 999".
 namespace ApiTransmissions.Models.TransmitSteps
 {

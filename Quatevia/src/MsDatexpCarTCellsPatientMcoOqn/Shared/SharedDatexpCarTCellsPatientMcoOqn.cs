@@ -1,5 +1,5 @@
 // Stand-in for the SharedDatexpCarTCellsPatientMcoOqn part, which is nowhere in the tree: the messages and record type the checks and
-// loaders in 002 use, written as twins of SharedDatexpCarTCellsPatientMcoDgf.
+// loaders in Quatevia use, written as twins of SharedDatexpCarTCellsPatientMcoDgf.
 using System.ComponentModel;
 using SharedCommon;
 

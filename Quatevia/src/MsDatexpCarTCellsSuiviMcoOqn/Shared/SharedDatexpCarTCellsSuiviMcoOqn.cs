@@ -1,5 +1,5 @@
 // Stand-in for the SharedDatexpCarTCellsSuiviMcoOqn part, which is nowhere in the tree: the messages and record type the checks and
-// loaders in 002 use, written as twins of SharedDatexpCarTCellsSuiviMcoDgf.
+// loaders in Quatevia use, written as twins of SharedDatexpCarTCellsSuiviMcoDgf.
 using System.ComponentModel;
 using SharedCommon;
 

@@ -18,9 +18,9 @@ namespace AnoHospRegistry
         readonly MsAnoHosp.Controls.Controles TraitementANOHOSP;
         readonly ICacheManager<Object> MongoDBCache;
 
-        public AnoHospCacheLoader(ICacheManager<Object> c)
+        public AnoHospCacheLoader(ICacheManager<Object> cache)
         {
-            MongoDBCache = c;
+            MongoDBCache = cache;
             TraitementANOHOSP = new MsAnoHosp.Controls.Controles(MongoDBCache);
 
         }

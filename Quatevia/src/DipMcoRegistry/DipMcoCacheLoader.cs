@@ -18,9 +18,9 @@ namespace DipMcoRegistry
         readonly ICacheManager<Object> MongoDBCache;
         readonly MsDipMcoDgf.Controls.Controles TraitementDIP;
 
-        public DipMcoCacheLoader(ICacheManager<Object> c)
+        public DipMcoCacheLoader(ICacheManager<Object> cache)
         {
-            MongoDBCache = c;
+            MongoDBCache = cache;
             TraitementDIP = new MsDipMcoDgf.Controls.Controles(MongoDBCache);
 
         }

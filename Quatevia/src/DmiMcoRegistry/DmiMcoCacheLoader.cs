@@ -27,10 +27,10 @@ namespace DmiMcoRegistry
         /// The constructor throws when the reference file is missing, so this loader cannot exist
         /// without the list in the cache.
         /// </summary>
-        public DmiMcoCacheLoader(ICacheManager<Object> c)
+        public DmiMcoCacheLoader(ICacheManager<Object> cache)
         {
 
-            MongoDBCache = c;
+            MongoDBCache = cache;
 
             TraitementDMI = new MsDmiMcoDgf.Controls.Controles(MongoDBCache);
 

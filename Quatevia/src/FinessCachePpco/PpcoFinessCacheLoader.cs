@@ -23,11 +23,11 @@ namespace FinessCachePpco
         private readonly ICacheManager<object> _cache;
         private System.Text.Encoding _iutf8;
 
-        public PpcoFinessCacheLoader(ICacheManager<object> c)
+        public PpcoFinessCacheLoader(ICacheManager<object> cache)
         {
             this._iutf8 = new UTF8Encoding(false);
 
-            this._cache = c;
+            this._cache = cache;
 
             this._controleur = new Controles(this._cache);
 

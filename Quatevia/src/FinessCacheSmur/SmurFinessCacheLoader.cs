@@ -23,10 +23,10 @@ namespace FinessCacheSmur
         private readonly ICacheManager<object> _cache;
         private System.Text.Encoding _iutf8;
 
-        public SmurFinessCacheLoader(ICacheManager<object> c)
+        public SmurFinessCacheLoader(ICacheManager<object> cache)
         {
             this._iutf8 = new UTF8Encoding(false);
-            this._cache = c;
+            this._cache = cache;
             this._controleur = new Controles(this._cache);
             // Runs in the constructor, so a missing or unreadable reference file makes
             // construction itself throw.

@@ -23,11 +23,11 @@ namespace FinessCacheUsmp
         private readonly ICacheManager<object> _cache;
         private System.Text.Encoding _iutf8;
 
-        public UsmpFinessCacheLoader(ICacheManager<object> c)
+        public UsmpFinessCacheLoader(ICacheManager<object> cache)
         {
             this._iutf8 = new UTF8Encoding(false);
 
-            this._cache = c;
+            this._cache = cache;
 
             this._controleur = new Controles(this._cache);
 

@@ -29,10 +29,10 @@ namespace IumMcoRegistry
         /// Construction does file I/O and throws if either reference file is absent, so the loader
         /// cannot exist without both lists cached.
         /// </summary>
-        public IumMcoCacheLoader(ICacheManager<Object> c)
+        public IumMcoCacheLoader(ICacheManager<Object> cache)
         {
 
-            MongoDBCache = c;
+            MongoDBCache = cache;
 
             TraitementIUM = new MsIumMcoDgf.Controls.Controles(MongoDBCache);
 

@@ -20,11 +20,11 @@ namespace LacFinessCache
         private readonly ICacheManager<object> _cacheMgr;
 
         private Encoding _enc;
-        public LacCacheLoader(ICacheManager<object> c)
+        public LacCacheLoader(ICacheManager<object> cache)
         {
             // UTF-8 without a byte order mark, used for the FINESS reference file.
             _enc = new UTF8Encoding(false);
-            _cacheMgr = c;
+            _cacheMgr = cache;
             _controls = new Controles(_cacheMgr);
 
             // Loading in the constructor makes a missing or unreadable file fail object creation.
@@ -64,11 +64,11 @@ namespace LacFinessCache
         /// <summary>
         /// Contrôle du fichier
         /// </summary>
-        public async Task<SharedCommon.VerifStatus> VerifyAsync(SharedCommon.IFichPmsi c)
+        public async Task<SharedCommon.VerifStatus> VerifyAsync(SharedCommon.IFichPmsi fichPmsi)
         {
             var verifStatus = new SharedCommon.VerifStatus();
             // Any other record type returns an unmodified default VerifStatus.
-            if (c is FichsupLacRaw Fc)
+            if (fichPmsi is FichsupLacRaw Fc)
             {
                 var x = TypeDescriptor.GetConverter(typeof(SharedFsLac.Domaine.LacMcoDgf));
                 // Data and Rawdata are set on one shared Controles, so overlapping calls would

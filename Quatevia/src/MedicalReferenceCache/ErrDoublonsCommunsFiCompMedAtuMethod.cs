@@ -33,10 +33,10 @@ namespace MedicalReferenceCache
 
 		private Encoding encoding;
 
-		public PmsiRecordRouter(ICacheManager<object> c)
+		public PmsiRecordRouter(ICacheManager<object> cacheManager)
 		{
 			encoding = new UTF8Encoding(false);
-			cache = c;
+			cache = cacheManager;
 			medControls = new MsMedLamdaMcoDgf.Controls.Controles(cache);
 			atuControls = new MsAtuLamdaMcoDgf.Controls.Controles(cache);
 			medCancerControls = new MsMedCancerLamdaMcoDgf.Controls.Controles(cache);
@@ -134,10 +134,10 @@ namespace MedicalReferenceCache
 		/// Returns a default VerifStatus without running any control when the record matches none
 		/// of the handled types.
 		/// </summary>
-		public async Task<VerifStatus> VerifyRecordAsync(IFichPmsi c)
+		public async Task<VerifStatus> VerifyRecordAsync(IFichPmsi fichPmsi)
 		{
 			VerifStatus result = new VerifStatus();
-			if (c is FichCompMedMcoDgfRaw fichCompMedMcoDgfRaw)
+			if (fichPmsi is FichCompMedMcoDgfRaw fichCompMedMcoDgfRaw)
 			{
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(SharedMedMcoDgf.Domaine.MedMcoDgf));
 				medControls.Data = new FichCompMedMcoDgfPub
@@ -155,7 +155,7 @@ namespace MedicalReferenceCache
 				// after the controls finish.
 				result = await medControls.Run().ConfigureAwait(continueOnCapturedContext: false);
 			}
-			else if (c is FichCompAtuMcoDgfRaw fichCompAtuMcoDgfRaw)
+			else if (fichPmsi is FichCompAtuMcoDgfRaw fichCompAtuMcoDgfRaw)
 			{
 				TypeConverter converter2 = TypeDescriptor.GetConverter(typeof(SharedAtuMcoDgf.Domaine.AtuMcoDgf));
 				atuControls.Data = new FichCompAtuMcoDgfPub
@@ -171,7 +171,7 @@ namespace MedicalReferenceCache
 				atuControls.Rawdata = fichCompAtuMcoDgfRaw;
 				result = await atuControls.Run().ConfigureAwait(continueOnCapturedContext: false);
 			}
-			else if (c is FichCompMedCancerMcoDgfRaw fichCompMedCancerMcoDgfRaw)
+			else if (fichPmsi is FichCompMedCancerMcoDgfRaw fichCompMedCancerMcoDgfRaw)
 			{
 				TypeConverter converter3 = TypeDescriptor.GetConverter(typeof(SharedMedCancerMcoDgf.Domaine.MedCancerMcoDgf));
 				medCancerControls.Data = new FichCompMedCancerMcoDgfPub
@@ -205,10 +205,10 @@ namespace UmReferenceCache
 
 		private Encoding encoding;
 
-		public UmReferenceLoader(ICacheManager<object> c)
+		public UmReferenceLoader(ICacheManager<object> cacheManager)
 		{
 			encoding = new UTF8Encoding(false);
-			cache = c;
+			cache = cacheManager;
 			iumControls = new MsIumLamdaMcoDgf.Controls.Controles(cache);
 			LoadFinessReferences();
 			LoadTypeUmReferences();
@@ -269,10 +269,10 @@ namespace UmReferenceCache
 		/// The fusion flag is passed on to the unit controls unchanged; any other record type
 		/// returns a default status.
 		/// </summary>
-		public async Task<VerifStatus> VerifyWithFusionAsync(IFichPmsi c, bool fusion)
+		public async Task<VerifStatus> VerifyWithFusionAsync(IFichPmsi fichPmsi, bool fusion)
 		{
 			VerifStatus result = new VerifStatus();
-			if (c is FicIumMcoDgfRaw ficIumMcoDgfRaw)
+			if (fichPmsi is FicIumMcoDgfRaw ficIumMcoDgfRaw)
 			{
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(SharedIumMcoDgf.Domaine.IumMcoDgf));
 				iumControls.Data = new PublicFileMessage
@@ -307,19 +307,19 @@ namespace IvgSubmission
 		/// Unlike the other classes, this one loads no reference files, so its controls rely on
 		/// whatever the shared cache already holds.
 		/// </summary>
-		public IvgRecordSubmitter(ICacheManager<object> c)
+		public IvgRecordSubmitter(ICacheManager<object> cacheManager)
 		{
-			cache = c;
+			cache = cacheManager;
 			ivgControls = new MsIvgLamdaMcoDgf.Controls.Controles(cache);
 		}
 
 		/// <summary>
 		/// Only FichCompIvgMcoDgfRaw records are checked; any other input returns a default status.
 		/// </summary>
-		public async Task<VerifStatus> SubmitAsync(IFichPmsi c)
+		public async Task<VerifStatus> SubmitAsync(IFichPmsi fichPmsi)
 		{
 			VerifStatus result = new VerifStatus();
-			if (c is FichCompIvgMcoDgfRaw fichCompIvgMcoDgfRaw)
+			if (fichPmsi is FichCompIvgMcoDgfRaw fichCompIvgMcoDgfRaw)
 			{
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(SharedIvgMcoDgf.Domaine.IvgMcoDgf));
 				ivgControls.Data = new FichCompIvgMcoDgfPub

@@ -21,11 +21,11 @@ namespace MonkeyPoxFinessCache
         private readonly ICacheManager<object> _cacheMgr;
 
         private Encoding _enc;
-        public MonkeyPoxCacheLoader(ICacheManager<object> c)
+        public MonkeyPoxCacheLoader(ICacheManager<object> cache)
         {
             // UTF-8 without a byte order mark, used only to read the reference JSON file.
             _enc = new UTF8Encoding(false);
-            _cacheMgr = c;
+            _cacheMgr = cache;
             _controls = new Controles(_cacheMgr);
 
             // Runs in the constructor, so a missing or malformed reference file stops construction
@@ -66,11 +66,11 @@ namespace MonkeyPoxFinessCache
         /// <summary>
         /// Contrôle du fichier
         /// </summary>
-        public async Task<SharedCommon.VerifStatus> VerifyAsync(SharedCommon.IFichPmsi c)
+        public async Task<SharedCommon.VerifStatus> VerifyAsync(SharedCommon.IFichPmsi fichPmsi)
         {
             var verifStatus = new SharedCommon.VerifStatus();
             // Records of any other type skip the controls and return a default VerifStatus.
-            if (c is FichsupMonkeyPoxRaw Fc)
+            if (fichPmsi is FichsupMonkeyPoxRaw Fc)
             {
                 var x = TypeDescriptor.GetConverter(typeof(SharedFsMonkeyPox.Domaine.MonkeyPoxMcoDgf));
                 // The shared Controles instance carries per-record state in Data and Rawdata, so

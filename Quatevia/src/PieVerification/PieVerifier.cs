@@ -24,10 +24,10 @@ namespace PieVerification
         private readonly Controles ControlsService;
         private readonly ICacheManager<object> cache;
         private Encoding utf8EncodingNoBOM;
-        public PieVerifier(ICacheManager<object> c)
+        public PieVerifier(ICacheManager<object> cacheManager)
         {
             utf8EncodingNoBOM = new UTF8Encoding(false);
-            cache = c;
+            cache = cacheManager;
             ControlsService = new Controles(cache);
 
             ReloadPieCache();
@@ -58,12 +58,12 @@ namespace PieVerification
                 throw ex;
             }
         }
-        public async Task<VerifStatus> VerifyPieAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyPieAsync(IFichPmsi fichPmsi)
         {
             VerifStatus result = new VerifStatus();
 
             // Only FichCompPieMcoDgfRaw records are checked; others get a default status.
-            FichCompPieMcoDgfRaw data = c as FichCompPieMcoDgfRaw;
+            FichCompPieMcoDgfRaw data = fichPmsi as FichCompPieMcoDgfRaw;
             if (data != null)
             {
                 // Unlike the Porg record, EstDecede is not copied here.

@@ -33,12 +33,12 @@ namespace PorgMcoCaching
         /// <summary>
         /// Initialise les contrôles et charge le référentiel PORG MCO DGF dans le cache
         /// </summary>
-        public SpecificMethods(ICacheManager<object> c)
+        public SpecificMethods(ICacheManager<object> cache)
         {
             // UTF-8 without BOM, so a byte-order mark is never emitted; it is created before
             // LoadCache runs in the constructor, which reads the file with it.
             _utf8NoBom = new UTF8Encoding(false);
-            this.cacheManager = c;
+            this.cacheManager = cache;
             // Controles gets the same cache this class fills, so its checks read the entries put
             // under region IndexRefPorgMcoDgf.
             this.controles = new Controles(cacheManager);
@@ -90,19 +90,19 @@ namespace PorgMcoCaching
         /// <summary>
         /// Permet de charger le fichier des données PORG MCO DGF pour controles Métier
         /// </summary>
-        /// <param name="c">Le IFichPmsi du PORG MCO DGF a controler</param>
+        /// <param name="fichPmsi">Le IFichPmsi du PORG MCO DGF a controler</param>
         /// <returns>Un VerifStatus avec les erreurs ou "warning" et les informations de la ligne mises à disposition des exports en csv </returns>
-        public async Task<VerifStatus> IndexRumAsync(IFichPmsi c)
+        public async Task<VerifStatus> IndexRumAsync(IFichPmsi fichPmsi)
         {
             VerifStatus result = new VerifStatus();
             // Any other IFichPmsi type skips the checks and returns an empty VerifStatus.
-            if (c is FichCompPorgMcoDgfRaw)
+            if (fichPmsi is FichCompPorgMcoDgfRaw)
             {
                 // ----------------------------------------------------------
                 // 0 - on effectue la copie du fichier pour aider le garbage collector et on évite les références croisées
                 // notamment avec le parralisme des FinOpsHosp
 
-                var l = (FichCompPorgMcoDgfRaw)c;
+                var l = (FichCompPorgMcoDgfRaw)fichPmsi;
                 // The converter registered for PorgMcoDgf turns the raw line into the typed
                 // record; "as" gives null instead of throwing when the result is another type.
                 TypeConverter converter = TypeDescriptor.GetConverter(typeof(PorgMcoDgf));
@@ -136,14 +136,14 @@ namespace PorgMcoCaching
         /// <summary>
         /// Permet de Contrôler la cohérence Métier des données PORG MCO DGF une fois integrées
         /// </summary>
-        /// <param name="c">La Liste d'erreurs à vérifier</param>
+        /// <param name="statuses">La Liste d'erreurs à vérifier</param>
         /// <returns>Une listes d'erreurs enrichie</returns>
-        public async Task<List<VerifStatus>> CoherenceAsync(List<VerifStatus> c)
+        public async Task<List<VerifStatus>> CoherenceAsync(List<VerifStatus> statuses)
         {
             List<VerifStatus> result = new List<VerifStatus>();
             // CoherenceRun works from this property, so it has to be set before the call; the list
             // passed in is not copied.
-            this.controles.LstVerifStatusCohe = c;
+            this.controles.LstVerifStatusCohe = statuses;
 
             result = await controles.CoherenceRun().ConfigureAwait(false);
 

@@ -24,10 +24,10 @@ namespace PorgVerification
         private readonly Controles ControlsService;
         private readonly ICacheManager<object> cache;
         private Encoding utf8EncodingNoBOM;
-        public PorgVerifier(ICacheManager<object> c)
+        public PorgVerifier(ICacheManager<object> cacheManager)
         {
             utf8EncodingNoBOM = new UTF8Encoding(false);
-            cache = c;
+            cache = cacheManager;
             ControlsService = new Controles(cache);
 
             // Construction fails when data/Porg.json is missing, since the reload throws.
@@ -62,12 +62,12 @@ namespace PorgVerification
                 throw ex;
             }
         }
-        public async Task<VerifStatus> VerifyPorgAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyPorgAsync(IFichPmsi fichPmsi)
         {
             VerifStatus result = new VerifStatus();
 
             // Records of another type return a default VerifStatus.
-            FichCompPorgMcoDgfRaw data = c as FichCompPorgMcoDgfRaw;
+            FichCompPorgMcoDgfRaw data = fichPmsi as FichCompPorgMcoDgfRaw;
             if (data != null)
             {
                 // The typed record is built from the raw fields plus RawData converted through the

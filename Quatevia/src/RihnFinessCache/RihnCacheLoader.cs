@@ -23,12 +23,12 @@ namespace RihnFinessCache
         private readonly ICacheManager<object> _cacheMgr;
 
         private Encoding _enc;
-        public RihnCacheLoader(ICacheManager<object> c)
+        public RihnCacheLoader(ICacheManager<object> cache)
         {
             // UTF-8 without a byte order mark; only the two FINESS loads use it, while the
             // CodeRihn files are read as code page 1252.
             _enc = new UTF8Encoding(false);
-            _cacheMgr = c;
+            _cacheMgr = cache;
             _controlsRihnd = new MsFsRihnd.Controls.Controles(_cacheMgr);
             _controlsRihnp = new MsFsRihnp.Controls.Controles(_cacheMgr);
 
@@ -156,12 +156,12 @@ namespace RihnFinessCache
         /// <summary>
         /// Contrôle du fichier
         /// </summary>
-        public async Task<SharedCommon.VerifStatus> VerifyAsync(SharedCommon.IFichPmsi c)
+        public async Task<SharedCommon.VerifStatus> VerifyAsync(SharedCommon.IFichPmsi fichPmsi)
         {
             var verifStatus = new SharedCommon.VerifStatus();
             // Rihnd and Rihnp records each go to their own Controles instance; other types return
             // a default VerifStatus.
-            if (c is FichsupRihndRaw rihnd)
+            if (fichPmsi is FichsupRihndRaw rihnd)
             {
                 var x = TypeDescriptor.GetConverter(typeof(SharedFsRihnd.Domaine.McoFundingRecord));
                 // Per-record state lives on the shared controller, so calls must not overlap for
@@ -177,7 +177,7 @@ namespace RihnFinessCache
                 _controlsRihnd.Rawdata = rihnd;
                 verifStatus = await _controlsRihnd.Run().ConfigureAwait(continueOnCapturedContext: false);
             }
-            else if (c is FichsupRihnpRaw rihnp)
+            else if (fichPmsi is FichsupRihnpRaw rihnp)
             {
                 var x = TypeDescriptor.GetConverter(typeof(SharedFsRihnp.Domaine.RihnpMcoDgf));
                 _controlsRihnp.Data = new FichsupRihnpPub

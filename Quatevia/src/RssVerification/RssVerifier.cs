@@ -25,10 +25,10 @@ namespace RssVerification
         private readonly Controles ControlsService;
         private readonly ICacheManager<object> cache;
         private Encoding utf8EncodingNoBOM;
-        public RssVerifier(ICacheManager<object> c)
+        public RssVerifier(ICacheManager<object> cacheManager)
         {
             utf8EncodingNoBOM = new UTF8Encoding(false);
-            cache = c;
+            cache = cacheManager;
 
             RsaService = new RsaService();
             // The table directory is the assembly folder plus "Ressources" with a trailing
@@ -69,12 +69,12 @@ namespace RssVerification
                 throw ex;
             }
         }
-        public async Task<VerifStatus> VerifyAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyAsync(IFichPmsi fichPmsi)
         {
             VerifStatus result = new VerifStatus();
 
             // Any record that is not an RssRaw gets a default VerifStatus without running a rule.
-            RssRaw data = c as RssRaw;
+            RssRaw data = fichPmsi as RssRaw;
             if (data != null)
             {
                 ControlsService.Rawdata = data;

@@ -30,9 +30,9 @@ namespace CacheSync.Datexp
         /// <summary>
         /// Permet de créér un tableau indexé de données du finess géographique
         /// </summary>
-        public DatexpCacheLoader(ICacheManager<object> c)
+        public DatexpCacheLoader(ICacheManager<object> cache)
         {
-            this.cacheManager = c;
+            this.cacheManager = cache;
             // Controles reads the same cache that LoadFinessCache fills, so the checks see those
             // entries.
             this.controles = new Controles(cacheManager);
@@ -78,13 +78,13 @@ namespace CacheSync.Datexp
         /// <summary>
         /// Permet de charger le fichier des données MiWig pour controles Métier
         /// </summary>
-        /// <param name="c">Le IFichPmsi du MiWig a controler</param>
+        /// <param name="fichPmsi">Le IFichPmsi du MiWig a controler</param>
         /// <returns>Un VerifStatus avec les erreurs ou "warning" et les informations de la ligne mises à disposition des exports en csv </returns>
-        public async Task<VerifStatus> VerifyAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyAsync(IFichPmsi fichPmsi)
         {
             VerifStatus result = new VerifStatus();
             // Other record types get an empty VerifStatus without any check.
-            if (c is DatexpImmunoMcoDgfRaw l)
+            if (fichPmsi is DatexpImmunoMcoDgfRaw l)
             {
                 // ----------------------------------------------------------
                 // 0 - on effectue la copie du fichier pour aider le garbage collector et on évite les références croisées

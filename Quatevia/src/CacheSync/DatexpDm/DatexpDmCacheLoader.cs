@@ -33,9 +33,9 @@ namespace CacheSync.DatexpDm
         /// <summary>
         /// Permet de créér un tableau indexé de données du finess géographique
         /// </summary>
-        public DatexpDmCacheLoader(ICacheManager<object> c)
+        public DatexpDmCacheLoader(ICacheManager<object> cache)
         {
-            this.cacheManager = c;
+            this.cacheManager = cache;
             this.controles = new Controles(cacheManager);
             // If the FINESS load throws, the DM reference load never runs and the object is not
             // built.
@@ -116,13 +116,13 @@ namespace CacheSync.DatexpDm
         /// <summary>
         /// Permet de charger le fichier des données Expérimentation Data DM Intra GHS MCO DGF qualité pour controles Métier
         /// </summary>
-        /// <param name="c">Le IFichPmsi du Data Expérimentation DM Intra GHS MCO DGF a controler</param>
+        /// <param name="fichPmsi">Le IFichPmsi du Data Expérimentation DM Intra GHS MCO DGF a controler</param>
         /// <returns>Un VerifStatus avec les erreurs ou "warning" et les informations de la ligne mises à disposition des exports en csv </returns>
-        public async Task<VerifStatus> VerifyAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyAsync(IFichPmsi fichPmsi)
         {
             VerifStatus result = new VerifStatus();
             // Records of any other type return an empty VerifStatus.
-            if (c is DatexpDmIntraGhsMcoDgfRaw l)
+            if (fichPmsi is DatexpDmIntraGhsMcoDgfRaw l)
             {
                 // ----------------------------------------------------------
                 // 0 - on effectue la copie du fichier pour aider le garbage collector et on évite les références croisées

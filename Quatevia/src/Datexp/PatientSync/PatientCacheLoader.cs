@@ -22,9 +22,9 @@ namespace Datexp.PatientSync
         private readonly Controles _controles = null;
         private readonly ICacheManager<object> cache;
 
-        public PatientCacheLoader(ICacheManager<object> c)
+        public PatientCacheLoader(ICacheManager<object> cacheManager)
         {
-        cache = c;
+        cache = cacheManager;
         _controles = new Controles(cache);
         // Runs last, so a missing or unreadable reference file makes construction fail instead of
         // leaving an empty list in the cache.

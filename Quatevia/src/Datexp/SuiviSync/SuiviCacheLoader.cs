@@ -22,9 +22,9 @@ namespace Datexp.SuiviSync
         private readonly Controles _controles = null;
         private readonly ICacheManager<object> cache;
 
-        public SuiviCacheLoader(ICacheManager<object> c)
+        public SuiviCacheLoader(ICacheManager<object> cacheManager)
         {
-        cache = c;
+        cache = cacheManager;
         _controles = new Controles(cache);
         // Runs last, so a missing or unreadable reference file makes construction fail instead of
         // leaving an empty list in the cache.

@@ -26,9 +26,9 @@ namespace Pmsi.DatexpDmIntraVerification
         private readonly MsDatexpDmIntraGhsMcoOqn.Controls.Controles controles;
         private readonly ICacheManager<object> cacheRef;
 
-        public DatexpDmIntraReferenceService(ICacheManager<object> c)
+        public DatexpDmIntraReferenceService(ICacheManager<object> cache)
         {
-            cacheRef = c;
+            cacheRef = cache;
             controles = new MsDatexpDmIntraGhsMcoOqn.Controls.Controles(cacheRef);
 
             LoadFinessReferences();

@@ -25,9 +25,9 @@ namespace Pmsi.DatexpMedCancerVerification
         private readonly MsDatexpMedCancerMcoOqn.Controls.Controles controles;
         private readonly ICacheManager<object> cacheRef;
 
-        public DatexpMedCancerReferenceService(ICacheManager<object> c)
+        public DatexpMedCancerReferenceService(ICacheManager<object> cache)
         {
-            cacheRef = c;
+            cacheRef = cache;
             controles = new MsDatexpMedCancerMcoOqn.Controls.Controles(cacheRef);
 
             LoadFinessReferences();

@@ -24,10 +24,10 @@ namespace Pmsi.IumMcoVerification
         private Encoding refEncod;
         private readonly ICacheManager<object> cacheRefManager;
 
-        public IumMcoReferenceService(ICacheManager<object> c)
+        public IumMcoReferenceService(ICacheManager<object> cache)
         {
             refEncod = new UTF8Encoding(false);
-            cacheRefManager = c;
+            cacheRefManager = cache;
             // Controls are built before the loads, so they must read the cache on each run rather
             // than copying it here.
             controles = new MsIumMcoOqn.Controls.Controles(cacheRefManager);

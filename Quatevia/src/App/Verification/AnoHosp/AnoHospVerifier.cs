@@ -31,27 +31,27 @@ namespace App.Verification.AnoHosp
         /// <summary>
         /// Initializes a new instance of the <see cref="AnoHospVerifier" /> class.
         /// </summary>
-        /// <param name="c">Le cache.</param>
+        /// <param name="cache">Le cache.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public AnoHospVerifier(ICacheManager<object> c)
+        public AnoHospVerifier(ICacheManager<object> cache)
         {
             // No reference file is loaded here; the controls read only what the shared cache
             // already holds.
-            this.cache = c;
+            this.cache = cache;
             this.controles = new Controles(this.cache);
         }
 
         /// <summary>
         /// VerifyAnoHospAsync: Applique les contrôles.
         /// </summary>
-        /// <param name="c">The c.</param>
+        /// <param name="fichPmsi">The PMSI record.</param>
         /// <returns>Code Erreur.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<VerifStatus> VerifyAnoHospAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyAnoHospAsync(IFichPmsi fichPmsi)
         {
             VerifStatus status = new VerifStatus();
             // Records of another type return a default status and are not checked.
-            if (!(c is EnrAnoHospRaw rawdata))
+            if (!(fichPmsi is EnrAnoHospRaw rawdata))
             {
                 return status;
             }

@@ -36,11 +36,11 @@ namespace App.Verification.DatexpImmuno
         /// <summary>
         /// Initializes a new instance of the <see cref="DatexpImmunoVerifier" /> class.
         /// </summary>
-        /// <param name="c">Le cache.</param>
+        /// <param name="cache">Le cache.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DatexpImmunoVerifier(ICacheManager<object> c)
+        public DatexpImmunoVerifier(ICacheManager<object> cache)
         {
-            this.cache = c;
+            this.cache = cache;
             this.controles = new Controles(this.cache);
             // The FINESS references are loaded at construction; if the file is absent the
             // constructor throws.
@@ -90,14 +90,14 @@ namespace App.Verification.DatexpImmuno
         /// <summary>
         /// Applique les contrôles.
         /// </summary>
-        /// <param name="c">The c.</param>
+        /// <param name="fichPmsi">The PMSI record.</param>
         /// <returns>Code Erreur.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<VerifStatus> VerifyDatexpImmunoAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyDatexpImmunoAsync(IFichPmsi fichPmsi)
         {
             VerifStatus status = new VerifStatus();
             // A record of another type returns the default status and runs no control.
-            if (!(c is DatexpImmunoMcoDgfRaw rawdata))
+            if (!(fichPmsi is DatexpImmunoMcoDgfRaw rawdata))
             {
                 return status;
             }

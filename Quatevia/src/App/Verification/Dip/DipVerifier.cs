@@ -31,27 +31,27 @@ namespace App.Verification.Dip
         /// <summary>
         /// Initializes a new instance of the <see cref="DipVerifier" /> class.
         /// </summary>
-        /// <param name="c">Le cache.</param>
+        /// <param name="cache">Le cache.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DipVerifier(ICacheManager<object> c)
+        public DipVerifier(ICacheManager<object> cache)
         {
             // Unlike the other verifiers, this one loads no reference file, so its controls rely
             // only on what is already in the shared cache.
-            this.cache = c;
+            this.cache = cache;
             this.controles = new Controles(this.cache);
         }
 
         /// <summary>
         /// Applique les contrôles.
         /// </summary>
-        /// <param name="c">The c.</param>
+        /// <param name="fichPmsi">The PMSI record.</param>
         /// <returns>Code Erreur.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<VerifStatus> VerifyDipAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyDipAsync(IFichPmsi fichPmsi)
         {
             VerifStatus status = new VerifStatus();
             // A record of any other type is not checked and returns a default status.
-            if (!(c is FichCompDipMcoDgfRaw rawdata))
+            if (!(fichPmsi is FichCompDipMcoDgfRaw rawdata))
             {
                 return status;
             }

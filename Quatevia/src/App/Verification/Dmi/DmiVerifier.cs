@@ -36,13 +36,13 @@ namespace App.Verification.Dmi
         /// <summary>
         /// Initializes a new instance of the <see cref="DmiVerifier" /> class.
         /// </summary>
-        /// <param name="c">Le cache.</param>
+        /// <param name="cache">Le cache.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DmiVerifier(ICacheManager<object> c)
+        public DmiVerifier(ICacheManager<object> cache)
         {
             // The cache is shared with the controls, so reference data loaded here is what their
             // lookups read.
-            this.cache = c;
+            this.cache = cache;
             this.controles = new Controles(this.cache);
             // Loading runs in the constructor, so a missing reference file makes construction
             // throw and no verifier exists.
@@ -93,15 +93,15 @@ namespace App.Verification.Dmi
         /// <summary>
         /// Applique les contrôles.
         /// </summary>
-        /// <param name="c">The c.</param>
+        /// <param name="fichPmsi">The PMSI record.</param>
         /// <returns>Code Erreur.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<VerifStatus> VerifyDmiAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyDmiAsync(IFichPmsi fichPmsi)
         {
             VerifStatus status = new VerifStatus();
             // Any record of another type returns a fresh, default status without running the
             // controls.
-            if (!(c is FichCompDmiMcoDgfRaw rawdata))
+            if (!(fichPmsi is FichCompDmiMcoDgfRaw rawdata))
             {
                 return status;
             }

@@ -48,11 +48,11 @@ namespace App.Verification.Rss
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RssVerifier(ICacheManager<object> c)
+        public RssVerifier(ICacheManager<object> cache)
         {
             // The encoding is UTF-8 without a byte order mark.
             this.encoding = new UTF8Encoding(false);
-            this.cache = c;
+            this.cache = cache;
 
             // The table directory is resolved next to the executing assembly, so it does not
             // depend on the working directory.
@@ -112,14 +112,14 @@ namespace App.Verification.Rss
         /// <summary>
         /// Applique les contrôles à toutes les lignes.
         /// </summary>
-        /// <param name="c">The c.</param>
+        /// <param name="fichPmsi">The PMSI record.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<VerifStatus> VerifyRssAsync(IFichPmsi c)
+        public async Task<VerifStatus> VerifyRssAsync(IFichPmsi fichPmsi)
         {
             VerifStatus status = new VerifStatus();
             // Unlike the other verifiers, no parsed Data is built here; the controls get only the
             // raw record.
-            if (!(c is RssRaw rss))
+            if (!(fichPmsi is RssRaw rss))
             {
                 return status;
             }

@@ -17,11 +17,11 @@ namespace MsAce.Controls
     /// <summary>
     /// Contrôle d'un enregistrement RSF ACE de type H
     /// </summary>
-    /// <param name="c"></param>
-    /// <param name="d"></param>
+    /// <param name="record"></param>
+    /// <param name="errors"></param>
     /// <returns></returns>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private bool ValidateRsfAce(SharedAce.Domaine.RsfAceH c, ref List<Error> d)
+    private bool ValidateRsfAce(SharedAce.Domaine.RsfAceH record, ref List<Error> errors)
     {
       // resultat is combined with &= or set to false, so once any check fails it stays false.
       bool resultat = true;
@@ -33,75 +33,75 @@ namespace MsAce.Controls
       RefMedMcoDgf refMedicaments = null;
       RefAtuMcoDgf refDispoConso = null;
 
-      b_FineEtabDemandeurTest = ControleRsfAceFormatFinessPmsi(c.FinessPmsi, c.TypeEnrgt, StringTable.StringLookup.Lookup(26026), d);
+      b_FineEtabDemandeurTest = ControleRsfAceFormatFinessPmsi(record.FinessPmsi, record.TypeEnrgt, StringTable.StringLookup.Lookup(26026), errors);
       resultat &= b_FineEtabDemandeurTest;
 
       // The reference lookup runs only on a well-formed establishment identifier, so a malformed
       // value produces a single format error instead of a second lookup error.
       if (b_FineEtabDemandeurTest)
       {
-        b_FineEtabDemandeurTest = ControleRsfAceFinessPmsiReferentiel(c.FinessPmsi, c.TypeEnrgt, StringTable.StringLookup.Lookup(26038), d);
+        b_FineEtabDemandeurTest = ControleRsfAceFinessPmsiReferentiel(record.FinessPmsi, record.TypeEnrgt, StringTable.StringLookup.Lookup(26038), errors);
         resultat &= b_FineEtabDemandeurTest;
       }
 
-      b_FineGeoDemandeurTest = ControleRsfAceFormatFinessGeo(c.FinessGeo, c.TypeEnrgt, StringTable.StringLookup.Lookup(26050), d);
+      b_FineGeoDemandeurTest = ControleRsfAceFormatFinessGeo(record.FinessGeo, record.TypeEnrgt, StringTable.StringLookup.Lookup(26050), errors);
       resultat &= b_FineGeoDemandeurTest;
 
       // Attachment of the geographic identifier to the establishment is checked only when both
       // identifiers passed their earlier checks, avoiding cascaded errors from one bad input.
       if (b_FineEtabDemandeurTest && b_FineGeoDemandeurTest)
       {
-        resultat &= ControleRsfAceRattachFinessGeo(c.FinessGeo, c.FinessPmsi, c.TypeEnrgt, StringTable.StringLookup.Lookup(26062), d);
+        resultat &= ControleRsfAceRattachFinessGeo(record.FinessGeo, record.FinessPmsi, record.TypeEnrgt, StringTable.StringLookup.Lookup(26062), errors);
       }
 
-      // These checks are independent and all run, so every problem in the line is added to d
+      // These checks are independent and all run, so every problem in the line is added to errors
       // rather than stopping at the first one.
-      resultat &= ControleRsfAceNumImmatAss(c.NumImmatAss, c.TypeEnrgt, StringTable.StringLookup.Lookup(26074), d);
-      resultat &= ControleRsfAceCleImmatAss(c.CleNumImmat, c.TypeEnrgt, StringTable.StringLookup.Lookup(26086), d);
-      resultat &= ControleRsfAceRangBenef(c.RgBenef, c.TypeEnrgt, StringTable.StringLookup.Lookup(26098), d);
-      resultat &= ControleRsfAceNumEntree(c.NumEnt, c.TypeEnrgt, StringTable.StringLookup.Lookup(26110), d);
-      resultat &= ControleRsfAceNumImmatIndivid(c.NumImmatInd, c.TypeEnrgt, StringTable.StringLookup.Lookup(26122), d);
-      resultat &= ControleRsfAceCleImmatIndivid(c.CleNumImmatInd, c.TypeEnrgt, StringTable.StringLookup.Lookup(26134), d);
+      resultat &= ControleRsfAceNumImmatAss(record.NumImmatAss, record.TypeEnrgt, StringTable.StringLookup.Lookup(26074), errors);
+      resultat &= ControleRsfAceCleImmatAss(record.CleNumImmat, record.TypeEnrgt, StringTable.StringLookup.Lookup(26086), errors);
+      resultat &= ControleRsfAceRangBenef(record.RgBenef, record.TypeEnrgt, StringTable.StringLookup.Lookup(26098), errors);
+      resultat &= ControleRsfAceNumEntree(record.NumEnt, record.TypeEnrgt, StringTable.StringLookup.Lookup(26110), errors);
+      resultat &= ControleRsfAceNumImmatIndivid(record.NumImmatInd, record.TypeEnrgt, StringTable.StringLookup.Lookup(26122), errors);
+      resultat &= ControleRsfAceCleImmatIndivid(record.CleNumImmatInd, record.TypeEnrgt, StringTable.StringLookup.Lookup(26134), errors);
 
-      if (string.IsNullOrWhiteSpace(c.DateDebSej))
+      if (string.IsNullOrWhiteSpace(record.DateDebSej))
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(26146),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26158),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26158)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26158),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26158)
         });
       }
 
       // The parse runs even when the date is blank, so f_DateDebSejour always has a value;
       // b_DateSejourConvert alone decides whether that value may be used.
-      bool b_DateSejourConvert = DateTime.TryParseExact(c.DateDebSej, StringTable.StringLookup.Lookup(480), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime f_DateDebSejour);
+      bool b_DateSejourConvert = DateTime.TryParseExact(record.DateDebSej, StringTable.StringLookup.Lookup(480), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime f_DateDebSejour);
 
       // On vérifie que la date est au format valide (Et que la date existe)
-      if (!string.IsNullOrWhiteSpace(c.DateDebSej) && !b_DateSejourConvert)
+      if (!string.IsNullOrWhiteSpace(record.DateDebSej) && !b_DateSejourConvert)
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(26262),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26274),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26362) + c.DateDebSej + StringTable.StringLookup.Lookup(26428)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26274),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26362) + record.DateDebSej + StringTable.StringLookup.Lookup(26428)
         });
       }
 
-      if (string.IsNullOrWhiteSpace(c.CodeUCD))
+      if (string.IsNullOrWhiteSpace(record.CodeUCD))
       {
         resultat = false;
         b_TypImmatAssureTest = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(26460),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26472),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26546) + c.CodeUCD + StringTable.StringLookup.Lookup(26582)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26472),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26546) + record.CodeUCD + StringTable.StringLookup.Lookup(26582)
         });
       }
 
@@ -109,8 +109,8 @@ namespace MsAce.Controls
       // an empty key.
       if (b_TypImmatAssureTest)
       {
-        refMedicaments = (RefMedMcoDgf)cacheManager.Get(c.CodeUCD, StringTable.StringLookup.Lookup(42786));
-        refDispoConso = (RefAtuMcoDgf)cacheManager.Get(c.CodeUCD, StringTable.StringLookup.Lookup(42826));
+        refMedicaments = (RefMedMcoDgf)cacheManager.Get(record.CodeUCD, StringTable.StringLookup.Lookup(42786));
+        refDispoConso = (RefAtuMcoDgf)cacheManager.Get(record.CodeUCD, StringTable.StringLookup.Lookup(42826));
 
         // A code is accepted if it exists in either reference set; an error is recorded only when
         // neither lookup returns an entry.
@@ -118,12 +118,12 @@ namespace MsAce.Controls
         {
           resultat = false;
           b_TypImmatAssureTest = false;
-          d.Add(new Error
+          errors.Add(new Error
           {
             Type = StringTable.StringLookup.Lookup(1024),
             Code = StringTable.StringLookup.Lookup(26734),
-            Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26746),
-            PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26546) + c.CodeUCD + StringTable.StringLookup.Lookup(26854)
+            Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26746),
+            PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26546) + record.CodeUCD + StringTable.StringLookup.Lookup(26854)
           });
         }
       }
@@ -139,81 +139,81 @@ namespace MsAce.Controls
             (refDispoConso != null && (f_DateDebSejour.Date < refDispoConso.DateDebut || f_DateDebSejour.Date > refDispoConso.DateFin)))
         {
           resultat = false;
-          d.Add(new Error
+          errors.Add(new Error
           {
             Type = StringTable.StringLookup.Lookup(1024),
             Code = StringTable.StringLookup.Lookup(26936),
-            Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(26948),
-            PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27056) + c.CodeUCD + StringTable.StringLookup.Lookup(27084) + c.DateDebSej + StringTable.StringLookup.Lookup(3270)
+            Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(26948),
+            PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27056) + record.CodeUCD + StringTable.StringLookup.Lookup(27084) + record.DateDebSej + StringTable.StringLookup.Lookup(3270)
           });
         }
       }
 
       // Each format check below adds its own error and lets the remaining checks run.
-      if (!Regex.IsMatch(c.CoeffFract, StringTable.StringLookup.Lookup(4610)))
+      if (!Regex.IsMatch(record.CoeffFract, StringTable.StringLookup.Lookup(4610)))
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(27174),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27186),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27294) + c.CoeffFract + StringTable.StringLookup.Lookup(1178)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27186),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27294) + record.CoeffFract + StringTable.StringLookup.Lookup(1178)
         });
       }
 
-      resultat &= ControleRsfAcePrixUnit(c.PrixAchatUnit, c.TypeEnrgt, StringTable.StringLookup.Lookup(27386), d);
+      resultat &= ControleRsfAcePrixUnit(record.PrixAchatUnit, record.TypeEnrgt, StringTable.StringLookup.Lookup(27386), errors);
 
       // The unit amount, total amount and total billed amount share one amount format pattern.
-      if (!Regex.IsMatch(c.MntUnitEcartIndemn, StringTable.StringLookup.Lookup(4772)))
+      if (!Regex.IsMatch(record.MntUnitEcartIndemn, StringTable.StringLookup.Lookup(4772)))
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(27386),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27398),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27528) + c.MntUnitEcartIndemn + StringTable.StringLookup.Lookup(1178)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27398),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27528) + record.MntUnitEcartIndemn + StringTable.StringLookup.Lookup(1178)
         });
       }
 
-      if (!Regex.IsMatch(c.MntTotEcartIndemn, StringTable.StringLookup.Lookup(4772)))
+      if (!Regex.IsMatch(record.MntTotEcartIndemn, StringTable.StringLookup.Lookup(4772)))
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(27642),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27654),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27778) + c.MntTotEcartIndemn + StringTable.StringLookup.Lookup(1178)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27654),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27778) + record.MntTotEcartIndemn + StringTable.StringLookup.Lookup(1178)
         });
       }
 
       // The quantity check receives 3 as an extra argument alongside the value and error code.
-      resultat &= ControleRsfAceQuantite(c.Qte, c.TypeEnrgt, StringTable.StringLookup.Lookup(27886), 3, d);
+      resultat &= ControleRsfAceQuantite(record.Qte, record.TypeEnrgt, StringTable.StringLookup.Lookup(27886), 3, errors);
 
-      if (!Regex.IsMatch(c.MntTotFact, StringTable.StringLookup.Lookup(4772)))
+      if (!Regex.IsMatch(record.MntTotFact, StringTable.StringLookup.Lookup(4772)))
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(27898),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(27910),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(28002) + c.MntTotFact + StringTable.StringLookup.Lookup(1178)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(27910),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(28002) + record.MntTotFact + StringTable.StringLookup.Lookup(1178)
         });
       }
 
       // The indication is matched against its own pattern, separate from the amount pattern.
-      if (!Regex.IsMatch(c.Indication, StringTable.StringLookup.Lookup(28078)))
+      if (!Regex.IsMatch(record.Indication, StringTable.StringLookup.Lookup(28078)))
       {
         resultat = false;
-        d.Add(new Error
+        errors.Add(new Error
         {
           Type = StringTable.StringLookup.Lookup(1024),
           Code = StringTable.StringLookup.Lookup(28110),
-          Message = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(28122),
-          PlusInfos = StringTable.StringLookup.Lookup(1050) + c.TypeEnrgt + StringTable.StringLookup.Lookup(28196) + c.Indication + StringTable.StringLookup.Lookup(1178)
+          Message = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(28122),
+          PlusInfos = StringTable.StringLookup.Lookup(1050) + record.TypeEnrgt + StringTable.StringLookup.Lookup(28196) + record.Indication + StringTable.StringLookup.Lookup(1178)
         });
       }
 

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using SharedFsLac.Domaine;
+using SharedFsLac.Utils;
 
 namespace SharedFsLac.Models
 {
@@ -27,18 +28,18 @@ namespace SharedFsLac.Models
             // all-blank field becomes "0000000".
             return new LacMcoDgf
             {
-                FinessEpmsi = valeur.Substring(0, 9),
-                FinessGeo = valeur.Substring(9, 9),
-                Annee = valeur.Substring(21, 4),
-                Periode = valeur.Substring(25, 2),
-                QteLaitDonPersonalise = valeur.Substring(27, 7).Trim().PadLeft(7, '0'),
-                QteLaitDonAnonyme = valeur.Substring(34, 7).Trim().PadLeft(7, '0'),
-                QteLaitCongeleDonPersonnalise = valeur.Substring(41, 7).Trim().PadLeft(7, '0'),
-                QteLaitCongeleDonAnonyme = valeur.Substring(48, 7).Trim().PadLeft(7, '0'),
-                QteLaitCongeleTotDonAnonyme = valeur.Substring(55, 7).Trim().PadLeft(7, '0'),
-                QteLaitCongeleVendu = valeur.Substring(62, 7).Trim().PadLeft(7, '0'),
-                QteLaitCongeleConso = valeur.Substring(69, 7).Trim().PadLeft(7, '0'),
-                QteLaitLyoConso = valeur.Substring(76, 7).Trim().PadLeft(7, '0'),
+                FinessEpmsi = valeur.Substring(Constants.POS_FINESS_PMSI, Constants.LG_FINESS_PMSI),
+                FinessGeo = valeur.Substring(Constants.POS_FINESS_GEO, Constants.LG_FINESS_GEO),
+                Annee = valeur.Substring(Constants.POS_ANNEE, Constants.LG_ANNEE),
+                Periode = valeur.Substring(Constants.POS_PERIODE, Constants.LG_PERIODE),
+                QteLaitDonPersonalise = valeur.Substring(Constants.POS_QTELAITDONPERSONALISE, Constants.LG_QTELAITDONPERSONALISE).Trim().PadLeft(Constants.LG_QTELAITDONPERSONALISE, '0'),
+                QteLaitDonAnonyme = valeur.Substring(Constants.POS_QTELAITDONANONYME, Constants.LG_QTELAITDONANONYME).Trim().PadLeft(Constants.LG_QTELAITDONANONYME, '0'),
+                QteLaitCongeleDonPersonnalise = valeur.Substring(Constants.POS_QTELAITCONGELEDONPERSONNALISE, Constants.LG_QTELAITCONGELEDONPERSONNALISE).Trim().PadLeft(Constants.LG_QTELAITCONGELEDONPERSONNALISE, '0'),
+                QteLaitCongeleDonAnonyme = valeur.Substring(Constants.POS_QTELAITCONGELEDONANONYME, Constants.LG_QTELAITCONGELEDONANONYME).Trim().PadLeft(Constants.LG_QTELAITCONGELEDONANONYME, '0'),
+                QteLaitCongeleTotDonAnonyme = valeur.Substring(Constants.POS_QTELAITCONGELETOTDONANONYME, Constants.LG_QTELAITCONGELETOTDONANONYME).Trim().PadLeft(Constants.LG_QTELAITCONGELETOTDONANONYME, '0'),
+                QteLaitCongeleVendu = valeur.Substring(Constants.POS_QTELAITCONGELEVENDU, Constants.LG_QTELAITCONGELEVENDU).Trim().PadLeft(Constants.LG_QTELAITCONGELEVENDU, '0'),
+                QteLaitCongeleConso = valeur.Substring(Constants.POS_QTELAITCONGELECONSO, Constants.LG_QTELAITCONGELECONSO).Trim().PadLeft(Constants.LG_QTELAITCONGELECONSO, '0'),
+                QteLaitLyoConso = valeur.Substring(Constants.POS_QTELAITLYOCONSO, Constants.LG_QTELAITLYOCONSO).Trim().PadLeft(Constants.LG_QTELAITLYOCONSO, '0'),
             };
         }
     }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using SharedFsRihnd.Domaine;
+using SharedFsRihnd.Utils;
 
 namespace SharedFsRihnd.Models
 {
@@ -39,13 +40,13 @@ namespace SharedFsRihnd.Models
             // 10, so " 42" becomes "0000000042"; an all-blank field becomes "0000000000".
             return new McoFundingRecord
             {
-                FinessEpmsi = line.Substring(0, 9),
-                Annee = line.Substring(12, 4),
-                Periode = line.Substring(16, 2),
-                FinessProd = line.Substring(18, 9).ToUpper(),
-                Code = line.Substring(27, 4).ToUpper(),
-                Nombre = line.Substring(31, 10).Trim().PadLeft(10, '0'),
-                Montant = line.Substring(41, 10).Trim().PadLeft(10, '0')
+                FinessEpmsi = line.Substring(Constants.POS_FINESS_PMSI, Constants.LG_FINESS_PMSI),
+                Annee = line.Substring(Constants.POS_ANNEE, Constants.LG_ANNEE),
+                Periode = line.Substring(Constants.POS_PERIODE, Constants.LG_PERIODE),
+                FinessProd = line.Substring(Constants.POS_FINESSPROD, Constants.LG_FINESSPROD).ToUpper(),
+                Code = line.Substring(Constants.POS_CODE, Constants.LG_CODE).ToUpper(),
+                Nombre = line.Substring(Constants.POS_NOMBRE, Constants.LG_NOMBRE).Trim().PadLeft(Constants.LG_NOMBRE, '0'),
+                Montant = line.Substring(Constants.POS_MONTANT, Constants.LG_MONTANT).Trim().PadLeft(Constants.LG_MONTANT, '0')
             };
         }
     }

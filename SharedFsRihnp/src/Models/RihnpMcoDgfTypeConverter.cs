@@ -1,4 +1,5 @@
 using SharedFsRihnp.Domaine;
+using SharedFsRihnp.Utils;
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -24,14 +25,14 @@ namespace SharedFsRihnp.Models
             // zeros, so " 42" becomes "0000000042".
             return new RihnpMcoDgf()
             {
-                FinessEpmsi = s.Substring(0, 9),
-                Annee = s.Substring(12, 4),
-                Periode = s.Substring(16, 2),
-                IdentBeneficiaire = s.Substring(18, 9).ToUpper(),
-                Code = s.Substring(27, 4).ToUpper(),
-                NbActesRealises = s.Substring(31, 10).Trim().PadLeft(10, '0'),
-                NbActesFactures = s.Substring(41, 10).Trim().PadLeft(10, '0'),
-                MontantFacture = s.Substring(51, 10).Trim().PadLeft(10, '0')
+                FinessEpmsi = s.Substring(Constants.POS_FINESS_PMSI, Constants.LG_FINESS_PMSI),
+                Annee = s.Substring(Constants.POS_ANNEE, Constants.LG_ANNEE),
+                Periode = s.Substring(Constants.POS_PERIODE, Constants.LG_PERIODE),
+                IdentBeneficiaire = s.Substring(Constants.POS_IDENTBENEFICIAIRE, Constants.LG_IDENTBENEFICIAIRE).ToUpper(),
+                Code = s.Substring(Constants.POS_CODE, Constants.LG_CODE).ToUpper(),
+                NbActesRealises = s.Substring(Constants.POS_NBACTESREALISES, Constants.LG_NBACTESREALISES).Trim().PadLeft(Constants.LG_NBACTESREALISES, '0'),
+                NbActesFactures = s.Substring(Constants.POS_NBACTESFACTURES, Constants.LG_NBACTESFACTURES).Trim().PadLeft(Constants.LG_NBACTESFACTURES, '0'),
+                MontantFacture = s.Substring(Constants.POS_MONTANTFACTURE, Constants.LG_MONTANTFACTURE).Trim().PadLeft(Constants.LG_MONTANTFACTURE, '0')
             };
         }
     }

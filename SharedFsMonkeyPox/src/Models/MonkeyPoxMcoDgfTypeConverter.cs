@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using SharedFsMonkeyPox.Domaine;
+using SharedFsMonkeyPox.Utils;
 
 namespace SharedFsMonkeyPox.Models
 {
@@ -26,10 +27,10 @@ namespace SharedFsMonkeyPox.Models
                 // characters makes Substring throw ArgumentOutOfRangeException.
                 return new MonkeyPoxMcoDgf
                 {
-                    FinessEpmsi = strValue.Substring (0,9),
-                    Prestation = strValue.Substring (12, 3).ToUpper(),
-                    Periode = strValue.Substring (15, 1),
-                    NbPrestation = strValue.Substring (16, 10).Trim().PadLeft(10,'0'),
+                    FinessEpmsi = strValue.Substring (Constants.POS_FINESS_PMSI,Constants.LG_FINESS_PMSI),
+                    Prestation = strValue.Substring (Constants.POS_PRESTA, Constants.LG_PRESTA).ToUpper(),
+                    Periode = strValue.Substring (Constants.POS_PERIODE, Constants.LG_PERIODE),
+                    NbPrestation = strValue.Substring (Constants.POS_NB_PRESTA, Constants.LG_NB_PRESTA).Trim().PadLeft(Constants.LG_NB_PRESTA,'0'),
                 };
             }
         }

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using SharedFsSmur.Domaine;
+using SharedFsSmur.Utils;
 using System;
 using System.Globalization;
 
@@ -32,13 +33,13 @@ namespace SharedFsSmur.Models
 			// an all-blank field becomes "000000".
 			return new SmurMcoDgf
 			{
-				FinessEpmsi = strvalue.Substring(0, 9),
-				Annee = strvalue.Substring(12, 4),
-				Periode = strvalue.Substring(16, 2),
-				FinessSmur = strvalue.Substring(18, 9),
-				NbSortiesPrimaires = strvalue.Substring(27, 6).Trim().PadLeft(6, '0'),
-				NbSortiesSecondaires = strvalue.Substring(33, 6).Trim().PadLeft(6, '0'),
-				NbTiih = strvalue.Substring(39, 6).Trim().PadLeft(6, '0')
+				FinessEpmsi = strvalue.Substring(Constants.POS_FINESS_PMSI, Constants.LG_FINESS_PMSI),
+				Annee = strvalue.Substring(Constants.POS_ANNEE, Constants.LG_ANNEE),
+				Periode = strvalue.Substring(Constants.POS_PERIODE, Constants.LG_PERIODE),
+				FinessSmur = strvalue.Substring(Constants.POS_FINESS_SMUR, Constants.LG_FINESS_SMUR),
+				NbSortiesPrimaires = strvalue.Substring(Constants.POS_NBSORTIESPRIMAIRES, Constants.LG_NBSORTIESPRIMAIRES).Trim().PadLeft(Constants.LG_NBSORTIESPRIMAIRES, '0'),
+				NbSortiesSecondaires = strvalue.Substring(Constants.POS_NBSORTIESSECONDAIRES, Constants.LG_NBSORTIESSECONDAIRES).Trim().PadLeft(Constants.LG_NBSORTIESSECONDAIRES, '0'),
+				NbTiih = strvalue.Substring(Constants.POS_NBTIIH, Constants.LG_NBTIIH).Trim().PadLeft(Constants.LG_NBTIIH, '0')
 			};
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using SharedFsUsmp.Domaine;
+using SharedFsUsmp.Utils;
 
 namespace SharedFsUsmp.Models
 {
@@ -26,11 +27,11 @@ namespace SharedFsUsmp.Models
             // Characters 9 to 11 are skipped; amount "  1234" becomes "000001234".
             return new UsmpMcoDgf
             {
-                FinessEpmsi = line.Substring(0, 9),
-                Annee = line.Substring(12, 4),
-                Periode = line.Substring(16, 2),
-                CodeUcd = line.Substring(18, 13).Trim(),
-                MontantTotalTTC = line.Substring(31, 9).Trim().PadLeft(9, '0')
+                FinessEpmsi = line.Substring(Constants.POS_FINESS_PMSI, Constants.LG_FINESS_PMSI),
+                Annee = line.Substring(Constants.POS_ANNEE, Constants.LG_ANNEE),
+                Periode = line.Substring(Constants.POS_PERIODE, Constants.LG_PERIODE),
+                CodeUcd = line.Substring(Constants.POS_CODEUCD, Constants.LG_CODEUCD).Trim(),
+                MontantTotalTTC = line.Substring(Constants.POS_MONTANTTOTALTTC, Constants.LG_MONTANTTOTALTTC).Trim().PadLeft(Constants.LG_MONTANTTOTALTTC, '0')
             };
         }
 

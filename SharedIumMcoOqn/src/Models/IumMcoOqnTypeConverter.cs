@@ -1,4 +1,5 @@
 using SharedIumMcoOqn.Domaine;
+using SharedIumMcoOqn.Utils;
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -18,12 +19,12 @@ namespace SharedIumMcoOqn.Models
         => value is string raw
             ? new HospitalAuthorization
             {
-                NumUM = raw.Substring(0, 4).Trim().PadRight(4),
-                FinessGeo = raw.Substring(4, 9),
-                TypeAutorisation = raw.Substring(13, 3).Trim().PadRight(3),
-                DateEffet = raw.Substring(16, 8),
-                NbLits = raw.Substring(24, 3).Trim().PadLeft(3, '0'),
-                ModeHospit = raw.Substring(27, 1)
+                NumUM = raw.Substring(Constants.POS_NUM_UM, Constants.LG_NUM_UM).Trim().PadRight(Constants.LG_NUM_UM),
+                FinessGeo = raw.Substring(Constants.POS_FINESS_GEO, Constants.LG_FINESS_GEO),
+                TypeAutorisation = raw.Substring(Constants.POS_TYP_AUTO, Constants.LG_TYP_AUTO).Trim().PadRight(Constants.LG_TYP_AUTO),
+                DateEffet = raw.Substring(Constants.POS_DATE_EFFET, Constants.LG_DATE_EFFET),
+                NbLits = raw.Substring(Constants.POS_NB_LITS, Constants.LG_NB_LITS).Trim().PadLeft(Constants.LG_NB_LITS, '0'),
+                ModeHospit = raw.Substring(Constants.POS_MODE_HOSP, Constants.LG_MODE_HOSP)
 
             }
             : base.ConvertFrom(context, culture, value);

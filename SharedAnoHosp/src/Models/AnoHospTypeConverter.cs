@@ -20,13 +20,13 @@ namespace SharedAnoHosp.Models
             var str = value as string;
             // The three characters from index 16 name the format that sets every other field
             // position, so a line shorter than 19 characters throws here.
-            var format = str != null ? str.Substring(16, 3) : string.Empty;
+            var format = str != null ? str.Substring(Constants.POS_FMT, LongueurAnoHosp.LG_FMT) : string.Empty;
             if (str == null)
                 return base.ConvertFrom(context, culture, value);
             return new AnoHosp
             {
-                NumAdmLocalSejour = str.Substring(PositionAnoHosp.NumAdminSej(format), 20).Trim().PadRight(20),
-                IntegrityCheckString = str.Substring(PositionAnoHosp.Sign(format), 8),
+                NumAdmLocalSejour = str.Substring(PositionAnoHosp.NumAdminSej(format), LongueurAnoHosp.LG_NUM_ADMIN).Trim().PadRight(LongueurAnoHosp.LG_NUM_ADMIN),
+                IntegrityCheckString = str.Substring(PositionAnoHosp.Sign(format), LongueurAnoHosp.LG_SIGN),
                 AnoHospStr = str.Substring(PositionAnoHosp.AnoStr(format))
             };
         }

@@ -29,7 +29,7 @@ namespace SharedMaisnaisMcoDgf.Models
             // padding normalizes to exactly 20 characters, so "  AB" becomes "AB" plus 18 spaces.
             return new Domaine.MaisnaisMcoDgf
             {
-                NumAdmLocalSejour = txtValue.Substring(PositionMaisNaisMcoDgf.NumAdmin(), 20).Trim().PadRight(20),
+                NumAdmLocalSejour = txtValue.Substring(PositionMaisNaisMcoDgf.NumAdmin(), Longueur.LG_NUM_ADMIN).Trim().PadRight(Longueur.LG_NUM_ADMIN),
             };
         }
     }

@@ -32,9 +32,9 @@ namespace SharedIvgMcoDgf.Models
             // never truncates.
             return new IvgMcoDgf
             {
-                NbIvgAnter = text.Substring(PositionIvgMcoDgf.NbIvgAnt(), 2).Trim().PadLeft(2, '0'),
-                AnneeDernIvg = text.Substring(PositionIvgMcoDgf.AnneeDernIvg(), 4).Trim().PadLeft(4, '0'),
-                NbNaisVivAnter = text.Substring(PositionIvgMcoDgf.NbNaissVivanteAnt(), 2).Trim().PadLeft(2, '0')
+                NbIvgAnter = text.Substring(PositionIvgMcoDgf.NbIvgAnt(), Longueur.LG_NB_IVG_ANT).Trim().PadLeft(Longueur.LG_NB_IVG_ANT, '0'),
+                AnneeDernIvg = text.Substring(PositionIvgMcoDgf.AnneeDernIvg(), Longueur.LG_ANNEE_DER_IVG).Trim().PadLeft(Longueur.LG_ANNEE_DER_IVG, '0'),
+                NbNaisVivAnter = text.Substring(PositionIvgMcoDgf.NbNaissVivanteAnt(), Longueur.LG_NB_NAISS_VIV_ANT).Trim().PadLeft(Longueur.LG_NB_NAISS_VIV_ANT, '0')
             };
         }
     }

@@ -26,12 +26,12 @@ namespace SharedMedMcoOqn.Models
             // characters, the end of the seven-character indication at offset 75.
             return new Domaine.DrugAdministration
             {
-                DateAdministration = text.Substring(PositionMedMcoOqn.DateAdmin(), 8),
-                Code = text.Substring(PositionMedMcoOqn.CodeUcd(), 15).Trim(),
-                Quantite = text.Substring(PositionMedMcoOqn.QteAdmin(), 10).Trim().PadLeft(10, '0'),
-                PrixUnitaireAchat = text.Substring(PositionMedMcoOqn.Prix(), 10).Trim().PadLeft(10,'0'),
-                Validation = text.Substring(PositionMedMcoOqn.Valid(), 1),
-                Indication = text.Substring(PositionMedMcoOqn.Indication(), 7)
+                DateAdministration = text.Substring(PositionMedMcoOqn.DateAdmin(), Longueur.LG_DATE_ADMIN),
+                Code = text.Substring(PositionMedMcoOqn.CodeUcd(), Longueur.LG_UCD).Trim(),
+                Quantite = text.Substring(PositionMedMcoOqn.QteAdmin(), Longueur.LG_QTE_ADMIN).Trim().PadLeft(Longueur.LG_QTE_ADMIN, '0'),
+                PrixUnitaireAchat = text.Substring(PositionMedMcoOqn.Prix(), Longueur.LG_PRIX).Trim().PadLeft(Longueur.LG_PRIX,'0'),
+                Validation = text.Substring(PositionMedMcoOqn.Valid(), Longueur.LG_VALID),
+                Indication = text.Substring(PositionMedMcoOqn.Indication(), Longueur.LG_INDIC)
             };
         }
     }

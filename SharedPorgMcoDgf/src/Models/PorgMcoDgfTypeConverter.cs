@@ -27,9 +27,9 @@ namespace SharedPorgMcoDgf.Models
             // than yielding a partial entry.
             return new PorgMcoDgf
             {
-                DatePrelevement = stringValue.Substring(PositionPorgMcoDgf.DateReal(), 8),
-                Code = stringValue.Substring(PositionPorgMcoDgf.CodePo(), 15).ToUpper().Trim(),
-                Quantite = stringValue.Substring(PositionPorgMcoDgf.Nombre(), 10).Trim().PadLeft(10, '0')
+                DatePrelevement = stringValue.Substring(PositionPorgMcoDgf.DateReal(), Longueur.LG_DATE_REAL),
+                Code = stringValue.Substring(PositionPorgMcoDgf.CodePo(), Longueur.LG_CODE).ToUpper().Trim(),
+                Quantite = stringValue.Substring(PositionPorgMcoDgf.Nombre(), Longueur.LG_NOMBRE).Trim().PadLeft(Longueur.LG_NOMBRE, '0')
             };
         }
     }

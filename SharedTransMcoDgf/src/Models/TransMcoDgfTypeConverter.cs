@@ -30,9 +30,9 @@ public class TransMcoDgfTypeConverter: TypeConverter
         // format checks stay with the caller.
         return new TransMcoDgf
             {
-                DateTransAller = me.Substring(PositionTransMcoDgf.DateTransportAller(), 8),
-                CodeForfait = me.Substring(PositionTransMcoDgf.CodeForfait(), 3),
-                ClassDist = me.Substring(PositionTransMcoDgf.ClasseDist(), 2),
+                DateTransAller = me.Substring(PositionTransMcoDgf.DateTransportAller(), Longueur.LG_DATE_TRANS_ALLER),
+                CodeForfait = me.Substring(PositionTransMcoDgf.CodeForfait(), Longueur.LG_CODE_FORFAIT),
+                ClassDist = me.Substring(PositionTransMcoDgf.ClasseDist(), Longueur.LG_CLAS_DIST),
                 FinessGeo = me.Substring(PositionTransMcoDgf.FinessGeo(), 9),
             };
     }

@@ -27,11 +27,11 @@ namespace SharedPieMcoDgf.Models
 
             return new PieMcoDgf()
             {
-              DateDebutPresta = s.Substring(PositionPieMcoDgf.DateDebutPresta(), 8),
-              DateFinPresta = s.Substring(PositionPieMcoDgf.DateFinPresta(), 8),
+              DateDebutPresta = s.Substring(PositionPieMcoDgf.DateDebutPresta(), Longueur.LG_DATE_DEB_PRESTA),
+              DateFinPresta = s.Substring(PositionPieMcoDgf.DateFinPresta(), Longueur.LG_DATE_FIN_PRESTA),
 
-              Code = s.Substring(PositionPieMcoDgf.Code(), 15).ToUpper().Trim(),
-              NbSuppPayes = s.Substring(PositionPieMcoDgf.NbSuppl(), 10).Trim().PadLeft(10, '0'),
+              Code = s.Substring(PositionPieMcoDgf.Code(), Longueur.LG_CODE).ToUpper().Trim(),
+              NbSuppPayes = s.Substring(PositionPieMcoDgf.NbSuppl(), Longueur.LG_NB_SUP).Trim().PadLeft(Longueur.LG_NB_SUP, '0'),
             };
         }
     }

@@ -35,24 +35,24 @@ namespace SharedAce.Models
             // converter is chosen.
             RsfAceP lp = new RsfAceP()
             {
-                TypeEnrgt          = ls.Substring(PositionRsfAceP.TypeEnreg(ls.Length), 1) //Type enregistrement
-                  , FinessPmsi     = ls.Substring(PositionRsfAceP.FinessPmsi(ls.Length), 9) //Numéro Finess établissement (PSPMSI)
-                  , FinessGeo      = ls.Substring(PositionRsfAceP.FinessGeo(ls.Length), 9) //Numéro Finess établissement (FINEG)
-                  , NumImmatAss    = ls.Substring(PositionRsfAceP.NumImmat(ls.Length), 13) //Numéro d'immatriculation de l'assuré social du bénéficiaire des soins
-                  , CleNumImmat    = ls.Substring(PositionRsfAceP.CleNumImmat(ls.Length), 2) //Clé du numéro d'immatriculation du bénéficiaire des soins
-                  , RgBenef        = ls.Substring(PositionRsfAceP.RangBenef(ls.Length), 3) //Rang du bénéficiaire des soins
-                  , NumEnt         = ls.Substring(PositionRsfAceP.NumEntree(ls.Length), 9) //Numéro d'entrée
-                  , NumImmatInd    = ls.Substring(PositionRsfAceP.NumImmatIndivid(ls.Length), 13) //Numéro d'immatriculation de l'individu
-                  , CleNumImmatInd = ls.Substring(PositionRsfAceP.CleNumImmatIndivid(ls.Length), 2) //Clé du numéro d'immatriculation de l'individu
-                  ,DateDebSej      = ls.Substring(PositionRsfAceP.DateDebutSejour(ls.Length), 8) //Date de début de séjour
-                  ,CodeLPP         = ls.Substring(PositionRsfAceP.CodeLPP(ls.Length), 13).Trim() //Code LPP
-                  ,Qte             = ls.Substring(PositionRsfAceP.Quantite(ls.Length), 2).Trim().PadLeft(2, '0') //Quantité
-                  ,TarifLPP        = ls.Substring(PositionRsfAceP.TarifLPP(ls.Length), 7).Trim().PadLeft(7, '0') //Tarif LPP
-                  ,MntTotFact      = ls.Substring(PositionRsfAceP.MontantTotFact(ls.Length), 7).Trim().PadLeft(7, '0') //Montant total facturé
-                  ,PrixAchatUnit   = ls.Substring(PositionRsfAceP.PrixAchatUnit(ls.Length), 7).Trim().PadLeft(7, '0') //Prix d'achat unitaire
-                  ,MntUnitIndem    = ls.Substring(PositionRsfAceP.MontantUnitEcartIndemn(ls.Length), 7).Trim().PadLeft(7, '0') //Montant unitaire de l'écart indemnisable
-                  ,MntTotIndem     = ls.Substring(PositionRsfAceP.MontantTotEcartIdemn(ls.Length), 7).Trim().PadLeft(7, '0') //Montant total de l'écart indemnisable
-                  ,NumFacture   = (ls.Length == LongueurRsfAceP.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceP.NumFacture(ls.Length), 9) //Numéro de facture
+                TypeEnrgt          = ls.Substring(PositionRsfAceP.TypeEnreg(ls.Length), LongueurRsfAceP.LG_TYPEENRGT) //Type enregistrement
+                  , FinessPmsi     = ls.Substring(PositionRsfAceP.FinessPmsi(ls.Length), LongueurRsfAceP.LG_FINESSPMSI) //Numéro Finess établissement (PSPMSI)
+                  , FinessGeo      = ls.Substring(PositionRsfAceP.FinessGeo(ls.Length), LongueurRsfAceP.LG_FINESSGEO) //Numéro Finess établissement (FINEG)
+                  , NumImmatAss    = ls.Substring(PositionRsfAceP.NumImmat(ls.Length), LongueurRsfAceP.LG_NUMIMMATASS) //Numéro d'immatriculation de l'assuré social du bénéficiaire des soins
+                  , CleNumImmat    = ls.Substring(PositionRsfAceP.CleNumImmat(ls.Length), LongueurRsfAceP.LG_CLENUMIMMAT) //Clé du numéro d'immatriculation du bénéficiaire des soins
+                  , RgBenef        = ls.Substring(PositionRsfAceP.RangBenef(ls.Length), LongueurRsfAceP.LG_RGBENEF) //Rang du bénéficiaire des soins
+                  , NumEnt         = ls.Substring(PositionRsfAceP.NumEntree(ls.Length), LongueurRsfAceP.LG_NUMENT) //Numéro d'entrée
+                  , NumImmatInd    = ls.Substring(PositionRsfAceP.NumImmatIndivid(ls.Length), LongueurRsfAceP.LG_NUMIMMATIND) //Numéro d'immatriculation de l'individu
+                  , CleNumImmatInd = ls.Substring(PositionRsfAceP.CleNumImmatIndivid(ls.Length), LongueurRsfAceP.LG_CLENUMIMMATIND) //Clé du numéro d'immatriculation de l'individu
+                  ,DateDebSej      = ls.Substring(PositionRsfAceP.DateDebutSejour(ls.Length), LongueurRsfAceP.LG_DATEDEBSEJ) //Date de début de séjour
+                  ,CodeLPP         = ls.Substring(PositionRsfAceP.CodeLPP(ls.Length), LongueurRsfAceP.LG_CODELPP).Trim() //Code LPP
+                  ,Qte             = ls.Substring(PositionRsfAceP.Quantite(ls.Length), LongueurRsfAceP.LG_QTE).Trim().PadLeft(LongueurRsfAceP.LG_QTE, '0') //Quantité
+                  ,TarifLPP        = ls.Substring(PositionRsfAceP.TarifLPP(ls.Length), LongueurRsfAceP.LG_TARIFLPP).Trim().PadLeft(LongueurRsfAceP.LG_TARIFLPP, '0') //Tarif LPP
+                  ,MntTotFact      = ls.Substring(PositionRsfAceP.MontantTotFact(ls.Length), LongueurRsfAceP.LG_MNTTOTFACT).Trim().PadLeft(LongueurRsfAceP.LG_MNTTOTFACT, '0') //Montant total facturé
+                  ,PrixAchatUnit   = ls.Substring(PositionRsfAceP.PrixAchatUnit(ls.Length), LongueurRsfAceP.LG_PRIXACHATUNIT).Trim().PadLeft(LongueurRsfAceP.LG_PRIXACHATUNIT, '0') //Prix d'achat unitaire
+                  ,MntUnitIndem    = ls.Substring(PositionRsfAceP.MontantUnitEcartIndemn(ls.Length), LongueurRsfAceP.LG_MNTUNITINDEM).Trim().PadLeft(LongueurRsfAceP.LG_MNTUNITINDEM, '0') //Montant unitaire de l'écart indemnisable
+                  ,MntTotIndem     = ls.Substring(PositionRsfAceP.MontantTotEcartIdemn(ls.Length), LongueurRsfAceP.LG_MNTTOTINDEM).Trim().PadLeft(LongueurRsfAceP.LG_MNTTOTINDEM, '0') //Montant total de l'écart indemnisable
+                  ,NumFacture   = (ls.Length == LongueurRsfAceP.LG_ENREG_2021) ? string.Empty : ls.Substring(PositionRsfAceP.NumFacture(ls.Length), LongueurRsfAceP.LG_NUMFACT) //Numéro de facture
             };
             // The returned record never has a null NumFacture.
             return lp;

@@ -37,24 +37,24 @@ namespace SharedRsfMcoOqn.Models
             // zero-padded, so "  3" becomes "003" and an all-blank price becomes "0000000".
             return new RsfH
             {
-                TypeEnrgt = data.Substring(PositionRsfH.TypeEnreg(lenEnrgt), 1),
-                FinessPmsi = data.Substring(PositionRsfH.FinessPmsi(lenEnrgt), 9),
-                NumRss = data.Substring(PositionRsfH.NumRss(lenEnrgt), 20).Trim().ToUpper().PadRight(20),
-                NumImmatAss = data.Substring(PositionRsfH.NumImmat(lenEnrgt), 13),
-                CleNumImmat = data.Substring(PositionRsfH.CleNumImmat(lenEnrgt), 2),
-                RgBenef = data.Substring(PositionRsfH.RangBenef(lenEnrgt), 3),
-                NumFact = data.Substring(PositionRsfH.NumFact(lenEnrgt), 9),
-                NumImmatInd = data.Substring(PositionRsfH.NumImmatIndivid(lenEnrgt), 13),
-                CleNumImmatInd = data.Substring(PositionRsfH.CleNumImmatIndivid(lenEnrgt), 2),
-                DateDebSej = data.Substring(PositionRsfH.DateDebutSejour(lenEnrgt), 8),
-                CodeUCD = data.Substring(PositionRsfH.CodeUCD(lenEnrgt), 7),
-                Indication = data.Substring(PositionRsfH.Indication(lenEnrgt), 7),
-                CoeffFract = data.Substring(PositionRsfH.CoeffFract(lenEnrgt), 5).Trim().PadLeft(5, '0'),
-                PrixAchatUnit = data.Substring(PositionRsfH.PrixAchatUnit(lenEnrgt), 7).Trim().PadLeft(7, '0'),
-                MntUnitEcartIndemn = data.Substring(PositionRsfH.MontantUnitEcartIndemn(lenEnrgt), 7).Trim().PadLeft(7, '0'),
-                MntTotEcartIndemn = data.Substring(PositionRsfH.MontantTotEcartIdemn(lenEnrgt), 7).Trim().PadLeft(7, '0'),
-                Qte = data.Substring(PositionRsfH.Quantite(lenEnrgt), 3).Trim().PadLeft(3, '0'),
-                MntTotFact = data.Substring(PositionRsfH.MontantTotFactTTC(lenEnrgt), 7).Trim().PadLeft(7, '0')
+                TypeEnrgt = data.Substring(PositionRsfH.TypeEnreg(lenEnrgt), LongueurRsfH.LG_TYPEENRGT),
+                FinessPmsi = data.Substring(PositionRsfH.FinessPmsi(lenEnrgt), LongueurRsfH.LG_FINESSPMSI),
+                NumRss = data.Substring(PositionRsfH.NumRss(lenEnrgt), LongueurRsfH.LG_NUMRSS).Trim().ToUpper().PadRight(LongueurRsfH.LG_NUMRSS),
+                NumImmatAss = data.Substring(PositionRsfH.NumImmat(lenEnrgt), LongueurRsfH.LG_NUMIMMATASS),
+                CleNumImmat = data.Substring(PositionRsfH.CleNumImmat(lenEnrgt), LongueurRsfH.LG_CLENUMIMMAT),
+                RgBenef = data.Substring(PositionRsfH.RangBenef(lenEnrgt), LongueurRsfH.LG_RGBENEF),
+                NumFact = data.Substring(PositionRsfH.NumFact(lenEnrgt), LongueurRsfH.LG_NUMFACT),
+                NumImmatInd = data.Substring(PositionRsfH.NumImmatIndivid(lenEnrgt), LongueurRsfH.LG_NUMIMMATIND),
+                CleNumImmatInd = data.Substring(PositionRsfH.CleNumImmatIndivid(lenEnrgt), LongueurRsfH.LG_CLENUMIMMATIND),
+                DateDebSej = data.Substring(PositionRsfH.DateDebutSejour(lenEnrgt), LongueurRsfH.LG_DATEDEBSEJ),
+                CodeUCD = data.Substring(PositionRsfH.CodeUCD(lenEnrgt), LongueurRsfH.LG_CODEUCD),
+                Indication = data.Substring(PositionRsfH.Indication(lenEnrgt), LongueurRsfH.LG_INDICATION),
+                CoeffFract = data.Substring(PositionRsfH.CoeffFract(lenEnrgt), LongueurRsfH.LG_COEFFFRACT).Trim().PadLeft(LongueurRsfH.LG_COEFFFRACT, '0'),
+                PrixAchatUnit = data.Substring(PositionRsfH.PrixAchatUnit(lenEnrgt), LongueurRsfH.LG_PRIXACHATUNIT).Trim().PadLeft(LongueurRsfH.LG_PRIXACHATUNIT, '0'),
+                MntUnitEcartIndemn = data.Substring(PositionRsfH.MontantUnitEcartIndemn(lenEnrgt), LongueurRsfH.LG_MNTUNITECARTINDEMN).Trim().PadLeft(LongueurRsfH.LG_MNTUNITECARTINDEMN, '0'),
+                MntTotEcartIndemn = data.Substring(PositionRsfH.MontantTotEcartIdemn(lenEnrgt), LongueurRsfH.LG_MNTTOTECARTINDEMN).Trim().PadLeft(LongueurRsfH.LG_MNTTOTECARTINDEMN, '0'),
+                Qte = data.Substring(PositionRsfH.Quantite(lenEnrgt), LongueurRsfH.LG_QTE).Trim().PadLeft(LongueurRsfH.LG_QTE, '0'),
+                MntTotFact = data.Substring(PositionRsfH.MontantTotFactTTC(lenEnrgt), LongueurRsfH.LG_MNTTOTFACT).Trim().PadLeft(LongueurRsfH.LG_MNTTOTFACT, '0')
             };
         }
     }

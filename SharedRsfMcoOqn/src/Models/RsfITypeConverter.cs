@@ -33,19 +33,19 @@ namespace SharedRsfMcoOqn.Models
             // 14-character EtabTransfert.
             return new RsfI
             {
-                TypeEnrgt = data.Substring(PositionRsfI.TypeEnreg(lenEnrgt), 1),
-                FinessPmsi = data.Substring(PositionRsfI.FinessPmsi(lenEnrgt), 9),
-                NumRss = data.Substring(PositionRsfI.NumRss(lenEnrgt), 20).Trim().ToUpper().PadRight(20),
-                NumImmatAss = data.Substring(PositionRsfI.NumImmat(lenEnrgt), 13),
-                CleNumImmat = data.Substring(PositionRsfI.CleNumImmat(lenEnrgt), 2),
-                RgBenef = data.Substring(PositionRsfI.RangBenef(lenEnrgt), 3),
-                NumFact = data.Substring(PositionRsfI.NumFact(lenEnrgt), 9),
-                NumImmatInd = data.Substring(PositionRsfI.NumImmatIndivid(lenEnrgt), 13),
-                CleNumImmatInd = data.Substring(PositionRsfI.CleNumImmatIndivid(lenEnrgt), 2),
-                DateDebSej = data.Substring(PositionRsfI.DateDebutSej(lenEnrgt), 8),
-                DateFinSej = data.Substring(PositionRsfI.DateFinSej(lenEnrgt), 8),
-                NatInterrup = data.Substring(PositionRsfI.NatureInterrup(lenEnrgt), 1),
-                EtabTransfert = data.Substring(PositionRsfI.EtabTrabsfert(lenEnrgt), 14)
+                TypeEnrgt = data.Substring(PositionRsfI.TypeEnreg(lenEnrgt), LongueurRsfI.LG_TYPEENRGT),
+                FinessPmsi = data.Substring(PositionRsfI.FinessPmsi(lenEnrgt), LongueurRsfI.LG_FINESSPMSI),
+                NumRss = data.Substring(PositionRsfI.NumRss(lenEnrgt), LongueurRsfI.LG_NUMRSS).Trim().ToUpper().PadRight(LongueurRsfI.LG_NUMRSS),
+                NumImmatAss = data.Substring(PositionRsfI.NumImmat(lenEnrgt), LongueurRsfI.LG_NUMIMMATASS),
+                CleNumImmat = data.Substring(PositionRsfI.CleNumImmat(lenEnrgt), LongueurRsfI.LG_CLENUMIMMAT),
+                RgBenef = data.Substring(PositionRsfI.RangBenef(lenEnrgt), LongueurRsfI.LG_RGBENEF),
+                NumFact = data.Substring(PositionRsfI.NumFact(lenEnrgt), LongueurRsfI.LG_NUMFACT),
+                NumImmatInd = data.Substring(PositionRsfI.NumImmatIndivid(lenEnrgt), LongueurRsfI.LG_NUMIMMATIND),
+                CleNumImmatInd = data.Substring(PositionRsfI.CleNumImmatIndivid(lenEnrgt), LongueurRsfI.LG_CLENUMIMMATIND),
+                DateDebSej = data.Substring(PositionRsfI.DateDebutSej(lenEnrgt), LongueurRsfI.LG_DATEDEBSEJ),
+                DateFinSej = data.Substring(PositionRsfI.DateFinSej(lenEnrgt), LongueurRsfI.LG_DATEFINSEJ),
+                NatInterrup = data.Substring(PositionRsfI.NatureInterrup(lenEnrgt), LongueurRsfI.LG_NATINTERRUP),
+                EtabTransfert = data.Substring(PositionRsfI.EtabTrabsfert(lenEnrgt), LongueurRsfI.LG_ETABTRANSFERT)
             };
         }
     }

@@ -14,38 +14,38 @@ namespace MsAce.Controls
     {
         #region VerifRsfAce
         /// <summary>
-        /// Checks one type P record field by field and appends every failure to l, so a single call
+        /// Checks one type P record field by field and appends every failure to errors, so a single call
         /// can report several errors. Returns false if any check failed.
         /// </summary>
-        private bool ValidateStayRecord(RsfAceP p, ref List<Error> l)
+        private bool ValidateStayRecord(RsfAceP record, ref List<Error> errors)
         {
-            var b = true;
-            var d = true;
-            var e = true;
-            var f = true;
+            var isValid = true;
+            var isFinessGeoValid = true;
+            var isFinessPmsiValid = true;
+            var isDateDebSejValid = true;
             var s_codeLppOk = true;
             RefDmiMcoDgf refDmi = null;
 
             // A FINESS PMSI that fails its format check is never looked up in the reference, so a
             // malformed value yields only RSF0156 and not RSF0157 as well.
-            e = ControleRsfAceFormatFinessPmsi(p.FinessPmsi, p.TypeEnrgt, "RSF0156", l);
-            b &= e;
+            isFinessPmsiValid = ControleRsfAceFormatFinessPmsi(record.FinessPmsi, record.TypeEnrgt, "RSF0156", errors);
+            isValid &= isFinessPmsiValid;
 
-            if (e)
+            if (isFinessPmsiValid)
             {
-                e = ControleRsfAceFinessPmsiReferentiel(p.FinessPmsi, p.TypeEnrgt, "RSF0157", l);
-                b &= e;
+                isFinessPmsiValid = ControleRsfAceFinessPmsiReferentiel(record.FinessPmsi, record.TypeEnrgt, "RSF0157", errors);
+                isValid &= isFinessPmsiValid;
             }
 
             // The geographic FINESS format is checked whatever the PMSI result, but the link
             // between the two (RSF0162) is only checked when both formats and the PMSI reference
             // lookup passed.
-            d = ControleRsfAceFormatFinessGeo(p.FinessGeo, p.TypeEnrgt, "RSF0161", l);
-            b &= d;
+            isFinessGeoValid = ControleRsfAceFormatFinessGeo(record.FinessGeo, record.TypeEnrgt, "RSF0161", errors);
+            isValid &= isFinessGeoValid;
 
-            if (e && d)
+            if (isFinessPmsiValid && isFinessGeoValid)
             {
-                b &= ControleRsfAceRattachFinessGeo(p.FinessGeo, p.FinessPmsi, p.TypeEnrgt, "RSF0162", l);
+                isValid &= ControleRsfAceRattachFinessGeo(record.FinessGeo, record.FinessPmsi, record.TypeEnrgt, "RSF0162", errors);
             }
 
             /*
@@ -53,30 +53,30 @@ namespace MsAce.Controls
                Le numéro d’immatriculation de l’assuré est au bon format.
                [TypeEnrgt = P, LD, L]
                */
-            b &= ControleRsfAceNumImmatAss(p.NumImmatAss, p.TypeEnrgt, "RSF0167", l);
-            b &= ControleRsfAceCleImmatAss(p.CleNumImmat, p.TypeEnrgt, "RSF0168", l);
-            b &= ControleRsfAceRangBenef(p.RgBenef, p.TypeEnrgt, "RSF0170", l);
-            b &= ControleRsfAceNumEntree(p.NumEnt, p.TypeEnrgt, "RSF0172", l);
+            isValid &= ControleRsfAceNumImmatAss(record.NumImmatAss, record.TypeEnrgt, "RSF0167", errors);
+            isValid &= ControleRsfAceCleImmatAss(record.CleNumImmat, record.TypeEnrgt, "RSF0168", errors);
+            isValid &= ControleRsfAceRangBenef(record.RgBenef, record.TypeEnrgt, "RSF0170", errors);
+            isValid &= ControleRsfAceNumEntree(record.NumEnt, record.TypeEnrgt, "RSF0172", errors);
 
             /*
                RSF0173
                Le numéro d’immatriculation individuel est au bon format.
                [TypeEnrgt = P, LD, C]
              */
-            b &= ControleRsfAceNumImmatIndivid(p.NumImmatInd, p.TypeEnrgt, "RSF0173", l);
-            b &= ControleRsfAceCleImmatIndivid(p.CleNumImmatInd, p.TypeEnrgt, "RSF0174", l);
+            isValid &= ControleRsfAceNumImmatIndivid(record.NumImmatInd, record.TypeEnrgt, "RSF0173", errors);
+            isValid &= ControleRsfAceCleImmatIndivid(record.CleNumImmatInd, record.TypeEnrgt, "RSF0174", errors);
 
             // A blank start date gets its own RSF0175 message. The parse below then fails too, but
             // the next block skips blanks, so each record gets one RSF0175 at most.
-            if(string.IsNullOrWhiteSpace(p.DateDebSej))
+            if(string.IsNullOrWhiteSpace(record.DateDebSej))
             {
-                b = false;
-                l.Add(new Error
+                isValid = false;
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0175",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' ne doit pas être à blanc.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' ne doit pas être à blanc.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' ne doit pas être à blanc.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' ne doit pas être à blanc.",
                 });
             }
 
@@ -85,20 +85,20 @@ namespace MsAce.Controls
              La date de début de séjour (ou date de prestation) est au bon format.
              [TypeEnrgt = P]
              */
-            f = DateTime.TryParseExact(p.DateDebSej, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime DateDebSej);
+            isDateDebSejValid = DateTime.TryParseExact(record.DateDebSej, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime DateDebSej);
 
             // This is the second RSF0175 case, for a date that is present but not in yyyyMMdd
             // form. For example "20240315" parses, but "2024-03-15" does not.
-            if (!string.IsNullOrWhiteSpace(p.DateDebSej) && !f)
+            if (!string.IsNullOrWhiteSpace(record.DateDebSej) && !isDateDebSejValid)
             {
-                b = false;
+                isValid = false;
 
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0175",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' est renseigné mais la date n'est pas dans un format valide.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' est renseigné mais la date '" + p.DateDebSej + "' n'est pas dans un format valide.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' est renseigné mais la date n'est pas dans un format valide.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' est renseigné mais la date '" + record.DateDebSej + "' n'est pas dans un format valide.",
                 });
             }
 
@@ -108,18 +108,18 @@ namespace MsAce.Controls
             Le code affecté à la prestation doit avoir le format attendu.
             [TypeEnrgt = P]
              */
-            if (p.CodeLPP.Length != 7)
+            if (record.CodeLPP.Length != 7)
             {
                 // Clearing s_codeLppOk keeps a code of the wrong length out of the reference
                 // lookup and out of the validity-period check.
-                b = false;
+                isValid = false;
                 s_codeLppOk = false;
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0176",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un code prestation ne respectant pas le format.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un code prestation '" + p.CodeLPP + "' ne respectant pas le format.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un code prestation ne respectant pas le format.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un code prestation '" + record.CodeLPP + "' ne respectant pas le format.",
                 });
             }
 
@@ -133,20 +133,20 @@ namespace MsAce.Controls
                  Le code prestation doit être connu dans la référence code LPP.
                  [TypeEnrgt = P]
                  */
-                refDmi = (RefDmiMcoDgf)cacheManager.Get(p.CodeLPP, ".RefDmiMcoDgf");
+                refDmi = (RefDmiMcoDgf)cacheManager.Get(record.CodeLPP, ".RefDmiMcoDgf");
                 if (refDmi == null)
                 {
-                    b = false;
+                    isValid = false;
                     // Clearing the flag again stops the validity-period check below, which reads
                     // refDmi and would otherwise dereference null.
                     s_codeLppOk = false;
 
-                    l.Add(new Error
+                    errors.Add(new Error
                     {
                         Type = "ERR",
                         Code = "RSF0177",
-                        Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un code prestation pas trouvé dans le référentiel.",
-                        PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un code prestation '" + p.CodeLPP + "' pas trouvé dans le référentiel.",
+                        Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un code prestation pas trouvé dans le référentiel.",
+                        PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un code prestation '" + record.CodeLPP + "' pas trouvé dans le référentiel.",
                     });
                 }
             }
@@ -154,7 +154,7 @@ namespace MsAce.Controls
             // This block runs only when the date parsed and the reference entry was found, so
             // refDmi is non-null here. Both bounds are inclusive: a date equal to DateDebut or
             // DateFin is accepted.
-            if(f & s_codeLppOk)
+            if(isDateDebSejValid & s_codeLppOk)
             {
                 /*
                  * RSF0180
@@ -164,92 +164,92 @@ namespace MsAce.Controls
                  */
                 if (DateDebSej.Date < refDmi.DateDebut || DateDebSej.Date > refDmi.DateFin)
                 {
-                    b = false;
+                    isValid = false;
 
-                    l.Add(new Error
+                    errors.Add(new Error
                     {
                         Type = "ERR",
                         Code = "RSF0180",
-                        Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a une date de prestation non comprise entre la date début et la date fin de validité d'utilisation de la référence code LPP.",
-                        PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a la date de prestation '" + p.DateDebSej + "' non comprise entre la date début et la date fin de validité d'utilisation de la référence code LPP.",
+                        Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a une date de prestation non comprise entre la date début et la date fin de validité d'utilisation de la référence code LPP.",
+                        PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a la date de prestation '" + record.DateDebSej + "' non comprise entre la date début et la date fin de validité d'utilisation de la référence code LPP.",
                     });
                 }
             }
 
             // The literal 2 is passed through to ControleRsfAceQuantite unchanged.
-            b &= ControleRsfAceQuantite(p.Qte, p.TypeEnrgt, "RSF0215", 2, l);
+            isValid &= ControleRsfAceQuantite(record.Qte, record.TypeEnrgt, "RSF0215", 2, errors);
 
             // The amount pattern allows up to 7 integer digits with an optional 2-digit decimal
             // part. "1234.50" and "12" match, "1234.5" and "-1.00" do not, and an empty string
             // also matches.
-            if (!Regex.IsMatch(p.TarifLPP, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
+            if (!Regex.IsMatch(record.TarifLPP, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
             {
-                b = false;
+                isValid = false;
 
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0232",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un tarif LPP invalide.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un tarif LPP '" + p.TarifLPP + "' invalide.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un tarif LPP invalide.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un tarif LPP '" + record.TarifLPP + "' invalide.",
                 });
             }
 
-            if (!Regex.IsMatch(p.MntTotFact, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
+            if (!Regex.IsMatch(record.MntTotFact, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
             {
-                b = false;
+                isValid = false;
 
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0243",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un montant total facturé invalide.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un montant total facturé '" + p.MntTotFact + "' invalide.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un montant total facturé invalide.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un montant total facturé '" + record.MntTotFact + "' invalide.",
                 });
             }
 
-            if (!Regex.IsMatch(p.PrixAchatUnit, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
+            if (!Regex.IsMatch(record.PrixAchatUnit, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
             {
-                b = false;
+                isValid = false;
 
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0244",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un prix d’achat unitaire invalide.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un prix d’achat unitaire '" + p.PrixAchatUnit + "' invalide.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un prix d’achat unitaire invalide.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un prix d’achat unitaire '" + record.PrixAchatUnit + "' invalide.",
                 });
             }
 
-            if (!Regex.IsMatch(p.MntUnitIndem, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
+            if (!Regex.IsMatch(record.MntUnitIndem, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
             {
-                b = false;
+                isValid = false;
 
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0245",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un montant unitaire d’indemnisation invalide.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un montant unitaire d’indemnisation '" + p.MntUnitIndem + "' invalide.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un montant unitaire d’indemnisation invalide.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un montant unitaire d’indemnisation '" + record.MntUnitIndem + "' invalide.",
                 });
             }
 
-            if (!Regex.IsMatch(p.MntTotIndem, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
+            if (!Regex.IsMatch(record.MntTotIndem, @"^[0-9]{0,7}(\.[0-9]{2})?$"))
             {
-                b = false;
+                isValid = false;
 
-                l.Add(new Error
+                errors.Add(new Error
                 {
                     Type = "ERR",
                     Code = "RSF0255",
-                    Message = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un montant total d’indemnisation invalide.",
-                    PlusInfos = "Le type d’enregistrement '" + p.TypeEnrgt + "' a un montant total d’indemnisation '" + p.MntTotIndem + "' invalide.",
+                    Message = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un montant total d’indemnisation invalide.",
+                    PlusInfos = "Le type d’enregistrement '" + record.TypeEnrgt + "' a un montant total d’indemnisation '" + record.MntTotIndem + "' invalide.",
                 });
             }
 
-            // Every check above has already run, so l holds all errors for this record, not just
+            // Every check above has already run, so errors holds all errors for this record, not just
             // the first one.
-            return b;
+            return isValid;
         }
         #endregion
         #region VerifTransForm
@@ -262,8 +262,8 @@ namespace MsAce.Controls
             // Runs every record of the file through the validator for its type. The run's result
             // is true only when every record passes.
             infoSuffix = rawMcoData.Annee;
-            var l = new List<Error>();
-            var r = true;
+            var errors = new List<Error>();
+            var isValid = true;
 
             try
             {
@@ -276,25 +276,25 @@ namespace MsAce.Controls
                     {
                         #region [TypeEnrgt = A]
                         case RsfAceA a:
-                            // Record A is the only case that uses &&. Once r is false, a later A
+                            // Record A is the only case that uses &&. Once isValid is false, a later A
                             // record is not validated and adds no errors, while the other types
                             // are always validated.
-                            r = r && ControleRsfAceRecord(a, ref l);
+                            isValid = isValid && ControleRsfAceRecord(a, ref errors);
                             break;
                         #endregion
                         #region [TypeEnrgt = B]
                         case RsfAceB b:
-                            r &= ValidateRsfAceB(b, ref l);
+                            isValid &= ValidateRsfAceB(b, ref errors);
                             break;
                         #endregion
                         #region [TypeEnrgt = C]
                         case RsfAceC c:
-                            r &= ControleRsfAceC(c, ref l);
+                            isValid &= ControleRsfAceC(c, ref errors);
                             break;
                         #endregion
                         #region [TypeEnrgt = H]
                         case RsfAceH h:
-                            r &= ValidateRsfAce(h, ref l);
+                            isValid &= ValidateRsfAce(h, ref errors);
 
                             break;
                         #endregion
@@ -302,17 +302,17 @@ namespace MsAce.Controls
                         // The order of the cases matters. A subtype of RsfAceL that appears
                         // further down would be caught here first.
                         case RsfAceL lL:
-                            r &= ValidateRsfAceRecord(lL, ref l);
+                            isValid &= ValidateRsfAceRecord(lL, ref errors);
                             break;
                         #endregion
                         #region [TypeEnrgt = M]
                         case RsfAceM m_rsf_actM:
-                            r &= ValidateRsfAceRecord(m_rsf_actM, ref l);
+                            isValid &= ValidateRsfAceRecord(m_rsf_actM, ref errors);
                             break;
                         #endregion
                         #region [TypeEnrgt = P]
                         case RsfAceP p:
-                            r &= ValidateStayRecord(p, ref l);
+                            isValid &= ValidateStayRecord(p, ref errors);
                             break;
 
                             #endregion
@@ -322,7 +322,7 @@ namespace MsAce.Controls
 
                 // On success the data returned is regrouped by BuildRecordLines. On failure the
                 // raw input is returned unchanged. Both results carry the same error list.
-                var toReturn = r ? new VerifStatus
+                var toReturn = isValid ? new VerifStatus
                 {
                     IsItOK = true,
                     Type = "ERR",
@@ -330,7 +330,7 @@ namespace MsAce.Controls
                     UidTraitement = publicMcoData.UidTraitement,
                     UidDossier = publicMcoData.UidDossier,
                     UidRecord = publicMcoData.UidRecord,
-                    Errors = l,
+                    Errors = errors,
                     Data = BuildRecordLines(Data.FinessEpmsi, rawMcoData.RawData),
                 }
                 : new VerifStatus
@@ -341,7 +341,7 @@ namespace MsAce.Controls
                     UidTraitement = publicMcoData.UidTraitement,
                     UidDossier = publicMcoData.UidDossier,
                     UidRecord = publicMcoData.UidRecord,
-                    Errors = l,
+                    Errors = errors,
                     Data = rawMcoData.RawData,
                 };
 

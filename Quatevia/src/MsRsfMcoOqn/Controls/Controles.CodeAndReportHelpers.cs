@@ -65,44 +65,44 @@ namespace MsRsfMcoOqn.Controls
          /// Permet d'afficher les informations de la table RSF A en vue d'une vérification
          /// </summary>
          [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-         private string FormatRecord(RsfA c)
+         private string FormatRecord(RsfA record)
           {
               // Each line is a label, " = ", the value and Environment.NewLine, with a trailing
               // newline after the last field. Null fields concatenate as empty text.
-              return "Longueur du tableau = " + c.TypeEnrgt + System.Environment.NewLine +
-                                  "FinessPmsi = " + c.FinessPmsi + System.Environment.NewLine +
-              "Sexe = " + c.Sexe + System.Environment.NewLine +
-              "CodeCivil = " + c.CodeCivil + System.Environment.NewLine +
-              "NumImmatAss = " + c.NumImmatAss + System.Environment.NewLine +
-              "CleNumImmat = " + c.CleNumImmat + System.Environment.NewLine +
-              "RgBenef = " + c.RgBenef + System.Environment.NewLine +
-              "NumFact = " + c.NumFact + System.Environment.NewLine +
-              "NumImmatInd = " + c.NumImmatInd + System.Environment.NewLine +
-              "CleNumImmatInd = " + c.CleNumImmatInd + System.Environment.NewLine +
-              "NatOpe = " + c.NatOpe + System.Environment.NewLine +
-              "NatAss = " + c.NatAss + System.Environment.NewLine +
-              "TypeContratCompl = " + c.TypeContratCompl + System.Environment.NewLine +
-              "JustifExoTM = " + c.JustifExoTM + System.Environment.NewLine +
-              "CodeGdRegime = " + c.CodeGdRegime + System.Environment.NewLine +
-              "DateNaiss = " + c.DateNaiss + System.Environment.NewLine +
-              "RangNaiss = " + c.RangNaiss + System.Environment.NewLine +
-              "DateEntree = " + c.DateEntree + System.Environment.NewLine +
-              "DateSortie = " + c.DateSortie + System.Environment.NewLine +
-              "CodePostal = " + c.CodePostal + System.Environment.NewLine +
-              "TotBaseRemb = " + c.TotBaseRemb + System.Environment.NewLine +
-              "TotRembAMO = " + c.TotRembAMO + System.Environment.NewLine +
-              "TotHonoFact = " + c.TotHonoFact + System.Environment.NewLine +
-              "TotHonoRembAM = " + c.TotHonoRembAM + System.Environment.NewLine +
-              "TotPartAvtOC = " + c.TotPartAvtOC + System.Environment.NewLine +
-              "TotRembOCPourPH = " + c.TotRembOCPourPH + System.Environment.NewLine +
-              "TotRembOCPourHono = " + c.TotRembOCPourHono + System.Environment.NewLine +
-              "MntTotFactPH = " + c.MntTotFactPH + System.Environment.NewLine +
-              "BenefCMU = " + c.BenefCMU + System.Environment.NewLine +
-              "CodeGestion = " + c.CodeGestion + System.Environment.NewLine +
-              "NumOrgCompl = " + c.NumOrgCompl + System.Environment.NewLine +
-              "NumAcc = " + c.NumAcc + System.Environment.NewLine +
-              "NumFactMere = " + c.NumFactMere + System.Environment.NewLine +
-              "IPP = " + c.IPP + System.Environment.NewLine;
+              return "Longueur du tableau = " + record.TypeEnrgt + System.Environment.NewLine +
+                                  "FinessPmsi = " + record.FinessPmsi + System.Environment.NewLine +
+              "Sexe = " + record.Sexe + System.Environment.NewLine +
+              "CodeCivil = " + record.CodeCivil + System.Environment.NewLine +
+              "NumImmatAss = " + record.NumImmatAss + System.Environment.NewLine +
+              "CleNumImmat = " + record.CleNumImmat + System.Environment.NewLine +
+              "RgBenef = " + record.RgBenef + System.Environment.NewLine +
+              "NumFact = " + record.NumFact + System.Environment.NewLine +
+              "NumImmatInd = " + record.NumImmatInd + System.Environment.NewLine +
+              "CleNumImmatInd = " + record.CleNumImmatInd + System.Environment.NewLine +
+              "NatOpe = " + record.NatOpe + System.Environment.NewLine +
+              "NatAss = " + record.NatAss + System.Environment.NewLine +
+              "TypeContratCompl = " + record.TypeContratCompl + System.Environment.NewLine +
+              "JustifExoTM = " + record.JustifExoTM + System.Environment.NewLine +
+              "CodeGdRegime = " + record.CodeGdRegime + System.Environment.NewLine +
+              "DateNaiss = " + record.DateNaiss + System.Environment.NewLine +
+              "RangNaiss = " + record.RangNaiss + System.Environment.NewLine +
+              "DateEntree = " + record.DateEntree + System.Environment.NewLine +
+              "DateSortie = " + record.DateSortie + System.Environment.NewLine +
+              "CodePostal = " + record.CodePostal + System.Environment.NewLine +
+              "TotBaseRemb = " + record.TotBaseRemb + System.Environment.NewLine +
+              "TotRembAMO = " + record.TotRembAMO + System.Environment.NewLine +
+              "TotHonoFact = " + record.TotHonoFact + System.Environment.NewLine +
+              "TotHonoRembAM = " + record.TotHonoRembAM + System.Environment.NewLine +
+              "TotPartAvtOC = " + record.TotPartAvtOC + System.Environment.NewLine +
+              "TotRembOCPourPH = " + record.TotRembOCPourPH + System.Environment.NewLine +
+              "TotRembOCPourHono = " + record.TotRembOCPourHono + System.Environment.NewLine +
+              "MntTotFactPH = " + record.MntTotFactPH + System.Environment.NewLine +
+              "BenefCMU = " + record.BenefCMU + System.Environment.NewLine +
+              "CodeGestion = " + record.CodeGestion + System.Environment.NewLine +
+              "NumOrgCompl = " + record.NumOrgCompl + System.Environment.NewLine +
+              "NumAcc = " + record.NumAcc + System.Environment.NewLine +
+              "NumFactMere = " + record.NumFactMere + System.Environment.NewLine +
+              "IPP = " + record.IPP + System.Environment.NewLine;
          }
       
     }

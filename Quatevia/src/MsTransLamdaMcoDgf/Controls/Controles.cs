@@ -51,30 +51,30 @@ namespace MsTransLamdaMcoDgf.Controls
 
 		public async Task<SharedCommon.VerifStatus> Run()
 		{
-			List<SharedCommon.Error> list = new List<SharedCommon.Error>();
+			List<SharedCommon.Error> errors = new List<SharedCommon.Error>();
 
-			bool flag = true;
+			bool isValid = true;
 
 			// Status flag written into the output line: "1" when a date is given, empty when none,
 			// "4" when it cannot be parsed, "94" when outside the stay, "8" when not on the
 			// discharge day; a later check overwrites an earlier one.
-			string RawData = "1";
+			string statusFlag = "1";
 
 			if (Data.Data.DateTransAller.Trim() == string.Empty)
 			{
-				RawData = string.Empty;
+				statusFlag = string.Empty;
 			}
 
 			DateTime dttrans;
 			// The date is a two-digit year, month and day, so "230415" reads as 15 April 2023; a
-			// parse failure leaves dttrans at its default and rawdate false.
-			bool rawdate = DateTime.TryParseExact(Data.Data.DateTransAller, "yyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out dttrans);
-			// A bad date is reported but does not clear flag, so the record can still pass with
+			// parse failure leaves dttrans at its default and isDateTransValid false.
+			bool isDateTransValid = DateTime.TryParseExact(Data.Data.DateTransAller, "yyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out dttrans);
+			// A bad date is reported but does not clear isValid, so the record can still pass with
 			// status "4".
-			if (Data.Data.DateTransAller.Trim() != string.Empty && !rawdate)
+			if (Data.Data.DateTransAller.Trim() != string.Empty && !isDateTransValid)
 			{
-				RawData = "4";
-				list.Add(new SharedCommon.Error
+				statusFlag = "4";
+				errors.Add(new SharedCommon.Error
 				{
 					Type = "3",
 					Code = "37",
@@ -83,43 +83,43 @@ namespace MsTransLamdaMcoDgf.Controls
 				});
 			}
 
-			List<string> list2 = new List<string> { "10", "20" };
-			if (!list2.Contains(Data.Data.CodeForfait))
+			List<string> acceptedCodesForfait = new List<string> { "10", "20" };
+			if (!acceptedCodesForfait.Contains(Data.Data.CodeForfait))
 			{
-				flag = false;
-				list.Add(new SharedCommon.Error
+				isValid = false;
+				errors.Add(new SharedCommon.Error
 				{
 					Type = "3",
 					Code = "112",
 					Message = "Valeur invalide pour CodeForfait",
-					PlusInfos = "Valeur trouvée dans la BDD : " + Data.Data.CodeForfait + ", valeurs attendues : [" + string.Join("|", list2) + "]"
+					PlusInfos = "Valeur trouvée dans la BDD : " + Data.Data.CodeForfait + ", valeurs attendues : [" + string.Join("|", acceptedCodesForfait) + "]"
 				});
 			}
 
-			List<string> list3 = new List<string> { "ES", "ESC", "ESST", "ESR", "ESO", "ML", "MLC", "MLST", "MLR" };
-			if (!list3.Contains(Data.Data.ClassDist))
+			List<string> acceptedClassDists = new List<string> { "ES", "ESC", "ESST", "ESR", "ESO", "ML", "MLC", "MLST", "MLR" };
+			if (!acceptedClassDists.Contains(Data.Data.ClassDist))
 			{
-				flag = false;
-				list.Add(new SharedCommon.Error
+				isValid = false;
+				errors.Add(new SharedCommon.Error
 				{
 					Type = "3",
 					Code = "123",
 					Message = "Valeur invalide pour ClassDist",
-					PlusInfos = "Valeur trouvée dans la BDD : " + Data.Data.ClassDist + ", valeurs attendues : [" + string.Join("|", list3) + "]"
+					PlusInfos = "Valeur trouvée dans la BDD : " + Data.Data.ClassDist + ", valeurs attendues : [" + string.Join("|", acceptedClassDists) + "]"
 				});
 			}
 
 			// The pairing check runs only when both codes are individually valid, so one bad code
 			// never also raises error 606.
-			if (flag)
+			if (isValid)
 			{
-				List<string> list4 = new List<string> { "ES", "ESC", "ESST", "ESR", "ESO" };
-				List<string> list5 = new List<string> { "ML", "MLC", "MLST", "MLR" };
+				List<string> esClassDists = new List<string> { "ES", "ESC", "ESST", "ESR", "ESO" };
+				List<string> mlClassDists = new List<string> { "ML", "MLC", "MLST", "MLR" };
 				// Forfait "10" requires an ES-family class and "20" an ML-family class.
-				if ((Data.Data.CodeForfait == "10" && !list4.Contains(Data.Data.ClassDist)) || (Data.Data.CodeForfait == "20" && !list5.Contains(Data.Data.ClassDist)))
+				if ((Data.Data.CodeForfait == "10" && !esClassDists.Contains(Data.Data.ClassDist)) || (Data.Data.CodeForfait == "20" && !mlClassDists.Contains(Data.Data.ClassDist)))
 				{
-					flag = false;
-					list.Add(new SharedCommon.Error
+					isValid = false;
+					errors.Add(new SharedCommon.Error
 					{
 						Type = "3",
 						Code = "606",
@@ -131,10 +131,10 @@ namespace MsTransLamdaMcoDgf.Controls
 
 			// Both bounds are inclusive; DateEntree is compared by calendar day, the comparison
 			// includes the time of day of DateSortie, and dttrans is at midnight.
-			if (flag && rawdate && (!(dttrans >= Data.DateEntree.Date) || !(dttrans <= Data.DateSortie)))
+			if (isValid && isDateTransValid && (!(dttrans >= Data.DateEntree.Date) || !(dttrans <= Data.DateSortie)))
 			{
-				RawData = "94";
-				list.Add(new SharedCommon.Error
+				statusFlag = "94";
+				errors.Add(new SharedCommon.Error
 				{
 					Type = "3",
 					Code = "2042",
@@ -143,14 +143,14 @@ namespace MsTransLamdaMcoDgf.Controls
 				});
 			}
 
-			if (flag && Data.Data.CodeForfait == "10")
+			if (isValid && Data.Data.CodeForfait == "10")
 			{
 				// Only the calendar day is compared here; with forfait "10" a date inside the stay
 				// but not on discharge day changes the status from "94" to "8".
-				if (rawdate && dttrans.Date != Data.DateSortie.Date)
+				if (isDateTransValid && dttrans.Date != Data.DateSortie.Date)
 				{
-					RawData = "8";
-					list.Add(new SharedCommon.Error
+					statusFlag = "8";
+					errors.Add(new SharedCommon.Error
 					{
 						Type = "3",
 						Code = "2046",
@@ -161,7 +161,7 @@ namespace MsTransLamdaMcoDgf.Controls
 			}
 
 			// Failing records return the untouched raw input line rather than a rebuilt one.
-			if (!flag)
+			if (!isValid)
 			{
 				return new SharedCommon.VerifStatus
 				{
@@ -171,7 +171,7 @@ namespace MsTransLamdaMcoDgf.Controls
 					UidTraitement = Data.UidTraitement,
 					UidDossier = Data.UidDossier,
 					UidRecord = Data.UidRecord,
-					Errors = list,
+					Errors = errors,
 					Data = new List<string>
 					{
 						Rawdata.RawData
@@ -186,14 +186,14 @@ namespace MsTransLamdaMcoDgf.Controls
 			verifStatus.UidTraitement = Data.UidTraitement;
 			verifStatus.UidDossier = Data.UidDossier;
 			verifStatus.UidRecord = Data.UidRecord;
-			verifStatus.Errors = list;
+			verifStatus.Errors = errors;
 			SharedCommon.VerifStatus obj = verifStatus;
-			List<string> list6 = new List<string>();
+			List<string> outputLines = new List<string>();
 			// Fixed-width line: FinessGeo, 14 spaces, date, forfait, class, status flag, then 9
 			// trailing spaces; the field values are not padded, so the width depends on their
 			// lengths.
-			list6.Add(Data.Data.FinessGeo + "              " + Data.Data.DateTransAller + Data.Data.CodeForfait + Data.Data.ClassDist + RawData + "         ");
-			obj.Data = list6;
+			outputLines.Add(Data.Data.FinessGeo + "              " + Data.Data.DateTransAller + Data.Data.CodeForfait + Data.Data.ClassDist + statusFlag + "         ");
+			obj.Data = outputLines;
 			return await Task.FromResult(verifStatus).ConfigureAwait(continueOnCapturedContext: false);
 		}
 	}

@@ -187,13 +187,12 @@ namespace MsTransLamdaMcoDgf.Controls
 			verifStatus.UidDossier = Data.UidDossier;
 			verifStatus.UidRecord = Data.UidRecord;
 			verifStatus.Errors = errors;
-			SharedCommon.VerifStatus obj = verifStatus;
 			List<string> outputLines = new List<string>();
 			// Fixed-width line: FinessGeo, 14 spaces, date, forfait, class, status flag, then 9
 			// trailing spaces; the field values are not padded, so the width depends on their
 			// lengths.
 			outputLines.Add(Data.Data.FinessGeo + "              " + Data.Data.DateTransAller + Data.Data.CodeForfait + Data.Data.ClassDist + statusFlag + "         ");
-			obj.Data = outputLines;
+			verifStatus.Data = outputLines;
 			return await Task.FromResult(verifStatus).ConfigureAwait(continueOnCapturedContext: false);
 		}
 	}

@@ -13,24 +13,24 @@ namespace MsAceLamda.Controls
         /// <summary>
         /// Contrôle du fichier RSF-ACE (format Annexe II Circ 2288)
         /// </summary>
-        /// <param name="c">Fichier RSF-ACE</param>
+        /// <param name="record">Fichier RSF-ACE</param>
         /// <param name="apercu">TRUE si aperçu, FALSE si import</param>
-        /// <param name="ls">Liste des messages d'erreurs</param>
+        /// <param name="errors">Liste des messages d'erreurs</param>
         /// <returns>TRUE si le contrôle s'est correctement réalisé, FALSE si erreur</returns>
-        private bool ControleRsfAceAnnexeIi(SharedAce.Domaine.RsfAceA c, bool apercu, ref List<SharedCommon.Error> ls)
+        private bool ControleRsfAceAnnexeIi(SharedAce.Domaine.RsfAceA record, bool apercu, ref List<SharedCommon.Error> errors)
         {
             // Validates one RSF-ACE record field by field. It never stops at the first failure:
-            // each failed rule appends one Error carrying its own code to ls, so a single record
+            // each failed rule appends one Error carrying its own code to errors, so a single record
             // can yield many entries. Regex.IsMatch throws on a null input, so every field passed
             // to a regex must be non-null, at least an empty string.
             var isValid = true;
 
             // Certains contrôles ne peuvent se réaliser qu'en import
 
-            var result = ControleRsfAceFormatFinessPmsi(c.FinessPmsi, c.TypeEnrgt, "2002", ls);
+            var result = ControleRsfAceFormatFinessPmsi(record.FinessPmsi, record.TypeEnrgt, "2002", errors);
             // `&=` on bool always evaluates its right side, so every sub-check runs and appends
             // its own errors even after an earlier failure. Rewriting these as `isValid = isValid
-            // && ...` would stop later checks from running and lose their messages from ls.
+            // && ...` would stop later checks from running and lose their messages from errors.
             isValid &= result;
 
             if (result)
@@ -38,11 +38,11 @@ namespace MsAceLamda.Controls
                 // The referential check runs only after the format check passed, so a malformed
                 // FINESS gives error 2002 alone and not also 20002. Reassigning result here
                 // carries the referential outcome into the attachment gate below.
-                result = ControleRsfAceFinessPmsiReferentiel(c.FinessPmsi, c.TypeEnrgt, "20002", ls);
+                result = ControleRsfAceFinessPmsiReferentiel(record.FinessPmsi, record.TypeEnrgt, "20002", errors);
                 isValid &= result;
             }
 
-            var resultGeo = ControleRsfAceFormatFinessGeo(c.FinessGeo, c.TypeEnrgt, "2003", ls);
+            var resultGeo = ControleRsfAceFormatFinessGeo(record.FinessGeo, record.TypeEnrgt, "2003", errors);
             isValid &= resultGeo;
 
             // The attachment check runs only on a real import, never in preview, and only when
@@ -51,138 +51,138 @@ namespace MsAceLamda.Controls
             // also skips this check.
             if (result && resultGeo && !apercu)
             {
-                isValid &= ControleRsfAceRattachFinessGeo(c.FinessGeo, c.FinessPmsi, c.TypeEnrgt, "22003", ls);
+                isValid &= ControleRsfAceRattachFinessGeo(record.FinessGeo, record.FinessPmsi, record.TypeEnrgt, "22003", errors);
             }
 
             // These sub-checks each receive the record type and their own error code, so their
             // messages match the inline checks below.
-            isValid &= ControleRsfAceNumImmatAss(c.NumImmatAss, c.TypeEnrgt, "2004", ls);
-            isValid &= ControleRsfAceCleImmatAss(c.CleNumImmat, c.TypeEnrgt, "2005", ls);
-            isValid &= ControleRsfAceRangBenef(c.RgBenef, c.TypeEnrgt, "2006", ls);
-            isValid &= ControleRsfAceNumEntree(c.NumEnt, c.TypeEnrgt, "2007", ls);
-            isValid &= ControleRsfAceNumImmatIndivid(c.NumImmatInd, c.TypeEnrgt, "2008", ls);
-            isValid &= ControleRsfAceCleImmatIndivid(c.CleNumImmatInd, c.TypeEnrgt, "2009", ls);
+            isValid &= ControleRsfAceNumImmatAss(record.NumImmatAss, record.TypeEnrgt, "2004", errors);
+            isValid &= ControleRsfAceCleImmatAss(record.CleNumImmat, record.TypeEnrgt, "2005", errors);
+            isValid &= ControleRsfAceRangBenef(record.RgBenef, record.TypeEnrgt, "2006", errors);
+            isValid &= ControleRsfAceNumEntree(record.NumEnt, record.TypeEnrgt, "2007", errors);
+            isValid &= ControleRsfAceNumImmatIndivid(record.NumImmatInd, record.TypeEnrgt, "2008", errors);
+            isValid &= ControleRsfAceCleImmatIndivid(record.CleNumImmatInd, record.TypeEnrgt, "2009", errors);
 
             // "^$" accepts only the empty string, so any content in this field is an error. In
             // .NET `$` also matches before a final newline, so a lone "\n" passes as well. The
             // same holds for every anchored pattern here: "30\n" satisfies "^30$".
-            if (!Regex.IsMatch(c.Sexe, "^$"))
+            if (!Regex.IsMatch(record.Sexe, "^$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2010",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Sexe]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.Sexe + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Sexe]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.Sexe + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.CodeCivil, "^$"))
+            if (!Regex.IsMatch(record.CodeCivil, "^$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2011",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Code Civil]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.CodeCivil + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Code Civil]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.CodeCivil + "]"
                 });
             }
 
             // Only "0" or "1" is accepted; an empty value is rejected.
-            if (!Regex.IsMatch(c.IndParcourSoins, "^(0|1)$"))
+            if (!Regex.IsMatch(record.IndParcourSoins, "^(0|1)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2012",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Indicatif parcours de soins]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.IndParcourSoins + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Indicatif parcours de soins]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.IndParcourSoins + "]"
                 });
             }
 
             // Only the exact value "30" is accepted.
-            if (!Regex.IsMatch(c.NatOpe, "^30$"))
+            if (!Regex.IsMatch(record.NatOpe, "^30$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2013",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Nature opération]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.NatOpe + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Nature opération]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.NatOpe + "]"
                 });
             }
 
             // Codes must keep their leading zero: "01" passes but "1" does not, and a blank value
             // is rejected.
-            if (!Regex.IsMatch(c.NatAss, "^(01|02|04|06)$"))
+            if (!Regex.IsMatch(record.NatAss, "^(01|02|04|06)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2014",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Nature assurance]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.NatAss + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Nature assurance]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.NatAss + "]"
                 });
             }
 
             // The empty first alternative lets a blank value pass, alongside the listed two-digit
             // codes.
-            if (!Regex.IsMatch(c.TypeContratCompl, "^(|80|00|01|02|03|04|05|88)$"))
+            if (!Regex.IsMatch(record.TypeContratCompl, "^(|80|00|01|02|03|04|05|88)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2015",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Type de contrat complémentaire]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TypeContratCompl + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Type de contrat complémentaire]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TypeContratCompl + "]"
                 });
             }
 
-            isValid &= ControleRsfAceJustifExoTM(c.JustifExoTM, c.TypeEnrgt, "2020", ls);
+            isValid &= ControleRsfAceJustifExoTM(record.JustifExoTM, record.TypeEnrgt, "2020", errors);
 
             // The empty alternative makes this field optional. Otherwise only an uppercase "O" or
             // "N" is accepted, so "o" or "Oui" fail.
-            if (!Regex.IsMatch(c.SejFactAss, "^(|O|N)$"))
+            if (!Regex.IsMatch(record.SejFactAss, "^(|O|N)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2022",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Type de contrat complémentaire]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.SejFactAss + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Type de contrat complémentaire]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.SejFactAss + "]"
                 });
             }
 
             // Blank, or a two-digit code from "01" to "09"; "1" and "10" are rejected.
-            if (!Regex.IsMatch(c.MotifNonFactAss, "^(|01|02|03|04|05|06|07|08|09)$"))
+            if (!Regex.IsMatch(record.MotifNonFactAss, "^(|01|02|03|04|05|06|07|08|09)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2023",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Motif de non facturation AMO]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.MotifNonFactAss + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Motif de non facturation AMO]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.MotifNonFactAss + "]"
                 });
             }
 
             // Only an empty value is accepted, as for the sex and civil-code fields above.
-            if (!Regex.IsMatch(c.CodeGdRegime, "^$"))
+            if (!Regex.IsMatch(record.CodeGdRegime, "^$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2024",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Code grand régime AMO]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.CodeGdRegime + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Code grand régime AMO]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.CodeGdRegime + "]"
                 });
             }
 
@@ -191,16 +191,16 @@ namespace MsAceLamda.Controls
             // A blank or whitespace-only birth date is reported as missing (2025). The flag set
             // here stops the format error 2206 below from also firing for the same value, so this
             // block must stay before the parse.
-            if (string.IsNullOrWhiteSpace(c.DateNaiss))
+            if (string.IsNullOrWhiteSpace(record.DateNaiss))
             {
                 dateNaissManquante = true;
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2025",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de naissance patient]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de naissance patient]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de naissance patient]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de naissance patient]"
                 });
             }
 
@@ -209,7 +209,7 @@ namespace MsAceLamda.Controls
             // The exact "yyyyMMdd" format with DateTimeStyles.None accepts "20240105" but rejects
             // "2024-01-05", "240105", a value with surrounding spaces, and impossible dates such
             // as "20230230". Only whether the parse succeeds matters, and datetmp is discarded.
-            valid = DateTime.TryParseExact(c.DateNaiss, "yyyyMMdd", CultureInfo.InvariantCulture,
+            valid = DateTime.TryParseExact(record.DateNaiss, "yyyyMMdd", CultureInfo.InvariantCulture,
                 DateTimeStyles.None, out datetmp);
             // The date is parsed even when missing. TryParseExact returns false on null or blank
             // input without throwing, and the flag keeps that failure from producing a second
@@ -217,107 +217,107 @@ namespace MsAceLamda.Controls
             if (!dateNaissManquante && !valid)
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2206",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de naissance patient]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DateNaiss + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de naissance patient]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DateNaiss + "]"
                 });
             }
 
             // One character only: a digit 1–9 or uppercase "T". "0", "10" and "t" fail, and blank
             // is rejected.
-            if (!Regex.IsMatch(c.RangNaiss, "^(1|2|3|4|5|6|7|8|9|T)$"))
+            if (!Regex.IsMatch(record.RangNaiss, "^(1|2|3|4|5|6|7|8|9|T)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2207",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Rang naissance patient]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée =" + c.RangNaiss + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Rang naissance patient]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée =" + record.RangNaiss + "]"
                 });
             }
 
             // Same missing-then-invalid pairing as the birth date: 2208 when blank, 2209 only when
             // present but unparseable.
             var dateEntreeManquante = false;
-            if (string.IsNullOrWhiteSpace(c.DateEntree))
+            if (string.IsNullOrWhiteSpace(record.DateEntree))
             {
                 dateEntreeManquante = true;
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2208",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date d'entrée]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date d'entrée]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date d'entrée]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date d'entrée]"
                 });
             }
 
-            valid = DateTime.TryParseExact(c.DateEntree, "yyyyMMdd", CultureInfo.InvariantCulture,
+            valid = DateTime.TryParseExact(record.DateEntree, "yyyyMMdd", CultureInfo.InvariantCulture,
                 DateTimeStyles.None, out datetmp);
             if (!dateEntreeManquante && !valid)
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2209",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date d'entrée]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DateEntree + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date d'entrée]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DateEntree + "]"
                 });
             }
 
             // The discharge date is optional: a blank value produces no error, and only a
             // non-blank value must parse as yyyyMMdd.
-            if (!string.IsNullOrWhiteSpace(c.DateSortie))
+            if (!string.IsNullOrWhiteSpace(record.DateSortie))
             {
-                valid = DateTime.TryParseExact(c.DateSortie, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None,
+                valid = DateTime.TryParseExact(record.DateSortie, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None,
                     out datetmp);
                 if (!valid)
                 {
                     isValid = false;
-                    ls.Add(new SharedCommon.Error
+                    errors.Add(new SharedCommon.Error
                     {
                         Type = "Erreur",
                         Code = "2210",
-                        Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de sortie]",
-                        PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " +
-                                    c.DateSortie + "]"
+                        Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de sortie]",
+                        PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " +
+                                    record.DateSortie + "]"
                     });
                 }
             }
 
             // A blank postal code gives 2211, and the format check below then runs only on
             // non-blank values, so one field never produces both 2211 and 2212.
-            if (string.IsNullOrWhiteSpace(c.CodePostal))
+            if (string.IsNullOrWhiteSpace(record.CodePostal))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2211",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Code postal lieu de résidence]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Code postal lieu de résidence]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Code postal lieu de résidence]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Code postal lieu de résidence]"
                 });
             }
 
-            if (!string.IsNullOrWhiteSpace(c.CodePostal))
+            if (!string.IsNullOrWhiteSpace(record.CodePostal))
             {
                 // Exactly five digits, and the first two must fall in 01–95. "75012" passes, while
                 // "00100", "96000", "2A004" and "7501" are rejected.
-                if (!Regex.IsMatch(c.CodePostal, "^(0[1-9]|[1-8][0-9]|9[0-5])(\\d)(\\d)(\\d)$"))
+                if (!Regex.IsMatch(record.CodePostal, "^(0[1-9]|[1-8][0-9]|9[0-5])(\\d)(\\d)(\\d)$"))
                 {
                     isValid = false;
-                    ls.Add(new SharedCommon.Error
+                    errors.Add(new SharedCommon.Error
                     {
                         Type = "Erreur",
                         Code = "2212",
-                        Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Code postal lieu de résidence]",
-                        PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " +
-                                    c.CodePostal + "]"
+                        Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Code postal lieu de résidence]",
+                        PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " +
+                                    record.CodePostal + "]"
                     });
                 }
             }
@@ -325,309 +325,309 @@ namespace MsAceLamda.Controls
             // Amounts must be exactly seven digits with an optional leading minus. "0001250" and
             // "-0001250" pass; "1250", "+0001250" and "12.50" fail, so values must be zero-padded
             // to width.
-            if (!Regex.IsMatch(c.TotBaseRemb, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotBaseRemb, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2213",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total base de remboursement]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TotBaseRemb + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total base de remboursement]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TotBaseRemb + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.TotRembAMO, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotRembAMO, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2214",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total remboursement AMO]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TotRembAMO + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total remboursement AMO]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TotRembAMO + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.TotHonoFact, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotHonoFact, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2215",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total honoraires facturés]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TotHonoFact + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total honoraires facturés]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TotHonoFact + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.TotHonoRembAM, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotHonoRembAM, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2216",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total honoraires remboursés AMO]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TotHonoRembAM + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total honoraires remboursés AMO]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TotHonoRembAM + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.TotPartAvtOC, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotPartAvtOC, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2217",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total part AMO avant OC]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TotPartAvtOC + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total part AMO avant OC]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TotPartAvtOC + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.TotRembOCPourPH, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotRembOCPourPH, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2218",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total remboursement OC pour PH]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.TotRembOCPourPH + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total remboursement OC pour PH]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.TotRembOCPourPH + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.TotRembOCPourHono, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.TotRembOCPourHono, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2219",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Total remboursement OC pour honoraires]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " +
-                                c.TotRembOCPourHono + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Total remboursement OC pour honoraires]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " +
+                                record.TotRembOCPourHono + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.MntTotFactPH, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.MntTotFactPH, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2220",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Montant total facturé pour PH]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.MntTotFactPH +
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Montant total facturé pour PH]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.MntTotFactPH +
                                 "]"
                 });
             }
 
             // Blank, "O" or "N" only, in uppercase.
-            if (!Regex.IsMatch(c.BenefCMU, "^(|O|N)$"))
+            if (!Regex.IsMatch(record.BenefCMU, "^(|O|N)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2221",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Bénéficiaire CMU]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.BenefCMU + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Bénéficiaire CMU]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.BenefCMU + "]"
                 });
             }
 
             // Blank, "O" or "N" only, in uppercase.
-            if (!Regex.IsMatch(c.ValFides, "^(|O|N)$"))
+            if (!Regex.IsMatch(record.ValFides, "^(|O|N)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2222",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Fides validé]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.ValFides + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Fides validé]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.ValFides + "]"
                 });
             }
 
             // A single digit 1, 2 or 3; blank is rejected.
-            if (!Regex.IsMatch(c.CodeGestion, "^[123]$"))
+            if (!Regex.IsMatch(record.CodeGestion, "^[123]$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2223",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Code gestion]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.CodeGestion + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Code gestion]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.CodeGestion + "]"
                 });
             }
 
             // Exact match against a fixed list of identifiers, with no partial or padded forms. A
             // value with extra spaces or a different length fails.
-            if (!Regex.IsMatch(c.NumOrgCompl, "^(021300115|021300123|021300131|021300279|D02130|C02130|D9021300528|021300180)$"))
+            if (!Regex.IsMatch(record.NumOrgCompl, "^(021300115|021300123|021300131|021300279|D02130|C02130|D9021300528|021300180)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2224",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Numéro organisme COMPL]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.NumOrgCompl + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Numéro organisme COMPL]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.NumOrgCompl + "]"
                 });
             }
 
             // ASCII letters and digits only, from 0 to 64 characters. Blank passes, while accented
             // letters, spaces and dashes fail.
-            if (!Regex.IsMatch(c.NumAcc, "^[a-zA-Z0-9]{0,64}$"))
+            if (!Regex.IsMatch(record.NumAcc, "^[a-zA-Z0-9]{0,64}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2225",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Numéro accident numérique]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.NumAcc + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Numéro accident numérique]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.NumAcc + "]"
                 });
             }
 
-            if (!Regex.IsMatch(c.MntTotSejFact, "^-?\\d{7}$"))
+            if (!Regex.IsMatch(record.MntTotSejFact, "^-?\\d{7}$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2226",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Montant facturé]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.MntTotSejFact + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Montant facturé]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.MntTotSejFact + "]"
                 });
             }
 
             // Same allowed set as the birth rank: a digit 1–9 or "T".
-            if (!Regex.IsMatch(c.RejetAMO, "^(1|2|3|4|5|6|7|8|9|T)$"))
+            if (!Regex.IsMatch(record.RejetAMO, "^(1|2|3|4|5|6|7|8|9|T)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2227",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.RejetAMO + "]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.RejetAMO + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.RejetAMO + "]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.RejetAMO + "]"
                 });
             }
 
             // Billing and payment dates are optional. The `&&` short-circuits, so a blank value is
             // never parsed and adds no error.
-            if (!string.IsNullOrWhiteSpace(c.DateFactAMO) && !DateTime.TryParseExact(c.DateFactAMO, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
+            if (!string.IsNullOrWhiteSpace(record.DateFactAMO) && !DateTime.TryParseExact(record.DateFactAMO, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2228",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de facturation AMO]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DateFactAMO + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de facturation AMO]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DateFactAMO + "]"
                 });
             }
 
-            if (!string.IsNullOrWhiteSpace(c.DateFactAMC) && !DateTime.TryParseExact(c.DateFactAMC, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
+            if (!string.IsNullOrWhiteSpace(record.DateFactAMC) && !DateTime.TryParseExact(record.DateFactAMC, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2229",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de facturation AMC]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DateFactAMC + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de facturation AMC]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DateFactAMC + "]"
                 });
             }
 
-            if (!string.IsNullOrWhiteSpace(c.DateFactPat) && !DateTime.TryParseExact(c.DateFactPat, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
+            if (!string.IsNullOrWhiteSpace(record.DateFactPat) && !DateTime.TryParseExact(record.DateFactPat, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2230",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de facturation patient]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DateFactPat + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de facturation patient]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DateFactPat + "]"
                 });
             }
 
-            if (!string.IsNullOrWhiteSpace(c.DatePaiementAMO) && !DateTime.TryParseExact(c.DatePaiementAMO, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
+            if (!string.IsNullOrWhiteSpace(record.DatePaiementAMO) && !DateTime.TryParseExact(record.DatePaiementAMO, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2231",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de facturation AMO]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DatePaiementAMO + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de facturation AMO]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DatePaiementAMO + "]"
                 });
             }
 
-            if (!string.IsNullOrWhiteSpace(c.DatePaiementAMC) && !DateTime.TryParseExact(c.DatePaiementAMC, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
+            if (!string.IsNullOrWhiteSpace(record.DatePaiementAMC) && !DateTime.TryParseExact(record.DatePaiementAMC, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2232",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de règlement AMC]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DatePaiementAMC + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de règlement AMC]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DatePaiementAMC + "]"
                 });
             }
 
-            if (!string.IsNullOrWhiteSpace(c.DatePaiementPat) && !DateTime.TryParseExact(c.DatePaiementPat, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
+            if (!string.IsNullOrWhiteSpace(record.DatePaiementPat) && !DateTime.TryParseExact(record.DatePaiementPat, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetmp))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2233",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Date de règlement patient]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.DatePaiementPat + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Date de règlement patient]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.DatePaiementPat + "]"
                 });
             }
 
             // Matching is case-sensitive and whole-value, so "Salarié" or "salarie" fail while
             // "salarié" passes. Blank is not in the list and is rejected. "ct ip" must contain
             // exactly one space.
-            if (!Regex.IsMatch(c.StatutAMO, "^(salarié|libéral|concordataire|fonctionnaire|ascl|lpa|rsi|mtpac|sncf|at|agricole|ca|c|cpamir|ct|ctiv|ct ip|douane|idf|ia|ienr|ie|ip|mc|mine|mcs|mspm|nr|ro|ventespresse|patient|oc|invalidité|non assuré|autre)$"))
+            if (!Regex.IsMatch(record.StatutAMO, "^(salarié|libéral|concordataire|fonctionnaire|ascl|lpa|rsi|mtpac|sncf|at|agricole|ca|c|cpamir|ct|ctiv|ct ip|douane|idf|ia|ienr|ie|ip|mc|mine|mcs|mspm|nr|ro|ventespresse|patient|oc|invalidité|non assuré|autre)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2234",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.StatutAMO + "]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.StatutAMO + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.StatutAMO + "]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.StatutAMO + "]"
                 });
             }
 
             // Same status list as above, applied to the AMC status, and reported under the same
             // error code.
-            if (!Regex.IsMatch(c.StatutAMC, "^(salarié|libéral|concordataire|fonctionnaire|ascl|lpa|rsi|mtpac|sncf|at|agricole|ca|c|cpamir|ct|ctiv|ct ip|douane|idf|ia|ienr|ie|ip|mc|mine|mcs|mspm|nr|ro|ventespresse|patient|oc|invalidité|non assuré|autre)$"))
+            if (!Regex.IsMatch(record.StatutAMC, "^(salarié|libéral|concordataire|fonctionnaire|ascl|lpa|rsi|mtpac|sncf|at|agricole|ca|c|cpamir|ct|ctiv|ct ip|douane|idf|ia|ienr|ie|ip|mc|mine|mcs|mspm|nr|ro|ventespresse|patient|oc|invalidité|non assuré|autre)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2234",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.StatutAMC + "]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.StatutAMC + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.StatutAMC + "]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.StatutAMC + "]"
                 });
             }
 
             // Same status list again, applied to the patient status.
-            if (!Regex.IsMatch(c.StatutPat, "^(salarié|libéral|concordataire|fonctionnaire|ascl|lpa|rsi|mtpac|sncf|at|agricole|ca|c|cpamir|ct|ctiv|ct ip|douane|idf|ia|ienr|ie|ip|mc|mine|mcs|mspm|nr|ro|ventespresse|patient|oc|invalidité|non assuré|autre)$"))
+            if (!Regex.IsMatch(record.StatutPat, "^(salarié|libéral|concordataire|fonctionnaire|ascl|lpa|rsi|mtpac|sncf|at|agricole|ca|c|cpamir|ct|ctiv|ct ip|douane|idf|ia|ienr|ie|ip|mc|mine|mcs|mspm|nr|ro|ventespresse|patient|oc|invalidité|non assuré|autre)$"))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2234",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.StatutPat + "]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.StatutPat + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.StatutPat + "]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.StatutPat + "]"
                 });
             }
 
@@ -650,31 +650,31 @@ namespace MsAceLamda.Controls
                 "TV", "TW", "TZ", "UA", "UG", "UI", "UK", "US", "UY", "UZ", "VA", "VC", "VD", "VE", "VG", "VI", "VN", "VS", "VU", "VV", "VY", "WA", "WF", "WI", "WK", "WL",
                 "WN", "WO", "WP", "WQ", "WR", "WS", "WT", "WU", "WV", "WW", "WX", "WY", "XA", "XB", "XC", "XD", "XE", "XF", "XG", "XH", "XI", "XJ", "XK", "XL", "XM", "XN",
                 "XO", "XP", "XQ", "XR", "XS", "XT", "XU", "XV", "XW", "XX", "XY", "XZ", "ZA", "ZN", "ZQ", "ZR", "ZZ"
-            }.Contains(c.PaysAss))
+            }.Contains(record.PaysAss))
             {
                 isValid = false;
-                ls.Add(new SharedCommon.Error
+                errors.Add(new SharedCommon.Error
                 {
                     Type = "Erreur",
                     Code = "2235",
-                    Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Pays assurance]",
-                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.PaysAss + "]"
+                    Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Pays assurance]",
+                    PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.PaysAss + "]"
                 });
             }
 
             // Only the exact empty string skips this check. Whitespace or any other text goes to
             // the regex and must be exactly "oui" or "non", in lowercase.
-            if (c.Art51 != string.Empty)
+            if (record.Art51 != string.Empty)
             {
-                if (!Regex.IsMatch(c.Art51, "^(oui|non)$"))
+                if (!Regex.IsMatch(record.Art51, "^(oui|non)$"))
                 {
                     isValid = false;
-                    ls.Add(new SharedCommon.Error
+                    errors.Add(new SharedCommon.Error
                     {
                         Type = "Erreur",
                         Code = "2236",
-                        Message = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Article 51]",
-                        PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + c.TypeEnrgt + " [Valeur contrôlée = " + c.Art51 + "]"
+                        Message = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Article 51]",
+                        PlusInfos = "Erreur de contrôle sur le RSF ACE de type " + record.TypeEnrgt + " [Valeur contrôlée = " + record.Art51 + "]"
                     });
                 }
             }

@@ -37,7 +37,7 @@ namespace DruidesClient.Services
           UserSrv userSrv = new UserSrv();
           List<Users> lstUsers = new List<Users>();
           lstUsers = userSrv.ChargerUsersTotal();
-          bool flag1 = false;
+          bool utilisateurTrouve = false;
           if (lstUsers.Count > 0)
           {
             using (List<Users>.Enumerator enumerator = lstUsers.GetEnumerator())
@@ -47,7 +47,7 @@ namespace DruidesClient.Services
                 Users current = enumerator.Current;
                 if (SecurityUtilsQuatevia.DecryptString_AES(current.User, TopSecret) == login)
                 {
-                  flag1 = true;
+                  utilisateurTrouve = true;
                   if (SecurityUtilsQuatevia.DecryptString_AES(current.Password, TopSecret) == SecurityUtilsQuatevia.HashString_SHA256(mdp))
                   {
                     this.userConnecte = current;
@@ -58,7 +58,7 @@ namespace DruidesClient.Services
                 }
               }
             }
-            if (!flag1)
+            if (!utilisateurTrouve)
               throw new Exception(Lookup(159682));
             return true;
           }
@@ -66,7 +66,7 @@ namespace DruidesClient.Services
         }
         else
         {
-          FormUrlEncodedContent content = new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) new Dictionary<string, string>()
+          FormUrlEncodedContent content = new FormUrlEncodedContent(new Dictionary<string, string>()
           {
             [Lookup(130940)] = Lookup(130956),
             [Lookup(60756)] = login,
@@ -80,22 +80,22 @@ namespace DruidesClient.Services
             using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Lookup(131048)))
             {
               request.Version = HttpVersion.Version11;
-              request.Content = (HttpContent) content;
+              request.Content = content;
               using (HttpResponseMessage httpResponseMessage = await client.SendAsync(request, CancellationToken.None).ConfigureAwait(false))
               {
                 httpResponseMessage.EnsureSuccessStatusCode();
-                string[] strArray = (await httpResponseMessage.Content.ReadAsStringAsync()).Split('\n');
-                if (((IEnumerable<string>) strArray).Count<string>() <= 0)
+                string[] lignesReponse = (await httpResponseMessage.Content.ReadAsStringAsync()).Split('\n');
+                if (lignesReponse.Count<string>() <= 0)
                   throw new Exception(Lookup(131350));
-                string str = strArray[0];
-                if (!(str == Lookup(131090)))
+                string statut = lignesReponse[0];
+                if (!(statut == Lookup(131090)))
                 {
-                  if (str == Lookup(2196))
+                  if (statut == Lookup(2196))
                     return await Task.FromResult<bool>(true);
                   throw new Exception(Lookup(131350));
                 }
                 else
-                  throw new Exception(strArray[1]);
+                  throw new Exception(lignesReponse[1]);
               }
             }
           }

@@ -1,5 +1,5 @@
 // Stand-in written from its callers (DruidesClient UI controls): the steps a transmission reports.
-// The process steps are those of Druides.Models.TransmitSteps.StepEnum. Unknown keeps 999, the value callers test as "(int)step == 999".
+// The process steps are those of Druides.Models.TransmitSteps.StepEnum. Unknown keeps 999 (UNDEFINED), the value the screens test for "nothing concluded".
 namespace ApiTransmissions.Models.TransmitSteps
 {
     public enum StepEnum
@@ -18,7 +18,7 @@ namespace ApiTransmissions.Models.TransmitSteps
         // category screens) test it. A control ends TRANSMIT_POSSIBLE (archive built: the branch that keeps the lot's
         // address or tells success, "terminé", "effectuée"), TRANSMIT_IMPOSSIBLE (log written, nothing to send:
         // errors, warnings, partial, blocking), UNDEFINED (nothing concluded: cancelled, deposited only, in error; the
-        // screens' "(int)step == 999") or CONTROLS_FAULTED (outside every group: the screens' error branch).
+        // screens' test for UNDEFINED) or CONTROLS_FAULTED (outside every group: the screens' error branch).
         // TransmissionSrv records a lot only with the result log, so its third name is the step at which the log is
         // written (CONTROLS_ENDED), not UNDEFINED.
         TarificationFini_fini = TRANSMIT_POSSIBLE, ControleTermine_fini = TRANSMIT_IMPOSSIBLE, ControleEnCours_fini = CONTROLS_ENDED,

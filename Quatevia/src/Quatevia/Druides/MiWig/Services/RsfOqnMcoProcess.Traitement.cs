@@ -38,8 +38,7 @@ namespace Quatevia.Druides.MiWig.Services
 							{
 								// hasNoRums is true when rums is null or empty, and false as
 								// soon as at least one rums entry exists.
-								int num2 = ((InfosRsf.dossier.rums?.Count > 0) ? 0 : 1);
-								bool hasNoRums = num2 != 0;
+								bool hasNoRums = !(InfosRsf.dossier.rums?.Count > 0);
 								// This check runs before the billing-line check, so a non-dialysis
 								// stay with rums but null iums is reported as MISSING_RUMS even
 								// when rsfs is empty.
@@ -153,9 +152,8 @@ namespace Quatevia.Druides.MiWig.Services
 											if (dialyse || (hasNoRums && (anchorCode == StringTable.StringLookup.Lookup(500) || anchorCode == StringTable.StringLookup.Lookup(6294) || anchorCode == StringTable.StringLookup.Lookup(6300))))
 											{
 												List<string> txt = new List<string>();
-												List<string> list2 = txt;
 												string item = BuildRecordLine(InfosRsf.dossier.rsfs, anchorCode, dialyse);
-												list2.Add(item);
+												txt.Add(item);
 												// This replaces rums with one line built from the
 												// billing lines. It must stay ahead of line 148, or
 												// stays with no rums would never reach
@@ -220,11 +218,11 @@ namespace Quatevia.Druides.MiWig.Services
 										Message = "Séjour avec date de sortie antérieure à la date d'entrée"
 									}
 								};
-								List<string> list3 = new List<string>();
+								List<string> datesSejour = new List<string>();
 								// Data holds the offending dates as JSON, and a missing date is
 								// written as "".
-								list3.Add(JsonConvert.SerializeObject(new Utilities.DatePair<string, string>(dateEntree ?? "", dateSortie ?? "")));
-								r.Data = list3;
+								datesSejour.Add(JsonConvert.SerializeObject(new Utilities.DatePair<string, string>(dateEntree ?? "", dateSortie ?? "")));
+								r.Data = datesSejour;
 								await rsfOqnMcoProcess3.HandleVerifStatusAsync(r).ConfigureAwait(continueOnCapturedContext: false);
 							}
 						}

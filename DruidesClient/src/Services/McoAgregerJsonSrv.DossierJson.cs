@@ -111,7 +111,7 @@ namespace DruidesClient.Services
 					{
 						mreader_dmintraghs = new BinaryReader(File.Open(McoInfos.Sejours.Datexp.FichierDmIntraGhsAnsi, FileMode.Open, FileAccess.Read), ansiEnc);
 					}
-					// True until the first stay is written; it controls the comma at line 655.
+					// True until the first stay is written; it controls the comma written before each stay.
 					bool pasPremier = true;
 					_d0 = DateTime.Now;
 					// One stay per key. The key is also used to look up every supplementary

@@ -186,7 +186,7 @@ namespace DruidesClient.Services
                             buffer = rssRead.Substring(9, 3);
                             // Trimmed, upper-cased and padded to 20 so that the same number with
                             // different case or spacing still gives equal keys. The same
-                            // normalisation is repeated at line 157.
+                            // normalisation is repeated where the stay's first summary is read below.
                             numrss = rssRead.Substring(PositionRss.NumRss(buffer), 20).Trim().ToUpper().PadRight(20);
                             // Padded on the left to 4 characters so that it matches the keys of
                             // dicoIUM.

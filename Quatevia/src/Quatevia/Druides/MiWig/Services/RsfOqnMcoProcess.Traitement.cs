@@ -49,7 +49,7 @@ namespace Quatevia.Druides.MiWig.Services
 									guid = Guid.NewGuid();
 									recordUid = guid.ToString();
 									// Every SAS anomaly bumps the per-run counter keyed by
-									// traitementId. The NOK results at lines 71 and 221 do not,
+									// traitementId. The NOK results below do not,
 									// and they carry no dossier or record id.
 									counters.AddOrUpdate(traitementId, 0L, (string k, long v) => v + 1L);
 									RsfOqnMcoProcess rsfOqnMcoProcess = this;
@@ -98,8 +98,8 @@ namespace Quatevia.Druides.MiWig.Services
 									}
 									else
 									{
-										// This overwrites the initial value from line 27, so the
-										// initial value is never compared at lines 95 or 126.
+										// This overwrites the value anchorCode is declared with, so
+										// that value is never compared with the codes below.
 										anchorCode = ResolveAnchorCode(InfosRsf.dossier.rsfs, dialyse);
 										if (archiveFiness != string.Empty)
 										{
@@ -145,7 +145,7 @@ namespace Quatevia.Druides.MiWig.Services
 											rssFictif = false;
 											// In this branch, when dialyse is false and
 											// hasNoRums is true, anchorCode matched one of the
-											// three codes at line 95. The condition therefore
+											// three codes tested above. The condition therefore
 											// holds for every dialysis stay and for every matched
 											// stay without rums. It is false only for non-dialysis
 											// stays that have rums.
@@ -155,7 +155,7 @@ namespace Quatevia.Druides.MiWig.Services
 												string item = BuildRecordLine(InfosRsf.dossier.rsfs, anchorCode, dialyse);
 												txt.Add(item);
 												// This replaces rums with one line built from the
-												// billing lines. It must stay ahead of line 148, or
+												// billing lines. It must stay ahead of the rums test below, or
 												// stays with no rums would never reach
 												// ProcessSejoursAsync.
 												InfosRsf.dossier.rums = txt;
@@ -179,7 +179,7 @@ namespace Quatevia.Druides.MiWig.Services
 											if (InfosRsf.dossier.rums?.Count > 0)
 											{
 												// .Value cannot throw here because both dates were
-												// checked for HasValue at line 33.
+												// checked by the HasValue test above.
 												List<string> rums = RewriteRecordsForPeriod(InfosRsf.dossier.rums, InfosRsf.dossier.DateSortieSejour.Value);
 												List<string> iums = InfosRsf.dossier.iums;
 												// Unlike the other keys, this one also appends

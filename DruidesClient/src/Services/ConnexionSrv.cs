@@ -133,7 +133,7 @@ namespace DruidesClient.Services
               [Lookup(60756)] = login,
               [Lookup(130992)] = SecurityUtilsQuatevia.EncryptString_RSA(mdp)
             };
-            using (HttpResponseMessage httpResponseMessage = await client.PostAsync(Lookup(159940), (HttpContent) new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>) dictionary)).ConfigureAwait(false))
+            using (HttpResponseMessage httpResponseMessage = await client.PostAsync(Lookup(159940), new FormUrlEncodedContent(dictionary)).ConfigureAwait(false))
             {
               string jsonProfils = await httpResponseMessage.Content.ReadAsStringAsync();
               try

@@ -34,7 +34,7 @@ public class RapportMCOSejoursSrv : RapportSrv
 				// Only the first matching result list is read. When none exists an empty path is
 				// passed, and the detail step is still expected to write its CSV headers.
 				string[] files = Directory.GetFiles(Sejours.RepResultLogSejour, "mecweb*.lst");
-				DeserialiserCtlRes(((IEnumerable<string>)files).Count() > 0 ? files[0] : string.Empty, lstErrAgreg, Sejours.FichierRapportSejourDetailCsv, Sejours.FichierRapportSejourAgregDetailCsv, Cst.MCO.EnteteRapportSejourDetail);
+				DeserialiserCtlRes(files.Count() > 0 ? files[0] : string.Empty, lstErrAgreg, Sejours.FichierRapportSejourDetailCsv, Sejours.FichierRapportSejourAgregDetailCsv, Cst.MCO.EnteteRapportSejourDetail);
 				// Must run after DeserialiserCtlRes, which fills the error counters this report
 				// sums and groups.
 				CreerRapportsMcoSejourGlobal();

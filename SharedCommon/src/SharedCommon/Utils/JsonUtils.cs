@@ -19,8 +19,8 @@ public static class JsonUtils
     // Disposing the reader closes the caller's stream.
     using (StreamReader streamReader = new StreamReader(stream))
     {
-      using (JsonTextReader reader = new JsonTextReader((TextReader) streamReader))
-        return new JsonSerializer().Deserialize<T>((JsonReader) reader);
+      using (JsonTextReader reader = new JsonTextReader(streamReader))
+        return new JsonSerializer().Deserialize<T>(reader);
     }
   }
 
@@ -30,13 +30,13 @@ public static class JsonUtils
     UTF8Encoding utF8Encoding = new UTF8Encoding(false);
     // The writer is created with leaveOpen set to true, so the caller's stream stays usable after
     // writing. UTF-8 is written without a BOM.
-    using (StreamWriter streamWriter = new StreamWriter(stream, (Encoding) utF8Encoding, 1024 /*0x0400*/, true))
+    using (StreamWriter streamWriter = new StreamWriter(stream, utF8Encoding, 1024 /*0x0400*/, true))
     {
-      JsonTextWriter jsonTextWriter = new JsonTextWriter((TextWriter) streamWriter);
+      JsonTextWriter jsonTextWriter = new JsonTextWriter(streamWriter);
       jsonTextWriter.Formatting = Formatting.None;
       using (JsonTextWriter writer = jsonTextWriter)
       {
-        new JsonSerializer().Serialize((JsonWriter) writer, value);
+        new JsonSerializer().Serialize(writer, value);
         // Flushing pushes the buffered JSON into the stream before the writers are disposed.
         writer.Flush();
       }
@@ -46,13 +46,13 @@ public static class JsonUtils
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static HttpContent CreateHttpContent(object content)
   {
-    HttpContent httpContent = (HttpContent) null;
+    HttpContent httpContent = null;
     if (content != null)
     {
       MemoryStream stream = new MemoryStream();
-      JsonUtils.SerializeJsonIntoStream(content, (Stream) stream);
-      ((Stream) stream).Seek(0L, SeekOrigin.Begin);
-      httpContent = (HttpContent) new StreamContent((Stream) stream);
+      JsonUtils.SerializeJsonIntoStream(content, stream);
+      stream.Seek(0L, SeekOrigin.Begin);
+      httpContent = new StreamContent(stream);
       httpContent.Headers.ContentType = new MediaTypeHeaderValue(EncodedStrings.StringTable.Get(246));
     }
     // A null content gives a null HttpContent, not an empty body.

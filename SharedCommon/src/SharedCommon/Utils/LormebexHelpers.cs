@@ -18,10 +18,10 @@ public static class LormebexHelpers
     // name is random.
     using (FileStream sourceStream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read, 8192 /*0x2000*/, true))
     using (FileStream destinationStream = new FileStream(tempFile, FileMode.Create, FileAccess.Write, FileShare.Write, 8192 /*0x2000*/, true))
-    using (GZipStream gzipStream = new GZipStream((Stream) sourceStream, CompressionMode.Decompress))
+    using (GZipStream gzipStream = new GZipStream(sourceStream, CompressionMode.Decompress))
     {
       // The temp file is left on disk, and the caller must delete it.
-      await gzipStream.CopyToAsync((Stream) destinationStream).ConfigureAwait(false);
+      await gzipStream.CopyToAsync(destinationStream).ConfigureAwait(false);
       return tempFile;
     }
   }

@@ -30,7 +30,7 @@ public static class JsonUtils
     UTF8Encoding utF8Encoding = new UTF8Encoding(false);
     // The writer is created with leaveOpen set to true, so the caller's stream stays usable after
     // writing. UTF-8 is written without a BOM.
-    using (StreamWriter streamWriter = new StreamWriter(stream, utF8Encoding, 1024 /*0x0400*/, true))
+    using (StreamWriter streamWriter = new StreamWriter(stream, utF8Encoding, 1024, true))
     {
       JsonTextWriter jsonTextWriter = new JsonTextWriter(streamWriter);
       jsonTextWriter.Formatting = Formatting.None;

@@ -16,8 +16,8 @@ public static class LormebexHelpers
     string tempFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     // The source may be opened by other readers; the destination file is always new because its
     // name is random.
-    using (FileStream sourceStream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read, 8192 /*0x2000*/, true))
-    using (FileStream destinationStream = new FileStream(tempFile, FileMode.Create, FileAccess.Write, FileShare.Write, 8192 /*0x2000*/, true))
+    using (FileStream sourceStream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read, 8192, true))
+    using (FileStream destinationStream = new FileStream(tempFile, FileMode.Create, FileAccess.Write, FileShare.Write, 8192, true))
     using (GZipStream gzipStream = new GZipStream(sourceStream, CompressionMode.Decompress))
     {
       // The temp file is left on disk, and the caller must delete it.

@@ -379,6 +379,10 @@ namespace MsTransmit.Transmit.Network
 						instanciatedObject = instantiationEventArgs.InstanciatedObject;
 					}
 				}
+				else
+				{
+					instanciableType = null;
+				}
 			}
 
 			if ((instanciatedObject == null) && (instanciableType == null))

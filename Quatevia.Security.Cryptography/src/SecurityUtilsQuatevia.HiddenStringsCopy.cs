@@ -73,9 +73,6 @@ namespace Quatevia.Security.Cryptography
         [MethodImpl(MethodImplOptions.NoInlining)]
         static SecurityUtilsQuatevia()
         {
-            //---- Création de la clé utilisé pour le chiffrement AES pour le session
-            AesNewKeyGen();
-
             //--- Extraction clé publique depuis Certificate X509
             Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
             System.IO.Stream file = thisExe.GetManifestResourceStream(thisExe.GetManifestResourceNames().FirstOrDefault(f => f.Contains(C9tDRhluZoYpM65RZh.IMsyNS9l2He03jWTcc.dYYcE10iQ(234))));
@@ -85,6 +82,9 @@ namespace Quatevia.Security.Cryptography
             if (cert != null)
             {
                 cspKeyPub = (RSACryptoServiceProvider)cert.PublicKey.Key;
+
+                //---- Création de la clé utilisé pour le chiffrement AES pour le session
+                AesNewKeyGen();
                 return;
             }
             throw new Exception(C9tDRhluZoYpM65RZh.IMsyNS9l2He03jWTcc.dYYcE10iQ(6));

@@ -88,9 +88,8 @@ namespace Quatevia.Druides.MiWig.API
 /*******************************  Dispose ***************************************/
     public void Dispose()
     {
-        // Disposes the injected cache manager, so a cache shared with other users cannot be used
-        // after this controller is disposed. The HttpClient is left to its owner.
-        cacheManager.Dispose();
+        // The injected cache manager is shared with other services and the HttpClient belongs to
+        // its factory: both are left to their owners.
     }
 /*******************************  setup teardown ***************************************/
 		private void SetupProcesses()

@@ -402,6 +402,10 @@ namespace MsTransmit.Transmit.Network
 			m_ObjectServerSideIdCounter++;
 
 			// Instanciation
+			if (instanciatedObject == null)
+			{
+				instanciatedObject = Activator.CreateInstance(instanciableType, _constructorArgs);
+			}
 			NetworkServerInstanciatedObject instanciatedServerSideObject =
 				new NetworkServerInstanciatedObject(_connectionId, m_ObjectServerSideIdCounter, instanciatedObject);
 			InstanciatedObjects.Add(instanciatedServerSideObject);

@@ -8,6 +8,6 @@ namespace SharedRsfMcoOqnDispatch.Utils
         /// </summary>
         public const string MESSAGE_TOPIC = "RSFMCOOQNCMDINFOS.ORIGINAL";
         public const string EXTENSIONVERSIGNATURE = ".ver";
-        public static string DATASIGN_SECRET { get; } = "354F17986AA89F6C7DFB939315557F2FF40536E7DE785E99A1A3197DC352F4B0";
+        public static string DATASIGN_SECRET { get; } = System.Configuration.ConfigurationManager.AppSettings["SharedRsfMcoOqnDispatch.DATASIGN_SECRET"];
     }
 }

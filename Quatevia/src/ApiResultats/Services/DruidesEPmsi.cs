@@ -26,11 +26,11 @@ namespace ApiResultats.Services
 
             if (environment.ToUpper() == "DMI")
             {
-                baseUrl = "http://dmi-dctr.quatevia-sante.fr/";
+                baseUrl = "https://dmi-dctr.quatevia-sante.fr/";
             }
             else if (environment.ToUpper() == "PREPROD")
             {
-                baseUrl = "http://typhon.aphim.quatevia/";
+                baseUrl = "https://typhon.aphim.quatevia/";
             }
             else
             {

@@ -31,15 +31,15 @@ namespace ApiTraitement.Services
             string druidesUrl = string.Empty;
             if (druidesPlatform.ToUpper() == "QUATEVIA")
             {
-                druidesUrl = "http://prod.example/druides.mi.wig_client.api/api/v1/";
+                druidesUrl = "https://prod.example/druides.mi.wig_client.api/api/v1/";
             }
             else if (druidesPlatform.ToUpper() == "ATIHTEST")
             {
-                druidesUrl = "http://test.example/druides.mi.wig_client.api/api/v1/";
+                druidesUrl = "https://test.example/druides.mi.wig_client.api/api/v1/";
             }
             else
             {
-                druidesUrl = "http://203.0.113.10/druides.mi.wig_client.api/api/v1/";
+                druidesUrl = "https://203.0.113.10/druides.mi.wig_client.api/api/v1/";
             }
 
             _httpDruides.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["ApiTraitement.BaseUrl"] ?? druidesUrl);

@@ -13,8 +13,8 @@ namespace Quatevia.Druides.Utils
             public const string ENV_DEV = "DMI";
             public const string ENV_PREPROD = "PREPROD";
             public const string ENV_PROD = "PROD";
-            public static readonly string ENV_DEV_URI = ConfigurationManager.AppSettings["ENV_DEV_URI"] ?? "http://dmi-dctr.quatevia-sante.fr/";
-            public static readonly string ENV_PREPROD_URI = ConfigurationManager.AppSettings["ENV_PREPROD_URI"] ?? "http://typhon.aphim.quatevia/";
+            public static readonly string ENV_DEV_URI = ConfigurationManager.AppSettings["ENV_DEV_URI"] ?? "https://dmi-dctr.quatevia-sante.fr/";
+            public static readonly string ENV_PREPROD_URI = ConfigurationManager.AppSettings["ENV_PREPROD_URI"] ?? "https://typhon.aphim.quatevia/";
             public static readonly string ENV_PROD_URI = ConfigurationManager.AppSettings["ENV_PROD_URI"] ?? "https://epmsi.quatevia.sante.fr/";
         }
     }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using Microsoft.Extensions.Logging.Abstractions;
+using SharedCommon;
 using Xunit;
 using Proc = Quatevia.Druides.MiWig.Services.SejoursLamdaMcoProcess;
 
@@ -43,6 +46,19 @@ namespace Druides.Tests.Process2
             var resLog = Run(StayD1, new { dossierId = id, dateEntreeSejour = entry, dateSortieSejour = "2024-03-10T00:00:00", dateNaissance = "1975-05-06T00:00:00", sexe = "2" });
             Assert.True(ControlerFixture.ZipHolds(resLog, ControlerFixture.Hidden(code)));
             Assert.False(ControlerFixture.ZipHolds(resLog, ControlerFixture.Hidden(157872)));
+        }
+
+        // A run whose statuses fill whole batches: the batch save empties the bag, and the run's last save then finds
+        // it empty and stores nothing more.
+        [Fact]
+        public void LastSave_AfterWholeBatches_StoresNothingMore()
+        {
+            var db = new global::Quatevia.Druides.MiWig.SejoursLamda.Utils.DruidesLocalDb(NullLogger<global::Quatevia.Druides.MiWig.SejoursLamda.Utils.DruidesLocalDb>.Instance);
+            db.InitDb(ControlerFixture.NewDir()).GetAwaiter().GetResult();
+            var bag = new ConcurrentBag<VerifStatus> { new VerifStatus { UidTraitement = "T1", IsItOK = true } };
+            db.SaveVerifStatusToDb(bag, 1, false).GetAwaiter().GetResult();
+            db.SaveVerifStatusToDb(bag, 0, true).GetAwaiter().GetResult();
+            Assert.Equal(1, db.CountVerifStatus("T1").GetAwaiter().GetResult());
         }
     }
 }

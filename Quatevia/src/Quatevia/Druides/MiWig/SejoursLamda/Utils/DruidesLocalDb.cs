@@ -443,14 +443,16 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
         /// Rows are keyed "&lt;uid&gt;verifstatus-&lt;idx&gt;", uid first like the other keys of the
         /// run, which CreateLogFromVerifStatus and RemoveFromDb read by the uid prefix. With forced,
         /// idx is nbRec as given. Otherwise nbRec is added to the count of rows already under that
-        /// prefix. Example: 3 rows and nbRec 2 give "-5". The bag is drained, and must not be empty,
-        /// because its first item supplies the uid (UidTraitement).
+        /// prefix. Example: 3 rows and nbRec 2 give "-5". The bag is drained, and its first item
+        /// supplies the uid (UidTraitement); an empty bag (the run's last save, when its statuses
+        /// filled whole batches) saves nothing.
         /// </summary>
         public async Task SaveVerifStatusToDb(ConcurrentBag<VerifStatus> cb, long nbRec = 0, bool forced = false)
         {
             long idx;
             var batch = new List<VerifStatus>();
             while (cb.TryTake(out var vs)) batch.Add(vs);
+            if (batch.Count == 0) return;
             var uid = batch.FirstOrDefault().UidTraitement;
             //Validation stockage de nbRec
             if (forced)

@@ -292,10 +292,9 @@ namespace DruidesClient.Services
                                     }
                                     r = JsonConvert.SerializeObject(mcodatexp);
                                     // Objects are written raw, so JsonTextWriter inserts no commas
-                                    // between them. The array holds newline-separated objects
-                                    // without separators, and readers must parse it line by line
-                                    // rather than as a standard JSON array.
-                                    writer.WriteRaw((sbFirst != 0 ? Environment.NewLine : string.Empty) + r);
+                                    // between them; the comma is placed by hand before every
+                                    // object except the first.
+                                    writer.WriteRaw((sbFirst != 0 ? "," : string.Empty) + r);
                                     sbFirst = sbFirst + 1;
                                 }
                             }

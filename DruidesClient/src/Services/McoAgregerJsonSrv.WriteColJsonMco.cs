@@ -138,8 +138,8 @@ namespace DruidesClient.Services
                         ? new BinaryReader(File.Open(McoInfos.SejoursLamda.Datexp.FichierImmuno, FileMode.Open, FileAccess.Read), encode)
                         : null;
 
-                    // Keeps the newline separator off the first element. It becomes false only
-                    // when an object is actually written, so skipped entries add no empty line.
+                    // Keeps the comma separator off the first element. It becomes false only
+                    // when an object is actually written, so skipped entries add no stray comma.
                     bool flapremier = true;
                     // Start time for the Tick timing calls made throughout the loop.
                     _d0 = DateTime.Now;
@@ -883,9 +883,9 @@ namespace DruidesClient.Services
                         if (mcoSej.dossiers.Count > 0)
                         {
                             var js = JsonConvert.SerializeObject(mcoSej);
-                            // Objects are joined with a newline and no comma, so the array only
-                            // holds valid JSON when at most one object is written.
-                            jWriter.WriteRaw((flapremier ? string.Empty : "\n") + js);
+                            // Objects are written raw, so the comma between them is placed by
+                            // hand before every object except the first.
+                            jWriter.WriteRaw((flapremier ? string.Empty : ",") + js);
                             flapremier = false;
                         }
                         mcoSej = null;

@@ -384,6 +384,7 @@ namespace DruidesClient.Services
                         sFileFichcomp = McoInfos.SejoursLamda.Fichcomp.FichierIvg;
                         posFinessGeo = PositionIvgMcoDgf.NumAdmin();
                         lgFinessGeo = 20;
+                        posDateIvg = PositionIvgMcoDgf.DateFinSej();
                         PositionIvgMcoDgf.FinessPmsi();
 
                         msg = "Colonnes NO_IDENT_EPMSI ou DATE_NAISSANCE remplacees par '*'.";
@@ -406,8 +407,8 @@ namespace DruidesClient.Services
                                 if (sLine.Length == 85)
                                 {
                                     idLink = sLine.Substring(posFinessGeo, lgFinessGeo).Trim().ToUpper().PadRight(lgFinessGeo);
-                                    // posDateIvg is never assigned after its declaration, so the
-                                    // date slice is always taken from column 0.
+                                    // The date matched against the stays' dates is the end of
+                                    // the stay, as for the DIP lines of the same layout.
                                     string dateIvg = sLine.Substring(posDateIvg, 8);
                                     if (!this.dicoFichCompIvg.ContainsKey(idLink))
                                     {

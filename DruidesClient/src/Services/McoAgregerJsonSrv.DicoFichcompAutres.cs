@@ -119,11 +119,11 @@ namespace DruidesClient.Services
                                     if (!this.dicoFichCompPo.ContainsKey(idLink))
                                     {
                                         var lstOffset = new List<string>();
-                                        // Each entry is "date?start?length", with '?' as the
-                                        // separator. For example, "20240101?0?94" means the line
+                                        // Each entry is "date;start;length", with ';' as the
+                                        // separator. For example, "20240101;0;94" means the line
                                         // starts at position 0 and takes 94 positions, including
                                         // its line end.
-                                        lstOffset.Add(String.Format("{0}?{1}?{2}", dteEntree, previousPosition, position - previousPosition));
+                                        lstOffset.Add(String.Format("{0};{1};{2}", dteEntree, previousPosition, position - previousPosition));
                                         this.dicoFichCompPo.Add(idLink, lstOffset);
                                     }
 
@@ -131,7 +131,7 @@ namespace DruidesClient.Services
                                     {
                                         // A repeated identifier appends to its existing list, so
                                         // one key holds every line for that patient in file order.
-                                        this.dicoFichCompPo[idLink].Add(String.Format("{0}?{1}?{2}", dteEntree, previousPosition, position - previousPosition));
+                                        this.dicoFichCompPo[idLink].Add(String.Format("{0};{1};{2}", dteEntree, previousPosition, position - previousPosition));
                                     }
                                 }
                                 else
@@ -231,13 +231,13 @@ namespace DruidesClient.Services
                                     if (!this.dicoFichCompPie.ContainsKey(idLink))
                                     {
                                         var lstOffset = new List<string>();
-                                        lstOffset.Add(String.Format("{0}?{1}?{2}", dtePres, previousPosition, position - previousPosition));
+                                        lstOffset.Add(String.Format("{0};{1};{2}", dtePres, previousPosition, position - previousPosition));
                                         this.dicoFichCompPie.Add(idLink, lstOffset);
                                     }
 
                                     else
                                     {
-                                        this.dicoFichCompPie[idLink].Add(String.Format("{0}?{1}?{2}", dtePres, previousPosition, position - previousPosition));
+                                        this.dicoFichCompPie[idLink].Add(String.Format("{0};{1};{2}", dtePres, previousPosition, position - previousPosition));
                                     }
                                 }
                                 else
@@ -329,13 +329,13 @@ namespace DruidesClient.Services
                                     if (!this.dicoFichCompDip.ContainsKey(idLink))
                                     {
                                         var lstOffset = new List<string>();
-                                        lstOffset.Add(String.Format("{0}?{1}?{2}", dteDebDroitsInitial, previousPosition, position - previousPosition));
+                                        lstOffset.Add(String.Format("{0};{1};{2}", dteDebDroitsInitial, previousPosition, position - previousPosition));
                                         this.dicoFichCompDip.Add(idLink, lstOffset);
                                     }
 
                                     else
                                     {
-                                        this.dicoFichCompDip[idLink].Add(String.Format("{0}?{1}?{2}", dteDebDroitsInitial, previousPosition, position - previousPosition));
+                                        this.dicoFichCompDip[idLink].Add(String.Format("{0};{1};{2}", dteDebDroitsInitial, previousPosition, position - previousPosition));
                                     }
                                 }
                                 else
@@ -413,13 +413,13 @@ namespace DruidesClient.Services
                                     if (!this.dicoFichCompIvg.ContainsKey(idLink))
                                     {
                                         var lstOffset = new List<string>();
-                                        lstOffset.Add(String.Format("{0}?{1}?{2}", dateIvg, previousPosition, position - previousPosition));
+                                        lstOffset.Add(String.Format("{0};{1};{2}", dateIvg, previousPosition, position - previousPosition));
                                         this.dicoFichCompIvg.Add(idLink, lstOffset);
                                     }
 
                                     else
                                     {
-                                        this.dicoFichCompIvg[idLink].Add(String.Format("{0}?{1}?{2}", dateIvg, previousPosition, position - previousPosition));
+                                        this.dicoFichCompIvg[idLink].Add(String.Format("{0};{1};{2}", dateIvg, previousPosition, position - previousPosition));
                                     }
                                 }
                                 else
@@ -639,13 +639,13 @@ namespace DruidesClient.Services
                                     if (!this.dicoFichCompMedAcan.ContainsKey(idLink))
                                     {
                                         var lstOffset = new List<string>();
-                                        lstOffset.Add(String.Format("{0}?{1}?{2}", dateInclus, previousPosition, position - previousPosition));
+                                        lstOffset.Add(String.Format("{0};{1};{2}", dateInclus, previousPosition, position - previousPosition));
                                         this.dicoFichCompMedAcan.Add(idLink, lstOffset);
                                     }
 
                                     else
                                     {
-                                        this.dicoFichCompMedAcan[idLink].Add(String.Format("{0}?{1}?{2}", dateInclus, previousPosition, position - previousPosition));
+                                        this.dicoFichCompMedAcan[idLink].Add(String.Format("{0};{1};{2}", dateInclus, previousPosition, position - previousPosition));
                                     }
                                 }
                                 else
@@ -742,13 +742,13 @@ namespace DruidesClient.Services
                                     if (!this.dicoFichCompTransp.ContainsKey(idLink))
                                     {
                                         var lstOffset = new List<string>();
-                                        lstOffset.Add(String.Format("{0}?{1}?{2}", date, previousPosition, position - previousPosition));
+                                        lstOffset.Add(String.Format("{0};{1};{2}", date, previousPosition, position - previousPosition));
                                         this.dicoFichCompTransp.Add(idLink, lstOffset);
                                     }
 
                                     else
                                     {
-                                        this.dicoFichCompTransp[idLink].Add(String.Format("{0}?{1}?{2}", date, previousPosition, position - previousPosition));
+                                        this.dicoFichCompTransp[idLink].Add(String.Format("{0};{1};{2}", date, previousPosition, position - previousPosition));
                                     }
                                 }
                                 else

@@ -58,10 +58,10 @@ namespace DruidesClient.Services
                         continue;
                     }
                     // Anonymisation index values hold the byte offset in field 0 and the length in
-                    // field 1. For example, "120|58" reads 58 bytes starting at byte 120. The
+                    // field 1. For example, "120;58" reads 58 bytes starting at byte 120. The
                     // supplementary-file entries below use fields 1 and 2 instead, so the two
                     // layouts must not be swapped.
-                    string[] champsAnoHosp = this.dicoAnohosp[cle].Split("|"[0]);
+                    string[] champsAnoHosp = this.dicoAnohosp[cle].Split(";"[0]);
                     brAnohosp.BaseStream.Seek(Convert.ToInt64(champsAnoHosp[0]), SeekOrigin.Begin);
                     msg = enc1.GetString(brAnohosp.ReadBytes(Convert.ToInt32(champsAnoHosp[1])));
                     // This removes every CRLF pair, not just a trailing one, so "A\r\nB\r\n"
@@ -100,7 +100,7 @@ namespace DruidesClient.Services
                             // For supplementary-file entries, field 1 is the byte offset and field
                             // 2 the byte length. Field 0 is not read here. A non-numeric field
                             // makes Convert throw, and a missing field makes the indexer throw.
-                            string[] champsMed = arrMed.Split("|"[0]);
+                            string[] champsMed = arrMed.Split(";"[0]);
                             brMed.BaseStream.Seek(Convert.ToInt64(champsMed[1]), SeekOrigin.Begin);
                             // ReadBytes returns fewer bytes than asked for when the offset plus
                             // the length runs past the end of the file. A short message is then
@@ -128,7 +128,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrMedApac in this.dicoFichCompMedAtu[cle3])
                         {
-                            string[] champsMedApac = arrMedApac.Split("|"[0]);
+                            string[] champsMedApac = arrMedApac.Split(";"[0]);
                             brMedApac.BaseStream.Seek(Convert.ToInt64(champsMedApac[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brMedApac.ReadBytes(Convert.ToInt32(champsMedApac[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -150,7 +150,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrDmi in this.dicoFichCompDmi[cle4])
                         {
-                            string[] champsDmi = arrDmi.Split("|"[0]);
+                            string[] champsDmi = arrDmi.Split(";"[0]);
                             brDmi.BaseStream.Seek(Convert.ToInt64(champsDmi[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brDmi.ReadBytes(Convert.ToInt32(champsDmi[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -172,7 +172,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrPo in this.dicoFichCompPo[cle5])
                         {
-                            string[] champsPo = arrPo.Split("|"[0]);
+                            string[] champsPo = arrPo.Split(";"[0]);
                             brPos.BaseStream.Seek(Convert.ToInt64(champsPo[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brPos.ReadBytes(Convert.ToInt32(champsPo[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -194,7 +194,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrPie in this.dicoFichCompPie[cle6])
                         {
-                            string[] champsPie = arrPie.Split("|"[0]);
+                            string[] champsPie = arrPie.Split(";"[0]);
                             brPie.BaseStream.Seek(Convert.ToInt64(champsPie[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brPie.ReadBytes(Convert.ToInt32(champsPie[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -216,7 +216,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrDip in this.dicoFichCompDip[cle7])
                         {
-                            string[] champsDip = arrDip.Split("|"[0]);
+                            string[] champsDip = arrDip.Split(";"[0]);
                             brDip.BaseStream.Seek(Convert.ToInt64(champsDip[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brDip.ReadBytes(Convert.ToInt32(champsDip[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -251,7 +251,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrMedAcan in this.dicoFichCompMedAcan[cle9])
                         {
-                            string[] champsMedAcan = arrMedAcan.Split("|"[0]);
+                            string[] champsMedAcan = arrMedAcan.Split(";"[0]);
                             brMedAcan.BaseStream.Seek(Convert.ToInt64(champsMedAcan[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brMedAcan.ReadBytes(Convert.ToInt32(champsMedAcan[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -273,7 +273,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrTransp in this.dicoFichCompTransp[cle10])
                         {
-                            string[] champsTransp = arrTransp.Split("|"[0]);
+                            string[] champsTransp = arrTransp.Split(";"[0]);
                             brTransp.BaseStream.Seek(Convert.ToInt64(champsTransp[1]), SeekOrigin.Begin);
                             msg = enc1.GetString(brTransp.ReadBytes(Convert.ToInt32(champsTransp[2])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -301,7 +301,7 @@ namespace DruidesClient.Services
                             // The immunotherapy and intra-GHS device entries use the same layout
                             // as the anonymisation index: offset in field 0 and length in field 1,
                             // not fields 1 and 2.
-                            string[] champsImmuno = arrImmuno.Split("|"[0]);
+                            string[] champsImmuno = arrImmuno.Split(";"[0]);
                             brImmuno.BaseStream.Seek(Convert.ToInt64(champsImmuno[0]), SeekOrigin.Begin);
                             msg = enc1.GetString(brImmuno.ReadBytes(Convert.ToInt32(champsImmuno[1])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');
@@ -323,7 +323,7 @@ namespace DruidesClient.Services
                         }
                         foreach (string arrDm in this.dicoDatexpDmIntraGhs[cle12])
                         {
-                            string[] champsDm = arrDm.Split("|"[0]);
+                            string[] champsDm = arrDm.Split(";"[0]);
                             BrDmIntraGhs.BaseStream.Seek(Convert.ToInt64(champsDm[0]), SeekOrigin.Begin);
                             msg = enc1.GetString(BrDmIntraGhs.ReadBytes(Convert.ToInt32(champsDm[1])));
                             msg = string.Join("", Regex.Split(msg, "\r\n")).TrimStart('\ufeff');

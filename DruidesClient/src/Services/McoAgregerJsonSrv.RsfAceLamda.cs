@@ -87,8 +87,8 @@ namespace DruidesClient.Services
                             var serializer = JsonSerializer.Create(new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
 
                             // Each entry is written with WriteRaw, which bypasses the writer's own
-                            // state. So entries sit between the brackets with only a newline
-                            // before each one after the first, and no comma.
+                            // state. So the comma before each entry after the first is placed by
+                            // hand.
                             writer.WriteStartArray(); // On écrit le début du tableau JSON [
                             // The error limit is checked before each read. Once it is reached, the
                             // remaining lines are never read and the current invoice is still
@@ -139,8 +139,8 @@ namespace DruidesClient.Services
                                                             {
                                                                 resultRsfAL = JsonConvert.SerializeObject(mcodata);
                                                                 // Only the first flushed invoice goes out without a
-                                                                // leading newline.
-                                                                writer.WriteRaw((!bFirstMcoData ? Environment.NewLine : String.Empty) + resultRsfAL);
+                                                                // leading comma.
+                                                                writer.WriteRaw((!bFirstMcoData ? "," : String.Empty) + resultRsfAL);
                                                                 bFirstMcoData = false; // Ecriture du premier séjour
                                                             }
                                                             mcodata = new McoRsfAceLamda();
@@ -502,10 +502,9 @@ namespace DruidesClient.Services
                             if (mcodata != null && mcodata.identfacture != null && mcodata.rsfaces != null)
                             {
                                 resultRsfAL = JsonConvert.SerializeObject(mcodata);
-                                // The newline choice here depends on identfacture, not on
-                                // bFirstMcoData. So a single invoice is still preceded by a
-                                // newline.
-                                writer.WriteRaw((identfacture != string.Empty ? Environment.NewLine : String.Empty) + resultRsfAL);
+                                // A comma goes before it only when an invoice was flushed
+                                // before, so a single invoice stands alone in the array.
+                                writer.WriteRaw((!bFirstMcoData ? "," : String.Empty) + resultRsfAL);
                             }
 
                             writer.WriteEndArray(); // On écrit la fin du tableau JSON

@@ -196,5 +196,18 @@ namespace Druides.Tests.Client
             Assert.Contains("\"R12\"", rapport.ToString());
             Assert.Contains(">3<", File.ReadAllText(McoInfos.Fichsup.FichierRapportFsRihnGlobal).Replace(" ", ""));
         }
+
+        [Fact]
+        public void AnonymisationRows_AreFoundByAdmissionNumberAndDeletedById()
+        {
+            var srv = new AnoHospSrv();
+            srv.ChargerListe();
+            DruidesInfos.BaseDruides.ExecuterRequete("INSERT INTO MCO_ANOHOSP (NumAdminSej, LigneComplete) VALUES ('ADM001', 'ligne 1')");
+
+            McoAnoHosp lu = srv.ChargerListeParNumAdminSej("adm001");
+            Assert.Equal("ligne 1", lu.LigneComplete);
+            srv.SupprimerParId(lu.Id);
+            Assert.Empty(srv.ChargerListe());
+        }
     }
 }

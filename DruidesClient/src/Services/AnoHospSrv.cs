@@ -21,7 +21,7 @@ namespace DruidesClient.Services
             //Constantes
             SQL_SELECT_TOTAL = "SELECT * FROM " + NOM_TABLE + " ORDER BY " + NOM_CHAMP_ID + " DESC";
             // The admission number is matched without regard to case.
-            SQL_SELECT_PAR_NUMADMINSEJ = "SELECT * FROM " + NOM_TABLE + " WHERE " + NOM_DATA_NUMADMINSEJ + " = @champ_0 COLLATE NOCASE";
+            SQL_SELECT_PAR_NUMADMINSEJ = "SELECT * FROM " + NOM_TABLE + " WHERE " + NOM_DATA_NUMADMINSEJ + " = @" + NOM_DATA_NUMADMINSEJ + " COLLATE NOCASE";
             // Parameter names are lower-cased here. Enregistrer builds its parameters with the
             // same lower-cased names so they bind.
             SQL_INSERT = "INSERT INTO " + NOM_TABLE + " (" + LISTE_DE_TOUS_CHAMPS + ") VALUES (@val_" + LISTE_DE_TOUS_CHAMPS.Replace(",", ",@val_").ToLower() + ")";
@@ -148,7 +148,7 @@ namespace DruidesClient.Services
                     FormatFichier parametres = new FormatFichier();
                     parametres.ChampsFormat.Add(new ChampFormat(NOM_CHAMP_ID, 0, Factory.SIZE_0_WORD, DbType.Int32, id));
 
-                    string query = "DELETE FROM " + NOM_TABLE + " WHERE " + NOM_CHAMP_ID + " = @champ_0";
+                    string query = "DELETE FROM " + NOM_TABLE + " WHERE " + NOM_CHAMP_ID + " = @" + NOM_CHAMP_ID;
                     if (!BaseDruides.ExecuterRequete(query, parametres))
                     {
                         throw new Exception(query);

@@ -209,5 +209,18 @@ namespace Druides.Tests.Client
             srv.SupprimerParId(lu.Id);
             Assert.Empty(srv.ChargerListe());
         }
+
+        [Fact]
+        public void AnonymisationRows_AreSavedAndUpdated()
+        {
+            var srv = new AnoHospSrv();
+            srv.Enregistrer(new McoAnoHosp { Id = -1, NumAdminSej = "ADM002", LigneComplete = "ligne 2" });
+            McoAnoHosp lu = Assert.Single(srv.ChargerListe());
+            Assert.Equal("ADM002", lu.NumAdminSej);
+
+            lu.LigneComplete = "ligne 2 bis";
+            srv.Enregistrer(lu);
+            Assert.Equal("ligne 2 bis", Assert.Single(srv.ChargerListe()).LigneComplete);
+        }
     }
 }

@@ -22,18 +22,18 @@ namespace DruidesClient.Services
             SQL_SELECT_TOTAL = "SELECT * FROM " + NOM_TABLE + " ORDER BY " + NOM_CHAMP_ID + " DESC";
             // The admission number is matched without regard to case.
             SQL_SELECT_PAR_NUMADMINSEJ = "SELECT * FROM " + NOM_TABLE + " WHERE " + NOM_DATA_NUMADMINSEJ + " = @" + NOM_DATA_NUMADMINSEJ + " COLLATE NOCASE";
-            // Parameter names are lower-cased here. Enregistrer builds its parameters with the
-            // same lower-cased names so they bind.
-            SQL_INSERT = "INSERT INTO " + NOM_TABLE + " (" + LISTE_DE_TOUS_CHAMPS + ") VALUES (@val_" + LISTE_DE_TOUS_CHAMPS.Replace(",", ",@val_").ToLower() + ")";
+            // Parameters are named after the columns. Enregistrer builds its parameters with the
+            // same names so they bind.
+            SQL_INSERT = "INSERT INTO " + NOM_TABLE + " (" + LISTE_DE_TOUS_CHAMPS + ") VALUES (@" + LISTE_DE_TOUS_CHAMPS.Replace(",", ",@") + ")";
 
             SQL_UPDATE = "UPDATE " + NOM_TABLE + " SET ";
             foreach (string champ in LISTE_DE_TOUS_CHAMPS.Split(','))
             {
-                SQL_UPDATE += champ + " = @val_" + champ.ToLower() + ",";
+                SQL_UPDATE += champ + " = @" + champ + ",";
 
             }
             // The row to update is selected by the Id parameter.
-            SQL_UPDATE = SQL_UPDATE.TrimEnd(',') + " WHERE " + NOM_CHAMP_ID + " = @champ_0 COLLATE NOCASE";
+            SQL_UPDATE = SQL_UPDATE.TrimEnd(',') + " WHERE " + NOM_CHAMP_ID + " = @" + NOM_CHAMP_ID + " COLLATE NOCASE";
         }
 
         /// <summary>
@@ -117,8 +117,8 @@ namespace DruidesClient.Services
 
                 foreach (string champ in LISTE_DE_TOUS_CHAMPS.Split(','))
                 {
-                    // Each column is bound as a string, read from obj by its lower-cased name.
-                    parametres.ChampsFormat.Add(BaseDruides.CreerChampFormat(champ.ToLower() , DbType.String.ToString(), obj));
+                    // Each column is bound as a string, read from obj by its name.
+                    parametres.ChampsFormat.Add(BaseDruides.CreerChampFormat(champ , DbType.String.ToString(), obj));
 
                 }
 

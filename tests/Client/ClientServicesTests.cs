@@ -222,5 +222,11 @@ namespace Druides.Tests.Client
             srv.Enregistrer(lu);
             Assert.Equal("ligne 2 bis", Assert.Single(srv.ChargerListe()).LigneComplete);
         }
+
+        [Fact]
+        public void AnonymisationLookup_OfAnAdmissionNumberNotStored_FindsNothing()
+        {
+            Assert.Null(new AnoHospSrv().ChargerListeParNumAdminSej("ADM404"));
+        }
     }
 }

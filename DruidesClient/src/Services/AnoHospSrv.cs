@@ -63,8 +63,7 @@ namespace DruidesClient.Services
         /// <returns> l'objet si vide cherche en base</returns>
         public McoAnoHosp ChargerListeParNumAdminSej(string numAdminSej)
         {
-            // First() is called outside the try. When no row matches, its
-            // InvalidOperationException reaches the caller without the "DAL:" prefix.
+            // When no row matches, null is returned.
             List<McoAnoHosp> liste = null;
             try
             {
@@ -81,7 +80,7 @@ namespace DruidesClient.Services
                 // "DAL:ERR:".
                 throw new Exception("DAL:" + ex.Message);
             }
-            return liste.First() ;
+            return liste.FirstOrDefault() ;
         }
 
         /// <summary>

@@ -228,5 +228,17 @@ namespace Druides.Tests.Client
         {
             Assert.Null(new AnoHospSrv().ChargerListeParNumAdminSej("ADM404"));
         }
+
+        [Fact]
+        public void ImportFileList_LoadsAnEntryWhoseKeyHasThreeParts()
+        {
+            var srv = new ImportFichierSrv();
+            srv.ChargerListe();
+            DruidesInfos.BaseDruides.ExecuterRequete("INSERT INTO ImportFichier (CleFichier, NomFichier, Coche) VALUES ('RSS|MCO|DGF', 'rss.txt', 1)");
+
+            ImportFichier lu = Assert.Single(srv.ChargerListe());
+            Assert.Equal("rss.txt", lu.NomFichierImport);
+            Assert.Equal(TypeFichier.RSS, lu.TypeFichierImport);
+        }
     }
 }

@@ -242,8 +242,12 @@ namespace DruidesClient.Services
                         Enum.TryParse(listKey[2], out stat);
                         objFic.StatutImportFic = stat;
                     }
+                    // A three-part key has no category part: it stays AUCUNE.
                     Categories cat = Categories.AUCUNE;
-                    Enum.TryParse(listKey[3], out cat);
+                    if (listKey.Length == 4)
+                    {
+                        Enum.TryParse(listKey[3], out cat);
+                    }
                     objFic.CategorieImportFic = cat;
                 }
 

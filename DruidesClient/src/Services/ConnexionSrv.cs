@@ -138,12 +138,12 @@ namespace DruidesClient.Services
               string jsonProfils = await httpResponseMessage.Content.ReadAsStringAsync();
               try
               {
+                profilIpeJsonList = JsonConvert.DeserializeObject<List<ProfilIpeJson>>(jsonProfils.ToString());
                 Users users = new Users();
                 users.User = SecurityUtilsQuatevia.EncryptString_AES(login);
                 users.Password = SecurityUtilsQuatevia.EncryptString_AES(SecurityUtilsQuatevia.HashString_SHA256(mdp));
                 users.ProfilsJSon = SecurityUtilsQuatevia.EncryptString_AES(jsonProfils);
                 userSrv.Enregistrer(users, login);
-                profilIpeJsonList = JsonConvert.DeserializeObject<List<ProfilIpeJson>>(jsonProfils.ToString());
               }
               catch (Exception ex)
               {

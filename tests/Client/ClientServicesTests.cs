@@ -165,6 +165,23 @@ namespace Druides.Tests.Client
             Assert.False(erreur.IsItOK);
         }
 
+        // Two DATEXP files of the RSF-OQN job give a grouped file that a JSON parser reads as an array of two objects.
+        [Fact]
+        public void RsfOqnDatexp_TwoFiles_GiveAValidJsonArray()
+        {
+            Directory.CreateDirectory(Path.Combine(_rep, Cst.MCO.NomRegroupRsfOqnBase));
+            McoInfos.RsfOqn.Datexp.FichierCarTCellsPatient = Path.Combine(_rep, "cartpat.txt");
+            File.WriteAllLines(McoInfos.RsfOqn.Datexp.FichierCarTCellsPatient, new[] { "FINESS;NIR;DATE", "123456789;1;20240301" });
+            McoInfos.RsfOqn.Datexp.FichierCarTCellsSuivi = null;
+            McoInfos.RsfOqn.Datexp.FichierMedCancer = Path.Combine(_rep, "medcancer.txt");
+            File.WriteAllLines(McoInfos.RsfOqn.Datexp.FichierMedCancer, new[] { "FINESS;UCD;DATE", "123456789;9000001;20240302" });
+
+            new McoAgregerJsonSrv().AgregerRsfOqnDatexpToJson();
+
+            JArray groupe = JArray.Parse(File.ReadAllText(McoInfos.RsfOqn.FichierRegroupRsfDatexp));
+            Assert.Equal(new[] { "CARTCELLS_PATIENT", "MEDCANCER" }, groupe.Select(o => (string)o["type"]));
+        }
+
         [Fact]
         public void FichsupReport_CountsTheResultLogRecordsAndErrors()
         {

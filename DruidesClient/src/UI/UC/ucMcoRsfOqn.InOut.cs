@@ -154,7 +154,8 @@ namespace DruidesClient.UI.UC
                             ApiResponse res = t2.GetAwaiter().GetResult();
                             base.Invoke(new Action(ucTextProgressBar1.RemoveProgressBarContinue));
                             // The status is compared as a string; any status other than "404"
-                            // falls to the branch that shows res.Message as an error.
+                            // falls to the branch that shows res.Message, as an error unless it is
+                            // the "SUCCESS" status of a completed transfer.
                             if (res.Status == "404")
                             {
                                 // Erreur 404, la page n'existe pas !!!!
@@ -178,7 +179,7 @@ namespace DruidesClient.UI.UC
                                 {
                                     ucTextProgressBar1.SetNumEtapeText(CptFiness, nbEtapes, "Transmission des données " + trsurl.FinessData + ". " + System.Environment.NewLine + res.Message);
                                 }));
-                                FlexibleMessageBox.Show(string.Concat(new string[]
+                                if (res.Status != "SUCCESS") FlexibleMessageBox.Show(string.Concat(new string[]
                                 {
                                     "Erreur lors de l'envoi des données en provenance effective de ",
                                     trsurl.FinessData,

@@ -144,9 +144,9 @@ namespace DruidesClient.UI.UC
                         }
                     
                         // The continuation runs on uiContext, so its Invoke and message box happen
-                        // on the UI thread; because ContinueWith returns a Task<Task>, awaiting it
-                        // waits only until the continuation reaches its own await, not until the
-                        // success message is closed.
+                        // on the UI thread; ContinueWith returns a Task<Task>, so it is unwrapped:
+                        // awaiting it waits for the continuation itself and rethrows its failure
+                        // into the catch below.
                         await DruidesInfos.TransSrv.TransmissionPostRequest(trsurl.Url, strSourceFile,
                             strDestinationFile, listZipSupExePmsi, repWorkEqt, strFichierAnnexePmsiRsfOqnTraitement,
                             trsurl.Dialyse?MCO.CodeTypeProcessRsfOqnDia : MCO.CodeTypeProcessRsfOqn,
@@ -165,7 +165,7 @@ namespace DruidesClient.UI.UC
                                 }));
                                 FlexibleMessageBox.Show(Resources.SrceQuatevia.strTransmissionFichiersSuccess, Resources.SrceQuatevia.strTransmissionFichiersSuccess2 + trsurl.FinessData, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
-                            }, uiContext);
+                            }, uiContext).Unwrap();
 
                         // lstTransmissionUrl is not changed inside the loop and this branch is
                         // reached only when the list holds at least one entry with an address, so this

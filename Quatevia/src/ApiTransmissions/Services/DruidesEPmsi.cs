@@ -289,9 +289,9 @@ namespace ApiTransmissions.Services
 
 
                 // A non-empty result starting with "ERREUR", compared case-insensitively, is
-                // reported as VALID_ERR. Any other non-empty text is reported as AUTH_ERR, with
-                // the text as the message.
-                if (!string.IsNullOrEmpty(ret))
+                // reported as VALID_ERR. Any other non-empty text, other than the transmitter's
+                // end-of-transmission text, is reported as AUTH_ERR, with the text as the message.
+                if (!string.IsNullOrEmpty(ret) && ret != Resources.transmit_OK)
                 {
                     if (ret.ToUpper().StartsWith("ERREUR"))
                         return new ApiResponse() { Status = "VALID_ERR", Message = ret ?? "" };
@@ -299,8 +299,8 @@ namespace ApiTransmissions.Services
                         return new ApiResponse() { Status = "AUTH_ERR", Message = ret ?? "" };
                 }
 
-                // An empty or null result also maps to AUTH_ERR, with the message "Aucune erreur".
-                return new ApiResponse() { Status = "AUTH_ERR", Message = "Aucune erreur" };
+                // A completed transmission (or an empty result) maps to OK, with the message "Aucune erreur".
+                return new ApiResponse() { Status = "OK", Message = "Aucune erreur" };
             }
             catch (Exception err)
             {

@@ -64,6 +64,12 @@ namespace Quatevia.Tests.Transmit
         }
 
         [Fact]
+        public void EpopSigning_IsTheVersionOfTheListedFiles()
+        {
+            Assert.Equal(MsTransmit.Transmit.ControlIntegrite.CalculVersion(new string[0]), MsTransmit.Transmit.Basket.CalculateEpopSigning());
+        }
+
+        [Fact]
         public void IntegrityHash_ReadsAFileThatAnotherReaderHoldsOpen()
         {
             var a = Path.Combine(dir, "a"); File.WriteAllText(a, "alpha");

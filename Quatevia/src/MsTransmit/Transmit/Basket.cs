@@ -18,7 +18,7 @@ namespace MsTransmit.Transmit
     {
         private ILogger _Log;
         private static string CompilationNumber = string.Empty;
-        private static List<string> compilationFileList = null;
+        private static List<string> compilationFileList = new List<string>();
         private string _epmsiLogin;
         private string _epmsiPassword;
         private List<BasketFileDesc> _items;
@@ -704,8 +704,7 @@ namespace MsTransmit.Transmit
         /// <returns></returns>
         public static string CalculateEpopSigning()
         {
-            // compilationFileList is static and starts out null. It must be populated before this
-            // call, otherwise the foreach throws.
+            // compilationFileList is static and starts out empty.
             foreach (string f in compilationFileList)
             {
                 if (!System.IO.File.Exists(f))

@@ -68,6 +68,16 @@ namespace Druides.Tests.Process2
             Assert.True(db.OkRecordsSetNotEmpty(uid).GetAwaiter().GetResult());
         }
 
+        // A run's AU check result, stored by SaveVerifStatusToDb, is counted under the run's uid.
+        [Fact]
+        public void CountVerifStatus_CountsTheRunsStoredStatus()
+        {
+            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            string uid = Guid.NewGuid().ToString();
+            db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid } }, 0, true).GetAwaiter().GetResult();
+            Assert.Equal(1, db.CountVerifStatus(uid).GetAwaiter().GetResult());
+        }
+
         // A fictitious stay without unit summaries is rejected with its counts, as any stay without them.
         [Fact]
         public void FictitiousStayWithoutRums_IsRejected()

@@ -642,7 +642,7 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                 await connection.OpenAsync();
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = "SELECT count(*) as countcls FROM status WHERE (Path == 'AU' OR Path == 'BO')  AND set_ID = @set_ID AND nbmca>0 AND verifstatus=1";
+                    command.CommandText = "SELECT count(*) as countcls FROM status WHERE (Path == 'AU' OR Path == 'BO')  AND uid = @set_ID";
                     command.Parameters.AddWithValue("@set_ID", key);
                     nbrec = Convert.ToInt64(command.ExecuteScalar());
                 }

@@ -52,6 +52,7 @@ namespace Druides.Tests.RsfRss
         [InlineData("Quantite2", "100", "099")]
         [InlineData("PrixUnit", "12.50", "012.50")]
         [InlineData("MntRembNoemieRet", "-00001250.00", "00001250.00")]
+        [InlineData("MntRembAMC834", "12.50", "125")]
         public void FieldCheck_PassesGoodValue_ReportsItsCodeOnBadValue(string check, string good, string bad)
         {
             var ctl = NewControles();
@@ -64,6 +65,7 @@ namespace Druides.Tests.RsfRss
                 : check == "DateFinSejour" ? ctl.ControleRsfOqnDateFinSejour(v, "B", "E1", l)
                 : check == "Quantite2" ? ctl.ControleRsfOqnQuantite(v, "B", "E1", 2, l)
                 : check == "PrixUnit" ? ctl.ControleRsfOqnPrixUnit(v, "B", "E1", l)
+                : check == "MntRembAMC834" ? ctl.ControleRsfOqnMntRembAMC(v, "834", "E1", l)
                 : ctl.ControleRsfOqnMntRembNoemieRet(v, "B", "E1", l);
             var errors = new List<Error>();
             Assert.True(run(good, errors));

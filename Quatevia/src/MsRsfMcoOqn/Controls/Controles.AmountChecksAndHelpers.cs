@@ -296,13 +296,13 @@ namespace MsRsfMcoOqn.Controls
             string champ = string.Empty;
             if (typeEnrgt == "836") //D
             {
-                // Here the two types swap styles: 836 takes the unsigned decimal amount and 834
-                // exactly three digits.
+                // Here 836 takes an unsigned decimal amount, and 834 the same unsigned amount
+                // as the other 834 amounts.
                 champ = @"^([1-9][0-9]{1,8}|0)\.[0-9]{2}$";
             }
             else if (typeEnrgt == "834") //P
             {
-                champ = @"^[0-9]{3}$";
+                champ = @"^([1-9][0-9]{0,8}|0)\.[0-9]{2}$";
             }
             // Types other than 836 and 834 keep the empty pattern and always pass.
             if (!Regex.IsMatch(mntRembAMC, champ))

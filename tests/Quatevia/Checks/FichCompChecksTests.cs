@@ -13,6 +13,7 @@ using Xunit;
 using static Druides.Tests.Shared.SharedRecordLine;
 using PosDip = SharedDipMcoDgf.Utils.PositionDipMcoDgf;
 using PosDmi = SharedDmiMcoDgf.Utils.PositionDmiMcoDgf;
+using PosMed = SharedMedMcoOqn.Utils.PositionMedMcoOqn;
 
 namespace Druides.Tests.Quatevia.Checks
 {
@@ -45,6 +46,22 @@ namespace Druides.Tests.Quatevia.Checks
             Assert.Equal(ok, s.IsItOK);
             Assert.Equal(errors, string.Join(",", Codes(s)));
             Assert.Equal(ok ? new string(' ', 8) + "000000" + "3400912345678" + "0000000200" + "0000012345" + dateAdmin.Substring(2) + (DateTime.ParseExact(dateAdmin, "ddMMyyyy", null) - In).Days.ToString("0000") + "1" + indication + new string(' ', 18) : raw, s.Data.Single());
+        }
+
+        // MED (OQN): the converter zero-pads quantity and price to their ten columns, and a record so read passes.
+        [Fact]
+        public void Med_oqn_check_takes_the_padded_quantity_and_price()
+        {
+            var cache = new BaseCacheManager<object>();
+            cache.Put("1234567", new MsMedMcoOqn.Domaine.RefMedMcoOqn { Ucd13 = "3400912345678", DateDebut = In, DateFin = Out, listIndications = new List<MsMedMcoOqn.Domaine.IndicationUcd> { new MsMedMcoOqn.Domaine.IndicationUcd { Indication = "I000001", DateDebut = In, DateFin = Out } } }, "RefMed");
+            var raw = Build(SharedMedMcoOqn.Utils.Longueur.RECORD_LENGTH, PosMed.DateAdmin(), "20230315", PosMed.CodeUcd(), "1234567", PosMed.QteAdmin(), "       200", PosMed.Prix(), "     12.50", PosMed.Valid(), "1", PosMed.Indication(), "I000001");
+            var s = new MsMedMcoOqn.Controls.Controles(cache)
+            {
+                Data = new SharedMedMcoOqn.Messages.FichCompMedMcoOqnPub { DateEntree = In, DateSortie = Out, Data = (SharedMedMcoOqn.Domaine.DrugAdministration)TypeDescriptor.GetConverter(typeof(SharedMedMcoOqn.Domaine.DrugAdministration)).ConvertFrom(raw) },
+                Rawdata = new SharedMedMcoOqn.Messages.FichCompMedMcoOqnRaw { RawData = raw }
+            }.Run().Result;
+            Assert.Equal("", string.Join(",", Codes(s)));
+            Assert.Equal(new string(' ', 8) + "00    " + "3400912345678" + "0000000200" + "0000012.50" + "032023" + "0005" + "1" + "    " + "I000001" + new string(' ', 18), s.Data.Single());
         }
 
         [Theory]

@@ -88,12 +88,12 @@ namespace MsMedMcoOqn.Controls {
                 }
             }
             //! Vérification de la quantité
-            if (!Regex.IsMatch(Data.Data.Quantite, @"^\d{1,6}(\.\d{1,2})?$")) {
+            if (!Regex.IsMatch(Data.Data.Quantite, @"^0*\d{1,6}(\.\d{1,2})?$")) {
                 isItok = false;
                 erreurs.Add(new SharedCommon.Error() { Type = Constantes.TypeErreur, Code = "UHEFxxx", Message = "Quantite : format incorrect", PlusInfos = "Format incorrect (ENTIER,décimales) : " + Data.Data.Quantite });
             }
             //! Vérification du prix
-            if (!Regex.IsMatch(Data.Data.PrixUnitaireAchat, @"^\d{1,6}(\.\d{1,2})?$")) {
+            if (!Regex.IsMatch(Data.Data.PrixUnitaireAchat, @"^0*\d{1,6}(\.\d{1,2})?$")) {
                 isItok = false;
                 erreurs.Add(new SharedCommon.Error() { Type = Constantes.TypeErreur, Code = "UHEFxxx", Message = "PrixUnitaireAchat : format incorrect", PlusInfos = "Format incorrect (ENTIER.décimales) : " + Data.Data.PrixUnitaireAchat });
             }

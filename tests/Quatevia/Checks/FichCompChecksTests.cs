@@ -14,6 +14,7 @@ using static Druides.Tests.Shared.SharedRecordLine;
 using PosDip = SharedDipMcoDgf.Utils.PositionDipMcoDgf;
 using PosDmi = SharedDmiMcoDgf.Utils.PositionDmiMcoDgf;
 using PosMed = SharedMedMcoOqn.Utils.PositionMedMcoOqn;
+using PosPorg = SharedPorgMcoDgf.Utils.PositionPorgMcoDgf;
 
 namespace Druides.Tests.Quatevia.Checks
 {
@@ -62,6 +63,22 @@ namespace Druides.Tests.Quatevia.Checks
             }.Run().Result;
             Assert.Equal("", string.Join(",", Codes(s)));
             Assert.Equal(new string(' ', 8) + "00    " + "3400912345678" + "0000000200" + "0000012.50" + "032023" + "0005" + "1" + "    " + "I000001" + new string(' ', 18), s.Data.Single());
+        }
+
+        // PORG (MCO): the sampling date is read from its eight columns of the line.
+        [Fact]
+        public void Porg_check_reads_the_sampling_date_of_the_line()
+        {
+            var cache = new BaseCacheManager<object>();
+            cache.Put("ABC", new MsPorgMcoDgf.Domaine.RefPorgMcoDgf { Code = "ABC", listTarifs = new List<MsPorgMcoDgf.Domaine.TarifsPorg> { new MsPorgMcoDgf.Domaine.TarifsPorg { DateDebut = In, DateFin = Out } } }, MsPorgMcoDgf.Domaine.RefPorgMcoDgf.RegionName);
+            var raw = Build(SharedPorgMcoDgf.Utils.Longueur.RECORD_LENGTH, PosPorg.DateReal(), "15032023", PosPorg.CodePo(), "ABC", PosPorg.Nombre(), "1");
+            var s = new MsPorgMcoDgf.Controls.Controles(cache)
+            {
+                Data = new SharedPorgMcoDgf.Messages.FichCompPorgMcoDgfPub { DateEntree = In, DateSortie = Out, EstDecede = true, Data = (SharedPorgMcoDgf.Domaine.PorgMcoDgf)TypeDescriptor.GetConverter(typeof(SharedPorgMcoDgf.Domaine.PorgMcoDgf)).ConvertFrom(raw) },
+                Rawdata = new SharedPorgMcoDgf.Messages.FichCompPorgMcoDgfRaw { RawData = raw }
+            }.Run().Result;
+            Assert.Equal("", string.Join(",", Codes(s)));
+            Assert.Equal("ABC0320230005", s.Data.Single());
         }
 
         [Theory]

@@ -50,7 +50,7 @@ namespace MsPorgMcoDgf.Controls
             // Date prélév. doit être renseignée et valide
 
             var isDatePrelevValide = DateTime.TryParseExact(Data.Data.DatePrelevement,
-                "yyyy-MM-dd"
+                "ddMMyyyy"
                 , CultureInfo.InvariantCulture, DateTimeStyles.None,
                 out var datePrelev);
             if (isDatePrelevValide == false)
@@ -60,9 +60,9 @@ namespace MsPorgMcoDgf.Controls
                 {
                     Type = "ERROR",
                     Code = ErrorCode.ERR_DATECONSIS,
-                    Message = "La date de prélèvement fournie n\u2019est pas valide au format AAAA-MM-JJ.",
+                    Message = "La date de prélèvement fournie n\u2019est pas valide au format JJMMAAAA.",
                     PlusInfos = "La date " + Data.Data.DatePrelevement +
-                                " fournie n\u2019est pas valide au format AAAA-MM-JJ."
+                                " fournie n\u2019est pas valide au format JJMMAAAA."
                 });
             }
 

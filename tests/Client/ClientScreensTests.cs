@@ -192,6 +192,37 @@ namespace Druides.Tests.Client
             }
         }
 
+        // Stays LAMDA screen, the three folders chosen and their lines gathered in the working folder: the control request
+        // fails (no grouped file reaches it), and the screen says so without telling that the result went to the server.
+        [Fact]
+        public void SejoursLamdaCheck_ThatFails_IsNotToldAsSent()
+        {
+            using (var d = new ScreenDriver())
+            {
+                DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
+                ConnexionInfos.EncodeLoginPwd = ControlerFixture.LoginPwd(Finess);
+                DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.SEJOURS_LAMDA;
+                Directory.CreateDirectory(Path.Combine(DruidesInfos.RepTravail, Finess));
+                File.WriteAllText(McoInfos.SejoursLamda.FichierRss, "");
+                File.WriteAllText(McoInfos.SejoursLamda.FichierAnoHosp, "");
+                var uc = new ucMcoSejoursLamda();
+                using (Show(uc))
+                {
+                    foreach (var champ in new[] { "ucImportFichierRSS", "ucImportFichierANOHOSP", "ucImportFichierUM" })
+                    {
+                        var imp = Get<ucImportFichier>(uc, champ);
+                        imp.NomFichier = Directory.CreateDirectory(Path.Combine(d.Rep, champ)).FullName;
+                        File.WriteAllText(Path.Combine(imp.NomFichier, "f.txt"), "x");
+                        Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
+                    }
+                    Click(uc, "btn_Controler_Click");
+                    Assert.True(Until(() => DruidesInfos.TokenControleEnCours, 30));
+                    Assert.True(Until(() => !DruidesInfos.TokenControleEnCours));
+                    Assert.True(d.SawText(Cst.Strings.TEXTE_ETAPE31), string.Join("\n", d.Seen));
+                }
+            }
+        }
+
         // FICHSUP screen, lactarium file chosen: the check groups the facility's lines of the right length, posts them to
         // the controller of 002 (which writes its result log) and reports the lines left out.
         [Fact]

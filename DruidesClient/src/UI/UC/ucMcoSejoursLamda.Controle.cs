@@ -63,7 +63,7 @@ namespace DruidesClient.UI.UC
 
                 // Log output is considered present only when the result directory holds more than
                 // one entry, so a single file or folder there counts as no logs.
-                hasLogs = Directory.GetFileSystemEntries(McoInfos.SejoursLamda.RepRss, "", SearchOption.TopDirectoryOnly).Count() > 1;
+                hasLogs = Directory.GetFileSystemEntries(McoInfos.SejoursLamda.RepRss, "*", SearchOption.TopDirectoryOnly).Count() > 1;
 
                 step = ApiTransmissions.Models.TransmitSteps.StepEnum.NEXT_OVERAGE;
                 // A fresh batch and protocol identifier is generated for each transmission so that

@@ -219,6 +219,7 @@ namespace Druides.Tests.Client
                     Assert.True(Until(() => DruidesInfos.TokenControleEnCours, 30));
                     Assert.True(Until(() => !DruidesInfos.TokenControleEnCours));
                     Assert.True(d.SawText(Cst.Strings.TEXTE_ETAPE31), string.Join("\n", d.Seen));
+                    Assert.False(d.SawText("envoyé au serveur de résultat"));
                 }
             }
         }

@@ -37,6 +37,7 @@ namespace DruidesClient.UI.UC
                 string batchId = string.Empty;
                 string protocolId = string.Empty;
                 bool hasLogs = false;
+                bool controleTermine = false;
 
                 int nbEtapes = 4;
 
@@ -121,6 +122,7 @@ namespace DruidesClient.UI.UC
                                     ucTextProgressBar1.SetNumEtapeText(4, nbEtapes, "");
                                 }));
 
+                                controleTermine = true;
                                 // Error reports are written only for the result, warning, finish
                                 // and UNDEFINED steps; any other step shows the step 3 text instead.
                                 rapportSejoursLamdaSrv.CreerRapportsMcoSejourLamda(lstErrAgreg);
@@ -166,12 +168,12 @@ namespace DruidesClient.UI.UC
                     }, TaskContinuationOptions.OnlyOnRanToCompletion)
                     .ContinueWith(t2 =>
                     {
-                        // t2 is the task from the first continuation, which completes as soon as
-                        // the async lambda reaches its first await, so this runs without waiting
-                        // for the report creation or message boxes above; the whole chain is also
-                        // not awaited by the method, so the finally block runs before either
-                        // continuation.
-                        if (t2.Status != TaskStatus.Faulted)
+                        // t2 is the task from the first continuation; its lambda awaits only the
+                        // completed request, so it has run to its end when this runs. The result is
+                        // recorded and told as sent only when t2 ran to completion (it is Canceled
+                        // when the request did not complete) and the control ended on a result step
+                        // (a failed request gives 0 or CONTROLS_FAULTED, leaving controleTermine false).
+                        if (t2.Status == TaskStatus.RanToCompletion && controleTermine)
                         {
                             var trsUrlSrv = new TransmissionUrlSrv();
                             // Local time is used for the update date; each component except the

@@ -92,7 +92,7 @@ namespace DruidesClient.UI.UC
                                     Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Absence de fichiers dans le panier.")));
                                     MessageBox.Show("Plus de fichiers dans les paniers" + trsurl.FinessData + " à télécharger.", "Téléchargement en attente : " + DruidesInfos.categorieSelect.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                                 }
-                                else
+                                else if (res.Status != Cst.SendResponse.retour0)
                                 {
                                     Invoke(new Action(() => ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Erreur=" + res.Message)));
                                     MessageBox.Show("Une erreur est survenue lors du dépot des fichiers pour le " + trsurl.FinessData + Environment.NewLine + res.Message, string.Format("Envoi à échoué : Catégorie {0}", DruidesInfos.categorieSelect), MessageBoxButtons.OK, MessageBoxIcon.Error);

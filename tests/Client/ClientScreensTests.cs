@@ -193,7 +193,7 @@ namespace Druides.Tests.Client
         }
 
         // Stays LAMDA screen, the three folders chosen and their lines gathered in the working folder: the control request
-        // fails (no grouped file reaches it), and the screen says so without telling that the result went to the server.
+        // fails, and the screen says so without telling that the result went to the server.
         [Fact]
         public void SejoursLamdaCheck_ThatFails_IsNotToldAsSent()
         {

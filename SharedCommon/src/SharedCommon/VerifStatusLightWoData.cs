@@ -25,7 +25,7 @@ namespace SharedCommon
                 IsItOK = v.IsItOK,
                 Type = v.Type,
                 Id = v.Id,
-                UidRecord = v.UidDossier,
+                UidRecord = v.UidRecord,
                 Errors = v.Errors               
             };
         }

@@ -73,8 +73,7 @@ namespace DruidesClient.Models
         }
 
         /// <summary>
-        /// rums, iums and immunos are shared with the source. anohosp, meds, dmis, porgs, pies,
-        /// dips, ivgs, maisnaiss and transps are not copied and stay null.
+        /// rums, iums, immunos and the other lists are shared with the source.
         /// </summary>
         public McoSejourLamdaDossier(McoSejourLamdaDossier mcosejdoss)
         {
@@ -91,6 +90,15 @@ namespace DruidesClient.Models
             rums = mcosejdoss.rums;
             iums = mcosejdoss.iums;
             immunos = mcosejdoss.immunos;
+            anohosp = mcosejdoss.anohosp;
+            meds = mcosejdoss.meds;
+            dmis = mcosejdoss.dmis;
+            porgs = mcosejdoss.porgs;
+            pies = mcosejdoss.pies;
+            dips = mcosejdoss.dips;
+            ivgs = mcosejdoss.ivgs;
+            maisnaiss = mcosejdoss.maisnaiss;
+            transps = mcosejdoss.transps;
         }
 
         /// <summary>

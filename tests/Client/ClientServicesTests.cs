@@ -165,6 +165,23 @@ namespace Druides.Tests.Client
             Assert.False(erreur.IsItOK);
         }
 
+        // A VACCIN line whose padded code holds an ordinary space keeps its 26 characters and is taken.
+        [Fact]
+        public void FichsupOqnConverters_KeepTheSpacesOfAPaddedField()
+        {
+            string source = Path.Combine(_rep, "vaccin.txt");
+            string ligne = (Finess + "000AB 1").PadRight(26, '0');
+            File.WriteAllLines(source, new[] { ligne });
+            McoInfos.FichsupOqn.FichierVaccin = source;
+            McoInfos.FichsupOqn.VaccinSelected = true;
+            McoInfos.FichsupOqn.RihnProducteurSelected = McoInfos.FichsupOqn.RihnDemandeurSelected = McoInfos.FichsupOqn.PpcoSelected
+                = McoInfos.FichsupOqn.PcrSelected = McoInfos.FichsupOqn.MonkeyPoxSelected = false;
+
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            Assert.Empty(new McoAgregerJsonSrv().ConvertersAsync("", 0).GetAwaiter().GetResult());
+            Assert.Equal(new[] { ligne }, File.ReadAllLines(McoInfos.FichsupOqn.FichierRegroupVaccin));
+        }
+
         // Two DATEXP files of the RSF-OQN job give a grouped file that a JSON parser reads as an array of two objects.
         [Fact]
         public void RsfOqnDatexp_TwoFiles_GiveAValidJsonArray()

@@ -70,7 +70,7 @@ public partial class McoAgregerJsonSrv
                 while ((_ligneLue = _streamj.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"[^\S ]")).TrimStart('\uFEFF');
 
                     // Blank lines are skipped without creating an error record.
                     if (_ligneLue.Length > 0)
@@ -173,7 +173,7 @@ public partial class McoAgregerJsonSrv
                 while ((_ligneLue = _streamd.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"[^\S ]")).TrimStart('\uFEFF');
 
                     if (_ligneLue.Length > 0)
                     {
@@ -317,7 +317,7 @@ public partial class McoAgregerJsonSrv
                 while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"[^\S ]")).TrimStart('\uFEFF');
 
                     if (_ligneLue.Length > 0)
                     {
@@ -423,7 +423,7 @@ public partial class McoAgregerJsonSrv
                 while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"[^\S ]")).TrimStart('\uFEFF');
 
                     if (_ligneLue.Length > 0)
                     {
@@ -519,7 +519,7 @@ public partial class McoAgregerJsonSrv
                 while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"[^\S ]")).TrimStart('\uFEFF');
 
                     if (_ligneLue.Length > 0)
                     {
@@ -612,7 +612,7 @@ public partial class McoAgregerJsonSrv
                 while ((_ligneLue = _streamp.ReadLine()) != null)
                 {
                     // Suppression de tabulations et autres blancs spéciaux
-                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"\s")).TrimStart('\uFEFF');
+                    _ligneLue = string.Join("", Regex.Split(_ligneLue, @"[^\S ]")).TrimStart('\uFEFF');
 
                     if (_ligneLue.Length > 0)
                     {

@@ -182,6 +182,20 @@ namespace Druides.Tests.Client
             Assert.Equal(new[] { ligne }, File.ReadAllLines(McoInfos.FichsupOqn.FichierRegroupVaccin));
         }
 
+        // An RSF-ACE A line whose exit date is a valid day-month-year date opens its invoice.
+        [Fact]
+        public void RsfAceAggregation_TakesAnALineWithAValidExitDate()
+        {
+            char[] a = new string(' ', 285).ToCharArray();
+            ("A" + Finess).CopyTo(0, a, SharedAce.Utils.PositionRsfAceA.TypeEnreg(285), 10);
+            "15032024".CopyTo(0, a, SharedAce.Utils.PositionRsfAceA.DateSortie(285), 8);
+            McoInfos.RsfAce.FichierRsfAce = Path.Combine(_rep, "rsface.txt");
+            File.WriteAllLines(McoInfos.RsfAce.FichierRsfAce, new[] { new string(a) });
+
+            Assert.Empty(new McoAgregerJsonSrv().AgregerRsfAceToJson());
+            Assert.Single(JArray.Parse(File.ReadAllText(McoInfos.RsfAce.FichierRegroupRsfAce)));
+        }
+
         // Two DATEXP files of the RSF-OQN job give a grouped file that a JSON parser reads as an array of two objects.
         [Fact]
         public void RsfOqnDatexp_TwoFiles_GiveAValidJsonArray()

@@ -118,12 +118,12 @@ namespace DruidesClient.Services
                                         // The exit date is needed to choose the reference lengths.
                                         // If it cannot be parsed, the A line is rejected before
                                         // its length or facility code is checked.
-                                        if (DateTime.TryParseExact(dateSortieAsString, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateOut))
+                                        if (DateTime.TryParseExact(dateSortieAsString, "ddMMyyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateOut))
                                         {
-                                            // The date is rearranged by its digit positions: the 8
-                                            // characters at positions 0-3, 4-5 and 6-7 are
-                                            // reordered into 4-7, 2-3, 0-1. For example, 20240315
-                                            // becomes 03152420. This reordered string is what
+                                            // The date is reordered from day-month-year to
+                                            // year-month-day: the 8 characters are taken as 4-7,
+                                            // 2-3, 0-1. For example, 15032024 becomes 20240315.
+                                            // This reordered string is what
                                             // GetRsfAceRefLength receives, and dateSortieAsString
                                             // keeps this value for the detail lines that follow.
                                             dateSortieAsString = dateSortieAsString.Substring(4, 4) + dateSortieAsString.Substring(2, 2) + dateSortieAsString.Substring(0, 2);

@@ -182,7 +182,8 @@ namespace Druides.Tests.Client
             Assert.Equal(new[] { ligne }, File.ReadAllLines(McoInfos.FichsupOqn.FichierRegroupVaccin));
         }
 
-        // An RSF-ACE A line whose exit date is a valid day-month-year date opens its invoice.
+        // An RSF-ACE A line whose exit date is a valid day-month-year date opens its invoice; the grouped file is compressed
+        // under the name the screen sends.
         [Fact]
         public void RsfAceAggregation_TakesAnALineWithAValidExitDate()
         {
@@ -194,6 +195,7 @@ namespace Druides.Tests.Client
 
             Assert.Empty(new McoAgregerJsonSrv().AgregerRsfAceToJson());
             Assert.Single(JArray.Parse(File.ReadAllText(McoInfos.RsfAce.FichierRegroupRsfAce)));
+            Assert.True(File.Exists(McoInfos.RsfAce.FichierRegroupRsfAceGZip));
         }
 
         // Two DATEXP files of the RSF-OQN job give a grouped file that a JSON parser reads as an array of two objects.

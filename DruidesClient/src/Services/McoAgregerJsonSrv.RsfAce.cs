@@ -499,7 +499,7 @@ namespace DruidesClient.Services
                 }
                 // The file is compressed in every case that does not throw, including the
                 // empty-array case.
-                Compress.CompressFile(McoInfos.RsfAce.FichierRegroupRsfAce, ".gz", true);
+                Compress.CompressFile(McoInfos.RsfAce.FichierRegroupRsfAce, "tar.gz", true);
                 return records;
             }
             catch (Exception e)

@@ -54,6 +54,29 @@ namespace Druides.Tests.Client
             }
         }
 
+        // Main window, supplementary files (DGF or OQN) chosen, the transmission service failing: the refresh of their
+        // states shows them indeterminate, in place of the state shown before, instead of ending the program.
+        [Theory]
+        [InlineData(Categories.FICHSUP, "ucFichsupMCO")]
+        public void MainWindowRefresh_ShowsIndeterminateSupplementaryStatesWhenTheServiceFails(Categories categorie, string hote)
+        {
+            using (new ScreenDriver())
+            {
+                DruidesInfos.AnneePrecedente = "2022";
+                using (var main = new DruidesUI())
+                using (Show(main))
+                {
+                    var ppco = (ucEtatTransmission)main.Controls.Find(hote, true)[0].Controls.Find("ucEtatTransmissionLacPpco", true)[0];
+                    ppco.EtatTransmission = EtatTransmission.AUTORISEE;
+                    DruidesInfos.champSelect = Champs.MCO; DruidesInfos.categorieSelect = categorie;
+                    DruidesInfos.TransSrv = null;
+                    Click(main, "btnAccueil_Click");
+                    Pump(500);
+                    Assert.Equal(EtatTransmission.INDETERMINE, ppco.EtatTransmission);
+                }
+            }
+        }
+
         // An authorised facility whose FINESS starts with zero (departments 01 to 09), chosen from the list, passes the
         // FINESS check.
         [Fact]

@@ -65,7 +65,7 @@ namespace DruidesClient.UI
                 {
                     // One variable is reused for every supplementary-file query below. Each call
                     // is awaited in turn, so the indicators update one after another in the order
-                    // written.
+                    // written. A query that fails gives an empty status, shown as INDETERMINE.
                     TransmissionStatut statutTrans = null;
 
                     //RIHN
@@ -76,37 +76,37 @@ namespace DruidesClient.UI
                         // to PeriodeForM0 padded to two digits instead: Annee "2023" with
                         // PeriodeForM0 "4" gives "202304". The single status fetched here drives
                         // both the Rihn and RihnBis indicators.
-                        statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                        try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
 
                     //RIHN LAC
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsLac, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsLac, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLac"].Controls["ucEtatTransmissionLac"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PPCO
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN SMUR
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsSmur, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsSmur, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacSmur"].Controls["ucEtatTransmissionLacSmur"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN USMP
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsUsmp, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsUsmp, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacUsmp"].Controls["ucEtatTransmissionLacUsmp"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PCR
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN VACCINATION
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN MONKEYPOX
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                 }
             }

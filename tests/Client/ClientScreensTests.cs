@@ -58,6 +58,7 @@ namespace Druides.Tests.Client
         // states shows them indeterminate, in place of the state shown before, instead of ending the program.
         [Theory]
         [InlineData(Categories.FICHSUP, "ucFichsupMCO")]
+        [InlineData(Categories.FICHSUPOQN, "ucFichsupoqnMCO")]
         public void MainWindowRefresh_ShowsIndeterminateSupplementaryStatesWhenTheServiceFails(Categories categorie, string hote)
         {
             using (new ScreenDriver())

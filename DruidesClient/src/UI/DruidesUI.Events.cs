@@ -183,7 +183,8 @@ namespace DruidesClient.UI
 
                 if (!this.DesignMode)
                 {
-                    // The variable is shared by the queries below, which run one after another.
+                    // The variable is shared by the queries below, which run one after another. A
+                    // query that fails gives an empty status, shown as INDETERMINE.
                     TransmissionStatut statutTrans = null;
 
                     //RIHN
@@ -192,25 +193,25 @@ namespace DruidesClient.UI
                         // Same period rule as the FICHSUP branch: only 202304 or 202312, directly
                         // or through the test period "0", and one status feeds both the Rihn and RihnBis
                         // indicators.
-                        statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                        try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
 
                     //RIHN PPCO
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PCR
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN VACCINATION
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN MONKEYPOX
-                    statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi);
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                 }
             }

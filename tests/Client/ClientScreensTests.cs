@@ -54,6 +54,30 @@ namespace Druides.Tests.Client
             }
         }
 
+        // The main window opened with the test period saved and no test month yet: it opens on January, the test period
+        // ticked, instead of failing to read the month.
+        [Fact]
+        public void MainWindow_OpensOnTheTestPeriodWithNoMonthSaved()
+        {
+            var settings = (System.Configuration.ApplicationSettingsBase)typeof(DruidesUI).Assembly.GetType("DruidesClient.Properties.Settings").GetProperty("Default").GetValue(null);
+            using (new ScreenDriver())
+            {
+                DruidesInfos.Annee = "2024"; DruidesInfos.AnneePrecedente = "2023";
+                settings["Periode"] = "0"; settings["PeriodeForM0"] = "";
+                try
+                {
+                    using (var main = new DruidesUI())
+                    using (Show(main))
+                    {
+                        Assert.Equal(0, Get<ComboBox>(main, "cbPeriode").SelectedIndex);
+                        Assert.True(Get<CheckBox>(main, "chkPeriodeTestM0").Checked);
+                        Assert.Equal(("0", "1"), (DruidesInfos.Periode, DruidesInfos.PeriodeForM0));
+                    }
+                }
+                finally { settings["Periode"] = "1"; settings["PeriodeForM0"] = ""; settings.Save(); }
+            }
+        }
+
         // Main window, supplementary files (DGF or OQN) chosen, the transmission service failing: the refresh of their
         // states shows them indeterminate, in place of the state shown before, instead of ending the program.
         [Theory]

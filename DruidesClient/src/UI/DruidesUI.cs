@@ -311,12 +311,11 @@ namespace DruidesClient.UI
                 DruidesInfos.PeriodeForM0 = Settings.Default.PeriodeForM0;
                 if (DruidesInfos.PeriodeForM0 == null || string.IsNullOrEmpty(DruidesInfos.PeriodeForM0))
                 {
-                    DruidesInfos.PeriodeForM0 = "JAN";
+                    DruidesInfos.PeriodeForM0 = "1";
                 }
 
-                // "JAN" only applies when no saved test period exists; Convert.ToInt32 throws
-                // FormatException on it, so the saved setting must hold a month number such as
-                // "03", which selects index 2.
+                // "1" (January) only applies when no saved test period exists; the saved setting
+                // holds a month number such as "03", which selects index 2.
                 cbPeriode.SelectedIndex = Convert.ToInt32(DruidesInfos.PeriodeForM0) - 1;
                 chkPeriodeTestM0.Checked = true;
             }
@@ -347,7 +346,7 @@ namespace DruidesClient.UI
                 DruidesInfos.PeriodeForM0 = Settings.Default.PeriodeForM0;
                 if (DruidesInfos.PeriodeForM0 == null || string.IsNullOrEmpty(DruidesInfos.PeriodeForM0))
                 {
-                    DruidesInfos.PeriodeForM0 = "JAN";
+                    DruidesInfos.PeriodeForM0 = "1";
                 }
             }
         }

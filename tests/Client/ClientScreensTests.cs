@@ -102,6 +102,21 @@ namespace Druides.Tests.Client
             }
         }
 
+        // A state window whose validation panel cannot load (no validation service) still hands its process and data types
+        // to the transmission and processing panel, which its refresh loads.
+        [Fact]
+        public void StateWindow_KeepsItsProcessWhenTheValidationPanelFails()
+        {
+            using (new ScreenDriver())
+            using (var ui = new EtatePmsiSimpleUI(Cst.MCO.ProcessType.Rsface, "T", "P"))
+            {
+                DruidesInfos.ValidSrv = null;
+                Show(ui);
+                var simple = Get<ucEtatePMSISimple>(ui, "ucEtatePMSISimple1");
+                Assert.Equal((Cst.MCO.ProcessType.Rsface, "T", "P"), (simple.processType, simple.datatypeTrans, simple.datatypeTrait));
+            }
+        }
+
         // An authorised facility whose FINESS starts with zero (departments 01 to 09), chosen from the list, passes the
         // FINESS check.
         [Fact]

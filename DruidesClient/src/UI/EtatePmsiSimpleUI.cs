@@ -43,15 +43,16 @@ namespace DruidesClient.UI
                 pbWait.Visible = true;
                 // Lets the wait image paint before the load begins.
                 Application.DoEvents();
+                // These must be set before InitEtatePMSI runs, and before the validation panel's
+                // load, which may fail. Otherwise the control keeps its designer defaults
+                // (Sejours, null data types).
+                ucEtatePMSISimple1.processType = processType;
+                ucEtatePMSISimple1.datatypeTrans = datatypeTrans;
+                ucEtatePMSISimple1.datatypeTrait = datatypeTrait;
                 // The validation panel is loaded first and fully awaited before the second panel
                 // starts.
                 await ucEtatePMSIValidation1.InitEtatePMSI();
 
-                // These must be set before InitEtatePMSI runs. Otherwise the control keeps its
-                // designer defaults (Sejours, null data types).
-                ucEtatePMSISimple1.processType = processType;
-                ucEtatePMSISimple1.datatypeTrans = datatypeTrans;
-                ucEtatePMSISimple1.datatypeTrait = datatypeTrait;
                 await ucEtatePMSISimple1.InitEtatePMSI();
 
                 pbWait.Visible = false;

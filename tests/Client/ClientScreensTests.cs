@@ -117,6 +117,31 @@ namespace Druides.Tests.Client
             }
         }
 
+        // FICHSUP OQN screen, PCR, vaccine and monkeypox files chosen: "clear all" unticks and empties them as the others.
+        [Fact]
+        public void FichsupOqnClearAll_UnticksThePcrVaccineAndMonkeypoxFiles()
+        {
+            using (var d = new ScreenDriver())
+            {
+                var uc = new ucMcoFichsupOqn();
+                using (Show(uc))
+                {
+                    foreach (var champ in new[] { "ucImportFichierPCR_TAG", "ucImportFichierVaccin", "ucImportFichierMonkeyPox" })
+                    {
+                        var imp = Get<ucImportFichier>(uc, champ);
+                        imp.NomFichier = Path.Combine(d.Rep, champ + ".txt");
+                        File.WriteAllText(imp.NomFichier, "x\r\n");
+                        Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
+                    }
+                    Assert.True(McoInfos.FichsupOqn.PcrSelected && McoInfos.FichsupOqn.VaccinSelected && McoInfos.FichsupOqn.MonkeyPoxSelected);
+                    Click(uc, "btnClearAll_Click");
+                    Assert.False(McoInfos.FichsupOqn.PcrSelected || McoInfos.FichsupOqn.VaccinSelected || McoInfos.FichsupOqn.MonkeyPoxSelected);
+                    Assert.Equal("", McoInfos.FichsupOqn.FichierPcr + McoInfos.FichsupOqn.FichierVaccin + McoInfos.FichsupOqn.FichierMonkeyPox);
+                    Assert.False(Get<ucImportFichier>(uc, "ucImportFichierVaccin").cbFic.Checked);
+                }
+            }
+        }
+
         // An authorised facility whose FINESS starts with zero (departments 01 to 09), chosen from the list, passes the
         // FINESS check.
         [Fact]

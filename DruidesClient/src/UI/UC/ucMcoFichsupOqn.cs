@@ -407,8 +407,8 @@ namespace DruidesClient.UI.UC
         private void btnClearAll_Click(object sender, EventArgs e)
         {
             // For each file, this order is followed: untick, clear the name, sync McoInfos, then
-            // save the tick and import path. This is done for RIH-N producer, RIH-N requester and
-            // PPCO.
+            // save the tick and import path. This is done for RIH-N producer, RIH-N requester,
+            // PPCO, PCR, vaccine and monkeypox.
             ucImportFichierRihnProd.cbFic.Checked = false;
             ucImportFichierRihnProd.NomFichier = string.Empty;
             MajVariableFichSup(ucImportFichierRihnProd, string.Empty);
@@ -426,6 +426,24 @@ namespace DruidesClient.UI.UC
             MajVariableFichSup(ucImportFichierPpco, string.Empty);
             ucImportFichierPpco.EnregistrerCoche(false);
             ucImportFichierPpco.EnregitrerFichierImport();
+
+            ucImportFichierPCR_TAG.cbFic.Checked = false;
+            ucImportFichierPCR_TAG.NomFichier = string.Empty;
+            MajVariableFichSup(ucImportFichierPCR_TAG, string.Empty);
+            ucImportFichierPCR_TAG.EnregistrerCoche(false);
+            ucImportFichierPCR_TAG.EnregitrerFichierImport();
+
+            ucImportFichierVaccin.cbFic.Checked = false;
+            ucImportFichierVaccin.NomFichier = string.Empty;
+            MajVariableFichSup(ucImportFichierVaccin, string.Empty);
+            ucImportFichierVaccin.EnregistrerCoche(false);
+            ucImportFichierVaccin.EnregitrerFichierImport();
+
+            ucImportFichierMonkeyPox.cbFic.Checked = false;
+            ucImportFichierMonkeyPox.NomFichier = string.Empty;
+            MajVariableFichSup(ucImportFichierMonkeyPox, string.Empty);
+            ucImportFichierMonkeyPox.EnregistrerCoche(false);
+            ucImportFichierMonkeyPox.EnregitrerFichierImport();
         }
     }
 }

@@ -65,7 +65,8 @@ namespace DruidesClient.UI
                 {
                     // One variable is reused for every supplementary-file query below. Each call
                     // is awaited in turn, so the indicators update one after another in the order
-                    // written. A query that fails gives an empty status, shown as INDETERMINE.
+                    // written. A query that fails or answers no status gives an empty status, shown as
+                    // INDETERMINE.
                     TransmissionStatut statutTrans = null;
 
                     //RIHN
@@ -76,37 +77,37 @@ namespace DruidesClient.UI
                         // to PeriodeForM0 padded to two digits instead: Annee "2023" with
                         // PeriodeForM0 "4" gives "202304". The single status fetched here drives
                         // both the Rihn and RihnBis indicators.
-                        try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                        try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
 
                     //RIHN LAC
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsLac, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsLac, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLac"].Controls["ucEtatTransmissionLac"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PPCO
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN SMUR
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsSmur, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsSmur, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacSmur"].Controls["ucEtatTransmissionLacSmur"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN USMP
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsUsmp, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsUsmp, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacUsmp"].Controls["ucEtatTransmissionLacUsmp"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PCR
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN VACCINATION
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN MONKEYPOX
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSup, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                 }
             }
@@ -184,7 +185,7 @@ namespace DruidesClient.UI
                 if (!this.DesignMode)
                 {
                     // The variable is shared by the queries below, which run one after another. A
-                    // query that fails gives an empty status, shown as INDETERMINE.
+                    // query that fails or answers no status gives an empty status, shown as INDETERMINE.
                     TransmissionStatut statutTrans = null;
 
                     //RIHN
@@ -193,25 +194,25 @@ namespace DruidesClient.UI
                         // Same period rule as the FICHSUP branch: only 202304 or 202312, directly
                         // or through the test period "0", and one status feeds both the Rihn and RihnBis
                         // indicators.
-                        try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                        try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsRihn, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihn"].Controls["ucEtatTransmissionRihn"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                         ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionRihnBis"].Controls["ucEtatTransmissionRihnBis"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                     }
 
                     //RIHN PPCO
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPpco, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPpco"].Controls["ucEtatTransmissionLacPpco"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN PCR
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsPcr, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacPcr"].Controls["ucEtatTransmissionLacPcr"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN VACCINATION
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsVaccin, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacVaccination"].Controls["ucEtatTransmissionLacVaccination"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
 
                     //RIHN MONKEYPOX
-                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi); } catch { statutTrans = new TransmissionStatut(); }
+                    try { statutTrans = await DruidesInfos.TransSrv.GetEtatTransmission(ProcessType.FichSupOqn, CodeTypeProcessFsMonkeyPox, DruidesInfos.AnneePeriode, DruidesInfos.FinessPmsi) ?? new TransmissionStatut(); } catch { statutTrans = new TransmissionStatut(); }
                     ((UC.ucEtatTransmission)this.panelMain.Controls["ucMco1"].Controls["panelMain"].Controls["ucFichsupoqnMCO"].Controls["ucBtnAccueil"].Controls["ucBtnTransmissionLacMonkeyPox"].Controls["ucEtatTransmissionLacMonkeyPox"]).EtatTransmission = Common.Utils.ToEnum(statutTrans.Etat, EtatTransmission.INDETERMINE);
                 }
             }

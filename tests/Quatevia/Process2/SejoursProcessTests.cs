@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ApiTransmissions.Models.TransmitSteps;
+using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
+using SharedCommon;
 using Xunit;
 
 namespace Druides.Tests.Process2
@@ -53,6 +57,21 @@ namespace Druides.Tests.Process2
             while (bag.TryTake(out _)) { }
             proc.SaveIumsAsync(new System.Collections.Generic.List<string> { "123456789" }, "T1", "7", "D1", "2024", "750712184").GetAwaiter().GetResult();
             Assert.Equal("ETEDET", Assert.Single(bag).Errors.Single().Code);
+        }
+
+        // A valid record of type 160/1 whose first line is shorter than 110 characters is stored, and so is the record
+        // taken before it in the same save.
+        [Fact]
+        public void SaveStatuses_ShortValidStayLineKeepsTheSave()
+        {
+            var db = new global::Quatevia.Druides.MiWig.Sejours.Utils.DruidesLocalDb(NullLogger<global::Quatevia.Druides.MiWig.Sejours.Utils.DruidesLocalDb>.Instance);
+            db.InitDbFile(ControlerFixture.NewDir()).GetAwaiter().GetResult();
+            var bag = new ConcurrentBag<VerifStatus> {
+                new VerifStatus { UidTraitement = "T1", UidDossier = "D1", UidRecord = "R1", Id = "1", Type = "160/1", IsItOK = true, Data = new List<string> { "0123456789" } },
+                new VerifStatus { UidTraitement = "T1", UidDossier = "D2", UidRecord = "R2", Id = "2", Type = "76", IsItOK = true, Data = new List<string> { "131" } } };
+            db.FillInWithRecords(bag, 0, true).GetAwaiter().GetResult();
+            Assert.True(db.CheckLocalDbContainsKey("T1_D1_R1_1").GetAwaiter().GetResult());
+            Assert.True(db.CheckLocalDbContainsKey("T1_D2_R2_2").GetAwaiter().GetResult());
         }
 
         (StepEnum, string) Run(object stays)

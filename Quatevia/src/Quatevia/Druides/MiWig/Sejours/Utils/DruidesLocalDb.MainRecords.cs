@@ -107,9 +107,9 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
                                     {
                                         // Character 110 (index 109) of the first data line picks
                                         // the code: "+" gives "202", "-" gives "201", anything
-                                        // else gives "200". A line shorter than 110 characters
-                                        // throws, and so does a null Data.
-                                        extraCommand.Parameters["@DateHeureSortieReconstituee"].Value = currentStatus.Data[0].Substring(109, 1) switch
+                                        // else gives "200", as does a line shorter than 110
+                                        // characters. A null Data throws.
+                                        extraCommand.Parameters["@DateHeureSortieReconstituee"].Value = currentStatus.Data[0].PadRight(110).Substring(109, 1) switch
                                         {
                                             "+" => "202",
                                             "-" => "201",
@@ -164,7 +164,7 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
 
                                     if ((currentStatus.IsItOK) && currentStatus.Type == "160/1")
                                     {
-                                        extraCommand.Parameters["@DateHeureSortieReconstituee"].Value = currentStatus.Data[0].Substring(109, 1) switch
+                                        extraCommand.Parameters["@DateHeureSortieReconstituee"].Value = currentStatus.Data[0].PadRight(110).Substring(109, 1) switch
                                         {
                                             "+" => "202",
                                             "-" => "201",

@@ -248,8 +248,8 @@ namespace Quatevia.Druides.MiWig.Sejours.Utils
 
                   if (appendSecondStatus)
                   {
-                    statusCount++;
                     details += statusCount == 0 ? StringTable.StringLookup.Lookup(136246) : StringTable.StringLookup.Lookup(136232);
+                    statusCount++;
                   }
 
                   if (statusCount > 0)

@@ -192,7 +192,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
 
 										// The byte count in this line is the length of the UTF-8
 										// block just written to the base stream.
-										await this.lof_sw["msb"].WriteAsync($"{finess};{currentLine};{totalBytes};{index};{Crypto.GetMd5Hash(reader["DATA_LD"].ToString(), this.GetLabel())}").ConfigureAwait(false);
+										await this.lof_sw["msb"].WriteAsync($"{finess};{currentLine};{totalBytes};{index};{Crypto.GetMd5Hash(reader["DATA_LD"].ToString(), this.GetLabel())}{Environment.NewLine}").ConfigureAwait(false);
 
 										if (!string.IsNullOrEmpty(parts[2]))
 										{
@@ -249,7 +249,7 @@ namespace Quatevia.Druides.MiWig.SejoursLamda.Utils
 										// the flags.
 										if (groupId > 0)
 										{
-											await this.lof_sw["msb"].WriteAsync($"{finess};{periode};{year};{currentLine};{groupId};{extraData}").ConfigureAwait(false);
+											await this.lof_sw["msb"].WriteAsync($"{finess};{periode};{year};{currentLine};{groupId};{extraData}{Environment.NewLine}").ConfigureAwait(false);
 										}
 
 										// The total is advanced only after the control line is

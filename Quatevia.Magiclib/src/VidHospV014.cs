@@ -319,7 +319,7 @@ namespace Quatevia.Magiclib {
                 // Fields that failed are replaced by fixed fillers so the encrypted text keeps its
                 // shape: 15 spaces for the beneficiary NIR and key, "0" for sex, and 8 zeros for
                 // the birth date. The birth date is written year, month, day here.
-                strCle = MagicCrypt.CryptForRct(string.Format("{0}{1}{2}{3}{4}", VidHospParam.NIR, VidHospParam.CLE_NIR, CtlVarUtilis.RET_CTL_NIR_BENEF == "0" ? VidHospParam.NIR_BENEF + VidHospParam.CLE_NIR_BENEF : string.Empty.PadLeft(15), CtlVarUtilis.RET_CTL_SEXE_PATIENT == "0" ? VidHospParam.SEXE_PATIENT : "0", CtlVarUtilis.RET_CTL_DATE_NAISS == "0" ? VidHospParam.ANNEE_NAISS + VidHospParam.MOIS_NAISS + VidHospParam.JOUR_NAISS : string.Empty.PadLeft(8, '0'), VidHospParam.NO_ADMIN_SEJ), VidHospParam.CODE_GR);
+                strCle = MagicCrypt.CryptForRct(string.Format("{0}{1}{2}{3}{4}{5}", VidHospParam.NIR, VidHospParam.CLE_NIR, CtlVarUtilis.RET_CTL_NIR_BENEF == "0" ? VidHospParam.NIR_BENEF + VidHospParam.CLE_NIR_BENEF : string.Empty.PadLeft(15), CtlVarUtilis.RET_CTL_SEXE_PATIENT == "0" ? VidHospParam.SEXE_PATIENT : "0", CtlVarUtilis.RET_CTL_DATE_NAISS == "0" ? VidHospParam.ANNEE_NAISS + VidHospParam.MOIS_NAISS + VidHospParam.JOUR_NAISS : string.Empty.PadLeft(8, '0'), VidHospParam.NO_ADMIN_SEJ), VidHospParam.CODE_GR);
             }
 
             return strCle;

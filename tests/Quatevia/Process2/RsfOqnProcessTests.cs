@@ -17,8 +17,7 @@ namespace Druides.Tests.Process2
         readonly ControlerFixture fx;
         public RsfOqnProcessTests(ControlerFixture fx) { this.fx = fx; }
 
-        internal const string Blocked = "Blocked: RsfOqn DruidesLocalDb.CreateLogFromVerifStatus reads columns its status table lacks (honor, set_ID: "
-            + "'no such column: honor') and never binds @idperiode; past that, it keeps only status rows whose path is 'AU' or 'BO', and "
+        internal const string Blocked = "Blocked: RsfOqn DruidesLocalDb.CreateLogFromVerifStatus keeps only status rows whose path is 'AU' or 'BO', and "
             + "SaveVerifStatusToDb fills path, idperiode, uid, error, description... from VerifStatus fields nothing sets: the process's statuses "
             + "hold IsItOK/Type/Id/Uid*/Errors only and no source gives a status the path 'AU' or 'BO', so no error of a run can reach the log. The other status store (DruidesLocalDb.SaveAndExistRecords SaveAsync, statuses kept as JSON) takes its connection string and SQL from hidden strings. (Under the tests' runner, -noappdomain, NFOIN0 would also not see the program's keyAlias setting.)";
 
@@ -76,6 +75,20 @@ namespace Druides.Tests.Process2
             string uid = Guid.NewGuid().ToString();
             db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid } }, 0, true).GetAwaiter().GetResult();
             Assert.Equal(1, db.CountVerifStatus(uid).GetAwaiter().GetResult());
+        }
+
+        // The run's result log holds a header and one line for the run's AU check result.
+        [Fact]
+        public void CreateLogFromVerifStatus_WritesTheRunsStatus()
+        {
+            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            string uid = Guid.NewGuid().ToString(), log = Path.Combine(ControlerFixture.NewDir(), "log.csv");
+            db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid, finess = "750712184", error = "1", description = "Date de sortie" } }, 0, true).GetAwaiter().GetResult();
+            db.CreateLogFromVerifStatus(uid, log).GetAwaiter().GetResult();
+            var lines = File.ReadAllLines(log);
+            Assert.Equal(2, lines.Length);
+            Assert.StartsWith("750712184;", lines[1]);
+            Assert.Contains(";Date de sortie;", lines[1]);
         }
 
         // A fictitious stay without unit summaries is rejected with its counts, as any stay without them.

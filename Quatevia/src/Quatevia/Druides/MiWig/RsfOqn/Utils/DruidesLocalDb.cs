@@ -551,7 +551,9 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                 await connection.OpenAsync();
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = "SELECT finess,honor,seq,error,critic,rowno,root,champ,erreurtype,description,slib  FROM status WHERE (path == 'AU' OR Path == 'BO') AND set_ID = @set_ID and idperiode = @idperiode ORDER BY error DESC, verificateur, critic DESC, sev, description, rowno";
+                    // The status table keeps no fee column, so honor is written empty; the run's rows
+                    // are those whose uid is key.
+                    command.CommandText = "SELECT finess,'' AS honor,seq,error,critic,rowno,root,champ,erreurtype,description,slib  FROM status WHERE (path == 'AU' OR Path == 'BO') AND uid = @set_ID ORDER BY error DESC, verificateur, critic DESC, sev, description, rowno";
                     command.Parameters.AddWithValue("@set_ID", key);
                     using (var reader = await command.ExecuteReaderAsync())
                     {

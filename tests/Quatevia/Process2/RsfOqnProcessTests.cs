@@ -91,6 +91,19 @@ namespace Druides.Tests.Process2
             Assert.Contains(";Date de sortie;", lines[1]);
         }
 
+        // The counter of a run counts that run's errors only, not those another run left in the check file.
+        [Fact]
+        public void CreateDataCounterFromVerifStatus_CountsOnlyTheRunsErrors()
+        {
+            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            string uid = Guid.NewGuid().ToString(), counter = Path.Combine(ControlerFixture.NewDir(), "counter.txt");
+            db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid, error = "1", erreurtype = "E1" },
+                new VerifStatus { path = "AU", uid = Guid.NewGuid().ToString(), error = "1", erreurtype = "E1" } }, 0, true).GetAwaiter().GetResult();
+            // The stays query that follows reads columns the data table lacks; the counts are written before it.
+            Record.Exception(() => db.CreateDataCounterFromVerifStatus("H1", uid, "MCO", "RSF", "750712184", "2024-03", counter).GetAwaiter().GetResult());
+            Assert.Contains("{\"recordtype\":\"E1\",\"counter\":\"1\"}", File.ReadAllText(counter));
+        }
+
         // A fictitious stay without unit summaries is rejected with its counts, as any stay without them.
         [Fact]
         public void FictitiousStayWithoutRums_IsRejected()

@@ -593,8 +593,8 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
         }
 
         /// <summary>
-        /// Counts errors by type, description and sequence, passes the counts to Compteurs, and
-        /// then feeds each matching data row into the counters.
+        /// Counts the errors of run uid by type, description and sequence, passes the counts to
+        /// Compteurs, and then feeds each matching data row into the counters.
         /// </summary>
         public async Task CreateDataCounterFromVerifStatus(string hatuid, string uid, string champs, string processType, string finess, string idperiode, string resFileCounter)
         {
@@ -604,7 +604,8 @@ namespace Quatevia.Druides.MiWig.RsfOqn.Utils
                 await connection.OpenAsync();
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = "SELECT count(*) as nberror, erreurtype,description,seq FROM status WHERE (Path == 'AU' OR Path == 'BO') AND error == 1 GROUP BY erreurtype,description,seq ORDER BY erreurtype,description,seq";
+                    command.CommandText = "SELECT count(*) as nberror, erreurtype,description,seq FROM status WHERE (Path == 'AU' OR Path == 'BO') AND error == 1 AND uid = @uid GROUP BY erreurtype,description,seq ORDER BY erreurtype,description,seq";
+                    command.Parameters.AddWithValue("@uid", uid);
                     using (var reader = await command.ExecuteReaderAsync())
                     {
                         while (reader.Read())

@@ -142,6 +142,23 @@ namespace Druides.Tests.Client
             }
         }
 
+        // FICHSUP screen shown again (the main window reloads it each time the category is chosen): each file's buttons
+        // still run their handler once.
+        [Fact]
+        public void FichsupReload_WiresEachButtonOnce()
+        {
+            using (new ScreenDriver())
+            {
+                var uc = new ucMcoFichsup();
+                using (Show(uc))
+                {
+                    uc.RechargerLoad();
+                    Assert.Single(Get<EventHandler>(Get<ucImportFichier>(uc, "ucImportFichierLac"), "btnSelectFichierClick").GetInvocationList());
+                    Assert.Single(Get<EventHandler>(Get<ucEtatTransmission>(uc, "ucEtatTransmissionLac"), "btnRefreshEtatClick").GetInvocationList());
+                }
+            }
+        }
+
         // An authorised facility whose FINESS starts with zero (departments 01 to 09), chosen from the list, passes the
         // FINESS check.
         [Fact]

@@ -108,8 +108,8 @@ namespace DruidesClient.UI.UC
         }
         private void ucMCOFichsup_Load(object sender, EventArgs e)
         {
-            // Each call adds the event handlers again. Because RechargerLoad also runs this
-            // method, a second call makes every wired button fire its handler twice.
+            // RechargerLoad also runs this method, so each handler is removed before it is added:
+            // however many calls, every wired button fires its handler once.
             foreach (Control groupBox in panelMain.Controls)
             {
                 if (groupBox.GetType() == typeof(System.Windows.Forms.GroupBox))
@@ -122,9 +122,13 @@ namespace DruidesClient.UI.UC
                         {
                             var uc = (ucImportFichier)ctrl;
 
+                            uc.btnSelectFichierClick -= new System.EventHandler(ucImportFichier_btnSelectFichierClick);
                             uc.btnSelectFichierClick += new System.EventHandler(ucImportFichier_btnSelectFichierClick);
+                            uc.btnClearClick -= new System.EventHandler(ucImportFichier_btnClearClick);
                             uc.btnClearClick += new System.EventHandler(ucImportFichier_btnClearClick);
+                            uc.btnEditClick -= new System.EventHandler(ucImportFichier_btnEditClick);
                             uc.btnEditClick += new System.EventHandler(ucImportFichier_btnEditClick);
+                            uc.cbFic.CheckedChanged -= cb_CheckedChanged;
                             uc.cbFic.CheckedChanged += cb_CheckedChanged;
                         }
                         else if (ctrl.GetType() == typeof(CheckBox))
@@ -140,8 +144,11 @@ namespace DruidesClient.UI.UC
                             // The state label stays hidden until RefreshEtatsTransmissions has
                             // results to show.
                             uc.lblEtatTransmission.Visible = false;
+                            uc.btnEditRapportGlobalClick -= new System.EventHandler(this.ucEtatTransmission_btnEditRapportGlobalClick);
                             uc.btnEditRapportGlobalClick += new System.EventHandler(this.ucEtatTransmission_btnEditRapportGlobalClick);
+                            uc.btnEditRapportDetailClick -= new System.EventHandler(this.ucEtatTransmission_btnEditRapportDetailClick);
                             uc.btnEditRapportDetailClick += new System.EventHandler(this.ucEtatTransmission_btnEditRapportDetailClick);
+                            uc.btnRefreshEtatClick -= new System.EventHandler(this.UCEtatTransmission_Watcher);
                             uc.btnRefreshEtatClick += new System.EventHandler(this.UCEtatTransmission_Watcher);
                             // In offline mode, every per-file send button is disabled, along with
                             // the PMSI state, process and transmit buttons below (a state control

@@ -142,6 +142,31 @@ namespace Druides.Tests.Client
             }
         }
 
+        // FICHSUP screen, PCR, vaccine and monkeypox files chosen: "clear all" unticks and empties them as the others.
+        [Fact]
+        public void FichsupClearAll_UnticksThePcrVaccineAndMonkeypoxFiles()
+        {
+            using (var d = new ScreenDriver())
+            {
+                var uc = new ucMcoFichsup();
+                using (Show(uc))
+                {
+                    foreach (var champ in new[] { "ucImportFichierPCR_TAG", "ucImportFichierVaccin", "ucImportFichierMonkeyPox" })
+                    {
+                        var imp = Get<ucImportFichier>(uc, champ);
+                        imp.NomFichier = Path.Combine(d.Rep, champ + ".txt");
+                        File.WriteAllText(imp.NomFichier, "x\r\n");
+                        Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
+                    }
+                    Assert.True(McoInfos.Fichsup.PcrSelected && McoInfos.Fichsup.VaccinSelected && McoInfos.Fichsup.MonkeyPoxSelected);
+                    Click(uc, "btnClearAll_Click");
+                    Assert.False(McoInfos.Fichsup.PcrSelected || McoInfos.Fichsup.VaccinSelected || McoInfos.Fichsup.MonkeyPoxSelected);
+                    Assert.Equal("", McoInfos.Fichsup.FichierPcr + McoInfos.Fichsup.FichierVaccin + McoInfos.Fichsup.FichierMonkeyPox);
+                    Assert.False(Get<ucImportFichier>(uc, "ucImportFichierVaccin").cbFic.Checked);
+                }
+            }
+        }
+
         // FICHSUP screen shown again (the main window reloads it each time the category is chosen): each file's buttons
         // still run their handler once.
         [Fact]

@@ -323,9 +323,9 @@ namespace DruidesClient.UI.UC
         }
 
         /// <summary>
-        /// Resets the RIHN, LACTARIUM, PPCO, SMUR and USMP import controls. For each one the box is
-        /// unchecked, the name is emptied, the shared state is cleared, and the unchecked box and
-        /// empty import path are saved.
+        /// Resets the RIHN, LACTARIUM, PPCO, SMUR, USMP, PCR, VACCIN and MONKEYPOX import controls.
+        /// For each one the box is unchecked, the name is emptied, the shared state is cleared, and
+        /// the unchecked box and empty import path are saved.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void btnClearAll_Click(Object sender, EventArgs e)
@@ -366,6 +366,24 @@ namespace DruidesClient.UI.UC
             MajVariableFichSup(ucImportFichierUsmp, String.Empty);
             ucImportFichierUsmp.EnregistrerCoche(false);
             ucImportFichierUsmp.EnregitrerFichierImport();
+
+            ucImportFichierPCR_TAG.cbFic.Checked = false;
+            ucImportFichierPCR_TAG.NomFichier = String.Empty;
+            MajVariableFichSup(ucImportFichierPCR_TAG, String.Empty);
+            ucImportFichierPCR_TAG.EnregistrerCoche(false);
+            ucImportFichierPCR_TAG.EnregitrerFichierImport();
+
+            ucImportFichierVaccin.cbFic.Checked = false;
+            ucImportFichierVaccin.NomFichier = String.Empty;
+            MajVariableFichSup(ucImportFichierVaccin, String.Empty);
+            ucImportFichierVaccin.EnregistrerCoche(false);
+            ucImportFichierVaccin.EnregitrerFichierImport();
+
+            ucImportFichierMonkeyPox.cbFic.Checked = false;
+            ucImportFichierMonkeyPox.NomFichier = String.Empty;
+            MajVariableFichSup(ucImportFichierMonkeyPox, String.Empty);
+            ucImportFichierMonkeyPox.EnregistrerCoche(false);
+            ucImportFichierMonkeyPox.EnregitrerFichierImport();
         }
 
         /// <summary>

@@ -177,14 +177,21 @@ namespace DruidesClient.UI.UC
                                 ucEtatTransmit.etatTransmissionDestinataire.etatTransmissionFinOk = true;
                             }
                             
-                            // The screen is locked before the await and unlocked after it. Clicks
-                            // made during the status request cannot start a second operation.
+                            // The screen is locked before the await and unlocked after it, also
+                            // when the request throws. Clicks made during the status request
+                            // cannot start a second operation.
                             this.GererAccessibiliteUC(false);
-                            await GererEtatTransmissions(ucEtatTransmit, ucFic);
-                            // Any earlier error marker on the status control is removed once its
-                            // status has been fetched.
-                            errorProvider.SetError(ucEtatTransmit, "");
-                            this.GererAccessibiliteUC(true);
+                            try
+                            {
+                                await GererEtatTransmissions(ucEtatTransmit, ucFic);
+                                // Any earlier error marker on the status control is removed once
+                                // its status has been fetched.
+                                errorProvider.SetError(ucEtatTransmit, "");
+                            }
+                            finally
+                            {
+                                this.GererAccessibiliteUC(true);
+                            }
 
                         }
                     }

@@ -12,11 +12,8 @@ namespace DruidesClient.Services
     {
         /// <summary>
         /// Writes one TPositionnementTG block per CodeGeo+D25Type pair. Inside each block, records
-        /// are grouped again on CodNum+Position+D29Attente joined with no separator. CodeNum,
-        /// Position and Attente then read single characters of that joined key. For CodNum "AB",
-        /// Position 1 and D29Attente "0", the key is "AB10", so CodeNum is 'A', Position is
-        /// int.Parse("B"), which throws, and Attente is '1'. Position parses without error only
-        /// when the second character of the key is a digit.
+        /// are grouped again on CodNum, Position and D29Attente, and CodeNum, Position and Attente
+        /// are read whole from that key.
         /// </summary>
         public async Task CreateFichsupCodeFi(List<Record> records)
         {
@@ -31,14 +28,14 @@ namespace DruidesClient.Services
                         { "CodeFi", firstGroup.Key }
                     },
                     Data = firstGroup
-                    .GroupBy(record => $"{record.Infos.CodNum}{record.Infos.Position}{record.Infos.D29Attente}")
+                    .GroupBy(record => new { record.Infos.CodNum, record.Infos.Position, record.Infos.D29Attente })
                     .Select(secondGroup => new PresenceRihn()
                     {
-                        Attente = secondGroup.Key[2],
+                        Attente = secondGroup.Key.D29Attente,
                         CodeEtabGeo = secondGroup.FirstOrDefault()?.Infos.CodeGeo,
-                        CodeNum = secondGroup.Key[0],
+                        CodeNum = secondGroup.Key.CodNum,
                         DateTimeCrea = secondGroup.FirstOrDefault()?.PmsiDateCrea.Replace(".", ":"),
-                        Position = int.Parse(secondGroup.Key[1].ToString()),
+                        Position = int.Parse(secondGroup.Key.Position.ToString()),
                         Type = secondGroup.FirstOrDefault()?.Infos.D25Type,
                         Semaine = secondGroup.FirstOrDefault()?.PmsiSemaine
                     })
@@ -50,8 +47,7 @@ namespace DruidesClient.Services
         }
 
         /// <summary>
-        /// Same grouping as CreateFichsupCodeFi, written to the PPC table and file. The rules on
-        /// key characters and int.Parse apply here as well.
+        /// Same grouping as CreateFichsupCodeFi, written to the PPC table and file.
         /// </summary>
         public async Task CreateFichsupCodeFiPpc(List<Record> records)
         {
@@ -66,14 +62,14 @@ namespace DruidesClient.Services
                         { "CodeFi", firstGroup.Key }
                     },
                     Data = firstGroup
-                    .GroupBy(record => $"{record.Infos.CodNum}{record.Infos.Position}{record.Infos.D29Attente}")
+                    .GroupBy(record => new { record.Infos.CodNum, record.Infos.Position, record.Infos.D29Attente })
                     .Select(secondGroup => new PresenceRihn()
                     {
-                        Attente = secondGroup.Key[2],
+                        Attente = secondGroup.Key.D29Attente,
                         CodeEtabGeo = secondGroup.FirstOrDefault()?.Infos.CodeGeo,
-                        CodeNum = secondGroup.Key[0],
+                        CodeNum = secondGroup.Key.CodNum,
                         DateTimeCrea = secondGroup.FirstOrDefault()?.PmsiDateCrea.Replace(".", ":"),
-                        Position = int.Parse(secondGroup.Key[1].ToString()),
+                        Position = int.Parse(secondGroup.Key.Position.ToString()),
                         Type = secondGroup.FirstOrDefault()?.Infos.D25Type,
                         Semaine = secondGroup.FirstOrDefault()?.PmsiSemaine
                     })
@@ -101,13 +97,13 @@ namespace DruidesClient.Services
                         { "IdPieces", firstGroup.Key }
                     },
                     Data = firstGroup
-                    .GroupBy(record => $"{record.Infos.CodNum}{record.Infos.Position}{record.PmsiDateCrea}")
+                    .GroupBy(record => new { record.Infos.CodNum, record.Infos.Position, record.PmsiDateCrea })
                     .Select(secondGroup => new PresenceRihn()
                     {
                         CodeEtabGeo = secondGroup.FirstOrDefault()?.Infos.CodeGeo,
-                        CodeNum = secondGroup.Key[0],
+                        CodeNum = secondGroup.Key.CodNum,
                         DateTimeCrea = secondGroup.FirstOrDefault()?.PmsiDateCrea.Replace(".", ":"),
-                        Position = int.Parse(secondGroup.Key[1].ToString()),
+                        Position = int.Parse(secondGroup.Key.Position.ToString()),
                         Type = secondGroup.FirstOrDefault()?.Infos.D25Type,
                         DateDebut = secondGroup.FirstOrDefault()?.PmsiDateCrea.Replace(".", ":"),
                         Semaine = secondGroup.FirstOrDefault()?.PmsiSemaine
@@ -137,13 +133,13 @@ namespace DruidesClient.Services
                         { "IdPieces", firstGroup.Key }
                     },
                     Data = firstGroup
-                    .GroupBy(record => $"{record.Infos.CodNum}{record.Infos.Position}{record.PmsiDateCrea}")
+                    .GroupBy(record => new { record.Infos.CodNum, record.Infos.Position, record.PmsiDateCrea })
                     .Select(secondGroup => new PresenceRihn()
                     {
                         CodeEtabGeo = secondGroup.FirstOrDefault()?.Infos.CodeGeo,
-                        CodeNum = secondGroup.Key[0],
+                        CodeNum = secondGroup.Key.CodNum,
                         DateTimeCrea = secondGroup.FirstOrDefault()?.PmsiDateCrea,
-                        Position = int.Parse(secondGroup.Key[1].ToString()),
+                        Position = int.Parse(secondGroup.Key.Position.ToString()),
                         Type = secondGroup.FirstOrDefault()?.Infos.D25Type,
                         DateDebut = secondGroup.FirstOrDefault()?.PmsiDateCrea,
                         Semaine = secondGroup.FirstOrDefault()?.PmsiSemaine,
@@ -173,13 +169,13 @@ namespace DruidesClient.Services
                         { "IdPieces", firstGroup.Key }
                     },
                     Data = firstGroup
-                    .GroupBy(record => $"{record.Infos.CodNum}{record.Infos.Position}{record.PmsiDateCrea}")
+                    .GroupBy(record => new { record.Infos.CodNum, record.Infos.Position, record.PmsiDateCrea })
                     .Select(secondGroup => new PresenceRihn()
                     {
                         CodeEtabGeo = secondGroup.FirstOrDefault()?.Infos.CodeGeo,
-                        CodeNum = secondGroup.Key[0],
+                        CodeNum = secondGroup.Key.CodNum,
                         DateTimeCrea = secondGroup.FirstOrDefault()?.PmsiDateCrea.Replace(".", ":"),
-                        Position = int.Parse(secondGroup.Key[1].ToString()),
+                        Position = int.Parse(secondGroup.Key.Position.ToString()),
                         Type = secondGroup.FirstOrDefault()?.Infos.D25Type,
                         DateDebut = secondGroup.FirstOrDefault()?.PmsiDateCrea.Replace(".", ":"),
                         Semaine = secondGroup.FirstOrDefault()?.PmsiSemaine

@@ -167,19 +167,21 @@ namespace Druides.Tests.Client
             }
         }
 
-        // FICHSUP screen shown again (the main window reloads it each time the category is chosen): each file's buttons
-        // still run their handler once.
-        [Fact]
-        public void FichsupReload_WiresEachButtonOnce()
+        // FICHSUP and FICHSUP OQN screens shown again (the main window reloads them each time the category is chosen):
+        // each file's buttons still run their handler once.
+        [Theory]
+        [InlineData(typeof(ucMcoFichsup), "ucImportFichierLac", "ucEtatTransmissionLac")]
+        [InlineData(typeof(ucMcoFichsupOqn), "ucImportFichierPpco", "ucEtatTransmissionPPCO")]
+        public void FichsupReload_WiresEachButtonOnce(Type ecran, string fichier, string etat)
         {
             using (new ScreenDriver())
             {
-                var uc = new ucMcoFichsup();
+                var uc = (UserControl)Activator.CreateInstance(ecran);
                 using (Show(uc))
                 {
-                    uc.RechargerLoad();
-                    Assert.Single(Get<EventHandler>(Get<ucImportFichier>(uc, "ucImportFichierLac"), "btnSelectFichierClick").GetInvocationList());
-                    Assert.Single(Get<EventHandler>(Get<ucEtatTransmission>(uc, "ucEtatTransmissionLac"), "btnRefreshEtatClick").GetInvocationList());
+                    Call(uc, "RechargerLoad");
+                    Assert.Single(Get<EventHandler>(Get<ucImportFichier>(uc, fichier), "btnSelectFichierClick").GetInvocationList());
+                    Assert.Single(Get<EventHandler>(Get<ucEtatTransmission>(uc, etat), "btnRefreshEtatClick").GetInvocationList());
                 }
             }
         }

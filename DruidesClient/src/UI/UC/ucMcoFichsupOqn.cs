@@ -51,7 +51,8 @@ namespace DruidesClient.UI.UC
         private void ucMCOFichsupOqn_Load(object sender, EventArgs e)
         {
             // Controls are matched on exact type, so subclasses of GroupBox, ucImportFichier or
-            // ucEtatTransmission are skipped.
+            // ucEtatTransmission are skipped. RechargerLoad also runs this method, so each handler
+            // is removed before it is added: every wired button fires its handler once.
             foreach (Control ctrlGB in panelMain.Controls)
             {
                 if (ctrlGB.GetType() == typeof(GroupBox))
@@ -61,17 +62,24 @@ namespace DruidesClient.UI.UC
                         if (ctrlWork.GetType() == typeof(ucImportFichier))
                         {
                             ucImportFichier ucFic = (ucImportFichier)ctrlWork;
+                            ucFic.btnSelectFichierClick -= ucImportFichier_btnSelectFichierClick;
                             ucFic.btnSelectFichierClick += ucImportFichier_btnSelectFichierClick;
+                            ucFic.btnClearClick -= ucImportFichier_btnClearClick;
                             ucFic.btnClearClick += ucImportFichier_btnClearClick;
+                            ucFic.btnEditClick -= ucImportFichier_btnEditClick;
                             ucFic.btnEditClick += ucImportFichier_btnEditClick;
+                            ucFic.cbFic.CheckedChanged -= cb_CheckedChanged;
                             ucFic.cbFic.CheckedChanged += cb_CheckedChanged;
                         }
                         else if (ctrlWork.GetType() == typeof(ucEtatTransmission))
                         {
                             ucEtatTransmission ucEtatTransmit = (ucEtatTransmission)ctrlWork;
                             ucEtatTransmit.lblEtatTransmission.Visible = false;
+                            ucEtatTransmit.btnEditRapportGlobalClick -= ucEtatTransmission_btnEditRapportGlobalClick;
                             ucEtatTransmit.btnEditRapportGlobalClick += ucEtatTransmission_btnEditRapportGlobalClick;
+                            ucEtatTransmit.btnEditRapportDetailClick -= ucEtatTransmission_btnEditRapportDetailClick;
                             ucEtatTransmit.btnEditRapportDetailClick += ucEtatTransmission_btnEditRapportDetailClick;
+                            ucEtatTransmit.btnRefreshEtatClick -= btnActualiser2_Click;
                             ucEtatTransmit.btnRefreshEtatClick += btnActualiser2_Click;
                             // The approval button is found by its name inside ucEtatTransmission;
                             // this tree's ucEtatTransmission has none, so nothing is set then.

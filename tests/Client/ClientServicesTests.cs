@@ -198,6 +198,26 @@ namespace Druides.Tests.Client
             Assert.True(File.Exists(McoInfos.RsfAce.FichierRegroupRsfAceGZip));
         }
 
+        // An A line of another facility between two taken A lines is reported, and the grouped file holds the two
+        // invoices only, no empty element in their place.
+        [Fact]
+        public void RsfAceAggregation_ARejectedALineBetweenTwoInvoices_AddsNoEmptyInvoice()
+        {
+            string A(string finess)
+            {
+                char[] a = new string(' ', 285).ToCharArray();
+                ("A" + finess).CopyTo(0, a, SharedAce.Utils.PositionRsfAceA.TypeEnreg(285), 10);
+                "15032024".CopyTo(0, a, SharedAce.Utils.PositionRsfAceA.DateSortie(285), 8);
+                return new string(a);
+            }
+            McoInfos.RsfAce.FichierRsfAce = Path.Combine(_rep, "rsface.txt");
+            File.WriteAllLines(McoInfos.RsfAce.FichierRsfAce, new[] { A(Finess), A("987654321"), A(Finess) });
+
+            Assert.Single(new McoAgregerJsonSrv().AgregerRsfAceToJson());
+            JArray factures = JArray.Parse(File.ReadAllText(McoInfos.RsfAce.FichierRegroupRsfAce));
+            Assert.Equal(new[] { "Object", "Object" }, factures.Select(f => f.Type.ToString()));
+        }
+
         // Two DATEXP files of the RSF-OQN job give a grouped file that a JSON parser reads as an array of two objects.
         [Fact]
         public void RsfOqnDatexp_TwoFiles_GiveAValidJsonArray()

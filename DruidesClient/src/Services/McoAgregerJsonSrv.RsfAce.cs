@@ -94,10 +94,11 @@ namespace DruidesClient.Services
                                     case "A":
                                         // A new A line closes the invoice that was open.
                                         // lastidnum0 only becomes non-empty after an accepted A
-                                        // line. The open invoice is written out before any check
-                                        // on the new A line, so it is saved even if the new header
-                                        // is then rejected.
-                                        if (lastidnum0 != String.Empty) // On a fini le traitement de l'ancien 0 on peut le sérialiser en Json et le sauver
+                                        // line, and keeps its value after a rejected one while no
+                                        // invoice is open (mcoRsfAce null). The open invoice is
+                                        // written out before any check on the new A line, so it is
+                                        // saved even if the new header is then rejected.
+                                        if (lastidnum0 != String.Empty && mcoRsfAce != null) // On a fini le traitement de l'ancien 0 on peut le sérialiser en Json et le sauver
                                         {
                                             strJsonRsfAce = JsonConvert.SerializeObject(mcoRsfAce);
                                             // The array was opened with WriteStartArray, but the

@@ -629,6 +629,7 @@ namespace DruidesClient.UI.UC
 					// File.Copy throws and the catch block runs.
 					File.Copy(McoInfos.RsfAce.FichierOrigineRsfAceZip, filePrefixOrigin);
 					// ajout des fichiers de résultats csv
+					fichiers.Clear();
 					fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobal);
 					fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobalCsv);
 					fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobalXml);
@@ -740,6 +741,7 @@ namespace DruidesClient.UI.UC
 						}
 					}
 					// ajout des fichiers de résultats csv
+					fichiers.Clear();
 					fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobalCsv);
 					fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceDetailCsv);
 					fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceAgregDetailCsv);
@@ -839,6 +841,7 @@ namespace DruidesClient.UI.UC
 							File.Delete(fichierOrigineZip);
 						File.Copy(McoInfos.RsfAce.FichierOrigineRsfAceZip, fichierOrigineZip);
 						// ajout des fichiers de résultats csv
+						fichiers.Clear();
 						fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobal);
 						fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobalCsv);
 						fichiers.Add(McoInfos.RsfAce.FichierRapportRsfAceGlobalXml);

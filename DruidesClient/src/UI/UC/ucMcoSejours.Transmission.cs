@@ -111,6 +111,8 @@ namespace DruidesClient.UI.UC
 
                         File.Copy(McoInfos.Sejours.FichierOrigineSejourZip, fileZip);
 
+                        // The reports are listed afresh for each address, so each post sends them once.
+                        lstfileJson.Clear();
                         lstfileJson.Add(McoInfos.Sejours.FichierRapportSejourGlobal);
                         lstfileJson.Add(McoInfos.Sejours.FichierRapportSejourGlobalCsv);
                         lstfileJson.Add(McoInfos.Sejours.FichierRapportSejourGlobalXml);

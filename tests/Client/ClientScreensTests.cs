@@ -300,6 +300,32 @@ namespace Druides.Tests.Client
             }
         }
 
+        // RSF-ACE screen, lots of two facilities recorded with their addresses: the In-Out generation leaves an In archive
+        // per lot in the chosen folder, not only the last lot's.
+        [Fact]
+        public void RsfAceInOut_OfTwoLots_LeavesAnArchivePerLot()
+        {
+            using (var d = new ScreenDriver())
+            {
+                DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
+                DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.RSFACE;
+                Directory.CreateDirectory(Path.Combine(DruidesInfos.RepTravail, Finess));
+                File.WriteAllText(McoInfos.RsfAce.FichierRegroupRsfAce, "[]");
+                using (var z = System.IO.Compression.ZipFile.Open(McoInfos.RsfAce.FichierOrigineRsfAceZip, System.IO.Compression.ZipArchiveMode.Create)) z.CreateEntry("rsface.txt");
+                foreach (var (finessData, lot) in new[] { (Finess, "lot1"), ("987654321", "lot2") })
+                    new TransmissionUrlSrv().Enregistrer(new TransmissionUrl { Finess = Finess, Annee = "2023", Periode = "3", Champ = "MCO", Categorie = "RSFACE",
+                        SousCategorie = "RSFACE", FinessData = finessData, Url = lot, DateHeureGene = "20230401" });
+                string rep = Directory.CreateDirectory(Path.Combine(d.Rep, "inout")).FullName;
+                var uc = new ucMcoRsfAce();
+                using (Show(uc))
+                {
+                    var t = System.Threading.Tasks.Task.Run(() => uc.GenererInOut(rep));
+                    Assert.True(Until(() => t.IsCompleted, 60));
+                    Assert.Equal(2, Directory.GetFiles(rep, "*_In.zip").Length);
+                }
+            }
+        }
+
         // Stays LAMDA screen, a lot recorded with its address: the submission is refused (the platform's relay answers a
         // failure), and the progress text ends on the HS message, not on an OK one.
         [Fact]

@@ -702,9 +702,8 @@ namespace DruidesClient.UI.UC
 			// minute.
 			string dateHeureGene = string.Format("{0}{1}{2}_{3}{4}", now.Year, now.Month.ToString().PadLeft(2, '0'), now.Day.ToString().PadLeft(2, '0'), now.Hour.ToString().PadLeft(2, '0'), now.Minute.ToString().PadLeft(2, '0'), now.Second.ToString().PadLeft(2, '0'));
 			string prefixInOut = prefixFile + "_" + dateHeureGene;
-			// Both archives are written to the folder the user chose, not to the working folder.
-			string inZip = Path.Combine(repTelecharge, prefixInOut + "_In.zip");
-			string outZip = Path.Combine(repTelecharge, prefixInOut + "_Out.zip");
+			string inZip = string.Empty;
+			string outZip = string.Empty;
 			string entryRegroup = string.Empty;
 			try
 			{
@@ -717,6 +716,10 @@ namespace DruidesClient.UI.UC
 				foreach (TransmissionUrl trsurl in lstTrsUrlFilter)
 				{
 					Invoke(new Action(() => { ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "Transformation des fichiers en cours..."); }));
+					// Both archives are written to the folder the user chose, not to the working folder,
+					// and are named per URL, so each record keeps its own In and Out archives.
+					inZip = Path.Combine(repTelecharge, prefixInOut + "_" + trsurl.Url + "_In.zip");
+					outZip = Path.Combine(repTelecharge, prefixInOut + "_" + trsurl.Url + "_Out.zip");
 					if (File.Exists(inZip))
 						File.Delete(inZip);
 

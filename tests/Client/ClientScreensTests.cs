@@ -300,28 +300,32 @@ namespace Druides.Tests.Client
             }
         }
 
-        // RSF-ACE screen, lots of two facilities recorded with their addresses: the In-Out generation leaves an In archive
-        // per lot in the chosen folder, not only the last lot's.
-        [Fact]
-        public void RsfAceInOut_OfTwoLots_LeavesAnArchivePerLot()
+        // RSF-ACE and RSF-ACE LAMDA screens, lots of two facilities recorded with their addresses: the In-Out generation
+        // leaves an archive per lot in the chosen folder, not only the last lot's.
+        [Theory]
+        [InlineData(typeof(ucMcoRsfAce), Categories.RSFACE, "*_In.zip")]
+        [InlineData(typeof(ucMcoRsfAceLamda), Categories.RSFACE_LAMDA, "*lot?.out.zip")]
+        public void RsfAceInOut_OfTwoLots_LeavesAnArchivePerLot(Type ecran, Categories categorie, string archives)
         {
             using (var d = new ScreenDriver())
             {
                 DruidesInfos.TransSrv = new TransmissionSrv(fx.Api);
-                DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = Categories.RSFACE;
+                DruidesInfos.champSelect = Champs.MCO; DruidesInfos.statutSelect = Statuts.DGF; DruidesInfos.categorieSelect = categorie;
                 Directory.CreateDirectory(Path.Combine(DruidesInfos.RepTravail, Finess));
                 File.WriteAllText(McoInfos.RsfAce.FichierRegroupRsfAce, "[]");
-                using (var z = System.IO.Compression.ZipFile.Open(McoInfos.RsfAce.FichierOrigineRsfAceZip, System.IO.Compression.ZipArchiveMode.Create)) z.CreateEntry("rsface.txt");
+                File.WriteAllText(McoInfos.RsfAceLamda.FichierRegroupRsfAceLamda, "[]");
+                foreach (var origine in new[] { McoInfos.RsfAce.FichierOrigineRsfAceZip, McoInfos.RsfAceLamda.FichierOrigineRsfAceLamdaZip })
+                    using (var z = System.IO.Compression.ZipFile.Open(origine, System.IO.Compression.ZipArchiveMode.Create)) z.CreateEntry("rsface.txt");
                 foreach (var (finessData, lot) in new[] { (Finess, "lot1"), ("987654321", "lot2") })
-                    new TransmissionUrlSrv().Enregistrer(new TransmissionUrl { Finess = Finess, Annee = "2023", Periode = "3", Champ = "MCO", Categorie = "RSFACE",
-                        SousCategorie = "RSFACE", FinessData = finessData, Url = lot, DateHeureGene = "20230401" });
+                    new TransmissionUrlSrv().Enregistrer(new TransmissionUrl { Finess = Finess, Annee = "2023", Periode = "3", Champ = "MCO", Categorie = categorie.ToString(),
+                        SousCategorie = categorie.ToString(), FinessData = finessData, Url = lot, DateHeureGene = "20230401" });
                 string rep = Directory.CreateDirectory(Path.Combine(d.Rep, "inout")).FullName;
-                var uc = new ucMcoRsfAce();
+                var uc = (UserControl)Activator.CreateInstance(ecran);
                 using (Show(uc))
                 {
-                    var t = System.Threading.Tasks.Task.Run(() => uc.GenererInOut(rep));
+                    var t = System.Threading.Tasks.Task.Run(() => (System.Threading.Tasks.Task<bool>)Call(uc, "GenererInOut", rep));
                     Assert.True(Until(() => t.IsCompleted, 60));
-                    Assert.Equal(2, Directory.GetFiles(rep, "*_In.zip").Length);
+                    Assert.Equal(2, Directory.GetFiles(rep, archives).Length);
                 }
             }
         }

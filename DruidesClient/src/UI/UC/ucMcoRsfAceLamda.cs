@@ -693,6 +693,7 @@ namespace DruidesClient.UI.UC
                             File.Copy(McoInfos.RsfAceLamda.FichierOrigineRsfAceLamdaZip, fichierOrigineTravail);
 
                             // Ajout des rapports globals et details
+                            lstFichResult.Clear();
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobal);
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalCsv);
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalXml);
@@ -771,8 +772,8 @@ namespace DruidesClient.UI.UC
                 DruidesInfos.Periode;
 
             // The timestamp makes every generation distinct. For FINESS F, year A and period P at
-            // 2024-03-05 09:07:02, the output is "F_A_P_2024_03_05_09_07_02.out.zip" in the chosen
-            // folder.
+            // 2024-03-05 09:07:02 and URL U, the output is "F_A_P_2024_03_05_09_07_02_U.out.zip" in
+            // the chosen folder.
             DateTime date = DateTime.Now;
             string addonNameFile = string.Format("{0}_{1}_{2}_{3}_{4}_{5}", date.Year,
                     date.Month.ToString().PadLeft(2, '0'), date.Day.ToString().PadLeft(2, '0'), date.Hour.ToString().PadLeft(2, '0'),
@@ -817,8 +818,10 @@ namespace DruidesClient.UI.UC
                         {
                             this.Invoke(() => this.ucTextProgressBar1.SetNumEtapeText(1, nbEtapes, "construction des in.out"));
 
-                            // fichierOut does not depend on the URL, so with several URLs each
-                            // pass rebuilds the same .out.zip.
+                            // The .out.zip and .in.out.zip are named per URL, so each URL keeps
+                            // its own pair.
+                            fichierOut = System.IO.Path.Combine(repTelecharge, addon + "_" + trsurl.Url + ".out.zip");
+                            fichierInOut = System.IO.Path.Combine(repTelecharge, addon + "_" + trsurl.Url + ".in.out.zip");
                             if (File.Exists(fichierOut)) { File.Delete(fichierOut); }
 
                             fichierEntry = addonName + ".rsfaceGhmJson";
@@ -844,6 +847,7 @@ namespace DruidesClient.UI.UC
                             }
 
                             // Ajout des rapports globals et details
+                            lstFichResult.Clear();
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalCsv);
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaDetailCsv);
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaAgregDetailCsv);
@@ -989,6 +993,7 @@ namespace DruidesClient.UI.UC
                             if (File.Exists(fichierOrigineTravail)) { File.Delete(fichierOrigineTravail); }
                             File.Copy(McoInfos.RsfAceLamda.FichierOrigineRsfAceLamdaZip, fichierOrigineTravail);
 
+                            lstFichResult.Clear();
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobal);
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalCsv);
                             lstFichResult.Add(McoInfos.RsfAceLamda.FichierRapportRsfAceLamdaGlobalXml);

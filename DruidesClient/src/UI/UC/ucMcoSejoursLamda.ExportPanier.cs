@@ -70,6 +70,7 @@ namespace DruidesClient.UI.UC
                     if (File.Exists(fileEntree)) File.Delete(fileEntree);
                     File.Copy(McoInfos.SejoursLamda.FichierOrigineSejourLamdaZip, fileEntree);
 
+                    lstFichiersRap.Clear();
                     lstFichiersRap.Add(McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobal);
                     lstFichiersRap.Add(McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalCsv);
                     lstFichiersRap.Add(McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalXml);

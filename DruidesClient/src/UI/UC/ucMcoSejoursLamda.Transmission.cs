@@ -139,6 +139,7 @@ namespace DruidesClient.UI.UC
 
                         // Expected report formats passed to the post: global in several formats,
                         // detail CSV and aggregated detail CSV.
+                        lstExtensions.Clear();
                         lstExtensions.Add(McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobal);
                         lstExtensions.Add(McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalCsv);
                         lstExtensions.Add(McoInfos.SejoursLamda.FichierRapportSejourLamdaGlobalXml);

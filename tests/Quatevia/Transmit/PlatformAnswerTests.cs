@@ -1,9 +1,13 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using CacheManager.Core;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging.Abstractions;
 using Xunit;
 
 namespace Quatevia.Tests.Transmit
@@ -82,6 +86,40 @@ namespace Quatevia.Tests.Transmit
             Assert.Equal(new[] { ApiTraitement.Models.Customized.Status.Ok, "lancé" }, new[] { accepted.Status, accepted.Message });
             var refused = Traitement(new CannedHandler().On("process", "{\"code\":\"12\",\"title\":\"refus\"}")).ProcessCommand(2024, 3, "f", "mco", "prod", "u", "p", "ENVOI", null).Result;
             Assert.Equal(new[] { ApiTraitement.Models.Customized.Status.Error, "refus" }, new[] { refused.Status, refused.Message });
+        }
+
+        /// <summary>The OQN valuation platform: its state for a form with processType, else its zip.</summary>
+        private sealed class MiwigHandler : HttpMessageHandler
+        {
+            private readonly string states;
+            private readonly byte[] zip;
+
+            public MiwigHandler(string states, byte[] zip) { this.states = states; this.zip = zip; }
+
+            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+                new HttpResponseMessage(HttpStatusCode.OK) { Content = (await request.Content.ReadAsStringAsync()).Contains("processType=") ? (HttpContent)new StringContent(states) : new ByteArrayContent(zip) };
+        }
+
+        // A valuation run where every step succeeds answers "True", the status the download screen reads as success.
+        [Theory]
+        [InlineData("VISUAL/VisualValo_OQN.csv")]
+        public void ValoOqn_ASuccessfulRunAnswersTrue(string csvEntry)
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "Data"));
+            File.WriteAllText(Path.Combine(dir, "Data", "Types_de_traitement_VisualValo.json"), "[{\"Code\":\"MCO\",\"ProcessType\":\"VALO_OQN\"}]");
+            var backup = Path.Combine(dir, "backup");
+            Directory.CreateDirectory(backup);
+            using (var z = ZipFile.Open(Path.Combine(backup, "VALO_T42.zip"), ZipArchiveMode.Create)) { z.CreateEntry("750000001.RSF"); z.CreateEntry("750000001.RSFR"); }
+            var answer = new MemoryStream();
+            using (var z = new ZipArchive(answer, ZipArchiveMode.Create, true))
+            using (var w = new StreamWriter(z.CreateEntry(csvEntry).Open())) w.Write("FINESS;RSA;CLE;LIBELLE\r\n750000001;1;C1;facturé\r\n");
+            const string states = "{\"ProcessStatesList\":[{\"State\":\"Completed\",\"LastCommandTime\":\"2024-04-02\",\"LastSuccesTime\":\"2024-04-02\","
+                + "\"RelatedArchiveFilesList\":[{\"ArchiveFileState\":\"SendSuccessful\",\"LastTransmissionTime\":\"2024-04-01\",\"DruidesTransmissionId\":\"T42\"}]}]}";
+            var svc = TempWork.BuiltIn(dir, () => new ApiVisualValoMcoOqn.Services.DruidesEPmsi(new HttpClient(new MiwigHandler(states, answer.ToArray())),
+                new ConfigurationBuilder().Build(), Cache(), NullLogger<ApiVisualValoMcoOqn.Services.DruidesEPmsi>.Instance));
+
+            var resp = svc.ProcessVisualValoGet(2024, 3, "750000001", "VISUAL_OQN", "MCO", backup, Path.Combine(dir, "valoOQN.csv"), "u", "p").Result;
+            Assert.Equal(new[] { "True", "OK" }, new[] { resp.Status, resp.Message });
         }
     }
 }

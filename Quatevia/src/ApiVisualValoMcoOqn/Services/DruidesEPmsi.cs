@@ -74,7 +74,8 @@ namespace ApiVisualValoMcoOqn.Services
             var requestSuccess = true;
             var transId = string.Empty;
             var apiResp = new ApiResponse();
-            apiResp.Status = "400 - errors";
+            // Each failing step sets "400 - errors"; "True" is the status the download screen reads as success.
+            apiResp.Status = "True";
             apiResp.Message = "OK";
 
             try

@@ -100,9 +100,11 @@ namespace Quatevia.Tests.Transmit
                 new HttpResponseMessage(HttpStatusCode.OK) { Content = (await request.Content.ReadAsStringAsync()).Contains("processType=") ? (HttpContent)new StringContent(states) : new ByteArrayContent(zip) };
         }
 
-        // A valuation run where every step succeeds answers "True", the status the download screen reads as success.
+        // A valuation run where every step succeeds answers "True", the status the download screen reads as success;
+        // also with the valuation file at the root of the platform's zip, as the platform stand-in sends it.
         [Theory]
         [InlineData("VISUAL/VisualValo_OQN.csv")]
+        [InlineData("VisualValo_OQN.csv")]
         public void ValoOqn_ASuccessfulRunAnswersTrue(string csvEntry)
         {
             Directory.CreateDirectory(Path.Combine(dir, "Data"));

@@ -137,8 +137,13 @@ namespace ApiVisualValoMcoOqn.Services
                             var filesVisualValo = Directory.GetFiles(tempDir, ApiInfo_Miwig_AppSettings.NOE_TYPE_VISUAL + filetype, SearchOption.AllDirectories);
                             if (filesVisualValo.Length > 0)
                             {
-                                File.Copy(filesVisualValo[0], Path.Combine(tempDir, Path.GetFileName(filesVisualValo[0])));
-                                File.Delete(filesVisualValo[0]);
+                                // A file already at the top of the folder stays where it is: copied
+                                // onto itself, the copy would throw.
+                                if (!string.Equals(Path.GetFullPath(filesVisualValo[0]), Path.GetFullPath(Path.Combine(tempDir, Path.GetFileName(filesVisualValo[0]))), StringComparison.OrdinalIgnoreCase))
+                                {
+                                    File.Copy(filesVisualValo[0], Path.Combine(tempDir, Path.GetFileName(filesVisualValo[0])));
+                                    File.Delete(filesVisualValo[0]);
+                                }
                             }
                             else
                             {

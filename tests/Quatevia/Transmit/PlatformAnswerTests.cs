@@ -101,17 +101,23 @@ namespace Quatevia.Tests.Transmit
         }
 
         // A valuation run where every step succeeds answers "True", the status the download screen reads as success;
-        // also with the valuation file at the root of the platform's zip, as the platform stand-in sends it.
+        // also with the valuation file at the root of the platform's zip, as the platform stand-in sends it, and with
+        // backup files the folder lists RSF before RSFR (as NTFS lists "a.RSF" and "a.RSFR").
         [Theory]
-        [InlineData("VISUAL/VisualValo_OQN.csv")]
-        [InlineData("VisualValo_OQN.csv")]
-        public void ValoOqn_ASuccessfulRunAnswersTrue(string csvEntry)
+        [InlineData("VISUAL/VisualValo_OQN.csv", "750000001")]
+        [InlineData("VisualValo_OQN.csv", "750000001")]
+        [InlineData("VISUAL/VisualValo_OQN.csv", "a")]
+        public void ValoOqn_ASuccessfulRunAnswersTrue(string csvEntry, string backupName)
         {
             Directory.CreateDirectory(Path.Combine(dir, "Data"));
             File.WriteAllText(Path.Combine(dir, "Data", "Types_de_traitement_VisualValo.json"), "[{\"Code\":\"MCO\",\"ProcessType\":\"VALO_OQN\"}]");
             var backup = Path.Combine(dir, "backup");
             Directory.CreateDirectory(backup);
-            using (var z = ZipFile.Open(Path.Combine(backup, "VALO_T42.zip"), ZipArchiveMode.Create)) { z.CreateEntry("750000001.RSF"); z.CreateEntry("750000001.RSFR"); }
+            using (var z = ZipFile.Open(Path.Combine(backup, "VALO_T42.zip"), ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(z.CreateEntry(backupName + ".RSF").Open())) w.Write("1;750000001;S;2024;03;A;B\r\n");
+                using (var w = new StreamWriter(z.CreateEntry(backupName + ".RSFR").Open())) w.Write("7500000010000000001\t1\tC1\r\n");
+            }
             var answer = new MemoryStream();
             using (var z = new ZipArchive(answer, ZipArchiveMode.Create, true))
             using (var w = new StreamWriter(z.CreateEntry(csvEntry).Open())) w.Write("FINESS;RSA;CLE;LIBELLE\r\n750000001;1;C1;facturé\r\n");

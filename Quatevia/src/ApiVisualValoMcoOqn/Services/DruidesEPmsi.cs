@@ -561,7 +561,8 @@ namespace ApiVisualValoMcoOqn.Services
                     case ApiInfo_Miwig_AppSettings.NOE_TYPE_VISUAL_MCO:
                         foreach (var sauvFile in Directory.GetFiles(pathTmpSauv))
                         {
-                            if (containFileName(ApiInfo_Miwig_AppSettings.NOE_TYPE_RSF, sauvFile))
+                            // An RSFR name also holds "RSF": it is the STA file, never the TRA one.
+                            if (containFileName(ApiInfo_Miwig_AppSettings.NOE_TYPE_RSF, sauvFile) && !containFileName(ApiInfo_Miwig_AppSettings.NOE_TYPE_RSFR, sauvFile))
                             {
                                 filePathTra = sauvFile;
                             }
@@ -583,7 +584,8 @@ namespace ApiVisualValoMcoOqn.Services
                     case ApiInfo_Miwig_AppSettings.NOE_TYPE_VISUAL_OQN:
                         foreach (var sauvFile in Directory.GetFiles(pathTmpSauv))
                         {
-                            if (containFileName(ApiInfo_Miwig_AppSettings.NOE_TYPE_RSF, sauvFile))
+                            // An RSFR name also holds "RSF": it is the STA file, never the TRA one.
+                            if (containFileName(ApiInfo_Miwig_AppSettings.NOE_TYPE_RSF, sauvFile) && !containFileName(ApiInfo_Miwig_AppSettings.NOE_TYPE_RSFR, sauvFile))
                             {
                                 filePathTra = sauvFile;
                             }

@@ -1598,13 +1598,13 @@ namespace ApiVisualValoMcoDgf.Services
             // The FINESS is placed inside SQL string literals, so single quotes are doubled. For
             // example O'B becomes 'O''B'. A null FINESS stays null and produces empty literals.
             var safeFiness = finess?.Replace("'", "''");
-            // Two SELECTs are sent in one batch. The first exports correspondences with the
-            // columns swapped under each other's names (skf_cod_correspondance as skf_dateentree,
-            // NAS as skf_cod_correspondance). The second exports ACE results.
-            var query = $"ATTACH DATABASE '{dbPath_ace}' AS AceDb; " +
+            // The ACE database file is attached once, then two SELECTs are sent in one batch. The
+            // first exports correspondences with the columns swapped under each other's names
+            // (skf_cod_correspondance as skf_dateentree, NAS as skf_cod_correspondance). The
+            // second exports ACE results, the stay code as skf_idenregtraite.
+            var query = $"ATTACH DATABASE '{new SqliteConnectionStringBuilder(dbPath_ace).DataSource}' AS AceDb; " +
                         $"SELECT skf_cod_correspondance as skf_dateentree, NAS as skf_cod_correspondance, '{safeFiness}' as FINESS_GEO,'{safeFiness}' as FINESS_LOC_VALO,'{safeFiness}' as FINESS_LOC_TRAITEMENT FROM ACE_CORRESP_RET; " +
-                        $"ATTACH DATABASE '{dbPath_ace}' AS AceDb; " +
-                        $"SELECT skf_codeanalyse as skf_idenregtraite, '{safeFiness}' as FINESS_GEO,'{safeFiness}' as FINESS_LOC_VALO,'{safeFiness}' as FINESS_LOC_TRAITEMENT, skf_cod_correspondance as skf_cod_correspondance FROM ACE_VALO_RESULTAT;";
+                        $"SELECT CODE_SEJOUR as skf_idenregtraite, '{safeFiness}' as FINESS_GEO,'{safeFiness}' as FINESS_LOC_VALO,'{safeFiness}' as FINESS_LOC_TRAITEMENT, skf_cod_correspondance as skf_cod_correspondance FROM ACE_VALO_RESULTAT;";
 
             // Écriture du fichier CSV pour tout les séjours
             var resultWriteinCsvFile = await WriteinCsvFile(query, '|', ValoFileName, false, true);

@@ -54,11 +54,12 @@ namespace ApiVisualValoMcoDgf.Services
                 using (var command = new SqliteCommand(query, connection))
                 using (var reader = await command.ExecuteReaderAsync().ConfigureAwait(false))
                 {
+                    // DataTable.Load moves the reader on to the next result set, and closes it after the last.
                     do
                     {
                         await WriteinCsvFile(ConvertToDataTable(reader), separator, fileName, withHeader, append).ConfigureAwait(false);
                         append = true;
-                    } while (!reader.IsClosed && reader.NextResult());
+                    } while (!reader.IsClosed);
                 }
             }
             return true;

@@ -1622,7 +1622,7 @@ namespace ApiVisualValoMcoDgf.Services
             var safeFiness = finess?.Replace("'", "''");
             // One output row per quality stay, with the FINESS repeated in the three FINESS
             // columns.
-            var query = $"ATTACH DATABASE '{dbPath_qualite}' AS QualiteDb; " +
+            var query = $"ATTACH DATABASE '{new SqliteConnectionStringBuilder(dbPath_qualite).DataSource}' AS QualiteDb; " +
             $"SELECT '{safeFiness}' as FINESS_GEO,NAS as NAS, '{safeFiness}' as FINESS_LOC_VALO,'{safeFiness}' as FINESS_LOC_TRAITEMENT FROM Qualite;";
 
             // Écriture du fichier CSV pour tout les séjours

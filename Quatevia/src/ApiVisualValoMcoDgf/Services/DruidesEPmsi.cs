@@ -179,8 +179,9 @@ namespace ApiVisualValoMcoDgf.Services
                         // Recupere les resultats VALO au bon format pour Druides
                         if (valoProcess)
                         {
+                            // The Lamda stays (STATUT 'L') are appended under the valued ones (STATUT 'C'), in the same columns.
                             await ExportSejours(finess, "Sejours_valo", FileSejour);
-                            await ExportSejoursLamda(finess, "Sejours_Non_valo", FileSejour);
+                            await ExportSejoursLamda(finess, "Sejours_valo", FileSejour);
                             await ExportSejoursNonValo(finess, "Sejours_Non_valo", FileSejour);
                             await ExportAce(finess, "ACE_TRANSFERTS_SEJOUR", FileCorresp);
 

@@ -166,10 +166,11 @@ namespace Quatevia.Security.Cryptography
             using (MemoryStream encrypted = new MemoryStream())
             {
                 // The 16-byte IV is written in clear ahead of the ciphertext; DecryptString_AES
-                // reads it back from the same offset.
+                // reads it back from the same offset. The encryptor takes that same copy, not the
+                // shared provider's IV, which another thread's call may have renewed meanwhile.
                 encrypted.Write(vecteurinitialisation, 0, vecteurinitialisation.Length);
                 using (CryptoStream cryptoStream = new CryptoStream(encrypted,
-                    _aesKeyAccess.CreateEncryptor(_aesKeyAccess.Key, _aesKeyAccess.IV), CryptoStreamMode.Write))
+                    _aesKeyAccess.CreateEncryptor(_aesKeyAccess.Key, vecteurinitialisation), CryptoStreamMode.Write))
                 using (StreamWriter encryptWriter = new StreamWriter(cryptoStream)) { encryptWriter.Write(message); }
                 byte[] _encrypted = encrypted.ToArray();
                 return Convert.ToBase64String(_encrypted, 0, _encrypted.Length);

@@ -67,6 +67,18 @@ namespace Druides.Tests.Crypto
             finally { foreach (string f in new[] { src, enc, dec }) File.Delete(f); }
         }
 
+        // Texts encrypted while another thread encrypts too (checks and sign-in share the session key) decrypt back.
+        [Fact]
+        public void Aes_texts_encrypted_at_once_on_two_threads_decrypt()
+        {
+            const string msg = "1850575123456|sejour 42";
+            var other = new System.Threading.Thread(() => { for (int i = 0; i < 5000; i++) SecurityUtilsQuatevia.EncryptString_AES("x"); });
+            other.Start();
+            int wrong = Enumerable.Range(0, 5000).Count(i => SecurityUtilsQuatevia.DecryptString_AES(SecurityUtilsQuatevia.EncryptString_AES(msg), SecurityUtilsQuatevia.AesKeyString) != msg);
+            other.Join();
+            Assert.Equal(0, wrong);
+        }
+
         [Theory]
         [InlineData("25122020", "01012021", "00007")]
         [InlineData("01012021", "25122020", "00007")] // the gap has no sign

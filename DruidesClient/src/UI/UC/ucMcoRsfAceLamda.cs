@@ -780,8 +780,6 @@ namespace DruidesClient.UI.UC
                     date.Minute.ToString().PadLeft(2, '0'), date.Second.ToString().PadLeft(2, '0'));
 
             string addon = addonName + "_" + addonNameFile;
-            string fichierOut = System.IO.Path.Combine(repTelecharge, addon + ".out.zip");
-            string fichierInOut = System.IO.Path.Combine(repTelecharge, addon + ".in.out.zip");
             string fichierEntry = string.Empty;
 
             List<string> lstFichResult = new List<string>();
@@ -820,8 +818,8 @@ namespace DruidesClient.UI.UC
 
                             // The .out.zip and .in.out.zip are named per URL, so each URL keeps
                             // its own pair.
-                            fichierOut = System.IO.Path.Combine(repTelecharge, addon + "_" + trsurl.Url + ".out.zip");
-                            fichierInOut = System.IO.Path.Combine(repTelecharge, addon + "_" + trsurl.Url + ".in.out.zip");
+                            string fichierOut = System.IO.Path.Combine(repTelecharge, addon + "_" + trsurl.Url + ".out.zip");
+                            string fichierInOut = System.IO.Path.Combine(repTelecharge, addon + "_" + trsurl.Url + ".in.out.zip");
                             if (File.Exists(fichierOut)) { File.Delete(fichierOut); }
 
                             fichierEntry = addonName + ".rsfaceGhmJson";

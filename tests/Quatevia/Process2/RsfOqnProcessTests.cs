@@ -17,6 +17,9 @@ namespace Druides.Tests.Process2
         readonly ControlerFixture fx;
         public RsfOqnProcessTests(ControlerFixture fx) { this.fx = fx; }
 
+        // The process's own local database.
+        global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb TempDb => (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+
         internal const string Blocked = "Blocked: RsfOqn DruidesLocalDb.CreateLogFromVerifStatus keeps only status rows whose path is 'AU' or 'BO', and "
             + "SaveVerifStatusToDb fills path, idperiode, uid, error, description... from VerifStatus fields nothing sets: the process's statuses "
             + "hold IsItOK/Type/Id/Uid*/Errors only and no source gives a status the path 'AU' or 'BO', so no error of a run can reach the log. The other status store (DruidesLocalDb.SaveAndExistRecords SaveAsync, statuses kept as JSON) takes its connection string and SQL from hidden strings. (Under the tests' runner, -noappdomain, NFOIN0 would also not see the program's keyAlias setting.)";
@@ -60,7 +63,7 @@ namespace Druides.Tests.Process2
         [Fact]
         public void OkRecordsSetNotEmpty_FindsTheRunsStoredRecord()
         {
-            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            var db = TempDb;
             string uid = Guid.NewGuid().ToString();
             Assert.False(db.OkRecordsSetNotEmpty(uid).GetAwaiter().GetResult());
             db.SaveToDb("S 202403750712184" + uid, "RSF line").GetAwaiter().GetResult();
@@ -71,7 +74,7 @@ namespace Druides.Tests.Process2
         [Fact]
         public void CountVerifStatus_CountsTheRunsStoredStatus()
         {
-            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            var db = TempDb;
             string uid = Guid.NewGuid().ToString();
             db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid } }, 0, true).GetAwaiter().GetResult();
             Assert.Equal(1, db.CountVerifStatus(uid).GetAwaiter().GetResult());
@@ -81,7 +84,7 @@ namespace Druides.Tests.Process2
         [Fact]
         public void CreateLogFromVerifStatus_WritesTheRunsStatus()
         {
-            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            var db = TempDb;
             string uid = Guid.NewGuid().ToString(), log = Path.Combine(ControlerFixture.NewDir(), "log.csv");
             db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid, finess = "750712184", error = "1", description = "Date de sortie" } }, 0, true).GetAwaiter().GetResult();
             db.CreateLogFromVerifStatus(uid, log).GetAwaiter().GetResult();
@@ -95,7 +98,7 @@ namespace Druides.Tests.Process2
         [Fact]
         public void CreateDataCounterFromVerifStatus_CountsOnlyTheRunsErrors()
         {
-            var db = (global::Quatevia.Druides.MiWig.RsfOqn.Utils.DruidesLocalDb)typeof(RsfOqnMcoProcess).GetField("tempDb", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fx.Get<RsfOqnMcoProcess>());
+            var db = TempDb;
             string uid = Guid.NewGuid().ToString(), counter = Path.Combine(ControlerFixture.NewDir(), "counter.txt");
             db.SaveVerifStatusToDb(new ConcurrentBag<VerifStatus> { new VerifStatus { path = "AU", uid = uid, error = "1", erreurtype = "E1" },
                 new VerifStatus { path = "AU", uid = Guid.NewGuid().ToString(), error = "1", erreurtype = "E1" } }, 0, true).GetAwaiter().GetResult();

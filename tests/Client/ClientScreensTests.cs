@@ -117,38 +117,23 @@ namespace Druides.Tests.Client
             }
         }
 
-        // FICHSUP OQN screen, PCR, vaccine and monkeypox files chosen: "clear all" unticks and empties them as the others.
-        [Fact]
-        public void FichsupOqnClearAll_UnticksThePcrVaccineAndMonkeypoxFiles()
-        {
-            using (var d = new ScreenDriver())
-            {
-                var uc = new ucMcoFichsupOqn();
-                using (Show(uc))
-                {
-                    foreach (var champ in new[] { "ucImportFichierPCR_TAG", "ucImportFichierVaccin", "ucImportFichierMonkeyPox" })
-                    {
-                        var imp = Get<ucImportFichier>(uc, champ);
-                        imp.NomFichier = Path.Combine(d.Rep, champ + ".txt");
-                        File.WriteAllText(imp.NomFichier, "x\r\n");
-                        Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
-                    }
-                    Assert.True(McoInfos.FichsupOqn.PcrSelected && McoInfos.FichsupOqn.VaccinSelected && McoInfos.FichsupOqn.MonkeyPoxSelected);
-                    Click(uc, "btnClearAll_Click");
-                    Assert.False(McoInfos.FichsupOqn.PcrSelected || McoInfos.FichsupOqn.VaccinSelected || McoInfos.FichsupOqn.MonkeyPoxSelected);
-                    Assert.Equal("", McoInfos.FichsupOqn.FichierPcr + McoInfos.FichsupOqn.FichierVaccin + McoInfos.FichsupOqn.FichierMonkeyPox);
-                    Assert.False(Get<ucImportFichier>(uc, "ucImportFichierVaccin").cbFic.Checked);
-                }
-            }
-        }
+        // Each FICHSUP screen with what it keeps of its PCR, vaccine and monkeypox files: whether each is chosen, and
+        // their names.
+        public static TheoryData<Type, Func<bool[]>, Func<string>> FichsupScreens => new TheoryData<Type, Func<bool[]>, Func<string>> {
+            { typeof(ucMcoFichsupOqn), () => new[] { McoInfos.FichsupOqn.PcrSelected, McoInfos.FichsupOqn.VaccinSelected, McoInfos.FichsupOqn.MonkeyPoxSelected },
+                () => McoInfos.FichsupOqn.FichierPcr + McoInfos.FichsupOqn.FichierVaccin + McoInfos.FichsupOqn.FichierMonkeyPox },
+            { typeof(ucMcoFichsup), () => new[] { McoInfos.Fichsup.PcrSelected, McoInfos.Fichsup.VaccinSelected, McoInfos.Fichsup.MonkeyPoxSelected },
+                () => McoInfos.Fichsup.FichierPcr + McoInfos.Fichsup.FichierVaccin + McoInfos.Fichsup.FichierMonkeyPox } };
 
-        // FICHSUP screen, PCR, vaccine and monkeypox files chosen: "clear all" unticks and empties them as the others.
-        [Fact]
-        public void FichsupClearAll_UnticksThePcrVaccineAndMonkeypoxFiles()
+        // FICHSUP and FICHSUP OQN screens, PCR, vaccine and monkeypox files chosen: "clear all" unticks and empties them
+        // as the others.
+        [Theory]
+        [MemberData(nameof(FichsupScreens))]
+        public void FichsupClearAll_UnticksThePcrVaccineAndMonkeypoxFiles(Type ecran, Func<bool[]> choisis, Func<string> fichiers)
         {
             using (var d = new ScreenDriver())
             {
-                var uc = new ucMcoFichsup();
+                var uc = (UserControl)Activator.CreateInstance(ecran);
                 using (Show(uc))
                 {
                     foreach (var champ in new[] { "ucImportFichierPCR_TAG", "ucImportFichierVaccin", "ucImportFichierMonkeyPox" })
@@ -158,10 +143,10 @@ namespace Druides.Tests.Client
                         File.WriteAllText(imp.NomFichier, "x\r\n");
                         Call(uc, "ucImportFichier_btnSelectFichierClick", imp, EventArgs.Empty);
                     }
-                    Assert.True(McoInfos.Fichsup.PcrSelected && McoInfos.Fichsup.VaccinSelected && McoInfos.Fichsup.MonkeyPoxSelected);
+                    Assert.True(choisis().All(c => c));
                     Click(uc, "btnClearAll_Click");
-                    Assert.False(McoInfos.Fichsup.PcrSelected || McoInfos.Fichsup.VaccinSelected || McoInfos.Fichsup.MonkeyPoxSelected);
-                    Assert.Equal("", McoInfos.Fichsup.FichierPcr + McoInfos.Fichsup.FichierVaccin + McoInfos.Fichsup.FichierMonkeyPox);
+                    Assert.False(choisis().Any(c => c));
+                    Assert.Equal("", fichiers());
                     Assert.False(Get<ucImportFichier>(uc, "ucImportFichierVaccin").cbFic.Checked);
                 }
             }
